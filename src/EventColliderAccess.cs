@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Garveto
+{
+	/// <summary>
+	/// アクセスするイベントコライダー.
+	/// </summary>
+	public class EventColliderAccess : EventCollider
+	{
+	}
+}

@@ -1,0 +1,365 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Garveto {
+  [ExecuteInEditMode]
+  public class RenderEffectLight : PauseMonoBehaviour {
+    private static List<RenderEffectLight> s_lightList;
+    public bool m_characterOnly;
+    public RenderEffectLight.Mode m_rangeMode;
+    public AnimationCurve m_rangeCurve;
+    public RenderEffectLight.Mode m_colorMode;
+    public AnimationCurve m_colorRCurve;
+    public AnimationCurve m_colorGCurve;
+    public AnimationCurve m_colorBCurve;
+    public AnimationCurve m_colorACurve;
+    public RenderEffectLight.Mode m_intensityMode;
+    public AnimationCurve m_intensityCurve;
+    public float m_range = 10f;
+    public Color m_color = Color.white;
+    public float m_intensity = 1f;
+    private RenderAnimationCurvePlayer[] m_curvePlayer;
+    private Vector4[] m_shaderParam;
+
+    public enum Mode {
+      Constant,
+      Curve
+    }
+
+    private enum CurveKind {
+      Range,
+      ColorR,
+      ColorG,
+      ColorB,
+      ColorA,
+      Intensity
+    }
+
+    private void CreateLightList() {
+      if (RenderEffectLight.s_lightList == null) {
+        RenderEffectLight.s_lightList = (List<RenderEffectLight>) new List<RenderEffectLight>();
+      }
+    }
+
+    /// <summary>
+    /// The keyword is on while at least one registered light is not character-only; an empty or all
+    /// character-only list turns it off.
+    /// </summary>
+    private void UpdateGlobalShaderKeyword() {
+      if (RenderEffectLight.s_lightList == null) {
+        return;
+      }
+      bool flag = false;
+      for (int index = 0; index < RenderEffectLight.s_lightList.Count; ++index) {
+        if (!RenderEffectLight.s_lightList[index].m_characterOnly) {
+          flag = true;
+          break;
+        }
+      }
+      if (flag) {
+        Shader.EnableKeyword("GLOBAL_EFFECT_LIGHT_ENABLE");
+      } else {
+        Shader.DisableKeyword("GLOBAL_EFFECT_LIGHT_ENABLE");
+      }
+    }
+
+    private void AddLightList() {
+      this.CreateLightList();
+      if (RenderEffectLight.s_lightList == null) {
+        return;
+      }
+      // Awake and OnEnable both register, so the Contains check keeps one entry per light.
+      if (!RenderEffectLight.s_lightList.Contains(this)) {
+        RenderEffectLight.s_lightList.Add(this);
+      }
+      this.UpdateGlobalShaderKeyword();
+    }
+
+    private void RemoveLightList() {
+      this.CreateLightList();
+      if (RenderEffectLight.s_lightList == null) {
+        return;
+      }
+      RenderEffectLight.s_lightList.Remove(this);
+      this.UpdateGlobalShaderKeyword();
+    }
+
+    private void UpdateShaderParameter() {
+      if (this.m_shaderParam == null) {
+        this.m_shaderParam = new Vector4[2];
+        if (this.m_shaderParam == null) {
+          return;
+        }
+      }
+      // Slot 0 is position in xyz with range in w; slot 1 is the colour.
+      this.m_shaderParam[0].x = this.transform.position.x;
+      this.m_shaderParam[0].y = this.transform.position.y;
+      this.m_shaderParam[0].z = this.transform.position.z;
+      // A Curve mode only takes effect when the matching player exists, which needs its curve to
+      // have been set at Awake; otherwise the constant field is used.
+      if (this.m_rangeMode == RenderEffectLight.Mode.Curve && this.m_curvePlayer != null && this.m_curvePlayer[0] != null) {
+        this.m_shaderParam[0].w = this.m_curvePlayer[0].Evaluate();
+      } else {
+        this.m_shaderParam[0].w = this.m_range;
+      }
+      // Curve colour needs all four channel players; if any is missing the constant m_color is
+      // used for all channels.
+      if (this.m_colorMode == RenderEffectLight.Mode.Curve && this.m_curvePlayer != null && (this.m_curvePlayer[1] != null && this.m_curvePlayer[2] != null) && (this.m_curvePlayer[3] != null && this.m_curvePlayer[4] != null)) {
+        this.m_shaderParam[1].x = this.m_curvePlayer[1].Evaluate();
+        this.m_shaderParam[1].y = this.m_curvePlayer[2].Evaluate();
+        this.m_shaderParam[1].z = this.m_curvePlayer[3].Evaluate();
+        this.m_shaderParam[1].w = this.m_curvePlayer[4].Evaluate();
+      } else {
+        this.m_shaderParam[1].x = this.m_color.r;
+        this.m_shaderParam[1].y = this.m_color.g;
+        this.m_shaderParam[1].z = this.m_color.b;
+        this.m_shaderParam[1].w = this.m_color.a;
+      }
+      float num = 0.0f;
+      if (this.m_intensityMode == RenderEffectLight.Mode.Curve && this.m_curvePlayer != null && this.m_curvePlayer[5] != null) {
+        num = this.m_curvePlayer[5].Evaluate();
+      } else {
+        num = this.m_intensity;
+      }
+      // Colour is premultiplied by alpha and intensity, then w is cleared. Example: colour (1,
+      // 0.5, 0, 0.5) at intensity 2 gives (1, 0.5, 0, 0).
+      this.m_shaderParam[1] *= this.m_shaderParam[1].w * num;
+      this.m_shaderParam[1].w = 0.0f;
+      // Only lights that are not character-only write the global position and colour;
+      // character-only lights still compute m_shaderParam.
+      if (!this.m_characterOnly) {
+        RenderParameterManager parameterManager = RenderManager.ParameterManager;
+        if (parameterManager != null) {
+          parameterManager.SetParameterVector4(RenderParameterManager.ID._gEffectLightPosition, this.m_shaderParam[0]);
+          parameterManager.SetParameterVector4(RenderParameterManager.ID._gEffectLightColor, this.m_shaderParam[1]);
+        }
+      }
+    }
+
+    private void CreateCurvePlayers() {
+      // Players are built once; curves assigned after Awake are not picked up.
+      if (this.m_curvePlayer != null) {
+        return;
+      }
+      // One slot per CurveKind, in declaration order, so indices 0 to 5 match Range, ColorR,
+      // ColorG, ColorB, ColorA, Intensity.
+      this.m_curvePlayer = new RenderAnimationCurvePlayer[Enum.GetNames(typeof (RenderEffectLight.CurveKind)).Length];
+      if (this.m_curvePlayer == null) {
+        return;
+      }
+      for (int index = 0; index < this.m_curvePlayer.Length; ++index) {
+        this.m_curvePlayer[index] = (RenderAnimationCurvePlayer) null;
+      }
+      if (this.m_rangeCurve != null) {
+        this.m_curvePlayer[0] = new RenderAnimationCurvePlayer();
+        this.m_curvePlayer[0].Init(this.m_rangeCurve, false);
+      }
+      if (this.m_colorRCurve != null) {
+        this.m_curvePlayer[1] = new RenderAnimationCurvePlayer();
+        this.m_curvePlayer[1].Init(this.m_colorRCurve, false);
+      }
+      if (this.m_colorGCurve != null) {
+        this.m_curvePlayer[2] = new RenderAnimationCurvePlayer();
+        this.m_curvePlayer[2].Init(this.m_colorGCurve, false);
+      }
+      if (this.m_colorBCurve != null) {
+        this.m_curvePlayer[3] = new RenderAnimationCurvePlayer();
+        this.m_curvePlayer[3].Init(this.m_colorBCurve, false);
+      }
+      if (this.m_colorACurve != null) {
+        this.m_curvePlayer[4] = new RenderAnimationCurvePlayer();
+        this.m_curvePlayer[4].Init(this.m_colorACurve, false);
+      }
+      if (this.m_intensityCurve != null) {
+        this.m_curvePlayer[5] = new RenderAnimationCurvePlayer();
+        this.m_curvePlayer[5].Init(this.m_intensityCurve, false);
+      }
+    }
+
+    private void PlayCurvePlayers() {
+      if (this.m_curvePlayer == null) {
+        return;
+      }
+      // Curves advance by frame time scaled by the pause scale, so a scale of 0 holds them still.
+      float num = RenderUtility.GetDeltaTime() * this.m_pauseTimeScale;
+      for (int index = 0; index < this.m_curvePlayer.Length; ++index) {
+        if (this.m_curvePlayer[index] != null) {
+          this.m_curvePlayer[index].Play(num);
+        }
+      }
+    }
+
+    private void ResetCurvePlayers() {
+      if (this.m_curvePlayer == null) {
+        return;
+      }
+      for (int index = 0; index < this.m_curvePlayer.Length; ++index) {
+        if (this.m_curvePlayer[index] != null) {
+          this.m_curvePlayer[index].Reset();
+        }
+      }
+    }
+
+    protected override void Awake() {
+      base.Awake();
+      this.AddLightList();
+      this.CreateCurvePlayers();
+    }
+
+    private void Update() {
+      this.PlayCurvePlayers();
+      this.UpdateShaderParameter();
+    }
+
+    private void OnEnable() {
+      // Re-enabling restarts every curve from its beginning.
+      this.AddLightList();
+      this.ResetCurvePlayers();
+    }
+
+    private void OnDisable() {
+      this.RemoveLightList();
+    }
+
+    protected override void OnDestroy() {
+      base.OnDestroy();
+      // Removal also runs here in case OnDisable did not, keeping the static list free of
+      // destroyed lights.
+      this.RemoveLightList();
+    }
+  }
+
+  [ExecuteInEditMode]
+  public class RenderEffectTrailRendererUnit : MonoBehaviour {
+    /// <summary>
+    /// -1 means Start has not stored the renderer's time yet; the enable and disable handlers do
+    /// nothing until then.
+    /// </summary>
+    private float m_rendererTime = -1f;
+    private GameObject m_trailObject;
+    private TrailRenderer m_renderer;
+    /// <summary>
+    /// Play state codes: 1 playing, 0 stopped, -1 no pending order (m_isPlayingOrder only) or not
+    /// yet started (m_isPlayingPrev only).
+    /// </summary>
+    private int m_isPlayingPrev = -1;
+    private int m_isPlayingOrder = 1;
+    private float m_alpha = 1f;
+
+    public bool IsPlaying {
+      get {
+        // True before the first order is handled, because -1 also counts as playing.
+        return this.m_isPlayingPrev != 0;
+      }
+    }
+
+    public float Alpha {
+      get {
+        return this.m_alpha;
+      }
+      set {
+        this.m_alpha = value;
+      }
+    }
+
+    private void OnEnable() {
+      if ((double) this.m_rendererTime < 0.0 || (UnityEngine.Object) this.m_trailObject == (UnityEngine.Object) null) {
+        return;
+      }
+      TrailRenderer component = this.m_trailObject.GetComponent<TrailRenderer>();
+      if ((UnityEngine.Object) component == (UnityEngine.Object) null) {
+        return;
+      }
+      component.time = this.m_rendererTime;
+    }
+
+    private void OnDisable() {
+      if ((double) this.m_rendererTime < 0.0 || (UnityEngine.Object) this.m_trailObject == (UnityEngine.Object) null) {
+        return;
+      }
+      TrailRenderer component = this.m_trailObject.GetComponent<TrailRenderer>();
+      if ((UnityEngine.Object) component == (UnityEngine.Object) null) {
+        return;
+      }
+      // While disabled the live trail's time is set to the maximum so its points do not fade;
+      // OnEnable restores the stored time.
+      component.time = float.MaxValue;
+    }
+
+    private void Start() {
+      this.m_renderer = this.GetComponent<TrailRenderer>();
+      if ((UnityEngine.Object) this.m_renderer == (UnityEngine.Object) null) {
+        // Without a TrailRenderer on the same object this unit removes itself.
+        UnityEngine.Object.Destroy((UnityEngine.Object) this);
+      } else {
+        this.m_rendererTime = this.m_renderer.time;
+        // The renderer on this object only serves as a template for clones, so it stays off.
+        this.m_renderer.enabled = false;
+        this.m_renderer.autodestruct = false;
+      }
+    }
+
+    private void Update() {
+      // If the clone is gone, for example after autodestruct, the state drops to stopped so a
+      // later Play spawns a new one.
+      if ((UnityEngine.Object) this.m_trailObject == (UnityEngine.Object) null) {
+        this.m_isPlayingPrev = 0;
+      }
+      // Orders are applied once, in Update; repeating the current state or having no pending order
+      // does nothing.
+      if (this.m_isPlayingPrev == this.m_isPlayingOrder || this.m_isPlayingOrder < 0) {
+        return;
+      }
+      if (this.m_isPlayingOrder == 0) {
+        UnityEngine.Object.Destroy((UnityEngine.Object) this.m_trailObject);
+        this.m_trailObject = (GameObject) null;
+      } else if (this.m_isPlayingOrder == 1) {
+        // Play while a trail exists destroys the old one and starts a fresh trail.
+        if ((UnityEngine.Object) this.m_trailObject != (UnityEngine.Object) null) {
+          UnityEngine.Object.Destroy((UnityEngine.Object) this.m_trailObject);
+        }
+        this.m_renderer.enabled = true;
+        this.m_renderer.autodestruct = true;
+        // The clone copies this object with its renderer enabled and autodestruct on, so those
+        // flags are set just before Instantiate and put back right after; the template itself
+        // never draws or self-destructs.
+        this.m_trailObject = UnityEngine.Object.Instantiate<GameObject>(this.gameObject);
+        this.m_renderer.enabled = false;
+        this.m_renderer.autodestruct = false;
+        if ((UnityEngine.Object) this.m_trailObject != (UnityEngine.Object) null) {
+          // The clone is parented at zero offset, rotation and unit scale so the trail follows
+          // this object exactly.
+          this.m_trailObject.transform.parent = this.transform;
+          this.m_trailObject.transform.localPosition = Vector3.zero;
+          this.m_trailObject.transform.localRotation = Quaternion.identity;
+          this.m_trailObject.transform.localScale = Vector3.one;
+          // Every component but Transform and TrailRenderer is stripped from the clone, so it
+          // cannot run a copy of this unit or any other behaviour from the template.
+          foreach (Component component in this.m_trailObject.GetComponents<Component>()) {
+            if (!(component is Transform) && !(component is TrailRenderer)) {
+              UnityEngine.Object.Destroy((UnityEngine.Object) component);
+            }
+          }
+          TrailRenderer component1 = this.m_trailObject.GetComponent<TrailRenderer>();
+          if ((UnityEngine.Object) component1 != (UnityEngine.Object) null) {
+            component1.enabled = true;
+            component1.autodestruct = true;
+          }
+        }
+      }
+      this.m_isPlayingPrev = this.m_isPlayingOrder;
+      // The order is consumed, so calling Play or Stop several times in one frame keeps only the
+      // last.
+      this.m_isPlayingOrder = -1;
+    }
+
+    public void Play() {
+      this.m_isPlayingOrder = 1;
+    }
+
+    public void Stop() {
+      this.m_isPlayingOrder = 0;
+    }
+  }
+}

@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Garveto
+{
+	/// <summary>
+	/// Symbol placements use the same floor, time zone, progress and flag filters as the other
+	/// placement tables.
+	/// </summary>
+	public class MstSymbolPlacementData : ScriptableObject
+	{
+		[Serializable]
+		public class Param
+		{
+			public string m_id;
+
+			public string m_floor;
+
+			public int m_timeZone;
+
+			public int m_minProgress;
+
+			public int m_maxProgress;
+
+			public string m_enableFlag;
+
+			public string m_disableFlag;
+
+			public string m_gimmickId;
+
+			public string m_placementPosId;
+		}
+
+		[Serializable]
+		public class Sheet
+		{
+			public string m_name = string.Empty;
+
+			public List<Param> m_list = new List<Param>();
+		}
+
+		public List<Sheet> m_sheets = new List<Sheet>();
+	}
+}

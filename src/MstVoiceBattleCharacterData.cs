@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Garveto
+{
+	/// <summary>
+	/// Battle voices chosen by character and situation, each stored as a pack name and a voice
+	/// name.
+	/// </summary>
+	public class MstVoiceBattleCharacterData : ScriptableObject
+	{
+		[Serializable]
+		public class Param
+		{
+			public string m_charaId;
+
+			public int m_battleVoiceSituation;
+
+			public string m_packName;
+
+			public string m_voiceName;
+		}
+
+		[Serializable]
+		public class Sheet
+		{
+			public string m_name = string.Empty;
+
+			public List<Param> m_list = new List<Param>();
+		}
+
+		public List<Sheet> m_sheets = new List<Sheet>();
+	}
+}

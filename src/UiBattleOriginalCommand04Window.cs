@@ -1,0 +1,300 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Garveto
+{
+	/// <summary>
+	/// Battle window for the enchant skill list; unlike the power-up window it always shows the
+	/// list and starts the cost from the character's original command energy.
+	/// </summary>
+	public class UiBattleOriginalCommand04Window : UiBattleBaseWindow
+	{
+		[Header("UiBattleOriginalCommand04Window")]
+		[SerializeField]
+		private UiBattleOriginalCommandWindow m_originalCommandWindow;
+
+		[SerializeField]
+		private UiSelectableController m_btnCancel;
+
+		[SerializeField]
+		private UiInfiniteScrollItemBase m_scrollItemBase;
+
+		[SerializeField]
+		private Text m_scrollItemCaptionMp;
+
+		[SerializeField]
+		private Text m_scrollItemCaptionEn;
+
+		[SerializeField]
+		private Text m_scrollItemCaptionCt;
+
+		[SerializeField]
+		private Text m_scrollItemCaptionItemNum;
+
+		private float m_lastNormalizedPosition;
+
+		private string m_lastSelectOriginalCommandSkillId;
+
+		private int m_totalCostEn;
+
+		public override bool showing
+		{
+			get
+			{
+				return base.gameObject.activeSelf;
+			}
+		}
+
+		public string selectingOriginalCommandSkillId
+		{
+			get
+			{
+				if (selectingUi != null)
+				{
+					UiBattleScrollSelectItem uiBattleScrollSelectItem = selectingUi.m_parentScrollItem as UiBattleScrollSelectItem;
+					if (uiBattleScrollSelectItem != null)
+					{
+						return uiBattleScrollSelectItem.GetSelectedOriginalCommandSkillId(selectingUi);
+					}
+				}
+				return null;
+			}
+		}
+
+		public string selectingSourceSkillId
+		{
+			get
+			{
+				string selectingOriginalCommandSkillId = this.selectingOriginalCommandSkillId;
+				if (!selectingOriginalCommandSkillId.IsNullOrEmpty())
+				{
+					int num = mstOrgCommand0401DataList.FindIndex((MstOriginalCommand0401Data.Param x) => x.m_id == selectingOriginalCommandSkillId);
+					if (num >= 0)
+					{
+						MstOriginalCommand0401Data.Param param = mstOrgCommand0401DataList[num];
+						return param.m_sourceSkillId;
+					}
+				}
+				return null;
+			}
+		}
+
+		public int totalCostEn
+		{
+			get
+			{
+				return m_totalCostEn;
+			}
+		}
+
+		private List<MstOriginalCommand0401Data.Param> mstOrgCommand0401DataList
+		{
+			get
+			{
+				return SingletonMonoBehaviour<MasterDataManager>.instance.GetOriginalCommand0401DataList();
+			}
+		}
+
+		public List<MstOriginalCommand0401Data.Param> unlocked04SkillList
+		{
+			get
+			{
+				if (mstOrgCommand0401DataList.IsNullOrEmpty() || m_battleWindow.selectBattleChara == null)
+				{
+					return null;
+				}
+				// Null, not empty, when master data or the selected character is missing;
+				// OpenSkillList treats both alike.
+				List<MstOriginalCommand0401Data.Param> list = mstOrgCommand0401DataList.FindAll((MstOriginalCommand0401Data.Param x) => m_battleWindow.selectBattleChara.charaStatus.HaveSkillSpritnite(x.m_sourceSkillId));
+				list.Sort(CompareUnlockedSkill);
+				return list;
+			}
+		}
+
+		private int CompareUnlockedSkill(MstOriginalCommand0401Data.Param a, MstOriginalCommand0401Data.Param b)
+		{
+			int num = m_battleWindow.selectBattleChara.charaStatus.commandSpritniteList.FindIndex((BattleSpritniteParameter x) => x.baseSkillId == a.m_sourceSkillId);
+			int num2 = m_battleWindow.selectBattleChara.charaStatus.commandSpritniteList.FindIndex((BattleSpritniteParameter x) => x.baseSkillId == b.m_sourceSkillId);
+			// Never returns 0, so ties, including two skills absent from the command list (-1),
+			// still compare as 1; order follows the source skill's position in that list.
+			return (num >= num2) ? 1 : (-1);
+		}
+
+		public string selectEnchantSkillId
+		{
+			get;
+			private set;
+		}
+
+		public override void PreInitialize()
+		{
+			SetScrollItemClickUiAction(OnBtnScrollItemClicked);
+			AddInputToClickUi(KeyConfig.Cross, m_btnCancel);
+			AddClickUiAction(m_btnCancel, OnBtnCancelClicked);
+		}
+
+		public override void Initialize()
+		{
+			Awake();
+			Close();
+		}
+
+		public override void Uninitialize()
+		{
+			Close();
+		}
+
+		public void ClearLastSelect()
+		{
+			m_lastNormalizedPosition = -1f;
+			m_lastSelectOriginalCommandSkillId = null;
+		}
+
+		public override void Open()
+		{
+			if (!showing)
+			{
+				selectEnchantSkillId = null;
+				// The total cost begins with the character's original command energy so each skill
+				// check below includes it.
+				m_totalCostEn = m_battleWindow.selectBattleChara.charaStatus.originalCommandCostEnergy;
+				if (!OpenSkillList())
+				{
+					// With nothing to show, the window acts as cancelled, clearing the remembered
+					// skill and scroll position.
+					OnBtnCancelClicked(null);
+				}
+			}
+		}
+
+		public override void Close()
+		{
+			if (showing)
+			{
+				SetActive(value: false);
+			}
+		}
+
+		public override void UpdateBattleLoop()
+		{
+			if (!showing)
+			{
+				return;
+			}
+			for (int i = 0; i < m_infiniteScrollView.m_scrollItemList.Count; i++)
+			{
+				UiBattleScrollSelectItem uiBattleScrollSelectItem = m_infiniteScrollView.m_scrollItemList[i] as UiBattleScrollSelectItem;
+				if (uiBattleScrollSelectItem != null)
+				{
+					uiBattleScrollSelectItem.UpdateUsableState();
+				}
+			}
+			// The position is saved only when the highlighted skill changes, so the pair stays
+			// consistent for reopening.
+			if (m_lastSelectOriginalCommandSkillId != selectingOriginalCommandSkillId)
+			{
+				m_lastSelectOriginalCommandSkillId = selectingOriginalCommandSkillId;
+				m_lastNormalizedPosition = ((!(m_scrollRect != null)) ? (-1f) : m_scrollRect.verticalNormalizedPosition);
+			}
+		}
+
+		private bool OpenSkillList()
+		{
+			List<MstOriginalCommand0401Data.Param> list = unlocked04SkillList;
+			if (m_battleWindow.selectBattleChara == null || list.IsNullOrEmpty())
+			{
+				return false;
+			}
+			SetActive(value: true);
+			// Rows are rounded up from entries per row; e.g. 5 skills at 2 per row gives 3 rows.
+			int scrollItemNum = Mathf.CeilToInt((float)list.Count / (float)m_scrollItemBase.selectUiNum);
+			m_infiniteScrollView.Initialize(scrollItemNum);
+			int num = 0;
+			float normalizedPosition = -1f;
+			if (!m_lastSelectOriginalCommandSkillId.IsNullOrEmpty())
+			{
+				// If the remembered skill is gone, -1 discards the saved position and later resets
+				// to index 0.
+				num = list.FindIndex((MstOriginalCommand0401Data.Param x) => x.m_id == m_lastSelectOriginalCommandSkillId);
+				if (num >= 0)
+				{
+					normalizedPosition = m_lastNormalizedPosition;
+				}
+			}
+			else if (SingletonMonoBehaviour<BattleManager>.instance.saveBattleCursor == ExcelDefine.BattleCursor.Action || SingletonMonoBehaviour<BattleManager>.instance.saveBattleCursor == ExcelDefine.BattleCursor.All)
+			{
+				string skillId = SingletonMonoBehaviour<BattleManager>.instance.GetPlayerLastSelectOriginalCommandSkillId(m_battleWindow.selectBattleChara.charaStatus.characterId);
+				if (!skillId.IsNullOrEmpty())
+				{
+					num = list.FindIndex((MstOriginalCommand0401Data.Param x) => x.m_id == skillId);
+				}
+			}
+			if (num < 0)
+			{
+				num = 0;
+			}
+			if (normalizedPosition >= 0f)
+			{
+				m_infiniteScrollView.Scroll(normalizedPosition, sound: true);
+			}
+			else
+			{
+				m_infiniteScrollView.Scroll(num, sound: true);
+			}
+			// The index is passed to GetScrollItem as given, and the first entry of that scroll
+			// item is highlighted.
+			SetSelectUi(m_infiniteScrollView.GetScrollItem(num).m_selectUis[0], false);
+			m_scrollItemCaptionMp.gameObject.SetActive(value: false);
+			m_scrollItemCaptionEn.gameObject.SetActive(value: true);
+			m_scrollItemCaptionCt.gameObject.SetActive(value: false);
+			m_scrollItemCaptionItemNum.gameObject.SetActive(value: false);
+			return true;
+		}
+
+		private void OnBtnCancelClicked(UiSelectableController clickedUi)
+		{
+			ClearLastSelect();
+			m_battleWindow.ReturnBattleUiState();
+		}
+
+		private void OnBtnScrollItemClicked(UiSelectableController clickedUi)
+		{
+			UiBattleScrollSelectItem uiBattleScrollSelectItem = clickedUi.m_parentScrollItem as UiBattleScrollSelectItem;
+			if (uiBattleScrollSelectItem != null)
+			{
+				selectEnchantSkillId = uiBattleScrollSelectItem.GetSelectedOriginalCommandSkillId(clickedUi);
+				int num = mstOrgCommand0401DataList.FindIndex((MstOriginalCommand0401Data.Param x) => x.m_id == selectEnchantSkillId);
+				if (num >= 0)
+				{
+					MstOriginalCommand0401Data.Param param = mstOrgCommand0401DataList[num];
+					MstSkillData.Param enchantSkillData = BattleCommon.GetEnchantSkillData(param);
+					// The skill must be affordable on top of the energy already counted in the
+					// total.
+					int num2 = (!(m_battleWindow.selectBattleChara != null)) ? 0 : BattleCommon.GetSkillCostMp(selectEnchantSkillId, m_battleWindow.selectBattleChara.charaStatus, 0);
+					if (m_battleWindow.selectBattleChara == null)
+					{
+						param = null;
+					}
+					else if (enchantSkillData == null)
+					{
+						param = null;
+					}
+					else if (!BattleCommon.CheckSkillUsable(m_battleWindow.selectBattleChara, selectEnchantSkillId, num2 + m_totalCostEn, false, true))
+					{
+						param = null;
+					}
+					if (param != null)
+					{
+						// Only a fully accepted skill adds its cost; a rejected pick keeps the
+						// total as it was.
+						m_totalCostEn += num2;
+						m_originalCommandWindow.originalCommandActionParam = new OriginalCommand04ActionParam(param);
+						m_battleWindow.ChangeBattleUiState(UiBattleWindow.BattleUiState.SelectTarget);
+					}
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,416 @@
+using ExcelDefine;
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Garveto
+{
+	/// <summary>
+	/// Menu for picking a fixed number of skills in turn; the count comes from the recipe length of
+	/// the first master row, so every recipe row is taken to have that length.
+	/// </summary>
+	public class UiBattleOriginalCommand05Window : UiBattleBaseWindow
+	{
+		public override bool showing
+		{
+			get
+			{
+				return base.gameObject.activeSelf;
+			}
+		}
+
+		public string selectingOriginalCommandSkillId
+		{
+			get
+			{
+				if (this.selectingUi != null)
+				{
+					UiBattleScrollSelectItem component = this.selectingUi.m_parentScrollItem as UiBattleScrollSelectItem;
+					if (component != null)
+					{
+						return component.GetSelectedOriginalCommandSkillId(this.selectingUi);
+					}
+				}
+				return null;
+			}
+		}
+
+		public BattleSpritniteParameter selectingSpritnite
+		{
+			get
+			{
+				if (this.selectingUi != null)
+				{
+					UiBattleScrollSelectItem component = this.selectingUi.m_parentScrollItem as UiBattleScrollSelectItem;
+					if (component != null)
+					{
+						return component.GetSelectedSpritnite(this.selectingUi);
+					}
+				}
+				return null;
+			}
+		}
+
+		private List<MstOriginalCommand0501Data.Param> mstOrgCommand0501DataList
+		{
+			get
+			{
+				return SingletonMonoBehaviour<MasterDataManager>.instance.GetOriginalCommand0501DataList();
+			}
+		}
+
+		public List<BattleSpritniteParameter> selectedSpritniteList
+		{
+			get
+			{
+				return this.m_selectedSpritniteList;
+			}
+		}
+
+		private int skillSelectNum
+		{
+			get
+			{
+				// Throws when the master list is empty, so callers that may run before master data
+				// exists must check the list first.
+				return this.mstOrgCommand0501DataList[0].m_recipeSkillId.Length;
+			}
+		}
+
+		public int totalCostEn
+		{
+			get
+			{
+				return this.m_totalCostEn;
+			}
+		}
+
+		public override void PreInitialize()
+		{
+			base.SetScrollItemClickUiAction(new Action<UiSelectableController>(this.OnBtnScrollItemClicked));
+			base.AddInputToClickUi(KeyConfig.Cross, this.m_btnCancel);
+			base.AddClickUiAction(this.m_btnCancel, new Action<UiSelectableController>(this.OnBtnCancelClicked));
+		}
+
+		public override void Initialize()
+		{
+			base.Awake();
+			this.Close();
+		}
+
+		public override void Uninitialize()
+		{
+			this.Close();
+		}
+
+		public void ClearLastSelect()
+		{
+			this.m_lastNormalizedPosition = -1f;
+			this.m_lastSelectSpritnite = null;
+		}
+
+		public override void Open()
+		{
+			if (this.showing)
+			{
+				return;
+			}
+			this.m_selectedSpritniteList.Clear();
+			// The running energy total starts from the character's base command cost, not from
+			// zero, and each pick adds to it.
+			this.m_totalCostEn = this.m_battleWindow.selectBattleChara.charaStatus.originalCommandCostEnergy;
+			bool flag = this.OpenSkillList();
+			if (!flag)
+			{
+				this.m_battleWindow.ResetBattleUiState();
+			}
+		}
+
+		public override void Close()
+		{
+			if (!this.showing)
+			{
+				return;
+			}
+			this.SetActive(false);
+		}
+
+		public override void UpdateBattleLoop()
+		{
+			if (!this.showing)
+			{
+				return;
+			}
+			// If the character's energy falls below the running total while the menu is open, the
+			// menu resets the battle UI instead of letting the player continue.
+			bool flag = this.m_battleWindow.selectBattleChara.charaStatus.nowEnergy < this.m_totalCostEn;
+			if (flag)
+			{
+				this.m_battleWindow.ResetBattleUiState();
+				return;
+			}
+			for (int i = 0; i < this.m_infiniteScrollView.m_scrollItemList.Count; i++)
+			{
+				UiBattleScrollSelectItem component = this.m_infiniteScrollView.m_scrollItemList[i] as UiBattleScrollSelectItem;
+				bool flag2 = component != null;
+				if (flag2)
+				{
+					component.UpdateUsableState();
+				}
+			}
+			// Cursor item and scroll position are saved every frame, so reopening restores the
+			// last place even after a target screen was left.
+			this.m_lastSelectSpritnite = this.selectingSpritnite;
+			this.m_lastNormalizedPosition = ((!(this.m_scrollRect != null)) ? -1f : this.m_scrollRect.verticalNormalizedPosition);
+		}
+
+		private bool OpenSkillList()
+		{
+			bool flag = this.m_battleWindow.selectBattleChara == null || this.m_battleWindow.selectBattleChara.charaStatus.commandSpritniteList.IsNullOrEmpty<BattleSpritniteParameter>();
+			bool result;
+			if (flag)
+			{
+				result = false;
+			}
+			else
+			{
+				this.SetActive(true);
+				// Rows are items divided by items per row, rounded up; 7 skills with 3 per row
+				// gives 3 rows.
+				int num = Mathf.CeilToInt((float)this.m_battleWindow.selectBattleChara.charaStatus.commandSpritniteList.Count / (float)this.m_scrollItemBase.selectUiNum);
+				this.m_infiniteScrollView.Initialize(num);
+				int num2 = 0;
+				float normalizedPosition = -1f;
+				bool flag2 = this.m_lastSelectSpritnite != null;
+				if (flag2)
+				{
+					// A remembered skill that is no longer in the list gives -1, which falls back
+					// to the first row and leaves the saved scroll position unused.
+					num2 = this.m_battleWindow.selectBattleChara.charaStatus.commandSpritniteList.IndexOf(this.m_lastSelectSpritnite);
+					bool flag3 = num2 >= 0;
+					if (flag3)
+					{
+						normalizedPosition = this.m_lastNormalizedPosition;
+					}
+				}
+				else
+				{
+					// The cross-battle cursor memory is used only when the cursor setting is
+					// Action or All and nothing was remembered in this window.
+					bool flag4 = SingletonMonoBehaviour<BattleManager>.instance.saveBattleCursor == BattleCursor.Action || SingletonMonoBehaviour<BattleManager>.instance.saveBattleCursor == BattleCursor.All;
+					if (flag4)
+					{
+						string playerLastSelectOriginalCommandSkillId = SingletonMonoBehaviour<BattleManager>.instance.GetPlayerLastSelectOriginalCommandSkillId(this.m_battleWindow.selectBattleChara.charaStatus.characterId);
+						bool flag5 = !playerLastSelectOriginalCommandSkillId.IsNullOrEmpty();
+						if (flag5)
+						{
+							num2 = this.m_battleWindow.selectBattleChara.charaStatus.commandSpritniteList.FindIndex((BattleSpritniteParameter x) => x.baseSkillId == playerLastSelectOriginalCommandSkillId);
+						}
+					}
+				}
+				bool flag6 = num2 < 0;
+				if (flag6)
+				{
+					num2 = 0;
+				}
+				bool flag7 = normalizedPosition >= 0f;
+				if (flag7)
+				{
+					this.m_infiniteScrollView.Scroll(normalizedPosition, true);
+				}
+				else
+				{
+					this.m_infiniteScrollView.Scroll(num2, true);
+				}
+				// The cursor lands on the first item of the row, so a remembered skill in a later
+				// column is not reselected.
+				this.SetSelectUi(this.m_infiniteScrollView.GetScrollItem(num2).m_selectUis[0], false);
+				this.m_scrollItemCaptionMp.gameObject.SetActive(false);
+				this.m_scrollItemCaptionEn.gameObject.SetActive(true);
+				this.m_scrollItemCaptionCt.gameObject.SetActive(false);
+				this.m_scrollItemCaptionItemNum.gameObject.SetActive(false);
+				result = true;
+			}
+			return result;
+		}
+
+		private string CheckMixSkill()
+		{
+			// Returns null until the full number of skills has been picked.
+			bool flag = this.mstOrgCommand0501DataList.IsNullOrEmpty<MstOriginalCommand0501Data.Param>() || this.m_selectedSpritniteList.IsNullOrEmpty<BattleSpritniteParameter>() || this.m_selectedSpritniteList.Count < this.skillSelectNum;
+			string result;
+			if (flag)
+			{
+				result = null;
+			}
+			else
+			{
+				string text = null;
+				for (int i = 0; i < this.mstOrgCommand0501DataList.Count; i++)
+				{
+					MstOriginalCommand0501Data.Param mstData = this.mstOrgCommand0501DataList[i];
+					// A recipe matches when every picked skill appears in it and every recipe
+					// skill was picked; order does not matter, and the first matching row in
+					// master order wins.
+					bool flag2 = this.m_selectedSpritniteList.FindIndex((BattleSpritniteParameter x) => Array.IndexOf<string>(mstData.m_recipeSkillId, x.baseSkillId) < 0) < 0 && Array.FindIndex<string>(mstData.m_recipeSkillId, (string x) => this.m_selectedSpritniteList.FindIndex((BattleSpritniteParameter y) => x == y.baseSkillId) < 0) < 0;
+					if (flag2)
+					{
+						text = mstData.m_id;
+						break;
+					}
+				}
+				result = text;
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Preview used while exactly one skill is picked: it tests the picked skill plus the one
+		/// under the cursor against the recipes, without changing the selection.
+		/// </summary>
+		public string CheckMixSkillPlan(BattleSpritniteParameter selectingSpritnite)
+		{
+			bool flag = selectingSpritnite == null || this.mstOrgCommand0501DataList.IsNullOrEmpty<MstOriginalCommand0501Data.Param>() || this.m_selectedSpritniteList.IsNullOrEmpty<BattleSpritniteParameter>() || this.m_selectedSpritniteList.Count != 1;
+			string result;
+			if (flag)
+			{
+				result = null;
+			}
+			else
+			{
+				List<BattleSpritniteParameter> tmpSpritniteList = new List<BattleSpritniteParameter>(this.m_selectedSpritniteList);
+				tmpSpritniteList.Add(selectingSpritnite);
+				string text = null;
+				for (int i = 0; i < this.mstOrgCommand0501DataList.Count; i++)
+				{
+					MstOriginalCommand0501Data.Param mstData = this.mstOrgCommand0501DataList[i];
+					bool flag2 = tmpSpritniteList.FindIndex((BattleSpritniteParameter x) => Array.IndexOf<string>(mstData.m_recipeSkillId, x.baseSkillId) < 0) < 0 && Array.FindIndex<string>(mstData.m_recipeSkillId, (string x) => tmpSpritniteList.FindIndex((BattleSpritniteParameter y) => x == y.baseSkillId) < 0) < 0;
+					if (flag2)
+					{
+						text = mstData.m_id;
+						break;
+					}
+				}
+				result = text;
+			}
+			return result;
+		}
+
+		private void OnBtnCancelClicked(UiSelectableController clickedUi)
+		{
+			bool flag = this.m_selectedSpritniteList.IsNullOrEmpty<BattleSpritniteParameter>();
+			if (flag)
+			{
+				this.m_battleWindow.ReturnBattleUiState();
+			}
+			else
+			{
+				BattleSpritniteParameter battleSpritniteParameter = this.m_selectedSpritniteList[this.m_selectedSpritniteList.Count - 1];
+				// Undo subtracts the cost with the same extra argument used when adding, so the
+				// running total returns to its previous value.
+				this.m_totalCostEn -= BattleCommon.GetSkillCostMp(battleSpritniteParameter.baseSkillId, this.m_battleWindow.selectBattleChara.charaStatus, 50);
+				this.m_selectedSpritniteList.Remove(battleSpritniteParameter);
+				// Visible rows are redrawn so that the removed skill no longer shows as picked.
+				for (int i = 0; i < this.m_infiniteScrollView.m_scrollItemList.Count; i++)
+				{
+					UiBattleScrollSelectItem component = this.m_infiniteScrollView.m_scrollItemList[i] as UiBattleScrollSelectItem;
+					bool flag2 = component != null && component.gameObject.activeInHierarchy;
+					if (flag2)
+					{
+						component.UpdateItem(component.nowItemIndex);
+					}
+				}
+			}
+		}
+
+		private void OnBtnScrollItemClicked(UiSelectableController clickedUi)
+		{
+			// Once the selection is full, further clicks are ignored until the player undoes a
+			// pick.
+			bool flag = this.m_selectedSpritniteList.Count >= this.skillSelectNum;
+			if (!flag)
+			{
+				UiBattleScrollSelectItem component = clickedUi.m_parentScrollItem as UiBattleScrollSelectItem;
+				bool flag2 = component != null;
+				if (flag2)
+				{
+					BattleSpritniteParameter selectedSpritnite = component.GetSelectedSpritnite(clickedUi);
+					bool flag3 = selectedSpritnite != null;
+					if (flag3)
+					{
+						int num = (!(this.m_battleWindow.selectBattleChara != null)) ? 0 : BattleCommon.GetSkillCostMp(selectedSpritnite.baseSkillId, this.m_battleWindow.selectBattleChara.charaStatus, 50);
+						bool flag4 = this.m_battleWindow.selectBattleChara == null;
+						if (flag4)
+						{
+							selectedSpritnite = null;
+						}
+						else
+						{
+							// Usability is checked against this skill's cost plus everything
+							// already committed, so the last pick must be affordable together with
+							// the earlier ones.
+							bool flag5 = !BattleCommon.CheckSkillUsable(this.m_battleWindow.selectBattleChara, selectedSpritnite.baseSkillId, num + this.m_totalCostEn, false, true);
+							if (flag5)
+							{
+								selectedSpritnite = null;
+							}
+						}
+						bool flag6 = selectedSpritnite != null;
+						if (flag6)
+						{
+							// The item is redrawn before the total grows, so it shows the picked
+							// state at once.
+							this.m_selectedSpritniteList.Add(selectedSpritnite);
+							component.UpdateItem(component.nowItemIndex);
+							this.m_totalCostEn += num;
+							bool flag7 = this.m_selectedSpritniteList.Count >= this.skillSelectNum;
+							if (flag7)
+							{
+								string mixSkillId = this.CheckMixSkill();
+								// When the selection is full, the action is built and targeting
+								// starts; mixSkillId may be null when no recipe matches.
+								this.m_originalCommandWindow.originalCommandActionParam = new OriginalCommand05ActionParam(this.m_selectedSpritniteList, mixSkillId);
+								this.m_battleWindow.ChangeBattleUiState(UiBattleWindow.BattleUiState.SelectTarget);
+							}
+							else
+							{
+								SingletonMonoBehaviour<SoundManager>.instance.PlaySe(0);
+							}
+						}
+					}
+				}
+			}
+		}
+
+		[SerializeField]
+		[Header("UiBattleOriginalCommand05Window")]
+		private UiBattleOriginalCommandWindow m_originalCommandWindow;
+
+		[SerializeField]
+		private UiSelectableController m_btnCancel;
+
+		[SerializeField]
+		private UiInfiniteScrollItemBase m_scrollItemBase;
+
+		[SerializeField]
+		private Text m_scrollItemCaptionMp;
+
+		[SerializeField]
+		private Text m_scrollItemCaptionEn;
+
+		[SerializeField]
+		private Text m_scrollItemCaptionCt;
+
+		[SerializeField]
+		private Text m_scrollItemCaptionItemNum;
+
+		private int m_totalCostEn = 0;
+
+		private float m_lastNormalizedPosition;
+
+		private BattleSpritniteParameter m_lastSelectSpritnite = null;
+
+		private List<BattleSpritniteParameter> m_selectedSpritniteList = new List<BattleSpritniteParameter>();
+	}
+}

@@ -1,0 +1,240 @@
+using UnityEngine;
+
+namespace Garveto
+{
+	/// <summary>
+	/// Gallery page listing one character's special commands. Moving the selection off an entry
+	/// marks it as viewed and shows that command's description and detail.
+	/// </summary>
+	public class UiRecordWindowOriginalCommand : UiBaseWindow
+	{
+		[SerializeField]
+		private UiInfiniteScrollItemBase m_scrollItemBase;
+
+		[SerializeField]
+		private UiRecordWindow m_uiRecordWindow;
+
+		[SerializeField]
+		private UiAutoScrollToSelectedItem m_uiAutoScrollToSelectedItem;
+
+		private System.Collections.Generic.List<UiRecordWindow.OriginalCommandInfo> m_originalCommandInfoList = new System.Collections.Generic.List<UiRecordWindow.OriginalCommandInfo>();
+
+		private System.Action m_onClose;
+
+		private string m_selectingId;
+
+		private int m_selectedIndex = -1;
+
+		public override bool showing
+		{
+			get
+			{
+				return ((Component)this).gameObject.activeSelf;
+			}
+		}
+
+		public System.Collections.Generic.List<UiRecordWindow.OriginalCommandInfo> originalCommandInfoList
+		{
+			get
+			{
+				return m_originalCommandInfoList;
+			}
+		}
+
+		protected override void Awake()
+		{
+			base.Awake();
+			((UiBaseWindow)this).SetActive(false);
+			((UiBaseWindow)this).SetScrollItemClickUiAction((System.Action<UiSelectableController>)OnBtnListItemClicked);
+		}
+
+		protected override void Update()
+		{
+			// Captured before base.Update so the paging input below only acts on frames where the
+			// base class did not already move the selection.
+			UiSelectableController uiSelectableController = ((UiBaseWindow)this).selectingUi;
+			base.Update();
+			if ((Object)((UiBaseWindow)this).selectingUi != (Object)null)
+			{
+				UiRecordOriginalCommandListItem uiRecordOriginalCommandListItem = ((UiBaseWindow)this).selectingUi.m_parentScrollItem as UiRecordOriginalCommandListItem;
+				if ((Object)uiRecordOriginalCommandListItem != (Object)null)
+				{
+					// The list item's index is also the index into m_originalCommandInfoList,
+					// because the scroll view was initialized with that list's count.
+					string id = m_originalCommandInfoList[uiRecordOriginalCommandListItem.index].m_id;
+					// The description is rebuilt only when the selected id changes, not on every
+					// frame.
+					if (id != m_selectingId)
+					{
+						m_selectingId = id;
+						UpdateDescription();
+					}
+				}
+			}
+			// The wrap-around and paging below need at least two entries. With one entry every
+			// jump would land on the same item.
+			if ((Object)uiSelectableController == (Object)((UiBaseWindow)this).selectingUi && m_originalCommandInfoList.Count > 1)
+			{
+				// Pressing down on the current item jumps to the first entry and pressing up jumps
+				// to the last, so the selection wraps around the list.
+				if (((UiBaseWindow)this).inputDown)
+				{
+					((UiBaseWindow)this).m_infiniteScrollView.Scroll(0, true);
+					UiRecordOriginalCommandListItem uiRecordOriginalCommandListItem2 = ((UiBaseWindow)this).m_infiniteScrollView.GetScrollItem(0) as UiRecordOriginalCommandListItem;
+					if ((Object)uiRecordOriginalCommandListItem2 != (Object)null)
+					{
+						((UiBaseWindow)this).SetSelectUi(uiRecordOriginalCommandListItem2.m_selectUis[0], true);
+					}
+				}
+				else if (((UiBaseWindow)this).inputUp)
+				{
+					int num = m_originalCommandInfoList.Count - 1;
+					((UiBaseWindow)this).m_infiniteScrollView.Scroll(num, true);
+					UiRecordOriginalCommandListItem uiRecordOriginalCommandListItem3 = ((UiBaseWindow)this).m_infiniteScrollView.GetScrollItem(num) as UiRecordOriginalCommandListItem;
+					if ((Object)uiRecordOriginalCommandListItem3 != (Object)null)
+					{
+						((UiBaseWindow)this).SetSelectUi(uiRecordOriginalCommandListItem3.m_selectUis[0], true);
+					}
+				}
+				if (((UiBaseWindow)this).inputR2 || ((UiBaseWindow)this).repeatR2)
+				{
+					// Pages forward by one visible screen and clamps to the last item. For
+					// example, index 8 with 5 shown and 10 items gives min(13, 9) = 9.
+					int num2 = ((UiBaseWindow)this).selectingUi.m_parentScrollItem.index;
+					num2 += ((UiBaseWindow)this).m_infiniteScrollView.displayItemNum;
+					num2 = Mathf.Min(num2, ((UiBaseWindow)this).m_infiniteScrollView.itemMaxCount - 1);
+					((UiBaseWindow)this).m_infiniteScrollView.Scroll(num2, true);
+					((UiBaseWindow)this).SetSelectUi(((UiBaseWindow)this).m_infiniteScrollView.GetScrollItem(num2).m_selectUis[0], true);
+					m_uiAutoScrollToSelectedItem.ForceSetScrollToSelected();
+				}
+				else if (((UiBaseWindow)this).inputL2 || ((UiBaseWindow)this).repeatL2)
+				{
+					// Pages back by one screen and clamps at 0. For example, index 3 with 5 shown
+					// gives 0.
+					int num3 = ((UiBaseWindow)this).selectingUi.m_parentScrollItem.index;
+					num3 -= ((UiBaseWindow)this).m_infiniteScrollView.displayItemNum;
+					num3 = Mathf.Max(num3, 0);
+					((UiBaseWindow)this).m_infiniteScrollView.Scroll(num3, true);
+					((UiBaseWindow)this).SetSelectUi(((UiBaseWindow)this).m_infiniteScrollView.GetScrollItem(num3).m_selectUis[0], true);
+					m_uiAutoScrollToSelectedItem.ForceSetScrollToSelected();
+				}
+			}
+			// The previous entry is marked as viewed once the selection leaves it, either to
+			// another entry or to nothing. An entry counts as viewed only after the cursor has
+			// left it.
+			if ((Object)((UiBaseWindow)this).selectingUi == (Object)null || m_selectedIndex != ((UiBaseWindow)this).selectingUi.m_parentScrollItem.index)
+			{
+				UpdateBrowsed();
+			}
+			// m_selectedIndex remembers this frame's selection so the next frame can detect that
+			// it changed. It is -1 when nothing is selected.
+			m_selectedIndex = (((UiBaseWindow)this).selectingUi ? ((UiBaseWindow)this).selectingUi.m_parentScrollItem.index : (-1));
+		}
+
+		private void OnBtnListItemClicked(UiSelectableController clickedUi)
+		{
+			UiRecordCharacterListItem uiRecordCharacterListItem = clickedUi.m_parentScrollItem as UiRecordCharacterListItem;
+			if ((Object)uiRecordCharacterListItem == (Object)null)
+			{
+				return;
+			}
+		}
+
+		/// <summary>
+		/// Does nothing while already shown. A character with no entries still opens, with an empty
+		/// list and no selection.
+		/// </summary>
+		public void Open(string characterId, System.Action onClose = null)
+		{
+			if (!showing)
+			{
+				EnableUpdateEvent();
+				originalCommandInfoList.Clear();
+				if (m_uiRecordWindow.originalCommandInfoDic.ContainsKey(characterId))
+				{
+					originalCommandInfoList.AddRange((System.Collections.Generic.IEnumerable<UiRecordWindow.OriginalCommandInfo>)m_uiRecordWindow.originalCommandInfoDic[characterId]);
+				}
+				((UiBaseWindow)this).SetActive(true);
+				InitializeScrollView();
+				// m_selectedIndex and m_selectingId are reset after InitializeScrollView has
+				// picked the first item, so the next Update treats that item as newly selected.
+				m_selectedIndex = -1;
+				m_selectingId = string.Empty;
+				UpdateDescription();
+				m_onClose = onClose;
+			}
+		}
+
+		public void Close(bool isCallOnActive = true)
+		{
+			if (showing)
+			{
+				// The entry selected at close time is marked as viewed before the list is cleared.
+				// Clearing first would make UpdateBrowsed find the index out of range.
+				UpdateBrowsed();
+				DisableUpdateEvent();
+				originalCommandInfoList.Clear();
+				((UiBaseWindow)this).SetActive(false);
+				if (isCallOnActive)
+				{
+					OtherExtension.Call(m_onClose);
+				}
+				m_onClose = null;
+			}
+		}
+
+		private void SetActiveScrollView(bool isActive)
+		{
+			((Component)((UiBaseWindow)this).m_scrollRect).gameObject.SetActive(isActive);
+		}
+
+		private void InitializeScrollView()
+		{
+			SetActiveScrollView(true);
+			((UiBaseWindow)this).m_infiniteScrollView.Initialize(originalCommandInfoList.Count);
+			if (originalCommandInfoList.Count > 0)
+			{
+				((UiBaseWindow)this).SetSelectUi(((UiBaseWindow)this).m_infiniteScrollView.m_scrollItemList[0].m_selectUis[0], false);
+			}
+			else
+			{
+				((UiBaseWindow)this).SetSelectUi(null, false);
+			}
+		}
+
+		private void UpdateDescription()
+		{
+			if (OtherExtension.IsNullOrEmpty(m_selectingId))
+			{
+				m_uiRecordWindow.CloseDetail();
+			}
+			else
+			{
+				m_uiRecordWindow.OpenDescription(m_selectingId, false);
+				m_uiRecordWindow.OpenDetail(m_selectingId);
+			}
+		}
+
+		private void UpdateBrowsed()
+		{
+			// Does nothing when there is no selection, or when the stored index no longer fits the
+			// list, for example after it was cleared.
+			if (m_selectedIndex < 0 || originalCommandInfoList.Count <= m_selectedIndex)
+			{
+				return;
+			}
+			if (!originalCommandInfoList[m_selectedIndex].m_isBrowsed)
+			{
+				SingletonMonoBehaviour<SaveDataManager>.instance.SetRecordBrowsed(originalCommandInfoList[m_selectedIndex].m_id);
+				// Writes into the shared dictionary by the same index. This assumes the local list
+				// keeps the dictionary's order and entries for this character.
+				m_uiRecordWindow.originalCommandInfoDic[originalCommandInfoList[m_selectedIndex].m_characterId][m_selectedIndex].m_isBrowsed = true;
+				UiRecordOriginalCommandListItem uiRecordOriginalCommandListItem = ((UiBaseWindow)this).m_infiniteScrollView.GetScrollItem(m_selectedIndex) as UiRecordOriginalCommandListItem;
+				if ((Object)uiRecordOriginalCommandListItem != (Object)null)
+				{
+					uiRecordOriginalCommandListItem.UpdateItem(m_selectedIndex);
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace Garveto
+{
+	/// <summary>
+	/// Holds no members.
+	/// </summary>
+	public class se_event_01
+	{
+	}
+}
