@@ -1,5 +1,5 @@
 using System;
-using ExcelDefine;
+using static Garveto.ExcelDefine;
 using UnityEngine;
 
 namespace Garveto { 

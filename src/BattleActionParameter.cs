@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using ExcelDefine;
+using static Garveto.ExcelDefine;
 
 namespace Garveto
 {

@@ -1,18 +1,9 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using FieldDefineInfo;
-using SettingInfo;
-using TransitionInfo;
-using MagnusGate;
-using Core.PlayerSessionData;
-using AssetInfo;
 using Action = System.Action;
 using System.Linq;
 using UnityEngine.UI;
-using Core.Store.Onetime;
-using Core.FieldInfo;
-using Defines;
 
 namespace Garveto
 {

@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Wizard;
 using System.Linq;
-using ExcelDefine;
+using static Garveto.ExcelDefine;
 
 namespace Garveto
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using ExcelDefine;
+using static Garveto.ExcelDefine;
 
 namespace Garveto
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Wizard.SapphireSetsuna.GameMaster;
-using Wizard.SapphireSetsuna.GameMaster.ExcelData;
 
 namespace Garveto
 {

@@ -1,11 +1,7 @@
 using System;
-using Contents.GameCore;
 
 using UnityEngine;
 using UnityEngine.UI;
-using Contents.RisaRobo;
-using Contents.iM84;
-using Contents.Battle;
 using System.Collections.Generic;
 
 namespace Garveto

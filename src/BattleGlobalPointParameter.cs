@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using ExcelDefine;
+using static Garveto.ExcelDefine;
 using UnityEngine;
 
 namespace Garveto

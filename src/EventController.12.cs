@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ExcelDefine;
+using static Garveto.ExcelDefine;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,8 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using NLua;
 using System.Collections;
-using ExcelDefine;
-using Constants;
+using static Garveto.ExcelDefine;
 
 namespace Garveto
 {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using NLua;
 using UnityEngine;
 using UnityEngine.UI;
-using ExcelDefine;
+using static Garveto.ExcelDefine;
 
 namespace Garveto
 {

@@ -5,12 +5,6 @@ using System.Reflection;
 using UnityEngine;
 using NLua;
 
-using Master;
-using Gfw;
-using Debug = Gfw.ExDebug;
-using View;
-using View.Effect;
-using View.Particle;
 
 namespace Garveto
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using ExcelDefine;
+using static Garveto.ExcelDefine;
 
 namespace Garveto {
 /// <summary>

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using ExcelDefine;
+using static Garveto.ExcelDefine;
 using System.Collections.Generic;
 
 namespace Garveto {

@@ -1,4 +1,4 @@
-using ExcelDefine;
+using static Garveto.ExcelDefine;
 using UnityEngine;
 using UnityEngine.AI;
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using ExcelDefine;
+using static Garveto.ExcelDefine;
 
 namespace Garveto
 {

@@ -1,4 +1,3 @@
-using Garveto.ClassLibrary;
 
 namespace Garveto
 {

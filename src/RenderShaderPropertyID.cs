@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
-using GarvetoUtility;
 
-using Mikan;
 
 
 namespace Garveto

@@ -2,9 +2,7 @@ using UnityEngine;
 using UnityEngine.Rendering;
 using System.Collections.Generic;
 using System;
-using GarvetoUtility;
 
-using Mikan;
 
 namespace Garveto
 {

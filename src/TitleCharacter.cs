@@ -1,9 +1,6 @@
 using System;
 using UnityEngine;
-using Attacher;
-using ExcelDefine;
-using Fbx;
-using Message;
+using static Garveto.ExcelDefine;
 
 namespace Garveto
 {

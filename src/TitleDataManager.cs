@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using ExcelDefine;
+using static Garveto.ExcelDefine;
 
 namespace Garveto
 {

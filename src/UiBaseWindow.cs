@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Daybreak;
-using Daybreak.Extension;
-using DaybreakApp.ProjectUtility;
-using DaybreakApp.ProjectUtility.Extension;
 
 namespace Garveto
 {

@@ -2,9 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Attacher;
-using ExcelDefine;
-using Message;
+using static Garveto.ExcelDefine;
 
 namespace Garveto
 {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using ExcelDefine;
+using static Garveto.ExcelDefine;
 
 namespace Garveto
 {

@@ -1,4 +1,4 @@
-using ExcelDefine;
+using static Garveto.ExcelDefine;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

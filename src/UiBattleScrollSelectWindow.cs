@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
-using ExcelDefine;
+using static Garveto.ExcelDefine;
 
 namespace Garveto
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ExcelDefine;
+using static Garveto.ExcelDefine;
 
 namespace Garveto
 {

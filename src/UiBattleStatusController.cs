@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using ExcelDefine;
+using static Garveto.ExcelDefine;
 
 namespace Garveto
 {

@@ -1,5 +1,3 @@
-using Daybreak.Extension;
-using DaybreakApp.ProjectUtility.Extension;
 using UnityEngine;
 
 namespace Garveto

@@ -1,5 +1,5 @@
 using System.Collections;
-using ExcelDefine;
+using static Garveto.ExcelDefine;
 using Garveto;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using UnityEngine;
-using Character;
-using ExcelDefine;
+using static Garveto.ExcelDefine;
 
 namespace Garveto
 {

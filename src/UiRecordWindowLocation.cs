@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using ExcelDefine;
+using static Garveto.ExcelDefine;
 
 namespace Garveto
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Garveto;
-using Garveto.Sound;
 using UnityEngine.SceneManagement;
 
 
