@@ -1,0 +1,76 @@
+// Stand-in for the Unity engine's colliders: shapes kept, with the box in the world that holds
+// each, for the simple queries of Physics; no simulation.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Collider : Component
+	{
+		internal static readonly List<Collider> s_colliders = new List<Collider>();
+
+		public Collider()
+		{
+			s_colliders.Add(this);
+		}
+
+		public bool enabled { get; set; } = true;
+		public bool isTrigger { get; set; }
+
+		// The shape's box in the object's own space.
+		internal virtual Bounds LocalBounds
+		{
+			get { return new Bounds(Vector3.zero, Vector3.zero); }
+		}
+
+		internal Bounds WorldBounds
+		{
+			get { return Renderer.ToWorld(transform, LocalBounds); }
+		}
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; } = Vector3.one;
+
+		internal override Bounds LocalBounds
+		{
+			get { return new Bounds(center, size); }
+		}
+	}
+
+	public class SphereCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public float radius { get; set; } = 0.5f;
+
+		internal override Bounds LocalBounds
+		{
+			get { return new Bounds(center, Vector3.one * (radius * 2f)); }
+		}
+	}
+
+	public class CapsuleCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public float radius { get; set; } = 0.5f;
+		public float height { get; set; } = 2f;
+
+		// The axis of the capsule: 0 is x, 1 is y, 2 is z.
+		public int direction { get; set; } = 1;
+
+		internal override Bounds LocalBounds
+		{
+			get
+			{
+				Vector3 size = Vector3.one * (radius * 2f);
+				size[direction] = Mathf.Max(height, radius * 2f);
+				return new Bounds(center, size);
+			}
+		}
+	}
+
+	public class Collider2D : Behaviour
+	{
+	}
+}

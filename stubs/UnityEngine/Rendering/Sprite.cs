@@ -1,0 +1,9 @@
+// Stand-in for the Unity engine's Sprite: a rectangle of a texture; nothing is drawn.
+namespace UnityEngine
+{
+	public class Sprite : Object
+	{
+		public Rect rect { get; set; }
+		public Texture2D texture { get; set; }
+	}
+}
