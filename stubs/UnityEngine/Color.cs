@@ -1,0 +1,76 @@
+// Stand-in for the Unity engine's Color: RGBA in floats, with the real maths.
+using System;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public struct Color : IEquatable<Color>
+	{
+		public float r;
+		public float g;
+		public float b;
+		public float a;
+
+		public Color(float r, float g, float b, float a)
+		{
+			this.r = r;
+			this.g = g;
+			this.b = b;
+			this.a = a;
+		}
+
+		public Color(float r, float g, float b) : this(r, g, b, 1f)
+		{
+		}
+
+		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
+
+		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
+
+		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
+
+		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
+
+		public static Color grey { get { return gray; } }
+
+		public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
+
+		public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
+
+		public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
+
+		public static Color Lerp(Color a, Color b, float t)
+		{
+			t = Mathf.Clamp01(t);
+			return a + (b - a) * t;
+		}
+
+		public static Color operator +(Color a, Color b) { return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a); }
+
+		public static Color operator -(Color a, Color b) { return new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a); }
+
+		public static Color operator *(Color a, Color b) { return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a); }
+
+		public static Color operator *(Color a, float t) { return new Color(a.r * t, a.g * t, a.b * t, a.a * t); }
+
+		public static Color operator *(float t, Color a) { return a * t; }
+
+		public static Color operator /(Color a, float t) { return new Color(a.r / t, a.g / t, a.b / t, a.a / t); }
+
+		public static bool operator ==(Color a, Color b) { return (Vector4)a == (Vector4)b; }
+
+		public static bool operator !=(Color a, Color b) { return !(a == b); }
+
+		public static implicit operator Vector4(Color c) { return new Vector4(c.r, c.g, c.b, c.a); }
+
+		public static implicit operator Color(Vector4 v) { return new Color(v.x, v.y, v.z, v.w); }
+
+		public bool Equals(Color other) { return r == other.r && g == other.g && b == other.b && a == other.a; }
+
+		public override bool Equals(object other) { return other is Color c && Equals(c); }
+
+		public override int GetHashCode() { return HashCode.Combine(r, g, b, a); }
+
+		public override string ToString() { return $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})"; }
+	}
+}
