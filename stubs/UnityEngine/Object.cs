@@ -84,7 +84,7 @@ namespace UnityEngine
 			GameObject clone = CloneTree(source, null, map);
 			foreach (KeyValuePair<object, object> pair in map.ToList())
 			{
-				if (pair.Key is Component from && !(from is Transform))
+				if (pair.Key is Component from)
 				{
 					CopySerializedFields(from, pair.Value, map);
 				}
@@ -92,13 +92,17 @@ namespace UnityEngine
 			clone.name = source.name + "(Clone)";
 			clone.transform.SetPositionAndRotation(source.transform.position, source.transform.rotation);
 			clone.transform.localScale = source.transform.localScale;
-			clone.Activate(true);
+			clone.RefreshTree();
 			return (T)map[original];
 		}
 
 		static GameObject CloneTree(GameObject source, Transform parent, Dictionary<object, object> map)
 		{
-			var clone = new GameObject(source.name, false);
+			var clone = new GameObject(source.name);
+			if (source.transform.GetType() != typeof(Transform))
+			{
+				clone.AddComponent(source.transform.GetType());
+			}
 			clone.m_activeSelf = source.activeSelf;
 			clone.tag = source.tag;
 			clone.layer = source.layer;
@@ -113,6 +117,10 @@ namespace UnityEngine
 			{
 				Component copy = (Component)CreateUninitialized(component.GetType());
 				clone.Attach(copy);
+				if (copy is Behaviour behaviour)
+				{
+					behaviour.m_enabled = ((Behaviour)component).m_enabled;
+				}
 				map[component] = copy;
 			}
 			foreach (Transform child in source.transform)
@@ -127,13 +135,15 @@ namespace UnityEngine
 			return Activator.CreateInstance(type, true);
 		}
 
+		// The fields the engine saves: public or [SerializeField] ones; of a Transform's subclass, all its own.
 		static IEnumerable<FieldInfo> SerializedFields(Type type)
 		{
-			for (; type != null && type != typeof(Object) && type != typeof(object); type = type.BaseType)
+			bool all = type.IsSubclassOf(typeof(Transform));
+			for (; type != typeof(Transform) && type != typeof(Object) && type != typeof(object); type = type.BaseType)
 			{
 				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if ((field.IsPublic || field.IsDefined(typeof(SerializeField))) && !field.IsNotSerialized && !field.IsInitOnly)
+					if ((all || field.IsPublic || field.IsDefined(typeof(SerializeField))) && !field.IsDefined(typeof(NonSerializedAttribute)) && !field.IsInitOnly)
 					{
 						yield return field;
 					}
@@ -177,7 +187,7 @@ namespace UnityEngine
 				}
 				return copy;
 			}
-			if (value.GetType().IsSerializable && !(value is Delegate))
+			if (value.GetType().IsDefined(typeof(SerializableAttribute)) && !(value is Delegate))
 			{
 				object copy = CreateUninitialized(value.GetType());
 				CopySerializedFields(value, copy, map);
