@@ -45,6 +45,7 @@ namespace UnityEngine
 			Time.NextFrame(FrameTime);
 			AsyncOperation.UpdatePending();
 			Send("FixedUpdate", b => b.m_started);
+			Physics.UpdateTriggers();
 			Resume(FramePhase.FixedUpdate);
 			List<MonoBehaviour> starting;
 			while ((starting = MonoBehaviour.s_awoken.Where(b => !b.m_started && b.m_enabledCalled).ToList()).Count > 0)
@@ -57,6 +58,8 @@ namespace UnityEngine
 			}
 			Send("Update", b => b.m_started);
 			Resume(FramePhase.Update);
+			Animator.UpdateAll();
+			AI.NavMeshAgent.UpdateAll();
 			Send("LateUpdate", b => b.m_started);
 			foreach (var entry in s_destroyQueue.Where(e => e.time <= Time.time).ToList())
 			{

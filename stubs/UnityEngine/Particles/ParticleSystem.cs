@@ -113,6 +113,13 @@ namespace UnityEngine
 		{
 			public float constant { get; set; }
 
+			// The upper constant, which is the constant of a constant curve.
+			public float constantMax
+			{
+				get { return constant; }
+				set { constant = value; }
+			}
+
 			public static implicit operator MinMaxCurve(float constant)
 			{
 				return new MinMaxCurve { constant = constant };

@@ -1,9 +1,63 @@
-// Stand-in for the Unity engine's Physics queries: rays and swept spheres are tested against the
-// boxes that hold the live colliders.
+// Stand-in for the Unity engine's physics: rays and swept spheres are tested against the boxes
+// that hold the live colliders, and trigger messages are sent when those boxes meet; nothing moves.
+using System.Collections.Generic;
+using System.Linq;
+
 namespace UnityEngine
 {
 	public static class Physics
 	{
+		static HashSet<(Collider, Collider)> s_touching = new HashSet<(Collider, Collider)>();
+
+		// Called once a frame, after FixedUpdate: a trigger meets another collider when one of the
+		// two has a Rigidbody, and both objects hear OnTriggerEnter, OnTriggerStay and OnTriggerExit.
+		internal static void UpdateTriggers()
+		{
+			Collider.s_colliders.RemoveAll(c => c == null);
+			Collider[] live = Collider.s_colliders.Where(c => c.enabled && c.gameObject.activeInHierarchy).ToArray();
+			var touching = new HashSet<(Collider, Collider)>();
+			for (int i = 0; i < live.Length; i++)
+			{
+				for (int j = i + 1; j < live.Length; j++)
+				{
+					Collider a = live[i], b = live[j];
+					Rigidbody bodyA = a.GetComponentInParent<Rigidbody>(), bodyB = b.GetComponentInParent<Rigidbody>();
+					if ((a.isTrigger || b.isTrigger) && (bodyA != null || bodyB != null) && bodyA != bodyB && a.WorldBounds.Intersects(b.WorldBounds))
+					{
+						touching.Add((a, b));
+					}
+				}
+			}
+			foreach ((Collider a, Collider b) in touching)
+			{
+				Notify(s_touching.Contains((a, b)) ? "OnTriggerStay" : "OnTriggerEnter", a, b);
+			}
+			foreach ((Collider a, Collider b) in s_touching.Except(touching).Where(pair => pair.Item1 != null && pair.Item2 != null))
+			{
+				Notify("OnTriggerExit", a, b);
+			}
+			s_touching = touching;
+		}
+
+		static void Notify(string message, Collider a, Collider b)
+		{
+			foreach ((Collider self, Collider other) in new[] { (a, b), (b, a) })
+			{
+				var targets = new HashSet<GameObject> { self.gameObject };
+				Rigidbody body = self.GetComponentInParent<Rigidbody>();
+				if (body != null)
+				{
+					targets.Add(body.gameObject);
+				}
+				foreach (MonoBehaviour behaviour in targets.SelectMany(target => target.GetComponents<MonoBehaviour>()))
+				{
+					if (behaviour != null)
+					{
+						behaviour.SendMessage(message, other);
+					}
+				}
+			}
+		}
 		public static int RaycastNonAlloc(Vector3 origin, Vector3 direction, RaycastHit[] results, float maxDistance, int layerMask)
 		{
 			return Cast(origin, 0f, direction, results, maxDistance, layerMask);

@@ -12,6 +12,11 @@ namespace UnityEngine
 		readonly Dictionary<string, string> m_tags = new Dictionary<string, string>();
 		int m_renderQueue = -1;
 
+		// A blank placeholder, as an asset of missing art is loaded.
+		Material()
+		{
+		}
+
 		public Material(Shader shader)
 		{
 			this.shader = shader;

@@ -4,6 +4,11 @@ namespace UnityEngine
 {
 	public class RenderTexture : Texture
 	{
+		// A blank placeholder, as an asset of missing art is loaded.
+		RenderTexture()
+		{
+		}
+
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format = RenderTextureFormat.ARGB32)
 		{
 			this.width = width;

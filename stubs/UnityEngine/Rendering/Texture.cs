@@ -18,7 +18,12 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		static Texture2D s_blackTexture;
-		readonly Color[] m_pixels;
+		readonly Color[] m_pixels = new Color[0];
+
+		// A blank placeholder, as an asset of missing art is loaded.
+		Texture2D()
+		{
+		}
 
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear = false)
 		{
@@ -128,6 +133,11 @@ namespace UnityEngine
 
 	public class Cubemap : Texture
 	{
+		// A blank placeholder, as an asset of missing art is loaded.
+		Cubemap()
+		{
+		}
+
 		public Cubemap(int width, TextureFormat textureFormat, bool mipChain)
 		{
 			this.width = width;
