@@ -136,7 +136,7 @@ namespace Garveto
 				{
 					animCtrl.Play(AnimatorStateName.CharacterPlayer.f_runLoop);
 				}
-				transMoveCtrl.MoveToPos(6, randomPos.x, randomPos.y, onComplete:() =>
+				transMoveCtrl.MoveToPos(6, randomPos.x, randomPos.y, onFinish:() =>
 				{
 					animCtrl.Play(AnimatorStateName.CharacterPlayer.f_idleLoop);
 				});
@@ -160,25 +160,25 @@ namespace Garveto
 			{
 				animCtrl.Play(AnimatorStateName.CharacterPlayer.f_runLoop);
 			}
-			// Each leg waits for its onComplete to clear the flag. The flag must be set back to
+			// Each leg waits for its onFinish to clear the flag. The flag must be set back to
 			// true before the next call, or the wait would pass at once.
 			var wait = true;
-			transMoveCtrl.MoveToPos(6, 0, -5, onComplete:() => { wait = false; });
+			transMoveCtrl.MoveToPos(6, 0, -5, onFinish:() => { wait = false; });
 			yield return new WaitWhile(() => wait);
 			wait = true;
-			transMoveCtrl.MoveToPos(6, new Vector3(0, 0, 5), new Vector3(2.5f, 0, 0), null, onComplete:() => { wait = false; });
+			transMoveCtrl.MoveToPos(6, new Vector3(0, 0, 5), new Vector3(2.5f, 0, 0), null, onFinish:() => { wait = false; });
 			yield return new WaitWhile(() => wait);
 			wait = true;
-			transMoveCtrl.MoveToPos(6, new Vector3(0, 0, -5), new Vector3(-2.5f, 0, 0), null, onComplete:() => { wait = false; });
+			transMoveCtrl.MoveToPos(6, new Vector3(0, 0, -5), new Vector3(-2.5f, 0, 0), null, onFinish:() => { wait = false; });
 			yield return new WaitWhile(() => wait);
 			wait = true;
-			transMoveCtrl.MoveToPos(6, 0, -10, onComplete:() => { wait = false; });
+			transMoveCtrl.MoveToPos(6, 0, -10, onFinish:() => { wait = false; });
 			yield return new WaitWhile(() => wait);
 			wait = true;
-			transMoveCtrl.MoveToPos(6, new Vector3(0, 0, 10), new Vector3(5, 0, -3), new Vector3(5, 0, 3), onComplete:() => { wait = false; });
+			transMoveCtrl.MoveToPos(6, new Vector3(0, 0, 10), new Vector3(5, 0, -3), new Vector3(5, 0, 3), onFinish:() => { wait = false; });
 			yield return new WaitWhile(() => wait);
 			wait = true;
-			transMoveCtrl.MoveToPos(6, new Vector3(0, 0, -10), new Vector3(-5, 0, 3), new Vector3(-5, 0, -3), onComplete:() => { wait = false; });
+			transMoveCtrl.MoveToPos(6, new Vector3(0, 0, -10), new Vector3(-5, 0, 3), new Vector3(-5, 0, -3), onFinish:() => { wait = false; });
 			yield return new WaitWhile(() => wait);
 
 			// Return to idle only after all six legs have finished.
