@@ -12,7 +12,7 @@ namespace Garveto
     public static partial class BattleCommon
     {
         /// <summary>当たり判定用レイヤーマスク</summary>
-        public static readonly int LAYER_MASK_BATTLE_COLLISION = LayerMask.GetMask(new string[] { Util.LayerName.BattleCollision });
+        public static readonly int LAYER_MASK_BATTLE_COLLISION = LayerMask.GetMask(new string[] { LayerName.BattleCollision });
         /// <summary>メモリ圧縮のタイミング</summary>
         public const int MEMORY_RELEASE_TURN_UNLOAD_UNUSED_ASSETS = 25;
         /// <summary>メモリ開放のタイミング</summary>

@@ -783,7 +783,7 @@ namespace Garveto
             MstConversationTextData.Param param = SingletonMonoBehaviour<MasterDataManager>.instance.GetConversationTextData(id);
             if(param == null) {
 				if(errorLog > 0) {
-					Tutorial.Assert(false, "ミエテルキー：個別会話情報がありません [CharacterId,ConversationTextId]["+id+"]");
+					Debug.Assert(false, "ミエテルキー：個別会話情報がありません [CharacterId,ConversationTextId]["+id+"]");
 				}
                 return null;
             }

@@ -230,7 +230,7 @@ public class FieldEnemyBehaviour : FieldCharacterBehaviour
 		int activeState = GameStateManager.instance.GetActiveState();
 		// Wandering runs in every game state; only the encounter timer below is limited to the
 		// field state.
-		if(activeState != (int)GameStateMain.eState.FIELD)
+		if(activeState != MainSceneState.STATE_FIELD)
 		{
 			// フィールド中以外の処理.
 		}

@@ -106,16 +106,16 @@ namespace Garveto
         void Update()
         {
             GameStateManager gsMgr = SingletonMonoBehaviour<GameStateManager>.instance;
-            byte activeState = gsMgr.GetActiveState();
+            int activeState = gsMgr.GetActiveState();
             // Only the Field and Boost states drive per-frame party logic. Walking recovery and
             // slip damage run in Field only.
             switch (activeState)
             {
-                case (byte)GameState.State.Field:
+                case MainSceneState.STATE_FIELD:
                     UpdateField();
                     break;
 
-                case (byte)GameState.State.Boost:
+                case MainSceneState.STATE_BOOST:
                     UpdateBoost();
                     break;
             }

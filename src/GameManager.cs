@@ -1251,7 +1251,7 @@ namespace Garveto {
                 SingletonMonoBehaviour<MainCameraManager>.instance.SetAutoShake(param.m_autoShakeTime, param.m_autoShakeAmplitude);
             }
             if (!param.m_fogParameterName.IsNullOrEmpty()) {
-                StartCoroutine(RenderUtility.BlendFogSubParameterCoroutine(0, param.m_fogParameterName));
+                StartCoroutine(RenderUtility.BlendFogSubParameterCoroutine(0, param.m_fogParameterName, 1f));
             }
             // Active floor data is published last, after the camera, ground and fog have been
             // applied.

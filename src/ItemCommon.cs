@@ -439,7 +439,7 @@ namespace Garveto
 			}
 			// The item is removed only after the skill actually took effect. If the skill fails,
 			// nothing is consumed.
-			if (BattleCommon.UseHealOrRemoveDebuffSkillAtField(skillParam, playerParameter, targetParameter) == false)
+			if (BattleCommon.UseHealOrRemoveDebuffSkillAtField(skillParam, playerParameter, targetParameter, null) == false)
 			{
 				return false;
 			}
@@ -553,8 +553,8 @@ namespace Garveto
 				return false;
 
 			ExcelDefine.SkillUsablePlace usablePlace = (ExcelDefine.SkillUsablePlace)skillParam.m_usablePlace;
-			GameState state = GameStateManager.instance.GetActiveState();
-			if (state == GameState.Field)
+			int state = GameStateManager.instance.GetActiveState();
+			if (state == MainSceneState.STATE_FIELD)
 			{
 				if ((usablePlace == ExcelDefine.SkillUsablePlace.All) || (usablePlace == ExcelDefine.SkillUsablePlace.Field))
 					return true;
@@ -562,7 +562,7 @@ namespace Garveto
 				if((usablePlace == ExcelDefine.SkillUsablePlace.Save) && GameManager.instance.IsEnableSave())
 					return true;
 			}
-			else if (state == GameState.Battle)
+			else if (state == MainSceneState.STATE_BATTLE)
 			{
 				if ((usablePlace == ExcelDefine.SkillUsablePlace.All) || (usablePlace == ExcelDefine.SkillUsablePlace.Battle))
 					return true;

@@ -51,7 +51,7 @@ namespace Garveto
           if (SingletonMonoBehaviour<UiManager>.instance.uiFadeMaskFront.fading)
             break;
           SingletonMonoBehaviour<PauseManager>.instance.Pause(PauseFlag.Menu);
-          SingletonMonoBehaviour<CoroutineManager>.instance.StartCoroutine(SingletonMonoBehaviour<UiManager>.instance.CreateTutorialWindow(m_tutorialId, false, true, (ItemIcon.TapCallback) null, true));
+          SingletonMonoBehaviour<CoroutineManager>.instance.StartCoroutine(SingletonMonoBehaviour<UiManager>.instance.CreateTutorialWindow(m_tutorialId, false, true, (System.Action) null, true));
           ++m_state;
           break;
         case 3:

@@ -63,7 +63,7 @@ namespace Garveto
 				return;
 			}
 			Vector3 position = m_targetTransform.position;
-			GlobalFieldData globalFieldData = SingletonMonoBehaviour<MasterDataManager>.instance.GetGlobalFieldData();
+			MstGlobalFieldData.Param globalFieldData = SingletonMonoBehaviour<MasterDataManager>.instance.GetGlobalFieldData();
 			float dropIconOffsetY = globalFieldData.m_dropIconOffsetY;
 			m_rectTransCtrlAccessIcon.anchoredPosition = UiCommon.GetUiPosFromWorldPos(position, (RectTransform)rectTransform.parent, uiRootCtrl.uiRootType, dropIconOffsetY);
 			// Keeps the icon inside a fixed box in UI units, so a target off screen still shows at

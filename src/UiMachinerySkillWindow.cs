@@ -11,6 +11,9 @@ namespace Garveto
         public const string TEXT_KEY_BOOST = "MNU0071";
         public const string TEXT_KEY_SCAN = "MNU0072";
 
+        // コマンド
+        private enum MenuCommand { Boost, Scan, Num }
+
         [SerializeField] private UiPauseController m_pauseCtrl;
 
         [SerializeField] private UiSelectableController m_btnBack;
@@ -83,7 +86,7 @@ namespace Garveto
             SetActive(false);
 
             //ボタンの効果音を指定
-            m_btnBack.seIdClicked = (int)DefineEnums.MolSystemSeListType.Cancel;
+            m_btnBack.seIdClicked = se_sys.CANCEL;
         }
 
         /// <summary>

@@ -179,7 +179,7 @@ namespace Garveto
             {
                 // During the tutorial a click never advances or closes the window; the text stays
                 // until Close is called.
-                if (SingletonMonoBehaviour<GameStateManager>.instance.GetActiveState() != GameState.Tutorial)
+                if (SingletonMonoBehaviour<GameStateManager>.instance.GetActiveState() != MainSceneState.STATE_ADDITIONAL_CONTENT_NOTIFY)
                 {
                     SkipMessage();
                 }

@@ -1,0 +1,155 @@
+using UnityEngine;
+
+namespace Garveto
+{
+	/// <summary>
+	/// Transform の拡張
+	/// </summary>
+	public static class TransformExtension
+	{
+		/// <summary>
+		/// 子孫から名前で探す(深さ優先、なければ null)
+		/// </summary>
+		public static Transform FindInChildren(this Transform self, string name)
+		{
+			for (int i = 0; i < self.childCount; i++)
+			{
+				Transform child = self.GetChild(i);
+				if (child.name == name)
+				{
+					return child;
+				}
+				child = child.FindInChildren(name);
+				if (child != null)
+				{
+					return child;
+				}
+			}
+			return null;
+		}
+
+		public static float DistanceXZ(this Transform self, Transform other)
+		{
+			return self.position.DistanceXZ(other.position);
+		}
+
+		public static Vector3 GetDirectionXZ(this Transform self, Transform other, bool isLocal = false)
+		{
+			return isLocal ? self.localPosition.GetDirectionXZ(other.localPosition) : self.position.GetDirectionXZ(other.position);
+		}
+
+		public static void SetPosition(this Transform self, float x, float y, float z)
+		{
+			self.position = new Vector3(x, y, z);
+		}
+
+		public static void SetPositionX(this Transform self, float x)
+		{
+			Vector3 position = self.position;
+			position.x = x;
+			self.position = position;
+		}
+
+		public static void SetPositionY(this Transform self, float y)
+		{
+			Vector3 position = self.position;
+			position.y = y;
+			self.position = position;
+		}
+
+		public static void SetPositionZ(this Transform self, float z)
+		{
+			Vector3 position = self.position;
+			position.z = z;
+			self.position = position;
+		}
+
+		public static void SetLocalPosition(this Transform self, float x, float y, float z = 0f)
+		{
+			self.localPosition = new Vector3(x, y, z);
+		}
+
+		public static void SetLocalPositionX(this Transform self, float x)
+		{
+			Vector3 position = self.localPosition;
+			position.x = x;
+			self.localPosition = position;
+		}
+
+		public static void SetLocalPositionY(this Transform self, float y)
+		{
+			Vector3 position = self.localPosition;
+			position.y = y;
+			self.localPosition = position;
+		}
+
+		public static void AddLocalPositionY(this Transform self, float y)
+		{
+			self.SetLocalPositionY(self.localPosition.y + y);
+		}
+
+		public static void SetEulerAngles(this Transform self, float x, float y, float z)
+		{
+			self.eulerAngles = new Vector3(x, y, z);
+		}
+
+		public static void SetEulerAnglesY(this Transform self, float y)
+		{
+			Vector3 angles = self.eulerAngles;
+			self.SetEulerAngles(angles.x, y, angles.z);
+		}
+
+		public static void AddEulerAnglesY(this Transform self, float y)
+		{
+			self.SetEulerAnglesY(self.eulerAngles.y + y);
+		}
+
+		public static void SetLocalEulerAngles(this Transform self, float x, float y, float z)
+		{
+			self.localEulerAngles = new Vector3(x, y, z);
+		}
+
+		public static void SetLocalEulerAnglesY(this Transform self, float y)
+		{
+			Vector3 angles = self.localEulerAngles;
+			self.SetLocalEulerAngles(angles.x, y, angles.z);
+		}
+
+		public static void SetLocalScale(this Transform self, float x, float y, float z)
+		{
+			self.localScale = new Vector3(x, y, z);
+		}
+
+		/// <summary>
+		/// 位置を原点にする(isLocal が false ならワールドの原点)
+		/// </summary>
+		public static void ResetPosition(this Transform self, bool isLocal = true)
+		{
+			if (isLocal)
+			{
+				self.localPosition = Common.VECTOR3_ZERO;
+			}
+			else
+			{
+				self.position = Common.VECTOR3_ZERO;
+			}
+		}
+
+		public static void ResetRotation(this Transform self, bool isLocal = true)
+		{
+			if (isLocal)
+			{
+				self.localRotation = Quaternion.identity;
+			}
+			else
+			{
+				self.rotation = Quaternion.identity;
+			}
+		}
+
+		public static void ResetLocalScale(this Transform self)
+		{
+			self.localScale = Common.VECTOR3_ONE;
+		}
+	}
+}
