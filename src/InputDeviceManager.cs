@@ -258,9 +258,9 @@ namespace Garveto
 			}
 
 			m_leftHorizontal = ReadAxis(InputName.LeftHorizontal, KeyMap.LeftStickLeft, KeyMap.LeftStickRight);
-			m_leftVertical = Input.GetAxisRaw(InputName.LeftVertical);
+			m_leftVertical = Input.GetAxis(InputName.LeftVertical);
 			m_rightHorizontal = ReadAxis(InputName.RightHorizontal, KeyMap.RightStickLeft, KeyMap.RightStickRight);
-			m_rightVertical = Input.GetAxisRaw(InputName.RightVertical);
+			m_rightVertical = Input.GetAxis(InputName.RightVertical);
 			ReadStick(m_leftHorizontal, m_leftVertical, m_leftStick, m_leftStickNow);
 			ReadStick(m_rightHorizontal, m_rightVertical, m_rightStick, m_rightStickNow);
 		}
@@ -271,7 +271,7 @@ namespace Garveto
 			{
 				return -1f;
 			}
-			return IsBoundKey(positiveKey) ? 1f : Input.GetAxisRaw(axisName);
+			return IsBoundKey(positiveKey) ? 1f : Input.GetAxis(axisName);
 		}
 
 		/// <summary>
