@@ -141,7 +141,7 @@ namespace UnityEngine
 
 		// Appends each instance's vertices (moved by its matrix) and the indices of its sub-mesh;
 		// a channel that some meshes lack is filled with zeros for them.
-		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
+		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes = true, bool useMatrices = true)
 		{
 			var parts = combine.Where(c => c.mesh != null).ToArray();
 			Matrix4x4 Place(CombineInstance c) => useMatrices ? c.transform : Matrix4x4.identity;
