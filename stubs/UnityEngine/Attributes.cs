@@ -17,7 +17,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public readonly Type[] m_types;
+		internal readonly Type[] m_types;
 
 		public RequireComponent(Type requiredComponent)
 		{

@@ -34,7 +34,7 @@ namespace UnityEngine
 			set { SetMinMax(min, value); }
 		}
 
-		public void SetMinMax(Vector3 min, Vector3 max)
+		void SetMinMax(Vector3 min, Vector3 max)
 		{
 			extents = (max - min) * 0.5f;
 			center = min + extents;
@@ -57,10 +57,29 @@ namespace UnityEngine
 			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
 		}
 
-		public bool Intersects(Bounds bounds)
+		// Whether the ray meets the box, and how far along it the ray enters (slab method).
+		public bool IntersectRay(Ray ray, out float distance)
 		{
-			Vector3 lo = min, hi = max, otherLo = bounds.min, otherHi = bounds.max;
-			return lo.x <= otherHi.x && hi.x >= otherLo.x && lo.y <= otherHi.y && hi.y >= otherLo.y && lo.z <= otherHi.z && hi.z >= otherLo.z;
+			float near = float.NegativeInfinity, far = float.PositiveInfinity;
+			Vector3 lo = min, hi = max;
+			for (int axis = 0; axis < 3; axis++)
+			{
+				float origin = ray.origin[axis], direction = ray.direction[axis];
+				if (Mathf.Abs(direction) < 1E-12f)
+				{
+					if (origin < lo[axis] || origin > hi[axis])
+					{
+						distance = 0f;
+						return false;
+					}
+					continue;
+				}
+				float t1 = (lo[axis] - origin) / direction, t2 = (hi[axis] - origin) / direction;
+				near = Mathf.Max(near, Mathf.Min(t1, t2));
+				far = Mathf.Min(far, Mathf.Max(t1, t2));
+			}
+			distance = near;
+			return near <= far && far >= 0f;
 		}
 
 		public override string ToString() { return $"Center: {center}, Extents: {extents}"; }

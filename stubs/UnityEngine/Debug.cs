@@ -25,7 +25,7 @@ namespace UnityEngine
 			Console.Error.WriteLine("Error: " + message);
 		}
 
-		public static void LogException(Exception exception, Object context = null)
+		internal static void LogException(Exception exception, Object context = null)
 		{
 			Console.Error.WriteLine(exception);
 		}

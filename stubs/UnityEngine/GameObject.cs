@@ -11,6 +11,7 @@ namespace UnityEngine
 		internal static readonly List<GameObject> s_all = new List<GameObject>();
 		internal readonly List<Component> m_components = new List<Component>();
 		internal bool m_activeSelf = true;
+		internal bool m_isAsset;
 		internal SceneManagement.Scene m_scene = SceneManagement.SceneManager.GetActiveScene();
 
 		public GameObject() : this("New Game Object")
@@ -45,7 +46,7 @@ namespace UnityEngine
 
 		public bool activeInHierarchy
 		{
-			get { return m_activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+			get { return m_activeSelf && !m_isAsset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
 
 		public void SetActive(bool value)
@@ -55,11 +56,6 @@ namespace UnityEngine
 				m_activeSelf = value;
 				RefreshTree();
 			}
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
 		}
 
 		internal void Attach(Component component)

@@ -16,10 +16,6 @@ namespace UnityEngine
 
 		public static float Tan(float f) { return (float)Math.Tan(f); }
 
-		public static float Acos(float f) { return (float)Math.Acos(f); }
-
-		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
-
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 
 		public static float Abs(float f) { return Math.Abs(f); }

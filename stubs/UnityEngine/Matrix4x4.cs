@@ -33,11 +33,6 @@ namespace UnityEngine
 			get { return new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f, m33 = 1f }; }
 		}
 
-		public Vector4 GetColumn(int index)
-		{
-			return new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]);
-		}
-
 		public void SetColumn(int index, Vector4 column)
 		{
 			for (int row = 0; row < 4; row++)
@@ -46,12 +41,20 @@ namespace UnityEngine
 			}
 		}
 
+		public void SetRow(int index, Vector4 row)
+		{
+			for (int column = 0; column < 4; column++)
+			{
+				this[index, column] = row[column];
+			}
+		}
+
 		public static Matrix4x4 Scale(Vector3 vector)
 		{
 			return new Matrix4x4 { m00 = vector.x, m11 = vector.y, m22 = vector.z, m33 = 1f };
 		}
 
-		public static Matrix4x4 Translate(Vector3 vector)
+		static Matrix4x4 Translate(Vector3 vector)
 		{
 			Matrix4x4 m = identity;
 			m.m03 = vector.x;
@@ -60,7 +63,7 @@ namespace UnityEngine
 			return m;
 		}
 
-		public static Matrix4x4 Rotate(Quaternion q)
+		internal static Matrix4x4 Rotate(Quaternion q)
 		{
 			float x = q.x * 2f, y = q.y * 2f, z = q.z * 2f;
 			float xx = q.x * x, yy = q.y * y, zz = q.z * z, xy = q.x * y, xz = q.x * z, yz = q.y * z;
@@ -115,19 +118,6 @@ namespace UnityEngine
 		public Vector3 MultiplyVector(Vector3 vector)
 		{
 			return this * new Vector4(vector.x, vector.y, vector.z, 0f);
-		}
-
-		public Matrix4x4 transpose
-		{
-			get
-			{
-				var result = new Matrix4x4();
-				for (int i = 0; i < 16; i++)
-				{
-					result[i / 4, i % 4] = this[i % 4, i / 4];
-				}
-				return result;
-			}
 		}
 
 		// The inverse by Gauss-Jordan elimination; a singular matrix gives the zero matrix.
@@ -194,6 +184,6 @@ namespace UnityEngine
 
 		public override bool Equals(object other) { return other is Matrix4x4 m && Equals(m); }
 
-		public override int GetHashCode() { return HashCode.Combine(GetColumn(0), GetColumn(1), GetColumn(2), GetColumn(3)); }
+		public override int GetHashCode() { return HashCode.Combine(m00, m11, m22, m33, m03, m13, m23); }
 	}
 }

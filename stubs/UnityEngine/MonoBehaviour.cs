@@ -107,10 +107,5 @@ namespace UnityEngine
 				coroutine.Stop();
 			}
 		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
 	}
 }

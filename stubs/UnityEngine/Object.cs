@@ -90,7 +90,8 @@ namespace UnityEngine
 				}
 			}
 			clone.name = source.name + "(Clone)";
-			clone.transform.SetPositionAndRotation(source.transform.position, source.transform.rotation);
+			clone.transform.position = source.transform.position;
+			clone.transform.rotation = source.transform.rotation;
 			clone.transform.localScale = source.transform.localScale;
 			clone.RefreshTree();
 			return (T)map[original];
@@ -136,7 +137,7 @@ namespace UnityEngine
 		}
 
 		// The fields the engine saves: public or [SerializeField] ones; of a Transform's subclass, all its own.
-		static IEnumerable<FieldInfo> SerializedFields(Type type)
+		internal static IEnumerable<FieldInfo> SerializedFields(Type type)
 		{
 			bool all = type.IsSubclassOf(typeof(Transform));
 			for (; type != typeof(Transform) && type != typeof(Object) && type != typeof(object); type = type.BaseType)

@@ -15,10 +15,6 @@ namespace UnityEngine
 			distance = d;
 		}
 
-		public Plane(Vector3 a, Vector3 b, Vector3 c) : this(Vector3.Cross(b - a, c - a), a)
-		{
-		}
-
 		public Vector3 normal { get; set; }
 
 		public float distance { get; set; }
@@ -31,11 +27,6 @@ namespace UnityEngine
 		public bool GetSide(Vector3 point)
 		{
 			return GetDistanceToPoint(point) > 0f;
-		}
-
-		public Vector3 ClosestPointOnPlane(Vector3 point)
-		{
-			return point - normal * GetDistanceToPoint(point);
 		}
 
 		public bool Raycast(Ray ray, out float enter)

@@ -43,6 +43,7 @@ namespace UnityEngine
 		public static bool Step()
 		{
 			Time.NextFrame(FrameTime);
+			Input.NextFrame();
 			AsyncOperation.UpdatePending();
 			Send("FixedUpdate", b => b.m_started);
 			Resume(FramePhase.FixedUpdate);

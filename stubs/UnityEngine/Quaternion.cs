@@ -22,6 +22,19 @@ namespace UnityEngine
 
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
+		public void Set(float newX, float newY, float newZ, float newW)
+		{
+			x = newX;
+			y = newY;
+			z = newZ;
+			w = newW;
+		}
+
+		public void SetFromToRotation(Vector3 fromDirection, Vector3 toDirection)
+		{
+			this = FromToRotation(fromDirection, toDirection);
+		}
+
 		public Vector3 eulerAngles
 		{
 			get
@@ -32,12 +45,12 @@ namespace UnityEngine
 				float ey, ez;
 				if (Math.Abs(sinX) < 0.9999f)
 				{
-					ey = Mathf.Atan2(m.m02, m.m22);
-					ez = Mathf.Atan2(m.m10, m.m11);
+					ey = (float)Math.Atan2(m.m02, m.m22);
+					ez = (float)Math.Atan2(m.m10, m.m11);
 				}
 				else
 				{
-					ey = Mathf.Atan2(-m.m20, m.m00);
+					ey = (float)Math.Atan2(-m.m20, m.m00);
 					ez = 0f;
 				}
 				return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));

@@ -18,10 +18,5 @@ namespace UnityEngine
 			get { return m_direction; }
 			set { m_direction = value.normalized; }
 		}
-
-		public Vector3 GetPoint(float distance)
-		{
-			return origin + m_direction * distance;
-		}
 	}
 }

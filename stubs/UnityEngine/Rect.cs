@@ -43,22 +43,9 @@ namespace UnityEngine
 			get { return new Vector2(x + width / 2f, y + height / 2f); }
 		}
 
-		public float xMin { get { return Mathf.Min(x, x + width); } }
-
-		public float xMax { get { return Mathf.Max(x, x + width); } }
-
-		public float yMin { get { return Mathf.Min(y, y + height); } }
-
-		public float yMax { get { return Mathf.Max(y, y + height); } }
-
 		public bool Contains(Vector2 point)
 		{
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
-
-		public bool Overlaps(Rect other)
-		{
-			return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
+			return point.x >= Mathf.Min(x, x + width) && point.x < Mathf.Max(x, x + width) && point.y >= Mathf.Min(y, y + height) && point.y < Mathf.Max(y, y + height);
 		}
 
 		public override string ToString() { return $"(x:{x:F2}, y:{y:F2}, width:{width:F2}, height:{height:F2})"; }

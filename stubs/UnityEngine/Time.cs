@@ -1,20 +1,30 @@
 // Stand-in for the Unity engine's Time: the frame clock that PlayerLoop advances. Every frame lasts
 // 1/60 s (or 1/targetFrameRate); PlayerLoop.Run paces frames to the wall clock, tests step them.
+// realtimeSinceStartup is the wall clock.
+using System.Diagnostics;
+
 namespace UnityEngine
 {
 	public class Time
 	{
-		public static float time { get; private set; }
+		static double s_time;
+
+		public static float time
+		{
+			get { return (float)s_time; }
+		}
 
 		public static float deltaTime { get; private set; }
 
-		public static float unscaledTime { get; private set; }
+		internal static float unscaledTime { get; private set; }
 
 		public static float unscaledDeltaTime { get; private set; }
 
+		static readonly Stopwatch s_clock = Stopwatch.StartNew();
+
 		public static float realtimeSinceStartup
 		{
-			get { return unscaledTime; }
+			get { return (float)s_clock.Elapsed.TotalSeconds; }
 		}
 
 		public static int frameCount { get; private set; }
@@ -29,7 +39,7 @@ namespace UnityEngine
 			unscaledDeltaTime = unscaledDelta;
 			unscaledTime += unscaledDelta;
 			deltaTime = unscaledDelta * timeScale;
-			time += deltaTime;
+			s_time += deltaTime;
 		}
 	}
 }

@@ -105,11 +105,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Matrix4x4 worldToLocalMatrix
-		{
-			get { return localToWorldMatrix.inverse; }
-		}
-
 		public void SetParent(Transform parent)
 		{
 			SetParent(parent, true);
@@ -136,12 +131,6 @@ namespace UnityEngine
 			}
 			hasChanged = true;
 			gameObject.RefreshTree();
-		}
-
-		public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-		{
-			this.position = position;
-			this.rotation = rotation;
 		}
 
 		// Hands this transform's place in the tree to its replacement (a RectTransform added to the object).
@@ -207,11 +196,6 @@ namespace UnityEngine
 			SetSiblingIndex(int.MaxValue);
 		}
 
-		public bool IsChildOf(Transform parent)
-		{
-			return this == parent || (m_parent != null && m_parent.IsChildOf(parent));
-		}
-
 		public Vector3 TransformPoint(Vector3 position)
 		{
 			return localToWorldMatrix.MultiplyPoint3x4(position);
@@ -219,17 +203,7 @@ namespace UnityEngine
 
 		public Vector3 InverseTransformPoint(Vector3 position)
 		{
-			return worldToLocalMatrix.MultiplyPoint3x4(position);
-		}
-
-		public Vector3 TransformDirection(Vector3 direction)
-		{
-			return rotation * direction;
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(rotation) * direction;
+			return localToWorldMatrix.inverse.MultiplyPoint3x4(position);
 		}
 
 		public Vector3 TransformVector(Vector3 vector)
@@ -237,14 +211,14 @@ namespace UnityEngine
 			return localToWorldMatrix.MultiplyVector(vector);
 		}
 
-		public Vector3 InverseTransformVector(Vector3 vector)
-		{
-			return worldToLocalMatrix.MultiplyVector(vector);
-		}
-
 		public void LookAt(Transform target)
 		{
 			LookAt(target.position, Vector3.up);
+		}
+
+		public void LookAt(Transform target, Vector3 worldUp)
+		{
+			LookAt(target.position, worldUp);
 		}
 
 		public void LookAt(Vector3 worldPosition)
@@ -261,27 +235,11 @@ namespace UnityEngine
 			}
 		}
 
-		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-		{
-			Quaternion turn = Quaternion.Euler(eulers);
-			rotation = relativeTo == Space.Self ? rotation * turn : turn * rotation;
-		}
-
-		public void Rotate(float xAngle, float yAngle, float zAngle)
-		{
-			Rotate(new Vector3(xAngle, yAngle, zAngle));
-		}
-
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
 			Quaternion turn = Quaternion.AngleAxis(angle, axis);
 			position = point + turn * (position - point);
 			rotation = turn * rotation;
-		}
-
-		public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-		{
-			position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
 		}
 	}
 }

@@ -38,6 +38,17 @@ namespace UnityEngine
 			}
 		}
 
+		public void Set(float newX, float newY)
+		{
+			x = newX;
+			y = newY;
+		}
+
+		public void Normalize()
+		{
+			this = normalized;
+		}
+
 		public static float Distance(Vector2 a, Vector2 b)
 		{
 			return (a - b).magnitude;

@@ -32,6 +32,12 @@ namespace UnityEngine
 			get { return index == 0 ? x : index == 1 ? y : index == 2 ? z : index == 3 ? w : throw new IndexOutOfRangeException("Invalid Vector4 index!"); }
 		}
 
+		public void Normalize()
+		{
+			float length = Mathf.Sqrt(x * x + y * y + z * z + w * w);
+			this = length > 1E-05f ? this / length : zero;
+		}
+
 		public static Vector4 operator +(Vector4 a, Vector4 b) { return new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w); }
 
 		public static Vector4 operator -(Vector4 a, Vector4 b) { return new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w); }
