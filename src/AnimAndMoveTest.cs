@@ -64,7 +64,7 @@ namespace Garveto
 			else if (InputDeviceManager.instance.isInputCircle)
 			{
 				// ランダムな基本アニメーション再生
-				string stateName = AnimatorStateName.CharacterPlayer.names.RandomFromArr();
+				string stateName = AnimatorStateName.CharacterPlayer.names.GetRandom();
 				// Each pick is a random entry from the player state names.
 				animCtrl.Play(stateName);
 				return;
@@ -72,7 +72,7 @@ namespace Garveto
 			else if (InputDeviceManager.instance.isInputSquare)
 			{
 				// ランダムなオーバーライド
-				var animClip = overrideAnimClips.RandomFromArr();
+				var animClip = overrideAnimClips.GetRandom();
 				animCtrl.PlayOverride(animClip.name, animClip);
 				return;
 			}
@@ -120,9 +120,9 @@ namespace Garveto
 			{
 				// (仮)円を描きながら移動
 				// 走り状態に遷移
-				if (animCtrl.GetPlayingAnimationStateName() != AnimatorStateName.CharacterPlayer.f_runLoop)
+				if (animCtrl.GetPlayingAnimationStateName() != AnimatorStateName.CharacterPlayer._f_runLoop)
 				{
-					animCtrl.Play(AnimatorStateName.CharacterPlayer.f_runLoop);
+					animCtrl.Play(AnimatorStateName.CharacterPlayer._f_runLoop);
 				}
 				transMoveCtrl.MoveCircle(Common.VECTOR3_ZERO, new Vector3(0, 45, 0));
 				return;
@@ -132,13 +132,13 @@ namespace Garveto
 				// (仮)ランダムな位置へ移動
 				Vector2 randomPos = UnityEngine.Random.insideUnitCircle * 10;
 				// 走り状態に遷移
-				if (animCtrl.GetPlayingAnimationStateName() != AnimatorStateName.CharacterPlayer.f_runLoop)
+				if (animCtrl.GetPlayingAnimationStateName() != AnimatorStateName.CharacterPlayer._f_runLoop)
 				{
-					animCtrl.Play(AnimatorStateName.CharacterPlayer.f_runLoop);
+					animCtrl.Play(AnimatorStateName.CharacterPlayer._f_runLoop);
 				}
 				transMoveCtrl.MoveToPos(6, randomPos.x, randomPos.y, onFinish:() =>
 				{
-					animCtrl.Play(AnimatorStateName.CharacterPlayer.f_idleLoop);
+					animCtrl.Play(AnimatorStateName.CharacterPlayer._f_idleLoop);
 				});
 			}
 		}
@@ -148,7 +148,7 @@ namespace Garveto
 			// Plays 10 random overrides, each waiting for the previous one's coroutine to finish.
 			for (int i = 0; i < 10; i++)
 			{
-				var animClip = overrideAnimClips.RandomFromArr();
+				var animClip = overrideAnimClips.GetRandom();
 				yield return animCtrl.PlayOverrideCoroutine(animClip.name, animClip);
 			}
 		}
@@ -156,9 +156,9 @@ namespace Garveto
 		IEnumerator MoveBezierCoroutine()
 		{
 			// 走り状態に遷移
-			if (animCtrl.GetPlayingAnimationStateName() != AnimatorStateName.CharacterPlayer.f_runLoop)
+			if (animCtrl.GetPlayingAnimationStateName() != AnimatorStateName.CharacterPlayer._f_runLoop)
 			{
-				animCtrl.Play(AnimatorStateName.CharacterPlayer.f_runLoop);
+				animCtrl.Play(AnimatorStateName.CharacterPlayer._f_runLoop);
 			}
 			// Each leg waits for its onFinish to clear the flag. The flag must be set back to
 			// true before the next call, or the wait would pass at once.
@@ -182,7 +182,7 @@ namespace Garveto
 			yield return new WaitWhile(() => wait);
 
 			// Return to idle only after all six legs have finished.
-			animCtrl.Play(AnimatorStateName.CharacterPlayer.f_idleLoop);
+			animCtrl.Play(AnimatorStateName.CharacterPlayer._f_idleLoop);
 		}
 	}
 }

@@ -96,8 +96,9 @@ namespace Garveto
 		EX_DUNGEON_SELECT = 1951,
 		EX_DUNGEON_FLOOR = 1952,
 		EX_DUNGEON_LAST_FLOOR_DUNGEON_ID = 1953,
+		EX_DUNGEON_FLAG = 1954,
 		/// <summary>
-		/// The clear flags start at 1960, leaving 1954 to 1959 unassigned inside the dungeon range.
+		/// The clear flags start at 1960, leaving 1955 to 1959 unassigned inside the dungeon range.
 		/// </summary>
 		EX_DUNGEON_CLEAR_MIN = 1960,
 		EX_DUNGEON_CLEAR_1 = 1960,
@@ -134,6 +135,7 @@ namespace Garveto
 		FOOD_03 = 2018,
 		CHANGE_CHICKEN = 2019,
 		SHOP_STRENGTHENING_RELEASE = 2020,
+		IS_SHOW_MACHINERY = 2021,
 		TRIAL_VERSION_CLEAR = 2045,
 		DEMO = 2046,
 		GAME_CLEAR = 2047
@@ -288,6 +290,7 @@ namespace Garveto
 	[Flags]
 	public enum PauseFlag
 	{
+		None = 0,
 		Event = 1,
 		Battle = 2,
 		Menu = 4,

@@ -47,11 +47,11 @@ namespace Garveto
 		// EXダンジョンID
 		public static int GetId()
 		{
-			return SingletonMonoBehaviour<SaveDataManager>.instance.GetEventValue( (int)EventValue.EX_DUNGEON_ID );
+			return SingletonMonoBehaviour<SaveDataManager>.instance.GetEventValue( (int)EventValue.EX_DUNGEON_SELECT );
 		}
 		private static void SetId( int exDungeonId )
 		{
-			SingletonMonoBehaviour<SaveDataManager>.instance.SetEventValue( (int)EventValue.EX_DUNGEON_ID, exDungeonId );
+			SingletonMonoBehaviour<SaveDataManager>.instance.SetEventValue( (int)EventValue.EX_DUNGEON_SELECT, exDungeonId );
 		}
 
 		// EXダンジョンのフロア
@@ -157,7 +157,7 @@ namespace Garveto
 					highList.Add( dungeonList[targetIndex].m_lastFloorId );
 					// The dungeon picked here is saved so GetEnemySetData on floor 6 of dungeon 4
 					// uses that dungeon's boss set; ChooseScene must run before it.
-					SingletonMonoBehaviour<SaveDataManager>.instance.SetEventValue( (int)EventValue.EX_DUNGEON_ENCOUNTER_BACKUP, dungeonList[targetIndex].m_id );
+					SingletonMonoBehaviour<SaveDataManager>.instance.SetEventValue( (int)EventValue.EX_DUNGEON_LAST_FLOOR_DUNGEON_ID, dungeonList[targetIndex].m_id );
 				}
 				else
 				{
@@ -293,7 +293,7 @@ namespace Garveto
 				{
 					// Written by ChooseScene on floor 6 of dungeon 4; if it is 0 or unknown, the
 					// code falls back to the normal lottery.
-					int backupId = SingletonMonoBehaviour<SaveDataManager>.instance.GetEventValue( (int)EventValue.EX_DUNGEON_ENCOUNTER_BACKUP );
+					int backupId = SingletonMonoBehaviour<SaveDataManager>.instance.GetEventValue( (int)EventValue.EX_DUNGEON_LAST_FLOOR_DUNGEON_ID );
 					
 					MstExDungeonData.Param immediatelyDungeon = SingletonMonoBehaviour<MasterDataManager>.instance.GetExDungeonData( backupId );
 					if( immediatelyDungeon != null &&
@@ -585,7 +585,7 @@ namespace Garveto
 			SetFloor( 1 );	// 開始時は１
 
 			// EXダンジョン入場は無条件で解放
-			SingletonMonoBehaviour<SaveDataManager>.instance.SetEventValue( (int)EventValue.EX_DUNGEON_RELEASE, 1 );
+			SingletonMonoBehaviour<SaveDataManager>.instance.SetEventValue( (int)EventValue.EX_DUNGEON_ENTER, 1 );
 
 			// EXダンジョンフラグ
 			SingletonMonoBehaviour<SaveDataManager>.instance.SetEventValue( (int)EventValue.EX_DUNGEON_FLAG, 1 );
@@ -597,7 +597,7 @@ namespace Garveto
 			SetFloor( 0 );	// ０はダンジョン無しフロア
 
 			SingletonMonoBehaviour<SaveDataManager>.instance.SetEventValue( (int)EventValue.EX_DUNGEON_FLAG, 0 );
-			SingletonMonoBehaviour<SaveDataManager>.instance.SetEventValue( (int)EventValue.EX_DUNGEON_ENCOUNTER_BACKUP, 0 );
+			SingletonMonoBehaviour<SaveDataManager>.instance.SetEventValue( (int)EventValue.EX_DUNGEON_LAST_FLOOR_DUNGEON_ID, 0 );
 		}
 	}
 }

@@ -727,7 +727,7 @@ namespace Garveto
 			}
 
 			// The tutorial artifact is offered only once this event value is above zero.
-			if (SingletonMonoBehaviour<SaveDataManager>.instance.GetEventValue(EventValue.DESCRIPTION_ARTIFACT_ATTENTION) <= 0)
+			if (SingletonMonoBehaviour<SaveDataManager>.instance.GetEventValue((int)EventValue.TUTORIAL_ARTIFACT_1) <= 0)
 			{
 				return string.Empty;
 			}

@@ -743,7 +743,7 @@ namespace Garveto
 						price = (int)Mathf.Round(price * shopParam.m_priceRate * 0.01f);
 						break;
 					case ExcelDefine.TimeZone.Day:
-						if (GameManager.instance.GetFTimeZone() == FTimeZone.Day)
+						if (GameManager.instance.GetFTimeZone() == FTimeZone.Noon)
 							price = (int)Mathf.Round(price * shopParam.m_priceRate * 0.01f);
 						break;
 					case ExcelDefine.TimeZone.Night:
@@ -1846,8 +1846,8 @@ namespace Garveto
 			bool weaponSpecialEnable = GameManager.instance.weaponSpecialEffectEnable;
 			bool guardSpecialEnable = GameManager.instance.guardSpecialEffectEnable;
 
-			// The loop covers the equipment slots from Weapon up to, but not including, Accessory.
-			for (EquipmentIndex i = EquipmentIndex.Weapon; i < EquipmentIndex.Accessory; ++i)
+			// The loop covers the equipment slots from Weapon up to, but not including, Max.
+			for (EquipmentIndex i = EquipmentIndex.Weapon; i < EquipmentIndex.Max; ++i)
 			{
 				Item item = playerParameter.GetEquipmentItem(i);
 				if(item == null)
@@ -1976,7 +1976,7 @@ namespace Garveto
 					tmpList.Sort(SortId);
 					break;
 				case ItemSort.Name:
-					if (SingletonMonoBehaviour<SaveDataManager>.instance.GetLanguage() == Language.JP)
+					if (SingletonMonoBehaviour<SaveDataManager>.instance.GetLanguage() == Language.Japanese)
 					{
 						tmpList.Sort(SortNameJp);
 					}

@@ -5093,7 +5093,7 @@ namespace Garveto
                 {
                     saveData.Add(parameter.buffDebuffParamList[j].m_id, 16);
                 }
-                for (EquipmentIndex j = EquipmentIndex.Weapon; j < EquipmentIndex.MaxOnce; ++j)
+                for (EquipmentIndex j = EquipmentIndex.Weapon; j < EquipmentIndex.Max; ++j)
                 {
                     saveData.Add(parameter.GetEquipmentItemId(j));
                 }
@@ -6060,7 +6060,7 @@ namespace Garveto
                     parameter.AddBuffDebuff(buffDebuffParameter);
                 }
             }
-            for (EquipmentIndex j = EquipmentIndex.Weapon; j < EquipmentIndex.MaxOnce; ++j)
+            for (EquipmentIndex j = EquipmentIndex.Weapon; j < EquipmentIndex.Max; ++j)
             {
                 int itemNumber = 0;
                 loadData.Get(ref itemNumber);
@@ -6438,7 +6438,7 @@ namespace Garveto
                 PlayerParameter parameter = m_playerParameterList[i];
                 // Weapon is skipped here because the weapon list and the equipped item number may
                 // not match. Guard slots are cleared without the flag used by LoadPlayerParameter.
-                for (EquipmentIndex j = EquipmentIndex.GuardMin; j < EquipmentIndex.MaxOnce; ++j) // Weaponは武器リストと装備しているアイテムの番号が合わない可能性があるのでGuardからやる
+                for (EquipmentIndex j = EquipmentIndex.GuardMin; j < EquipmentIndex.Max; ++j) // Weaponは武器リストと装備しているアイテムの番号が合わない可能性があるのでGuardからやる
                 {
                     parameter.RemoveEquipmentItem(j, false);
                 }

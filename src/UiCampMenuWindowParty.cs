@@ -770,7 +770,7 @@ namespace Garveto
         /// </summary>
         public Sprite GetPlayerFace( PlayerParameter param )
         {
-            if ( param.isHaveMachinery == false || SingletonMonoBehaviour<SaveDataManager>.instance.GetEventValue(EventSaveIndex.IS_SHOW_MACHINERY) > 0 )
+            if ( param.isHaveMachinery == false || SingletonMonoBehaviour<SaveDataManager>.instance.GetEventValue((int)EventValue.IS_SHOW_MACHINERY) > 0 )
             {
                 return UiCommon.GetFaceImageSprite( param.characterId );
             }
