@@ -216,7 +216,7 @@ namespace Garveto
 			// frame.
 			if (time.SafeEquals(0f))
 			{
-				renderers.ApplyShaderParameterTraverse(RenderShaderPropertyID.ShaderPropertyID._Albedo2ndRate, toRate);
+				RenderUtility.ApplyShaderParameterTraverse(renderers, RenderShaderPropertyID.ShaderPropertyID._Albedo2ndRate, toRate);
 				finish.Call();
 				yield break;
 			}
@@ -225,19 +225,19 @@ namespace Garveto
 			// Linear step per second; for example, 0 to 1 over 0.5 s adds 2 per second.
 			float addRate = (toRate - fromRate) / time;
 
-			renderers.ApplyShaderParameterTraverse(RenderShaderPropertyID.ShaderPropertyID._Albedo2ndRate, rate);
+			RenderUtility.ApplyShaderParameterTraverse(renderers, RenderShaderPropertyID.ShaderPropertyID._Albedo2ndRate, rate);
 			while (timeCount < time)
 			{
 				float deltaTime = SingletonMonoBehaviour<GameManager>.instance.deltaTime;
 				rate += addRate * deltaTime;
-				renderers.ApplyShaderParameterTraverse(RenderShaderPropertyID.ShaderPropertyID._Albedo2ndRate, rate);
+				RenderUtility.ApplyShaderParameterTraverse(renderers, RenderShaderPropertyID.ShaderPropertyID._Albedo2ndRate, rate);
 				timeCount += deltaTime;
 				yield return null;
 			}
 
 			// The last frame can overshoot the target, so the exact end rate is written again
 			// before finish.
-			renderers.ApplyShaderParameterTraverse(RenderShaderPropertyID.ShaderPropertyID._Albedo2ndRate, toRate);
+			RenderUtility.ApplyShaderParameterTraverse(renderers, RenderShaderPropertyID.ShaderPropertyID._Albedo2ndRate, toRate);
 			finish.Call();
 		}
 
@@ -247,7 +247,7 @@ namespace Garveto
 			// ones.
 			Renderer[] arr = gameObject.GetComponentsInChildren<Renderer>();
 			if (arr == null) return;
-			arr.ApplyShaderParameterTraverse(RenderShaderPropertyID.ShaderPropertyID._Albedo2ndRate, 1f);
+			RenderUtility.ApplyShaderParameterTraverse(arr, RenderShaderPropertyID.ShaderPropertyID._Albedo2ndRate, 1f);
 		}
 	}
 }

@@ -331,7 +331,7 @@ namespace Garveto
 			RenderUtility.ApplyDissolveFade(m_rendererArray, 
 						0.0f, m_dissolveFadeTimeMax,
 						RenderUtility.DissolveFadeType.FadeOut,
-						(m_dissolveFadeType == DissolveFadeType.BottomToTop) ? RenderUtility.DissolveFadeDirection.BottomToTop : RenderUtility.DissolveFadeDirection.All,
+						(m_dissolveFadeType == DissolveFadeType.BottomToTop) ? RenderUtility.DissolveFadeDirection.BottomToTop : RenderUtility.DissolveFadeDirection.None,
 						(m_dissolveFadeType == DissolveFadeType.BottomToTop) ? Ease.InOutSine : Ease.Linear, 
 						(m_dissolveFadeType == DissolveFadeType.BottomToTop) ? Ease.InQuad : Ease.Linear, 
 						(m_dissolveFadeType == DissolveFadeType.BottomToTop) ? Ease.InQuad : Ease.Linear);
@@ -744,7 +744,7 @@ namespace Garveto
 			RenderUtility.ApplyDissolveFade(m_rendererArray, 
 						m_dissolveFadeTime, m_dissolveFadeTimeMax, 
 						RenderUtility.DissolveFadeType.FadeOut, 
-						(m_dissolveFadeType == DissolveFadeType.BottomToTop) ? RenderUtility.DissolveFadeDirection.BottomToTop : RenderUtility.DissolveFadeDirection.All,
+						(m_dissolveFadeType == DissolveFadeType.BottomToTop) ? RenderUtility.DissolveFadeDirection.BottomToTop : RenderUtility.DissolveFadeDirection.None,
 						(m_dissolveFadeType == DissolveFadeType.BottomToTop) ? Ease.InOutSine : Ease.Linear, 
 						(m_dissolveFadeType == DissolveFadeType.BottomToTop) ? Ease.InQuad : Ease.Linear, 
 						(m_dissolveFadeType == DissolveFadeType.BottomToTop) ? Ease.InQuad : Ease.Linear);

@@ -32,6 +32,14 @@ public class RenderColorToneCorrectionManager
     #endregion
 
     /// <summary>
+    /// 大型演出用フィルターの配列番号
+    /// </summary>
+    public static class Filter
+    {
+        public const int Filter0 = 0;
+    }
+
+    /// <summary>
     /// カラーマトリックスを取得
     /// </summary>
     public Matrix4x4 ColorMatrix{ get { return m_colorMatrix; } }

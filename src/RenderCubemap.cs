@@ -72,7 +72,7 @@ public class RenderCubemap
 		if(m_updated)
 		{
 			// On LOW quality only the initial all-face render ever happens.
-			if(RenderQuality.kind == RenderQuality.Kind.LOW)
+			if(RenderQuality.kind == RenderQuality.QualityKind.Low)
 			{
 				return;
 			}

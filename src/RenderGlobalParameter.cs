@@ -669,7 +669,7 @@ namespace Garveto {
                 for (int i = 0; i < m_sceneLocalParameters.Length; ++i) {
                     Bounds bounds = m_sceneLocalParameters[i].GetBounds();
 
-                    if (m_sceneLocalParameters[i].m_parameter.m_colliderDetectTarget == RenderLocalParameterObject.ColliderDetectTarget.Camera) {
+                    if (m_sceneLocalParameters[i].m_parameter.m_colliderDetectTarget == RenderLocalParameterObject.ColliderDetectTarget.MainCamera) {
                         if (bounds.Contains(camPos)) {
                             m_prevTargetLocalParameters[id] = m_sceneLocalParameters[i];
                             ++id;

@@ -207,6 +207,18 @@ namespace Garveto
 			return new Vector3(v.x / v2.x, v.y / v2.y, v.z / v2.z);
 		}
 
+		/// <summary>
+		/// Lift, gamma and gain from the shadow, midtone and highlight wheels. White wheels are
+		/// neutral: no lift, and gamma and gain of one.
+		/// </summary>
+		private void GenerateLiftGammaGain(out Color lift, out Color gamma, out Color gain)
+		{
+			RenderColorWheelsSettings wheels = this.colorGrading.m_colorWheels;
+			lift = wheels.m_shadows - Color.white;
+			gamma = wheels.m_midtones;
+			gain = wheels.m_highlights;
+		}
+
 		private void GenCurveTexture()
 		{
 			AnimationCurve master;
@@ -315,7 +327,7 @@ namespace Garveto
 			}
 			// Anti-aliasing is skipped on NORMAL quality, when the AA material is missing, or when
 			// it is disabled globally.
-			if (RenderQuality.kind == RenderQuality.Kind.NORMAL)
+			if (RenderQuality.kind == RenderQuality.QualityKind.Middle)
 			{
 				flag = false;
 			}

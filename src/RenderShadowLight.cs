@@ -123,12 +123,12 @@ namespace Garveto
 						Material[] materials = renderers[i].materials;
 						foreach (var mat in materials)
 						{
-							if (RenderShaderDefine.IsEnabled(mat, RenderShaderDefine.Category.Common, (ulong)RenderShaderDefine.CommonFlag.CastShadow))
+							if (RenderShaderDefine.IsEnabled(mat, RenderShaderDefine.Category.Common, (ulong)RenderShaderDefine.Common.RealTimeShadowCast))
 							{
 								isCastShadows = true;
 							}
 
-							if (RenderShaderDefine.IsEnabled(mat, RenderShaderDefine.Category.Map, (ulong)RenderShaderDefine.MapFlag.ShadowCullable))
+							if (RenderShaderDefine.IsEnabled(mat, RenderShaderDefine.Category.Map, (ulong)RenderShaderDefine.Map.Ground))
 							{
 								// Records the lowest bottom among shadow-cullable map renderers;
 								// ypos is not read later in this method.

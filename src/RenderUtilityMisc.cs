@@ -197,7 +197,7 @@ namespace Garveto
 				for(int j=0; j<renderer.materials.Length; j++)
 				{
 					Material material = renderer.materials[j];
-					if(material != null && RenderShaderDefine.IsEnabled(material, RenderShaderDefine.Category.Common, (ulong)RenderShaderDefine.PremitiveType.ENABLE_FULL_GENERALIZED_GROUND_MESH_SHADER))
+					if(material != null && RenderShaderDefine.IsEnabled(material, RenderShaderDefine.Category.Common, (ulong)RenderShaderDefine.Common.GeneGroundMeshShader))
 					{
 						return true;
 					}
@@ -514,15 +514,15 @@ namespace Garveto
 					{
 						// Only dissolve materials set the return flag; the gene and ground types
 						// also get the bounds but leave it false.
-						if(RenderShaderDefine.IsEnabled(material, RenderShaderDefine.Category.Character, (ulong)RenderShaderDefine.CharacterType.ENABLE_DISSOLVE_SHADER))
+						if(RenderShaderDefine.IsEnabled(material, RenderShaderDefine.Category.Character, (ulong)RenderShaderDefine.Character.DissolveFade))
 						{
 							SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._BoundingMin, w_bound_min, bMinID);
 							SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._BoundingMax, w_bound_max, bMaxID);
 							SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._BoundingCenter, center, bCenterID);
 							ret = true;
 						}
-						else if(RenderShaderDefine.IsEnabled(material, RenderShaderDefine.Category.Common, (ulong)RenderShaderDefine.PremitiveType.ENABLE_GENE_SHADER)
-						|| RenderShaderDefine.IsEnabled(material, RenderShaderDefine.Category.Common, (ulong)RenderShaderDefine.PremitiveType.ENABLE_FULL_GENERALIZED_GROUND_MESH_SHADER))
+						else if(RenderShaderDefine.IsEnabled(material, RenderShaderDefine.Category.Common, (ulong)RenderShaderDefine.Common.GeneShader)
+						|| RenderShaderDefine.IsEnabled(material, RenderShaderDefine.Category.Common, (ulong)RenderShaderDefine.Common.GeneGroundMeshShader))
 						{
 							SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._BoundingMin, w_bound_min, bMinID);
 							SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._BoundingMax, w_bound_max, bMaxID);
@@ -573,7 +573,7 @@ namespace Garveto
 				{
 					if(material != null)
 					{
-						if(RenderShaderDefine.IsEnabled(material, RenderShaderDefine.Category.Common, (ulong)RenderShaderDefine.PremitiveType.ENABLE_GENE_SHADER))
+						if(RenderShaderDefine.IsEnabled(material, RenderShaderDefine.Category.Common, (ulong)RenderShaderDefine.Common.GeneShader))
 						{
 							material.EnableKeyword( "ENABLE_GENE_SHADER" );
 							material.SetColor(_GeneColor1stID, geneColor1st);
@@ -582,7 +582,7 @@ namespace Garveto
 							EnableBloom(material);
 							ret = true;
 						}
-						else if(RenderShaderDefine.IsEnabled(material, RenderShaderDefine.Category.Common, (ulong)RenderShaderDefine.PremitiveType.ENABLE_FULL_GENERALIZED_GROUND_MESH_SHADER))
+						else if(RenderShaderDefine.IsEnabled(material, RenderShaderDefine.Category.Common, (ulong)RenderShaderDefine.Common.GeneGroundMeshShader))
 						{
 							EnableBloom(material);
 						}
@@ -619,7 +619,7 @@ namespace Garveto
 				{
 					if(material != null)
 					{
-						if(RenderShaderDefine.IsEnabled(material, RenderShaderDefine.Category.Common, (ulong)RenderShaderDefine.PremitiveType.ENABLE_GENE_SHADER))
+						if(RenderShaderDefine.IsEnabled(material, RenderShaderDefine.Category.Common, (ulong)RenderShaderDefine.Common.GeneShader))
 						{
 							DisableBloom(material);
 							// The dissolve blend keyword is cleared as well, since
@@ -627,7 +627,7 @@ namespace Garveto
 							material.DisableKeyword( "ENABLE_GENE_DISSOLVE_BLEND" );
 							material.DisableKeyword( "ENABLE_GENE_SHADER" );
 						}
-						else if(RenderShaderDefine.IsEnabled(material, RenderShaderDefine.Category.Common, (ulong)RenderShaderDefine.PremitiveType.ENABLE_FULL_GENERALIZED_GROUND_MESH_SHADER))
+						else if(RenderShaderDefine.IsEnabled(material, RenderShaderDefine.Category.Common, (ulong)RenderShaderDefine.Common.GeneGroundMeshShader))
 						{
 							DisableBloom(material);
 						}
@@ -654,7 +654,7 @@ namespace Garveto
 				{
 					if(material != null)
 					{
-						if(RenderShaderDefine.IsEnabled(material, RenderShaderDefine.Category.Common, (ulong)RenderShaderDefine.PremitiveType.ENABLE_GENE_SHADER))
+						if(RenderShaderDefine.IsEnabled(material, RenderShaderDefine.Category.Common, (ulong)RenderShaderDefine.Common.GeneShader))
 						{
 							material.SetFloat(_GeneColorRateID, geneColorRate);
 						}
@@ -740,7 +740,7 @@ namespace Garveto
 
 						//AlbedoColorがある場合はアルファを変更を行う
 						//Envelope
-						if((type == DissolveFadeType.FadeOut) && RenderShaderDefine.IsEnabled(material, RenderShaderDefine.Category.Common, (ulong)RenderShaderDefine.PremitiveType.ENABLE_ALBEDO_COLOR))
+						if((type == DissolveFadeType.FadeOut) && RenderShaderDefine.IsEnabled(material, RenderShaderDefine.Category.Common, (ulong)RenderShaderDefine.Common.Color))
 						{
 							Color color = material.GetColor(_Albedo1stColorID);
 							color.a = fadeAlphaRate;
@@ -804,7 +804,7 @@ namespace Garveto
 						SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._GeneDissolveRange, dissolveRange, _GeneDissolveRangeID);
 						//AlbedoColorがある場合はアルファを変更を行う
 						//Envelope
-						if((type == DissolveFadeType.FadeOut) && RenderShaderDefine.IsEnabled(material, RenderShaderDefine.Category.Common, (ulong)RenderShaderDefine.PremitiveType.ENABLE_ALBEDO_COLOR))
+						if((type == DissolveFadeType.FadeOut) && RenderShaderDefine.IsEnabled(material, RenderShaderDefine.Category.Common, (ulong)RenderShaderDefine.Common.Color))
 						{
 							Color color = material.GetColor(_Albedo1stColorID);
 							color.a = dissolveAlphaRate;
@@ -1278,7 +1278,7 @@ namespace Garveto
 				{
 					Material material = renderers[i].materials[j];
 					//ジーンシェーダ用マテリアルかどうか調べる
-					if(RenderShaderDefine.IsEnabled(material, RenderShaderDefine.Category.Common, (ulong)RenderShaderDefine.PremitiveType.ENABLE_GENERALIZED_GROUND_MESH_SHADER))
+					if(RenderShaderDefine.IsEnabled(material, RenderShaderDefine.Category.Common, (ulong)RenderShaderDefine.Common.GeneGroundShader))
 					{
 						float uVScrollSpeedU = material.GetFloat(_UVScrollSpeedUID);
 						material.SetFloat(_UVScrollSpeedUID, -uVScrollSpeedU);

@@ -98,7 +98,7 @@ namespace Garveto
 							for (int j = 0; j < materialList.Length; ++j)
 							{
 								// 影表示が有効になっているものを登録します. 
-								if (RenderShaderDefine.IsEnabled(materialList[j], RenderShaderDefine.Category.Common, RenderShaderDefine.BIT.COMMON_SHADOW_HIGH))
+								if (RenderShaderDefine.IsEnabled(materialList[j], RenderShaderDefine.Category.Common, (ulong)RenderShaderDefine.Common_RealTimeShadowRecieve.pixel_H))
 								{
 									// Only materials with the high shadow bit are kept; each
 									// frame's shadow rate is written to this list alone.

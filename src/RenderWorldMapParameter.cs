@@ -69,7 +69,7 @@ namespace Garveto
 		public void CreateParameter()
 		{
 			m_mapTimeParameterObject = GameObject.FindObjectOfType<RenderWorldMapTimeParameterObject>();
-			m_mapTimeParameter = new RenderWorldMapTimeParameter[(int)RenderWorldMapTime.MAX];
+			m_mapTimeParameter = new RenderWorldMapTimeParameter[(int)RenderWorldMapTime.COUNT];
 
 			if(m_mapTimeParameter != null && m_mapTimeParameterObject != null)
 			{
