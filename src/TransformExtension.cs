@@ -38,6 +38,62 @@ namespace Garveto
 			return isLocal ? self.localPosition.GetDirectionXZ(other.localPosition) : self.position.GetDirectionXZ(other.position);
 		}
 
+		/// <summary>
+		/// Whether position lies within halfAngle degrees of the forward direction on the XZ plane.
+		/// </summary>
+		public static bool FrontCheck(this Transform self, ref Vector3 position, float halfAngle)
+		{
+			Vector3 forward = self.forward;
+			forward.y = 0f;
+			return Vector3.Angle(forward, self.position.GetDirectionXZ(position)) <= halfAngle;
+		}
+
+		/// <summary>
+		/// Sweeps a capsule standing on the transform (its centre centerY above it) along direction
+		/// for distance, its radius less skin. Hits go into hitResults and what already overlaps
+		/// into overlapResults; true when something other than this object or ignoreObject is met.
+		/// </summary>
+		public static bool HitCheckCapsule(this Transform self, RaycastHit[] hitResults, Collider[] overlapResults, float centerY, float height, float radius, float skin, ref Vector3 direction, float distance, int layerMask, GameObject ignoreObject = null)
+		{
+			Vector3 center = self.position + self.up * centerY;
+			Vector3 half = self.up * Mathf.Max(0f, height * 0.5f - radius);
+			return HitCheckSphere(self, hitResults, overlapResults, center + half, radius - skin, direction, distance, layerMask, ignoreObject)
+				|| HitCheckSphere(self, hitResults, overlapResults, center - half, radius - skin, direction, distance, layerMask, ignoreObject);
+		}
+
+		/// <summary>
+		/// As HitCheckCapsule for a box; the box is swept as the sphere that holds it.
+		/// </summary>
+		public static bool HitCheckBox(this Transform self, RaycastHit[] hitResults, Collider[] overlapResults, float centerY, ref Vector3 halfSize, Vector3 eulerAngles, ref Vector3 direction, float distance, int layerMask)
+		{
+			Vector3 center = self.position + Quaternion.Euler(eulerAngles) * new Vector3(0f, centerY, 0f);
+			return HitCheckSphere(self, hitResults, overlapResults, center, halfSize.magnitude, direction, distance, layerMask, null);
+		}
+
+		private static bool HitCheckSphere(Transform self, RaycastHit[] hitResults, Collider[] overlapResults, Vector3 center, float radius, Vector3 direction, float distance, int layerMask, GameObject ignoreObject)
+		{
+			bool isHit = false;
+			int count = Physics.SphereCastNonAlloc(center, radius, direction, hitResults, distance, layerMask);
+			for (int i = 0; i < count; i++)
+			{
+				isHit |= IsOther(self, hitResults[i].collider, ignoreObject);
+			}
+			count = Physics.SphereCastNonAlloc(center, radius, direction, s_overlapHits, 0f, layerMask);
+			for (int i = 0; i < count && i < overlapResults.Length; i++)
+			{
+				overlapResults[i] = s_overlapHits[i].collider;
+				isHit |= IsOther(self, overlapResults[i], ignoreObject);
+			}
+			return isHit;
+		}
+
+		private static bool IsOther(Transform self, Collider collider, GameObject ignoreObject)
+		{
+			return collider != null && !collider.transform.IsChildOf(self) && collider.gameObject != ignoreObject;
+		}
+
+		private static readonly RaycastHit[] s_overlapHits = new RaycastHit[32];
+
 		public static void SetPosition(this Transform self, float x, float y, float z)
 		{
 			self.position = new Vector3(x, y, z);
