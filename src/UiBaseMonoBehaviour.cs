@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Garveto
 {
@@ -10,6 +11,8 @@ namespace Garveto
 		private RectTransform m_rectTransform;
 		private UiRootController m_uiRootCtrl;
 		private Canvas m_rootCanvas;
+		private CanvasScaler m_rootCanvasScaler;
+		private Selectable m_selectable;
 
 		public RectTransform rectTransform
 		{
@@ -50,6 +53,30 @@ namespace Garveto
 					m_rootCanvas = uiRootCtrl.GetComponentInChildren<Canvas>(true);
 				}
 				return m_rootCanvas;
+			}
+		}
+
+		public CanvasScaler rootCanvasScaler
+		{
+			get
+			{
+				if (m_rootCanvasScaler == null && rootCanvas != null)
+				{
+					m_rootCanvasScaler = rootCanvas.GetComponent<CanvasScaler>();
+				}
+				return m_rootCanvasScaler;
+			}
+		}
+
+		public Selectable selectable
+		{
+			get
+			{
+				if (m_selectable == null)
+				{
+					m_selectable = GetComponent<Selectable>();
+				}
+				return m_selectable;
 			}
 		}
 	}

@@ -2169,7 +2169,7 @@ namespace Garveto
                 break;
             case "CP_0008":
                 // The face image switches once the game-clear event value is above zero.
-                if (SingletonMonoBehaviour<SaveDataManager>.instance.GetEventValue((int)ExcelDefine.EventId.GAME_CLEAR) > 0)
+                if (SingletonMonoBehaviour<SaveDataManager>.instance.GetEventValue((int)EventValue.GAME_CLEAR) > 0)
                 {
                     spriteName = SPRITE_FACE_IMAGE_0008_2;
                 }
@@ -2250,7 +2250,7 @@ namespace Garveto
             case "CP_0008":
                 // The after-clear choice here is 0008_1, the reverse of the order used by
                 // GetFaceImageSprite.
-                if (SingletonMonoBehaviour<SaveDataManager>.instance.GetEventValue((int)ExcelDefine.EventId.GAME_CLEAR) > 0)
+                if (SingletonMonoBehaviour<SaveDataManager>.instance.GetEventValue((int)EventValue.GAME_CLEAR) > 0)
                 {
                     spriteName = SPRITE_FACE_ICON_0008_1;
                 }
@@ -2578,7 +2578,7 @@ namespace Garveto
             Sprite sprite = SingletonMonoBehaviour<UiManager>.instance.uiResident.GetResidentSprite(spriteName);
             if (sprite == null)
             {
-                Assert.Log(false, "Sprite not found.");
+                Debug.Assert(false, "Sprite not found.");
             }
             return sprite;
         }
@@ -2623,7 +2623,7 @@ namespace Garveto
             Sprite sprite = SingletonMonoBehaviour<UiManager>.instance.uiResident.GetResidentSprite(spriteName);
             if (sprite == null)
             {
-                Assert.Log(false, "Sprite not found.");
+                Debug.Assert(false, "Sprite not found.");
             }
             return sprite;
         }

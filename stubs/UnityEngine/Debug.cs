@@ -25,6 +25,15 @@ namespace UnityEngine
 			Console.Error.WriteLine("Error: " + message);
 		}
 
+		// A failed assertion is logged as an error; the program goes on.
+		public static void Assert(bool condition, object message)
+		{
+			if (!condition)
+			{
+				LogError("Assertion failed: " + message);
+			}
+		}
+
 		public static void LogException(Exception exception, Object context = null)
 		{
 			Console.Error.WriteLine(exception);
