@@ -439,7 +439,7 @@ namespace Garveto
 			}
 			// The item is removed only after the skill actually took effect. If the skill fails,
 			// nothing is consumed.
-			if (BattleCommon.UseHealOrRemoveDebuffSkillAtField(skillParam, playerParameter, targetParameter) == false)
+			if (BattleCommon.UseHealOrRemoveDebuffSkillAtField(skillParam, playerParameter, targetParameter, null) == false)
 			{
 				return false;
 			}
@@ -553,8 +553,8 @@ namespace Garveto
 				return false;
 
 			ExcelDefine.SkillUsablePlace usablePlace = (ExcelDefine.SkillUsablePlace)skillParam.m_usablePlace;
-			GameState state = GameStateManager.instance.GetActiveState();
-			if (state == GameState.Field)
+			int state = GameStateManager.instance.GetActiveState();
+			if (state == MainSceneState.STATE_FIELD)
 			{
 				if ((usablePlace == ExcelDefine.SkillUsablePlace.All) || (usablePlace == ExcelDefine.SkillUsablePlace.Field))
 					return true;
@@ -562,7 +562,7 @@ namespace Garveto
 				if((usablePlace == ExcelDefine.SkillUsablePlace.Save) && GameManager.instance.IsEnableSave())
 					return true;
 			}
-			else if (state == GameState.Battle)
+			else if (state == MainSceneState.STATE_BATTLE)
 			{
 				if ((usablePlace == ExcelDefine.SkillUsablePlace.All) || (usablePlace == ExcelDefine.SkillUsablePlace.Battle))
 					return true;
@@ -743,7 +743,7 @@ namespace Garveto
 						price = (int)Mathf.Round(price * shopParam.m_priceRate * 0.01f);
 						break;
 					case ExcelDefine.TimeZone.Day:
-						if (GameManager.instance.GetFTimeZone() == FTimeZone.Day)
+						if (GameManager.instance.GetFTimeZone() == FTimeZone.Noon)
 							price = (int)Mathf.Round(price * shopParam.m_priceRate * 0.01f);
 						break;
 					case ExcelDefine.TimeZone.Night:
@@ -1846,8 +1846,8 @@ namespace Garveto
 			bool weaponSpecialEnable = GameManager.instance.weaponSpecialEffectEnable;
 			bool guardSpecialEnable = GameManager.instance.guardSpecialEffectEnable;
 
-			// The loop covers the equipment slots from Weapon up to, but not including, Accessory.
-			for (EquipmentIndex i = EquipmentIndex.Weapon; i < EquipmentIndex.Accessory; ++i)
+			// The loop covers the equipment slots from Weapon up to, but not including, Max.
+			for (EquipmentIndex i = EquipmentIndex.Weapon; i < EquipmentIndex.Max; ++i)
 			{
 				Item item = playerParameter.GetEquipmentItem(i);
 				if(item == null)
@@ -1976,7 +1976,7 @@ namespace Garveto
 					tmpList.Sort(SortId);
 					break;
 				case ItemSort.Name:
-					if (SingletonMonoBehaviour<SaveDataManager>.instance.GetLanguage() == Language.JP)
+					if (SingletonMonoBehaviour<SaveDataManager>.instance.GetLanguage() == Language.Japanese)
 					{
 						tmpList.Sort(SortNameJp);
 					}
