@@ -22,7 +22,7 @@ namespace UnityEngine
 				{
 					Collider a = live[i], b = live[j];
 					Rigidbody bodyA = a.GetComponentInParent<Rigidbody>(), bodyB = b.GetComponentInParent<Rigidbody>();
-					if ((a.isTrigger || b.isTrigger) && (bodyA != null || bodyB != null) && bodyA != bodyB && a.WorldBounds.Intersects(b.WorldBounds))
+					if ((a.isTrigger || b.isTrigger) && (bodyA != null || bodyB != null) && bodyA != bodyB && Overlap(a.WorldBounds, b.WorldBounds))
 					{
 						touching.Add((a, b));
 					}
@@ -37,6 +37,18 @@ namespace UnityEngine
 				Notify("OnTriggerExit", a, b);
 			}
 			s_touching = touching;
+		}
+
+		static bool Overlap(Bounds a, Bounds b)
+		{
+			for (int axis = 0; axis < 3; axis++)
+			{
+				if (a.min[axis] > b.max[axis] || b.min[axis] > a.max[axis])
+				{
+					return false;
+				}
+			}
+			return true;
 		}
 
 		static void Notify(string message, Collider a, Collider b)

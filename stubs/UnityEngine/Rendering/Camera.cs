@@ -24,7 +24,7 @@ namespace UnityEngine
 			get
 			{
 				s_cameras.RemoveAll(c => c == null);
-				return s_cameras.Find(c => c.isActiveAndEnabled && c.CompareTag("MainCamera"));
+				return s_cameras.Find(c => c.isActiveAndEnabled && c.tag == "MainCamera");
 			}
 		}
 
@@ -156,7 +156,8 @@ namespace UnityEngine
 			useOcclusionCulling = other.useOcclusionCulling;
 			m_aspect = other.m_aspect;
 			m_worldToCameraMatrix = other.m_worldToCameraMatrix;
-			transform.SetPositionAndRotation(other.transform.position, other.transform.rotation);
+			transform.position = other.transform.position;
+			transform.rotation = other.transform.rotation;
 			gameObject.layer = other.gameObject.layer;
 		}
 
