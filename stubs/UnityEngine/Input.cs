@@ -66,24 +66,9 @@ namespace UnityEngine
 			return Down(key);
 		}
 
-		public static bool GetKeyUp(KeyCode key)
-		{
-			return Up(key);
-		}
-
 		public static bool GetButton(string buttonName)
 		{
 			return s_thisFrame.Contains(buttonName);
-		}
-
-		public static bool GetButtonDown(string buttonName)
-		{
-			return Down(buttonName);
-		}
-
-		public static bool GetButtonUp(string buttonName)
-		{
-			return Up(buttonName);
 		}
 
 		public static float GetAxis(string axisName)
@@ -95,11 +80,6 @@ namespace UnityEngine
 		{
 			float value = GetAxis(axisName);
 			return value > 0f ? 1f : value < 0f ? -1f : 0f;
-		}
-
-		public static string[] GetJoystickNames()
-		{
-			return new string[0];
 		}
 
 		public static bool GetMouseButton(int button)

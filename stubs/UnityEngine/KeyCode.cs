@@ -55,5 +55,7 @@ namespace UnityEngine
 		Mouse0 = 323,
 		Mouse1 = 324,
 		Mouse2 = 325,
+		JoystickButton0 = 330,
+		JoystickButton19 = 349,
 	}
 }

@@ -45,8 +45,6 @@ namespace UnityEngine
 			Time.NextFrame(FrameTime);
 			Input.NextFrame();
 			AsyncOperation.UpdatePending();
-			Send("FixedUpdate", b => b.m_started);
-			Resume(FramePhase.FixedUpdate);
 			List<MonoBehaviour> starting;
 			while ((starting = MonoBehaviour.s_awoken.Where(b => !b.m_started && b.m_enabledCalled).ToList()).Count > 0)
 			{
@@ -56,6 +54,8 @@ namespace UnityEngine
 					behaviour.SendMessage("Start");
 				}
 			}
+			Send("FixedUpdate", b => b.m_started);
+			Resume(FramePhase.FixedUpdate);
 			Send("Update", b => b.m_started);
 			Resume(FramePhase.Update);
 			Send("LateUpdate", b => b.m_started);

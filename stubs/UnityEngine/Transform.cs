@@ -119,6 +119,7 @@ namespace UnityEngine
 			Vector3 worldPosition = position;
 			Quaternion worldRotation = rotation;
 			Vector3 worldScale = lossyScale;
+			gameObject.m_scene = root.gameObject.m_scene;
 			m_parent?.m_children.Remove(this);
 			m_parent = parent;
 			parent?.m_children.Add(this);
