@@ -594,7 +594,7 @@ namespace Garveto
 			yield return new WaitWhile(() => m_loadingAssetCount > 0);
 
 			// ワープ前済ませの処理
-			yield return WaitForMoveToWarpGimmick(warp);
+			yield return MovePartyToGimmick(warp);
 
 			// ワープイベント
 			{
@@ -690,7 +690,7 @@ namespace Garveto
 
 				yield return new WaitWhile(() => m_loadingAssetCount > 0);
 
-				yield return WaitForMoveToWarpGimmick(warp);
+				yield return MovePartyToGimmick(warp);
 
 				var characterList = SingletonMonoBehaviour<FieldPartyManager>.instance.characterList;
 				PlayEffect(EFFECT_WARP_START_ID, warp.transform.position.x, warp.transform.position.y, warp.transform.position.z);
@@ -708,7 +708,7 @@ namespace Garveto
 			else
 			{
 				SingletonMonoBehaviour<SoundManager>.instance.PlaySe(537);
-				FadeOut(0.4f);
+				FadeOut(0.4f, (int)FadeColorType.Black);
 				yield return new WaitWhile(() => SingletonMonoBehaviour<UiManager>.instance.uiFadeMaskBack.fading);
 			}
 
@@ -723,7 +723,7 @@ namespace Garveto
 			}
 			else
 			{
-				FadeIn(PARTY_CHAT_RADIUS);
+				FadeIn(PARTY_CHAT_RADIUS, (int)FadeColorType.Black);
 				yield return new WaitWhile(() => SingletonMonoBehaviour<UiManager>.instance.uiFadeMaskBack.fading == false);
 			}
 

@@ -427,7 +427,7 @@ namespace Garveto
                         {
                             // Only the first party member's auto-move is waited on before the lift
                             // is switched on.
-                            yield return new WaitWhile(() => SingletonMonoBehaviour<FieldPartyManager>.instance.characterList[0].navMeshCtrl.isAutoMoving);
+                            yield return new WaitWhile(() => SingletonMonoBehaviour<FieldPartyManager>.instance.characterList[0].navMeshCtrl.moving);
                             elevator.SetOn(true);
                             yield return new WaitWhile(() =>
                             {
@@ -455,7 +455,7 @@ namespace Garveto
                             for (int i = 0; i < SingletonMonoBehaviour<FieldPartyManager>.instance.characterCount; i++)
                             {
                                 FieldCharacter chara = SingletonMonoBehaviour<FieldPartyManager>.instance.characterList[i];
-                                stop[i] = !(chara.isStopping);
+                                stop[i] = !(chara.isAutoMoving);
                             }
                             // Only the last party member is checked; spinning1 is never set, so
                             // this waits only on that member's stopped state.
@@ -572,7 +572,7 @@ namespace Garveto
                             for (int i = 0; i < SingletonMonoBehaviour<FieldPartyManager>.instance.characterCount; i++)
                             {
                                 FieldCharacter chara = SingletonMonoBehaviour<FieldPartyManager>.instance.characterList[i];
-                                stop[i] = !(chara.isStopping);
+                                stop[i] = !(chara.isAutoMoving);
                             }
                             return !(stop[spinning.Length - 1]);
 

@@ -148,7 +148,7 @@ namespace Garveto
             SingletonMonoBehaviour<UiManager>.instance.uiSystemWindow.Open(presentId, true);
         }
 
-        public void ShowSystemWindowFromPresentList(List<MstPresentData.Param> list, bool getEnable) {
+        public void ShowSystemWindowFromPresentList(List<MstPresentData.Param> list, bool getEnable = true) {
             if(getEnable) {
                 SingletonMonoBehaviour<SoundManager>.instance.PlaySe(6);
             }
@@ -318,7 +318,7 @@ namespace Garveto
 
             switch(type) {
                 case 0:
-                    SingletonMonoBehaviour<UiManager>.instance.uiSaveLoadWindow.Open(UiSaveLoadWindow.Type.Save);
+                    SingletonMonoBehaviour<UiManager>.instance.uiSaveLoadWindow.Open(UiSaveLoadWindow.Type.Save, true, false);
                     break;
                 case 1:
                     SingletonMonoBehaviour<SaveDataManager>.instance.SaveTemporary();

@@ -428,9 +428,9 @@ namespace Garveto
             else
             {
                 SingletonMonoBehaviour<EventManager>.instance.SetMachinery(isChangeMachinery);
-                // The party-wide path records ForceOn or ForceOff and saves the same state for
+                // The party-wide path records Boarding or Deplaning and saves the same state for
                 // every non-null party member.
-                SingletonMonoBehaviour<EventManager>.instance.beforeMachineryState = (!isChangeMachinery) ? MachineryState.ForceOff : MachineryState.ForceOn;
+                SingletonMonoBehaviour<EventManager>.instance.beforeMachineryState = (!isChangeMachinery) ? MachineryState.Deplaning : MachineryState.Boarding;
 
                 for (int i = 0; i < SingletonMonoBehaviour<FieldPartyManager>.instance.characterCount; ++i)
                 {

@@ -255,7 +255,7 @@ namespace Garveto
 			for (int i = 0; i < releaseNum; ++i)
 			{
 				// スピリタスも外しとく
-				playerParam.RemoveSpritniteItem(i);
+				playerParam.RemoveSpritniteItem(i, SpritniteIndex.Base);
 			}
 		}
 		#endregion // 武器.

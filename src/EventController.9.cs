@@ -594,7 +594,7 @@ namespace Garveto
 				yield break;
 			}
 
-			SingletonMonoBehaviour<UiManager>.instance.uiSaveLoadWindow.Open(UiSaveLoadWindow.Type.Save);
+			SingletonMonoBehaviour<UiManager>.instance.uiSaveLoadWindow.Open(UiSaveLoadWindow.Type.Save, true, false);
 
 			yield return new WaitWhile(() => SingletonMonoBehaviour<UiManager>.instance.uiSaveLoadWindow.showing == true);
 

@@ -135,13 +135,13 @@ namespace Garveto
 			yield return null;
 			yield return StartCoroutine(SingletonMonoBehaviour<FieldGimmickManager>.instance.SetCameraTarget(controlCharacter.transform));
 			Vector3 dst = fall.transform.position;
-			SingletonMonoBehaviour<FieldPartyManager>.instance.MoveToXZ(controlCharacter.walkSpeed, dst.x, dst.z, useNavMesh: false);
+			SingletonMonoBehaviour<FieldPartyManager>.instance.MoveToXZ(controlCharacter.walkSpeed, dst.x, dst.z, ignoreControlCharacter: false);
 			// The party fades out and its shadow shrinks over 0.5 s while walking to the opening,
 			// and both fade back in after landing.
 			SingletonMonoBehaviour<FieldPartyManager>.instance.SetFadeAlpha(1f, 0f, 0.5f);
-			SingletonMonoBehaviour<FieldPartyManager>.instance.SetShadowRate(1f, 0f, 0.5f, force: false);
+			SingletonMonoBehaviour<FieldPartyManager>.instance.SetShadowRate(1f, 0f, 0.5f, ignoreControlCharacter: false);
 			yield return new WaitWhile((System.Func<bool>)(() => controlCharacter.transMoveCtrl.moving == true));
-			controlCharacter.PlayAnimation("f_fallLoop", isLoopAnimation: true, 0.1f);
+			controlCharacter.PlayAnimation("f_fallLoop", crossFade: true, 0.1f);
 			// A fall speed of zero or below on the gimmick means "not set", so the character's own
 			// fall speed is used instead.
 			float speed = ((!(fall.speed > 0f)) ? controlCharacter.fallSpeed : fall.speed);
@@ -159,11 +159,11 @@ namespace Garveto
 				return (position3.y > fall.bottomObject.transform.position.y) ? true : false;
 			});
 			SingletonMonoBehaviour<MainCameraManager>.instance.ResetCameraMoveSpeed();
-			controlCharacter.PlayAnimation("f_fallEnd", isLoopAnimation: true, 0.1f, 1f, 0f, null, delegate
+			controlCharacter.PlayAnimation("f_fallEnd", crossFade: true, 0.1f, 1f, 0f, null, delegate
 			{
 			}, delegate
 			{
-				controlCharacter.PlayAnimation(controlCharacter.idleStateName, isLoopAnimation: true);
+				controlCharacter.PlayAnimation(controlCharacter.idleStateName, crossFade: true);
 			});
 			yield return new WaitWhile((System.Func<bool>)(() => controlCharacter.animCtrl.playing == true));
 			// Every other party member is moved into formation around the control character at the
@@ -179,7 +179,7 @@ namespace Garveto
 				}
 			}
 			SingletonMonoBehaviour<FieldPartyManager>.instance.SetFadeAlpha(0f, 1f, 0.5f);
-			SingletonMonoBehaviour<FieldPartyManager>.instance.SetShadowRate(0f, 1f, 0.5f, force: false);
+			SingletonMonoBehaviour<FieldPartyManager>.instance.SetShadowRate(0f, 1f, 0.5f, ignoreControlCharacter: false);
 			// The camera is locked only after the party has been regrouped.
 			SingletonMonoBehaviour<MainCameraManager>.instance.cameraLock = true;
 			SingletonMonoBehaviour<FieldPartyManager>.instance.SetNavMeshAgentEnable(true);
@@ -211,7 +211,7 @@ namespace Garveto
 				}
 				System.Action onFinish = delegate
 				{
-					patrol.PlayGimmickAnimation("f_idleLoop", isLoopAnimation: true);
+					patrol.PlayGimmickAnimation("f_idleLoop", crossFade: true);
 				};
 				// Turns the guard to face the player. onFinish is also passed as the cancel
 				// callback, so the guard drops back to idle either way.
@@ -220,7 +220,7 @@ namespace Garveto
 				// faces the player, spinning is false.
 				if (patrol.transMoveCtrl.spinning)
 				{
-					patrol.PlayGimmickAnimation("f_walkLoop", isLoopAnimation: true);
+					patrol.PlayGimmickAnimation("f_walkLoop", crossFade: true);
 				}
 				yield return new WaitWhile((System.Func<bool>)(() => patrol.transMoveCtrl.spinning == true));
 				ShowTalkWindow(null, null, new string[1]
@@ -288,7 +288,7 @@ namespace Garveto
 				yield return new WaitWhile((System.Func<bool>)(() => patrol.playingAnimation == true));
 				yield return new WaitWhile((System.Func<bool>)(() => controlCharacter.animCtrl.playing == true));
 				// The knock-out is saved only after both animations finish.
-				SingletonMonoBehaviour<SaveDataManager>.instance.SetPatrolFaint(patrol.placementId, enable: true);
+				SingletonMonoBehaviour<SaveDataManager>.instance.SetPatrolFaint(patrol.placementId, value: true);
 			}
 			isRunning = false;
 			yield break;
@@ -328,7 +328,7 @@ namespace Garveto
 					// The key items are taken and the release saved only after the open animation
 					// has run.
 					SingletonMonoBehaviour<ItemManager>.instance.SubItem(keyPresentList);
-					SingletonMonoBehaviour<SaveDataManager>.instance.SetObstacleReleaseKey(obstacle.placementId, enable: true);
+					SingletonMonoBehaviour<SaveDataManager>.instance.SetObstacleReleaseKey(obstacle.placementId, value: true);
 					obstacle.SetLostRelease();
 					isRunning = false;
 					SingletonMonoBehaviour<EventManager>.instance.isRunningGimmick = false;
@@ -341,7 +341,7 @@ namespace Garveto
 			{
 				obstacle.SetOn(true);
 			}
-			SingletonMonoBehaviour<SaveDataManager>.instance.SetObstacleDestruction(obstacle.placementId, enable: true);
+			SingletonMonoBehaviour<SaveDataManager>.instance.SetObstacleDestruction(obstacle.placementId, value: true);
 			isRunning = false;
 			SingletonMonoBehaviour<EventManager>.instance.isRunningGimmick = false;
 			yield break;
@@ -386,7 +386,7 @@ namespace Garveto
 				ShowSystemWindowFromPresentList(presentDataList);
 				yield return new WaitWhile((System.Func<bool>)(() => SingletonMonoBehaviour<UiManager>.instance.uiSystemWindow.showing == true));
 				SingletonMonoBehaviour<ItemManager>.instance.AddItem(presentDataList);
-				SingletonMonoBehaviour<SaveDataManager>.instance.SetBronzeStatueEnd(placementData.m_id, enable: true);
+				SingletonMonoBehaviour<SaveDataManager>.instance.SetBronzeStatueEnd(placementData.m_id, value: true);
 				break;
 			}
 			case ExcelDefine.BronzeStatueType.Pedestal:
@@ -432,7 +432,7 @@ namespace Garveto
 					// text.
 					break;
 				}
-				SingletonMonoBehaviour<UiManager>.instance.uiItemSelectWindow.Open(itemList, isClose: true, UiItemSelectWindow.DecideText.Put);
+				SingletonMonoBehaviour<UiManager>.instance.uiItemSelectWindow.Open(itemList, resetSelectUi: true, UiItemSelectWindow.DecideText.Put);
 				yield return new WaitWhile((System.Func<bool>)(() => SingletonMonoBehaviour<UiManager>.instance.uiItemSelectWindow.showing == true));
 				if (SingletonMonoBehaviour<UiManager>.instance.uiItemSelectWindow.selectedItem == null)
 				{
@@ -489,7 +489,7 @@ namespace Garveto
 					// saved as finished.
 					newBronzeStatue.isInvalid = true;
 					bronzeStatue.isInvalid = true;
-					SingletonMonoBehaviour<SaveDataManager>.instance.SetBronzeStatueEnd(placementData.m_id, enable: true);
+					SingletonMonoBehaviour<SaveDataManager>.instance.SetBronzeStatueEnd(placementData.m_id, value: true);
 					SingletonMonoBehaviour<ItemManager>.instance.SubItem(selectedItem);
 					break;
 				}

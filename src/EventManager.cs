@@ -674,8 +674,8 @@ namespace Garveto
 				ExcelDefine.EventStartMachinery eventStartMachinery = GetEventStartMachinery();
 				if (eventStartMachinery != ExcelDefine.EventStartMachinery.None)
 				{
-					IsMachine eventStartIsMachinery = (eventStartMachinery == ExcelDefine.EventStartMachinery.Board) ? IsMachine.Boarding : IsMachine.Standing;
-					bool isMachinery = (eventStartIsMachinery == IsMachine.Boarding) ? true : false;
+					MachineryState eventStartIsMachinery = (eventStartMachinery == ExcelDefine.EventStartMachinery.Board) ? MachineryState.Boarding : MachineryState.Deplaning;
+					bool isMachinery = (eventStartIsMachinery == MachineryState.Boarding) ? true : false;
 					SetMachinery(isMachinery);
 				}
 
@@ -1884,9 +1884,9 @@ namespace Garveto
 		/// <param name="isMachinery"></param>
 		public void SetMachinery(bool isMachinery)
 		{
-			// true maps to Boarding and false to Standing. The field party then refreshes
+			// true maps to Boarding and false to Deplaning. The field party then refreshes
 			// immediately.
-			int machinery = (isMachinery) ? (int)MachineryState.Boarding : (int)MachineryState.Standing;
+			int machinery = (isMachinery) ? (int)MachineryState.Boarding : (int)MachineryState.Deplaning;
 			SingletonMonoBehaviour<GameManager>.instance.SetMachineryState((MachineryState)machinery);
 
 			SingletonMonoBehaviour<FieldPartyManager>.instance.UpdateMachineryState(true);
@@ -2585,7 +2585,7 @@ namespace Garveto
 				this.eventId = runningSubEventParam.m_id;
 				// A follow-up found here becomes the running sub event, and the caller gets a shop
 				// event state to enter.
-				state = new MainSceneStateEvent(isShop:true);
+				state = new MainSceneStateEvent(isCloseMinimap:false);
 			}
 
 			return state;

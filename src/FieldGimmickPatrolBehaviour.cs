@@ -136,7 +136,7 @@ namespace Garveto
 			int gameState = SingletonMonoBehaviour<GameStateManager>.instance.GetActiveState();
 			switch ( gameState )
 			{
-				case (int)MainSceneState.State.Field:		{ RunField();	break; }
+				case MainSceneState.STATE_FIELD:		{ RunField();	break; }
 			}
     }
 

@@ -47,7 +47,7 @@ namespace Garveto
 
 			// Starts in the off pose while m_accessEnable is true, so the first frame that finds
 			// it unusable plays "off" once more and resets the flag.
-			PlayGimmickAnimation( "gm_swtc_common_off", animation:true, normalizedTime:0.0f );
+			PlayGimmickAnimation( "gm_swtc_common_off", crossFade:true, normalizedTime:0.0f );
 		}
 
 		/// <summary>
@@ -80,7 +80,7 @@ namespace Garveto
 							SingletonMonoBehaviour<SoundManager>.instance.PlaySe( (int)BuildinCueSheet.CueId.SE_GMK_TELEPORT_01 );
 						}
 
-						PlayGimmickAnimation( "gm_swtc_common_on", animation:true, normalizedTime:0.0f );
+						PlayGimmickAnimation( "gm_swtc_common_on", crossFade:true, normalizedTime:0.0f );
 
 						m_accessEnable	= true;
 					}
@@ -91,7 +91,7 @@ namespace Garveto
 					if(m_accessEnable == true)
 					{
 						m_accessEnable	= false;
-						PlayGimmickAnimation( "gm_swtc_common_off", animation:true, normalizedTime:0.0f );
+						PlayGimmickAnimation( "gm_swtc_common_off", crossFade:true, normalizedTime:0.0f );
 					}
 				}
 			}
@@ -104,7 +104,7 @@ namespace Garveto
 				if(m_accessEnable == true)
 				{
 					m_accessEnable	= false;
-					PlayGimmickAnimation( "gm_swtc_common_off", animation:true, normalizedTime:0.0f );
+					PlayGimmickAnimation( "gm_swtc_common_off", crossFade:true, normalizedTime:0.0f );
 				}
 			}
 		}
@@ -167,17 +167,17 @@ namespace Garveto
 			{
 				// ALL admits any character; otherwise ON admits only machinery and OFF admits only
 				// non-machinery.
-				if(m_placementData.m_machineryCondition == (int)StaticParameters.WarpMachineryCondition.ALL)
+				if(m_placementData.m_machineryCondition == (int)ExcelDefine.MachineryCondition.None)
 				{
 					return	true;
 				}
 				if(controlCharacter.isMachinery == true)
 				{
-					return	m_placementData.m_machineryCondition == (int)StaticParameters.WarpMachineryCondition.ON;
+					return	m_placementData.m_machineryCondition == (int)ExcelDefine.MachineryCondition.MachineryOnly;
 				}
 				else
 				{
-					return	m_placementData.m_machineryCondition == (int)StaticParameters.WarpMachineryCondition.OFF;
+					return	m_placementData.m_machineryCondition == (int)ExcelDefine.MachineryCondition.CharacterOnly;
 				}
 			}
 

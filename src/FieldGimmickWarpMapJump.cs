@@ -72,7 +72,7 @@ namespace Garveto
 
 			m_accessEnable			= false;
 
-			PlayGimmickAnimation( "gm_swtc_common_off", animation:true, normalizedTime:0.0f );
+			PlayGimmickAnimation( "gm_swtc_common_off", crossFade:true, normalizedTime:0.0f );
 		}
 
 		/// <summary>
@@ -130,7 +130,7 @@ namespace Garveto
 						SingletonMonoBehaviour<SoundManager>.instance.PlaySe( (int)BuildinCueSheet.CueId.SE_GMK_TELEPORT_01 );
 					}
 
-					PlayGimmickAnimation( "gm_swtc_common_on", animation:true, normalizedTime:0.0f );
+					PlayGimmickAnimation( "gm_swtc_common_on", crossFade:true, normalizedTime:0.0f );
 
 					m_accessEnable	= true;
 				}
@@ -142,7 +142,7 @@ namespace Garveto
 				if(m_accessEnable == true)
 				{
 					m_accessEnable	= false;
-					PlayGimmickAnimation( "gm_swtc_common_off", animation:true, normalizedTime:0.0f );
+					PlayGimmickAnimation( "gm_swtc_common_off", crossFade:true, normalizedTime:0.0f );
 				}
 			}
 		}
@@ -160,7 +160,7 @@ namespace Garveto
 				// Leaving the collider always turns the warp off, whatever the machinery
 				// condition.
 				m_accessEnable	= false;
-				PlayGimmickAnimation( "gm_swtc_common_off", animation:true, normalizedTime:0.0f );
+				PlayGimmickAnimation( "gm_swtc_common_off", crossFade:true, normalizedTime:0.0f );
 			}
 		}
 
@@ -178,17 +178,17 @@ namespace Garveto
 			FieldCharacter	controlCharacter			= SingletonMonoBehaviour<FieldPartyManager>.instance.controlCharacter;
 			if(controlCharacter != null)
 			{
-				if(m_placementData.m_machineryCondition == (int)StaticParameters.WarpMachineryCondition.ALL)
+				if(m_placementData.m_machineryCondition == (int)ExcelDefine.MachineryCondition.None)
 				{
 					return	true;
 				}
 				if(controlCharacter.isMachinery == true)
 				{
-					return	m_placementData.m_machineryCondition == (int)StaticParameters.WarpMachineryCondition.ON;
+					return	m_placementData.m_machineryCondition == (int)ExcelDefine.MachineryCondition.MachineryOnly;
 				}
 				else
 				{
-					return	m_placementData.m_machineryCondition == (int)StaticParameters.WarpMachineryCondition.OFF;
+					return	m_placementData.m_machineryCondition == (int)ExcelDefine.MachineryCondition.CharacterOnly;
 				}
 			}
 

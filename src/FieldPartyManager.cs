@@ -284,7 +284,7 @@ namespace Garveto
         /// <param name="characterIndex">キャラクターのindex</param>
         /// <param name="defaultActive">デフォルトアクティブ</param>
         /// <returns>コルーチンの参照</returns>
-        public System.Collections.IEnumerator Create(string characterId, int characterIndex, bool defaultActive = true, bool ignoreSaveMachineryState = false, System.Action<FieldCharacter> callback = null, ResourcesLoadCategory loadCategory = ResourcesLoadCategory.Main)
+        public System.Collections.IEnumerator Create(string characterId, int characterIndex = 0, bool defaultActive = true, bool ignoreSaveMachineryState = false, System.Action<FieldCharacter> callback = null, ResourcesLoadCategory loadCategory = ResourcesLoadCategory.Main)
         {
             // [キャラクターパラメータ読み込み]
             MstPlayerData.Param player = SingletonMonoBehaviour<MasterDataManager>.instance.GetPlayerData(characterId);

@@ -328,12 +328,12 @@ namespace Garveto
             }
 
             // mapJumpExitType decides the starting state stack. Field is always added first. In
-            // the default case it follows the player; under Ship and Airship exits it neither
-            // traces nor updates the player position, so the vehicle state controls that.
+            // the default case it plays the field BGM and ambience; under Ship and Airship exits
+            // it plays neither, so the vehicle state controls them.
             switch (SingletonMonoBehaviour<GameManager>.instance.mapJumpExitType)
             {
                 default:
-                    SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateField(onTraceCamera: true, onUpdateControlCharacterPosition: true));
+                    SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateField(isPlayBgm: true, isPlayEnvironmentBgm: true));
 
                     if (SingletonMonoBehaviour<SaveDataManager>.instance.isLoaded)
                     {
@@ -345,10 +345,10 @@ namespace Garveto
                                 SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateShip(null));
                                 break;
                             case ExcelDefine.MainSceneAction.Airship:
-                                SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateAirship(onTraceCamera: true));
+                                SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateAirship(skip: true));
                                 break;
                             case ExcelDefine.MainSceneAction.Boost:
-                                SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateBoost(onTraceCamera: true));
+                                SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateBoost(skip: true));
                                 break;
                         }
 
@@ -362,7 +362,7 @@ namespace Garveto
                     // hand until EventCheck is no longer active, because MainLoop has not started
                     // yet.
                     SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateEventCheck(SceneChangeManager.currentSceneName, ExcelDefine.EventTrigger.FloorIn));
-                    while (SingletonMonoBehaviour<GameStateManager>.instance.GetActiveState() == (int)MainSceneState.Type.EventCheck)
+                    while (SingletonMonoBehaviour<GameStateManager>.instance.GetActiveState() == MainSceneState.STATE_EVENT_CHECK)
                     {
                         SingletonMonoBehaviour<GameStateManager>.instance.Run();
                         yield return null;
@@ -371,11 +371,11 @@ namespace Garveto
                     // Boost is entered after events, so an event cannot start while boosting.
                     if (SingletonMonoBehaviour<GameManager>.instance.IsMachineryBoost())
                     {
-                        SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateBoost(onTraceCamera: true));
+                        SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateBoost(skip: true));
                     }
                     break;
                 case ExcelDefine.MapJumpExitType.Ship:
-                    SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateField(onTraceCamera: false, onUpdateControlCharacterPosition: false));
+                    SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateField(isPlayBgm: false, isPlayEnvironmentBgm: false));
                     SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateShip(null));
                     break;
                 case ExcelDefine.MapJumpExitType.Airship:
@@ -389,8 +389,8 @@ namespace Garveto
                         SingletonMonoBehaviour<SaveDataManager>.instance.SaveAirship();
                     }
 
-                    SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateField(onTraceCamera: false, onUpdateControlCharacterPosition: false));
-                    SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateAirship(onTraceCamera: true));
+                    SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateField(isPlayBgm: false, isPlayEnvironmentBgm: false));
+                    SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateAirship(skip: true));
                     break;
                 case ExcelDefine.MapJumpExitType.AirshipKeepPosition:
                     if (SingletonMonoBehaviour<FieldGimmickManager>.instance.airShip != null)
@@ -401,8 +401,8 @@ namespace Garveto
                         SingletonMonoBehaviour<SaveDataManager>.instance.SaveAirship();
                     }
 
-                    SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateField(onTraceCamera: false, onUpdateControlCharacterPosition: false));
-                    SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateAirship(onTraceCamera: true));
+                    SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateField(isPlayBgm: false, isPlayEnvironmentBgm: false));
+                    SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateAirship(skip: true));
                     break;
             }
 

@@ -1008,6 +1008,6 @@ namespace Garveto
             SingletonMonoBehaviour<GameManager>.instance.Notify(Notification.AirshipEnd);
             return null;
         }
-        public override int GetState(){ return (int) StateId.AirShip; }
+        public override int GetState(){ return STATE_AIRSHIP; }
     }
 }

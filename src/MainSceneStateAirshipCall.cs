@@ -296,7 +296,7 @@ public class MainSceneStateAirshipCall : MainSceneState
 	/// <returns>ステート.</returns>
 	public override int GetState()
 	{
-		return (int)State.CallAirship;
+		return STATE_AIRSHIP_CALL;
 	}
 }
 }

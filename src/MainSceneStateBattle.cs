@@ -95,7 +95,7 @@ public class MainSceneStateBattle : MainSceneState
 	/// <returns>ステート.</returns>
 	public override int GetState()
 	{
-		return (int)State.Battle;
+		return STATE_BATTLE;
 	}
 }
 }

@@ -347,7 +347,7 @@ public class MainSceneStateBoost : MainSceneState
 
 		// An event cancels the boost completely and removes this state instead of resuming it
 		// later.
-		if (nextState == (int)MainSceneState.State.Event)
+		if (nextState == MainSceneState.STATE_EVENT)
 		{
 			// ブーストフラグを下げる
 			SingletonMonoBehaviour<GameManager>.instance.SetEnableMachineryBoost(false);
@@ -384,7 +384,7 @@ public class MainSceneStateBoost : MainSceneState
 	/// <returns>ステート.</returns>
 	public override int GetState()
 	{
-		return (int)MainSceneState.State.BoostField;
+		return MainSceneState.STATE_BOOST;
 	}
 }
 }

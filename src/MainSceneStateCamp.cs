@@ -273,7 +273,7 @@ public class MainSceneStateCamp : MainSceneState
     /// <returns>ステート.</returns>
     public override int GetState()
     {
-        return (int)State.Camp;
+        return STATE_CAMP;
     }
 }
 }

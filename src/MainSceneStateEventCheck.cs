@@ -80,7 +80,7 @@ namespace Garveto
 				{
 					SingletonMonoBehaviour<EventManager>.instance.eventId = SingletonMonoBehaviour<EventManager>.instance.innInfo.m_scriptName;
 
-					returnBaseState = new MainSceneStateEvent(isNoProcess: true);
+					returnBaseState = new MainSceneStateEvent(isCloseMinimap: false);
 					return returnBaseState;
 				}
 
@@ -97,7 +97,7 @@ namespace Garveto
 			if (!eventId.IsNullOrEmpty())
 			{
 				SingletonMonoBehaviour<EventManager>.instance.eventId = eventId;
-				returnBaseState = new MainSceneStateEvent(isNoProcess: true);
+				returnBaseState = new MainSceneStateEvent(isCloseMinimap: false);
 			}
 			else if (!placementId.IsNullOrEmpty())
 			{

@@ -114,7 +114,7 @@ namespace Garveto
 			}
 			if (GameManager.instance.IsGameOver())
 			{
-				GameStateManager.instance.Add(new MainSceneStateGameOver(fade: true, disconnectButton: true));
+				GameStateManager.instance.Add(new MainSceneStateGameOver(enableRetry: true, pause: true));
 				return false;
 			}
 			if (GameManager.instance.isInputMinimapChange)
@@ -374,7 +374,7 @@ namespace Garveto
 						// still inside the boarding pier's trigger.
 						SetPierColliderEnable(false);
 						SetPierColliderEnable(true);
-						UiManager.instance.uiAnnounceWindow.Open(isHideFriend: false);
+						UiManager.instance.uiAnnounceWindow.Open(initAreaNameFlag: false);
 						m_state++;
 					}
 					break;

@@ -45,7 +45,7 @@ namespace Garveto
 			}
 			if (GameManager.instance.IsGameOver())
 			{
-				GameStateManager.instance.Add(new MainSceneStateGameOver(fade: true, disconnectButton: true));
+				GameStateManager.instance.Add(new MainSceneStateGameOver(enableRetry: true, pause: true));
 				return false;
 			}
 			// The window is checked only after opening has finished, so it is not treated as
