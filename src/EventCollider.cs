@@ -69,7 +69,7 @@ namespace Garveto
             // listed here, nothing matches, so every trigger callback is ignored.
             switch (SingletonMonoBehaviour<GameStateManager>.instance.GetActiveState())
             {
-                case GameStateManager.StateType.Ship:
+                case MainSceneState.STATE_SHIP:
 
                     FieldGimmick ship = other.GetComponent<FieldGimmickShip>();
                     if (ship != null)
@@ -78,7 +78,7 @@ namespace Garveto
                     }
 
                     break;
-                case GameStateManager.StateType.Airship:
+                case MainSceneState.STATE_AIRSHIP:
 
                     FieldGimmickAirship airShip = other.GetComponent<FieldGimmickAirship>();
                     // An airship counts only when its isInvalid flag is false.
@@ -88,8 +88,8 @@ namespace Garveto
                     }
 
                     break;
-                case GameStateManager.StateType.Field:
-                case GameStateManager.StateType.Item:
+                case MainSceneState.STATE_FIELD:
+                case MainSceneState.STATE_FIELD_PAUSE:
 
                     FieldCharacter character = other.gameObject.GetComponent<FieldCharacter>();
                     if (character != null)

@@ -316,7 +316,7 @@ namespace Garveto
         /// Runs a lift gimmick: with key items pending it only asks for them and unlocks; otherwise
         /// it moves the party on, lifts or lowers everyone and loads the destination.
         /// </summary>
-        public IEnumerator ChangeSceneColosseum(FieldGimmickElevatorMapJump elevator)
+        public IEnumerator Run(FieldGimmickElevatorMapJump elevator)
         {
             if (elevator == null)
             {
@@ -370,7 +370,7 @@ namespace Garveto
 
             switch (elevator.elevatorType)
             {
-                case FieldGimmickElevatorMapJump.ElevatorType.Elevator:
+                case FieldGimmickElevatorMapJump.ElevatorType.WithDoor:
                     {
                         // Agents are enabled and given a frame to start before auto-move targets
                         // are set.

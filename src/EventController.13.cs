@@ -207,7 +207,7 @@ namespace Garveto
 			});
 		}
 
-		public IEnumerator ChangeAreaColor(FieldGimmickAnimation animationObj)
+		public IEnumerator Run(FieldGimmickAnimation animationObj)
 		{
 			// A null animationObj does nothing, and the coroutine ends immediately.
 			if ( animationObj != null ) {

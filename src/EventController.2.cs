@@ -871,7 +871,7 @@ namespace Garveto
 				{
 					// Each draw removes the row it picked, so no present is given twice. The draw
 					// count should not exceed the number of rows.
-					selectValue = Common.RandomChoose(presentList.Select(a => (float)a.m_Pickedweight).ToArray());
+					selectValue = Common.RandomChoose(presentList.Select(a => (float)a.m_itemRate).ToArray());
 					choosenPresentList.SafeAdd(presentList[selectValue]);
 					presentList.RemoveAt(selectValue);
 				}

@@ -224,7 +224,7 @@ namespace Garveto
 					FieldArtifact.RunType runType	= artifact.runType;
 					switch( runType )
 					{
-					case FieldArtifact.RunType.Initial:
+					case FieldArtifact.RunType.Default:
 						{
 							yield return SingletonMonoBehaviour<UiManager>.instance.CreateGenerateSystemWindow( artifactIdList, artifactPresentList, masterData.m_id );
 
@@ -542,7 +542,7 @@ namespace Garveto
 
 			if( isShopWindow )
 			{
-				if( SingletonMonoBehaviour<GameStateManager>.instance.GetActiveState() == GameStateManager.STATE_TYPE.STORE )	
+				if( SingletonMonoBehaviour<GameStateManager>.instance.GetActiveState() == MainSceneState.STATE_SHOP )	
 					return true;
 			}
 
@@ -583,7 +583,7 @@ namespace Garveto
 
 			if( isCampWindow )
 			{
-				if( SingletonMonoBehaviour<GameStateManager>.instance.GetActiveState() == GameStateManager.STATE_TYPE.CAMP )
+				if( SingletonMonoBehaviour<GameStateManager>.instance.GetActiveState() == MainSceneState.STATE_CAMP )
 					return true;
 			}
 
@@ -653,8 +653,8 @@ namespace Garveto
 
 			if( isDungeonSelectWindow )
 			{
-				if (SingletonMonoBehaviour<GameStateManager>.instance.GetActiveState() == GameStateManager.STATE_TYPE.DUNGEON_SELECT ||
-					SingletonMonoBehaviour<GameStateManager>.instance.GetActiveState() == GameStateManager.STATE_TYPE.DUNGEON_SELECT_SAKURA)
+				if (SingletonMonoBehaviour<GameStateManager>.instance.GetActiveState() == MainSceneState.STATE_DUNGEON_MENU ||
+					SingletonMonoBehaviour<GameStateManager>.instance.GetActiveState() == MainSceneState.STATE_COLOSSEUM_MENU)
 					return true;
 			}
 

@@ -251,7 +251,7 @@ namespace Garveto
 						fieldCharacter.transform.SetEulerAnglesY(collisionData.m_rotY);
 					}
 				}
-				SingletonMonoBehaviour<MainCameraManager>.instance.SetTarget(controlCharacter.transform, isForceChange: true);
+				SingletonMonoBehaviour<MainCameraManager>.instance.SetTarget(controlCharacter.transform, positionReset: true);
 				List<FieldGimmick> patrolList = SingletonMonoBehaviour<FieldGimmickManager>.instance.GetGimmickList<FieldGimmickPatrol>();
 				if (!patrolList.IsNullOrEmpty())
 				{

@@ -79,6 +79,10 @@ namespace Garveto
 			public UiNarrationWindow.Anchor m_narrationAnchor;
 			public UiNarrationWindow.Background m_backgroundColor;
 			public string m_backTextureName;
+			public TalkMatrixId m_talkMatrixId = new TalkMatrixId();
+			public bool m_useTalkMatrix;
+			public string m_voicePack;
+			public string m_voiceId;
 		}
 
 		/// <summary>
@@ -217,6 +221,8 @@ namespace Garveto
 		/// 会話者のノード.
 		/// </summary>
 		public string talkCharacterNode { get; set; }													// 会話者のノード
+		public TalkMatrixId talkMatrixId { get; } = new TalkMatrixId();
+		public bool useTalkMatrix { get; set; }
 
 		/// <summary>
 		/// 設置したコライダーのリスト.
@@ -3687,7 +3693,7 @@ namespace Garveto
 				switch ((ExcelDefine.TimeZone)chatParam[i][0].m_timeZone)
 				{
 					case ExcelDefine.TimeZone.Day:
-						if (currentTimeZone != FTimeZone.Day)
+						if (currentTimeZone != FTimeZone.Noon)
 						{
 							offParam.SafeAdd(chatParam[i]);
 							continue;
@@ -3839,7 +3845,7 @@ namespace Garveto
                 switch ((ExcelDefine.TimeZone)param.m_timeZone)
                 {
                     case ExcelDefine.TimeZone.Day:
-                        if (SingletonMonoBehaviour<GameManager>.instance.GetFTimeZone() != FTimeZone.Day)
+                        if (SingletonMonoBehaviour<GameManager>.instance.GetFTimeZone() != FTimeZone.Noon)
                             return false;
                         break;
                     case ExcelDefine.TimeZone.Night:
@@ -3943,7 +3949,7 @@ namespace Garveto
 				switch ((ExcelDefine.TimeZone)param.m_timeZone)
 				{
 					case ExcelDefine.TimeZone.Day:
-						if (SingletonMonoBehaviour<GameManager>.instance.GetFTimeZone() != FTimeZone.Day)
+						if (SingletonMonoBehaviour<GameManager>.instance.GetFTimeZone() != FTimeZone.Noon)
 							return false;
 						break;
 					case ExcelDefine.TimeZone.Night:

@@ -109,7 +109,7 @@ namespace Garveto
 				return false;
 			}
 
-			if (SingletonMonoBehaviour<GameStateManager>.instance.GetActiveState() != GameDefine.GameState.FIELD)
+			if (SingletonMonoBehaviour<GameStateManager>.instance.GetActiveState() != MainSceneState.STATE_FIELD)
 			{
 				return false;
 			}

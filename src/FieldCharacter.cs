@@ -552,6 +552,25 @@ namespace Garveto
 			SetPosition(PlacementManager.GetPlayerPlacementPosition(control.transform, characterIndex, back, side, distanceRate));
 		}
 
+		/// <summary>
+		/// A point of the navigation mesh near position from which a path reaches target; false
+		/// (and position itself) when there is none.
+		/// </summary>
+		public bool GetNavMeshConnectPosition(FieldCharacter target, Vector3 position, out Vector3 connectPosition)
+		{
+			connectPosition = position;
+			NavMeshHit hit;
+			NavMeshPath path = new NavMeshPath();
+			if (!NavMesh.SamplePosition(position, out hit, 2f, navMeshCtrl.areaMask)
+				|| !NavMesh.CalculatePath(hit.position, target.transform.position, navMeshCtrl.areaMask, path)
+				|| path.status != NavMeshPathStatus.PathComplete)
+			{
+				return false;
+			}
+			connectPosition = hit.position;
+			return true;
+		}
+
 		public void MoveToXZ(float speed, float x, float z, string motion = null, string motionEnd = null)
 		{
 			MoveToPos(speed, new Vector3(x, transform.position.y, z), motion, motionEnd);

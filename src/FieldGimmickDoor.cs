@@ -492,7 +492,7 @@ namespace Garveto
 
 			switch( notification )
 			{
-			case Notification.Disposable_LoadFinish:
+			case Notification.FadeIn:
 				// ロード終了後から有効
 				m_isSeEnable = true;
 				break;

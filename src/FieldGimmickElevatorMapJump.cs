@@ -69,7 +69,7 @@ namespace Garveto {
 				}
 				break;
 			case ExcelDefine.TimeZone.Night:
-				if (SingletonMonoBehaviour<GameManager>.instance.GetFTimeZone() == FTimeZone.Day) {
+				if (SingletonMonoBehaviour<GameManager>.instance.GetFTimeZone() == FTimeZone.Noon) {
 					return false;
 				}
 				break;

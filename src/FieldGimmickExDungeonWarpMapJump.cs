@@ -142,7 +142,7 @@ namespace Garveto {
 			base.Notify(notification);
 			
 			switch (notification) {
-			case Notification.FieldExDungeonWarpMapJump:
+			case Notification.FadeIn:
 				m_isSeEnable = true;
 				break;
 			}

@@ -459,7 +459,7 @@ namespace Garveto
             SingletonMonoBehaviour<MainCameraManager>.instance.SetTraceDistance(CAMERA_TRACE_DISTANCE, time);
             SingletonMonoBehaviour<MainCameraManager>.instance.SpinCameraAngleFromTime(CAMERA_ANGLE, SingletonMonoBehaviour<MainCameraManager>.instance.cameraAngle.y, SingletonMonoBehaviour<MainCameraManager>.instance.cameraAngle.z, time);
             // Height margin is applied only when the switch is instant, with a time of 0 or less.
-            SingletonMonoBehaviour<MainCameraManager>.instance.SetTarget(target, time, isSetMarginHeight: time <= 0.0f);
+            SingletonMonoBehaviour<MainCameraManager>.instance.SetTarget(target, time, positionReset: time <= 0.0f);
         }
 
         /// <summary>
@@ -479,7 +479,7 @@ namespace Garveto
 
             SingletonMonoBehaviour<MainCameraManager>.instance.SetTraceDistance(traceDistance, time);
             SingletonMonoBehaviour<MainCameraManager>.instance.SpinCameraAngleFromTime(cameraAngle.x, cameraAngle.y, cameraAngle.z, time);
-            SingletonMonoBehaviour<MainCameraManager>.instance.SetTarget(target, time, isSetMarginHeight: time <= 0.0f);
+            SingletonMonoBehaviour<MainCameraManager>.instance.SetTarget(target, time, positionReset: time <= 0.0f);
             // Unlike SwitchCamera, the reset also locks the camera and keeps the radius.
             SingletonMonoBehaviour<MainCameraManager>.instance.cameraLock = true;
             SingletonMonoBehaviour<MainCameraManager>.instance.isKeepRadius = true;

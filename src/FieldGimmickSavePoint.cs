@@ -209,7 +209,7 @@ namespace Garveto
       switch ( notification )
       {
         // キャラクター演出
-        case Notification.CharacterRestorePerformance:
+        case Notification.FadeIn:
         {
           m_isSeEnable = true;
           break;

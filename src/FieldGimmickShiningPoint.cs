@@ -120,7 +120,7 @@ namespace Garveto
 
       long nextTime = 0;
       // A null present uses the normal pop time; only Memory items use the memory time.
-      if ( m_presentData == null || m_presentData.m_itemId.GetCategory() != ItemCategory.Memory )
+      if ( m_presentData == null || ItemCommon.GetCategory(m_presentData.m_itemId) != ItemCategory.Memory )
       {
         nextTime = (long)SingletonMonoBehaviour<MasterDataManager>.instance.GetGlobalFieldData().m_shiningPointPopTime;
       }

@@ -200,7 +200,7 @@ namespace Garveto
 			base.Notify(notification);
 
 			// 表示時
-			if(notification != Notification.VISIBLE)
+			if(notification != Notification.FadeIn)
 			{
 				return;
 			}

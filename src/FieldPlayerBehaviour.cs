@@ -230,11 +230,11 @@ namespace Garveto
 
 			bool disableSignalSe = m_isDisableSignalSe;
 
-			GameStateManager.State state = SingletonMonoBehaviour<GameStateManager>.instance.GetActiveState();
+			int state = SingletonMonoBehaviour<GameStateManager>.instance.GetActiveState();
 
-			// Outside the two Furuma states, signal sound effects are suppressed for every
+			// Outside the field and event states, signal sound effects are suppressed for every
 			// character except the controlled one.
-			if ((state != GameStateManager.State.Field_Furuma) && (state != GameStateManager.State.Event_Furuma))
+			if ((state != MainSceneState.STATE_FIELD) && (state != MainSceneState.STATE_EVENT))
 			{
 				if (m_ownerCharacter.isControlCharacter == false)
 				{
@@ -262,12 +262,12 @@ namespace Garveto
 
 			switch (SingletonMonoBehaviour<GameStateManager>.instance.GetActiveState())
 			{
-				case GameStateManager.State.Field:
+				case MainSceneState.STATE_FIELD:
 				{
 					RunField();
 				}
 				break;
-				case GameStateManager.State.FieldFrameBoost:
+				case MainSceneState.STATE_BOOST:
 				{
 					RunBoost();
 				}

@@ -190,7 +190,7 @@ namespace Garveto
             List<PlacementManager.LostPointPlacementData> lostPointPlacementDataList = null;
             {
                 List<MstLostPointPlacementData.Param> placementList = SingletonMonoBehaviour<MasterDataManager>.instance.GetLostPointPlacementData(placementSceneName);
-                if (!placementList.IsNullOrEmpty()) lostPointPlacementDataList = SingletonMonoBehaviour<PlacementManager>.instance.GetLostPointPlacementDataList(placementList, controlCharacterPosition, waitDistance);
+                if (!placementList.IsNullOrEmpty()) lostPointPlacementDataList = SingletonMonoBehaviour<PlacementManager>.instance.GetLostPointPlacementDataList(placementList, controlCharacterPosition, waitDistance, isEventRun);
             }
 
             // 配置：画面中央優先
@@ -341,13 +341,13 @@ namespace Garveto
                         // of the field state. Any other value stays in field mode.
                         switch (SingletonMonoBehaviour<SaveDataManager>.instance.mainSceneState)
                         {
-                            case ExcelDefine.MainSceneAction.Ship:
+                            case MainSceneState.STATE_SHIP:
                                 SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateShip(null));
                                 break;
-                            case ExcelDefine.MainSceneAction.Airship:
+                            case MainSceneState.STATE_AIRSHIP:
                                 SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateAirship(skip: true));
                                 break;
-                            case ExcelDefine.MainSceneAction.Boost:
+                            case MainSceneState.STATE_BOOST:
                                 SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateBoost(skip: true));
                                 break;
                         }
@@ -440,7 +440,7 @@ namespace Garveto
                 // master position.
                 Vector3 add2 = (rotate2 * Vector3.forward).normalized;
 
-                SingletonMonoBehaviour<MainCameraManager>.instance.MoveToSetLookAtPositionFromTime(new Vector3(colosseumData.m_cameraPositionX, colosseumData.m_cameraPositionY, colosseumData.m_cameraPositionZ) - traceOffset + (add2 * traceDistance), 0f, movementEase : Ease.Linear);
+                SingletonMonoBehaviour<MainCameraManager>.instance.MoveToSetLookAtPositionFromTime(new Vector3(colosseumData.m_cameraPositionX, colosseumData.m_cameraPositionY, colosseumData.m_cameraPositionZ) - traceOffset + (add2 * traceDistance), 0f, easeType : Ease.Linear);
             }
 
             // A loaded save hands the fade-in to the additional-content notify state; otherwise

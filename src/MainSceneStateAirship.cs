@@ -374,7 +374,7 @@ namespace Garveto
                         }
                         else if (isEnableLanding)
                         {
-                            buttonHelpType = isEnabelMoon ? UiButtonHelpWindow.Type.LandingOrGoToMoon : UiButtonHelpWindow.Type.Landing;
+                            buttonHelpType = isEnabelMoon ? UiButtonHelpWindow.Type.GoToMoonLanding : UiButtonHelpWindow.Type.Landing;
                             // Text ids are looked up elsewhere. An empty actionText hides the
                             // action button.
                             actionText = "MNU0055";
@@ -924,7 +924,7 @@ namespace Garveto
             float dst = 0;
             if (SingletonMonoBehaviour<GameManager>.instance.activeFloorData != null)
             {
-                if (SingletonMonoBehaviour<GameManager>.instance.activeFloorData.m_machineryCondition != (int)ExcelDefine.MachineryCondition.Disable)
+                if (SingletonMonoBehaviour<GameManager>.instance.activeFloorData.m_machineryCondition != (int)ExcelDefine.MachineryCondition.CharacterOnly)
                 {
                     //マシナリー補正をかける
                     dir = SingletonMonoBehaviour<MasterDataManager>.instance.GetGlobalFieldData().m_partyBackDistanceOnMachinery;

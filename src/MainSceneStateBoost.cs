@@ -333,7 +333,7 @@ public class MainSceneStateBoost : MainSceneState
 	{
 		SingletonMonoBehaviour<SoundManager>.instance.StopSe(526);
 		// Camp keeps the field input UI, because the boost resumes afterwards through OnActivate.
-		if (nextState == (int)MainSceneStateCamp.State.Camp)
+		if (nextState == MainSceneState.STATE_CAMP)
 		{
 			// 何もしない.
 		}

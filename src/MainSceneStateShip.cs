@@ -355,7 +355,7 @@ namespace Garveto
 						// restored in step 7.
 						m_isKeepRadius = MainCameraManager.instance.isKeepRadius;
 						MainCameraManager.instance.isKeepRadius = false;
-						MainCameraManager.instance.SetTarget(ship.transform, followLookAtRotation: false);
+						MainCameraManager.instance.SetTarget(ship.transform, positionReset: false);
 						m_state++;
 					}
 					break;
@@ -417,7 +417,7 @@ namespace Garveto
 						fieldCharacter3.SetPosition(position);
 						fieldCharacter3.transform.eulerAngles = new Vector3(m_berthingPier.characterObject.transform.eulerAngles.x, m_berthingPier.characterObject.transform.eulerAngles.y - 180f, m_berthingPier.characterObject.transform.eulerAngles.z);
 					}
-					MainCameraManager.instance.SetTarget(FieldPartyManager.instance.controlCharacter.transform, followLookAtRotation: false);
+					MainCameraManager.instance.SetTarget(FieldPartyManager.instance.controlCharacter.transform, positionReset: false);
 					FieldGimmickManager.instance.isShipRide = false;
 					m_state++;
 					break;

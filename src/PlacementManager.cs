@@ -373,7 +373,7 @@ namespace Garveto
 						case ExcelDefine.AccessType.Button:
 						case ExcelDefine.AccessType.ButtonNoLocationName:
 						{
-							EventColliderAccessMapJump eventColliderAccessMapJump = SingletonMonoBehaviour<EventManager>.instance.AddEventCollider<EventColliderAccessMapJump>(param.m_id, new Vector3(placementCollisionData.m_scaleX, placementCollisionData.m_scaleY, placementCollisionData.m_scaleZ), (ExcelDefine.CollisionType)placementCollisionData.m_type, isExDungeon: false);
+							EventColliderAccessMapJump eventColliderAccessMapJump = SingletonMonoBehaviour<EventManager>.instance.AddEventCollider<EventColliderAccessMapJump>(param.m_id, new Vector3(placementCollisionData.m_scaleX, placementCollisionData.m_scaleY, placementCollisionData.m_scaleZ), (ExcelDefine.CollisionType)placementCollisionData.m_type, isObstacle: false);
 							eventColliderAccessMapJump.gameObject.transform.position = new Vector3(placementCollisionData.m_posX, placementCollisionData.m_posY, placementCollisionData.m_posZ);
 							eventColliderAccessMapJump.gameObject.transform.SetLocalEulerAngles(0f, placementCollisionData.m_rotY, 0f);
 							// The final flag is true only for ButtonNoLocationName.
@@ -386,7 +386,7 @@ namespace Garveto
 						case ExcelDefine.AccessType.ButtonSelect1:
 						case ExcelDefine.AccessType.ButtonSelect2:
 						{
-							EventColliderAccessMapJumpSelect eventColliderAccessMapJumpSelect = SingletonMonoBehaviour<EventManager>.instance.AddEventCollider<EventColliderAccessMapJumpSelect>(param.m_id, new Vector3(placementCollisionData.m_scaleX, placementCollisionData.m_scaleY, placementCollisionData.m_scaleZ), (ExcelDefine.CollisionType)placementCollisionData.m_type, isExDungeon: false);
+							EventColliderAccessMapJumpSelect eventColliderAccessMapJumpSelect = SingletonMonoBehaviour<EventManager>.instance.AddEventCollider<EventColliderAccessMapJumpSelect>(param.m_id, new Vector3(placementCollisionData.m_scaleX, placementCollisionData.m_scaleY, placementCollisionData.m_scaleZ), (ExcelDefine.CollisionType)placementCollisionData.m_type, isObstacle: false);
 							eventColliderAccessMapJumpSelect.gameObject.transform.position = new Vector3(placementCollisionData.m_posX, placementCollisionData.m_posY, placementCollisionData.m_posZ);
 							eventColliderAccessMapJumpSelect.gameObject.transform.SetLocalEulerAngles(0f, placementCollisionData.m_rotY, 0f);
 							switch ((ExcelDefine.AccessType)param.m_accessType)
