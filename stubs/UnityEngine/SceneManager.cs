@@ -13,7 +13,7 @@ namespace UnityEngine.SceneManagement
 		static int s_lastHandle = 1;
 		static Scene s_active = s_loaded[0];
 
-		public static event Action<Scene, Scene> activeSceneChanged;
+		public static event Events.UnityAction<Scene, Scene> activeSceneChanged;
 
 		public static Scene GetActiveScene()
 		{
