@@ -190,7 +190,7 @@ namespace Garveto
             List<PlacementManager.LostPointPlacementData> lostPointPlacementDataList = null;
             {
                 List<MstLostPointPlacementData.Param> placementList = SingletonMonoBehaviour<MasterDataManager>.instance.GetLostPointPlacementData(placementSceneName);
-                if (!placementList.IsNullOrEmpty()) lostPointPlacementDataList = SingletonMonoBehaviour<PlacementManager>.instance.GetLostPointPlacementDataList(placementList, controlCharacterPosition, waitDistance);
+                if (!placementList.IsNullOrEmpty()) lostPointPlacementDataList = SingletonMonoBehaviour<PlacementManager>.instance.GetLostPointPlacementDataList(placementList, controlCharacterPosition, waitDistance, isEventRun);
             }
 
             // 配置：画面中央優先
@@ -328,12 +328,12 @@ namespace Garveto
             }
 
             // mapJumpExitType decides the starting state stack. Field is always added first. In
-            // the default case it follows the player; under Ship and Airship exits it neither
-            // traces nor updates the player position, so the vehicle state controls that.
+            // the default case it plays the field BGM and ambience; under Ship and Airship exits
+            // it plays neither, so the vehicle state controls them.
             switch (SingletonMonoBehaviour<GameManager>.instance.mapJumpExitType)
             {
                 default:
-                    SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateField(onTraceCamera: true, onUpdateControlCharacterPosition: true));
+                    SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateField(isPlayBgm: true, isPlayEnvironmentBgm: true));
 
                     if (SingletonMonoBehaviour<SaveDataManager>.instance.isLoaded)
                     {
@@ -341,14 +341,14 @@ namespace Garveto
                         // of the field state. Any other value stays in field mode.
                         switch (SingletonMonoBehaviour<SaveDataManager>.instance.mainSceneState)
                         {
-                            case ExcelDefine.MainSceneAction.Ship:
+                            case MainSceneState.STATE_SHIP:
                                 SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateShip(null));
                                 break;
-                            case ExcelDefine.MainSceneAction.Airship:
-                                SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateAirship(onTraceCamera: true));
+                            case MainSceneState.STATE_AIRSHIP:
+                                SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateAirship(skip: true));
                                 break;
-                            case ExcelDefine.MainSceneAction.Boost:
-                                SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateBoost(onTraceCamera: true));
+                            case MainSceneState.STATE_BOOST:
+                                SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateBoost(skip: true));
                                 break;
                         }
 
@@ -362,7 +362,7 @@ namespace Garveto
                     // hand until EventCheck is no longer active, because MainLoop has not started
                     // yet.
                     SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateEventCheck(SceneChangeManager.currentSceneName, ExcelDefine.EventTrigger.FloorIn));
-                    while (SingletonMonoBehaviour<GameStateManager>.instance.GetActiveState() == (int)MainSceneState.Type.EventCheck)
+                    while (SingletonMonoBehaviour<GameStateManager>.instance.GetActiveState() == MainSceneState.STATE_EVENT_CHECK)
                     {
                         SingletonMonoBehaviour<GameStateManager>.instance.Run();
                         yield return null;
@@ -371,11 +371,11 @@ namespace Garveto
                     // Boost is entered after events, so an event cannot start while boosting.
                     if (SingletonMonoBehaviour<GameManager>.instance.IsMachineryBoost())
                     {
-                        SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateBoost(onTraceCamera: true));
+                        SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateBoost(skip: true));
                     }
                     break;
                 case ExcelDefine.MapJumpExitType.Ship:
-                    SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateField(onTraceCamera: false, onUpdateControlCharacterPosition: false));
+                    SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateField(isPlayBgm: false, isPlayEnvironmentBgm: false));
                     SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateShip(null));
                     break;
                 case ExcelDefine.MapJumpExitType.Airship:
@@ -389,8 +389,8 @@ namespace Garveto
                         SingletonMonoBehaviour<SaveDataManager>.instance.SaveAirship();
                     }
 
-                    SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateField(onTraceCamera: false, onUpdateControlCharacterPosition: false));
-                    SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateAirship(onTraceCamera: true));
+                    SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateField(isPlayBgm: false, isPlayEnvironmentBgm: false));
+                    SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateAirship(skip: true));
                     break;
                 case ExcelDefine.MapJumpExitType.AirshipKeepPosition:
                     if (SingletonMonoBehaviour<FieldGimmickManager>.instance.airShip != null)
@@ -401,8 +401,8 @@ namespace Garveto
                         SingletonMonoBehaviour<SaveDataManager>.instance.SaveAirship();
                     }
 
-                    SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateField(onTraceCamera: false, onUpdateControlCharacterPosition: false));
-                    SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateAirship(onTraceCamera: true));
+                    SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateField(isPlayBgm: false, isPlayEnvironmentBgm: false));
+                    SingletonMonoBehaviour<GameStateManager>.instance.Add(new MainSceneStateAirship(skip: true));
                     break;
             }
 
@@ -440,7 +440,7 @@ namespace Garveto
                 // master position.
                 Vector3 add2 = (rotate2 * Vector3.forward).normalized;
 
-                SingletonMonoBehaviour<MainCameraManager>.instance.MoveToSetLookAtPositionFromTime(new Vector3(colosseumData.m_cameraPositionX, colosseumData.m_cameraPositionY, colosseumData.m_cameraPositionZ) - traceOffset + (add2 * traceDistance), 0f, movementEase : Ease.Linear);
+                SingletonMonoBehaviour<MainCameraManager>.instance.MoveToSetLookAtPositionFromTime(new Vector3(colosseumData.m_cameraPositionX, colosseumData.m_cameraPositionY, colosseumData.m_cameraPositionZ) - traceOffset + (add2 * traceDistance), 0f, easeType : Ease.Linear);
             }
 
             // A loaded save hands the fade-in to the additional-content notify state; otherwise

@@ -333,7 +333,7 @@ public class MainSceneStateBoost : MainSceneState
 	{
 		SingletonMonoBehaviour<SoundManager>.instance.StopSe(526);
 		// Camp keeps the field input UI, because the boost resumes afterwards through OnActivate.
-		if (nextState == (int)MainSceneStateCamp.State.Camp)
+		if (nextState == MainSceneState.STATE_CAMP)
 		{
 			// 何もしない.
 		}
@@ -347,7 +347,7 @@ public class MainSceneStateBoost : MainSceneState
 
 		// An event cancels the boost completely and removes this state instead of resuming it
 		// later.
-		if (nextState == (int)MainSceneState.State.Event)
+		if (nextState == MainSceneState.STATE_EVENT)
 		{
 			// ブーストフラグを下げる
 			SingletonMonoBehaviour<GameManager>.instance.SetEnableMachineryBoost(false);
@@ -384,7 +384,7 @@ public class MainSceneStateBoost : MainSceneState
 	/// <returns>ステート.</returns>
 	public override int GetState()
 	{
-		return (int)MainSceneState.State.BoostField;
+		return MainSceneState.STATE_BOOST;
 	}
 }
 }
