@@ -316,7 +316,7 @@ namespace Garveto
         /// Runs a lift gimmick: with key items pending it only asks for them and unlocks; otherwise
         /// it moves the party on, lifts or lowers everyone and loads the destination.
         /// </summary>
-        public IEnumerator ChangeSceneColosseum(FieldGimmickElevatorMapJump elevator)
+        public IEnumerator Run(FieldGimmickElevatorMapJump elevator)
         {
             if (elevator == null)
             {
@@ -370,7 +370,7 @@ namespace Garveto
 
             switch (elevator.elevatorType)
             {
-                case FieldGimmickElevatorMapJump.ElevatorType.Elevator:
+                case FieldGimmickElevatorMapJump.ElevatorType.WithDoor:
                     {
                         // Agents are enabled and given a frame to start before auto-move targets
                         // are set.
@@ -427,7 +427,7 @@ namespace Garveto
                         {
                             // Only the first party member's auto-move is waited on before the lift
                             // is switched on.
-                            yield return new WaitWhile(() => SingletonMonoBehaviour<FieldPartyManager>.instance.characterList[0].navMeshCtrl.isAutoMoving);
+                            yield return new WaitWhile(() => SingletonMonoBehaviour<FieldPartyManager>.instance.characterList[0].navMeshCtrl.moving);
                             elevator.SetOn(true);
                             yield return new WaitWhile(() =>
                             {
@@ -455,7 +455,7 @@ namespace Garveto
                             for (int i = 0; i < SingletonMonoBehaviour<FieldPartyManager>.instance.characterCount; i++)
                             {
                                 FieldCharacter chara = SingletonMonoBehaviour<FieldPartyManager>.instance.characterList[i];
-                                stop[i] = !(chara.isStopping);
+                                stop[i] = !(chara.isAutoMoving);
                             }
                             // Only the last party member is checked; spinning1 is never set, so
                             // this waits only on that member's stopped state.
@@ -572,7 +572,7 @@ namespace Garveto
                             for (int i = 0; i < SingletonMonoBehaviour<FieldPartyManager>.instance.characterCount; i++)
                             {
                                 FieldCharacter chara = SingletonMonoBehaviour<FieldPartyManager>.instance.characterList[i];
-                                stop[i] = !(chara.isStopping);
+                                stop[i] = !(chara.isAutoMoving);
                             }
                             return !(stop[spinning.Length - 1]);
 

@@ -106,16 +106,16 @@ namespace Garveto
         void Update()
         {
             GameStateManager gsMgr = SingletonMonoBehaviour<GameStateManager>.instance;
-            byte activeState = gsMgr.GetActiveState();
+            int activeState = gsMgr.GetActiveState();
             // Only the Field and Boost states drive per-frame party logic. Walking recovery and
             // slip damage run in Field only.
             switch (activeState)
             {
-                case (byte)GameState.State.Field:
+                case MainSceneState.STATE_FIELD:
                     UpdateField();
                     break;
 
-                case (byte)GameState.State.Boost:
+                case MainSceneState.STATE_BOOST:
                     UpdateBoost();
                     break;
             }
@@ -284,7 +284,7 @@ namespace Garveto
         /// <param name="characterIndex">キャラクターのindex</param>
         /// <param name="defaultActive">デフォルトアクティブ</param>
         /// <returns>コルーチンの参照</returns>
-        public System.Collections.IEnumerator Create(string characterId, int characterIndex, bool defaultActive = true, bool ignoreSaveMachineryState = false, System.Action<FieldCharacter> callback = null, ResourcesLoadCategory loadCategory = ResourcesLoadCategory.Main)
+        public System.Collections.IEnumerator Create(string characterId, int characterIndex = 0, bool defaultActive = true, bool ignoreSaveMachineryState = false, System.Action<FieldCharacter> callback = null, ResourcesLoadCategory loadCategory = ResourcesLoadCategory.Main)
         {
             // [キャラクターパラメータ読み込み]
             MstPlayerData.Param player = SingletonMonoBehaviour<MasterDataManager>.instance.GetPlayerData(characterId);
