@@ -23,6 +23,14 @@ namespace UnityEngine.AI
 			return true;
 		}
 
+		// On open ground the path is the straight line between the two points.
+		public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
+		{
+			path.corners = new Vector3[] { sourcePosition, targetPosition };
+			path.status = NavMeshPathStatus.PathComplete;
+			return true;
+		}
+
 		internal static NavMeshHit Ground(Vector3 position)
 		{
 			return new NavMeshHit { position = position, mask = GroundMask };

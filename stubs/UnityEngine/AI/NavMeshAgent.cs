@@ -73,9 +73,7 @@ namespace UnityEngine.AI
 
 		public bool CalculatePath(Vector3 targetPosition, NavMeshPath path)
 		{
-			path.corners = new Vector3[] { transform.position, targetPosition };
-			path.status = NavMeshPathStatus.PathComplete;
-			return true;
+			return NavMesh.CalculatePath(transform.position, targetPosition, areaMask, path);
 		}
 
 		public bool Raycast(Vector3 targetPosition, out NavMeshHit hit)
