@@ -168,6 +168,17 @@ namespace UnityEngine
 			return found;
 		}
 
+		[System.Obsolete("use Transform.Find")]
+		public Transform FindChild(string name)
+		{
+			return Find(name);
+		}
+
+		public bool IsChildOf(Transform parent)
+		{
+			return this == parent || (m_parent != null && m_parent.IsChildOf(parent));
+		}
+
 		public IEnumerator GetEnumerator()
 		{
 			return new List<Transform>(m_children).GetEnumerator();
