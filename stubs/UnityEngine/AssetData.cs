@@ -39,7 +39,9 @@ namespace UnityEngine
 			}
 			else
 			{
-				asset = (Object)Activator.CreateInstance(type, true);
+				ConstructorInfo constructor = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+					.OrderBy(c => c.GetParameters().Length).First();
+				asset = (Object)constructor.Invoke(constructor.GetParameters().Select(p => p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray());
 			}
 			asset.name = Path.GetFileNameWithoutExtension(path);
 			return asset;
