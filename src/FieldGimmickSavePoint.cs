@@ -130,7 +130,7 @@ namespace Garveto
 			// SEを鳴らす.
 			if ( m_isSeEnable )
 			{
-				SingletonMonoBehaviour<SoundManager>.instance.PlaySe( (int)SeData.NAME.SE_374_RESCUE_GET );
+				SingletonMonoBehaviour<SoundManager>.instance.PlaySe( 374 );
 			}
     }
 

@@ -170,7 +170,7 @@ namespace Garveto
         if ( !m_accessEnable )
         {
           // SEを鳴らす.
-          SingletonMonoBehaviour<SoundManager>.instance.PlaySe( (int)SeData.NAME.SE_375_SHINING_POINT );
+          SingletonMonoBehaviour<SoundManager>.instance.PlaySe( 375 );
           m_accessEnable = true;
         }
       }

@@ -288,7 +288,7 @@ namespace Garveto
 		/// </summary>
 		private string serverUrl
 		{
-			get { return CombineString( 128, SERVER_URL, titleCode, "/" ); }
+			get { return CombineString( 128, Environment.GetEnvironmentVariable( "SIL_SERVER_URL" ) ?? SERVER_URL, titleCode, "/" ); }
 		}
 
 		#endregion

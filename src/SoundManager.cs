@@ -603,8 +603,8 @@ namespace Garveto
 		}
 
 		// BGM再生
-		public void PlayBgm(string bgmName, float fadeTime,
-			bool loop, bool replay = false, bool resumeLastTime = false)
+		public void PlayBgm(string bgmName, float fadeTime = 1f,
+			bool loop = true, bool replay = false, bool resumeLastTime = false)
 		{
 			// A BGM name that is already current is ignored unless replay is set. StopBgm clears
 			// the name, so the same track can start again after a stop.

@@ -27,7 +27,7 @@ namespace Garveto
             gameObject.SetActive(isActive);
         }
 
-        public void SetToggle(int index, bool value)
+        public void SetToggle(int index, bool value = true)
         {
             // Indexes past the list are ignored; negative indexes are not checked.
             if (index >= m_switchBtn.Count) return;

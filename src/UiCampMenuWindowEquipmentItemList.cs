@@ -342,7 +342,7 @@ namespace Garveto
             if( m_uiCampWindowEquipment.isClickedSort )
             {
 
-                SoundManager.instance.PlaySe( SoundManager.Se.SE_0000_UI_SELECT );
+                SoundManager.instance.PlaySe( se_sys.DECIDE );
 
                 // 変更先を開く
                 m_uiCampWindowEquipment.OpenSortSelectWindow(
@@ -527,21 +527,21 @@ namespace Garveto
             {
                 case Type.Weapon:
                     m_playerParameter.SetEquipmentItem(selectedItem);
-                    SoundManager.instance.PlaySe( SoundManager.Se.SE_0011_EQUIPMENT );
+                    SoundManager.instance.PlaySe( se_sys.CAMP_EQUIP );
                     break;
                 case Type.Body:
                     m_playerParameter.SetEquipmentItem(selectedItem);
-                    SoundManager.instance.PlaySe( SoundManager.Se.SE_0011_EQUIPMENT );
+                    SoundManager.instance.PlaySe( se_sys.CAMP_EQUIP );
                     break;
                 case Type.SpritniteBase:
                     // Spritnite goes into slot m_equipmentIndex given to Open. Weapon and body
                     // ignore that index.
                     m_playerParameter.SetSpritniteItem( m_equipmentIndex, SpritniteIndex.Base, selectedItem );
-                    SoundManager.instance.PlaySe( SoundManager.Se.SE_0010_EQUIPMENT_SPRITNITE );
+                    SoundManager.instance.PlaySe( se_sys.CAMP_EQUIP_SPRITNITE );
                     break;
                 case Type.SpritniteSetsuna:
                     m_playerParameter.SetSpritniteItem( m_equipmentIndex, SpritniteIndex.Setsuna, selectedItem );
-                    SoundManager.instance.PlaySe( SoundManager.Se.SE_0010_EQUIPMENT_SPRITNITE );
+                    SoundManager.instance.PlaySe( se_sys.CAMP_EQUIP_SPRITNITE );
                     break;
             }
 

@@ -84,9 +84,9 @@ public class UiCampMenuWindowItem : UiBaseWindow
 
         SetActive(false);
 
-        m_btnBack.seIdClicked = SeId.Cancel;
-        m_btnCategoryLeft.seIdClicked = SeId.Tab;
-        m_btnCategoryRight.seIdClicked = SeId.Tab;
+        m_btnBack.seIdClicked = se_sys.CANCEL;
+        m_btnCategoryLeft.seIdClicked = se_sys.FEED_PAGE;
+        m_btnCategoryRight.seIdClicked = se_sys.FEED_PAGE;
     }
 
     protected override void OnEnable()
@@ -453,7 +453,7 @@ public class UiCampMenuWindowItem : UiBaseWindow
 
         OpenCharacterInformation(isAnyAllTargetSkill);
 
-        SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SeId.Positioning);
+        SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.DECIDE);
 
         UpdateScrollView();
         UpdateSelectedItemCursor();
@@ -508,11 +508,11 @@ public class UiCampMenuWindowItem : UiBaseWindow
 
         if (isSuccess == false)
         {
-            SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SeId.Feedback_2);
+            SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.SELECT_NG);
         }
         else
         {
-            SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SeId.Heal);
+            SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.CAMP_RECOVERY_ITEM);
             if (playerParameter != null)
             {
                 m_uiCampMenuWindow.CharacterInformationPlayEffect(UiEffect.Heal, playerParameter);
@@ -551,7 +551,7 @@ public class UiCampMenuWindowItem : UiBaseWindow
         SingletonMonoBehaviour<GameManager>.instance.SetFoodItemId(item.itemId, isPlus, 1);
         SingletonMonoBehaviour<ItemManager>.instance.SubItem(item.itemId, 1);
         SingletonMonoBehaviour<GameManager>.instance.AddFoodCount();
-        SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SeId.Eat);
+        SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.CAMP_USE_FOOD);
 
         if (item.possessionNumber <= 0)
         {
@@ -575,11 +575,11 @@ public class UiCampMenuWindowItem : UiBaseWindow
 
         if (isSuccess == false)
         {
-            SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SeId.Feedback_2);
+            SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.SELECT_NG);
         }
         else
         {
-            SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SeId.Heal);
+            SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.CAMP_RECOVERY_ITEM);
         }
 
         if (item.possessionNumber <= 0)
@@ -822,7 +822,7 @@ public class UiCampMenuWindowItem : UiBaseWindow
             }
 
             UpdateSelectedItemCursor();
-            SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SeId.Positioning);
+            SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.DECIDE);
         }
     }
 

@@ -88,7 +88,7 @@ namespace Garveto
             AddClickUiAction(m_btnAddParty[2], OnBtnAddPartyCharacterClicked);
             AddClickUiAction(m_btnRemoveParty, OnBtnRemoveSubCharacterClicked);
 
-            m_btnClose.seIdClicked = SoundManager.SystemSe.Cancel;
+            m_btnClose.seIdClicked = se_sys.CANCEL;
         }
 
         /// <summary>
@@ -270,7 +270,7 @@ namespace Garveto
 
                         selectingCharacterInformation.SetCharacter( selectingCharacterInformation.playerParameter , GetPlayerFace(selectingCharacterInformation.playerParameter) );
 
-                        SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SoundManager.SystemSe.Ok);
+                        SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.DECIDE);
                     }
                 }
             }

@@ -139,9 +139,9 @@ namespace Garveto
             // Starts hidden, and Open shows the window.
             SetActive(false);
 
-            m_btnBack.seIdClicked = SoundManager.SeType.Cancel;
-            m_btnCharacterLeft.seIdClicked = SoundManager.SeType.Scroll;
-            m_btnCharacterRight.seIdClicked = SoundManager.SeType.Scroll;
+            m_btnBack.seIdClicked = se_sys.CANCEL;
+            m_btnCharacterLeft.seIdClicked = se_sys.FEED_PAGE;
+            m_btnCharacterRight.seIdClicked = se_sys.FEED_PAGE;
         }
 
         protected override void OnEnable()
@@ -448,7 +448,7 @@ namespace Garveto
                 PlayAnimationReturnFromTutorial();
                 SingletonMonoBehaviour<UiManager>.instance.uiMenuTitleWindow.Open();
             }, false));
-            SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SoundManager.SeType.OK);
+            SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.DECIDE);
             PlayAnimationTransitionToTutorial();
             SingletonMonoBehaviour<UiManager>.instance.uiMenuTitleWindow.Close();
         }
@@ -487,7 +487,7 @@ namespace Garveto
 
             // Flags the row to be refreshed in Update once text input ends.
             m_isRename = true;
-            SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SoundManager.SeType.OK);
+            SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.DECIDE);
         }
 
         private void OnBtnChangeCharacterLeftClicked(UiSelectableController clickedUi)
@@ -541,7 +541,7 @@ namespace Garveto
             // the skill to everyone.
             OpenCharacterInformation(BattleCommon.IsAnyAllTargetSkill(skillData) == true);
 
-            SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SoundManager.SeType.OK);
+            SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.DECIDE);
 
             UpdateScrollView();
         }
@@ -596,24 +596,24 @@ namespace Garveto
 
             if (isUsable == false)
             {
-                SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SoundManager.SeType.NG);
+                SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.SELECT_NG);
             }
             else
             {
                 // Stays 0 for a skill that is neither a heal nor a debuff removal, so the sound
                 // played depends on the value 0 of SeType.
-                SoundManager.SeType seType = 0;
+                int seType = 0;
 
                 var skillData = SingletonMonoBehaviour<MasterDataManager>.instance.GetSkillData(item.m_spritnite.masterData.m_skillId);
                 if (skillData != null)
                 {
                     if (BattleCommon.IsHealHpSkill(skillData) == true)
                     {
-                        seType = SoundManager.SeType.Heal;//回復
+                        seType = se_sys.CAMP_RECOVERY_SKILL_HP;//回復
                     }
                     else if (BattleCommon.IsRemoveDebuffSkill(skillData) == true)
                     {
-                        seType = SoundManager.SeType.HealCondition;//状態解除
+                        seType = se_sys.CAMP_RECOVERY_SKILL_DEBUFF;//状態解除
                     }
                 }
 
@@ -722,8 +722,7 @@ namespace Garveto
         private void PlayAnimationOpen()
         {
             m_animItemList.Play("Window_all@open", onFinish: OnFinishOrCancelOpenItemList, onCancel: OnFinishOrCancelOpenItemList);
-            // The description panel starts 0.1s after the list panel.
-            m_animItemDescription.Play("Window_all@open", lastFrame: true, delay: 0.1f);
+            m_animItemDescription.Play("Window_all@open");
         }
 
         private void OnFinishOrCancelOpenItemList()
@@ -734,7 +733,7 @@ namespace Garveto
         private void PlayAnimationClose()
         {
             m_animItemList.Play("Window_all@close");
-            m_animItemDescription.Play("Window_all@close", lastFrame: true, delay: 0.1f);
+            m_animItemDescription.Play("Window_all@close");
         }
 
         private void OnFinishOrCancelCloseItemList()
@@ -758,13 +757,13 @@ namespace Garveto
         private void PlayAnimationTransitionToTutorial()
         {
             m_animItemList.Play("Window_all@close");
-            m_animItemDescription.Play("Window_all@close", lastFrame: true, delay: 0.1f);
+            m_animItemDescription.Play("Window_all@close");
         }
 
         private void PlayAnimationReturnFromTutorial()
         {
             m_animItemList.Play("Window_all@open");
-            m_animItemDescription.Play("Window_all@open", lastFrame: true, delay: 0.1f);
+            m_animItemDescription.Play("Window_all@open");
         }
 
         private void UpdateSkillDescription()

@@ -219,9 +219,9 @@ namespace Garveto {
 			AddClickUiAction( m_btnCharacters[ i ],	OnBtnCharacterClicked );
 		}
 		SetActive( false );
-		m_btnBack.seIdClicked					= (int)eSoundSe.Ok;
-		m_btnChangeCharacterLeft.seIdClicked	= (int)eSoundSe.Switch;
-		m_btnChangeCharacterRight.seIdClicked	= (int)eSoundSe.Switch;
+		m_btnBack.seIdClicked					= se_sys.DECIDE;
+		m_btnChangeCharacterLeft.seIdClicked	= se_sys.FEED_PAGE;
+		m_btnChangeCharacterRight.seIdClicked	= se_sys.FEED_PAGE;
 	}
 
 	/// <summary>

@@ -81,7 +81,7 @@ namespace Garveto {
 
 		AddClickUiAction( m_btnCloseTips,					OnBtnCloseTipsClicked );
 
-		m_btnCloseTips.seIdClicked					= (int)eSoundSe.Ok;
+		m_btnCloseTips.seIdClicked					= se_sys.DECIDE;
 		// 説明の初期化.
 		m_textCommentary.text = string.Empty;
 		SetActive( false );

@@ -67,7 +67,7 @@ namespace Garveto
             // The close button is left out of cursor selection, so up and down move only among the
             // name buttons. It still plays the OK sound when clicked.
             m_btnClose.DisableSelect();
-            m_btnClose.seIdClicked = (int)SoundManager.SystemSE.OK;
+            m_btnClose.seIdClicked = se_sys.DECIDE;
         }
 
         protected override void Update()

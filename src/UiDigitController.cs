@@ -113,7 +113,7 @@ namespace Garveto
 
             if(m_isEnableSeUpDown)
             {
-                SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SoundManager.SystemSE.DO_CURSOR);
+                SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.CURSOR_MOVE);
             }
         }
 
@@ -127,7 +127,7 @@ namespace Garveto
 
             if (m_isEnableSeUpDown)
             {
-                SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SoundManager.SystemSE.DO_CURSOR);
+                SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.CURSOR_MOVE);
             }
         }
 

@@ -154,13 +154,13 @@ namespace Garveto
 		{
 			m_animCtrlWindow.Play(
 								"Button_System@open"
-								,isLoop				: false
-								,fadeLength			: 0.0f
-								,timeScale			: 1.0f
+								,crossFade			: false
+								,crossFadeDuration	: 0.0f
+								,animSpeed			: 1.0f
 								,normalizedTime		: 0.0f
-								,onFinished			: null
-								,onFadeInFinished	: OnFinishOrCancelOpenAnimation
-								,onCancelled		: OnFinishOrCancelOpenAnimation
+								,onStart				: null
+								,onFinish			: OnFinishOrCancelOpenAnimation
+								,onCancel			: OnFinishOrCancelOpenAnimation
 								);
 		}
 
@@ -170,13 +170,13 @@ namespace Garveto
 		{
 			m_animCtrlWindow.Play(
 								"Button_System@close"
-								,isLoop				: false
-								,fadeLength			: 0.0f
-								,timeScale			: 1.0f
+								,crossFade			: false
+								,crossFadeDuration	: 0.0f
+								,animSpeed			: 1.0f
 								,normalizedTime		: 0.0f
-								,onFinished			: null
-								,onFadeInFinished	: OnFinishOrCancelCloseAnimation
-								,onCancelled		: OnFinishOrCancelCloseAnimation
+								,onStart				: null
+								,onFinish			: OnFinishOrCancelCloseAnimation
+								,onCancel			: OnFinishOrCancelCloseAnimation
 								);
 		}
 

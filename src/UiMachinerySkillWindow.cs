@@ -83,7 +83,7 @@ namespace Garveto
             SetActive(false);
 
             //ボタンの効果音を指定
-            m_btnBack.seIdClicked = (int)DefineEnums.MolSystemSeListType.Cancel;
+            m_btnBack.seIdClicked = se_sys.CANCEL;
         }
 
         /// <summary>

@@ -198,7 +198,7 @@ namespace Garveto
 
             ChangeParent(indexParent);
 
-            SoundManager.instance.PlaySe((int)SoundDefine.SE_ID.MOVE_MENU);
+            SoundManager.instance.PlaySe(se_sys.CURSOR_MOVE);
         }
 
         /// <summary>

@@ -46,7 +46,7 @@ namespace Garveto
             AddClickUiAction(m_btnEffectEnableSwitch, OnBtnEffectEnableClicked);
 
             // ボタンの効果音を指定
-            m_btnClose.seIdClicked = (int)DefineEnums.MolSystemSeListType.Cancel;
+            m_btnClose.seIdClicked = se_sys.CANCEL;
         }
 
         /// <summary>

@@ -241,7 +241,7 @@ namespace Garveto
 
             // 選択したインデックスの値:選択された要素のNoのため0から始まる値
             selectedIndex = clickedItem.index;
-            SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SoundDefinitions.ButtonSoundId.SELECT);
+            SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.DECIDE);
 
             // ウィンドウを閉じる
             Close();

@@ -210,11 +210,11 @@ namespace Garveto
 			m_infiniteScrollView.Initialize(artifactInfoList.Count);
 			if (artifactInfoList.Count > 0)
 			{
-				SetSelectUi(m_infiniteScrollView.m_scrollItemList[selectIndex].m_selectUis[0], doScroll: false);
+				SetSelectUi(m_infiniteScrollView.m_scrollItemList[selectIndex].m_selectUis[0]);
 			}
 			else
 			{
-				SetSelectUi(null, doScroll: false);
+				SetSelectUi(null);
 			}
 		}
 

@@ -206,7 +206,7 @@ namespace Garveto
 				// redraws the panels.
 				if (this.m_uiRecordWindow.isClickedBack)
 				{
-					SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SoundManager.SE.MenuButtonDecideSlide);
+					SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.CANCEL);
 					this.Close(false);
 					return;
 				}
@@ -214,7 +214,7 @@ namespace Garveto
 				{
 					this.m_state = UiRecordWindowItem.State.Viewer;
 					this.UpdateDescription();
-					SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SoundManager.SE.MenuButtonDecide);
+					SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.DECIDE);
 					return;
 				}
 				break;
@@ -223,7 +223,7 @@ namespace Garveto
 				{
 					this.m_state = UiRecordWindowItem.State.Normal;
 					this.UpdateDescription();
-					SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SoundManager.SE.MenuButtonDecideSlide);
+					SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.CANCEL);
 					return;
 				}
 				break;

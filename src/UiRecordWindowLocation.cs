@@ -129,7 +129,7 @@ namespace Garveto
 			}
 			if (this.m_uiRecordWindow.isClickedBack)
 			{
-				SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SoundManager.SE.MenuButtonDecideSlide);
+				SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.CANCEL);
 				this.Close(false);
 				return;
 			}

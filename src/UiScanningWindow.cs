@@ -43,7 +43,7 @@ namespace Garveto
 			PlayAnimation("open", ()=>
 			{
 			});
-			SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SoundDefine.SeId.CHATE_QUIET);
+			SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.SCAN);
 		}
 
 		//鑑定開始ウィンドウ閉じる

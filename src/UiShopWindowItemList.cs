@@ -483,8 +483,8 @@ namespace Garveto
 				AddClickUiAction(m_btnCategory[i], OnBtnCategoryClicked);
 			}
 
-			m_btnCategoryLeft.seIdClicked = (int)SoundManager.eSe.ItemChangeType;
-			m_btnCategoryRight.seIdClicked = (int)SoundManager.eSe.ItemChangeType;
+			m_btnCategoryLeft.seIdClicked = se_sys.FEED_PAGE;
+			m_btnCategoryRight.seIdClicked = se_sys.FEED_PAGE;
 		}
 
 		protected override void Update()
@@ -561,7 +561,7 @@ namespace Garveto
 					{
 						m_informationIndex = (0 == m_informationIndex) ? 1 : 0;
 						UpdateInformations();
-						SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SoundManager.eSe.ItemChangeType);
+						SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.FEED_PAGE);
 						return;
 					}
 				}
@@ -1489,7 +1489,7 @@ namespace Garveto
 			}
 			if (numBeforeInput != info.GetNum())
 			{
-				SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SoundManager.eSe.NumberChange);
+				SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.CURSOR_MOVE);
 			}
 			UpdateItemListText();
 		}
@@ -1593,7 +1593,7 @@ namespace Garveto
 			}
 			if (numBeforeInput != info.GetNum())
 			{
-				SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SoundManager.eSe.NumberChange);
+				SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.CURSOR_MOVE);
 			}
 			UpdateItemListText();
 		}

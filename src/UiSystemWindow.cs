@@ -602,7 +602,7 @@ namespace Garveto
             }
 
             // The catch sound plays with the layout, before the open animation starts.
-            SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SeId.Dice);
+            SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.GET_ITEM);
         }
 
         //--------------------------------------------------------------------------------
@@ -633,7 +633,7 @@ namespace Garveto
         private void SkipMessage()
         {
             // The index is advanced before the branch picks the next page or closes.
-            SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SeId.Decide);
+            SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.DECIDE);
 
             //フルテキストの場所を加算する.
             ++m_fullTextIndex;
@@ -764,7 +764,7 @@ namespace Garveto
                 //プレゼントを取得した場合.
                 presentMessage = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticTextData("FLD0001", false);
                 //SEの再生.
-                SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SeId.Dice);
+                SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.GET_ITEM);
             }
             else
             {

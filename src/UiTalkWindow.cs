@@ -274,7 +274,7 @@ namespace Garveto
 				// no effect during the StoryEvent state.
 				if(skip ||  SingletonMonoBehaviour<GameManager>.instance.IsInputButton(KeyConfig.Circle) || SingletonMonoBehaviour<UiManager>.instance.uiScreenTap.isBtnScreenClicked)
 				{
-					if (SingletonMonoBehaviour<GameStateManager>.instance.GetActiveState() != StateList.StoryEvent)
+					if (SingletonMonoBehaviour<GameStateManager>.instance.GetActiveState() != MainSceneState.STATE_EVENT)
 					{
 						SkipMessage();
 					}
@@ -659,7 +659,7 @@ namespace Garveto
 					m_isEnableNextIcon = false;
 					m_goNextIcon.SetActive(false);
 					DisplayNextText();
-					SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SoundSeType.ConfirmMessage);
+					SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.FEED_PAGE);
 				}
 				else
 				{
@@ -670,7 +670,7 @@ namespace Garveto
 							// This returns with isInputedSkipLastPage already set, so the window
 							// stays open and ignores input until Close is called from outside.
 							if (isDisableCloseByInput) return;
-							SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SoundSeType.ConfirmMessage);
+							SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.FEED_PAGE);
 							Close();
 							break;
 						case Type.Select:
@@ -841,7 +841,7 @@ namespace Garveto
 			SetWindowTargetPosition();
 			MoveWindowTargetPosition();
 
-			SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SoundSeType.ConfirmMessage);
+			SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.FEED_PAGE);
 		}
 
 		public void SetBacklogActive(bool active)

@@ -245,7 +245,7 @@ namespace Garveto
 
             // テキストをキャンセルする.
             inputtedText = m_baseText;
-            SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SeId.Cancel);
+            SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.CANCEL);
             Close();
         }
 

@@ -122,7 +122,7 @@ namespace Garveto
 			}
 			else if(m_selectIndex < 0 && SingletonMonoBehaviour<UiManager>.instance.IsInputButton(KeyConfig.Cross))
 			{
-				SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SoundDefine.SeId.CANCEL);
+				SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.CANCEL);
 				m_selectIndex = -1; 
 				isCancelInput = true; 
 				Close(); 
