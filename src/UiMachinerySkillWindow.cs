@@ -11,6 +11,9 @@ namespace Garveto
         public const string TEXT_KEY_BOOST = "MNU0071";
         public const string TEXT_KEY_SCAN = "MNU0072";
 
+        // コマンド
+        private enum MenuCommand { Boost, Scan, Num }
+
         [SerializeField] private UiPauseController m_pauseCtrl;
 
         [SerializeField] private UiSelectableController m_btnBack;
