@@ -79,6 +79,10 @@ namespace Garveto
 			public UiNarrationWindow.Anchor m_narrationAnchor;
 			public UiNarrationWindow.Background m_backgroundColor;
 			public string m_backTextureName;
+			public TalkMatrixId m_talkMatrixId = new TalkMatrixId();
+			public bool m_useTalkMatrix;
+			public string m_voicePack;
+			public string m_voiceId;
 		}
 
 		/// <summary>
@@ -217,6 +221,8 @@ namespace Garveto
 		/// 会話者のノード.
 		/// </summary>
 		public string talkCharacterNode { get; set; }													// 会話者のノード
+		public TalkMatrixId talkMatrixId { get; } = new TalkMatrixId();
+		public bool useTalkMatrix { get; set; }
 
 		/// <summary>
 		/// 設置したコライダーのリスト.
@@ -674,8 +680,8 @@ namespace Garveto
 				ExcelDefine.EventStartMachinery eventStartMachinery = GetEventStartMachinery();
 				if (eventStartMachinery != ExcelDefine.EventStartMachinery.None)
 				{
-					IsMachine eventStartIsMachinery = (eventStartMachinery == ExcelDefine.EventStartMachinery.Board) ? IsMachine.Boarding : IsMachine.Standing;
-					bool isMachinery = (eventStartIsMachinery == IsMachine.Boarding) ? true : false;
+					MachineryState eventStartIsMachinery = (eventStartMachinery == ExcelDefine.EventStartMachinery.Board) ? MachineryState.Boarding : MachineryState.Deplaning;
+					bool isMachinery = (eventStartIsMachinery == MachineryState.Boarding) ? true : false;
 					SetMachinery(isMachinery);
 				}
 
@@ -1884,9 +1890,9 @@ namespace Garveto
 		/// <param name="isMachinery"></param>
 		public void SetMachinery(bool isMachinery)
 		{
-			// true maps to Boarding and false to Standing. The field party then refreshes
+			// true maps to Boarding and false to Deplaning. The field party then refreshes
 			// immediately.
-			int machinery = (isMachinery) ? (int)MachineryState.Boarding : (int)MachineryState.Standing;
+			int machinery = (isMachinery) ? (int)MachineryState.Boarding : (int)MachineryState.Deplaning;
 			SingletonMonoBehaviour<GameManager>.instance.SetMachineryState((MachineryState)machinery);
 
 			SingletonMonoBehaviour<FieldPartyManager>.instance.UpdateMachineryState(true);
@@ -2585,7 +2591,7 @@ namespace Garveto
 				this.eventId = runningSubEventParam.m_id;
 				// A follow-up found here becomes the running sub event, and the caller gets a shop
 				// event state to enter.
-				state = new MainSceneStateEvent(isShop:true);
+				state = new MainSceneStateEvent(isCloseMinimap:false);
 			}
 
 			return state;
@@ -3687,7 +3693,7 @@ namespace Garveto
 				switch ((ExcelDefine.TimeZone)chatParam[i][0].m_timeZone)
 				{
 					case ExcelDefine.TimeZone.Day:
-						if (currentTimeZone != FTimeZone.Day)
+						if (currentTimeZone != FTimeZone.Noon)
 						{
 							offParam.SafeAdd(chatParam[i]);
 							continue;
@@ -3839,7 +3845,7 @@ namespace Garveto
                 switch ((ExcelDefine.TimeZone)param.m_timeZone)
                 {
                     case ExcelDefine.TimeZone.Day:
-                        if (SingletonMonoBehaviour<GameManager>.instance.GetFTimeZone() != FTimeZone.Day)
+                        if (SingletonMonoBehaviour<GameManager>.instance.GetFTimeZone() != FTimeZone.Noon)
                             return false;
                         break;
                     case ExcelDefine.TimeZone.Night:
@@ -3943,7 +3949,7 @@ namespace Garveto
 				switch ((ExcelDefine.TimeZone)param.m_timeZone)
 				{
 					case ExcelDefine.TimeZone.Day:
-						if (SingletonMonoBehaviour<GameManager>.instance.GetFTimeZone() != FTimeZone.Day)
+						if (SingletonMonoBehaviour<GameManager>.instance.GetFTimeZone() != FTimeZone.Noon)
 							return false;
 						break;
 					case ExcelDefine.TimeZone.Night:

@@ -55,9 +55,12 @@ namespace UnityEngine
 				}
 			}
 			Send("FixedUpdate", b => b.m_started);
+			Physics.UpdateTriggers();
 			Resume(FramePhase.FixedUpdate);
 			Send("Update", b => b.m_started);
 			Resume(FramePhase.Update);
+			Animator.UpdateAll();
+			AI.NavMeshAgent.UpdateAll();
 			Send("LateUpdate", b => b.m_started);
 			foreach (var entry in s_destroyQueue.Where(e => e.time <= Time.time).ToList())
 			{
