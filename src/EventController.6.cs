@@ -35,7 +35,7 @@ namespace Garveto
 		/// </summary>
 		public void SetWTimeZone(int timeZone)
 		{
-			SingletonMonoBehaviour<GameManager>.instance.SetWTimeZone((Constants.WTimeZone)timeZone);
+			SingletonMonoBehaviour<GameManager>.instance.SetWTimeZone((WTimeZone)timeZone);
 		}
 
 		/// <summary>
@@ -51,7 +51,7 @@ namespace Garveto
 		/// </summary>
 		public void SetFTimeZone(int timeZone)
 		{
-			SingletonMonoBehaviour<GameManager>.instance.SetFTimeZone((Constants.FTimeZone)timeZone);
+			SingletonMonoBehaviour<GameManager>.instance.SetFTimeZone((FTimeZone)timeZone);
 		}
 
 		/// <summary>
