@@ -33,7 +33,7 @@ namespace Garveto
             case 1:
                 UiCommon.ShowYesNoSelectWindow( 
 					MasterDataManager.instance.GetStaticTextData( "MNU0700" ),
-                    cancelIndex: 1
+                    defaultIndex: 1
 					);
                 m_state++;
                 break;

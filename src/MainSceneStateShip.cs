@@ -428,7 +428,7 @@ namespace Garveto
 					// finish.
 					return true;
 				case 200:
-					UiCommon.ShowYesNoSelectWindow(MasterDataManager.instance.GetStaticTextData("FLD0402"), 0, isReverseCursor: true);
+					UiCommon.ShowYesNoSelectWindow(MasterDataManager.instance.GetStaticTextData("FLD0402"), 0, isEnableCancel: true);
 					m_state++;
 					break;
 				case 201:
