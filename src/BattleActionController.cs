@@ -2,7 +2,6 @@ namespace Garveto {
     using System;
     using System.Collections;
     using System.Collections.Generic;
-    using MasterData;
     using UnityEngine;
 
     /// <summary>
@@ -242,7 +241,7 @@ namespace Garveto {
                     if (m_actionParam.m_actionType != BattleActionType.Member && m_actionParam.m_actionType != BattleActionType.Machinery) {
                         SingletonMonoBehaviour<BattleManager>.instance.globalPoint.isTurnPlayerAction = true;
                     }
-                    BattleGlobalPoint globalPoint2 = SingletonMonoBehaviour<BattleManager>.instance.globalPoint;
+                    BattleGlobalPointParameter globalPoint2 = SingletonMonoBehaviour<BattleManager>.instance.globalPoint;
                     // The reaction flag is only ever set here, never cleared, so one reaction
                     // attack marks the whole turn.
                     globalPoint2.isTurnPlayerReaction = (globalPoint2.isTurnPlayerReaction || m_actionParam.m_isReactionAttack);

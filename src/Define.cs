@@ -263,7 +263,13 @@ namespace Garveto
 		Original05 = 5,
 		Original06 = 6,
 		Original07 = 7,
-		Original08 = 8
+		Original08 = 8,
+		type_1,
+		type_2,
+		type_3,
+		type_4,
+		type_5,
+		type_0_5
 	}
 
     public enum PassiveTiming : int

@@ -204,7 +204,7 @@ namespace Garveto {
 			System.Collections.Generic.List<MstBattleCollisionData.ValueParam> collisionValueParamList = BattleCommon.GetSkillCollisionValueParamList(skill02Param);
 			for(int i = 0; i < collisionValueParamList.Count; i++) {
 				MstBattleCollisionData.ValueParam valueParam = collisionValueParamList[i];
-				if(valueParam.m_valueType == (int)SkillDefine.ValueType.BuffAdd) {
+				if(valueParam.m_valueType == (int)ExcelDefine.BattleCollisionValue.AddBuff) {
 					// バフ付加なのでん.
 					// バフデータを取得して、#04 のバフか確認する.
 					string buffId = valueParam.m_valueParam[0];
@@ -215,7 +215,7 @@ namespace Garveto {
 						// Every matching OriginalCommand02SkillBuff entry gets its remove turn
 						// overwritten from the 0201 row, so later buff handling reads the 0201
 						// duration instead of the buff master value.
-						if(buffParamList[j].m_buffType == (int)BuffDefine.BuffType.OriginalCommand02SkillBuff) {
+						if(buffParamList[j].m_buffType == (int)ExcelDefine.Buff.Reaction) {
 							// #04 のバフが見つかった.
 							// バフ解除ターン数を、 0201 で書き換える.
 							valueParam.m_originalCommandBuffRemoveTurn = mst0201Data.m_removeTurn;
@@ -257,7 +257,7 @@ namespace Garveto {
 			System.Collections.Generic.List<MstBattleCollisionData.ValueParam> collisionValueParamList = BattleCommon.GetSkillCollisionValueParamList(skill03Param);
 			for(int i = 0; i < collisionValueParamList.Count; i++) {
 				MstBattleCollisionData.ValueParam valueParam = collisionValueParamList[i];
-				if(valueParam.m_valueType == (int)SkillDefine.ValueType.BuffAdd) {
+				if(valueParam.m_valueType == (int)ExcelDefine.BattleCollisionValue.AddBuff) {
 					// バフ付加なのでん.
 					// バフデータを取得して、#02 のバフか確認する.
 					string buffId = valueParam.m_valueParam[0];
@@ -265,7 +265,7 @@ namespace Garveto {
 					for(int j = 0; j < buffParamList.Count; j++) {
 						// For command 03 the remove turn comes from the caller's removeTurn
 						// argument, not from a master row, and no master row reference is stored.
-						if(buffParamList[j].m_buffType == (int)BuffDefine.BuffType.OriginalCommand03SkillBuff) {
+						if(buffParamList[j].m_buffType == (int)ExcelDefine.Buff.PowerUp) {
 							// #02 のバフが見つかった.
 							// バフ解除ターン数を、しもべ召喚のターン数で書き換える.
 							valueParam.m_originalCommandBuffRemoveTurn = removeTurn;
@@ -328,7 +328,7 @@ namespace Garveto {
 			System.Collections.Generic.List<MstBattleCollisionData.ValueParam> collisionValueParamList = BattleCommon.GetSkillCollisionValueParamList(skill04Param);
 			for(int i = 0; i < collisionValueParamList.Count; i++) {
 				MstBattleCollisionData.ValueParam valueParam = collisionValueParamList[i];
-				if(valueParam.m_valueType == (int)SkillDefine.ValueType.BuffAdd) {
+				if(valueParam.m_valueType == (int)ExcelDefine.BattleCollisionValue.AddBuff) {
 					// バフ付加なのでん.
 					// バフデータを取得して、#03 のバフか確認する.
 					string buffId = valueParam.m_valueParam[0];
@@ -337,7 +337,7 @@ namespace Garveto {
 						// The remove turn and the 0401 row are attached only to
 						// OriginalCommand04SkillBuff entries; other buffs added by the same skill
 						// keep their own durations.
-						if(buffParamList[j].m_buffType == (int)BuffDefine.BuffType.OriginalCommand04SkillBuff) {
+						if(buffParamList[j].m_buffType == (int)ExcelDefine.Buff.EnchantAttack) {
 							// #03 のバフが見つかった.
 							// バフ解除ターン数を、 04 で書き換える.
 							valueParam.m_originalCommandBuffRemoveTurn = mst0401Data.m_removeTurn;
