@@ -114,7 +114,7 @@ namespace Garveto
 			}
 			if (GameManager.instance.IsGameOver())
 			{
-				GameStateManager.instance.Add(new MainSceneStateGameOver(fade: true, disconnectButton: true));
+				GameStateManager.instance.Add(new MainSceneStateGameOver(enableRetry: true, pause: true));
 				return false;
 			}
 			if (GameManager.instance.isInputMinimapChange)
@@ -355,7 +355,7 @@ namespace Garveto
 						// restored in step 7.
 						m_isKeepRadius = MainCameraManager.instance.isKeepRadius;
 						MainCameraManager.instance.isKeepRadius = false;
-						MainCameraManager.instance.SetTarget(ship.transform, followLookAtRotation: false);
+						MainCameraManager.instance.SetTarget(ship.transform, positionReset: false);
 						m_state++;
 					}
 					break;
@@ -374,7 +374,7 @@ namespace Garveto
 						// still inside the boarding pier's trigger.
 						SetPierColliderEnable(false);
 						SetPierColliderEnable(true);
-						UiManager.instance.uiAnnounceWindow.Open(isHideFriend: false);
+						UiManager.instance.uiAnnounceWindow.Open(initAreaNameFlag: false);
 						m_state++;
 					}
 					break;
@@ -417,7 +417,7 @@ namespace Garveto
 						fieldCharacter3.SetPosition(position);
 						fieldCharacter3.transform.eulerAngles = new Vector3(m_berthingPier.characterObject.transform.eulerAngles.x, m_berthingPier.characterObject.transform.eulerAngles.y - 180f, m_berthingPier.characterObject.transform.eulerAngles.z);
 					}
-					MainCameraManager.instance.SetTarget(FieldPartyManager.instance.controlCharacter.transform, followLookAtRotation: false);
+					MainCameraManager.instance.SetTarget(FieldPartyManager.instance.controlCharacter.transform, positionReset: false);
 					FieldGimmickManager.instance.isShipRide = false;
 					m_state++;
 					break;

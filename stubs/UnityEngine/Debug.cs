@@ -25,7 +25,16 @@ namespace UnityEngine
 			Console.Error.WriteLine("Error: " + message);
 		}
 
-		public static void LogException(Exception exception, Object context = null)
+		// A failed assertion is logged as an error; the program goes on.
+		public static void Assert(bool condition, object message)
+		{
+			if (!condition)
+			{
+				LogError("Assertion failed: " + message);
+			}
+		}
+
+		internal static void LogException(Exception exception, Object context = null)
 		{
 			Console.Error.WriteLine(exception);
 		}
