@@ -409,7 +409,7 @@ namespace Garveto {
             switch (m_actionParam.m_actionType) {
                 case BattleActionType.Attack:
                 case BattleActionType.Skill:
-                    UiBattleSkillNameWindow.WindowType windowType = m_actionParam.m_userChara.isPlayer ? UiBattleSkillNameWindow.WindowType.Player : UiBattleSkillNameWindow.WindowType.Enemy;
+                    UiBattleSkillNameWindow.WindowType windowType = m_actionParam.m_userChara.isPlayer ? UiBattleSkillNameWindow.WindowType.NormalAction : UiBattleSkillNameWindow.WindowType.EnemyAction;
                     if (m_actionParam.m_isMachineOriginalCommand) {
                         windowType = UiBattleSkillNameWindow.WindowType.OriginalCommand;
                     }
@@ -482,7 +482,7 @@ namespace Garveto {
 
                         // A Machine-target skill with at least 2 funnels raises the turn-end
                         // funnel clear count to at least 2. It never lowers a higher value.
-                        if (m_actionParam.m_skillData.m_selectTarget == (int)ExcelDefine.SkillSelectTarget.Machine && m_actionParam.m_userChara.usableFunnelNum >= 2 && m_actionParam.m_userChara.battlePoint.funnelClearNumAtTurnEnd < 2)
+                        if (m_actionParam.m_skillData.m_selectTarget == (int)ExcelDefine.SkillSelectTarget.LivePartyUseFunnel && m_actionParam.m_userChara.usableFunnelNum >= 2 && m_actionParam.m_userChara.battlePoint.funnelClearNumAtTurnEnd < 2)
                             m_actionParam.m_userChara.battlePoint.funnelClearNumAtTurnEnd = 2;
 
                         if (m_actionParam.m_actionType == BattleActionType.Attack)
@@ -490,7 +490,7 @@ namespace Garveto {
                         // An enemy's first action (turnCount at or below 0) plays its FirstAction
                         // voice instead of the skill voice, when it has one.
                         if (m_actionParam.m_userChara.isEnemy && m_actionParam.m_userChara.battlePoint.turnCount <= 0 && m_actionParam.m_userChara.battleVoice.HasSituationVoice(ExcelDefine.BattleVoiceSituation.FirstAction)) {
-                            m_actionParam.m_userChara.battleVoice.PlaySituationVoice(ExcelDefine.BattleVoiceSituation.FirstAction, sameTimePlay: false, alsoLinkMember: true);
+                            m_actionParam.m_userChara.battleVoice.PlaySituationVoice(ExcelDefine.BattleVoiceSituation.FirstAction, false, false);
                         }
                         else if (m_actionParam.m_skillData != null) {
                             SingletonMonoBehaviour<BattleManager>.instance.PlaySkillVoice(m_actionParam.m_userChara.charaStatus.characterId, m_actionParam.m_skillData.m_voiceId, m_actionParam.m_linkMemberCharaList);
@@ -507,7 +507,7 @@ namespace Garveto {
                         SingletonMonoBehaviour<BattleManager>.instance.PlaySkillVoice(m_actionParam.m_userChara.charaStatus.characterId, m_actionParam.m_spritnite.baseMstSkillData.m_voiceId, m_actionParam.m_linkMemberCharaList);
                     }
                     else {
-                        m_actionParam.m_userChara.battleVoice.PlaySituationVoice(ExcelDefine.BattleVoiceSituation.UseItem, sameTimePlay: false, alsoLinkMember: true);
+                        m_actionParam.m_userChara.battleVoice.PlaySituationVoice(ExcelDefine.BattleVoiceSituation.UseItem, false, false);
                     }
                     BattleSequenceController sequenceCtrl2 = BattleSequenceController.Create(base.transform, this);
 

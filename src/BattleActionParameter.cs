@@ -65,7 +65,7 @@ namespace Garveto
 		/// loaded now and stays tied to m_skillId. The sphere's base sublimations are copied into a
 		/// list of this action's own.
 		/// </summary>
-		public BattleActionParameter(BattleCharacter userChara, List<BattleCharacter> targetCharaList, BattleActionType actionType, BattleSpritniteParameter spritnite, string skillId, string showSkillName, string sequenceId, string itemId, int costMp)
+		public BattleActionParameter(BattleCharacter userChara, List<BattleCharacter> targetCharaList, BattleActionType actionType, BattleSpritniteParameter spritnite, string skillId, string showSkillName, string sequenceId, string itemId = null, int costMp = 0)
 		{
 			m_userChara = userChara;
 			m_targetCharaList = targetCharaList;
@@ -675,7 +675,7 @@ namespace Garveto
 							// A damage-replacing survival entry is allowed only once, through
 							// usedSetsunaSurvive, and reaching it ends the scan of that sphere's
 							// list.
-							if ((SetsunaSystem)counterSetsunaData.m_valueType == ExcelDefine.SetsunaSystem.ReplaceDamage && battleChara.battlePoint.usedSetsunaSurvive)
+							if ((SetsunaSystem)counterSetsunaData.m_valueType == ExcelDefine.SetsunaSystem.Survive && battleChara.battlePoint.usedSetsunaSurvive)
 							{
 								break;
 							}
@@ -733,7 +733,7 @@ namespace Garveto
 									availableSetsunaList = availableSetsunaList.SafeAdd(availableSetsuna, 64);
 
 									availableSetsunaList = availableSetsunaList.SafeAddRange(GetAvailableCounterSublimationSetsunaList(battleChara, spritnite, counterSetsunaData, checkActionTermsNoSetsunaStop, deadChara), 64);
-									if ((SetsunaSystem)counterSetsunaData.m_valueType == ExcelDefine.SetsunaSystem.ReplaceDamage)
+									if ((SetsunaSystem)counterSetsunaData.m_valueType == ExcelDefine.SetsunaSystem.Survive)
 									{
 										// This records that the survival entry has been used,
 										// which blocks it for later calls through the check above.

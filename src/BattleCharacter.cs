@@ -13,11 +13,13 @@ namespace Garveto
 	{
 		private const string NODE_TARGET = "PG_TARGET_01";
 		private const float DAMAGE_ANIM_TIME = 0.3f;
+		private const float SELECT_FLASH_TIME = 0.5f;
 
 		private BattleCharacterAi m_ai;
 		private bool m_isStacked;
 		private bool m_isDeleted;
 		private bool m_isDeadChecked;
+		private bool m_isSelectFlash;
 		private float m_damageAnimTime;
 		private string m_overrideIdleMotion;
 		private float m_overrideIdleSpeed = 1f;
@@ -393,6 +395,28 @@ namespace Garveto
 			Color from = Color.white;
 			Color to = flash.m_flashColor.Value;
 			colorCtrl.SetPingPong(ref from, ref to, flash.m_flashTime);
+		}
+
+		/// <summary>A character picked as a target blinks until the choice moves on.</summary>
+		public void SetSelectColorFlash()
+		{
+			if (!m_isSelectFlash)
+			{
+				m_isSelectFlash = true;
+				Color from = Color.white;
+				Color to = Color.gray;
+				colorCtrl.SetPingPong(ref from, ref to, SELECT_FLASH_TIME);
+			}
+		}
+
+		public void ClearSelectColorFlash()
+		{
+			if (m_isSelectFlash)
+			{
+				m_isSelectFlash = false;
+				colorCtrl.Stop();
+				SetBuffDebuffColorFlash();
+			}
 		}
 
 		public void PlayBuffDebuffEffect(string effectId)

@@ -108,7 +108,7 @@ namespace Garveto
 			MstSkillData.Param skillData = SingletonMonoBehaviour<MasterDataManager>.instance.GetSkillData(skillId);
 			if (skillData != null)
 			{
-				targetList = BattleCommon.GetDefaultTargetCharaList(m_selfBattleChara, skillData, isPlan: true, isRandomTarget: false, isRandomIdenticalLink: false, null);
+				targetList = BattleCommon.GetDefaultTargetCharaList(m_selfBattleChara, skillData, true, false, false, null);
 				ExcelDefine.LinkMemberType linkMemberType = (ExcelDefine.LinkMemberType)skillData.m_linkMemberType;
 				if (skillData.m_linkMemberCount != 0 && linkMemberType != 0)
 				{
@@ -348,7 +348,7 @@ namespace Garveto
 						list2.RemoveAll((BattleCharacter x) => x == m_selfBattleChara);
 						if (!list2.IsNullOrEmpty())
 						{
-							return BattleCommon.GetDefaultTargetCharaList(m_selfBattleChara, skillData, isPlan: true, isRandomTarget: false, isRandomIdenticalLink: false, list2);
+							return BattleCommon.GetDefaultTargetCharaList(m_selfBattleChara, skillData, true, false, false, list2);
 						}
 					}
 					isReverseTarget = false;
@@ -358,7 +358,7 @@ namespace Garveto
 					{
 						list.RemoveAll((BattleCharacter x) => x == m_selfBattleChara);
 					}
-					return BattleCommon.GetDefaultTargetCharaList(m_selfBattleChara, skillData, isPlan: true, isRandomTarget: false, isRandomIdenticalLink: false, list);
+					return BattleCommon.GetDefaultTargetCharaList(m_selfBattleChara, skillData, true, false, false, list);
 				}
 				return null;
 			}
@@ -552,7 +552,7 @@ namespace Garveto
 			List<BattleCharacter> result = null;
 			if (!list.IsNullOrEmpty())
 			{
-				result = BattleCommon.GetDefaultTargetCharaList(m_selfBattleChara, skillData, isPlan: true, isRandomTarget: false, isRandomIdenticalLink: false, list);
+				result = BattleCommon.GetDefaultTargetCharaList(m_selfBattleChara, skillData, true, false, false, list);
 			}
 			return result;
 		}

@@ -731,7 +731,7 @@ namespace Garveto
 
 		public void AddCoolTurn(OriginalCommand originalCommand, int turn)
 		{
-			if (originalCommand == OriginalCommand.NONE)
+			if (originalCommand == OriginalCommand.None)
 			{
 				return;
 			}
@@ -934,7 +934,7 @@ namespace Garveto
 		/// calls are ignored even if addVal differs. Without it, values accumulate and are clamped
 		/// to 0..99999.
 		/// </summary>
-		public void AddPowerManageCountReserve(ExcelDefine.PowerManageType powManageType, bool limitToOncePerTurn, int addVal = 1)
+		public void AddPowerManageCountReserve(ExcelDefine.PowerManageType powManageType, bool limitToOncePerTurn = false, int addVal = 1)
 		{
 			if (m_powerManageCountReserveAddDic.ContainsKey(powManageType))
 			{
@@ -955,7 +955,7 @@ namespace Garveto
 			// split into its members by BattleCommon.GetElementList before being reserved.
 			if (mixElement != 0 && mixElement != ExcelDefine.Element.Normal)
 			{
-				m_powerManagePlayedElementReserveAddList = m_powerManagePlayedElementReserveAddList.SafeAddRange(BattleCommon.GetElementList(mixElement, withoutNone: false), 64);
+				m_powerManagePlayedElementReserveAddList = m_powerManagePlayedElementReserveAddList.SafeAddRange(BattleCommon.GetElementList(mixElement, false), 64);
 			}
 		}
 

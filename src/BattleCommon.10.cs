@@ -417,7 +417,7 @@ public static partial class BattleCommon
     /// 回復値（小数点切り捨て）の取得
     /// </summary>    
     static int GetHealValue(BattleCharacter userChara, BattleCharacter targetChara, PlayerParameter userFieldParam, PlayerParameter targetFieldParam, MstBattleCollisionData.ValueParam valueParam, ExcelDefine.BattleCollisionValueHeal colHealType,
-        bool isCritical, float powBonusRate, float powUpValue, bool isCounterSetsunaOrSublimation)
+        bool isCritical = false, float powBonusRate = 0f, float powUpValue = 0f, bool isCounterSetsunaOrSublimation = false)
     {
         // Heal amount is gathered as a float and rounded up once at the end.
         float trueHealAmount = 0;

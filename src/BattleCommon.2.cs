@@ -621,7 +621,7 @@ namespace Garveto
                 // Only power-management entries whose sub-type at index 0 is ElementPow count.
                 // Index 1 is the amount added and index 2 is the element name.
                 if (valueParam.m_valueType == (int)ExcelDefine.BattleCollisionValue.PowerManage
-                    && valueParam.m_valueParam[0].ToInt() == (int)ExcelDefine.BattleCollisionManagePower.ElementPow
+                    && valueParam.m_valueParam[0].ToInt() == (int)ExcelDefine.PowerManageType.ElementPower
                     )
                 {
                     ExcelDefine.Element checkElement = valueParam.m_valueParam[2].ToEnum<ExcelDefine.Element>();

@@ -5,6 +5,9 @@ namespace Garveto
 {
 	public static partial class BattleCommon
 	{
+		private static Predicate<MstBattleCollisionData.ValueParam> ath;
+		private static Predicate<MstBattleCollisionData.ValueParam> atg;
+
 		/// <summary>
 		/// Returns true only for a skill whose value type is 1 and whose listed collisions include
 		/// at least one damage collision and no support collision. Any heal, add or remove buff, or

@@ -835,7 +835,7 @@ namespace Garveto
             }
         }
 
-        public static bool CheckOverlapOtherChara(BattleCharacter selfChara, List<BattleCharacter> obstacleCharaList, Vector3 newPosition, out Vector3 moveOffset, bool forceMoveToSelfChara)
+        public static bool CheckOverlapOtherChara(BattleCharacter selfChara, List<BattleCharacter> obstacleCharaList, Vector3 newPosition, out Vector3 moveOffset, bool forceMoveToSelfChara = false)
         {
             if (!obstacleCharaList.IsNullOrEmpty())
             {

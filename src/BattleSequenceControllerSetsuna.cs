@@ -188,7 +188,7 @@ public partial class BattleSequenceController : BaseMonoBehaviour
 		{
 			BattleAvailableSetsuna availableSetsuna = SingletonMonoBehaviour<BattleManager>.instance.availableSetsunaList[ i ];
 			// Dead users are skipped unless the setsuna triggers on EnemyDead.
-			if( availableSetsuna.m_userChara.charaStatus.nowHitPoint <= 0 && availableSetsuna.m_mainSetsunaData.m_actionTerms != (int) ExcelDefine.SetsunaActionTerms.EnemyDead )
+			if( availableSetsuna.m_userChara.charaStatus.nowHitPoint <= 0 && availableSetsuna.m_mainSetsunaData.m_actionTerms != (int) ExcelDefine.SetsunaActionTerms.ReceiveDeadSelf )
 			{
 				continue;
 			}
@@ -234,7 +234,7 @@ public partial class BattleSequenceController : BaseMonoBehaviour
 		for( int i = 0 ; i < SingletonMonoBehaviour<BattleManager>.instance.availableSetsunaList.Count ; i++ )
 		{
 			BattleAvailableSetsuna availableSetsuna = SingletonMonoBehaviour<BattleManager>.instance.availableSetsunaList[ i ];
-			if( availableSetsuna.m_userChara.charaStatus.nowHitPoint <= 0 && availableSetsuna.m_mainSetsunaData.m_actionTerms != (int) ExcelDefine.SetsunaActionTerms.EnemyDead )
+			if( availableSetsuna.m_userChara.charaStatus.nowHitPoint <= 0 && availableSetsuna.m_mainSetsunaData.m_actionTerms != (int) ExcelDefine.SetsunaActionTerms.ReceiveDeadSelf )
 			{
 				continue;
 			}
@@ -634,7 +634,7 @@ public partial class BattleSequenceController : BaseMonoBehaviour
 			}
 
 			// Dead users are removed unless triggered on death or enemy heal.
-			if( availableSetsuna.m_mainSetsunaData.m_actionTerms != (int) ExcelDefine.SetsunaActionTerms.EnemyDead && availableSetsuna.m_mainSetsunaData.m_actionTerms != (int) ExcelDefine.SetsunaActionTerms.EnemyHeal && availableSetsuna.m_userChara.charaStatus.nowHitPoint <= 0 )
+			if( availableSetsuna.m_mainSetsunaData.m_actionTerms != (int) ExcelDefine.SetsunaActionTerms.ReceiveDeadSelf && availableSetsuna.m_mainSetsunaData.m_actionTerms != (int) ExcelDefine.SetsunaActionTerms.EnemyHeal && availableSetsuna.m_userChara.charaStatus.nowHitPoint <= 0 )
 			{
 				availableSetsunaList.RemoveAt( i );
 				continue;
@@ -877,7 +877,7 @@ public partial class BattleSequenceController : BaseMonoBehaviour
 
 								// パッシブパワー管理倍率を算出
 								List<MstBattleCollisionData.ValueParam> passiveSetsunaPowerManageList = SingletonMonoBehaviour<BattleManager>.instance.GetPassivePowerManageParamList( availableSetsuna.m_userChara );
-								float powerManageAddCounterRate = BattleCommon.GetPowerManageAddValueCounterPower( availableSetsuna.m_userChara , passiveSetsunaPowerManageList , true );
+								float powerManageAddCounterRate = BattleCommon.GetPowerManageAddValueCounterPower( availableSetsuna.m_userChara , passiveSetsunaPowerManageList , true , false );
 								if( powerManageAddCounterRate > 0.0f )
 								{
 									damageValue = Mathf.CeilToInt( damageValue * powerManageAddCounterRate );

@@ -304,6 +304,7 @@ namespace Garveto
 		SteamExit = 0x10,
 		SteamOverlay = 0x20,
 		DebugMenu = 0x40,
+		All = 0x7f,
 	}
 
 	[Flags]

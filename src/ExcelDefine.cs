@@ -1425,6 +1425,9 @@ namespace Garveto {
 			BuffRemoveTurnUp	= 30,	//　バフ・デバフ解除発動ターン変化
 			CutDefence			= 31,	//　ダメージ防御を無効化（未実装）
 			ItemNotConsume      = 32,	//　アイテムを使用しても消費しない
+			IncreaseSetsunaPower = 33,
+			ReplaceAvoidChainAction = 34,
+			Cancel				= 35,
         }
 
         //-------------------------------------------------------

@@ -211,7 +211,7 @@ namespace Garveto
 			{
 				return;
 			}
-			SetActive(value: false);
+			SetActive(false);
 		}
 
 		public override void UpdateBattleLoop()
@@ -244,7 +244,7 @@ namespace Garveto
 			{
 				return false;
 			}
-			SetActive(value: true);
+			SetActive(true);
 			// Each scroll row holds selectUiNum entries, so rows are rounded up; e.g. 7 skills at
 			// 3 per row gives 3 rows.
 			int scrollItemNum = Mathf.CeilToInt((float)list.Count / (float)m_scrollItemBase.selectUiNum);
@@ -277,11 +277,11 @@ namespace Garveto
 			// row of the chosen index.
 			if (normalizedPosition >= 0f)
 			{
-				m_infiniteScrollView.Scroll(normalizedPosition, sound: true);
+				m_infiniteScrollView.Scroll(normalizedPosition, true);
 			}
 			else
 			{
-				m_infiniteScrollView.Scroll(num, sound: true);
+				m_infiniteScrollView.Scroll(num, true);
 			}
 			// The index is passed to GetScrollItem as given and always selects the first entry of
 			// that scroll item.

@@ -173,7 +173,7 @@ namespace Garveto
 		{
 			if (showing)
 			{
-				SetActive(value: false);
+				SetActive(false);
 			}
 		}
 
@@ -207,7 +207,7 @@ namespace Garveto
 			{
 				return false;
 			}
-			SetActive(value: true);
+			SetActive(true);
 			// Rows are rounded up from entries per row; e.g. 5 skills at 2 per row gives 3 rows.
 			int scrollItemNum = Mathf.CeilToInt((float)list.Count / (float)m_scrollItemBase.selectUiNum);
 			m_infiniteScrollView.Initialize(scrollItemNum);
@@ -237,11 +237,11 @@ namespace Garveto
 			}
 			if (normalizedPosition >= 0f)
 			{
-				m_infiniteScrollView.Scroll(normalizedPosition, sound: true);
+				m_infiniteScrollView.Scroll(normalizedPosition, true);
 			}
 			else
 			{
-				m_infiniteScrollView.Scroll(num, sound: true);
+				m_infiniteScrollView.Scroll(num, true);
 			}
 			// The index is passed to GetScrollItem as given, and the first entry of that scroll
 			// item is highlighted.

@@ -362,7 +362,7 @@ namespace Garveto
 			{
 				m_selectMst0701Data = null;
 			}
-			else if(!BattleCommon.CheckSkillUsable(m_battleWindow.selectBattleChara, selectSlotSkillId, addCostEn + m_totalCostEn, ignoreSoulCrushOnAvoidCnt0: true))
+			else if(!BattleCommon.CheckSkillUsable(m_battleWindow.selectBattleChara, selectSlotSkillId, addCostEn + m_totalCostEn, false, true))
 			{
 				m_selectMst0701Data = null;
 			}
@@ -425,7 +425,7 @@ namespace Garveto
 			if(m_slotCtrl.stoppedSymbolParamRight != null)		paramList.Add(m_slotCtrl.stoppedSymbolParamRight);
 			
 			//充填の出目からEn消費量を再計算
-			int findFillIndex	= paramList.IsNullOrEmpty() ? -1 : paramList.FindIndex(x => x.m_lotType == (int)ExcelDefine.LotType.Ene);
+			int findFillIndex	= paramList.IsNullOrEmpty() ? -1 : paramList.FindIndex(x => x.m_lotType == (int)ExcelDefine.LotType.CostEnergyDown);
 			if(findFillIndex >= 0)
 			{
 				int fillVal	= paramList[findFillIndex].m_lotValue.ToInt();

@@ -334,7 +334,7 @@ namespace Garveto
 					{
 						param	= null;
 					}
-					else if(!BattleCommon.CheckSkillUsable(m_battleWindow.selectBattleChara, param.baseSkillId, addCostEn + m_totalCostEn, ignoreSoulCrushOnAvoidCnt0: true))
+					else if(!BattleCommon.CheckSkillUsable(m_battleWindow.selectBattleChara, param.baseSkillId, addCostEn + m_totalCostEn, false, true))
 					{
 						param = null;
 					}

@@ -142,9 +142,9 @@ namespace Garveto
 				{
 					voiceParam.PlaySituationVoice(
 						ExcelDefine.BattleVoiceSituation.LvUp,
-						ignoreContinue: true,
-						interrupt: true,
-						target: ExcelDefine.BattleVoiceSituation.None);
+						onceOnTurn: true,
+						overrideOtherVoice: true,
+						waitSituation: ExcelDefine.BattleVoiceSituation.None);
 				}
 				// Removed even when the character has no voice data, so one missing entry cannot
 				// stall the queue.

@@ -142,7 +142,7 @@ namespace Garveto
             {
                 // Animate only on the first update after Initialize; later updates pass false
                 // because the flag is cleared below.
-                m_statusCtrlList[ i].UpdateStatus( updateAnim: m_initializeUpdate);
+                m_statusCtrlList[ i].UpdateStatus( initialize: m_initializeUpdate);
             }
             m_initializeUpdate = false;
 

@@ -195,7 +195,7 @@ namespace Garveto
 
 			// Set before the animation so repeated presses during it are ignored.
 			m_closing = true;
-			m_animCtrlSubmit.PlaySimple("Button_Decide@Flash", onComplete: () =>
+			m_animCtrlSubmit.PlaySimple("Button_Decide@Flash", callbackFinishOrCancel: () =>
 			{
 				Close();
 			});
