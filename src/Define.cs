@@ -265,7 +265,13 @@ namespace Garveto
 		Original05 = 5,
 		Original06 = 6,
 		Original07 = 7,
-		Original08 = 8
+		Original08 = 8,
+		type_1,
+		type_2,
+		type_3,
+		type_4,
+		type_5,
+		type_0_5
 	}
 
     public enum PassiveTiming : int
@@ -298,6 +304,7 @@ namespace Garveto
 		SteamExit = 0x10,
 		SteamOverlay = 0x20,
 		DebugMenu = 0x40,
+		All = 0x7f,
 	}
 
 	[Flags]
