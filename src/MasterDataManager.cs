@@ -505,6 +505,8 @@ namespace Garveto
 
 		public Dictionary<string, MstSpecialEffectData.Param> GetSpecialEffectDataDic() { return Index<MstSpecialEffectData.Param>(row => row.m_id, ScriptableObjName.MstSpecialEffectData); }
 
+		public MstTutorialData.Param GetTutorialData(string id) { return Find<MstTutorialData.Param>(id, row => row.m_id, ScriptableObjName.MstTutorialData); }
+
 		public MstSublimationData.Param GetSublimationData(string id) { return Find<MstSublimationData.Param>(id, row => row.m_id, ScriptableObjName.MstSublimationData); }
 
 		public MstMemoryExtractionData.Param GetMemoryExtractionData(string id) { return Find<MstMemoryExtractionData.Param>(id, row => row.m_id, ScriptableObjName.MstMemoryExtractionData); }

@@ -99,7 +99,7 @@ namespace Garveto
                     m_txtSublimationNum.gameObject.SetActive(count > 0);
                     m_txtSublimationNum.text = count.ToString();
                     break;
-                case ItemCategory.Spriknite:
+                case ItemCategory.Spritnite:
                     ItemSpritniteParameter param = item.GetParameter<ItemSpritniteParameter>();
 
                     m_txtName.text = param.name;

@@ -357,7 +357,7 @@ namespace Garveto
                         }
 
                         // Index 0 maps to category order and any other index to newest first.
-                        ItemSort itemSort = (selectedIndex == 0) ? ItemSort.Category : ItemSort.New;
+                        ItemSort itemSort = (selectedIndex == 0) ? ItemSort.Id : ItemSort.Obtain;
 
                         // 再ソート
                         // 現在のインデックスの保持

@@ -1700,7 +1700,7 @@ namespace Garveto
             return message;
         }
         //============================================
-        public static void SetColor(Text text, ColorType type)
+        public static void SetColor(this Text text, ColorType type)
         {
             switch (type)
             {
@@ -1734,7 +1734,7 @@ namespace Garveto
             image.color = new Color(image.color.r, image.color.g, image.color.b, alpha);
         }
         //============================================
-        public static void SetColor(Image image, ColorType type)
+        public static void SetColor(this Image image, ColorType type)
         {
             switch (type)
             {

@@ -182,7 +182,7 @@ namespace Garveto
                 return msg;
             }
 
-            if (SingletonMonoBehaviour<SaveDataManager>.instance.GetLanguage() != SaveDataManager.Language.JPN)
+            if (SingletonMonoBehaviour<SaveDataManager>.instance.GetLanguage() != Language.Japanese)
                 return GetFormatedTextEng(msg);
 
             if (msg.IsNullOrEmpty())

@@ -136,9 +136,9 @@ namespace Garveto
             m_transShip.gameObject.SetActive(FieldGimmickManager.instance.ship != null);
             m_transAirship.gameObject.SetActive(FieldGimmickManager.instance.airShip != null);
 
-            bool isShipGetFlag = SaveDataManager.instance.GetEventValue((int)ExcelDefine.EventValueId.ShipGetFlag) > 0;
-            bool isShipGetCutsceneFlag = SaveDataManager.instance.GetEventValue((int)ExcelDefine.EventValueId.ShipGetCutsceneFlag) > 0;
-            bool isAirShipGetFlag = SaveDataManager.instance.GetEventValue((int)ExcelDefine.EventValueId.AirShipGetFlag) > 0;
+            bool isShipGetFlag = SaveDataManager.instance.GetEventValue((int)EventValue.SHIP) > 0;
+            bool isShipGetCutsceneFlag = SaveDataManager.instance.GetEventValue((int)EventValue.SHIP) > 0;
+            bool isAirShipGetFlag = SaveDataManager.instance.GetEventValue((int)EventValue.AIRSHIP) > 0;
             // Ship flags take priority over the airship flag when choosing the description text.
             if (isShipGetFlag || isShipGetCutsceneFlag)
             {

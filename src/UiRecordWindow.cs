@@ -1263,7 +1263,7 @@ namespace Garveto
 									continue;
 								}
 								ExcelDefine.CharacterId charaId = GetExcelDefineCharacterId( strCharaId );
-								if( spritniteParameter.masterData.m_characterId.HasFlag( charaId ) == true )
+								if( ((ExcelDefine.CharacterId)spritniteParameter.masterData.m_characterId).HasFlag( charaId ) == true )
 								{
 									flag = true;
 									m_spritniteSkillInfoDic[charaId].Add( new ItemInfo( itemId, item.sortId ) );
@@ -1288,7 +1288,7 @@ namespace Garveto
 									continue;
 								}
 								ExcelDefine.CharacterId charaId = GetExcelDefineCharacterId( strCharaId );
-								if( spritniteParameter.masterData.m_characterId.HasFlag( charaId ) == true )
+								if( ((ExcelDefine.CharacterId)spritniteParameter.masterData.m_characterId).HasFlag( charaId ) == true )
 								{
 									flag = true;
 									m_spritniteCounterInfoDic[charaId].Add( new ItemInfo( itemId, item.sortId ) );

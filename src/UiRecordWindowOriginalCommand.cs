@@ -45,7 +45,7 @@ namespace Garveto
 		{
 			base.Awake();
 			((UiBaseWindow)this).SetActive(false);
-			((UiBaseWindow)this).SetScrollItemClickUiAction((System.Action<UiSelectableController>)OnBtnListItemClicked);
+			this.SetScrollItemClickUiAction((System.Action<UiSelectableController>)OnBtnListItemClicked);
 		}
 
 		protected override void Update()
@@ -77,45 +77,45 @@ namespace Garveto
 			{
 				// Pressing down on the current item jumps to the first entry and pressing up jumps
 				// to the last, so the selection wraps around the list.
-				if (((UiBaseWindow)this).inputDown)
+				if (this.inputDown)
 				{
-					((UiBaseWindow)this).m_infiniteScrollView.Scroll(0, true);
-					UiRecordOriginalCommandListItem uiRecordOriginalCommandListItem2 = ((UiBaseWindow)this).m_infiniteScrollView.GetScrollItem(0) as UiRecordOriginalCommandListItem;
+					this.m_infiniteScrollView.Scroll(0, true);
+					UiRecordOriginalCommandListItem uiRecordOriginalCommandListItem2 = this.m_infiniteScrollView.GetScrollItem(0) as UiRecordOriginalCommandListItem;
 					if ((Object)uiRecordOriginalCommandListItem2 != (Object)null)
 					{
 						((UiBaseWindow)this).SetSelectUi(uiRecordOriginalCommandListItem2.m_selectUis[0], true);
 					}
 				}
-				else if (((UiBaseWindow)this).inputUp)
+				else if (this.inputUp)
 				{
 					int num = m_originalCommandInfoList.Count - 1;
-					((UiBaseWindow)this).m_infiniteScrollView.Scroll(num, true);
-					UiRecordOriginalCommandListItem uiRecordOriginalCommandListItem3 = ((UiBaseWindow)this).m_infiniteScrollView.GetScrollItem(num) as UiRecordOriginalCommandListItem;
+					this.m_infiniteScrollView.Scroll(num, true);
+					UiRecordOriginalCommandListItem uiRecordOriginalCommandListItem3 = this.m_infiniteScrollView.GetScrollItem(num) as UiRecordOriginalCommandListItem;
 					if ((Object)uiRecordOriginalCommandListItem3 != (Object)null)
 					{
 						((UiBaseWindow)this).SetSelectUi(uiRecordOriginalCommandListItem3.m_selectUis[0], true);
 					}
 				}
-				if (((UiBaseWindow)this).inputR2 || ((UiBaseWindow)this).repeatR2)
+				if (this.inputR2 || this.repeatR2)
 				{
 					// Pages forward by one visible screen and clamps to the last item. For
 					// example, index 8 with 5 shown and 10 items gives min(13, 9) = 9.
 					int num2 = ((UiBaseWindow)this).selectingUi.m_parentScrollItem.index;
-					num2 += ((UiBaseWindow)this).m_infiniteScrollView.displayItemNum;
-					num2 = Mathf.Min(num2, ((UiBaseWindow)this).m_infiniteScrollView.itemMaxCount - 1);
-					((UiBaseWindow)this).m_infiniteScrollView.Scroll(num2, true);
-					((UiBaseWindow)this).SetSelectUi(((UiBaseWindow)this).m_infiniteScrollView.GetScrollItem(num2).m_selectUis[0], true);
+					num2 += this.m_infiniteScrollView.displayItemNum;
+					num2 = Mathf.Min(num2, this.m_infiniteScrollView.itemMaxCount - 1);
+					this.m_infiniteScrollView.Scroll(num2, true);
+					this.SetSelectUi(this.m_infiniteScrollView.GetScrollItem(num2).m_selectUis[0], true);
 					m_uiAutoScrollToSelectedItem.ForceSetScrollToSelected();
 				}
-				else if (((UiBaseWindow)this).inputL2 || ((UiBaseWindow)this).repeatL2)
+				else if (this.inputL2 || this.repeatL2)
 				{
 					// Pages back by one screen and clamps at 0. For example, index 3 with 5 shown
 					// gives 0.
 					int num3 = ((UiBaseWindow)this).selectingUi.m_parentScrollItem.index;
-					num3 -= ((UiBaseWindow)this).m_infiniteScrollView.displayItemNum;
+					num3 -= this.m_infiniteScrollView.displayItemNum;
 					num3 = Mathf.Max(num3, 0);
-					((UiBaseWindow)this).m_infiniteScrollView.Scroll(num3, true);
-					((UiBaseWindow)this).SetSelectUi(((UiBaseWindow)this).m_infiniteScrollView.GetScrollItem(num3).m_selectUis[0], true);
+					this.m_infiniteScrollView.Scroll(num3, true);
+					this.SetSelectUi(this.m_infiniteScrollView.GetScrollItem(num3).m_selectUis[0], true);
 					m_uiAutoScrollToSelectedItem.ForceSetScrollToSelected();
 				}
 			}
@@ -185,16 +185,16 @@ namespace Garveto
 
 		private void SetActiveScrollView(bool isActive)
 		{
-			((Component)((UiBaseWindow)this).m_scrollRect).gameObject.SetActive(isActive);
+			((Component)this.m_scrollRect).gameObject.SetActive(isActive);
 		}
 
 		private void InitializeScrollView()
 		{
 			SetActiveScrollView(true);
-			((UiBaseWindow)this).m_infiniteScrollView.Initialize(originalCommandInfoList.Count);
+			this.m_infiniteScrollView.Initialize(originalCommandInfoList.Count);
 			if (originalCommandInfoList.Count > 0)
 			{
-				((UiBaseWindow)this).SetSelectUi(((UiBaseWindow)this).m_infiniteScrollView.m_scrollItemList[0].m_selectUis[0], false);
+				this.SetSelectUi(this.m_infiniteScrollView.m_scrollItemList[0].m_selectUis[0], false);
 			}
 			else
 			{
@@ -229,7 +229,7 @@ namespace Garveto
 				// Writes into the shared dictionary by the same index. This assumes the local list
 				// keeps the dictionary's order and entries for this character.
 				m_uiRecordWindow.originalCommandInfoDic[originalCommandInfoList[m_selectedIndex].m_characterId][m_selectedIndex].m_isBrowsed = true;
-				UiRecordOriginalCommandListItem uiRecordOriginalCommandListItem = ((UiBaseWindow)this).m_infiniteScrollView.GetScrollItem(m_selectedIndex) as UiRecordOriginalCommandListItem;
+				UiRecordOriginalCommandListItem uiRecordOriginalCommandListItem = this.m_infiniteScrollView.GetScrollItem(m_selectedIndex) as UiRecordOriginalCommandListItem;
 				if ((Object)uiRecordOriginalCommandListItem != (Object)null)
 				{
 					uiRecordOriginalCommandListItem.UpdateItem(m_selectedIndex);

@@ -47,7 +47,7 @@ namespace Garveto
 		{
 			base.Awake();
 			((UiBaseWindow)this).SetActive(false);
-			((UiBaseWindow)this).SetScrollItemClickUiAction((Action<UiSelectableController>)OnBtnListItemClicked);
+			this.SetScrollItemClickUiAction((Action<UiSelectableController>)OnBtnListItemClicked);
 		}
 
 		protected override void Update()
@@ -73,44 +73,44 @@ namespace Garveto
 			// Wrap-around and paging apply only when there are two or more voice lines.
 			if ((Object)uiSelectableController == (Object)((UiBaseWindow)this).selectingUi && m_playerInfo.m_voiceList.Count > 1)
 			{
-				if (((UiBaseWindow)this).inputDown)
+				if (this.inputDown)
 				{
-					((UiBaseWindow)this).m_infiniteScrollView.Scroll(0, true);
-					UiRecordVoiceListItem uiRecordVoiceListItem2 = ((UiBaseWindow)this).m_infiniteScrollView.GetScrollItem(0) as UiRecordVoiceListItem;
+					this.m_infiniteScrollView.Scroll(0, true);
+					UiRecordVoiceListItem uiRecordVoiceListItem2 = this.m_infiniteScrollView.GetScrollItem(0) as UiRecordVoiceListItem;
 					if ((Object)uiRecordVoiceListItem2 != (Object)null)
 					{
 						((UiBaseWindow)this).SetSelectUi(uiRecordVoiceListItem2.m_selectUis[0], true);
 					}
 				}
-				else if (((UiBaseWindow)this).inputUp)
+				else if (this.inputUp)
 				{
 					int num = m_playerInfo.m_voiceList.Count - 1;
-					((UiBaseWindow)this).m_infiniteScrollView.Scroll(num, true);
-					UiRecordVoiceListItem uiRecordVoiceListItem3 = ((UiBaseWindow)this).m_infiniteScrollView.GetScrollItem(num) as UiRecordVoiceListItem;
+					this.m_infiniteScrollView.Scroll(num, true);
+					UiRecordVoiceListItem uiRecordVoiceListItem3 = this.m_infiniteScrollView.GetScrollItem(num) as UiRecordVoiceListItem;
 					if ((Object)uiRecordVoiceListItem3 != (Object)null)
 					{
 						((UiBaseWindow)this).SetSelectUi(uiRecordVoiceListItem3.m_selectUis[0], true);
 					}
 				}
-				if (((UiBaseWindow)this).inputR2 || ((UiBaseWindow)this).repeatR2)
+				if (this.inputR2 || this.repeatR2)
 				{
 					// Pages forward by one visible screen and clamps to the last item. For
 					// example, index 8 with 5 shown and 10 items gives 9.
 					int num2 = ((UiBaseWindow)this).selectingUi.m_parentScrollItem.index;
-					num2 += ((UiBaseWindow)this).m_infiniteScrollView.displayItemNum;
-					num2 = Mathf.Min(num2, ((UiBaseWindow)this).m_infiniteScrollView.itemMaxCount - 1);
-					((UiBaseWindow)this).m_infiniteScrollView.Scroll(num2, true);
-					((UiBaseWindow)this).SetSelectUi(((UiBaseWindow)this).m_infiniteScrollView.GetScrollItem(num2).m_selectUis[0], true);
+					num2 += this.m_infiniteScrollView.displayItemNum;
+					num2 = Mathf.Min(num2, this.m_infiniteScrollView.itemMaxCount - 1);
+					this.m_infiniteScrollView.Scroll(num2, true);
+					this.SetSelectUi(this.m_infiniteScrollView.GetScrollItem(num2).m_selectUis[0], true);
 					m_uiAutoScrollToSelectedItem.ForceSetScrollToSelected();
 				}
-				else if (((UiBaseWindow)this).inputL2 || ((UiBaseWindow)this).repeatL2)
+				else if (this.inputL2 || this.repeatL2)
 				{
 					// Pages back by one visible screen and clamps at index 0.
 					int num3 = ((UiBaseWindow)this).selectingUi.m_parentScrollItem.index;
-					num3 -= ((UiBaseWindow)this).m_infiniteScrollView.displayItemNum;
+					num3 -= this.m_infiniteScrollView.displayItemNum;
 					num3 = Mathf.Max(num3, 0);
-					((UiBaseWindow)this).m_infiniteScrollView.Scroll(num3, true);
-					((UiBaseWindow)this).SetSelectUi(((UiBaseWindow)this).m_infiniteScrollView.GetScrollItem(num3).m_selectUis[0], true);
+					this.m_infiniteScrollView.Scroll(num3, true);
+					this.SetSelectUi(this.m_infiniteScrollView.GetScrollItem(num3).m_selectUis[0], true);
 					m_uiAutoScrollToSelectedItem.ForceSetScrollToSelected();
 				}
 			}
@@ -219,16 +219,16 @@ namespace Garveto
 
 		private void SetActiveScrollView(bool isActive)
 		{
-			((Component)((UiBaseWindow)this).m_scrollRect).gameObject.SetActive(isActive);
+			((Component)this.m_scrollRect).gameObject.SetActive(isActive);
 		}
 
 		private void InitializeScrollView()
 		{
 			SetActiveScrollView(true);
-			((UiBaseWindow)this).m_infiniteScrollView.Initialize(m_playerInfo.m_voiceList.Count);
+			this.m_infiniteScrollView.Initialize(m_playerInfo.m_voiceList.Count);
 			if (m_playerInfo.m_voiceList.Count > 0)
 			{
-				((UiBaseWindow)this).SetSelectUi(((UiBaseWindow)this).m_infiniteScrollView.m_scrollItemList[0].m_selectUis[0], false);
+				this.SetSelectUi(this.m_infiniteScrollView.m_scrollItemList[0].m_selectUis[0], false);
 			}
 			else
 			{
@@ -247,7 +247,7 @@ namespace Garveto
 				// Voice progress is saved per character and per voice type, not per entry id.
 				SingletonMonoBehaviour<SaveDataManager>.instance.SetRecordVoiceBrowsed(m_playerInfo.m_id, (ExcelDefine.RecordVoiceType)m_playerInfo.m_voiceList[m_selectedIndex].m_param.m_recordVoiceType);
 				m_playerInfo.m_voiceList[m_selectedIndex].m_isBrowsed = true;
-				UiRecordVoiceListItem uiRecordVoiceListItem = ((UiBaseWindow)this).m_infiniteScrollView.GetScrollItem(m_selectedIndex) as UiRecordVoiceListItem;
+				UiRecordVoiceListItem uiRecordVoiceListItem = this.m_infiniteScrollView.GetScrollItem(m_selectedIndex) as UiRecordVoiceListItem;
 				if ((Object)uiRecordVoiceListItem != (Object)null)
 				{
 					uiRecordVoiceListItem.UpdateItem(uiRecordVoiceListItem.index);

@@ -494,7 +494,7 @@ public class UiSaveLoadWindow : UiBaseWindow
 		var indexList = new List<int>();
 		// A character is counted as in the party only when its stored level is above zero; the
 		// shown ones fill icon rows in ID order.
-		for(var i = 0; i < (int)Character.ID.Num; ++i)
+		for(var i = 0; i < Common.m_playerCharacterIdArray.Length; ++i)
 		{
 			if(saveDataInfo.m_header.m_playerLevel[i] <= 0)
 			{
@@ -520,9 +520,9 @@ public class UiSaveLoadWindow : UiBaseWindow
 			m_characterObjects[i].m_txtName.text   = saveDataInfo.m_header.m_playerName[ characterIndex ];
 			m_characterObjects[i].m_txtLevel.text  = saveDataInfo.m_header.m_playerLevel[ characterIndex ].ToString();
 			Sprite characterSprite = null;
-            switch ((Character.ID)characterIndex)
+            switch (Common.m_playerCharacterIdArray[characterIndex])
             {
-                case Character.ID.LUPU:
+                case "CP_0008":
                     // LUPU uses the normal portrait only when its parameter is 1; otherwise it
                     // uses the helmet sprite.
                     if (saveDataInfo.m_header.m_playerParameter[characterIndex] == 1)

@@ -55,7 +55,7 @@ namespace Garveto
 
 				UpdateSpecialEffectName();
 
-				UiCommon.ColorType type = m_param != null ? UiCommon.ColorType.Valid : UiCommon.ColorType.Invalid;
+				UiCommon.ColorType type = m_param != null ? UiCommon.ColorType.White : UiCommon.ColorType.Gray;
 				UiCommon.SetColor(m_imgNum, type);
 				UiCommon.SetColor(m_txtEffect, type);
 			}

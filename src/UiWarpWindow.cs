@@ -115,7 +115,7 @@ namespace Garveto
 						// Button 0 asks with the first message and every other index with the
 						// second.
 						string messageId = m_selectIndex == 0 ? "FLD2203" : "FLD2204";
-						UiCommon.ShowYesNoSelectWindow(message:SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticTextData(messageId));
+						UiCommon.ShowYesNoSelectWindow(question:SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticTextData(messageId));
 					}
 				}
 				return;
