@@ -228,7 +228,7 @@ namespace Garveto
                 // The base cost is first adjusted by the user's status modifiers, using the EN
                 // consumption status for machinery and the MP one otherwise; with no status the
                 // raw master cost is used.
-                costMp = userCharaStatus.GetUpAndDownStatusParam(userCharaStatus.isMachinery ? StatusParam.SKILL_CONSUME_EN_VALUE : StatusParam.SKILL_CONSUME_VALUE, defaultCostMp, false);
+                costMp = userCharaStatus.GetUpAndDownStatusParam(userCharaStatus.isMachinery ? StatusParam.CostEn : StatusParam.CostMp, defaultCostMp, false);
             }
 
             // ここから、スキルのコストを引いていく【重要】
@@ -771,7 +771,7 @@ namespace Garveto
 		 */
 		public static int GetEatStarNum(BattleCharacter hitChara, ExcelDefine.EatType eatType)
         {
-            if (eatType == ExcelDefine.EatType.Invalid)
+            if (eatType == ExcelDefine.EatType.None)
             {
                 return 0;
             }
@@ -799,7 +799,7 @@ namespace Garveto
 		 */
 		public static void ApplyEat(BattleCharacter userChara, BattleCharacter hitChara, ExcelDefine.EatType eatType)
         {
-            if (eatType == EatType.Invalid)
+            if (eatType == EatType.None)
             {
                 return;
             }

@@ -282,7 +282,7 @@ namespace Garveto
 
 			// A sealing debuff is pointless when no eligible enemy skill exists, so it fails
 			// before the roll.
-			if (debuffDataList.FindIndex(x => x.m_debuffType == (byte)ExcelDefine.Debuff.Sealed) >= 0)
+			if (debuffDataList.FindIndex(x => x.m_debuffType == (byte)ExcelDefine.Debuff.SealedSkill) >= 0)
 			{
 				// 封印なのでこの時点で場に出せる封印可能スキル持ち敵AIが存在するかを判定
 				if (!hitChara.HaveSealedEnableSkillEnemyAi())
@@ -843,7 +843,7 @@ namespace Garveto
 			bool result = (criticalRatio >= Common.RandomRange(1, DEFAULT_HIT_RATIO));
 			if (result)
 			{
-				if (userIsPlayer && SingletonMonoBehaviour<GameStateManager>.instance.GetActiveState() == GameStateManager.Battle.BattlePlayerTurn)
+				if (userIsPlayer && SingletonMonoBehaviour<GameStateManager>.instance.GetActiveState() == MainSceneState.STATE_BATTLE)
 				{
 					// プレイヤーターン中にクリティカルした
 					SingletonMonoBehaviour<BattleManager>.instance.globalPoint.isTurnPlayerCritical = true;

@@ -10,7 +10,11 @@ namespace Garveto
     public enum FilterType
     {
       Addition,
-      Blend
+      Blend,
+      Mono,
+      Sepia,
+      HigherContrast,
+      NavyOnly
     }
 
     public enum FilterIndex
