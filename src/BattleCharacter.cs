@@ -826,7 +826,6 @@ namespace Garveto
 		public void CancelAction()
 		{
 			FinishAction(BattleActionType.Skip, 0, -1, null, 0, 0);
-			SingletonMonoBehaviour<BattleManager>.instance.FinishAction(this);
 		}
 
 		/// <summary>

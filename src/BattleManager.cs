@@ -331,6 +331,9 @@ namespace Garveto
 				}
 				else if (fieldChara != null && chara.isEnemy)
 				{
+					// Enemies left behind do not start another battle at once; they blink until then.
+					fieldChara.GetParameter<EnemyParameter>().disableEncountTime = SingletonMonoBehaviour<MasterDataManager>.instance.GetGlobalFieldData().m_disableEncountTime;
+					fieldChara.colorController.SetPingPong(1f, 0.5f, 0.5f);
 					fieldChara.EnableWandering();
 				}
 			}
