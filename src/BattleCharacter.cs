@@ -133,7 +133,7 @@ namespace Garveto
 		// 更新
 
 		/// <summary>
-		/// One frame of battle time: the gauges fill and the timed buffs and debuffs run. An enemy
+		/// One frame of battle time: the gauge fills and the timed buffs and debuffs run. An enemy
 		/// whose gauge fills reserves its action; a player waits for a command.
 		/// </summary>
 		public void UpdateBattle(float deltaTime)
@@ -156,12 +156,8 @@ namespace Garveto
 				int slowRatio;
 				bool isLastReset;
 				float rate = charaStatus.GetDebuffParamSlow(ExcelDefine.Debuff.SlowAtbp, out slowRatio, out isLastReset) ? Mathf.Clamp01(1f - slowRatio / 100f) : 1f;
-				battlePoint.atbPoint += charaStatus.atbpSpeed * rate * deltaTime;
-				if (isPlayer && !SingletonMonoBehaviour<BattleManager>.instance.disableSp)
-				{
-					rate = charaStatus.GetDebuffParamSlow(ExcelDefine.Debuff.SlowSp, out slowRatio, out isLastReset) ? Mathf.Clamp01(1f - slowRatio / 100f) : 1f;
-					battlePoint.setsunaPoint += charaStatus.spSpeed * rate * deltaTime;
-				}
+				// The ATB speed is the time in seconds the gauge takes to fill; equipment lowers it.
+				battlePoint.atbPoint += 100f / charaStatus.atbpSpeed * rate * deltaTime;
 				if (battlePoint.atbPoint >= 100f)
 				{
 					StartTurn();
