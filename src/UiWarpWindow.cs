@@ -115,14 +115,14 @@ namespace Garveto
 						// Button 0 asks with the first message and every other index with the
 						// second.
 						string messageId = m_selectIndex == 0 ? "FLD2203" : "FLD2204";
-						UiCommon.ShowYesNoSelectWindow(message:SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticTextData(messageId));
+						UiCommon.ShowYesNoSelectWindow(question:SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticTextData(messageId));
 					}
 				}
 				return;
 			}
 			else if(m_selectIndex < 0 && SingletonMonoBehaviour<UiManager>.instance.IsInputButton(KeyConfig.Cross))
 			{
-				SingletonMonoBehaviour<SoundManager>.instance.PlaySe(SoundDefine.SeId.CANCEL);
+				SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.CANCEL);
 				m_selectIndex = -1; 
 				isCancelInput = true; 
 				Close(); 
