@@ -264,7 +264,7 @@ namespace Garveto
 		/// <summary>
 		/// 角度 eulerAngles で回したローカルのずれを加えた位置
 		/// </summary>
-		public static Vector3 AddLocalPositionOffset(Vector3 position, Vector3 eulerAngles, float x, float y, float z)
+		public static Vector3 AddLocalPositionOffset(this Vector3 position, Vector3 eulerAngles, float x, float y, float z)
 		{
 			return position + Quaternion.Euler(eulerAngles) * new Vector3(x, y, z);
 		}

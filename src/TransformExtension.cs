@@ -28,9 +28,9 @@ namespace Garveto
 			return null;
 		}
 
-		public static float DistanceXZ(this Transform self, Transform other)
+		public static float DistanceXZ(this Transform self, Transform other, bool isLocal = false)
 		{
-			return self.position.DistanceXZ(other.position);
+			return isLocal ? self.localPosition.DistanceXZ(other.localPosition) : self.position.DistanceXZ(other.position);
 		}
 
 		public static Vector3 GetDirectionXZ(this Transform self, Transform other, bool isLocal = false)
