@@ -111,6 +111,14 @@ namespace Garveto
 			ResetKeyboardSettings();
 		}
 
+		/// <summary>
+		/// Reads every frame, so a press is told from a hold even in frames nobody asks.
+		/// </summary>
+		private void Update()
+		{
+			Read();
+		}
+
 		public bool CheckLeftStick(Joystick joystick)
 		{
 			Read();
