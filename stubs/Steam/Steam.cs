@@ -14,6 +14,7 @@ namespace Steam
 	{
 		public static bool RestartAppIfNecessary(uint appId)
 		{
+			Debug.Log("The store client is not running: the game must be started from the store, so it quits.");
 			return true;
 		}
 

@@ -25,9 +25,13 @@ namespace UnityEngine
 			get { return 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60); }
 		}
 
-		// Runs frames paced to the wall clock until the frame in which Application.Quit is called.
-		public static void Run()
+		static Action s_sceneLoad;
+
+		// Runs frames paced to the wall clock until the frame in which Application.Quit is called;
+		// the first scene loads at the start of the first frame.
+		public static void Run(Action loadFirstScene)
 		{
+			s_sceneLoad = loadFirstScene;
 			var clock = Stopwatch.StartNew();
 			while (!Step())
 			{
@@ -44,6 +48,8 @@ namespace UnityEngine
 		{
 			Time.NextFrame(FrameTime);
 			Input.NextFrame();
+			s_sceneLoad?.Invoke();
+			s_sceneLoad = null;
 			AsyncOperation.UpdatePending();
 			List<MonoBehaviour> starting;
 			while ((starting = MonoBehaviour.s_awoken.Where(b => !b.m_started && b.m_enabledCalled).ToList()).Count > 0)
