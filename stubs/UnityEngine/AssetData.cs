@@ -32,9 +32,19 @@ namespace UnityEngine
 			}
 			else if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 			{
-				var prefab = new GameObject();
-				prefab.m_isAsset = true;
-				GameObject.s_all.Remove(prefab);
+				GameObject prefab;
+				if (file != null)
+				{
+					using (JsonDocument json = JsonDocument.Parse(File.ReadAllBytes(file)))
+					{
+						prefab = PrefabData.Build(json.RootElement)[0];
+					}
+				}
+				else
+				{
+					prefab = new GameObject { m_isAsset = true };
+					GameObject.s_all.Remove(prefab);
+				}
 				asset = type == typeof(GameObject) ? prefab : prefab.GetComponent(type) ?? prefab.AddComponent(type);
 			}
 			else
@@ -47,8 +57,13 @@ namespace UnityEngine
 			return asset;
 		}
 
-		static object Read(JsonElement json, Type type)
+		// resolve finds an object that a view's field names by path (see PrefabData).
+		static object Read(JsonElement json, Type type, Func<string, Type, Object> resolve = null)
 		{
+			if (resolve != null && json.ValueKind == JsonValueKind.String && typeof(Object).IsAssignableFrom(type))
+			{
+				return resolve(json.GetString(), type);
+			}
 			if (json.ValueKind == JsonValueKind.Null || typeof(Object).IsAssignableFrom(type) && !typeof(ScriptableObject).IsAssignableFrom(type))
 			{
 				return type.IsValueType ? Activator.CreateInstance(type) : null;
@@ -64,7 +79,7 @@ namespace UnityEngine
 			if (type.IsArray)
 			{
 				Type element = type.GetElementType();
-				object[] items = json.EnumerateArray().Select(e => Read(e, element)).ToArray();
+				object[] items = json.EnumerateArray().Select(e => Read(e, element, resolve)).ToArray();
 				var array = Array.CreateInstance(element, items.Length);
 				Array.Copy(items, array, items.Length);
 				return array;
@@ -74,19 +89,24 @@ namespace UnityEngine
 			{
 				foreach (JsonElement item in json.EnumerateArray())
 				{
-					list.Add(Read(item, type.GetGenericArguments()[0]));
+					list.Add(Read(item, type.GetGenericArguments()[0], resolve));
 				}
 				return list;
 			}
-			foreach (FieldInfo field in Object.SerializedFields(type))
+			ReadFields(json, value, resolve);
+			return value;
+		}
+
+		internal static void ReadFields(JsonElement json, object value, Func<string, Type, Object> resolve)
+		{
+			foreach (FieldInfo field in Object.SerializedFields(value.GetType()))
 			{
 				if (json.TryGetProperty(field.Name, out JsonElement property))
 				{
-					field.SetValue(value, Read(property, field.FieldType));
+					field.SetValue(value, Read(property, field.FieldType, resolve));
 				}
 			}
 			(value as ISerializationCallbackReceiver)?.OnAfterDeserialize();
-			return value;
 		}
 	}
 }

@@ -248,10 +248,14 @@ namespace UnityEngine
 			return FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
 		}
 
+		// The array is of the asked type, as the engine makes it (callers cast it: "as Renderer[]").
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			return GameObject.s_all.Where(o => o.activeInHierarchy).SelectMany(o => o.m_components.Prepend<Object>(o))
+			Object[] found = GameObject.s_all.Where(o => o.activeInHierarchy).SelectMany(o => o.m_components.Prepend<Object>(o))
 				.Where(o => type.IsInstanceOfType(o) && !(o is Behaviour b && !b.enabled)).ToArray();
+			var array = (Object[])Array.CreateInstance(type, found.Length);
+			found.CopyTo(array, 0);
+			return array;
 		}
 	}
 }

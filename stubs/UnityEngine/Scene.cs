@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's Scene: a loaded scene, known by its name. Scenes hold no content
-// here (the engine's scene files are not part of the game's code), so each loads empty.
+// Stand-in for the Unity engine's Scene: a loaded scene, known by its name; SceneManager loads its
+// content.
 namespace UnityEngine.SceneManagement
 {
 	public struct Scene

@@ -1,9 +1,12 @@
 // Stand-in for the Unity engine's SceneManager: scenes by name. Loading a scene in Single mode
 // destroys the objects of the scenes loaded before (but those kept by DontDestroyOnLoad) and makes it
-// the active scene; new objects go to the active scene. Scenes load empty (see Scene).
+// the active scene; new objects go to the active scene. A scene's root objects are read from
+// <output>/Scenes/<name>.json where that file is (see PrefabData); other scenes load empty.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 
 namespace UnityEngine.SceneManagement
 {
@@ -48,6 +51,14 @@ namespace UnityEngine.SceneManagement
 				Scene previous = s_active;
 				s_active = scene;
 				activeSceneChanged?.Invoke(previous, scene);
+			}
+			string file = Path.Combine(Application.dataPath, "Scenes", sceneName + ".json");
+			if (File.Exists(file))
+			{
+				using (JsonDocument json = JsonDocument.Parse(File.ReadAllBytes(file)))
+				{
+					PrefabData.Build(json.RootElement).ForEach(root => PrefabData.Wake(root, scene));
+				}
 			}
 		}
 
