@@ -104,7 +104,7 @@ public class RenderFogManager
 		RenderSettings.fog = false;
         RenderParameterManager paramManager = RenderManager.ParameterManager;
 
-		this.m_currentParameter = m_mainParameter;
+		this.m_currentParameter.CopyParameter(ref m_mainParameter);
 		if(0.0f < m_blendRate)
 		{
 			RenderFogParameter.Lerp(m_currentParameter, m_mainParameter, m_subParameter, m_blendRate);
