@@ -112,7 +112,8 @@ namespace UnityEngine
 
 		public void SetParent(Transform parent, bool worldPositionStays)
 		{
-			if (parent == m_parent)
+			// The engine refuses a parent inside the transform's own tree (itself included).
+			if (parent == m_parent || parent != null && parent.IsChildOf(this))
 			{
 				return;
 			}

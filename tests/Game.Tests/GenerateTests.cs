@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using Garveto;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Job 10: making an artifact at a lost point from the materials it asks for.
+	public class GenerateTests
+	{
+		static FieldArtifact PlaceLostPoint(string placementId)
+		{
+			// As the floor's map loads, PlacementManager places its lost points and MainScene makes
+			// the minimap.
+			UiManager ui = UiManager.instance;
+			ui.StartCoroutine(ui.CreateMinimapWindow(0));
+			GenerateSystemManager generate = GenerateSystemManager.instance;
+			generate.DeleteAll();
+			FieldPartyManager party = FieldPartyManager.instance;
+			party.StartCoroutine(party.Organization(new List<string> { "CP_0001", "CP_0002" }));
+			MstLostPointPlacementData.Param placement = MasterDataManager.instance.GetLostPointPlacementDataFromId(placementId);
+			MasterDataManager.instance.SetActivePlacementCollision(placement.m_floor);
+			FieldArtifact artifact = null;
+			generate.StartCoroutine(generate.Create("ART_0001", placement, generate.GetPlacementCollisionData(placementId), created => artifact = created));
+			Assert.True(GameBoot.StepUntil(() => artifact != null && ui.uiMinimapWindow != null && party.creatingCount == 0));
+			System.Console.WriteLine("DBG party " + party.characterList.Count + " ctrl " + party.controlCharacter);
+			return artifact;
+		}
+
+		[Fact]
+		public void ALostPointMakesTheChosenArtifactAndTakesItsMaterials()
+		{
+			Player.NewGame();
+			SaveDataManager save = SaveDataManager.instance;
+			FieldArtifact lostPoint = PlaceLostPoint("LPP_0105_01");
+			ItemManager.instance.AddItem("ITM_STR_0001", 1);
+
+			lostPoint.Run();
+			UiManager ui = UiManager.instance;
+			Assert.True(GameBoot.StepUntil(() => ui.uiGenerateSystemWindow != null && ui.uiGenerateSystemWindow.showing));
+			Player.Press(KeyCode.S);
+			Player.Press(KeyCode.Space);
+			Assert.True(ui.uiSystemSelectWindow.showing);
+			Player.Press(KeyCode.Space);
+			Assert.True(GameBoot.StepUntil(() => ui.uiGenerateSystemResultWindow != null && ui.uiGenerateSystemResultWindow.showing));
+			Player.Press(KeyCode.Space);
+			Assert.True(GameBoot.StepUntil(() => !EventManager.instance.isRunningGenerate));
+
+			Assert.Equal("ART_0002", save.GetLostPointList()[0].m_artifactId);
+			Assert.Equal(0, ItemManager.instance.GetItem("ITM_STR_0001").possessionNumber);
+			Assert.Equal(1, save.GetPlacedArtifactCount("ART_0002"));
+			Assert.Equal("ART_0002", Assert.Single(GenerateSystemManager.instance.artifactList).GetParameter().artifactId);
+		}
+	}
+}
