@@ -1,55 +1,150 @@
 using System;
 using System.Collections;
+using System.IO;
 using System.Reflection;
 using Garveto;
 using UnityEngine;
 using Xunit;
 
-public class OutsideTests
+namespace Game.Tests
 {
-	private static void RunToEnd(MonoBehaviour owner, IEnumerator routine, Func<bool> isBusy)
+	// The outside services as the game calls them: SoundManager on the CRI audio stand-in, saves
+	// through SaveDataInterface and the store's remote storage, achievements reaching the store's
+	// user stats, and SilManager's online save against its stand-in server on 127.0.0.1.
+	public class OutsideTests
 	{
-		owner.StartCoroutine(routine);
-		for (int frame = 0; frame < 600 && isBusy(); frame++)
-		{
-			PlayerLoop.Step();
-			System.Threading.Thread.Sleep(5);
-		}
-	}
+		static readonly Transform s_root = new GameObject("GameRoot").transform;
 
-	[Fact]
-	public void OnlineSaveRegistersLogsInAndKeepsAFileOnItsServer()
-	{
-		Func<string, string> constant = name => (string)typeof(SilManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-		using (SilServer server = new SilServer(constant("SKI_TITLE_CODE"), constant("SKI_SECRET_KEY")))
+		static void RunToEnd(MonoBehaviour owner, IEnumerator routine, Func<bool> isBusy)
 		{
-			Environment.SetEnvironmentVariable("SIL_SERVER_URL", server.url);
-			SingletonMonoBehaviour<SilManager>.CreateInstance();
-			SilManager sil = SilManager.instance;
-			Func<bool> isBusy = () => sil.processState == SilManager.ProcessState.Busy;
-			byte[] data = new byte[256];
-			for (int i = 0; i < data.Length; i++)
+			owner.StartCoroutine(routine);
+			for (int frame = 0; frame < 600 && isBusy(); frame++)
 			{
-				data[i] = (byte)i;
+				PlayerLoop.Step();
+				System.Threading.Thread.Sleep(5);
 			}
+		}
 
-			RunToEnd(sil, sil.Send(SilManager.ProcessType.Register), isBusy);
-			RunToEnd(sil, sil.Send(SilManager.ProcessType.GetNonce), isBusy);
-			RunToEnd(sil, sil.Send(SilManager.ProcessType.Login), isBusy);
-			Assert.Equal(SilManager.ProcessResult.Success, sil.processResult);
-			Assert.NotEmpty(sil.loginToken);
+		// As BootInitialize creates the manager and LogoScene starts its Initialize.
+		static void LoadMasterData()
+		{
+			SingletonMonoBehaviour<ResourcesManager>.CreateInstance(s_root);
+			SingletonMonoBehaviour<MasterDataManager>.CreateInstance(s_root);
+			MasterDataManager master = SingletonMonoBehaviour<MasterDataManager>.instance;
+			if (!MasterDataManager.isInitialized)
+			{
+				master.LoadStaticTextData();
+				master.LoadUniqueTextData();
+				master.StartCoroutine(master.Initialize());
+				for (int frame = 0; frame < 200 && !MasterDataManager.isInitialized; frame++)
+				{
+					PlayerLoop.Step();
+				}
+			}
+		}
 
-			sil.requestFileName = "save01";
-			RunToEnd(sil, sil.Send(SilManager.ProcessType.PersonalUpload, "", data), isBusy);
-			RunToEnd(sil, sil.Send(SilManager.ProcessType.PersonaDownload), isBusy);
-			Assert.Equal(SilManager.ProcessResult.Success, sil.processResult);
-			Assert.Equal(data, sil.downloadData);
+		[Fact]
+		public void BgmFadesInOnTheAudioDeviceAndItsCueSheetIsReleasedAfterItStops()
+		{
+			SingletonMonoBehaviour<SoundManager>.CreateInstance(s_root);
+			SoundManager sound = SingletonMonoBehaviour<SoundManager>.instance;
+			sound.Initialize();
+			sound.PlayBgm(bgm.BGM_001);
+			CriAtomSource source = Array.Find(sound.GetComponents<CriAtomSource>(), s => s.cueName == bgm.BGM_001);
+			Assert.Equal(CriAtomSource.Status.Playing, source.status);
+			Assert.Equal(0f, source.volume);
+			PlayerLoop.Step(90);
+			Assert.Equal(1f, source.volume);
 
-			sil.requestFileName = "save02";
-			RunToEnd(sil, sil.Send(SilManager.ProcessType.PersonaDownload), isBusy);
-			Assert.Equal(SilManager.ProcessResult.Failed, sil.processResult);
-			Assert.Equal(SilManager.RESULT_FILE_NOT_EXIST, sil.errorMessage);
-			Environment.SetEnvironmentVariable("SIL_SERVER_URL", null);
+			sound.StopBgm(0.5f);
+			PlayerLoop.Step(60);
+			Assert.Equal(CriAtomSource.Status.Stop, source.status);
+			Assert.Null(CriAtom.GetCueSheet(bgm.BGM_001));
+		}
+
+		[Fact]
+		public void AnAchievementUnlockReachesTheStoresUserStats()
+		{
+			SingletonMonoBehaviour<SteamManager>.CreateInstance(s_root);
+			SingletonMonoBehaviour<AchievementManager>.CreateInstance(s_root);
+			SingletonMonoBehaviour<AchievementManager>.instance.Initialize();
+			string stats = Path.Combine(Application.persistentDataPath, "UserStats_" + Environment.UserName + ".txt");
+			if (File.Exists(stats))
+			{
+				File.Delete(stats);
+			}
+			string name = "SKI_ACHIEVEMENT_" + ((int)AchievementManager.AchievementID.MaxSublimation + 2).ToString("00");
+			Assert.False(Steam.UserStats.GetAchievement(name));
+
+			SingletonMonoBehaviour<AchievementManager>.instance.OpenMaxSublimation();
+			Assert.True(Steam.UserStats.GetAchievement(name));
+		}
+
+		[Fact]
+		public void ASaveReadsBackThroughRemoteStorageAndATamperedOneIsRefused()
+		{
+			SingletonMonoBehaviour<SteamManager>.CreateInstance(s_root);
+			SingletonMonoBehaviour<SaveDataManager>.CreateInstance(s_root);
+			SaveDataManager save = SingletonMonoBehaviour<SaveDataManager>.instance;
+			LoadMasterData();
+			save.Initialize();
+			SaveDataInterface storage = save.saveDataInterface;
+			save.money = 4321;
+			SaveDataManager.SaveData data = save.CreateSaveData();
+			Assert.True(storage.Save(1, ref data.m_binary));
+
+			byte[] loaded;
+			Assert.True(storage.Load(1));
+			storage.GetLoadedData(out loaded);
+			save.money = 0;
+			Assert.True(save.Load(ref loaded));
+			Assert.Equal(4321, save.money);
+
+			foreach (string name in Steam.RemoteStorage.GetFileNameList())
+			{
+				byte[] file = Steam.RemoteStorage.FileRead(name);
+				file[file.Length / 2] ^= 0x55;
+				Steam.RemoteStorage.FileWrite(name, file, file.Length);
+			}
+			Assert.True(storage.Load(1));
+			storage.GetLoadedData(out loaded);
+			Assert.False(save.Load(ref loaded));
+		}
+
+		[Fact]
+		public void OnlineSaveRegistersLogsInAndKeepsAFileOnItsServer()
+		{
+			Func<string, string> constant = name => (string)typeof(SilManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			using (SilServer server = new SilServer(constant("SKI_TITLE_CODE"), constant("SKI_SECRET_KEY")))
+			{
+				Environment.SetEnvironmentVariable("SIL_SERVER_URL", server.url);
+				SingletonMonoBehaviour<SilManager>.CreateInstance(s_root);
+				SilManager sil = SingletonMonoBehaviour<SilManager>.instance;
+				Func<bool> isBusy = () => sil.processState == SilManager.ProcessState.Busy;
+				byte[] data = new byte[256];
+				for (int i = 0; i < data.Length; i++)
+				{
+					data[i] = (byte)i;
+				}
+
+				RunToEnd(sil, sil.Send(SilManager.ProcessType.Register), isBusy);
+				RunToEnd(sil, sil.Send(SilManager.ProcessType.GetNonce), isBusy);
+				RunToEnd(sil, sil.Send(SilManager.ProcessType.Login), isBusy);
+				Assert.Equal(SilManager.ProcessResult.Success, sil.processResult);
+				Assert.NotEmpty(sil.loginToken);
+
+				sil.requestFileName = "save01";
+				RunToEnd(sil, sil.Send(SilManager.ProcessType.PersonalUpload, "", data), isBusy);
+				RunToEnd(sil, sil.Send(SilManager.ProcessType.PersonaDownload), isBusy);
+				Assert.Equal(SilManager.ProcessResult.Success, sil.processResult);
+				Assert.Equal(data, sil.downloadData);
+
+				sil.requestFileName = "save02";
+				RunToEnd(sil, sil.Send(SilManager.ProcessType.PersonaDownload), isBusy);
+				Assert.Equal(SilManager.ProcessResult.Failed, sil.processResult);
+				Assert.Equal(SilManager.RESULT_FILE_NOT_EXIST, sil.errorMessage);
+				Environment.SetEnvironmentVariable("SIL_SERVER_URL", null);
+			}
 		}
 	}
 }
