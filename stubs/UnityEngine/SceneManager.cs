@@ -46,11 +46,10 @@ namespace UnityEngine.SceneManagement
 				s_loaded.ToList().ForEach(Unload);
 			}
 			s_loaded.Add(scene);
+			Scene previous = s_active;
 			if (mode == LoadSceneMode.Single)
 			{
-				Scene previous = s_active;
 				s_active = scene;
-				activeSceneChanged?.Invoke(previous, scene);
 			}
 			string file = Path.Combine(Application.dataPath, "Scenes", sceneName + ".json");
 			if (File.Exists(file))
@@ -59,6 +58,11 @@ namespace UnityEngine.SceneManagement
 				{
 					PrefabData.Build(json.RootElement).ForEach(root => PrefabData.Wake(root, scene));
 				}
+			}
+			// As in the engine, the new active scene's objects are awake when the change is told.
+			if (mode == LoadSceneMode.Single)
+			{
+				activeSceneChanged?.Invoke(previous, scene);
 			}
 		}
 
