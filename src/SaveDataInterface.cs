@@ -436,7 +436,7 @@ namespace Garveto
 			}
 			protected string configSaveFilePath
 			{
-				get { return System.Environment.GetFolderPath( Environment.SpecialFolder.MyDocuments ) + "/My Games/LOST SPHEAR/" + CONFIG_SAVE_FILE_NAME; }
+				get { return System.Environment.GetFolderPath( Environment.SpecialFolder.MyDocuments , Environment.SpecialFolderOption.DoNotVerify ) + "/My Games/LOST SPHEAR/" + CONFIG_SAVE_FILE_NAME; }
 			}
 
 			protected virtual string iconPath { get { return string.Empty; } }

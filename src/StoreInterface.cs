@@ -132,7 +132,7 @@ namespace Garveto
                 }
                 else
                 {
-                    Process.Start(STORE_URL);
+                    Process.Start(new ProcessStartInfo(STORE_URL) { UseShellExecute = true });
                 }
             }
         }
