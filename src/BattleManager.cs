@@ -189,7 +189,6 @@ namespace Garveto
 			}
 			SingletonMonoBehaviour<UiManager>.instance.uiBattleWindow.Open();
 			nowState = BattleState.BattleActive;
-			battleTutorialController.CheckBaseTutorial(0);
 		}
 
 		private void AddDebuffById(BattleCharacter chara, string debuffId)
@@ -366,6 +365,7 @@ namespace Garveto
 			{
 				return;
 			}
+			CheckTutorial();
 			if (nowState == BattleState.BattleActive && !m_actionCtrl.isActioning && !isMemberChanging)
 			{
 				globalPoint.playerNonActionTime += deltaTime;
@@ -379,6 +379,29 @@ namespace Garveto
 				BattleActionParameter param = m_actionStack[0];
 				m_actionStack.RemoveAt(0);
 				m_actionCtrl.PlayBattleAction(param);
+			}
+		}
+
+		/// <summary>
+		/// The battle's tutorials open the first time their moment comes: a command to choose, an
+		/// artifact at work, an original command, the setsuna of the second forced tutorial.
+		/// </summary>
+		private void CheckTutorial()
+		{
+			BattleCharacter active = m_battleCharaList.Find(x => x.isActive);
+			if (active == null || m_actionCtrl.isActioning || isTutorial)
+			{
+				return;
+			}
+			if (battleTutorialController.CheckBaseTutorial(0)
+				|| (m_enableArtifactFlagSet.Count > 0 && battleTutorialController.CheckArtifactTutorial())
+				|| (active.charaStatus.usableOriginalCommand && battleTutorialController.CheckOriginalCommandTutorial()))
+			{
+				return;
+			}
+			if (forceTutorial == BattleForceTutorial.Tutorial2 && active.battlePoint.setsunaStock > 0)
+			{
+				battleTutorialController.CheckSetsunaTutorial(0);
 			}
 		}
 
@@ -438,6 +461,10 @@ namespace Garveto
 			if (chara != null && chara.battlePoint != null)
 			{
 				BattleCommon.PlayDrainHeal(chara);
+				if (chara.isPlayer)
+				{
+					battleTutorialController.CheckBaseTutorial(1);
+				}
 			}
 			CheckCharacterDead();
 			for (int i = 0; i < m_battleCharaList.Count; i++)
@@ -522,6 +549,8 @@ namespace Garveto
 			yield return new WaitWhile(() => resultWindow.showing);
 			if (!sublimationResultList.IsNullOrEmpty())
 			{
+				battleTutorialController.CheckSublimationTutorial();
+				yield return new WaitWhile(() => isTutorial);
 				SingletonMonoBehaviour<UiManager>.instance.uiBattleSublimationWindow.Open();
 				yield return new WaitWhile(() => SingletonMonoBehaviour<UiManager>.instance.uiBattleSublimationWindow.showing);
 			}
