@@ -27,6 +27,7 @@ namespace Garveto
 		private ExcelDefine.DropType m_dropType;
 		private Transform m_transStatusTop;
 		private Transform m_transStatusBottom;
+		private BattleCollisionCharacter m_battleCollision;
 
 		public FieldCharacter fieldChara { get; private set; }
 		public BattleCharacterStatus charaStatus { get; private set; }
@@ -93,6 +94,8 @@ namespace Garveto
 			float height = fieldChara.capsuleCollider != null ? fieldChara.capsuleCollider.height : 2f;
 			m_transStatusTop = CreateNode("StatusTop", height);
 			m_transStatusBottom = CreateNode("StatusBottom", 0f);
+			// The capsule the skills' collisions hit.
+			m_battleCollision = BattleCollisionCharacter.Create(transform, charaStatus.collisionRange);
 			isBreakaway = false;
 			isSelfBreakaway = false;
 			PlayBattleIdleLoopAnimation();
@@ -124,6 +127,7 @@ namespace Garveto
 			{
 				Destroy(m_transStatusTop.gameObject);
 				Destroy(m_transStatusBottom.gameObject);
+				m_battleCollision.Destroy();
 			}
 			ClearEscapeFreeRun();
 			Destroy(this);
@@ -138,10 +142,6 @@ namespace Garveto
 		/// </summary>
 		public void UpdateBattle(float deltaTime)
 		{
-			if (m_damageAnimTime > 0f)
-			{
-				m_damageAnimTime -= deltaTime;
-			}
 			if (!isLiveAndNotBreakaway)
 			{
 				return;
@@ -162,6 +162,15 @@ namespace Garveto
 				{
 					StartTurn();
 				}
+			}
+		}
+
+		/// <summary>The reaction to a hit lasts its time even while an action plays.</summary>
+		private void Update()
+		{
+			if (m_damageAnimTime > 0f && !SingletonMonoBehaviour<PauseManager>.instance.isAnyPause)
+			{
+				m_damageAnimTime -= SingletonMonoBehaviour<GameManager>.instance.deltaTime;
 			}
 		}
 
