@@ -1,9 +1,12 @@
 // Stand-in for the Unity engine's SceneManager: scenes by name. Loading a scene in Single mode
 // destroys the objects of the scenes loaded before (but those kept by DontDestroyOnLoad) and makes it
-// the active scene; new objects go to the active scene. Scenes load empty (see Scene).
+// the active scene; new objects go to the active scene. A scene's root objects are read from
+// <output>/Scenes/<name>.json where that file is (see PrefabData); other scenes load empty.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 
 namespace UnityEngine.SceneManagement
 {
@@ -43,10 +46,22 @@ namespace UnityEngine.SceneManagement
 				s_loaded.ToList().ForEach(Unload);
 			}
 			s_loaded.Add(scene);
+			Scene previous = s_active;
 			if (mode == LoadSceneMode.Single)
 			{
-				Scene previous = s_active;
 				s_active = scene;
+			}
+			string file = Path.Combine(Application.dataPath, "Scenes", sceneName + ".json");
+			if (File.Exists(file))
+			{
+				using (JsonDocument json = JsonDocument.Parse(File.ReadAllBytes(file)))
+				{
+					PrefabData.Build(json.RootElement).ForEach(root => PrefabData.Wake(root, scene));
+				}
+			}
+			// As in the engine, the new active scene's objects are awake when the change is told.
+			if (mode == LoadSceneMode.Single)
+			{
 				activeSceneChanged?.Invoke(previous, scene);
 			}
 		}
