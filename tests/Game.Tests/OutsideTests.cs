@@ -27,7 +27,7 @@ namespace Game.Tests
 
 		// The managers as the boot makes them, the tables loaded as LogoScene starts it, and the
 		// save data initialized as a new game does.
-		static SaveDataManager BootWithMasterData()
+		internal static SaveDataManager BootWithMasterData()
 		{
 			Assert.NotNull(GameBoot.root);
 			MasterDataManager master = SingletonMonoBehaviour<MasterDataManager>.instance;

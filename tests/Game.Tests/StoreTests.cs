@@ -45,15 +45,7 @@ namespace Game.Tests
 		[Fact]
 		public void AchievementsUnlockWhenTheirRuleIsMet()
 		{
-			Assert.NotNull(GameBoot.root);
-			MasterDataManager master = SingletonMonoBehaviour<MasterDataManager>.instance;
-			if (!MasterDataManager.isInitialized)
-			{
-				master.StartCoroutine(master.Initialize());
-				Assert.True(GameBoot.StepUntil(() => MasterDataManager.isInitialized));
-			}
-			SaveDataManager save = SingletonMonoBehaviour<SaveDataManager>.instance;
-			save.Initialize();
+			SaveDataManager save = OutsideTests.BootWithMasterData();
 			File.Delete(Path.Combine(Application.persistentDataPath, "UserStats_" + Environment.UserName + ".txt"));
 			AchievementManager achievements = SingletonMonoBehaviour<AchievementManager>.instance;
 			Func<AchievementManager.AchievementID, bool> unlocked = id => Steam.UserStats.GetAchievement("SKI_ACHIEVEMENT_" + ((int)id + 2).ToString("00"));
