@@ -1,12 +1,23 @@
+using System.Collections.Generic;
+using System.Linq;
 using Garveto;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-	// Jobs 14 (colosseum and extra dungeon), 18 (rendering set-up) and 19 (ending and staff roll).
+	// Jobs 14 (colosseum and extra dungeon), 18 (rendering set-up) and 19 (ending and staff roll),
+	// then the rules they rest on.
 	public class ExtrasTests
 	{
+		// A game in progress: the master data loaded and the save data set up, as the title does.
+		static void StartGame()
+		{
+			Assert.NotNull(GameBoot.root);
+			Assert.True(GameBoot.StepUntil(() => MasterDataManager.isInitialized));
+			SaveDataManager.instance.Initialize();
+		}
+
 		// Job 18: the boot's RenderManager.Initialize builds the render cameras and lights under the
 		// manager and joins the main camera, whose manager hands each frame's cut and view on.
 		[Fact]
@@ -44,6 +55,86 @@ namespace Game.Tests
 			Assert.Equal(180f, endroll.scrollTime);
 			Assert.True(GameBoot.StepUntil(() => SceneChangeManager.currentSceneName == "Title", 20000));
 			Assert.True(endroll == null);
+		}
+
+		// The colosseum fights a copy of its own placement, and its drops leave out the valuables
+		// and the one memory it must not give.
+		[Fact]
+		public void TheColosseumFightsACopyOfItsPlacementAndDropsNoValuables()
+		{
+			StartGame();
+			ColosseumDataManager.End();
+			Assert.Null(ColosseumDataManager.GetEnemyPlacementData());
+			ColosseumDataManager.Start(MasterDataManager.instance.GetColosseumDataDic()["COL_0001"]);
+			MstEnemyPlacementData.Param placement = ColosseumDataManager.GetEnemyPlacementData().Single().m_enemyPlacementData;
+			Assert.Equal("ENP_0105_01", placement.m_id);
+			Assert.NotSame(MasterDataManager.instance.GetEnemyPlacementDataFromId("ENP_0105_01"), placement);
+			var drops = new[] { "ITM_VAL_0001", "ITM_MEM_0010", "ITM_MEM_0001", "ITM_CNS_0001" }
+				.Select(id => new MstPresentData.Param { m_itemId = id, m_enableFlag = string.Empty }).ToList();
+			List<MstPresentData.Param> kept = ItemCommon.GetDropItemList(drops, new List<ExcelDefine.DropType> { ExcelDefine.DropType.None }, 0f, 0f, true, true, ColosseumDataManager.IsColosseum());
+			Assert.Equal(new[] { "ITM_MEM_0001", "ITM_CNS_0001" }, kept.Select(drop => drop.m_itemId));
+			ColosseumDataManager.End();
+		}
+
+		// The extra dungeon starts on floor 1 and keeps to floors 1 to 6; a middle floor is drawn
+		// from the floors of that dungeon's lottery, the sixth is its own last floor; the last
+		// dungeon opens once the first three are cleared; leaving ends the run.
+		[Fact]
+		public void TheExtraDungeonDrawsItsFloorsAndOpensTheLastDungeonAfterTheFirstThree()
+		{
+			StartGame();
+			ExDungeonDataManager.Start(1);
+			Assert.Equal(1, ExDungeonDataManager.GetFloor());
+			ExDungeonDataManager.SetFloor(7);
+			Assert.Equal(1, ExDungeonDataManager.GetFloor());
+			Assert.Equal("ma_0404_01", ExDungeonDataManager.ChooseScene(1, 2));
+			Assert.Equal("ma_0404_06", ExDungeonDataManager.ChooseScene(1, 6));
+			Assert.Equal(string.Empty, ExDungeonDataManager.ChooseScene(1, 7));
+			ExDungeonDataManager.SetClear(1);
+			ExDungeonDataManager.SetClear(2);
+			Assert.False(ExDungeonDataManager.IsLastDungeonRelease());
+			ExDungeonDataManager.SetClear(3);
+			Assert.True(ExDungeonDataManager.IsLastDungeonRelease());
+			ExDungeonDataManager.End();
+			Assert.False(ExDungeonDataManager.IsExDungeon());
+		}
+
+		// A floor's enemies are drawn from the dungeon's lottery sets, one placement an area, at the
+		// levels the dungeon gives that floor (the last range for floors past the table); on the
+		// sixth floor the boss placement fights the dungeon's boss set.
+		[Fact]
+		public void TheExtraDungeonsEnemiesTakeTheFloorsLevelsAndTheBossFloorTheBossSet()
+		{
+			StartGame();
+			var placements = new[] { ("ENP_EX_0001", "AREA_1"), ("ENP_EX_0002", "AREA_1"), ("ENP_EX_0006", "AREA_2") }
+				.Select(p => new MstEnemyPlacementData.Param { m_id = p.Item1, m_moveRangeFloorId = p.Item2, m_enableFlag = string.Empty, m_disableFlag = string.Empty }).ToList();
+			List<ExDungeonDataManager.EnemyPlacement> first = ExDungeonDataManager.GetEnemyPlacementData(placements, 1, 1);
+			Assert.Equal(new[] { "ENP_EX_0001", "ENP_EX_0006" }, first.Select(e => e.m_enemyPlacementData.m_id));
+			Assert.All(first, e => Assert.Equal("ENS_EX_0001", e.m_enemySetData.m_id));
+			Assert.InRange(first[0].m_enemySetData.m_enemyLevel[0], 10, 12);
+			List<ExDungeonDataManager.EnemyPlacement> boss = ExDungeonDataManager.GetEnemyPlacementData(placements, 1, 6);
+			Assert.Equal("ENS_EX_0001", boss[0].m_enemySetData.m_id);
+			Assert.Equal("ENS_EX_0006", boss[1].m_enemySetData.m_id);
+			Assert.InRange(boss[1].m_enemySetData.m_enemyLevel[0], 20, 22);
+		}
+
+		// The sub fog (a floor's or an event's) blends over the main fog at its rate, frame after
+		// frame, and clearing it, as a scene's end does, gives the main fog back.
+		[Fact]
+		public void TheSubFogBlendsOverTheMainFogAtItsRateAndClearingItGivesTheMainFogBack()
+		{
+			Assert.NotNull(GameBoot.root);
+			RenderFogManager fog = RenderManager.Fog;
+			RenderFogParameter main = fog.mainParameter;
+			fog.mainParameter = new RenderFogParameter { m_start = 10f, m_end = 30f };
+			CoroutineManager.instance.StartCoroutine(RenderFogManager.UpdateFogCoroutine(50f, 70f, Color.red, 0f, 0f, 0.5f));
+			PlayerLoop.Step(3);
+			Assert.Equal(30f, fog.currentParameter.m_start);
+			Assert.Equal(50f, fog.currentParameter.m_end);
+			RenderUtility.ClearFogSubParameter();
+			PlayerLoop.Step();
+			Assert.Equal(10f, fog.currentParameter.m_start);
+			fog.mainParameter = main;
 		}
 	}
 }
