@@ -23,15 +23,13 @@ namespace Game.Tests
 			FieldArtifact artifact = null;
 			generate.StartCoroutine(generate.Create("ART_0001", placement, generate.GetPlacementCollisionData(placementId), created => artifact = created));
 			Assert.True(GameBoot.StepUntil(() => artifact != null && ui.uiMinimapWindow != null && party.creatingCount == 0));
-			System.Console.WriteLine("DBG party " + party.characterList.Count + " ctrl " + party.controlCharacter);
 			return artifact;
 		}
 
 		[Fact]
 		public void ALostPointMakesTheChosenArtifactAndTakesItsMaterials()
 		{
-			Player.NewGame();
-			SaveDataManager save = SaveDataManager.instance;
+			SaveDataManager save = OutsideTests.BootWithMasterData();
 			FieldArtifact lostPoint = PlaceLostPoint("LPP_0105_01");
 			ItemManager.instance.AddItem("ITM_STR_0001", 1);
 
