@@ -4,7 +4,8 @@
 //     "components": [ { "type": "Garveto.UiFadeMask", "m_imgMask": "UiFadeMask/Mask" } ],
 //     "children": [ { "name": "Mask", "components": [ { "type": "UnityEngine.UI.Image" } ] } ] }
 // Every key but "name" may be left out. A component is named by its full type name (a Transform
-// subclass replaces the object's Transform); its other keys are its serialized fields, read as
+// subclass replaces the object's Transform; one that another component required, and so is there
+// already, is taken as it is); its other keys are its serialized fields, read as
 // AssetData reads a ScriptableObject. A field (or array or list element) that holds an object or a
 // component names it by its path from the file's top, as GameObject.Find does ("Root/Child"); a
 // component field takes the first component of its type on that object. A path outside the tree
@@ -56,7 +57,8 @@ namespace UnityEngine
 				string typeName = component.GetProperty("type").GetString();
 				Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).FirstOrDefault(t => t != null)
 					?? throw new TypeLoadException("No component type " + typeName);
-				fields.Add((gameObject.GetComponent(type) as Transform ?? gameObject.AddComponent(type), component));
+				Component added = gameObject.GetComponent(type);
+				fields.Add((added != null && fields.All(f => f.Item1 != added) ? added : gameObject.AddComponent(type), component));
 			}
 			foreach (JsonElement child in json.TryGetProperty("children", out JsonElement children) ? children.EnumerateArray() : Enumerable.Empty<JsonElement>())
 			{

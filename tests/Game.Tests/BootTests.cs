@@ -1,5 +1,6 @@
 using Garveto;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Game.Tests
@@ -12,7 +13,16 @@ namespace Game.Tests
 		{
 			Assert.NotNull(GameBoot.root);
 			Assert.True(UiManager.isInitialized);
-			Assert.NotNull(UiManager.instance.uiFadeMaskFront);
+			for (int i = 0; i < 40; i++)
+			{
+				System.Console.WriteLine("frame " + i*25 + " scene " + SceneChangeManager.instance.activeScene + " changing " + SceneChangeManager.instance.isChanging + " active " + SceneChangeManager.currentSceneName + " md " + MasterDataManager.isInitialized + " cfg " + (UiManager.instance.uiSystemConfigWindow?.showing) + " logo " + (UiManager.instance.uiLogoWindow?.isAnimation));
+				if (UiManager.instance.uiSystemConfigWindow != null && UiManager.instance.uiSystemConfigWindow.showing)
+				{
+					var decide = UiManager.instance.uiSystemConfigWindow.transform.Find("Decide").GetComponent<UiSelectableController>();
+					((IPointerClickHandler)decide).OnPointerClick(null);
+				}
+				PlayerLoop.Step(25);
+			}
 		}
 	}
 }

@@ -1,5 +1,8 @@
+using System.Collections.Generic;
 using Garveto;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 
 namespace Game.Tests
 {
@@ -9,6 +12,13 @@ namespace Game.Tests
 	public static class GameBoot
 	{
 		static GameObject s_root;
+		static readonly List<string> s_scenes = new List<string>();
+
+		// The scenes made active since the boot, in order.
+		public static IReadOnlyList<string> scenes
+		{
+			get { return s_scenes; }
+		}
 
 		public static GameObject root
 		{
@@ -24,6 +34,7 @@ namespace Game.Tests
 
 		static void Boot()
 		{
+			SceneManager.activeSceneChanged += (previous, scene) => s_scenes.Add(scene.name);
 			s_root = new GameObject("GameRoot");
 			Transform rootTransform = s_root.transform;
 			Object.DontDestroyOnLoad(s_root);
@@ -73,6 +84,41 @@ namespace Game.Tests
 			SingletonMonoBehaviour<SceneChangeManager>.CreateInstance(rootTransform);
 			SingletonMonoBehaviour<SceneChangeManager>.instance.Initialize();
 			StepUntil(() => UiManager.isInitialized);
+		}
+
+		// Steps on to the title menu, taking it for selection: through the logo (closing the first
+		// start's system config as it is) and the download scene, or back from another scene.
+		public static UiTitleWindow Title()
+		{
+			SceneChangeManager scenes = SceneChangeManager.instance;
+			if (root != null && scenes.activeScene > SceneChangeManager.Scene.Title && !scenes.isChanging)
+			{
+				scenes.ChangeScene("Title", SceneChangeManager.Scene.Title);
+			}
+			UiTitleWindow title = null;
+			StepUntil(() =>
+			{
+				UiSystemConfigWindow config = UiManager.instance.uiSystemConfigWindow;
+				if (config != null && config.showing)
+				{
+					Click(config.transform.Find("Decide").GetComponent<UiSelectableController>());
+				}
+				title = Object.FindObjectOfType<UiTitleWindow>();
+				return !scenes.isChanging && title != null && !title.isPlayAnimation && !UiManager.instance.uiFadeMaskFront.fading;
+			}, 2000);
+			PlayerLoop.Step(3);
+			return title;
+		}
+
+		// Taps the button as the engine's pointer does: pressed in one frame, released in the next.
+		public static void Click(UiSelectableController button)
+		{
+			var pointer = new PointerEventData();
+			((IPointerDownHandler)button).OnPointerDown(pointer);
+			PlayerLoop.Step();
+			((IPointerUpHandler)button).OnPointerUp(pointer);
+			((IPointerClickHandler)button).OnPointerClick(pointer);
+			PlayerLoop.Step();
 		}
 
 		// Steps frames until the condition holds (at most the given number); true if it does.
