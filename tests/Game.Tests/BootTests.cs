@@ -1,6 +1,6 @@
+using System.Linq;
 using Garveto;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Game.Tests
@@ -8,21 +8,24 @@ namespace Game.Tests
 	// Job 2: the boot services.
 	public class BootTests
 	{
+		// Every manager that BootInitialize makes is under the game root, the UI and the master
+		// texts are ready, and the scenes go from the logo through the download to the title.
 		[Fact]
 		public void BootServicesInitializeAndTheScenesGoOnToLogoAndTitle()
 		{
-			Assert.NotNull(GameBoot.root);
-			Assert.True(UiManager.isInitialized);
-			for (int i = 0; i < 40; i++)
-			{
-				System.Console.WriteLine("frame " + i*25 + " scene " + SceneChangeManager.instance.activeScene + " changing " + SceneChangeManager.instance.isChanging + " active " + SceneChangeManager.currentSceneName + " md " + MasterDataManager.isInitialized + " cfg " + (UiManager.instance.uiSystemConfigWindow?.showing) + " logo " + (UiManager.instance.uiLogoWindow?.isAnimation));
-				if (UiManager.instance.uiSystemConfigWindow != null && UiManager.instance.uiSystemConfigWindow.showing)
-				{
-					var decide = UiManager.instance.uiSystemConfigWindow.transform.Find("Decide").GetComponent<UiSelectableController>();
-					((IPointerClickHandler)decide).OnPointerClick(null);
-				}
-				PlayerLoop.Step(25);
-			}
+			var managers = GameBoot.root.GetComponentsInChildren<BaseMonoBehaviour>(true).Select(m => m.GetType()).ToList();
+			Assert.Subset(managers.ToHashSet(), new[] { typeof(CoroutineManager), typeof(SteamManager), typeof(PauseManager), typeof(ResourcesManager),
+				typeof(AchievementManager), typeof(BattleManager), typeof(EffectManager), typeof(EventManager), typeof(FieldPartyManager),
+				typeof(FieldEnemyManager), typeof(FieldNpcManager), typeof(FieldGimmickManager), typeof(GenerateSystemManager),
+				typeof(GameStateManager), typeof(InputDeviceManager), typeof(KeyboardManager), typeof(MainCameraManager),
+				typeof(MasterDataManager), typeof(SaveDataManager), typeof(ObjectPoolManager), typeof(PlacementManager), typeof(ItemManager),
+				typeof(GameManager), typeof(SoundManager), typeof(SilManager), typeof(UiManager), typeof(SceneChangeManager) }.ToHashSet());
+			Assert.True(GameManager.isInitialized && UiManager.isInitialized);
+			Assert.False(string.IsNullOrEmpty(MasterDataManager.instance.GetStaticTextData("MNU0031")));
+
+			Assert.NotNull(GameBoot.Title());
+			Assert.True(MasterDataManager.isInitialized && FieldGimmickManager.isCreateObjectPool && ResourcesManager.instance.isResidentLoaded);
+			Assert.Equal(new[] { "Logo", "Download", "Title" }, GameBoot.scenes.Take(3));
 		}
 	}
 }

@@ -15,11 +15,7 @@ namespace Game.Tests
 
 		static CoreClassesTests()
 		{
-			// The managers this part needs, created as BootInitialize creates them.
-			Transform root = new GameObject("GameRoot").transform;
-			SingletonMonoBehaviour<InputDeviceManager>.CreateInstance(root);
-			SingletonMonoBehaviour<SaveDataManager>.CreateInstance(root);
-			SingletonMonoBehaviour<GameManager>.CreateInstance(root);
+			Assert.NotNull(GameBoot.root);
 			s_input = SingletonMonoBehaviour<InputDeviceManager>.instance;
 			s_save = SingletonMonoBehaviour<SaveDataManager>.instance;
 			s_game = SingletonMonoBehaviour<GameManager>.instance;

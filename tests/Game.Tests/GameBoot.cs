@@ -3,6 +3,7 @@ using Garveto;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using Xunit;
 
 namespace Game.Tests
 {
@@ -91,34 +92,53 @@ namespace Game.Tests
 		public static UiTitleWindow Title()
 		{
 			SceneChangeManager scenes = SceneChangeManager.instance;
-			if (root != null && scenes.activeScene > SceneChangeManager.Scene.Title && !scenes.isChanging)
-			{
-				scenes.ChangeScene("Title", SceneChangeManager.Scene.Title);
-			}
 			UiTitleWindow title = null;
 			StepUntil(() =>
 			{
+				if (root != null && scenes.activeScene > SceneChangeManager.Scene.Title && !scenes.isChanging)
+				{
+					scenes.ChangeScene("Title", SceneChangeManager.Scene.Title);
+				}
 				UiSystemConfigWindow config = UiManager.instance.uiSystemConfigWindow;
 				if (config != null && config.showing)
 				{
-					Click(config.transform.Find("Decide").GetComponent<UiSelectableController>());
+					Click(config, "Decide");
 				}
 				title = Object.FindObjectOfType<UiTitleWindow>();
-				return !scenes.isChanging && title != null && !title.isPlayAnimation && !UiManager.instance.uiFadeMaskFront.fading;
+				return scenes.activeScene == SceneChangeManager.Scene.Title && !scenes.isChanging && title != null
+					&& !title.isPlayAnimation && !UiManager.instance.uiFadeMaskFront.fading;
 			}, 2000);
 			PlayerLoop.Step(3);
 			return title;
 		}
 
-		// Taps the button as the engine's pointer does: pressed in one frame, released in the next.
-		public static void Click(UiSelectableController button)
+		// Taps the button at that path in the view as the engine's pointer does: pressed in one frame,
+		// released in the next.
+		public static void Click(Component view, string path)
 		{
+			var button = view.transform.Find(path).GetComponent<UiSelectableController>();
 			var pointer = new PointerEventData();
 			((IPointerDownHandler)button).OnPointerDown(pointer);
 			PlayerLoop.Step();
 			((IPointerUpHandler)button).OnPointerUp(pointer);
 			((IPointerClickHandler)button).OnPointerClick(pointer);
 			PlayerLoop.Step();
+		}
+
+		// Waits for the window to open and settle.
+		public static void Open(UiBaseWindow window)
+		{
+			Assert.True(StepUntil(() => window.showing));
+			PlayerLoop.Step(3);
+		}
+
+		// Answers the open question of the system select window (0 yes, 1 no) and waits for it to close.
+		public static void Answer(int choice)
+		{
+			UiSystemSelectWindow select = UiManager.instance.uiSystemSelectWindow;
+			Open(select);
+			Click(select, "m_btnMessages" + choice);
+			Assert.True(StepUntil(() => !select.showing));
 		}
 
 		// Steps frames until the condition holds (at most the given number); true if it does.

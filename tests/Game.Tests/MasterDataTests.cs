@@ -9,21 +9,9 @@ namespace Game.Tests
 		// As BootInitialize creates the manager and LogoScene starts Initialize.
 		static MasterDataManager Load()
 		{
-			SingletonMonoBehaviour<ResourcesManager>.CreateInstance();
-			SingletonMonoBehaviour<MasterDataManager>.CreateInstance();
-			MasterDataManager master = MasterDataManager.instance;
-			master.LoadStaticTextData();
-			master.LoadUniqueTextData();
-			if (!MasterDataManager.isInitialized)
-			{
-				master.StartCoroutine(master.Initialize());
-				for (int frame = 0; frame < 200 && !MasterDataManager.isInitialized; frame++)
-				{
-					PlayerLoop.Step();
-				}
-			}
-			Assert.True(MasterDataManager.isInitialized);
-			return master;
+			Assert.NotNull(GameBoot.root);
+			Assert.True(GameBoot.StepUntil(() => MasterDataManager.isInitialized));
+			return MasterDataManager.instance;
 		}
 
 		[Fact]

@@ -1,0 +1,45 @@
+using Garveto;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Job 4: a new game from the title.
+	public class NewGameTests
+	{
+		// The difficulty and the first character's name are chosen; money, items and party come from
+		// the initialize tables and the first row of the game flow, and the game goes to its first map.
+		[Fact]
+		public void NewGameTakesTheChosenDifficultyAndNameAndSetsThePartyFromTheTables()
+		{
+			UiTitleWindow title = GameBoot.Title();
+			GameBoot.Click(title, "NewGame");
+			GameBoot.Answer(0);
+			UiDifficultySelectWindow difficulty = UiManager.instance.uiDifficultySelectWindow;
+			GameBoot.Open(difficulty);
+			GameBoot.Click(difficulty, "2");
+			GameBoot.Answer(1);
+			Assert.True(GameBoot.StepUntil(() => SceneChangeManager.currentSceneName == "ma_0105_01_N"));
+
+			SaveDataManager save = SaveDataManager.instance;
+			Assert.Equal(Difficulty.Hard, save.GetConfig().m_difficulty);
+			Assert.Equal(0f, save.GetVoiceVolume());
+			Assert.Equal(100010, save.scenarioProgress);
+			Assert.Equal(500, save.money);
+			Assert.Equal(3, save.GetItem("ITM_CNS_0001").possessionNumber);
+			Assert.Equal(new[] { true, true, false }, save.playerParameterList.GetRange(0, 3).ConvertAll(p => p.isPartyIn));
+			Assert.Equal(1, save.playerParameterList[1].characterIndex);
+
+			UiManager.instance.InputCharacterName("CP_0001");
+			GameBoot.Answer(0);
+			UiTextInputWindow input = UiManager.instance.uiTextInputWindow;
+			GameBoot.Open(input);
+			input.transform.Find("Input").GetComponent<InputField>().text = "Aldo";
+			GameBoot.Click(input, "Ok");
+			GameBoot.Answer(0);
+			Assert.True(GameBoot.StepUntil(() => !UiManager.instance.isInputText));
+			Assert.Equal("Aldo", save.GetPlayerParameter("CP_0001").name);
+		}
+	}
+}
