@@ -14,17 +14,19 @@ namespace Game.Tests
 		public void BootServicesInitializeAndTheScenesGoOnToLogoAndTitle()
 		{
 			var managers = GameBoot.root.GetComponentsInChildren<BaseMonoBehaviour>(true).Select(m => m.GetType()).ToList();
-			Assert.Subset(managers.ToHashSet(), new[] { typeof(CoroutineManager), typeof(SteamManager), typeof(PauseManager), typeof(ResourcesManager),
+			Assert.Empty(new[] { typeof(CoroutineManager), typeof(SteamManager), typeof(PauseManager), typeof(ResourcesManager),
 				typeof(AchievementManager), typeof(BattleManager), typeof(EffectManager), typeof(EventManager), typeof(FieldPartyManager),
 				typeof(FieldEnemyManager), typeof(FieldNpcManager), typeof(FieldGimmickManager), typeof(GenerateSystemManager),
 				typeof(GameStateManager), typeof(InputDeviceManager), typeof(KeyboardManager), typeof(MainCameraManager),
 				typeof(MasterDataManager), typeof(SaveDataManager), typeof(ObjectPoolManager), typeof(PlacementManager), typeof(ItemManager),
-				typeof(GameManager), typeof(SoundManager), typeof(SilManager), typeof(UiManager), typeof(SceneChangeManager) }.ToHashSet());
+				typeof(GameManager), typeof(SoundManager), typeof(SilManager), typeof(UiManager), typeof(SceneChangeManager) }.Except(managers));
 			Assert.True(GameManager.isInitialized && UiManager.isInitialized);
 			Assert.False(string.IsNullOrEmpty(MasterDataManager.instance.GetStaticTextData("MNU0031")));
 
 			Assert.NotNull(GameBoot.Title());
-			Assert.True(MasterDataManager.isInitialized && FieldGimmickManager.isCreateObjectPool && ResourcesManager.instance.isResidentLoaded);
+			Assert.True(MasterDataManager.isInitialized);
+			Assert.True(FieldGimmickManager.isCreateObjectPool);
+			Assert.True(ResourcesManager.instance.isResidentLoaded);
 			Assert.Equal(new[] { "Logo", "Download", "Title" }, GameBoot.scenes.Take(3));
 		}
 	}

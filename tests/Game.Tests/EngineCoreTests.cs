@@ -11,6 +11,11 @@ namespace Game.Tests
 {
 	public class EngineCoreTests
 	{
+		public EngineCoreTests()
+		{
+			Assert.NotNull(GameBoot.root);
+		}
+
 		[Fact]
 		public void SecondSingletonDestroysItselfAtTheEndOfTheFrame()
 		{

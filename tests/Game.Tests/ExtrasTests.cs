@@ -36,8 +36,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheEndingRollsTheStaffCreditsThenGoesBackToTheTitle()
 		{
-			Assert.NotNull(GameBoot.root);
-			GameBoot.StepUntil(() => !SceneChangeManager.instance.isChanging);
+			Assert.NotNull(GameBoot.Title());
 			SceneChangeManager.instance.ChangeScene("Ending", SceneChangeManager.Scene.Ending);
 			Endroll endroll = null;
 			Assert.True(GameBoot.StepUntil(() => (endroll = Object.FindObjectOfType<Endroll>()) != null && endroll.isPlaying));

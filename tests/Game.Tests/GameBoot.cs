@@ -87,17 +87,22 @@ namespace Game.Tests
 			StepUntil(() => UiManager.isInitialized);
 		}
 
-		// Steps on to the title menu, taking it for selection: through the logo (closing the first
-		// start's system config as it is) and the download scene, or back from another scene.
+		// Steps on to a fresh title menu, ready for selection: through the logo (closing the first
+		// start's system config as it is) and the download scene, or else by loading the title scene
+		// anew, with a question that was left open closed.
 		public static UiTitleWindow Title()
 		{
+			Assert.NotNull(root);
 			SceneChangeManager scenes = SceneChangeManager.instance;
+			bool fresh = scenes.activeScene < SceneChangeManager.Scene.Title;
 			UiTitleWindow title = null;
 			StepUntil(() =>
 			{
-				if (root != null && scenes.activeScene > SceneChangeManager.Scene.Title && !scenes.isChanging)
+				UiManager.instance.uiSystemSelectWindow.Close();
+				if (!fresh && !scenes.isChanging)
 				{
 					scenes.ChangeScene("Title", SceneChangeManager.Scene.Title);
+					fresh = true;
 				}
 				UiSystemConfigWindow config = UiManager.instance.uiSystemConfigWindow;
 				if (config != null && config.showing)
@@ -105,10 +110,10 @@ namespace Game.Tests
 					Click(config, "Decide");
 				}
 				title = Object.FindObjectOfType<UiTitleWindow>();
-				return scenes.activeScene == SceneChangeManager.Scene.Title && !scenes.isChanging && title != null
+				return fresh && scenes.activeScene == SceneChangeManager.Scene.Title && !scenes.isChanging && title != null
 					&& !title.isPlayAnimation && !UiManager.instance.uiFadeMaskFront.fading;
 			}, 2000);
-			PlayerLoop.Step(3);
+			PlayerLoop.Step(10);
 			return title;
 		}
 
