@@ -57,6 +57,22 @@ namespace Game.Tests
 			Assert.True(endroll == null);
 		}
 
+		// The staff roll an event plays scrolls at the speed it is given, and the event's stop fades
+		// it out and removes it.
+		[Fact]
+		public void TheEventsStaffRollScrollsAtItsSpeedAndItsStopFadesItOut()
+		{
+			StartGame();
+			EventController controller = EventManager.instance.gameObject.AddComponent<EventController>();
+			controller.CreateStuffedRoll(2f, 0f, 1f);
+			Endroll endroll = null;
+			Assert.True(GameBoot.StepUntil(() => (endroll = Object.FindObjectOfType<Endroll>()) != null && endroll.isPlaying));
+			Assert.Equal(1f, endroll.scrollTime);
+			controller.StopStuffedRoll(0.5f);
+			Assert.True(GameBoot.StepUntil(() => endroll == null, 60));
+			Object.Destroy(controller);
+		}
+
 		// The colosseum fights a copy of its own placement, and its drops leave out the valuables
 		// and the one memory it must not give.
 		[Fact]
