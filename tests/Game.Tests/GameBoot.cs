@@ -117,6 +117,19 @@ namespace Game.Tests
 			return title;
 		}
 
+		// Starts a new game from a fresh title as the player does: Yes to the question, the difficulty
+		// button of that name (0 easy, 1 normal, 2 hard), No to the voices; then steps into its first map.
+		public static void NewGame(string difficulty)
+		{
+			Click(Title(), "NewGame");
+			Answer(0);
+			UiDifficultySelectWindow window = UiManager.instance.uiDifficultySelectWindow;
+			Open(window);
+			Click(window, difficulty);
+			Answer(1);
+			Assert.True(StepUntil(() => SceneChangeManager.currentSceneName == "ma_0105_01_N" && !SceneChangeManager.instance.isChanging));
+		}
+
 		// Taps the button at that path in the view as the engine's pointer does: pressed in one frame,
 		// released in the next.
 		public static void Click(Component view, string path)

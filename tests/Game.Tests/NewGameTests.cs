@@ -13,14 +13,7 @@ namespace Game.Tests
 		[Fact]
 		public void NewGameTakesTheChosenDifficultyAndNameAndSetsThePartyFromTheTables()
 		{
-			UiTitleWindow title = GameBoot.Title();
-			GameBoot.Click(title, "NewGame");
-			GameBoot.Answer(0);
-			UiDifficultySelectWindow difficulty = UiManager.instance.uiDifficultySelectWindow;
-			GameBoot.Open(difficulty);
-			GameBoot.Click(difficulty, "2");
-			GameBoot.Answer(1);
-			Assert.True(GameBoot.StepUntil(() => SceneChangeManager.currentSceneName == "ma_0105_01_N"));
+			GameBoot.NewGame("2");
 
 			SaveDataManager save = SaveDataManager.instance;
 			Assert.Equal(Difficulty.Hard, save.GetConfig().m_difficulty);
