@@ -67,7 +67,8 @@ namespace Garveto
 		public Vector3 battleCenterPosition { get; private set; }
 		public float battleRadius { get; private set; }
 
-		public MstGlobalBattleData.Param globalBattleData { get; private set; }
+		// Read from the tables, as items used at the camp heal by it before any battle starts.
+		public MstGlobalBattleData.Param globalBattleData { get { return SingletonMonoBehaviour<MasterDataManager>.instance.GetGlobalBattleData(); } }
 		public MstGlobalArtifactData.Param globalArtifactData { get; private set; }
 		public BattleGlobalPointParameter globalPoint { get; private set; }
 		public BattleTutorialController battleTutorialController { get; private set; }
@@ -159,7 +160,6 @@ namespace Garveto
 
 		public void StartEncount()
 		{
-			globalBattleData = SingletonMonoBehaviour<MasterDataManager>.instance.GetGlobalBattleData();
 			globalArtifactData = SingletonMonoBehaviour<MasterDataManager>.instance.GetGlobalArtifactData();
 			nowState = BattleState.Start;
 			resultType = ResultType.None;

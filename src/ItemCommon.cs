@@ -554,7 +554,7 @@ namespace Garveto
 
 			ExcelDefine.SkillUsablePlace usablePlace = (ExcelDefine.SkillUsablePlace)skillParam.m_usablePlace;
 			int state = GameStateManager.instance.GetActiveState();
-			if (state == MainSceneState.STATE_FIELD)
+			if (state == MainSceneState.STATE_CAMP)
 			{
 				if ((usablePlace == ExcelDefine.SkillUsablePlace.All) || (usablePlace == ExcelDefine.SkillUsablePlace.Field))
 					return true;
