@@ -26,6 +26,14 @@ namespace Garveto
 		[SerializeField]
 		private GameObject m_goNew;
 
+		// The count buttons tell the list their row too, as its click handlers read it.
+		protected override void Awake()
+		{
+			base.Awake();
+			m_btnLeft.m_parentScrollItem = this;
+			m_btnRight.m_parentScrollItem = this;
+		}
+
 		public override void UpdateItem(int itemIndex)
 		{
 			var itemList = m_uiShopWindowItemList.itemList;

@@ -34,6 +34,12 @@ namespace UnityEngine
 			if (m_awoken && enable != m_enabledCalled)
 			{
 				m_enabledCalled = enable;
+				if (enable)
+				{
+					// A script enabled again updates after those enabled before it, as in the engine.
+					s_awoken.Remove(this);
+					s_awoken.Add(this);
+				}
 				SendMessage(enable ? "OnEnable" : "OnDisable");
 			}
 		}

@@ -40,7 +40,12 @@ namespace UnityEngine
 			}
 			root.m_scene = scene;
 			root.m_isAsset = false;
-			root.RefreshTree();
+			// Children wake before their parents, so a window that hides itself as it wakes has
+			// let the windows inside it wake first, as the game's scenes need.
+			foreach (Transform o in root.GetComponentsInChildren<Transform>(true).Reverse())
+			{
+				o.gameObject.RefreshTree();
+			}
 		}
 
 		static GameObject Build(JsonElement json, Transform parent, List<(Component, JsonElement)> fields)

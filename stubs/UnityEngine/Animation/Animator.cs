@@ -17,7 +17,15 @@ namespace UnityEngine
 			s_animators.Add(this);
 		}
 
-		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+		// A view names its controller here, as the engine's scene files do.
+		[SerializeField]
+		RuntimeAnimatorController m_Controller;
+
+		public RuntimeAnimatorController runtimeAnimatorController
+		{
+			get { return m_Controller; }
+			set { m_Controller = value; }
+		}
 		public float speed { get; set; } = 1f;
 		public AnimatorCullingMode cullingMode { get; set; }
 		public int layerCount { get { return 1; } }
