@@ -1,5 +1,9 @@
+using System.Collections.Generic;
 using Garveto;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using Xunit;
 
 namespace Game.Tests
 {
@@ -9,6 +13,13 @@ namespace Game.Tests
 	public static class GameBoot
 	{
 		static GameObject s_root;
+		static readonly List<string> s_scenes = new List<string>();
+
+		// The scenes made active since the boot, in order.
+		public static IReadOnlyList<string> scenes
+		{
+			get { return s_scenes; }
+		}
 
 		public static GameObject root
 		{
@@ -24,6 +35,7 @@ namespace Game.Tests
 
 		static void Boot()
 		{
+			SceneManager.activeSceneChanged += (previous, scene) => s_scenes.Add(scene.name);
 			s_root = new GameObject("GameRoot");
 			Transform rootTransform = s_root.transform;
 			Object.DontDestroyOnLoad(s_root);
@@ -73,6 +85,78 @@ namespace Game.Tests
 			SingletonMonoBehaviour<SceneChangeManager>.CreateInstance(rootTransform);
 			SingletonMonoBehaviour<SceneChangeManager>.instance.Initialize();
 			StepUntil(() => UiManager.isInitialized);
+		}
+
+		// Steps on to a fresh title menu, ready for selection: through the logo (closing the first
+		// start's system config as it is) and the download scene, or else by loading the title scene
+		// anew, with a question that was left open closed.
+		public static UiTitleWindow Title()
+		{
+			Assert.NotNull(root);
+			SceneChangeManager scenes = SceneChangeManager.instance;
+			bool fresh = scenes.activeScene < SceneChangeManager.Scene.Title;
+			UiTitleWindow title = null;
+			StepUntil(() =>
+			{
+				UiManager.instance.uiSystemSelectWindow.Close();
+				if (!fresh && !scenes.isChanging)
+				{
+					scenes.ChangeScene("Title", SceneChangeManager.Scene.Title);
+					fresh = true;
+				}
+				UiSystemConfigWindow config = UiManager.instance.uiSystemConfigWindow;
+				if (config != null && config.showing)
+				{
+					Click(config, "Decide");
+				}
+				title = Object.FindObjectOfType<UiTitleWindow>();
+				return fresh && scenes.activeScene == SceneChangeManager.Scene.Title && !scenes.isChanging && title != null
+					&& !title.isPlayAnimation && !UiManager.instance.uiFadeMaskFront.fading;
+			}, 2000);
+			PlayerLoop.Step(10);
+			return title;
+		}
+
+		// Starts a new game from a fresh title as the player does: Yes to the question, the difficulty
+		// button of that name (0 easy, 1 normal, 2 hard), No to the voices; then steps into its first map.
+		public static void NewGame(string difficulty)
+		{
+			Click(Title(), "NewGame");
+			Answer(0);
+			UiDifficultySelectWindow window = UiManager.instance.uiDifficultySelectWindow;
+			Open(window);
+			Click(window, difficulty);
+			Answer(1);
+			Assert.True(StepUntil(() => SceneChangeManager.currentSceneName == "ma_0105_01_N" && !SceneChangeManager.instance.isChanging));
+		}
+
+		// Taps the button at that path in the view as the engine's pointer does: pressed in one frame,
+		// released in the next.
+		public static void Click(Component view, string path)
+		{
+			var button = view.transform.Find(path).GetComponent<UiSelectableController>();
+			var pointer = new PointerEventData();
+			((IPointerDownHandler)button).OnPointerDown(pointer);
+			PlayerLoop.Step();
+			((IPointerUpHandler)button).OnPointerUp(pointer);
+			((IPointerClickHandler)button).OnPointerClick(pointer);
+			PlayerLoop.Step();
+		}
+
+		// Waits for the window to open and settle.
+		public static void Open(UiBaseWindow window)
+		{
+			Assert.True(StepUntil(() => window.showing));
+			PlayerLoop.Step(3);
+		}
+
+		// Answers the open question of the system select window (0 yes, 1 no) and waits for it to close.
+		public static void Answer(int choice)
+		{
+			UiSystemSelectWindow select = UiManager.instance.uiSystemSelectWindow;
+			Open(select);
+			Click(select, "m_btnMessages" + choice);
+			Assert.True(StepUntil(() => !select.showing));
 		}
 
 		// Steps frames until the condition holds (at most the given number); true if it does.

@@ -1,0 +1,45 @@
+using Garveto;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Job 3: the title menu (TitleScene, UiTitleWindow) with the exit question and the system config.
+	public class TitleTests
+	{
+		// Escape asks whether to quit and going back resumes the game; the system config keeps the
+		// screen mode chosen; a new game asks first, and No goes back to the menu.
+		[Fact]
+		public void TheTitleAsksBeforeItQuitsOrStartsAndTheConfigKeepsItsChoice()
+		{
+			UiTitleWindow title = GameBoot.Title();
+
+			UiExitWindow exit = UiManager.instance.uiExitWindow;
+			Input.SetKey(KeyCode.Escape, true);
+			PlayerLoop.Step();
+			Input.SetKey(KeyCode.Escape, false);
+			GameBoot.Open(exit);
+			Assert.True(PauseManager.instance.IsPause(PauseFlag.SteamExit));
+			GameBoot.Click(exit, "1");
+			Assert.True(GameBoot.StepUntil(() => !exit.showing));
+			PlayerLoop.Step(2);
+			Assert.False(PauseManager.instance.IsPause(PauseFlag.SteamExit));
+
+			UiManager.instance.StartCoroutine(UiManager.instance.CreateSystemConfigWindow());
+			UiSystemConfigWindow config = UiManager.instance.uiSystemConfigWindow;
+			GameBoot.Open(config);
+			GameBoot.Click(config, "ScreenMode/0");
+			GameBoot.Click(config, "Decide");
+			Assert.False(config.showing);
+			Assert.True(SaveDataManager.instance.GetSystemConfig().m_isFullScreen);
+
+			for (int i = 0; i < 2; i++)
+			{
+				GameBoot.Click(title, "NewGame");
+				GameBoot.Answer(1);
+				PlayerLoop.Step(3);
+				Assert.Equal(SceneChangeManager.Scene.Title, SceneChangeManager.instance.activeScene);
+			}
+		}
+	}
+}
