@@ -1,6 +1,5 @@
 using Garveto;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Game.Tests
@@ -9,47 +8,27 @@ namespace Game.Tests
 	// windows as the player clicks them; the scene's windows come as test data.
 	public class ShopTests
 	{
-		// The tables loaded as LogoScene starts them and a new game's save data.
+		// A new game as the player starts it, in English; the shop opens over its first map.
 		internal static SaveDataManager NewGame()
 		{
-			Assert.NotNull(GameBoot.root);
-			MasterDataManager master = SingletonMonoBehaviour<MasterDataManager>.instance;
-			if (!MasterDataManager.isInitialized)
-			{
-				master.StartCoroutine(master.Initialize());
-				Assert.True(GameBoot.StepUntil(() => MasterDataManager.isInitialized));
-			}
-			SingletonMonoBehaviour<SaveDataManager>.instance.Initialize();
-			SingletonMonoBehaviour<SaveDataManager>.instance.SetLanguage(Language.English);
-			return SingletonMonoBehaviour<SaveDataManager>.instance;
-		}
-
-		// Frames as MainScene's loop runs them: the state machine, then the player loop.
-		internal static bool RunUntil(System.Func<bool> condition, int frames = 600)
-		{
-			for (int frame = 0; frame < frames && !condition(); frame++)
-			{
-				GameStateManager.instance.Run();
-				PlayerLoop.Step();
-			}
-			return condition();
+			GameBoot.NewGame("1");
+			SaveDataManager.instance.SetLanguage(Language.English);
+			return SaveDataManager.instance;
 		}
 
 		static UiShopWindow OpenShop(string shopId)
 		{
 			GameStateManager.instance.Add(new MainSceneStateShop(shopId, "Welcome!", "Keeper"));
-			Assert.True(RunUntil(() => !UiManager.instance.isOpeningShop && UiManager.instance.uiShopWindow != null && UiManager.instance.uiShopWindow.showing));
-			RunUntil(() => false, 70);
+			Assert.True(GameBoot.StepUntil(() => !UiManager.instance.isOpeningShop && UiManager.instance.uiShopWindow != null && UiManager.instance.uiShopWindow.showing));
+			PlayerLoop.Step(70);
 			return UiManager.instance.uiShopWindow;
 		}
 
-		// The engine's event system telling a button it was clicked.
+		// A click, and a frame for the window that reads it.
 		static void Click(UiShopWindow shop, string path)
 		{
-			Transform button = shop.transform.Find(path);
-			Assert.NotNull(button);
-			((IPointerClickHandler)button.GetComponent<UiSelectableController>()).OnPointerClick(null);
-			RunUntil(() => false, 2);
+			GameBoot.Click(shop, path);
+			PlayerLoop.Step();
 		}
 
 		// Leaves the open menu and the shop with the close buttons; the shop state then ends.
@@ -57,7 +36,7 @@ namespace Game.Tests
 		{
 			Click(shop, menu + "/m_btnClose");
 			Click(shop, "m_uiShopWindowTop/m_btnClose");
-			Assert.True(RunUntil(() => GameStateManager.instance.GetActiveState() != MainSceneState.STATE_SHOP));
+			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() != MainSceneState.STATE_SHOP));
 		}
 
 		// Clicks the button of the list row that shows that name.
@@ -77,9 +56,9 @@ namespace Game.Tests
 		static void Press(KeyCode key)
 		{
 			Input.SetKey(key, true);
-			RunUntil(() => false, 1);
+			PlayerLoop.Step();
 			Input.SetKey(key, false);
-			RunUntil(() => false, 2);
+			PlayerLoop.Step(2);
 		}
 
 		const string Row0 = "m_uiShopWindowItemList/m_infiniteScrollView/View/0/";
@@ -93,7 +72,7 @@ namespace Game.Tests
 			UiShopWindow shop = OpenShop("SHP_G_0001");
 
 			Click(shop, "m_uiShopWindowTop/m_menus0_m_btn");
-			Assert.True(RunUntil(() => !UiManager.instance.uiTalkWindow.showing));
+			Assert.True(GameBoot.StepUntil(() => !UiManager.instance.uiTalkWindow.showing));
 			Click(shop, Row0 + "m_btnRight");
 			Click(shop, Row0 + "m_btnRight");
 			Assert.Equal(40, shop.GetTotalPriceBuy());
@@ -113,7 +92,7 @@ namespace Game.Tests
 			UiShopWindow shop = OpenShop("SHP_G_0001");
 
 			Click(shop, "m_uiShopWindowTop/m_menus1_m_btn");
-			Assert.True(RunUntil(() => !UiManager.instance.uiTalkWindow.showing));
+			Assert.True(GameBoot.StepUntil(() => !UiManager.instance.uiTalkWindow.showing));
 			Click(shop, Row0 + "m_btnRight");
 			Click(shop, "m_btnDecide");
 
@@ -132,7 +111,7 @@ namespace Game.Tests
 			UiShopWindow shop = OpenShop("SHP_F_0001");
 
 			Click(shop, "m_uiShopWindowTop/m_menus0_m_btn");
-			Assert.True(RunUntil(() => !UiManager.instance.uiTalkWindow.showing));
+			Assert.True(GameBoot.StepUntil(() => !UiManager.instance.uiTalkWindow.showing));
 			Click(shop, Row0 + "m_btnRight");
 			Click(shop, Row0 + "m_btnRight");
 			Assert.Equal(2, shop.GetTotalNumTrade());
@@ -154,7 +133,7 @@ namespace Game.Tests
 			UiShopWindow shop = OpenShop("SHP_G_0001");
 
 			Click(shop, "m_uiShopWindowTop/m_menus1_m_btn");
-			Assert.True(RunUntil(() => !UiManager.instance.uiTalkWindow.showing));
+			Assert.True(GameBoot.StepUntil(() => !UiManager.instance.uiTalkWindow.showing));
 			ClickRow(shop, "m_uiShopWindowItemList/m_infiniteScrollView/View", "Iron Sword");
 			ClickRow(shop, "m_uiShopWindowSpecialEffect/m_infiniteScrollView/View", "Hard Ore");
 			Click(shop, "m_btnDecide");
