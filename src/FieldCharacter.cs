@@ -112,36 +112,21 @@ namespace Garveto
 			set { PlayerParameter param = GetParameter<PlayerParameter>(); if (param != null) { param.isMachinerySave = value; } }
 		}
 
-		public NavMeshController navMeshCtrl
-		{
-			get
-			{
-				if (m_navMeshCtrl == null)
-				{
-					m_navMeshCtrl = gameObject.GetComponentInChildren<NavMeshController>();
-					if (m_navMeshCtrl == null)
-					{
-						m_navMeshCtrl = gameObject.AddComponent<NavMeshController>();
-					}
-				}
-				return m_navMeshCtrl;
-			}
-		}
+		public NavMeshController navMeshCtrl { get { return GetOrAddComponent(ref m_navMeshCtrl); } }
+		public TransformMoveController transMoveCtrl { get { return GetOrAddComponent(ref m_transMoveCtrl); } }
 
-		public TransformMoveController transMoveCtrl
+		/// <summary>The component found on the character (or a child), added where there is none.</summary>
+		private T GetOrAddComponent<T>(ref T component) where T : Component
 		{
-			get
+			if (component == null)
 			{
-				if (m_transMoveCtrl == null)
+				component = gameObject.GetComponentInChildren<T>();
+				if (component == null)
 				{
-					m_transMoveCtrl = gameObject.GetComponentInChildren<TransformMoveController>();
-					if (m_transMoveCtrl == null)
-					{
-						m_transMoveCtrl = gameObject.AddComponent<TransformMoveController>();
-					}
+					component = gameObject.AddComponent<T>();
 				}
-				return m_transMoveCtrl;
 			}
+			return component;
 		}
 
 		public Transform lookAtTransform
@@ -170,11 +155,7 @@ namespace Garveto
 			get
 			{
 				MstGlobalFieldData.Param data = SingletonMonoBehaviour<MasterDataManager>.instance.GetGlobalFieldData();
-				if (SceneChangeManager.isWorldMap)
-				{
-					return isMachinery ? data.m_worldMachineryWalkSpeed : data.m_worldWalkSpeed;
-				}
-				return isMachinery ? data.m_fieldMachineryWalkSpeed : data.m_fieldWalkSpeed;
+				return Speed(data.m_worldWalkSpeed, data.m_worldMachineryWalkSpeed, data.m_fieldWalkSpeed, data.m_fieldMachineryWalkSpeed);
 			}
 		}
 
@@ -183,12 +164,17 @@ namespace Garveto
 			get
 			{
 				MstGlobalFieldData.Param data = SingletonMonoBehaviour<MasterDataManager>.instance.GetGlobalFieldData();
-				if (SceneChangeManager.isWorldMap)
-				{
-					return isMachinery ? data.m_worldMachineryRunSpeed : data.m_worldRunSpeed;
-				}
-				return isMachinery ? data.m_fieldMachineryRunSpeed : data.m_fieldRunSpeed;
+				return Speed(data.m_worldRunSpeed, data.m_worldMachineryRunSpeed, data.m_fieldRunSpeed, data.m_fieldMachineryRunSpeed);
 			}
+		}
+
+		private float Speed(float world, float worldMachinery, float field, float fieldMachinery)
+		{
+			if (SceneChangeManager.isWorldMap)
+			{
+				return isMachinery ? worldMachinery : world;
+			}
+			return isMachinery ? fieldMachinery : field;
 		}
 
 		public float fallSpeed
@@ -248,17 +234,7 @@ namespace Garveto
 			Initialize(param, behaviour, "Npc", master.m_collisionRange, master.m_collisionHeight,
 				initializeParam.navMeshAreaMask, initializeParam.navMeshPriority, initializeParam.navMeshAvoidanceType);
 
-			switch ((CharacterWanderingType)master.m_wanderingType)
-			{
-				case CharacterWanderingType.Free:
-					Common.RangeCollision range = GetRangeCollision(placement.m_moveRangeFloorId);
-					behaviour.SetWandering(ref range);
-					break;
-				case CharacterWanderingType.FixedPoint:
-				case CharacterWanderingType.FixedPointR:
-					behaviour.SetWandering(GetPointList(placement.m_wanderingParam), (CharacterWanderingType)master.m_wanderingType);
-					break;
-			}
+			SetWandering((CharacterWanderingType)master.m_wanderingType, placement.m_moveRangeFloorId, placement.m_wanderingParam, behaviour.SetWandering, behaviour.SetWandering);
 		}
 
 		public void InitializeEnemy(string enemyId, ref InitializeEnemyParam initializeParam)
@@ -283,19 +259,27 @@ namespace Garveto
 			Initialize(param, behaviour, "Enemy", master.m_collisionRange, master.m_collisionHeight,
 				initializeParam.navMeshAreaMask, initializeParam.navMeshPriority, initializeParam.navMeshAvoidanceType);
 
-			switch ((CharacterWanderingType)master.m_wanderingType)
+			SetWandering((CharacterWanderingType)master.m_wanderingType, placement.m_moveRangeFloorId, placement.m_wanderingParam, behaviour.SetWandering, behaviour.SetWandering);
+			Common.RangeCollision battleRange = param.battleRangeCollision;
+			behaviour.SetWanderingBattle(ref battleRange, master.m_battleWanderingLookAtEnable);
+		}
+
+		private delegate void WanderInRange(ref Common.RangeCollision range);
+
+		/// <summary>Wandering as the master data's type asks: in the floor range, or along the listed points.</summary>
+		private static void SetWandering(CharacterWanderingType type, string moveRangeFloorId, string wanderingParam, WanderInRange inRange, Action<List<Vector3>, CharacterWanderingType> alongPoints)
+		{
+			switch (type)
 			{
 				case CharacterWanderingType.Free:
-					Common.RangeCollision range = GetRangeCollision(placement.m_moveRangeFloorId);
-					behaviour.SetWandering(ref range);
+					Common.RangeCollision range = GetRangeCollision(moveRangeFloorId);
+					inRange(ref range);
 					break;
 				case CharacterWanderingType.FixedPoint:
 				case CharacterWanderingType.FixedPointR:
-					behaviour.SetWandering(GetPointList(placement.m_wanderingParam), (CharacterWanderingType)master.m_wanderingType);
+					alongPoints(GetPointList(wanderingParam), type);
 					break;
 			}
-			Common.RangeCollision battleRange = param.battleRangeCollision;
-			behaviour.SetWanderingBattle(ref battleRange, master.m_battleWanderingLookAtEnable);
 		}
 
 		private void Initialize(CharacterParameter param, FieldCharacterBehaviour behaviour, string layerName, float radius, float height,
