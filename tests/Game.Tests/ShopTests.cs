@@ -31,6 +31,13 @@ namespace Game.Tests
 			PlayerLoop.Step();
 		}
 
+		// Chooses the top menu's entry; the shopkeeper's words close as its window opens.
+		static void Choose(UiShopWindow shop, int menu)
+		{
+			Click(shop, "m_uiShopWindowTop/m_menus" + menu + "_m_btn");
+			Assert.True(GameBoot.StepUntil(() => !UiManager.instance.uiTalkWindow.showing));
+		}
+
 		// Leaves the open menu and the shop with the close buttons; the shop state then ends.
 		static void Leave(UiShopWindow shop, string menu)
 		{
@@ -61,25 +68,35 @@ namespace Game.Tests
 			PlayerLoop.Step(2);
 		}
 
-		const string Row0 = "m_uiShopWindowItemList/m_infiniteScrollView/View/0/";
+		// Raises the count of the list's first row with its right button.
+		static void Pick(UiShopWindow shop, int count)
+		{
+			for (int i = 0; i < count; i++)
+			{
+				Click(shop, "m_uiShopWindowItemList/m_infiniteScrollView/View/0/m_btnRight");
+			}
+		}
+
+		static int Count(string itemId)
+		{
+			return ItemManager.instance.GetItem(itemId)?.possessionNumber ?? 0;
+		}
 
 		[Fact]
 		public void BuyingPaysTheTotalAndAddsTheItems()
 		{
 			SaveDataManager save = NewGame();
 			save.money = 100;
-			int potions = ItemManager.instance.GetItem("ITM_CNS_0001")?.possessionNumber ?? 0;
+			int potions = Count("ITM_CNS_0001");
 			UiShopWindow shop = OpenShop("SHP_G_0001");
 
-			Click(shop, "m_uiShopWindowTop/m_menus0_m_btn");
-			Assert.True(GameBoot.StepUntil(() => !UiManager.instance.uiTalkWindow.showing));
-			Click(shop, Row0 + "m_btnRight");
-			Click(shop, Row0 + "m_btnRight");
+			Choose(shop, 0);
+			Pick(shop, 2);
 			Assert.Equal(40, shop.GetTotalPriceBuy());
 			Click(shop, "m_btnDecide");
 
 			Assert.Equal(60, save.money);
-			Assert.Equal(potions + 2, ItemManager.instance.GetItem("ITM_CNS_0001").possessionNumber);
+			Assert.Equal(potions + 2, Count("ITM_CNS_0001"));
 			Leave(shop, "m_uiShopWindowBuy");
 		}
 
@@ -91,13 +108,12 @@ namespace Game.Tests
 			int potions = ItemManager.instance.AddItem("ITM_CNS_0001", 3).possessionNumber;
 			UiShopWindow shop = OpenShop("SHP_G_0001");
 
-			Click(shop, "m_uiShopWindowTop/m_menus1_m_btn");
-			Assert.True(GameBoot.StepUntil(() => !UiManager.instance.uiTalkWindow.showing));
-			Click(shop, Row0 + "m_btnRight");
+			Choose(shop, 1);
+			Pick(shop, 1);
 			Click(shop, "m_btnDecide");
 
 			Assert.Equal(10, save.money);
-			Assert.Equal(potions - 1, ItemManager.instance.GetItem("ITM_CNS_0001").possessionNumber);
+			Assert.Equal(potions - 1, Count("ITM_CNS_0001"));
 			Leave(shop, "m_uiShopWindowSell");
 		}
 
@@ -107,22 +123,20 @@ namespace Game.Tests
 			SaveDataManager save = NewGame();
 			save.money = 50;
 			ItemManager.instance.AddItem("ITM_STR_0001", 5);
-			int potions = ItemManager.instance.GetItem("ITM_CNS_0001")?.possessionNumber ?? 0;
+			int potions = Count("ITM_CNS_0001");
 			UiShopWindow shop = OpenShop("SHP_F_0001");
 
-			Click(shop, "m_uiShopWindowTop/m_menus0_m_btn");
-			Assert.True(GameBoot.StepUntil(() => !UiManager.instance.uiTalkWindow.showing));
-			Click(shop, Row0 + "m_btnRight");
-			Click(shop, Row0 + "m_btnRight");
+			Choose(shop, 0);
+			Pick(shop, 2);
 			Assert.Equal(2, shop.GetTotalNumTrade());
 			Click(shop, "m_btnDecide");
 
 			Assert.Equal(10, save.money);
-			Assert.Equal(1, ItemManager.instance.GetItem("ITM_STR_0001").possessionNumber);
-			Assert.Equal(potions + 2, ItemManager.instance.GetItem("ITM_CNS_0001").possessionNumber);
+			Assert.Equal(1, Count("ITM_STR_0001"));
+			Assert.Equal(potions + 2, Count("ITM_CNS_0001"));
 			Leave(shop, "m_uiShopWindowTrade");
 		}
-	
+
 		[Fact]
 		public void StrengtheningRaisesTheWeaponWithAMaterialOnce()
 		{
@@ -132,8 +146,7 @@ namespace Game.Tests
 			Item ore = ItemManager.instance.AddItem("ITM_STR_0002", 2);
 			UiShopWindow shop = OpenShop("SHP_G_0001");
 
-			Click(shop, "m_uiShopWindowTop/m_menus1_m_btn");
-			Assert.True(GameBoot.StepUntil(() => !UiManager.instance.uiTalkWindow.showing));
+			Choose(shop, 1);
 			ClickRow(shop, "m_uiShopWindowItemList/m_infiniteScrollView/View", "Iron Sword");
 			ClickRow(shop, "m_uiShopWindowSpecialEffect/m_infiniteScrollView/View", "Hard Ore");
 			Click(shop, "m_btnDecide");
