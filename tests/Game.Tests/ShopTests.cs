@@ -60,6 +60,13 @@ namespace Game.Tests
 			Assert.Fail("no row " + name);
 		}
 
+		// Clicks a slot of the special effect panel, wherever the shop has laid it out.
+		static void ChooseSlot(UiShopWindow shop, int slot)
+		{
+			GameBoot.Click(shop.GetComponentInChildren<UiShopSpecialEffectInformation>(), "m_btnSlots" + slot);
+			PlayerLoop.Step();
+		}
+
 		static void Press(KeyCode key)
 		{
 			Input.SetKey(key, true);
@@ -158,6 +165,138 @@ namespace Game.Tests
 			Assert.False(ItemCommon.IsEnableStrengthening(weapon, ore));
 			Press(KeyCode.Space);
 			Leave(shop, "m_uiShopWindowStrengthening");
+		}
+	
+		[Fact]
+		public void InheritingMovesASpecialEffectToAnotherWeapon()
+		{
+			SaveDataManager save = NewGame();
+			save.SetEventValue(2020, 1);
+			save.SetEventValue(1950, 1);
+			Item sword = save.GetPlayerParameter("CP_0001").GetEquipmentItem(EquipmentIndex.Weapon);
+			Item staff = save.GetPlayerParameter("CP_0002").GetEquipmentItem(EquipmentIndex.Weapon);
+			sword.GetParameter<ItemWeaponParameter>().SetSpecialEffectId(1, "SPE_0001");
+			UiShopWindow shop = OpenShop("SHP_G_0001");
+
+			Choose(shop, 2);
+			ClickRow(shop, "m_uiShopWindowItemList/m_infiniteScrollView/View", "Iron Sword");
+			ChooseSlot(shop, 1);
+			ClickRow(shop, "m_uiShopWindowItemList/m_infiniteScrollView/View", "Oak Staff");
+			ChooseSlot(shop, 0);
+			Click(shop, "m_btnDecide");
+
+			Assert.Equal("SPE_0001", ItemCommon.GetSpecialEffectId(staff, 0));
+			Assert.True(ItemCommon.IsEnableInheritDst(sword));
+			Press(KeyCode.Space);
+			Leave(shop, "m_uiShopWindowInherit");
+		}
+	
+		// With special effects unlocked, the weapon chosen for strengthening shows its effect slots:
+		// the effect's name, and the empty slots as empty.
+		[Fact]
+		public void StrengtheningShowsTheWeaponsSpecialEffects()
+		{
+			SaveDataManager save = NewGame();
+			save.SetEventValue(2020, 1);
+			save.SetEventValue(1950, 1);
+			save.GetPlayerParameter("CP_0001").GetEquipmentItem(EquipmentIndex.Weapon).GetParameter<ItemWeaponParameter>().SetSpecialEffectId(1, "SPE_0002");
+			UiShopWindow shop = OpenShop("SHP_G_0001");
+
+			Choose(shop, 1);
+			ClickRow(shop, "m_uiShopWindowItemList/m_infiniteScrollView/View", "Iron Sword");
+
+			Transform window = shop.transform.Find("m_uiShopWindowSpecialEffect");
+			Assert.True(window.Find("m_goDstItemInfoSpecialEffect").gameObject.activeSelf);
+			Assert.Equal(new[] { "Empty", "Guard Lore", "Empty" }, System.Array.ConvertAll(new[] { 0, 1, 2 },
+				i => window.Find("m_txtEffectNamesSpecialEffect" + i).GetComponent<UnityEngine.UI.Text>().text));
+			Click(shop, "m_uiShopWindowSpecialEffect/m_btnClose");
+			Leave(shop, "m_uiShopWindowStrengthening");
+		}
+	
+		static UiShopWindowItemList.ShopItemInfo Offer(string itemId, bool isLimited = false)
+		{
+			var info = new UiShopWindowItemList.ShopItemInfo { m_item = new Item(), m_shopData = new MstShopData.Param { m_isLimited = isLimited, m_priceRate = 100 } };
+			info.m_item.Initialize(itemId);
+			return info;
+		}
+
+		// A count goes up to the room left in the bag (one for limited stock) and a single press past
+		// it wraps to 0, a held one stops; the shop's rate sets the price; money stays in its bounds;
+		// an equipped item is not for sale.
+		[Fact]
+		public void CountsPricesAndMoneyStayInTheirLimits()
+		{
+			SaveDataManager save = OutsideTests.BootWithMasterData();
+			int room = 99 - ItemManager.instance.AddItem("ITM_CNS_0001", 95).possessionNumber;
+			UiShopWindowItemList.ShopItemInfo potion = Offer("ITM_CNS_0001");
+			for (int i = 0; i < room; i++)
+			{
+				potion.AddNumBuy();
+			}
+			Assert.Equal(room, potion.GetNum());
+			potion.AddNumBuy(true);
+			Assert.Equal(room, potion.GetNum());
+			potion.AddNumBuy();
+			Assert.Equal(0, potion.GetNum());
+			potion.SubNumBuy();
+			Assert.Equal(room, potion.GetNum());
+			UiShopWindowItemList.ShopItemInfo limited = Offer("ITM_WPN_0001", true);
+			limited.AddNumBuy();
+			limited.AddNumBuy();
+			Assert.Equal(0, limited.GetNum());
+
+			potion.m_shopData.m_priceRate = 80;
+			Assert.Equal(16, potion.GetPriceBuy(1));
+			save.money = 15;
+			Assert.False(potion.IsEnableBuy());
+			save.money = 100000000;
+			Assert.Equal(99999999, save.money);
+			save.money -= 100000000;
+			Assert.Equal(0, save.money);
+			Assert.False(ItemCommon.IsEnableSell(save.GetPlayerParameter("CP_0001").GetEquipmentItem(EquipmentIndex.Weapon)));
+			Assert.True(ItemCommon.IsEnableSell(ItemManager.instance.AddItem("ITM_WPN_0001")));
+		}
+
+		// Each strengthening takes a tenth of the way from the minimum to the maximum, the tenth
+		// reaches the maximum, and a material kind strengthens an item once; its cost is one of it.
+		[Fact]
+		public void StrengtheningStepsToTheMaximumOnceAMaterialKind()
+		{
+			OutsideTests.BootWithMasterData();
+			Item sword = ItemManager.instance.AddItem("ITM_WPN_0001");
+			Item ore = ItemManager.instance.AddItem("ITM_STR_0002", 2);
+			ItemWeaponParameter parameter = sword.GetParameter<ItemWeaponParameter>();
+
+			Assert.False(ItemCommon.IsEnableStrengthening(sword, ItemManager.instance.AddItem("ITM_STR_0001")));
+			ItemCommon.Strengthening(sword, ore);
+			Assert.Equal(new[] { 6, 0, 1 }, new[] { parameter.physicalAttack, parameter.magicalAttack, ore.possessionNumber });
+			ItemCommon.Strengthening(sword, ore);
+			Assert.Equal(new[] { 6, 1 }, new[] { parameter.physicalAttack, ore.possessionNumber });
+
+			parameter.strengtheningCount = 0x3FE;
+			ItemCommon.Strengthening(sword, ore);
+			Assert.Equal(new[] { 20, 5, 10 }, new[] { parameter.physicalAttack, parameter.magicalAttack, ItemCommon.GetStrengtheningCount(sword) });
+			Assert.True(ItemCommon.IsStrengthenedMax(sword));
+		}
+
+		// An item holds one effect of a category: another of it fits only the slot it is in; an item
+		// with an effect passes effects on and takes none.
+		[Fact]
+		public void ASpecialEffectCategoryTakesOneSlotOfAnItem()
+		{
+			OutsideTests.BootWithMasterData();
+			Item sword = ItemManager.instance.AddItem("ITM_WPN_0001");
+			Assert.True(ItemCommon.IsEnableInheritDst(sword));
+			sword.GetParameter<ItemWeaponParameter>().SetSpecialEffectId(0, "SPE_0001");
+			MstSpecialEffectData.Param attack = MasterDataManager.instance.GetSpecialEffectData("SPE_0001");
+			MstSpecialEffectData.Param guard = MasterDataManager.instance.GetSpecialEffectData("SPE_0002");
+
+			Assert.True(ItemCommon.IsEnableSetSpecialEffect(sword, attack, 0));
+			Assert.False(ItemCommon.IsEnableSetSpecialEffect(sword, attack, 1));
+			Assert.True(ItemCommon.IsEnableSetSpecialEffect(sword, guard, 1));
+			Assert.False(ItemCommon.IsEnableSetSpecialEffect(sword, guard, ItemCommon.SPECIAL_EFFECT_MAX));
+			Assert.False(ItemCommon.IsEnableInheritDst(sword));
+			Assert.True(ItemCommon.IsEnableInheritSrc(sword));
 		}
 	}
 }
