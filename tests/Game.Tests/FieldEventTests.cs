@@ -1,3 +1,4 @@
+using System.Linq;
 using Garveto;
 using UnityEngine;
 using Xunit;
@@ -15,6 +16,31 @@ namespace Game.Tests
 			if (SaveDataManager.instance.playerParameterList.Count == 0)
 			{
 				SaveDataManager.instance.Initialize();
+			}
+		}
+
+		static int PossessionNumber(string itemId)
+		{
+			return ItemManager.instance.GetItemList(ItemCommon.GetCategory(itemId)).Where(item => item.itemId == itemId).Sum(item => item.possessionNumber);
+		}
+
+		[Fact]
+		public void LuaEventShowsATalkLineAndGivesThePresentOnlyWhileItsFlagIsSet()
+		{
+			NewGame();
+			foreach (int flag in new[] { 0, 1 })
+			{
+				SaveDataManager.instance.SetEventValue("EVT_0100", flag);
+				int before = PossessionNumber("ITM_CNS_0001");
+				EventManager.instance.Run("field_event_test");
+				Assert.True(GameBoot.StepUntil(() => UiManager.instance.uiTalkWindow.showing));
+				Assert.Equal(MasterDataManager.instance.GetConversationText("CNV_0105_01"), EventManager.instance.TalkTextList.Last().m_text);
+				// Closed once its line has been typed out, as the decide button then closes it.
+				UiTalkWindow talk = UiManager.instance.uiTalkWindow;
+				Assert.True(GameBoot.StepUntil(() => talk.isEndMessage && !talk.playingWindowAnim));
+				talk.Close();
+				Assert.True(GameBoot.StepUntil(() => !EventManager.instance.isRunning));
+				Assert.Equal(before + 2 * flag, PossessionNumber("ITM_CNS_0001"));
 			}
 		}
 
