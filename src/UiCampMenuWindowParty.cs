@@ -296,10 +296,10 @@ namespace Garveto
                 Transform selectingChangeTransform = ( m_changingCharacterInfo.transform.parent == m_transPartyCharacter ) ? m_transSubCharacter : m_transPartyCharacter;
                 Transform targetChangeTransform = ( GetCharacterInfo( clickedUi ).transform.parent == m_transPartyCharacter ) ? m_transSubCharacter : m_transPartyCharacter;
 
-                m_changingCharacterInfo.transform.SetParent( targetChangeTransform );
+                m_changingCharacterInfo.transform.SetParent( selectingChangeTransform );
                 m_changingCharacterInfo.transform.SetSiblingIndex( targetSiblingIndex );
 
-                GetCharacterInfo( clickedUi ).transform.SetParent( selectingChangeTransform );
+                GetCharacterInfo( clickedUi ).transform.SetParent( targetChangeTransform );
                 GetCharacterInfo( clickedUi ).transform.SetSiblingIndex( selectingSiblingIndex );
 
                 CreateCharacterList();

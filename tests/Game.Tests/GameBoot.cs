@@ -131,13 +131,13 @@ namespace Game.Tests
 		}
 
 		// Taps the button at that path in the view as the engine's pointer does: pressed in one frame,
-		// released in the next.
-		public static void Click(Component view, string path)
+		// released that many frames later.
+		public static void Click(Component view, string path, int frames = 1)
 		{
 			var button = view.transform.Find(path).GetComponent<UiSelectableController>();
 			var pointer = new PointerEventData();
 			((IPointerDownHandler)button).OnPointerDown(pointer);
-			PlayerLoop.Step();
+			PlayerLoop.Step(frames);
 			((IPointerUpHandler)button).OnPointerUp(pointer);
 			((IPointerClickHandler)button).OnPointerClick(pointer);
 			PlayerLoop.Step();

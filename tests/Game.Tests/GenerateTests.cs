@@ -48,6 +48,31 @@ namespace Game.Tests
 			Assert.Equal(0, ItemManager.instance.GetItem("ITM_STR_0001").possessionNumber);
 			Assert.Equal(1, save.GetPlacedArtifactCount("ART_0002"));
 			Assert.Equal("ART_0002", Assert.Single(GenerateSystemManager.instance.artifactList).GetParameter().artifactId);
+			// What the floor placed goes as the map is left, so a later new game makes its own party.
+			GenerateSystemManager.instance.DeleteAll();
+			FieldPartyManager.instance.DeleteAll();
+			ui.DeleteMinimapWindow();
+		}
+
+		// An artifact release placed from its floor's table opens once: its run saves it open and
+		// sets its startup flag, and the floor places it no more.
+		[Fact]
+		public void AnArtifactReleaseOpensOnceAndSetsItsStartupFlag()
+		{
+			SaveDataManager save = OutsideTests.BootWithMasterData();
+			PlacementManager placement = PlacementManager.instance;
+			var list = MasterDataManager.instance.GetArtifactReleasePlacementData("ma_0105_11");
+			placement.StartCoroutine(placement.Placement(list, false, false));
+			FieldGimmickArtifactRelease release = null;
+			Assert.True(GameBoot.StepUntil(() => (release = Object.FindObjectOfType<FieldGimmickArtifactRelease>()) != null));
+
+			release.Run();
+			Assert.True(GameBoot.StepUntil(() => save.IsArtifactReleaseOpen("ARL_0001")));
+			Assert.Equal(1, save.GetEventValue("ARTIFACT_1762"));
+			placement.StartCoroutine(placement.Placement(list, false, false));
+			PlayerLoop.Step(10);
+			Assert.Null(Object.FindObjectOfType<FieldGimmickArtifactRelease>());
+			FieldGimmickManager.instance.DeleteAll();
 		}
 	}
 }
