@@ -159,6 +159,18 @@ namespace Game.Tests
 			Assert.True(StepUntil(() => !select.showing));
 		}
 
+		// Reads the system window's message on to its end, as a tap on it does.
+		public static void Acknowledge()
+		{
+			UiSystemWindow window = UiManager.instance.uiSystemWindow;
+			Open(window);
+			Assert.True(StepUntil(() =>
+			{
+				Click(window, "m_btnWindow");
+				return !window.showing;
+			}));
+		}
+
 		// Steps frames until the condition holds (at most the given number); true if it does.
 		public static bool StepUntil(System.Func<bool> condition, int frames = 600)
 		{

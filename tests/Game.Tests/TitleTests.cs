@@ -41,5 +41,24 @@ namespace Game.Tests
 				Assert.Equal(SceneChangeManager.Scene.Title, SceneChangeManager.instance.activeScene);
 			}
 		}
+		// With a quick save newer than any other save, the menu starts on continue, which asks, loads
+		// the save and goes to the map it was made on.
+		[Fact]
+		public void ContinueLoadsTheQuickSaveIntoItsMap()
+		{
+			GameBoot.NewGame("1");
+			SaveDataManager save = SaveDataManager.instance;
+			save.money = 1234;
+			CoroutineManager.instance.StartCoroutine(UiCommon.QuickSaveFlow());
+			GameBoot.Acknowledge();
+
+			UiTitleWindow title = GameBoot.Title();
+			save.money = 0;
+			GameBoot.Click(title, "Continue");
+			GameBoot.Answer(0);
+			GameBoot.Acknowledge();
+			Assert.True(GameBoot.StepUntil(() => SceneChangeManager.currentSceneName == "ma_0105_01_N"));
+			Assert.Equal(1234, save.money);
+		}
 	}
 }
