@@ -44,50 +44,77 @@ namespace Game.Tests
 			}
 		}
 
-		// The player's quick save as MainScene's loop runs it, a frame at a time: barred, it only
-		// says so; No leaves without saving; Yes writes the quick slot, tells so and reads back.
+		// The player's quick save: Start on the field, whose state MainScene's loop runs a frame at a
+		// time. Barred, it only says so; No leaves without saving; Yes writes the quick slot, tells so
+		// and reads back.
 		[Fact]
-		public void AQuickSaveAsksFirstThenWritesTheQuickSlotThatReadsBack()
+		public void AQuickSaveFromTheFieldAsksFirstThenWritesTheQuickSlotThatReadsBack()
 		{
 			GameBoot.Title();
 			SaveDataManager save = SaveDataManager.instance;
 			SaveDataInterface storage = save.saveDataInterface;
 			storage.QuickDelete();
+			FieldPartyManager party = FieldPartyManager.instance;
+			party.StartCoroutine(party.Create("CP_0001"));
+			Assert.True(GameBoot.StepUntil(() => party.controlCharacter != null));
 			GameStateManager states = GameStateManager.instance;
-			int count = states.stateCount;
-			Func<Func<bool>, bool> runUntil = until => GameBoot.StepUntil(() =>
+			MainSceneStateField field = new MainSceneStateField(false, false);
+			states.Add(field);
+			Func<Func<bool>, bool> runUntil = until =>
 			{
-				states.Run();
-				return until();
-			});
+				for (int frame = 0; frame < 600; frame++, PlayerLoop.Step())
+				{
+					states.Run();
+					if (until())
+					{
+						return true;
+					}
+				}
+				return false;
+			};
 			UiSystemWindow message = UiManager.instance.uiSystemWindow;
+			// Start is read as the frame begins, before the state runs; the field then runs only in
+			// frames with Start down (the rest of its frame needs views the tests do not bring).
+			Action<Func<bool>> quickSave = until =>
+			{
+				Input.SetKey(KeyCode.Alpha1, true);
+				PlayerLoop.Step();
+				Assert.True(runUntil(until));
+				Input.SetKey(KeyCode.Alpha1, false);
+			};
 			Action close = () => Assert.True(runUntil(() =>
 			{
 				((UnityEngine.EventSystems.IPointerClickHandler)message.transform.Find("m_btnWindow").GetComponent<UiSelectableController>()).OnPointerClick(null);
-				return states.stateCount == count;
+				return states.GetActiveState() == MainSceneState.STATE_FIELD;
 			}));
 
-			save.SetEventValue(2015, 1);
-			states.Add(new MainSceneStateQuickSave());
-			Assert.True(runUntil(() => message.showing));
-			close();
-			save.SetEventValue(2015, 0);
-			states.Add(new MainSceneStateQuickSave());
-			Assert.True(runUntil(() => UiManager.instance.uiSystemSelectWindow.showing));
-			GameBoot.Answer(1);
-			Assert.True(runUntil(() => states.stateCount == count));
-			Assert.False(storage.QuickSaveExist());
+			try
+			{
+				save.SetEventValue(2015, 1);
+				quickSave(() => message.showing);
+				close();
+				save.SetEventValue(2015, 0);
+				quickSave(() => UiManager.instance.uiSystemSelectWindow.showing);
+				GameBoot.Answer(1);
+				Assert.True(runUntil(() => states.GetActiveState() == MainSceneState.STATE_FIELD));
+				Assert.False(storage.QuickSaveExist());
 
-			save.money = 1234;
-			states.Add(new MainSceneStateQuickSave());
-			Assert.True(PauseManager.instance.IsPause(PauseFlag.Menu));
-			Assert.True(runUntil(() => UiManager.instance.uiSystemSelectWindow.showing));
-			GameBoot.Answer(0);
-			Assert.True(runUntil(() => message.showing));
-			PlayerLoop.Step(30);
-			Assert.Equal(MasterDataManager.instance.GetStaticTextData(UiCommon.TEXT_KEY_QUICK_SAVE_SUCCESS), message.transform.Find("m_uiHyphenationJpnText").GetComponent<Text>().text.Replace("\n", ""));
-			close();
-			Assert.False(PauseManager.instance.IsPause(PauseFlag.Menu));
+				save.money = 1234;
+				quickSave(() => UiManager.instance.uiSystemSelectWindow.showing);
+				Assert.True(PauseManager.instance.IsPause(PauseFlag.Menu));
+				GameBoot.Answer(0);
+				Assert.True(runUntil(() => message.showing));
+				PlayerLoop.Step(30);
+				Assert.Equal(MasterDataManager.instance.GetStaticTextData(UiCommon.TEXT_KEY_QUICK_SAVE_SUCCESS), message.transform.Find("m_uiHyphenationJpnText").GetComponent<Text>().text.Replace("\n", ""));
+				close();
+				Assert.False(PauseManager.instance.IsPause(PauseFlag.Menu));
+			}
+			finally
+			{
+				Input.SetKey(KeyCode.Alpha1, false);
+				states.Delete(field);
+				party.DeleteAll();
+			}
 			save.money = 0;
 			Assert.True(storage.QuickLoad());
 			storage.GetLoadedData(out byte[] loaded);
