@@ -12,8 +12,8 @@ namespace Garveto
         protected string m_placementId;
 
         /// <summary>
-        /// Colliders start out invalid. Only an EventEnd notification clears this, unless a
-        /// subclass overrides IsInvalid.
+        /// Colliders start out invalid, while the map loads. The FadeIn or an EventEnd notification
+        /// clears this, unless a subclass overrides IsInvalid.
         /// </summary>
         protected bool m_isInvalid = true;
 
@@ -217,6 +217,7 @@ namespace Garveto
         {
             switch (notification)
             {
+                case Notification.FadeIn:
                 case Notification.EventEnd:
 
                     m_isInvalid = false;

@@ -58,7 +58,7 @@ namespace Garveto
         }
 
 		/// <summary>
-		/// IsInvalid is not overridden here, so until EventEnd clears m_isInvalid, entering this
+		/// IsInvalid is not overridden here, so until FadeIn or EventEnd clears m_isInvalid, entering this
 		/// collider does nothing.
 		/// </summary>
 		protected override void OnEnter()

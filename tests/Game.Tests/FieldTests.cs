@@ -1,0 +1,126 @@
+using Garveto;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Job 5 on the first map of a new game: what its master data places there, the exit that takes
+	// the party on, and the enemy that starts a battle.
+	public class FieldTests
+	{
+		// A new game's leader, once its first map has faded in and the field runs.
+		static FieldCharacter NewGameLeader()
+		{
+			GameBoot.NewGame("1");
+			Assert.True(GameBoot.StepUntil(() => !UiManager.instance.uiFadeMaskFront.fading && FieldEnemyManager.instance.characterList.Count == 2));
+			PlayerLoop.Step();
+			return FieldPartyManager.instance.controlCharacter;
+		}
+
+		static void AssertNear(Vector3 expected, Vector3 actual, float distance)
+		{
+			Assert.InRange(Vector3.Distance(expected, actual), 0f, distance);
+		}
+
+		[Fact]
+		public void TheFirstMapPlacesItsNpcEnemiesAndGimmicksFromTheMasterData()
+		{
+			NewGameLeader();
+
+			FieldCharacter npc = Assert.Single(FieldNpcManager.instance.characterList);
+			Assert.Equal("NPP_0105_01", npc.GetUniqueId());
+			Assert.Equal(new Vector3(3f, 0f, 4f), npc.transform.position);
+			foreach (FieldCharacter enemy in FieldEnemyManager.instance.characterList)
+			{
+				Assert.Equal("ENP_0105_01", enemy.GetUniqueId());
+				AssertNear(new Vector3(0f, 0f, 20f), enemy.transform.position, 4f);
+			}
+			var box = (FieldGimmickItemBox)Assert.Single(FieldGimmickManager.instance.GetGimmickList<FieldGimmickItemBox>());
+			Assert.Equal("PRS_BOX_0001", box.presentId);
+			Assert.Equal(new Vector3(-4f, 0f, 6f), box.transform.position);
+			Assert.Equal(new Vector3(2f, 0f, -3f), Assert.Single(FieldGimmickManager.instance.GetGimmickList<FieldGimmickSavePoint>()).transform.position);
+		}
+
+		// Running into the exit's box jumps to the map it names (here the same map by day), where the
+		// party stands at the destination's position.
+		[Fact]
+		public void RunningIntoTheExitTakesThePartyToItsDestination()
+		{
+			FieldCharacter leader = NewGameLeader();
+			leader.SetPosition(0f, 0f, -12.5f);
+			Input.SetKey(KeyCode.S, true);
+			bool jumped = GameBoot.StepUntil(() => SceneChangeManager.instance.isChanging, 120);
+			Input.SetKey(KeyCode.S, false);
+			Assert.True(jumped);
+			Assert.Equal(MainSceneState.STATE_MAPJUMP, GameStateManager.instance.GetActiveState());
+
+			Assert.True(GameBoot.StepUntil(() => !SceneChangeManager.instance.isChanging && GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
+			Assert.Equal("ma_0105_01_D", SceneChangeManager.currentSceneName);
+			Assert.Same(leader, FieldPartyManager.instance.controlCharacter);
+			Assert.Equal(new Vector3(0f, 0f, -12f), leader.transform.position);
+		}
+
+		// An enemy that reaches the party starts the battle with its group, and the field hands over
+		// to the battle state.
+		[Fact]
+		public void AnEnemyThatReachesThePartyStartsABattle()
+		{
+			FieldCharacter leader = NewGameLeader();
+			FieldCharacter enemy = FieldEnemyManager.instance.characterList[0];
+			leader.SetPosition(enemy.transform.position + new Vector3(0f, 0f, 1.2f));
+
+			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_BATTLE, 2));
+			Assert.Equal("ENP_0105_01", BattleManager.instance.encountGroupName);
+		}
+
+		// No battle while the only enemy in reach is hidden, while the party is out of its reach or
+		// too far above it, nor before the time that an escape gives it has run out; a running party
+		// is heard from every side.
+		[Fact]
+		public void AnEnemyMeetsThePartyOnlyWhenItCanReachIt()
+		{
+			FieldCharacter leader = NewGameLeader();
+			FieldCharacter enemy = FieldEnemyManager.instance.characterList[0];
+			FieldCharacter hidden = FieldEnemyManager.instance.characterList[1];
+			hidden.SetPosition(enemy.transform.position + new Vector3(10f, 0f, 0f));
+			hidden.gameObject.SetActive(false);
+			Vector3[] apart = { hidden.transform.position - enemy.transform.position + new Vector3(0f, 0f, 1.2f), new Vector3(0f, 0f, 6f), new Vector3(0f, 2.5f, 1.2f) };
+			foreach (Vector3 offset in apart)
+			{
+				leader.SetPosition(enemy.transform.position + offset);
+				PlayerLoop.Step(3);
+				Assert.Equal(MainSceneState.STATE_FIELD, GameStateManager.instance.GetActiveState());
+			}
+
+			enemy.GetParameter<EnemyParameter>().disableEncountTime = 0.5f;
+			leader.SetPosition(enemy.transform.position + new Vector3(0f, 0f, -1.2f));
+			PlayerLoop.Step(20);
+			Assert.Equal(MainSceneState.STATE_FIELD, GameStateManager.instance.GetActiveState());
+			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_BATTLE, 30));
+			Assert.Equal(ExcelDefine.BattleEncount.Sound, BattleManager.instance.encountType);
+		}
+
+		// A placement stands while every enable flag is set and no disable flag is, within its
+		// progress bounds (0 leaves a bound open) and at its time of day.
+		[Fact]
+		public void APlacementStandsOnlyWhileItsFlagsProgressAndTimeOfDayAllowIt()
+		{
+			GameBoot.Title();
+			SaveDataManager.instance.Initialize();
+			SaveDataManager.instance.SetEventValue("EVT_0100", 1);
+			PlacementManager placement = PlacementManager.instance;
+			Assert.True(placement.IsEnable(ExcelDefine.TimeZone.None, 0, 0, "EVT_0100", "EVT_0101"));
+			Assert.False(placement.IsEnable(ExcelDefine.TimeZone.None, 0, 0, "EVT_0100,EVT_0101", string.Empty));
+			Assert.False(placement.IsEnable(ExcelDefine.TimeZone.None, 0, 0, string.Empty, "EVT_0101 EVT_0100"));
+
+			var progress = new[] { (3, 5, 2, false), (3, 5, 5, true), (3, 5, 6, false), (3, 0, 9, true), (0, 5, 6, false), (0, 0, 1, true) };
+			foreach ((int min, int max, int now, bool stands) in progress)
+			{
+				Assert.Equal(stands, PlacementManager.IsEnable(ExcelDefine.TimeZone.None, min, max, now, FTimeZone.Night));
+			}
+			Assert.False(PlacementManager.IsEnable(ExcelDefine.TimeZone.Day, 0, 0, 1, FTimeZone.Night));
+			Assert.False(PlacementManager.IsEnable(ExcelDefine.TimeZone.Night, 0, 0, 1, FTimeZone.Noon));
+			Assert.True(PlacementManager.IsEnable(ExcelDefine.TimeZone.Night, 0, 0, 1, FTimeZone.Night));
+		}
+	}
+}
