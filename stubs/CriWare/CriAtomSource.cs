@@ -95,9 +95,13 @@ public class CriAtomSource : MonoBehaviour
 	public float volume = 1f;
 
 	private bool m_isPaused;
+	private double m_time;
 
 	// Milliseconds played since the last Play, counted from startTime.
-	public long time { get; private set; }
+	public long time
+	{
+		get { return (long)m_time; }
+	}
 
 	public Status status
 	{
@@ -125,7 +129,7 @@ public class CriAtomSource : MonoBehaviour
 		player.playbacks.RemoveAll(playback => playback.status == CriAtomExPlayback.Status.Removed);
 		CriAtomExPlayback newPlayback = new CriAtomExPlayback(cueSheet, name, cueId, loop);
 		player.playbacks.Add(newPlayback);
-		time = startTime;
+		m_time = startTime;
 		m_isPaused = false;
 		return newPlayback;
 	}
@@ -151,7 +155,7 @@ public class CriAtomSource : MonoBehaviour
 		{
 			return;
 		}
-		time += (long)(Time.deltaTime * 1000f);
+		m_time += Time.deltaTime * 1000.0;
 		foreach (CriAtomExPlayback playback in player.playbacks)
 		{
 			if (!playback.loop)
