@@ -683,7 +683,7 @@ namespace Garveto
 			{
 				// When no timed move is running, the camera chases the goal at m_cameraMoveSpeed.
 				// A speed of 0 snaps it.
-				m_transMoveCtrlCamera.MoveToPos(m_cameraMoveSpeed, CalcCameraPosition());
+				m_transMoveCtrlCamera.MoveToPos(m_cameraMoveSpeed, CalcCameraPosition(), null, null, false);
 			}
 			// A running spin owns the rotation. Otherwise the angle is applied directly.
 			if (!spinning)

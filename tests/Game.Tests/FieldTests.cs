@@ -17,6 +17,13 @@ namespace Game.Tests
 			return FieldPartyManager.instance.controlCharacter;
 		}
 
+		// Back to the title, which ends the battle with the map, so that no battle plays on into
+		// the tests after.
+		static void LeaveBattle()
+		{
+			Assert.NotNull(GameBoot.Title());
+		}
+
 		static void AssertNear(Vector3 expected, Vector3 actual, float distance)
 		{
 			Assert.InRange(Vector3.Distance(expected, actual), 0f, distance);
@@ -48,6 +55,9 @@ namespace Game.Tests
 		{
 			FieldCharacter leader = NewGameLeader();
 			leader.SetPosition(0f, 0f, -12.5f);
+			// The camera is put behind the leader at once; it keeps facing north as it follows the
+			// run south, so the key keeps meaning south.
+			MainCameraManager.instance.SetTarget(leader.transform, true);
 			Input.SetKey(KeyCode.S, true);
 			bool jumped = GameBoot.StepUntil(() => SceneChangeManager.instance.isChanging, 120);
 			Input.SetKey(KeyCode.S, false);
@@ -71,6 +81,7 @@ namespace Game.Tests
 
 			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_BATTLE, 2));
 			Assert.Equal("ENP_0105_01", BattleManager.instance.encountGroupName);
+			LeaveBattle();
 		}
 
 		// No battle while the only enemy in reach is hidden, while the party is out of its reach or
@@ -98,6 +109,7 @@ namespace Game.Tests
 			Assert.Equal(MainSceneState.STATE_FIELD, GameStateManager.instance.GetActiveState());
 			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_BATTLE, 30));
 			Assert.Equal(ExcelDefine.BattleEncount.Sound, BattleManager.instance.encountType);
+			LeaveBattle();
 		}
 
 		// A placement stands while every enable flag is set and no disable flag is, within its
