@@ -108,18 +108,20 @@ namespace Game.Tests
 				Assert.Equal(MasterDataManager.instance.GetStaticTextData(UiCommon.TEXT_KEY_QUICK_SAVE_SUCCESS), message.transform.Find("m_uiHyphenationJpnText").GetComponent<Text>().text.Replace("\n", ""));
 				close();
 				Assert.False(PauseManager.instance.IsPause(PauseFlag.Menu));
+				save.money = 0;
+				Assert.True(storage.QuickLoad());
+				storage.GetLoadedData(out byte[] loaded);
+				Assert.True(save.Load(ref loaded));
+				Assert.Equal(1234, save.money);
 			}
 			finally
 			{
+				// No quick save is left for the title to offer the other tests.
+				storage.QuickDelete();
 				Input.SetKey(KeyCode.Alpha1, false);
 				states.Delete(field);
 				party.DeleteAll();
 			}
-			save.money = 0;
-			Assert.True(storage.QuickLoad());
-			storage.GetLoadedData(out byte[] loaded);
-			Assert.True(save.Load(ref loaded));
-			Assert.Equal(1234, save.money);
 		}
 	}
 }
