@@ -10,12 +10,82 @@ namespace Game.Tests
 	// then the rules they rest on.
 	public class ExtrasTests
 	{
-		// A game in progress: the master data loaded and the save data set up, as the title does.
-		static void StartGame()
+		// Each test starts from the title: the master data loaded, the save data set up as the title does.
+		static void FromTheTitle()
 		{
-			Assert.NotNull(GameBoot.root);
-			Assert.True(GameBoot.StepUntil(() => MasterDataManager.isInitialized));
-			SaveDataManager.instance.Initialize();
+			Assert.NotNull(GameBoot.Title());
+		}
+
+		// Runs the main scene's state machine a frame at a time, as MainScene's loop does, until the
+		// condition holds.
+		static bool RunStates(System.Func<bool> condition, int frames = 600)
+		{
+			return GameBoot.StepUntil(() =>
+			{
+				GameStateManager.instance.Run();
+				return condition();
+			}, frames);
+		}
+
+		// Presses and releases the confirm key, a frame each, until the condition holds.
+		static bool PressCircleUntil(System.Func<bool> condition)
+		{
+			for (int i = 0; i < 20 && !condition(); i++)
+			{
+				Input.SetKey(KeyCode.Space, true);
+				RunStates(() => false, 1);
+				Input.SetKey(KeyCode.Space, false);
+				RunStates(() => false, 1);
+			}
+			return condition();
+		}
+
+		// Tilts the left stick for a frame, then lets it go for one.
+		static void Tilt(string axis, float value)
+		{
+			Input.SetAxis(axis, value);
+			RunStates(() => false, 1);
+			Input.SetAxis(axis, 0f);
+			RunStates(() => false, 1);
+		}
+
+		// Job 14: the colosseum menu lists the fights of the master data; the one chosen and
+		// confirmed starts the colosseum when the menu state ends.
+		[Fact]
+		public void TheColosseumMenuStartsTheChosenFight()
+		{
+			FromTheTitle();
+			ColosseumDataManager.End();
+			GameStateManager.instance.Add(new MainSceneStateColosseumMenu(string.Empty, "Master"));
+			Assert.True(RunStates(() => UiManager.instance.uiTalkWindow.showing));
+			Assert.True(PressCircleUntil(() => !UiManager.instance.uiTalkWindow.showing));
+			Assert.True(RunStates(() => UiManager.instance.uiColosseumWindow != null && UiManager.instance.uiColosseumWindow.showing));
+			Assert.True(PressCircleUntil(() => UiCommon.IsYesNoSelectWindowShowing()));
+			Assert.True(PressCircleUntil(() => GameStateManager.instance.GetActiveState() != 22));
+			Assert.Equal("COL_0001", ColosseumDataManager.GetData().m_id);
+			Assert.True(UiManager.instance.uiColosseumWindow == null);
+			ColosseumDataManager.End();
+		}
+
+		// Job 14: the dungeon menu shows the last dungeon once the other three are cleared; the
+		// dungeon chosen and confirmed is handed on to the event that opened the menu.
+		[Fact]
+		public void TheDungeonMenuHandsOnTheChosenDungeon()
+		{
+			FromTheTitle();
+			for (int dungeon = 1; dungeon <= 3; dungeon++)
+			{
+				ExDungeonDataManager.SetClear(dungeon);
+			}
+			GameStateManager.instance.Add(new MainSceneStateDungeonMenu(string.Empty, "Guide"));
+			Assert.True(RunStates(() => UiManager.instance.uiDungeonMenuWindow != null && UiManager.instance.uiDungeonMenuWindow.showing));
+			Tilt(InputName.LeftVertical, 1f);
+			Assert.True(PressCircleUntil(() => UiCommon.IsYesNoSelectWindowShowing()));
+			Assert.True(RunStates(() => !UiManager.instance.uiSystemSelectWindow.playingWindowAnim));
+			Tilt(InputName.LeftHorizontal, 1f);
+			Assert.True(PressCircleUntil(() => GameStateManager.instance.GetActiveState() != 21));
+			Assert.Equal(3, EventManager.instance.exDungeonSelectIndex);
+			Assert.True(UiManager.instance.uiDungeonMenuWindow == null);
 		}
 
 		// Job 18: the boot's RenderManager.Initialize builds the render cameras and lights under the
@@ -61,7 +131,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheEventsStaffRollScrollsAtItsSpeedAndItsStopFadesItOut()
 		{
-			StartGame();
+			FromTheTitle();
 			EventController controller = EventManager.instance.gameObject.AddComponent<EventController>();
 			controller.CreateStuffedRoll(2f, 0f, 1f);
 			Endroll endroll = null;
@@ -77,7 +147,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheColosseumFightsACopyOfItsPlacementAndDropsNoValuables()
 		{
-			StartGame();
+			FromTheTitle();
 			ColosseumDataManager.End();
 			Assert.Null(ColosseumDataManager.GetEnemyPlacementData());
 			ColosseumDataManager.Start(MasterDataManager.instance.GetColosseumDataDic()["COL_0001"]);
@@ -97,7 +167,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheExtraDungeonDrawsItsFloorsAndOpensTheLastDungeonAfterTheFirstThree()
 		{
-			StartGame();
+			FromTheTitle();
 			ExDungeonDataManager.Start(1);
 			Assert.Equal(1, ExDungeonDataManager.GetFloor());
 			ExDungeonDataManager.SetFloor(7);
@@ -120,7 +190,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheExtraDungeonsEnemiesTakeTheFloorsLevelsAndTheBossFloorTheBossSet()
 		{
-			StartGame();
+			FromTheTitle();
 			var placements = new[] { ("ENP_EX_0001", "AREA_1"), ("ENP_EX_0002", "AREA_1"), ("ENP_EX_0006", "AREA_2") }
 				.Select(p => new MstEnemyPlacementData.Param { m_id = p.Item1, m_moveRangeFloorId = p.Item2, m_enableFlag = string.Empty, m_disableFlag = string.Empty }).ToList();
 			List<ExDungeonDataManager.EnemyPlacement> first = ExDungeonDataManager.GetEnemyPlacementData(placements, 1, 1);
