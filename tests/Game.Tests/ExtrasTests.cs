@@ -27,28 +27,6 @@ namespace Game.Tests
 			}, frames);
 		}
 
-		// Presses and releases the confirm key, a frame each, until the condition holds.
-		static bool PressCircleUntil(System.Func<bool> condition)
-		{
-			for (int i = 0; i < 20 && !condition(); i++)
-			{
-				Input.SetKey(KeyCode.Space, true);
-				RunStates(() => false, 1);
-				Input.SetKey(KeyCode.Space, false);
-				RunStates(() => false, 1);
-			}
-			return condition();
-		}
-
-		// Tilts the left stick for a frame, then lets it go for one.
-		static void Tilt(string axis, float value)
-		{
-			Input.SetAxis(axis, value);
-			RunStates(() => false, 1);
-			Input.SetAxis(axis, 0f);
-			RunStates(() => false, 1);
-		}
-
 		// Job 14: the colosseum menu lists the fights of the master data; the one chosen and
 		// confirmed starts the colosseum when the menu state ends.
 		[Fact]
@@ -57,11 +35,14 @@ namespace Game.Tests
 			FromTheTitle();
 			ColosseumDataManager.End();
 			GameStateManager.instance.Add(new MainSceneStateColosseumMenu(string.Empty, "Master"));
-			Assert.True(RunStates(() => UiManager.instance.uiTalkWindow.showing));
-			Assert.True(PressCircleUntil(() => !UiManager.instance.uiTalkWindow.showing));
+			UiTalkWindow talk = UiManager.instance.uiTalkWindow;
+			Assert.True(RunStates(() => talk.isEndMessage && !talk.playingWindowAnim));
+			talk.Close();
 			Assert.True(RunStates(() => UiManager.instance.uiColosseumWindow != null && UiManager.instance.uiColosseumWindow.showing));
-			Assert.True(PressCircleUntil(() => UiCommon.IsYesNoSelectWindowShowing()));
-			Assert.True(PressCircleUntil(() => GameStateManager.instance.GetActiveState() != 22));
+			GameBoot.Click(UiManager.instance.uiColosseumWindow, "ScrollView/Content/0/Button");
+			GameBoot.Answer(0);
+			Assert.True(RunStates(() => GameStateManager.instance.GetActiveState() != MainSceneState.STATE_COLOSSEUM_MENU));
+			PlayerLoop.Step();
 			Assert.Equal("COL_0001", ColosseumDataManager.GetData().m_id);
 			Assert.True(UiManager.instance.uiColosseumWindow == null);
 			ColosseumDataManager.End();
@@ -79,13 +60,14 @@ namespace Game.Tests
 			}
 			GameStateManager.instance.Add(new MainSceneStateDungeonMenu(string.Empty, "Guide"));
 			Assert.True(RunStates(() => UiManager.instance.uiDungeonMenuWindow != null && UiManager.instance.uiDungeonMenuWindow.showing));
-			Tilt(InputName.LeftVertical, 1f);
-			Assert.True(PressCircleUntil(() => UiCommon.IsYesNoSelectWindowShowing()));
-			Assert.True(RunStates(() => !UiManager.instance.uiSystemSelectWindow.playingWindowAnim));
-			Tilt(InputName.LeftHorizontal, 1f);
-			Assert.True(PressCircleUntil(() => GameStateManager.instance.GetActiveState() != 21));
+			UiDungeonMenuWindow menu = UiManager.instance.uiDungeonMenuWindow;
+			Assert.True(menu.transform.Find("Menu3").gameObject.activeSelf);
+			GameBoot.Click(menu, "Menu3/Button");
+			GameBoot.Answer(0);
+			Assert.True(RunStates(() => GameStateManager.instance.GetActiveState() != MainSceneState.STATE_DUNGEON_MENU));
+			PlayerLoop.Step();
 			Assert.Equal(3, EventManager.instance.exDungeonSelectIndex);
-			Assert.True(UiManager.instance.uiDungeonMenuWindow == null);
+			Assert.True(menu == null);
 		}
 
 		// Job 18: the boot's RenderManager.Initialize builds the render cameras and lights under the
