@@ -69,11 +69,12 @@ namespace Game.Tests
 
 		// A BGM left for another (the field's for a battle's) keeps where it stopped, in whole
 		// seconds, and starts there again only when asked, as the field asks on its return from a
-		// battle; the BGM already playing is not started again.
+		// battle; the BGM already playing is not started again. On the title, where no state plays
+		// one meanwhile.
 		[Fact]
 		public void ABgmLeftForAnotherResumesWhereItStoppedOnlyWhenAsked()
 		{
-			Assert.NotNull(GameBoot.root);
+			GameBoot.Title();
 			Sound.PlayBgm(bgm.BGM_002, 1f, true, false, false);
 			PlayerLoop.Step(150);
 			CriAtomSource field = Playing(cue => cue.cueName == bgm.BGM_002);
