@@ -82,11 +82,11 @@ namespace Game.Tests
 				Assert.True(runUntil(until));
 				Input.SetKey(KeyCode.Alpha1, false);
 			};
-			Action close = () => Assert.True(runUntil(() =>
+			Action close = () =>
 			{
-				((UnityEngine.EventSystems.IPointerClickHandler)message.transform.Find("m_btnWindow").GetComponent<UiSelectableController>()).OnPointerClick(null);
-				return states.GetActiveState() == MainSceneState.STATE_FIELD;
-			}));
+				GameBoot.Acknowledge();
+				Assert.True(runUntil(() => states.GetActiveState() == MainSceneState.STATE_FIELD));
+			};
 
 			try
 			{
@@ -104,7 +104,6 @@ namespace Game.Tests
 				Assert.True(PauseManager.instance.IsPause(PauseFlag.Menu));
 				GameBoot.Answer(0);
 				Assert.True(runUntil(() => message.showing));
-				PlayerLoop.Step(30);
 				Assert.Equal(MasterDataManager.instance.GetStaticTextData(UiCommon.TEXT_KEY_QUICK_SAVE_SUCCESS), message.transform.Find("m_uiHyphenationJpnText").GetComponent<Text>().text.Replace("\n", ""));
 				close();
 				Assert.False(PauseManager.instance.IsPause(PauseFlag.Menu));
