@@ -39,6 +39,9 @@ namespace Game.Tests
 			Assert.True(RunStates(() => talk.isEndMessage && !talk.playingWindowAnim));
 			talk.Close();
 			Assert.True(RunStates(() => UiManager.instance.uiColosseumWindow != null && UiManager.instance.uiColosseumWindow.showing));
+			UnityEngine.UI.Text name = UiManager.instance.uiColosseumWindow.transform.Find("ScrollView/Content/0/Name").GetComponent<UnityEngine.UI.Text>();
+			Assert.Equal(MasterDataManager.instance.GetUniqueTextName("COL_0001"), name.text);
+			Assert.NotEmpty(name.text);
 			GameBoot.Click(UiManager.instance.uiColosseumWindow, "ScrollView/Content/0/Button");
 			GameBoot.Answer(0);
 			Assert.True(RunStates(() => GameStateManager.instance.GetActiveState() != MainSceneState.STATE_COLOSSEUM_MENU));
