@@ -165,7 +165,8 @@ namespace Game.Tests
 		[Fact]
 		public void BgmFadesInOnTheAudioDeviceAndItsCueSheetIsReleasedAfterItStops()
 		{
-			Assert.NotNull(GameBoot.root);
+			// On a fresh title, where no state changes the BGM while it steps.
+			Assert.NotNull(GameBoot.Title());
 			SoundManager sound = SingletonMonoBehaviour<SoundManager>.instance;
 			sound.PlayBgm(bgm.BGM_001);
 			CriAtomSource source = Array.Find(sound.GetComponents<CriAtomSource>(), s => s.cueName == bgm.BGM_001);
