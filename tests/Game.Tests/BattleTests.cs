@@ -12,7 +12,7 @@ namespace Game.Tests
 	public sealed class BattleWorld : IDisposable
 	{
 		readonly GameObject m_uiRoot;
-		readonly List<PropertyInfo> m_made = new List<PropertyInfo>();
+		readonly Dictionary<PropertyInfo, object> m_made = new Dictionary<PropertyInfo, object>();
 
 		public BattleWorld()
 		{
@@ -40,16 +40,21 @@ namespace Game.Tests
 			m_uiRoot.AddComponent<RectTransform>();
 			m_uiRoot.AddComponent<Camera>();
 			m_uiRoot.AddComponent<UiRootController>().Initialize(UiRootType.Back);
+			// The windows wake once UiManager holds them all, as their rows look them up there.
+			m_uiRoot.SetActive(false);
 			string[] windows = { "uiBattleWindow", "uiBattleResultWindow", "uiButtonHelpWindow", "uiVirtualPad", "uiAnalogStick", "uiEnergyWindow", "uiResident" };
 			foreach (string name in windows)
 			{
 				PropertyInfo property = typeof(UiManager).GetProperty(name);
-				if (property.GetValue(UiManager.instance) == null)
+				// The test scenes' battle windows hold only what closing them needs; the battles take their own.
+				object held = property.GetValue(UiManager.instance);
+				if (held == null || name.StartsWith("uiBattle"))
 				{
 					property.SetValue(UiManager.instance, BattleTests.BuildUi(property.PropertyType, m_uiRoot));
-					m_made.Add(property);
+					m_made.Add(property, held);
 				}
 			}
+			m_uiRoot.SetActive(true);
 			UiManager.instance.uiBattleWindow.Initialize();
 		}
 
@@ -60,9 +65,9 @@ namespace Game.Tests
 			GameStateManager.instance.DeleteAll();
 			FieldPartyManager.instance.DeleteAll();
 			FieldEnemyManager.instance.DeleteAll();
-			foreach (PropertyInfo property in m_made)
+			foreach (KeyValuePair<PropertyInfo, object> made in m_made)
 			{
-				property.SetValue(UiManager.instance, null);
+				made.Key.SetValue(UiManager.instance, made.Value);
 			}
 			UnityEngine.Object.Destroy(m_uiRoot);
 			PlayerLoop.Step();
@@ -93,13 +98,30 @@ namespace Game.Tests
 			{ "m_orgGoPopupLvUp", typeof(UiBattlePopupLvUpController) },
 		};
 
+		// The rows of the windows that show a scroll list; the other windows hold none.
+		static readonly Dictionary<Type, Type> s_rows = new Dictionary<Type, Type>
+		{
+			{ typeof(UiBattleResultWindow), typeof(UiBattleResultScrollItem) },
+			{ typeof(UiBattleMemberChangeWindow), typeof(UiBattleMemberChangeItem) },
+			{ typeof(UiBattleScrollSelectWindow), typeof(UiBattleScrollSelectItem) },
+			{ typeof(UiBattleOriginalCommand01Window), typeof(UiBattleScrollSelectItem) },
+			{ typeof(UiBattleOriginalCommand02Window), typeof(UiBattleScrollSelectItem) },
+			{ typeof(UiBattleOriginalCommand03Window), typeof(UiBattleScrollSelectItem) },
+			{ typeof(UiBattleOriginalCommand04Window), typeof(UiBattleScrollSelectItem) },
+			{ typeof(UiBattleOriginalCommand05Window), typeof(UiBattleScrollSelectItem) },
+			{ typeof(UiBattleOriginalCommand06Window), typeof(UiBattleScrollSelectItem) },
+			{ typeof(UiBattleOriginalCommand07Window), typeof(UiBattleScrollSelectItem) },
+			{ typeof(UiBattleOriginalCommand08Window), typeof(UiBattleScrollSelectItem) },
+		};
+
 		static void Fill(Component owner, int depth)
 		{
 			for (Type type = owner.GetType(); type != typeof(MonoBehaviour) && type != null; type = type.BaseType)
 			{
 				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if ((field.IsPublic || field.GetCustomAttribute<SerializeField>() != null) && field.GetValue(owner) == null)
+					if ((field.IsPublic || field.GetCustomAttribute<SerializeField>() != null) && field.GetValue(owner) == null
+						&& (field.FieldType != typeof(UiInfiniteScrollView) || s_rows.ContainsKey(owner.GetType())))
 					{
 						Type template;
 						field.SetValue(owner, s_templates.TryGetValue(field.Name, out template) ? MakePart(template, owner, depth).gameObject : Make(field.FieldType, owner, depth));
@@ -124,8 +146,8 @@ namespace Game.Tests
 						return t.GetComponent(type);
 					}
 				}
-				// Four levels of parts are as deep as the battle windows reach.
-				return depth < 4 ? MakePart(type, owner, depth) : null;
+				// Four levels of parts are as deep as the battle windows reach, and a slot reel's symbols one more.
+				return depth < 4 || owner is UiBattleSlotReelController ? MakePart(type, owner, depth) : null;
 			}
 			if (typeof(UnityEngine.Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
 			{
@@ -172,6 +194,10 @@ namespace Game.Tests
 				go.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController();
 			}
 			Component part = type == typeof(RectTransform) ? go.transform : go.AddComponent(type);
+			if (part is UiInfiniteScrollView)
+			{
+				typeof(UiInfiniteScrollView).GetField("m_rectTransItemBase", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(part, MakePart(s_rows[owner.GetType()], part, depth).transform);
+			}
 			Fill(part, depth + 1);
 			return part;
 		}

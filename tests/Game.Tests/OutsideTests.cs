@@ -113,7 +113,9 @@ namespace Game.Tests
 				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					object value = field.GetValue(target);
-					if ((field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && (value == null || (value is UnityEngine.Object o && o == null)))
+					// Of the scroll lists, only the item list's is held, the one whose rows the test gives.
+					if ((field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && (value == null || (value is UnityEngine.Object o && o == null))
+						&& (field.FieldType != typeof(UiInfiniteScrollView) || target is UiShopWindowItemList))
 					{
 						field.SetValue(target, MakeUi(field.FieldType, windows, parts, false));
 					}
