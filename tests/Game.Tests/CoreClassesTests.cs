@@ -15,7 +15,8 @@ namespace Game.Tests
 
 		static CoreClassesTests()
 		{
-			Assert.NotNull(GameBoot.root);
+			// The keys these tests press are read by no menu: the title's window takes none of them.
+			GameBoot.Title().DisableUpdateEvent();
 			s_input = SingletonMonoBehaviour<InputDeviceManager>.instance;
 			s_save = SingletonMonoBehaviour<SaveDataManager>.instance;
 			s_game = SingletonMonoBehaviour<GameManager>.instance;

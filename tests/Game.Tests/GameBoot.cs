@@ -101,6 +101,8 @@ namespace Game.Tests
 				UiManager.instance.uiSystemSelectWindow.Close();
 				if (!fresh && !scenes.isChanging)
 				{
+					// The scene's loop ends only by a change it starts itself, so it is stopped here.
+					scenes.StopAllCoroutines();
 					scenes.ChangeScene("Title", SceneChangeManager.Scene.Title);
 					fresh = true;
 				}
