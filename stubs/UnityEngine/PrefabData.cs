@@ -9,7 +9,8 @@
 // AssetData reads a ScriptableObject. A field (or array or list element) that holds an object or a
 // component names it by its path from the file's top, as GameObject.Find does ("Root/Child"); a
 // component field takes the first component of its type on that object. A path outside the tree
-// is an asset loaded through Resources. Objects wake only once the whole tree is built.
+// is an asset loaded through Resources. Objects wake only once the whole tree is built. An object's
+// "position" is its local position, [x, y, z].
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -57,6 +58,10 @@ namespace UnityEngine
 			gameObject.m_activeSelf = !json.TryGetProperty("active", out JsonElement active) || active.GetBoolean();
 			gameObject.tag = json.TryGetProperty("tag", out JsonElement tag) ? tag.GetString() : gameObject.tag;
 			gameObject.layer = json.TryGetProperty("layer", out JsonElement layer) ? layer.GetInt32() : 0;
+			if (json.TryGetProperty("position", out JsonElement position))
+			{
+				gameObject.transform.localPosition = new Vector3(position[0].GetSingle(), position[1].GetSingle(), position[2].GetSingle());
+			}
 			foreach (JsonElement component in json.TryGetProperty("components", out JsonElement list) ? list.EnumerateArray() : Enumerable.Empty<JsonElement>())
 			{
 				string typeName = component.GetProperty("type").GetString();

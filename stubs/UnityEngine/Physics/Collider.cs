@@ -13,7 +13,21 @@ namespace UnityEngine
 			s_colliders.Add(this);
 		}
 
-		public bool enabled { get; set; } = true;
+		bool m_enabled = true;
+
+		// A collider turned off loses its contacts with no exit message; turned on, it enters anew.
+		public bool enabled
+		{
+			get { return m_enabled; }
+			set
+			{
+				m_enabled = value;
+				if (!value)
+				{
+					Physics.Forget(this);
+				}
+			}
+		}
 		public bool isTrigger { get; set; }
 
 		// The shape's box in the object's own space.

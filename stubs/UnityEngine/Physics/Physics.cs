@@ -39,6 +39,11 @@ namespace UnityEngine
 			s_touching = touching;
 		}
 
+		internal static void Forget(Collider collider)
+		{
+			s_touching.RemoveWhere(pair => pair.Item1 == collider || pair.Item2 == collider);
+		}
+
 		static bool Overlap(Bounds a, Bounds b)
 		{
 			for (int axis = 0; axis < 3; axis++)

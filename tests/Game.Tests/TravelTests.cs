@@ -1,0 +1,92 @@
+using Garveto;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Job 15: ship, airship and world map travel, on the world map as a map jump brings the party
+	// there; the map's piers come as test data.
+	public class TravelTests
+	{
+		// A new game's party jumped to the world map at the given place, with the ship beside the
+		// south pier when it is on.
+		static SaveDataManager WorldMap(Vector3 position, bool isShip = true)
+		{
+			SaveDataManager save = ShopTests.NewGame();
+			save.SetEventValue(2001, isShip ? 1 : 0);
+			save.SetEventValue(2002, 1);
+			save.shipPosition = new Vector3(0f, 0f, 4f);
+			save.airshipPosition = new Vector3(-20f, 0f, 0f);
+			save.playerPosition = position;
+			GameManager.instance.ChangeScene("mw_0001_01", SceneChangeManager.Scene.Main);
+			Assert.True(GameBoot.StepUntil(() => SceneChangeManager.currentSceneName == "mw_0001_01" && !SceneChangeManager.instance.isChanging
+				&& !UiManager.instance.uiFadeMaskFront.fading && GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD, 2000));
+			PlayerLoop.Step(2);
+			System.Console.WriteLine($"DBG ts={GameManager.instance.timeScale} dt={Time.deltaTime} tfr={Application.targetFrameRate} uts={Time.timeScale}");
+			return save;
+		}
+
+		static void Press(KeyCode key, int frames = 1)
+		{
+			Input.SetKey(key, true);
+			PlayerLoop.Step(frames);
+			Input.SetKey(key, false);
+			PlayerLoop.Step();
+		}
+
+		static FieldGimmickPier Pier(string name)
+		{
+			return GameObject.Find(name).GetComponent<FieldGimmickPier>();
+		}
+
+		// The party boards at the south pier, the ship sails north by the stick and berths at the
+		// north pier, where the party goes ashore; the ship's place is saved.
+		[Fact]
+		public void TheShipSailsFromOnePierToAnother()
+		{
+			SaveDataManager save = WorldMap(Vector3.zero);
+			FieldGimmickShip ship = FieldGimmickManager.instance.ship;
+			FieldCharacter control = FieldPartyManager.instance.controlCharacter;
+			Assert.True(Pier("PierSouth").isEnter);
+
+			Press(KeyCode.Space);
+			Assert.True(GameBoot.StepUntil(() => FieldGimmickManager.instance.isShipRide && !MainCameraManager.instance.moving, 1000));
+			PlayerLoop.Step(2);
+			Input.SetKey(KeyCode.W, true);
+			Assert.True(GameBoot.StepUntil(() => Pier("PierNorth").isEnter, 300));
+			Input.SetKey(KeyCode.W, false);
+			Assert.InRange(ship.transform.position.z, 25f, 30f);
+			Press(KeyCode.Space);
+			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD, 300));
+
+			Assert.False(FieldGimmickManager.instance.isShipRide);
+			Assert.InRange(Vector3.Distance(control.transform.position, Pier("PierNorth").characterObject.transform.position), 0f, 2f);
+			Assert.Equal(ship.transform.position, save.shipPosition);
+		}
+	
+		// The party boards the airship, which takes off, flies north by the stick and lands, the
+		// party going down to the ground where it landed; the airship's place is saved.
+		[Fact]
+		public void TheAirshipTakesOffFliesAndLands()
+		{
+			SaveDataManager save = WorldMap(new Vector3(-20f, 0f, -2f));
+			FieldGimmickAirship airship = FieldGimmickManager.instance.airShip;
+			FieldCharacter control = FieldPartyManager.instance.controlCharacter;
+			Assert.True(airship.isEnter);
+
+			Press(KeyCode.Space);
+			Assert.True(GameBoot.StepUntil(() => FieldGimmickManager.instance.isAirshipRide, 1000));
+			Assert.Equal(14f, airship.transform.position.y, 0.01f);
+			Press(KeyCode.W, 60);
+			Assert.InRange(airship.transform.position.z, 20f, 30f);
+			Press(KeyCode.Space);
+			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD, 1000));
+
+			Assert.False(FieldGimmickManager.instance.isAirshipRide);
+			Assert.InRange(airship.transform.position.y, -1f, 6f);
+			Assert.Equal(airship.transform.position.y, control.transform.position.y, 0.01f);
+			Assert.InRange(Vector3.Distance(control.transform.position, airship.transform.position), 0f, 6f);
+			Assert.Equal(airship.transform.position, save.airshipPosition);
+		}
+	}
+}
