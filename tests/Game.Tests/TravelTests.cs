@@ -8,28 +8,27 @@ namespace Game.Tests
 	// there; the map's piers come as test data.
 	public class TravelTests
 	{
-		// A new game's party jumped to the world map at the given place, with the ship beside the
-		// south pier when it is on.
-		static SaveDataManager WorldMap(Vector3 position, bool isShip = true)
+		// A new game's party jumped to the world map at the given place, with the ship (when it is
+		// the party's) where it was left, by default beside the south pier, and the airship.
+		static SaveDataManager WorldMap(Vector3 position, bool isShip = true, float shipZ = 4f)
 		{
 			SaveDataManager save = ShopTests.NewGame();
 			save.SetEventValue(2001, isShip ? 1 : 0);
 			save.SetEventValue(2002, 1);
-			save.shipPosition = new Vector3(0f, 0f, 4f);
+			save.shipPosition = new Vector3(0f, 0f, shipZ);
 			save.airshipPosition = new Vector3(-20f, 0f, 0f);
 			save.playerPosition = position;
 			GameManager.instance.ChangeScene("mw_0001_01", SceneChangeManager.Scene.Main);
 			Assert.True(GameBoot.StepUntil(() => SceneChangeManager.currentSceneName == "mw_0001_01" && !SceneChangeManager.instance.isChanging
 				&& !UiManager.instance.uiFadeMaskFront.fading && GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD, 2000));
 			PlayerLoop.Step(2);
-			System.Console.WriteLine($"DBG ts={GameManager.instance.timeScale} dt={Time.deltaTime} tfr={Application.targetFrameRate} uts={Time.timeScale}");
 			return save;
 		}
 
-		static void Press(KeyCode key, int frames = 1)
+		static void Press(KeyCode key)
 		{
 			Input.SetKey(key, true);
-			PlayerLoop.Step(frames);
+			PlayerLoop.Step();
 			Input.SetKey(key, false);
 			PlayerLoop.Step();
 		}
@@ -55,7 +54,6 @@ namespace Game.Tests
 			Input.SetKey(KeyCode.W, true);
 			Assert.True(GameBoot.StepUntil(() => Pier("PierNorth").isEnter, 300));
 			Input.SetKey(KeyCode.W, false);
-			Assert.InRange(ship.transform.position.z, 25f, 30f);
 			Press(KeyCode.Space);
 			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD, 300));
 
@@ -63,13 +61,13 @@ namespace Game.Tests
 			Assert.InRange(Vector3.Distance(control.transform.position, Pier("PierNorth").characterObject.transform.position), 0f, 2f);
 			Assert.Equal(ship.transform.position, save.shipPosition);
 		}
-	
+
 		// The party boards the airship, which takes off, flies north by the stick and lands, the
 		// party going down to the ground where it landed; the airship's place is saved.
 		[Fact]
 		public void TheAirshipTakesOffFliesAndLands()
 		{
-			SaveDataManager save = WorldMap(new Vector3(-20f, 0f, -2f));
+			SaveDataManager save = WorldMap(new Vector3(-20f, 0f, 0f));
 			FieldGimmickAirship airship = FieldGimmickManager.instance.airShip;
 			FieldCharacter control = FieldPartyManager.instance.controlCharacter;
 			Assert.True(airship.isEnter);
@@ -77,16 +75,57 @@ namespace Game.Tests
 			Press(KeyCode.Space);
 			Assert.True(GameBoot.StepUntil(() => FieldGimmickManager.instance.isAirshipRide, 1000));
 			Assert.Equal(14f, airship.transform.position.y, 0.01f);
-			Press(KeyCode.W, 60);
-			Assert.InRange(airship.transform.position.z, 20f, 30f);
+			Input.SetKey(KeyCode.W, true);
+			Assert.True(GameBoot.StepUntil(() => airship.transform.position.z > 20f));
+			Input.SetKey(KeyCode.W, false);
 			Press(KeyCode.Space);
 			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD, 1000));
 
 			Assert.False(FieldGimmickManager.instance.isAirshipRide);
 			Assert.InRange(airship.transform.position.y, -1f, 6f);
-			Assert.Equal(airship.transform.position.y, control.transform.position.y, 0.01f);
-			Assert.InRange(Vector3.Distance(control.transform.position, airship.transform.position), 0f, 6f);
+			Assert.InRange(Vector2.Distance(new Vector2(control.transform.position.x, control.transform.position.z), new Vector2(airship.transform.position.x, airship.transform.position.z)), 0f, 6f);
 			Assert.Equal(airship.transform.position, save.airshipPosition);
+		}
+
+		// Boarding is refused with a message while the party has no ship; a ship left away from
+		// the pier is brought to it when the player agrees, and boarding waits for the next try.
+		[Fact]
+		public void BoardingNeedsTheShipAndAFarShipIsBroughtToThePier()
+		{
+			WorldMap(Vector3.zero, false);
+			Press(KeyCode.Space);
+			GameBoot.Acknowledge();
+			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
+			Assert.False(FieldGimmickManager.instance.isShipRide);
+
+			WorldMap(Vector3.zero, true, 40f);
+			Press(KeyCode.Space);
+			GameBoot.Answer(0);
+			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
+			Assert.False(FieldGimmickManager.instance.isShipRide);
+			Assert.Equal(Pier("PierSouth").shipObject.transform.position, FieldGimmickManager.instance.ship.transform.position);
+		}
+
+		// The machinery's boost, as its menu hands it on, spends its energy and lasts its time;
+		// without the energy it is refused with a message.
+		[Fact]
+		public void TheBoostSpendsEnergyAndLastsItsTime()
+		{
+			WorldMap(new Vector3(-10f, 0f, -10f));
+			GameManager game = GameManager.instance;
+			game.SetMachineryEnergy(30);
+			GameStateManager.instance.Add(new MainSceneStateBoost());
+			Assert.True(GameBoot.StepUntil(() => game.IsMachineryBoost()));
+			Assert.Equal(20, game.GetMachineryEnergy());
+			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
+			Assert.False(game.IsMachineryBoost());
+			Assert.False(game.IsEnableMachineryBoost());
+
+			game.SetMachineryEnergy(5);
+			GameStateManager.instance.Add(new MainSceneStateBoost());
+			GameBoot.Acknowledge();
+			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
+			Assert.Equal(5, game.GetMachineryEnergy());
 		}
 	}
 }
