@@ -10,7 +10,7 @@ namespace Game.Tests
 	{
 		// A new game's party jumped to the world map at the given place, with the ship (when it is
 		// the party's) where it was left, by default beside the south pier, and the airship.
-		static SaveDataManager WorldMap(Vector3 position, bool isShip = true, float shipZ = 4f)
+		static SaveDataManager WorldMap(Vector3 position, bool isShip = true, float shipZ = 8f)
 		{
 			SaveDataManager save = ShopTests.NewGame();
 			save.SetEventValue(2001, isShip ? 1 : 0);
@@ -98,7 +98,7 @@ namespace Game.Tests
 			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
 			Assert.False(FieldGimmickManager.instance.isShipRide);
 
-			WorldMap(Vector3.zero, true, 40f);
+			WorldMap(Vector3.zero, true, 60f);
 			Press(KeyCode.Space);
 			GameBoot.Answer(0);
 			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
