@@ -46,6 +46,7 @@ namespace Game.Tests
 		public void AchievementsUnlockWhenTheirRuleIsMet()
 		{
 			SaveDataManager save = OutsideTests.BootWithMasterData();
+			Directory.CreateDirectory(Application.persistentDataPath);
 			File.Delete(Path.Combine(Application.persistentDataPath, "UserStats_" + Environment.UserName + ".txt"));
 			AchievementManager achievements = SingletonMonoBehaviour<AchievementManager>.instance;
 			Func<AchievementManager.AchievementID, bool> unlocked = id => Steam.UserStats.GetAchievement("SKI_ACHIEVEMENT_" + ((int)id + 2).ToString("00"));
