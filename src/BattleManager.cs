@@ -67,7 +67,6 @@ namespace Garveto
 		public Vector3 battleCenterPosition { get; private set; }
 		public float battleRadius { get; private set; }
 
-		// Read from the tables, as items used at the camp heal by it before any battle starts.
 		public MstGlobalBattleData.Param globalBattleData { get { return SingletonMonoBehaviour<MasterDataManager>.instance.GetGlobalBattleData(); } }
 		public MstGlobalArtifactData.Param globalArtifactData { get; private set; }
 		public BattleGlobalPointParameter globalPoint { get; private set; }

@@ -558,7 +558,7 @@ namespace Garveto
 			{
 				if ((usablePlace == ExcelDefine.SkillUsablePlace.All) || (usablePlace == ExcelDefine.SkillUsablePlace.Field))
 					return true;
-				// Save-only skills work in the camp only while saving is allowed at that moment.
+				// Save-only skills work in the field only while saving is allowed at that moment.
 				if((usablePlace == ExcelDefine.SkillUsablePlace.Save) && GameManager.instance.IsEnableSave())
 					return true;
 			}
@@ -567,7 +567,7 @@ namespace Garveto
 				if ((usablePlace == ExcelDefine.SkillUsablePlace.All) || (usablePlace == ExcelDefine.SkillUsablePlace.Battle))
 					return true;
 			}
-			// Any game state other than the camp or Battle forbids use.
+			// Any game state other than Field or Battle forbids use.
 			return false;
 		}
 
