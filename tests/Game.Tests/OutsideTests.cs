@@ -143,7 +143,6 @@ namespace Game.Tests
 			UiShopWindow shop = BuildUi<UiShopWindow>(windows =>
 			{
 				windows[typeof(UiShopWindow)].gameObject.AddComponent<Animator>();
-				FindField(UiManager.instance, "<uiButtonHelpWindow>k__BackingField").SetValue(UiManager.instance, MakeUi(typeof(UiButtonHelpWindow), windows, null, false));
 				// The list's rows are copies of a one-button row.
 				list = (UiShopWindowItemList)windows[typeof(UiShopWindowItemList)];
 				var row = (UiShopItemListItem)MakeUi(typeof(UiShopItemListItem), windows, new Dictionary<Type, Component>(), false);
@@ -162,6 +161,8 @@ namespace Game.Tests
 			Assert.Equal("Potion", ((UnityEngine.UI.Text)FindField(first, "m_txtName").GetValue(first)).text);
 			Assert.Equal("20", ((UnityEngine.UI.Text)FindField(first, "m_txtPrice").GetValue(first)).text);
 			Assert.False(view.GetScrollItem(1).gameObject.activeSelf);
+			// The window is not UiManager's, whose shop window its top menu reads each frame.
+			UnityEngine.Object.DestroyImmediate(s_uiRoot);
 		}
 
 		[Fact]
