@@ -18,9 +18,6 @@ namespace Game.Tests
 		{
 			// From a fresh title, as the other tests that run the game's scenes start.
 			Assert.NotNull(GameBoot.Title());
-			// The title runs no field states; any left are those of a field scene that a test left
-			// and that is gone, so they are dropped without their ends.
-			((System.Collections.IList)typeof(GameStateManager).GetField("m_stateList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GameStateManager.instance)).Clear();
 			FieldPartyManager.instance.DeleteAll();
 			FieldEnemyManager.instance.DeleteAll();
 			MasterDataManager master = MasterDataManager.instance;

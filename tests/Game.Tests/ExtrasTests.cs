@@ -103,7 +103,7 @@ namespace Game.Tests
 		public void TheEndingRollsTheStaffCreditsThenGoesBackToTheTitle()
 		{
 			Assert.NotNull(GameBoot.Title());
-			SceneChangeManager.instance.ChangeScene("Ending", SceneChangeManager.Scene.Ending);
+			GameManager.instance.ChangeScene("Ending", SceneChangeManager.Scene.Ending);
 			Endroll endroll = null;
 			Assert.True(GameBoot.StepUntil(() => (endroll = Object.FindObjectOfType<Endroll>()) != null && endroll.isPlaying));
 			Assert.Equal(180f, endroll.scrollTime);

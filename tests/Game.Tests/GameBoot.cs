@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using Garveto;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -35,6 +36,12 @@ namespace Game.Tests
 
 		static void Boot()
 		{
+			// An empty persistent-data folder: no save, quick save or unlock of an earlier run.
+			if (Directory.Exists(Application.persistentDataPath))
+			{
+				Directory.Delete(Application.persistentDataPath, true);
+			}
+			Directory.CreateDirectory(Application.persistentDataPath);
 			SceneManager.activeSceneChanged += (previous, scene) => s_scenes.Add(scene.name);
 			s_root = new GameObject("GameRoot");
 			Transform rootTransform = s_root.transform;
@@ -85,26 +92,28 @@ namespace Game.Tests
 			SingletonMonoBehaviour<SceneChangeManager>.CreateInstance(rootTransform);
 			SingletonMonoBehaviour<SceneChangeManager>.instance.Initialize();
 			StepUntil(() => UiManager.isInitialized);
+			Title();
 		}
 
 		// Steps on to a fresh title menu, ready for selection: through the logo (closing the first
-		// start's system config as it is) and the download scene, or else by loading the title scene
-		// anew, with a question that was left open closed.
+		// start's system config as it is) and the download scene, or else back to the title as the
+		// game goes there: the running scene's loop takes the change and its end runs (the field's
+		// takes its objects and states away), and the windows left open close, as the field's end
+		// closes them.
 		public static UiTitleWindow Title()
 		{
 			Assert.NotNull(root);
 			SceneChangeManager scenes = SceneChangeManager.instance;
-			bool fresh = scenes.activeScene < SceneChangeManager.Scene.Title;
+			int changes = s_scenes.Count;
+			bool asked = scenes.activeScene < SceneChangeManager.Scene.Title;
 			UiTitleWindow title = null;
-			StepUntil(() =>
+			Assert.True(StepUntil(() =>
 			{
-				UiManager.instance.uiSystemSelectWindow.Close();
-				if (!fresh && !scenes.isChanging)
+				if (!asked && !scenes.isChanging)
 				{
-					// The scene's loop ends only by a change it starts itself, so it is stopped here.
-					scenes.StopAllCoroutines();
-					scenes.ChangeScene("Title", SceneChangeManager.Scene.Title);
-					fresh = true;
+					UiManager.instance.StartCoroutine(UiManager.instance.CloseCoroutine());
+					GameManager.instance.ChangeScene("Title", SceneChangeManager.Scene.Title);
+					asked = true;
 				}
 				UiSystemConfigWindow config = UiManager.instance.uiSystemConfigWindow;
 				if (config != null && config.showing)
@@ -112,9 +121,9 @@ namespace Game.Tests
 					Click(config, "Decide");
 				}
 				title = Object.FindObjectOfType<UiTitleWindow>();
-				return fresh && scenes.activeScene == SceneChangeManager.Scene.Title && !scenes.isChanging && title != null
-					&& !title.isPlayAnimation && !UiManager.instance.uiFadeMaskFront.fading;
-			}, 2000);
+				return s_scenes.Count > changes && scenes.activeScene == SceneChangeManager.Scene.Title && !scenes.isChanging
+					&& title != null && !title.isPlayAnimation && !UiManager.instance.uiFadeMaskFront.fading;
+			}, 2000));
 			PlayerLoop.Step(10);
 			return title;
 		}

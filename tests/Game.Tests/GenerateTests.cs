@@ -29,6 +29,8 @@ namespace Game.Tests
 		[Fact]
 		public void ALostPointMakesTheChosenArtifactAndTakesItsMaterials()
 		{
+			// On the title, whose menu leaves the keys to the windows in front as it does for its own.
+			GameBoot.Title().DisableUpdateEvent();
 			SaveDataManager save = OutsideTests.BootWithMasterData();
 			FieldArtifact lostPoint = PlaceLostPoint("LPP_0105_01");
 			ItemManager.instance.AddItem("ITM_STR_0001", 1);
@@ -48,6 +50,10 @@ namespace Game.Tests
 			Assert.Equal(0, ItemManager.instance.GetItem("ITM_STR_0001").possessionNumber);
 			Assert.Equal(1, save.GetPlacedArtifactCount("ART_0002"));
 			Assert.Equal("ART_0002", Assert.Single(GenerateSystemManager.instance.artifactList).GetParameter().artifactId);
+			// What the floor placed goes as the map is left, so a later new game makes its own party.
+			GenerateSystemManager.instance.DeleteAll();
+			FieldPartyManager.instance.DeleteAll();
+			ui.DeleteMinimapWindow();
 		}
 	}
 }

@@ -140,10 +140,12 @@ namespace Game.Tests
 		{
 			BootWithMasterData().SetLanguage(Language.English);
 			UiShopWindowItemList list = null;
+			FieldInfo help = FindField(UiManager.instance, "<uiButtonHelpWindow>k__BackingField");
+			object held = help.GetValue(UiManager.instance);
 			UiShopWindow shop = BuildUi<UiShopWindow>(windows =>
 			{
 				windows[typeof(UiShopWindow)].gameObject.AddComponent<Animator>();
-				FindField(UiManager.instance, "<uiButtonHelpWindow>k__BackingField").SetValue(UiManager.instance, MakeUi(typeof(UiButtonHelpWindow), windows, null, false));
+				help.SetValue(UiManager.instance, MakeUi(typeof(UiButtonHelpWindow), windows, null, false));
 				// The list's rows are copies of a one-button row.
 				list = (UiShopWindowItemList)windows[typeof(UiShopWindowItemList)];
 				var row = (UiShopItemListItem)MakeUi(typeof(UiShopItemListItem), windows, new Dictionary<Type, Component>(), false);
@@ -162,12 +164,16 @@ namespace Game.Tests
 			Assert.Equal("Potion", ((UnityEngine.UI.Text)FindField(first, "m_txtName").GetValue(first)).text);
 			Assert.Equal("20", ((UnityEngine.UI.Text)FindField(first, "m_txtPrice").GetValue(first)).text);
 			Assert.False(view.GetScrollItem(1).gameObject.activeSelf);
+			// The built views go, and UiManager holds its own help window again.
+			help.SetValue(UiManager.instance, held);
+			UnityEngine.Object.Destroy(s_uiRoot);
 		}
 
 		[Fact]
 		public void BgmFadesInOnTheAudioDeviceAndItsCueSheetIsReleasedAfterItStops()
 		{
-			Assert.NotNull(GameBoot.root);
+			// On a fresh title, where no state changes the BGM while it steps.
+			Assert.NotNull(GameBoot.Title());
 			SoundManager sound = SingletonMonoBehaviour<SoundManager>.instance;
 			sound.PlayBgm(bgm.BGM_001);
 			CriAtomSource source = Array.Find(sound.GetComponents<CriAtomSource>(), s => s.cueName == bgm.BGM_001);

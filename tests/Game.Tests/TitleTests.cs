@@ -59,6 +59,8 @@ namespace Game.Tests
 			GameBoot.Acknowledge();
 			Assert.True(GameBoot.StepUntil(() => SceneChangeManager.currentSceneName == "ma_0105_01_N"));
 			Assert.Equal(1234, save.money);
+			// No quick save is left for the title to offer the other tests.
+			save.saveDataInterface.QuickDelete();
 		}
 	}
 }
