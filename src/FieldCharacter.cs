@@ -340,7 +340,7 @@ namespace Garveto
 
 		public override void SetModel(GameObject model)
 		{
-			// The controller is found before the model joins this character, which may be inactive.
+			// The animator is looked for before the model joins a character that may be inactive.
 			m_normalAnimCtrl = GetAnimationController(model);
 			base.SetModel(model);
 			m_normalModel = model;
