@@ -68,5 +68,68 @@ namespace Game.Tests
 			GameStateManager.instance.Delete(field);
 			party.DeleteAll();
 		}
+
+		// Running into the first map's clearing starts its flow's Lua event: a word, then the shop
+		// it opens until the player leaves it; the flow's end lets CP_0003 join and CP_0002 leave,
+		// the party order the script set puts CP_0003 at the head, and the flow that follows the
+		// event starts the battle with the map's enemies.
+		[Fact]
+		public void AnEventOpensAShopChangesThePartyAndStartsABattle()
+		{
+			FieldCharacter leader = FieldTests.NewGameLeader();
+			leader.SetPosition(-8f, 0f, -6f);
+			MainCameraManager.instance.SetTarget(leader.transform, true);
+			Input.SetKey(KeyCode.S, true);
+			bool entered = GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_EVENT, 120);
+			Input.SetKey(KeyCode.S, false);
+			Assert.True(entered);
+			UiTalkWindow talk = UiManager.instance.uiTalkWindow;
+			Assert.True(GameBoot.StepUntil(() => talk.showing && talk.isEndMessage && !talk.playingWindowAnim));
+			talk.Close();
+
+			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_SHOP && UiManager.instance.uiShopWindow != null && UiManager.instance.uiShopWindow.showing));
+			Assert.Equal("SHP_G_0001", UiManager.instance.uiShopWindow.shopId);
+			PlayerLoop.Step(70);
+			GameBoot.Click(UiManager.instance.uiShopWindow, "m_uiShopWindowTop/m_btnClose");
+
+			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_BATTLE));
+			Assert.Equal("ENP_0105_01", BattleManager.instance.encountGroupName);
+			Assert.Equal(100020, SaveDataManager.instance.scenarioProgress);
+			Assert.Equal(new[] { true, false, true }, SaveDataManager.instance.playerParameterList.GetRange(0, 3).ConvertAll(p => p.isPartyIn));
+			Assert.True(GameBoot.StepUntil(() => FieldPartyManager.instance.characterList.ConvertAll(c => c.GetUniqueId()).SequenceEqual(new[] { "CP_0003", "CP_0001" })));
+			Assert.Equal("CP_0003", FieldPartyManager.instance.controlCharacter.GetUniqueId());
+			Assert.NotNull(GameBoot.Title());
+		}
+
+		// A flow starts on its own trigger and argument at its progress, while its start flags are
+		// set, its invalid flags are not, and its counter has reached its start count.
+		[Fact]
+		public void AFlowStartsOnlyOnItsTriggerAtItsProgressWhileItsFlagsAndCounterAllow()
+		{
+			NewGame();
+			SaveDataManager save = SaveDataManager.instance;
+			EventManager events = EventManager.instance;
+			save.scenarioProgress = 100010;
+			MstGameFlowData.Param flow = events.GetGameFlowData("ECP_0105_01", ExcelDefine.EventTrigger.AreaIn);
+			Assert.Equal("GF_100010_01", flow.m_id);
+			Assert.Null(events.GetGameFlowData("ECP_0105_01", ExcelDefine.EventTrigger.FloorIn));
+			Assert.Null(events.GetGameFlowData("ECP_0105_02", ExcelDefine.EventTrigger.AreaIn));
+			save.scenarioProgress = 100020;
+			Assert.Null(events.GetGameFlowData("ECP_0105_01", ExcelDefine.EventTrigger.AreaIn));
+			Assert.Equal("ENP_0105_01", events.GetGameFlowData("GF_100010_01", ExcelDefine.EventTrigger.EventEnd).m_battleId);
+
+			MstGameFlowData.Param flagged = events.CloneGameFlowDataParam(flow);
+			flagged.m_startFlag = "EVT_0100";
+			flagged.m_startInvalidFlag = "EVT_0101";
+			flagged.m_referenceCounter = "EVT_1600";
+			flagged.m_startCounter = 2;
+			foreach ((int start, int invalid, int count, bool runs) in new[] { (1, 0, 2, true), (0, 0, 2, false), (1, 1, 2, false), (1, 0, 1, false) })
+			{
+				save.SetEventValue("EVT_0100", start);
+				save.SetEventValue("EVT_0101", invalid);
+				save.SetCount("EVT_1600", count);
+				Assert.Equal(runs, events.IsEventRun(flagged));
+			}
+		}
 	}
 }

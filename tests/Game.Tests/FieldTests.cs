@@ -9,7 +9,7 @@ namespace Game.Tests
 	public class FieldTests
 	{
 		// A new game's leader, once its first map has faded in and the field runs.
-		static FieldCharacter NewGameLeader()
+		internal static FieldCharacter NewGameLeader()
 		{
 			GameBoot.NewGame("1");
 			Assert.True(GameBoot.StepUntil(() => !UiManager.instance.uiFadeMaskFront.fading && FieldEnemyManager.instance.characterList.Count == 2));
