@@ -340,9 +340,10 @@ namespace Garveto
 
 		public override void SetModel(GameObject model)
 		{
+			// The animator is looked for before the model joins a character that may be inactive.
+			m_normalAnimCtrl = GetAnimationController(model);
 			base.SetModel(model);
 			m_normalModel = model;
-			m_normalAnimCtrl = GetAnimationController(model);
 			m_animCtrl = m_normalAnimCtrl;
 
 			m_renderCharacter = GetComponent<RenderCharacter>();
@@ -364,9 +365,9 @@ namespace Garveto
 
 		public void SetMachineryModel(GameObject model)
 		{
+			m_machineryAnimCtrl = GetAnimationController(model);
 			model.transform.SetParent(transform, false);
 			m_machineryModel = model;
-			m_machineryAnimCtrl = GetAnimationController(model);
 			OnUpdateRenderer(model);
 			if (m_renderCharacter != null)
 			{

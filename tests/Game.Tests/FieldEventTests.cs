@@ -98,6 +98,8 @@ namespace Game.Tests
 			Assert.Equal(new[] { true, false, true }, SaveDataManager.instance.playerParameterList.GetRange(0, 3).ConvertAll(p => p.isPartyIn));
 			Assert.True(GameBoot.StepUntil(() => FieldPartyManager.instance.characterList.ConvertAll(c => c.GetUniqueId()).SequenceEqual(new[] { "CP_0003", "CP_0001" })));
 			Assert.Equal("CP_0003", FieldPartyManager.instance.controlCharacter.GetUniqueId());
+			// Made inactive, the joined character still finds its model's animator.
+			Assert.NotNull(FieldPartyManager.instance.controlCharacter.normalAnimCtrl);
 			Assert.NotNull(GameBoot.Title());
 		}
 

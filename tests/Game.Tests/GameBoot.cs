@@ -89,11 +89,10 @@ namespace Game.Tests
 
 		// Steps on to a fresh title menu, ready for selection: through the logo (closing the first
 		// start's system config as it is) and the download scene, or else by loading the title scene
-		// anew, with a question or a message that was left open closed.
+		// anew, with a question that was left open closed.
 		public static UiTitleWindow Title()
 		{
 			Assert.NotNull(root);
-			UiManager.instance.uiSystemWindow.Close();
 			SceneChangeManager scenes = SceneChangeManager.instance;
 			bool fresh = scenes.activeScene < SceneChangeManager.Scene.Title;
 			UiTitleWindow title = null;
