@@ -164,9 +164,10 @@ namespace Game.Tests
 			Assert.Equal("Potion", ((UnityEngine.UI.Text)FindField(first, "m_txtName").GetValue(first)).text);
 			Assert.Equal("20", ((UnityEngine.UI.Text)FindField(first, "m_txtPrice").GetValue(first)).text);
 			Assert.False(view.GetScrollItem(1).gameObject.activeSelf);
-			// The built views go, and UiManager holds its own help window again.
+			// The built views go at once (their top menu reads UiManager's shop window each frame), and
+			// UiManager holds its own help window again.
 			help.SetValue(UiManager.instance, held);
-			UnityEngine.Object.Destroy(s_uiRoot);
+			UnityEngine.Object.DestroyImmediate(s_uiRoot);
 		}
 
 		[Fact]
