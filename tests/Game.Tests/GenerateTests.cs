@@ -29,6 +29,8 @@ namespace Game.Tests
 		[Fact]
 		public void ALostPointMakesTheChosenArtifactAndTakesItsMaterials()
 		{
+			// On the title, whose menu leaves the keys to the windows in front as it does for its own.
+			GameBoot.Title().DisableUpdateEvent();
 			SaveDataManager save = OutsideTests.BootWithMasterData();
 			FieldArtifact lostPoint = PlaceLostPoint("LPP_0105_01");
 			ItemManager.instance.AddItem("ITM_STR_0001", 1);
