@@ -744,6 +744,42 @@ namespace Garveto
 			return GetParameter<PlayerParameter>() == null ? UiAccessIconWindow.Type.Check : UiAccessIconWindow.Type.Invalid;
 		}
 
+		/// <summary>
+		/// Accessed by the party: a lost character's revival, else the NPC's game flow, sub event,
+		/// placement script or conversation, the first there is.
+		/// </summary>
+		public override void Run()
+		{
+			EventManager events = SingletonMonoBehaviour<EventManager>.instance;
+			if (!IsLostRelease())
+			{
+				events.Run(this);
+				return;
+			}
+			string id = GetUniqueId();
+			MstGameFlowData.Param flow = events.GetGameFlowData(id, ExcelDefine.EventTrigger.NpcAccess);
+			MstGameFlowData.Param subEvent = flow == null ? events.GetSubEventFlowData(id, ExcelDefine.EventTrigger.NpcAccess) : null;
+			NpcParameter npc = GetParameter<NpcParameter>();
+			if (flow != null)
+			{
+				events.runningGameFlowParam = flow;
+				events.Run(flow.m_id);
+			}
+			else if (subEvent != null)
+			{
+				events.runningSubEventParam = subEvent;
+				events.Run(subEvent.m_id);
+			}
+			else if (npc != null && !npc.scriptFileName.IsNullOrEmpty())
+			{
+				events.Run(npc.scriptFileName);
+			}
+			else
+			{
+				events.Run(SingletonMonoBehaviour<MasterDataManager>.instance.GetConversationTextData(id));
+			}
+		}
+
 		public override void Notify(Notification notification)
 		{
 			if (m_behaviour == null)

@@ -69,6 +69,25 @@ namespace Game.Tests
 			party.DeleteAll();
 		}
 
+		// The action key before the first map's NPC runs its conversation: its line in the talk
+		// window, then the field again.
+		[Fact]
+		public void TheActionKeyBeforeAnNpcShowsItsConversation()
+		{
+			FieldCharacter leader = FieldTests.NewGameLeader();
+			leader.SetPosition(FieldNpcManager.instance.characterList[0].transform.position + new Vector3(0f, 0f, -1.2f));
+			leader.transform.rotation = Quaternion.identity;
+			PlayerLoop.Step();
+			Input.SetKey(KeyCode.Space, true);
+			PlayerLoop.Step();
+			Input.SetKey(KeyCode.Space, false);
+			UiTalkWindow talk = UiManager.instance.uiTalkWindow;
+			Assert.True(GameBoot.StepUntil(() => talk.showing && talk.isEndMessage && !talk.playingWindowAnim));
+			Assert.Equal(MasterDataManager.instance.GetConversationText("CNV_0105_01"), EventManager.instance.TalkTextList.Last().m_text);
+			talk.Close();
+			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
+		}
+
 		// Running into the first map's clearing starts its flow's Lua event: a word, then the shop
 		// it opens until the player leaves it; the flow's end lets CP_0003 join and CP_0002 leave,
 		// the party order the script set puts CP_0003 at the head, and the flow that follows the
