@@ -9,10 +9,12 @@ namespace Game.Tests
 	// EventController.
 	public class FieldEventTests
 	{
-		// A fresh title (the field's managers emptied, the master data loaded) and a new game's save.
+		// A fresh title (the field's managers emptied, the master data loaded) and a new game's save,
+		// with no flow left running by a field that was left (a map's entry check clears it).
 		static void NewGame()
 		{
 			Assert.NotNull(GameBoot.Title());
+			EventManager.instance.ClearRunnningGameFlow();
 			if (SaveDataManager.instance.playerParameterList.Count == 0)
 			{
 				SaveDataManager.instance.Initialize();
