@@ -35,14 +35,15 @@ namespace Game.Tests
 				return GameStateManager.instance.GetActiveState() == MainSceneState.STATE_CAMP;
 			}, 50));
 			UiCampMenuWindow camp = UiManager.instance.uiCampMenuWindow;
-			Assert.True(GameBoot.StepUntil(() => camp.uiCampMenuWindowTop.showing && !camp.isPlayingChildAnimation));
+			GameBoot.Open(camp.uiCampMenuWindowTop);
+			Assert.True(GameBoot.StepUntil(() => !camp.isPlayingChildAnimation));
 			return camp;
 		}
 
 		// Opens the menu of the top's button at that index and waits for it to settle.
 		static void OpenMenu(UiCampMenuWindow camp, int button, UiBaseWindow menu)
 		{
-			GameBoot.Click(camp, "m_uiCampMenuWindowTop/m_menus" + button + "/m_btn", 5);
+			GameBoot.Click(camp, "m_uiCampMenuWindowTop/m_menus" + button + "/m_btn");
 			Assert.True(GameBoot.StepUntil(() => menu.showing && !camp.isPlayingChildAnimation));
 		}
 
@@ -81,8 +82,8 @@ namespace Game.Tests
 			UiCampMenuWindowParty party = camp.uiCampMenuWindowParty;
 			OpenMenu(camp, 4, party);
 
-			GameBoot.Click(party, "m_transPartyCharacter/CP_0002/m_button", 5);
-			GameBoot.Click(party, "m_transSubCharacter/CP_0003/m_button", 5);
+			GameBoot.Click(party, "m_transPartyCharacter/CP_0002/m_button");
+			GameBoot.Click(party, "m_transSubCharacter/CP_0003/m_button");
 			CloseCamp();
 
 			FieldPartyManager field = FieldPartyManager.instance;

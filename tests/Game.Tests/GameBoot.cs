@@ -142,13 +142,13 @@ namespace Game.Tests
 		}
 
 		// Taps the button at that path in the view as the engine's pointer does: pressed in one frame,
-		// released that many frames later.
-		public static void Click(Component view, string path, int frames = 1)
+		// released in the next.
+		public static void Click(Component view, string path)
 		{
 			var button = view.transform.Find(path).GetComponent<UiSelectableController>();
 			var pointer = new PointerEventData();
 			((IPointerDownHandler)button).OnPointerDown(pointer);
-			PlayerLoop.Step(frames);
+			PlayerLoop.Step();
 			((IPointerUpHandler)button).OnPointerUp(pointer);
 			((IPointerClickHandler)button).OnPointerClick(pointer);
 			PlayerLoop.Step();

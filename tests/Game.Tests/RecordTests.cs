@@ -14,7 +14,7 @@ namespace Game.Tests
 		{
 			UiCampMenuWindow camp = CampTests.OpenCamp();
 			ItemManager.instance.AddItem("ITM_STR_0001");
-			GameBoot.Click(camp, "m_uiCampMenuWindowTop/m_menus6/m_btn", 5);
+			GameBoot.Click(camp, "m_uiCampMenuWindowTop/m_menus6/m_btn");
 			UiManager ui = UiManager.instance;
 			Assert.True(GameBoot.StepUntil(() => ui.uiRecordWindow != null && ui.uiRecordWindow.showing && !ui.uiRecordWindow.playingAnimation));
 			UiRecordWindow records = ui.uiRecordWindow;
