@@ -61,6 +61,7 @@ namespace Game.Tests
 		[Fact]
 		public void AnArtifactReleaseOpensOnceAndSetsItsStartupFlag()
 		{
+			Assert.NotNull(GameBoot.Title());
 			SaveDataManager save = OutsideTests.BootWithMasterData();
 			PlacementManager placement = PlacementManager.instance;
 			var list = MasterDataManager.instance.GetArtifactReleasePlacementData("ma_0105_11");
