@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Garveto;
@@ -11,8 +10,7 @@ namespace Game.Tests
 {
 	// The outside services as the game calls them: SoundManager on the CRI audio stand-in, saves
 	// through SaveDataInterface and the store's remote storage, achievements reaching the store's
-	// user stats, and SilManager's online save against its stand-in server on 127.0.0.1; and the
-	// shop's buy list with the UI parts written for it.
+	// user stats, and SilManager's online save against its stand-in server on 127.0.0.1.
 	public class OutsideTests
 	{
 		static void RunToEnd(MonoBehaviour owner, IEnumerator routine, Func<bool> isBusy)
@@ -38,136 +36,6 @@ namespace Game.Tests
 			}
 			SingletonMonoBehaviour<SaveDataManager>.instance.Initialize();
 			return SingletonMonoBehaviour<SaveDataManager>.instance;
-		}
-
-		// Builds what a UI scene holds: each object side by side under an inactive root, so that all
-		// of them wake when it is made active, the window first; each serialized reference left
-		// empty is filled the same way (one object a window type, one a part type within each
-		// window, array elements new).
-		static T BuildUi<T>(Action<Dictionary<Type, Component>> arrange) where T : Component
-		{
-			GameObject root = s_uiRoot = new GameObject("UiRoot");
-			root.SetActive(false);
-			var windows = new Dictionary<Type, Component>();
-			T window = (T)MakeUi(typeof(T), windows, null, false);
-			arrange(windows);
-			root.SetActive(true);
-			return window;
-		}
-
-		static GameObject s_uiRoot;
-
-		static object MakeUi(Type type, Dictionary<Type, Component> windows, Dictionary<Type, Component> parts, bool isElement)
-		{
-			if (type.IsArray)
-			{
-				Array array = Array.CreateInstance(type.GetElementType(), 4);
-				for (int i = 0; i < array.Length; i++)
-				{
-					array.SetValue(MakeUi(type.GetElementType(), windows, parts, true), i);
-				}
-				return array;
-			}
-			if (type == typeof(GameObject))
-			{
-				return ((Component)MakeUi(typeof(RectTransform), windows, parts, true)).gameObject;
-			}
-			if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
-			{
-				bool isWindow = typeof(UiBaseWindow).IsAssignableFrom(type);
-				Dictionary<Type, Component> owner = isWindow ? windows : parts;
-				if (!isElement && owner.TryGetValue(type, out Component found))
-				{
-					return found;
-				}
-				// A scroll view sits in a scroll rect.
-				Transform parent = type == typeof(UiInfiniteScrollView) ? ((Component)MakeUi(typeof(UnityEngine.UI.ScrollRect), windows, parts, true)).transform : s_uiRoot.transform;
-				GameObject go = new GameObject(type.Name);
-				go.transform.SetParent(parent, false);
-				RectTransform rect = go.AddComponent<RectTransform>();
-				Component component = type == typeof(RectTransform) ? rect : go.AddComponent(type);
-				if (component is UiSelectableController)
-				{
-					go.AddComponent<UnityEngine.UI.Selectable>();
-				}
-				if (!isElement && type.Namespace == "Garveto")
-				{
-					owner[type] = component;
-				}
-				FillUi(component, windows, isWindow ? new Dictionary<Type, Component>() : parts);
-				return component;
-			}
-			if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && type.GetConstructor(Type.EmptyTypes) != null)
-			{
-				object value = Activator.CreateInstance(type);
-				FillUi(value, windows, parts);
-				return value;
-			}
-			return null;
-		}
-
-		static void FillUi(object target, Dictionary<Type, Component> windows, Dictionary<Type, Component> parts)
-		{
-			for (Type type = target.GetType(); type.Namespace == "Garveto" || type.Namespace == "UnityEngine.UI"; type = type.BaseType)
-			{
-				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					object value = field.GetValue(target);
-					// Of the scroll lists, only the item list's is held, the one whose rows the test gives.
-					if ((field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && (value == null || (value is UnityEngine.Object o && o == null))
-						&& (field.FieldType != typeof(UiInfiniteScrollView) || target is UiShopWindowItemList))
-					{
-						field.SetValue(target, MakeUi(field.FieldType, windows, parts, false));
-					}
-				}
-			}
-		}
-
-		static FieldInfo FindField(object target, string name)
-		{
-			for (Type type = target.GetType(); ; type = type.BaseType)
-			{
-				FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-				if (field != null)
-				{
-					return field;
-				}
-			}
-		}
-
-		[Fact]
-		public void TheShopsBuyListShowsWhatTheShopSells()
-		{
-			BootWithMasterData().SetLanguage(Language.English);
-			UiShopWindowItemList list = null;
-			FieldInfo help = FindField(UiManager.instance, "<uiButtonHelpWindow>k__BackingField");
-			object held = help.GetValue(UiManager.instance);
-			UiShopWindow shop = BuildUi<UiShopWindow>(windows =>
-			{
-				windows[typeof(UiShopWindow)].gameObject.AddComponent<Animator>();
-				help.SetValue(UiManager.instance, MakeUi(typeof(UiButtonHelpWindow), windows, null, false));
-				// The list's rows are copies of a one-button row.
-				list = (UiShopWindowItemList)windows[typeof(UiShopWindowItemList)];
-				var row = (UiShopItemListItem)MakeUi(typeof(UiShopItemListItem), windows, new Dictionary<Type, Component>(), false);
-				row.m_selectUis = new[] { row.m_selectUis[0] };
-				FindField(list, "m_scrollItemBase").SetValue(list, row);
-				object scrollView = FindField(list, "m_infiniteScrollView").GetValue(list);
-				FindField(scrollView, "m_rectTransItemBase").SetValue(scrollView, row.rectTransform);
-			});
-
-			shop.Open("SHP_G_0001");
-			shop.OpenItemList(UiShopWindowItemList.Type.Buy);
-
-			var view = (UiInfiniteScrollView)FindField(list, "m_infiniteScrollView").GetValue(list);
-			UiShopItemListItem first = (UiShopItemListItem)view.GetScrollItem(0);
-			Assert.True(list.showing);
-			Assert.Equal("Potion", ((UnityEngine.UI.Text)FindField(first, "m_txtName").GetValue(first)).text);
-			Assert.Equal("20", ((UnityEngine.UI.Text)FindField(first, "m_txtPrice").GetValue(first)).text);
-			Assert.False(view.GetScrollItem(1).gameObject.activeSelf);
-			// The built views go at once (their top menu reads UiManager's shop window each frame), and
-			// UiManager holds its own help window again.
-			help.SetValue(UiManager.instance, held);
-			UnityEngine.Object.DestroyImmediate(s_uiRoot);
 		}
 
 		[Fact]

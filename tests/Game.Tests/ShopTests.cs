@@ -98,6 +98,10 @@ namespace Game.Tests
 			UiShopWindow shop = OpenShop("SHP_G_0001");
 
 			Choose(shop, 0);
+			// The buy list's first row shows what the shop sells and its price.
+			UnityEngine.UI.Text[] row = shop.transform.Find("m_uiShopWindowItemList/m_infiniteScrollView/View/0").GetComponentsInChildren<UnityEngine.UI.Text>();
+			Assert.Equal("Potion", System.Array.Find(row, text => text.name == "m_txtName").text);
+			Assert.Equal("20", System.Array.Find(row, text => text.name == "m_txtPrice").text);
 			Pick(shop, 2);
 			Assert.Equal(40, shop.GetTotalPriceBuy());
 			Click(shop, "m_btnDecide");
