@@ -36,12 +36,18 @@ namespace Game.Tests
 
 		static void Boot()
 		{
-			// An empty persistent-data folder: no save, quick save or unlock of an earlier run.
-			if (Directory.Exists(Application.persistentDataPath))
+			// Empty persistent-data and documents folders (in a home of the tests' own): no save, quick
+			// save, unlock or system config of an earlier run or of the machine's user.
+			string home = Path.Combine(System.AppContext.BaseDirectory, "Home");
+			System.Environment.SetEnvironmentVariable("HOME", home);
+			foreach (string folder in new[] { Application.persistentDataPath, home })
 			{
-				Directory.Delete(Application.persistentDataPath, true);
+				if (Directory.Exists(folder))
+				{
+					Directory.Delete(folder, true);
+				}
+				Directory.CreateDirectory(folder);
 			}
-			Directory.CreateDirectory(Application.persistentDataPath);
 			SceneManager.activeSceneChanged += (previous, scene) => s_scenes.Add(scene.name);
 			s_root = new GameObject("GameRoot");
 			Transform rootTransform = s_root.transform;
