@@ -302,7 +302,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void BuffsAndDebuffsHoldUntilTheirCountOrTurnIsSpent()
+		public void BuffsAndDebuffsHoldUntilTheirCountOrTimeIsSpent()
 		{
 			BattleManager manager = StartBattle(ExcelDefine.BattleEncount.Preempt);
 			PauseManager.instance.Pause(PauseFlag.Battle);
@@ -310,19 +310,20 @@ namespace Game.Tests
 			BattleCharacter enemy = manager.battleCharaListEnemy[0];
 			Assert.True(Hit(enemy, player) > 0);
 
-			// A perfect defence against physical hits, spent after one hit at the end of the turn.
-			var buff = new MstBuffData.Param { m_id = "BUF_TEST", m_buffType = (int)ExcelDefine.Buff.PerfectDefence, m_param = new[] { "Physical" }, m_collisionOverride = new string[0], m_overlapJudgeValue = "", m_removeTimeType = (int)ExcelDefine.BuffDebuffTime.Count, m_removeTimeValue = 1 };
-			Assert.True(player.AddBuffDebuff(new BuffDebuffParameter(new List<MstBuffData.Param> { buff }), player));
+			// The guard skill's perfect defence against physical hits, spent after one hit at the end of the turn.
+			Assert.True(player.AddBuff("BUF_0001"));
 			Assert.Equal(0, Hit(enemy, player));
 			manager.FinishAction(enemy);
 			Assert.False(player.IsBuffType(ExcelDefine.Buff.PerfectDefence));
 			Assert.True(Hit(enemy, player) > 0);
 
-			// A debuff that stops the enemy's actions until the end of its next turn.
-			var debuff = new MstDebuffData.Param { m_id = "DBF_TEST", m_debuffType = (int)ExcelDefine.Debuff.DisableAction, m_param = new string[0], m_collisionOverride = new string[0], m_overlapJudgeValue = "", m_removeTimeType = (int)ExcelDefine.BuffDebuffTime.TurnEnd, m_removeTimeValue = 1 };
-			Assert.True(enemy.AddBuffDebuff(new BuffDebuffParameter(new List<MstDebuffData.Param> { debuff }), player));
+			// The stun skill's debuff stops the enemy and its gauge for its seconds of battle time.
+			Assert.True(enemy.AddBuffDebuff(new BuffDebuffParameter(MasterDataManager.instance.GetDebuffData("DBF_0001")), player));
+			float atb = enemy.battlePoint.atbPoint;
+			enemy.UpdateBattle(4.9f);
 			Assert.False(enemy.isAction);
-			enemy.CancelAction();
+			Assert.Equal(atb, enemy.battlePoint.atbPoint);
+			enemy.UpdateBattle(0.1f);
 			Assert.True(enemy.isAction);
 			EndBattle(manager);
 		}

@@ -12,7 +12,7 @@ namespace Game.Tests
 		internal static FieldCharacter NewGameLeader()
 		{
 			GameBoot.NewGame("1");
-			Assert.True(GameBoot.StepUntil(() => !UiManager.instance.uiFadeMaskFront.fading && FieldEnemyManager.instance.characterList.Count == 2));
+			Assert.True(GameBoot.StepUntil(() => !UiManager.instance.uiFadeMaskFront.fading && FieldEnemyManager.instance.characterList.Count == 3));
 			PlayerLoop.Step();
 			return FieldPartyManager.instance.controlCharacter;
 		}
@@ -37,11 +37,9 @@ namespace Game.Tests
 			FieldCharacter npc = Assert.Single(FieldNpcManager.instance.characterList);
 			Assert.Equal("NPP_0105_01", npc.GetUniqueId());
 			Assert.Equal(new Vector3(3f, 0f, 4f), npc.transform.position);
-			foreach (FieldCharacter enemy in FieldEnemyManager.instance.characterList)
-			{
-				Assert.Equal("ENP_0105_01", enemy.GetUniqueId());
-				AssertNear(new Vector3(0f, 0f, 20f), enemy.transform.position, 4f);
-			}
+			// The two of the first group, then the one of the second (placed from the nearest), each within its range.
+			var groups = new[] { ("ENP_0105_01", new Vector3(0f, 0f, 20f)), ("ENP_0105_01", new Vector3(0f, 0f, 20f)), ("ENP_0105_02", new Vector3(-16f, 0f, 24f)) };
+			Assert.Equal(groups, FieldEnemyManager.instance.characterList.ConvertAll(enemy => (enemy.GetUniqueId(), enemy.transform.position)), (group, enemy) => group.Item1 == enemy.Item1 && Vector3.Distance(group.Item2, enemy.Item2) <= 4f);
 			var box = (FieldGimmickItemBox)Assert.Single(FieldGimmickManager.instance.GetGimmickList<FieldGimmickItemBox>());
 			Assert.Equal("PRS_BOX_0001", box.presentId);
 			Assert.Equal(new Vector3(-4f, 0f, 6f), box.transform.position);
