@@ -379,9 +379,7 @@ namespace Garveto
 				created.m_rareFlag			= target.m_rareFlag;
 				created.m_noScanAnnihilate	= target.m_noScanAnnihilate;
 				created.m_enemyId			= target.m_enemyId;
-				// This array reference is shared with the master record, so the level writes below
-				// also change master data.
-				created.m_enemyLevel		= target.m_enemyLevel;
+				created.m_enemyLevel		= (int[])target.m_enemyLevel.Clone();
 
 				// 使っていない
 				created.m_startupFlag		= string.Empty;

@@ -16,61 +16,69 @@ namespace Game.Tests
 			Assert.NotNull(GameBoot.Title());
 		}
 
-		// Runs the main scene's state machine a frame at a time, as MainScene's loop does, until the
-		// condition holds.
-		static bool RunStates(System.Func<bool> condition, int frames = 600)
+		// Job 14 from a new game: the colosseum's reception lists the fights of the master data; the
+		// one chosen and confirmed is fought in the arena against its own placement.
+		[Fact]
+		public void EachColosseumFightChosenAtTheReceptionIsFoughtInTheArena()
 		{
-			return GameBoot.StepUntil(() =>
+			foreach (string id in new[] { "COL_0001", "COL_0002" })
 			{
-				GameStateManager.instance.Run();
-				return condition();
-			}, frames);
+				GameBoot.NewGame("1");
+				EventManager.instance.eventId = "colosseum_reception";
+				GameStateManager.instance.Add(new MainSceneStateEvent());
+				UiTalkWindow talk = UiManager.instance.uiTalkWindow;
+				Assert.True(GameBoot.StepUntil(() => talk.showing && talk.isEndMessage && !talk.playingWindowAnim));
+				talk.Close();
+				Assert.True(GameBoot.StepUntil(() => UiManager.instance.uiColosseumWindow != null && UiManager.instance.uiColosseumWindow.showing));
+				UiColosseumWindow window = UiManager.instance.uiColosseumWindow;
+				int row = MasterDataManager.instance.GetColosseumDataDic().Keys.ToList().IndexOf(id);
+				Assert.Equal(MasterDataManager.instance.GetUniqueTextName(id), window.transform.Find("ScrollView/Content/" + row + "/Name").GetComponent<UnityEngine.UI.Text>().text);
+				GameBoot.Click(window, "ScrollView/Content/" + row + "/Button");
+				GameBoot.Answer(0);
+				Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_BATTLE, 2000));
+				Assert.Equal("ma_0411_04_A", SceneChangeManager.currentSceneName);
+				Assert.Equal(id, ColosseumDataManager.GetData().m_id);
+				Assert.Equal(ColosseumDataManager.GetData().m_enemyPlacementId, BattleManager.instance.encountGroupName);
+				Assert.NotNull(GameBoot.Title());
+				ColosseumDataManager.End();
+			}
 		}
 
-		// Job 14: the colosseum menu lists the fights of the master data; the one chosen and
-		// confirmed starts the colosseum when the menu state ends.
+		// Job 14 from a new game: the guide's dungeon menu shows the last dungeon once the other
+		// three are cleared; the dungeon chosen takes the party onto its first floor, drawn from its
+		// floors, where each placement of that floor's table fights a set of the dungeon's lottery at
+		// the first floor's levels, the master sets as they were.
 		[Fact]
-		public void TheColosseumMenuStartsTheChosenFight()
+		public void TheDungeonMenusChoiceTakesThePartyOntoAFloorOfItsEnemies()
 		{
-			FromTheTitle();
-			ColosseumDataManager.End();
-			GameStateManager.instance.Add(new MainSceneStateColosseumMenu(string.Empty, "Master"));
-			UiTalkWindow talk = UiManager.instance.uiTalkWindow;
-			Assert.True(RunStates(() => talk.isEndMessage && !talk.playingWindowAnim));
-			talk.Close();
-			Assert.True(RunStates(() => UiManager.instance.uiColosseumWindow != null && UiManager.instance.uiColosseumWindow.showing));
-			UnityEngine.UI.Text name = UiManager.instance.uiColosseumWindow.transform.Find("ScrollView/Content/0/Name").GetComponent<UnityEngine.UI.Text>();
-			Assert.Equal(MasterDataManager.instance.GetUniqueTextName("COL_0001"), name.text);
-			Assert.NotEmpty(name.text);
-			GameBoot.Click(UiManager.instance.uiColosseumWindow, "ScrollView/Content/0/Button");
-			GameBoot.Answer(0);
-			Assert.True(RunStates(() => GameStateManager.instance.GetActiveState() != MainSceneState.STATE_COLOSSEUM_MENU));
-			PlayerLoop.Step();
-			Assert.Equal("COL_0001", ColosseumDataManager.GetData().m_id);
-			Assert.True(UiManager.instance.uiColosseumWindow == null);
-			ColosseumDataManager.End();
-		}
-
-		// Job 14: the dungeon menu shows the last dungeon once the other three are cleared; the
-		// dungeon chosen and confirmed is handed on to the event that opened the menu.
-		[Fact]
-		public void TheDungeonMenuHandsOnTheChosenDungeon()
-		{
-			FromTheTitle();
+			GameBoot.NewGame("1");
 			for (int dungeon = 1; dungeon <= 3; dungeon++)
 			{
 				ExDungeonDataManager.SetClear(dungeon);
 			}
-			GameStateManager.instance.Add(new MainSceneStateDungeonMenu(string.Empty, "Guide"));
-			Assert.True(RunStates(() => UiManager.instance.uiDungeonMenuWindow != null && UiManager.instance.uiDungeonMenuWindow.showing));
+			EventManager.instance.eventId = "ex_dungeon_guide";
+			GameStateManager.instance.Add(new MainSceneStateEvent());
+			Assert.True(GameBoot.StepUntil(() => UiManager.instance.uiDungeonMenuWindow != null && UiManager.instance.uiDungeonMenuWindow.showing));
 			UiDungeonMenuWindow menu = UiManager.instance.uiDungeonMenuWindow;
 			Assert.True(menu.transform.Find("Menu3").gameObject.activeSelf);
 			GameBoot.Click(menu, "Menu3/Button");
 			GameBoot.Answer(0);
-			Assert.True(RunStates(() => GameStateManager.instance.GetActiveState() != MainSceneState.STATE_DUNGEON_MENU));
-			PlayerLoop.Step();
-			Assert.Equal(3, EventManager.instance.exDungeonSelectIndex);
-			Assert.True(menu == null);
+			Assert.True(GameBoot.StepUntil(() => SceneChangeManager.currentSceneName.EndsWith("_A") && !SceneChangeManager.instance.isChanging
+				&& GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD, 2000));
+			Assert.Equal(4, ExDungeonDataManager.GetId());
+			Assert.Equal(1, ExDungeonDataManager.GetFloor());
+			MasterDataManager master = MasterDataManager.instance;
+			string floor = GameManager.GetPlacementSceneName(SceneChangeManager.currentSceneName);
+			Assert.True(master.GetExDungeonFloorDataDic()[floor].m_lottery[3]);
+			Assert.Equal(master.GetEnemyPlacementData(floor).Select(p => p.m_id), FieldEnemyManager.instance.characterList.Select(e => e.GetUniqueId()));
+			foreach (FieldCharacter enemy in FieldEnemyManager.instance.characterList)
+			{
+				EnemyParameter parameter = enemy.GetParameter<EnemyParameter>();
+				Assert.True(parameter.enemySetData.m_exDungeonLottery[3]);
+				Assert.InRange(parameter.level, 70, 72);
+				Assert.Equal(new[] { 1, 1 }, master.GetEnemySetData(parameter.enemySetData.m_id)[0].m_enemyLevel);
+			}
+			Assert.NotNull(GameBoot.Title());
 		}
 
 		// Job 18: the boot's RenderManager.Initialize builds the render cameras and lights under the
@@ -158,7 +166,7 @@ namespace Game.Tests
 			ExDungeonDataManager.SetFloor(7);
 			Assert.Equal(1, ExDungeonDataManager.GetFloor());
 			Assert.Equal("ma_0404_01", ExDungeonDataManager.ChooseScene(1, 2));
-			Assert.Equal("ma_0404_06", ExDungeonDataManager.ChooseScene(1, 6));
+			Assert.Equal("ma_0406_02", ExDungeonDataManager.ChooseScene(1, 6));
 			Assert.Equal(string.Empty, ExDungeonDataManager.ChooseScene(1, 7));
 			ExDungeonDataManager.SetClear(1);
 			ExDungeonDataManager.SetClear(2);
@@ -169,23 +177,20 @@ namespace Game.Tests
 			Assert.False(ExDungeonDataManager.IsExDungeon());
 		}
 
-		// A floor's enemies are drawn from the dungeon's lottery sets, one placement an area, at the
-		// levels the dungeon gives that floor (the last range for floors past the table); on the
-		// sixth floor the boss placement fights the dungeon's boss set.
+		// The last floor's boss placement fights the dungeon's boss set, at the levels of the
+		// dungeon's last range (the floors past its table take it); the last dungeon ends on the last
+		// floor of one of the other three, with that dungeon's boss.
 		[Fact]
-		public void TheExtraDungeonsEnemiesTakeTheFloorsLevelsAndTheBossFloorTheBossSet()
+		public void TheLastFloorsBossPlacementFightsTheBossSetOfTheDungeonWhoseFloorItIs()
 		{
 			FromTheTitle();
-			var placements = new[] { ("ENP_EX_0001", "AREA_1"), ("ENP_EX_0002", "AREA_1"), ("ENP_EX_0006", "AREA_2") }
-				.Select(p => new MstEnemyPlacementData.Param { m_id = p.Item1, m_moveRangeFloorId = p.Item2, m_enableFlag = string.Empty, m_disableFlag = string.Empty }).ToList();
-			List<ExDungeonDataManager.EnemyPlacement> first = ExDungeonDataManager.GetEnemyPlacementData(placements, 1, 1);
-			Assert.Equal(new[] { "ENP_EX_0001", "ENP_EX_0006" }, first.Select(e => e.m_enemyPlacementData.m_id));
-			Assert.All(first, e => Assert.Equal("ENS_EX_0001", e.m_enemySetData.m_id));
-			Assert.InRange(first[0].m_enemySetData.m_enemyLevel[0], 10, 12);
-			List<ExDungeonDataManager.EnemyPlacement> boss = ExDungeonDataManager.GetEnemyPlacementData(placements, 1, 6);
-			Assert.Equal("ENS_EX_0001", boss[0].m_enemySetData.m_id);
-			Assert.Equal("ENS_EX_0006", boss[1].m_enemySetData.m_id);
-			Assert.InRange(boss[1].m_enemySetData.m_enemyLevel[0], 20, 22);
+			MasterDataManager master = MasterDataManager.instance;
+			string last = ExDungeonDataManager.ChooseScene(4, 6);
+			MstExDungeonData.Param dungeon = Enumerable.Range(1, 3).Select(master.GetExDungeonData).Single(d => d.m_lastFloorId == last);
+			ExDungeonDataManager.EnemyPlacement boss = Assert.Single(ExDungeonDataManager.GetEnemyPlacementData(master.GetEnemyPlacementData(last), 4, 6));
+			Assert.Equal(dungeon.m_enemyPlacementDataId1, boss.m_enemyPlacementData.m_id);
+			Assert.Equal(dungeon.m_enemySetDataId, boss.m_enemySetData.m_id);
+			Assert.InRange(boss.m_enemySetData.m_enemyLevel[0], 80, 82);
 		}
 
 		// The sub fog (a floor's or an event's) blends over the main fog at its rate, frame after
