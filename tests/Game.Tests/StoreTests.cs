@@ -71,5 +71,32 @@ namespace Game.Tests
 			achievements.OpenFlag("FLAG_0518");
 			Assert.True(unlocked(AchievementManager.AchievementID.SpritnitePillar));
 		}
+
+		// Each dish that a food achievement names, eaten from the camp's item list as the player
+		// eats it, unlocks that achievement.
+		[Fact]
+		public void EatingTheDishesTheFoodAchievementsNameUnlocksThem()
+		{
+			UiCampMenuWindow camp = CampTests.OpenCamp();
+			string[] dishes = { AchievementManager.ITEM_ID_FOOD_01, AchievementManager.ITEM_ID_FOOD_02, AchievementManager.ITEM_ID_FOOD_03 };
+			foreach (string dish in dishes)
+			{
+				ItemManager.instance.AddItem(dish);
+			}
+			GameBoot.Click(camp, "m_uiCampMenuWindowTop/m_menus1/m_btn");
+			Assert.True(GameBoot.StepUntil(() => camp.uiCampMenuWindowItem.showing && !camp.isPlayingChildAnimation));
+			var food = new[] { AchievementManager.AchievementID.Food01, AchievementManager.AchievementID.Food02, AchievementManager.AchievementID.Food03 };
+			for (int i = 0; i < dishes.Length; i++)
+			{
+				string achievement = "SKI_ACHIEVEMENT_" + ((int)food[i] + 2).ToString("00");
+				Assert.False(Steam.UserStats.GetAchievement(achievement));
+				string name = MasterDataManager.instance.GetUniqueTextName(dishes[i]);
+				UnityEngine.UI.Text row = Array.Find(camp.uiCampMenuWindowItem.GetComponentsInChildren<UnityEngine.UI.Text>(), text => text.name == "m_txtName" && text.text == name);
+				GameBoot.Click(row.transform.parent.parent, "m_selectUis0");
+				Assert.True(Steam.UserStats.GetAchievement(achievement));
+				Assert.Equal(dishes[i], GameManager.instance.GetFoodItemId());
+			}
+			CampTests.CloseCamp();
+		}
 	}
 }
