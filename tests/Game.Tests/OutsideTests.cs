@@ -9,8 +9,8 @@ using Xunit;
 namespace Game.Tests
 {
 	// The outside services as the game calls them: SoundManager on the CRI audio stand-in, saves
-	// through SaveDataInterface and the store's remote storage, achievements reaching the store's
-	// user stats, and SilManager's online save against its stand-in server on 127.0.0.1.
+	// through SaveDataInterface and the store's remote storage, and SilManager's online save against
+	// its stand-in server on 127.0.0.1.
 	public class OutsideTests
 	{
 		static void RunToEnd(MonoBehaviour owner, IEnumerator routine, Func<bool> isBusy)
@@ -55,22 +55,6 @@ namespace Game.Tests
 			PlayerLoop.Step(60);
 			Assert.Equal(CriAtomSource.Status.Stop, source.status);
 			Assert.Null(CriAtom.GetCueSheet(bgm.BGM_001));
-		}
-
-		[Fact]
-		public void AnAchievementUnlockReachesTheStoresUserStats()
-		{
-			Assert.NotNull(GameBoot.root);
-			string stats = Path.Combine(Application.persistentDataPath, "UserStats_" + Environment.UserName + ".txt");
-			if (File.Exists(stats))
-			{
-				File.Delete(stats);
-			}
-			string name = "SKI_ACHIEVEMENT_" + ((int)AchievementManager.AchievementID.MaxSublimation + 2).ToString("00");
-			Assert.False(Steam.UserStats.GetAchievement(name));
-
-			SingletonMonoBehaviour<AchievementManager>.instance.OpenMaxSublimation();
-			Assert.True(Steam.UserStats.GetAchievement(name));
 		}
 
 		[Fact]

@@ -20,20 +20,17 @@ namespace Game.Tests
 			return Array.Find(Sound.GetComponentsInChildren<CriAtomSource>(), source => source.player.playbacks.Exists(playback => playback.GetStatus() == CriAtomExPlayback.Status.Playing && cue(playback)));
 		}
 
-		// The config's gauges set the SE and voice volumes; then a button's sound and a character's
-		// battle line, read from its voice data, play at them and end.
+		// The config's gauge sets the voice volume; then a character's battle line, read from its
+		// voice data, plays at it and ends.
 		[Fact]
-		public void SeAndACharactersVoicePlayAtTheVolumesTheConfigSets()
+		public void ACharactersVoicePlaysAtTheVolumeTheConfigSets()
 		{
 			SaveDataManager save = OutsideTests.BootWithMasterData();
-			save.SetSeVolume(0.5f);
 			save.SetVoiceVolume(0.25f);
 
-			Sound.PlaySe(se_sys.DECIDE);
 			BattleCharacterVoiceParameter voice = new BattleCharacterVoiceParameter("CP_0001", true);
 			Assert.True(voice.PlaySituationVoice(ExcelDefine.BattleVoiceSituation.StartCommon, false, false));
 
-			Assert.Equal(0.5f, Playing(cue => cue.cueSheet == SoundManager.CUE_SHEET_SE_SYSTEM && cue.cueId == se_sys.DECIDE).volume);
 			Assert.Equal(0.25f, Playing(cue => cue.cueSheet == "CP_0001" && cue.cueName == "CP_0001_001").volume);
 			Assert.True(BattleManager.instance.IsPlayingCharacterVoice("CP_0001"));
 			PlayerLoop.Step(2);

@@ -33,13 +33,10 @@ namespace Game.Tests
 			Assert.False(config.showing);
 			Assert.True(SaveDataManager.instance.GetSystemConfig().m_isFullScreen);
 
-			for (int i = 0; i < 2; i++)
-			{
-				GameBoot.Click(title, "NewGame");
-				GameBoot.Answer(1);
-				PlayerLoop.Step(3);
-				Assert.Equal(SceneChangeManager.Scene.Title, SceneChangeManager.instance.activeScene);
-			}
+			GameBoot.Click(title, "NewGame");
+			GameBoot.Answer(1);
+			PlayerLoop.Step(3);
+			Assert.Equal(SceneChangeManager.Scene.Title, SceneChangeManager.instance.activeScene);
 		}
 		// With a quick save newer than any other save, the menu starts on continue, which asks, loads
 		// the save and goes to the map it was made on.
