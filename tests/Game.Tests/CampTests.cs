@@ -110,25 +110,104 @@ namespace Game.Tests
 			CloseCamp();
 		}
 
-		// What the equipment menu's lists rest on: a guard raises its wearer's defence, and a weapon
-		// fits only the character it is made for.
+		// The equipment menu: the weapon row opens the list of weapons, and the one chosen there is
+		// equipped.
 		[Fact]
-		public void AGuardRaisesTheDefenceAndAWeaponFitsOnlyItsOwner()
+		public void AWeaponEquippedInTheCampRaisesTheMembersAttack()
 		{
-			GameBoot.NewGame("1");
-			SaveDataManager save = SaveDataManager.instance;
-			PlayerParameter guy = save.GetPlayerParameter("CP_0003");
+			UiCampMenuWindow camp = OpenCamp();
+			PlayerParameter hero = SaveDataManager.instance.GetPlayerParameter("CP_0001");
+			Item sword = ItemManager.instance.AddItem("ITM_WPN_0003");
+			int attack = hero.physicalAttack;
+			UiCampMenuWindowEquipment equipment = camp.uiCampMenuWindowEquipment;
+			OpenMenu(camp, 3, equipment);
+
+			Player.Press(KeyCode.Space);
+			Player.Press(KeyCode.Space);
+			Player.Press(KeyCode.S);
+			Player.Press(KeyCode.Space);
+			Assert.Equal(sword, hero.GetEquipmentItem(EquipmentIndex.Weapon));
+			Assert.True(hero.physicalAttack > attack);
+			CloseCamp();
+		}
+
+		// The skills menu opens on the first member's skills (none yet) and goes back; the status
+		// menu's rename asks which name (the member's or the machine's) and takes the new one.
+		[Fact]
+		public void TheSkillsMenuListsTheSkillsAndAMemberIsRenamedFromTheStatusMenu()
+		{
+			UiCampMenuWindow camp = OpenCamp();
+			UiCampMenuWindowSkill skills = camp.uiCampMenuWindowSkill;
+			OpenMenu(camp, 2, skills);
+			Assert.Empty(skills.itemSkillList);
+			Player.Press(KeyCode.K);
+			Assert.True(GameBoot.StepUntil(() => !skills.showing && !camp.isPlayingChildAnimation));
+			UiCampMenuWindowStatus status = camp.uiCampMenuWindowStatus;
+			OpenMenu(camp, 0, status);
+
+			Player.Press(KeyCode.H);
+			Assert.True(status.transform.Find("m_uiChangeNameSelectWindow").gameObject.activeSelf);
+			Player.Press(KeyCode.Space);
+			GameBoot.EnterName("Aldo");
+			Assert.Equal("Aldo", SaveDataManager.instance.GetPlayerParameter("CP_0001").name);
+			CloseCamp();
+		}
+
+		// The tips list the unlocked tips in their order and show the chosen one; the key config
+		// opens from the config menu and its OK closes it.
+		[Fact]
+		public void TheTipsAndTheKeyConfigOpenAndClose()
+		{
+			UiCampMenuWindow camp = OpenCamp();
+			UiCampMenuWindowTips tips = camp.uiCampMenuWindowTips;
+			Player.Press(KeyCode.I);
+			Assert.True(GameBoot.StepUntil(() => tips.showing && !camp.isPlayingChildAnimation));
+			Assert.Equal(new[] { "TIPS_0001", "TIPS_0002" }, tips.tipsIdList.ConvertAll(tip => tip.m_tipsId));
+			Player.Press(KeyCode.S);
+			Assert.Equal(MasterDataManager.instance.GetUniqueTextDescription("TIPS_0002"), tips.commentary.text);
+			Assert.True(SaveDataManager.instance.IsTipsBrowsed("TIPS_0001"));
+			Player.Press(KeyCode.K);
+			Assert.True(GameBoot.StepUntil(() => !tips.showing && camp.uiCampMenuWindowTop.showing));
+
+			OpenMenu(camp, 7, camp.uiCampMenuWindowConfig);
+			Player.Press(KeyCode.H);
+			UiManager ui = UiManager.instance;
+			Assert.True(GameBoot.StepUntil(() => ui.uiKeyConfigWindow != null && ui.uiKeyConfigWindow.showing));
+			GameBoot.Click(ui.uiKeyConfigWindow, "m_configOkBtn");
+			Assert.False(ui.uiKeyConfigWindow.showing);
+			CloseCamp();
+		}
+
+		// What the equipment menu's lists rest on: the weapon list offers a member only the weapons
+		// made for them, and a guard chosen from the guard list raises the wearer's defence.
+		[Fact]
+		public void TheWeaponListOffersOnlyTheMembersOwnAndAGuardRaisesTheDefence()
+		{
+			UiCampMenuWindow camp = OpenCamp("CP_0003");
+			PlayerParameter guy = SaveDataManager.instance.GetPlayerParameter("CP_0003");
 			int defence = guy.physicalDefence;
 			Item guard = ItemManager.instance.AddItem("ITM_GRD_0001");
-			Item sword = save.GetPlayerParameter("CP_0001").GetEquipmentItem(EquipmentIndex.Weapon);
+			ItemManager.instance.AddItem("ITM_WPN_0003");
+			UiCampMenuWindowEquipment equipment = camp.uiCampMenuWindowEquipment;
+			OpenMenu(camp, 3, equipment);
+			Player.Press(KeyCode.I);
+			Player.Press(KeyCode.I);
+			Assert.Equal(guy, equipment.playerParameter);
 
-			guy.SetEquipmentItem(guard);
-			guy.SetEquipmentItem(sword);
+			Player.Press(KeyCode.Space);
+			Player.Press(KeyCode.Space);
+			UiCampMenuWindowEquipmentItemList list = equipment.transform.Find("m_uiCampMenuWindowEquipmentItemList").GetComponent<UiCampMenuWindowEquipmentItemList>();
+			Assert.True(list.showing);
+			Assert.Empty(list.itemList);
+			Player.Press(KeyCode.K);
+			Player.Press(KeyCode.W);
+			Player.Press(KeyCode.Space);
+			Assert.Equal(guard, Assert.Single(list.itemList));
+			Player.Press(KeyCode.Space);
 
 			Assert.Equal(guard, guy.GetEquipmentItem(EquipmentIndex.GuardMin));
 			Assert.True(guy.physicalDefence > defence);
-			Assert.Null(guy.GetEquipmentItem(EquipmentIndex.Weapon));
-			Assert.Equal("CP_0001", sword.characterId);
+			CloseCamp();
 		}
 	}
 }

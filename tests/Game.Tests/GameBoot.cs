@@ -4,6 +4,7 @@ using Garveto;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -174,6 +175,18 @@ namespace Game.Tests
 			Open(select);
 			Click(select, "m_btnMessages" + choice);
 			Assert.True(StepUntil(() => !select.showing));
+		}
+
+		// Says yes to changing a name, types the new one into the text input window and confirms it.
+		public static void EnterName(string name)
+		{
+			Answer(0);
+			UiTextInputWindow input = UiManager.instance.uiTextInputWindow;
+			Open(input);
+			input.transform.Find("Input").GetComponent<InputField>().text = name;
+			Click(input, "Ok");
+			Answer(0);
+			Assert.True(StepUntil(() => !UiManager.instance.isInputText));
 		}
 
 		// Reads the system window's message on to its end, as a tap on it does.

@@ -1,6 +1,5 @@
 using Garveto;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -25,13 +24,7 @@ namespace Game.Tests
 			Assert.Equal(1, save.playerParameterList[1].characterIndex);
 
 			UiManager.instance.InputCharacterName("CP_0001");
-			GameBoot.Answer(0);
-			UiTextInputWindow input = UiManager.instance.uiTextInputWindow;
-			GameBoot.Open(input);
-			input.transform.Find("Input").GetComponent<InputField>().text = "Aldo";
-			GameBoot.Click(input, "Ok");
-			GameBoot.Answer(0);
-			Assert.True(GameBoot.StepUntil(() => !UiManager.instance.isInputText));
+			GameBoot.EnterName("Aldo");
 			Assert.Equal("Aldo", save.GetPlayerParameter("CP_0001").name);
 		}
 	}

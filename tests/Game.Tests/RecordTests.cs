@@ -22,8 +22,8 @@ namespace Game.Tests
 
 			Assert.Equal(UiRecordWindow.State.Top, records.state);
 			Assert.Equal("ITM_CNS_0001", Assert.Single(records.consumptionInfoList).m_id);
-			// Two of the six items of the tables were found.
-			Assert.StartsWith("33", records.transform.Find("m_rates3/m_txtRate").GetComponent<Text>().text);
+			// Two of the seven items of the tables were found.
+			Assert.StartsWith("28", records.transform.Find("m_rates3/m_txtRate").GetComponent<Text>().text);
 			Player.Press(KeyCode.I);
 			Assert.True(GameBoot.StepUntil(() => records.state == UiRecordWindow.State.CharacterTop));
 			Player.Press(KeyCode.K);
