@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's navigation mesh queries. No mesh is baked, so the world is open
-// ground of the first area ("Walkable") everywhere: rays are never blocked and every point lies on
-// the mesh. Area names are the project's navigation settings (NavMeshAreaName.names).
+// ground of the first area ("Walkable") everywhere: rays are never blocked, they meet the ground at
+// height 0, and every point lies on the mesh. Area names are the project's navigation settings (NavMeshAreaName.names).
 using System;
 
 namespace UnityEngine.AI
@@ -13,7 +13,17 @@ namespace UnityEngine.AI
 
 		public static bool Raycast(Vector3 sourcePosition, Vector3 targetPosition, out NavMeshHit hit, int areaMask)
 		{
-			hit = Ground(targetPosition);
+			// A ray that stays above or below the ground meets none, and its hit lies at infinity.
+			float low = Mathf.Min(sourcePosition.y, targetPosition.y);
+			float high = Mathf.Max(sourcePosition.y, targetPosition.y);
+			if (low > 0f || high < 0f)
+			{
+				float infinity = float.PositiveInfinity;
+				hit = new NavMeshHit { position = new Vector3(infinity, infinity, infinity) };
+				return false;
+			}
+			float t = high > low ? sourcePosition.y / (sourcePosition.y - targetPosition.y) : 0f;
+			hit = Ground(Vector3.Lerp(sourcePosition, targetPosition, t));
 			return false;
 		}
 
