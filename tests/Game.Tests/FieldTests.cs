@@ -112,6 +112,44 @@ namespace Game.Tests
 			LeaveBattle();
 		}
 
+		// The machinery menu opens by its key off the world map. Its boost, once the story has let
+		// it loose, spends energy and lasts its time; its scan, once the area's lost point holds the
+		// scan's artifact, spends energy and marks the enemies; a command that the energy does not
+		// cover is refused with a message.
+		[Fact]
+		public void TheMachineryMenuRunsTheBoostAndTheScan()
+		{
+			Vector3 start = NewGameLeader().transform.position;
+			GameManager game = GameManager.instance;
+			UiMachinerySkillWindow menu = UiManager.instance.uiMachinerySkillWindow;
+			SaveDataManager.instance.SetEventValue(2014, 1);
+			Player.Press(KeyCode.H);
+			Assert.True(menu.showing);
+			Assert.False(menu.transform.Find("m_btnScan").GetComponent<UiSelectableController>().canClick);
+			Player.Press(KeyCode.Space);
+			Assert.True(GameBoot.StepUntil(() => game.IsMachineryBoost()));
+			Assert.Equal(90, game.GetMachineryEnergy());
+			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD && !game.IsMachineryBoost()));
+
+			GenerateTests.MakeArtifact(2);
+			TravelTests.JumpTo("ma_0105_01_N", start);
+			Player.Press(KeyCode.H);
+			Player.Press(KeyCode.S);
+			Player.Press(KeyCode.Space);
+			UiManager ui = UiManager.instance;
+			Assert.True(GameBoot.StepUntil(() => ui.uiScanResultIconWindow != null && ui.uiScanResultIconWindow.showing));
+			Assert.Equal(80, game.GetMachineryEnergy());
+			Assert.All(FieldEnemyManager.instance.characterList, enemy => Assert.NotEqual(ExcelDefine.MachineryScanLevel.None, enemy.GetParameter<EnemyParameter>().machineryScanLevel));
+
+			game.SetMachineryEnergy(5);
+			Player.Press(KeyCode.H);
+			Player.Press(KeyCode.Space);
+			GameBoot.Acknowledge();
+			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
+			Assert.Equal(5, game.GetMachineryEnergy());
+			Assert.False(game.IsMachineryBoost());
+		}
+
 		// A placement stands while every enable flag is set and no disable flag is, within its
 		// progress bounds (0 leaves a bound open) and at its time of day.
 		[Fact]

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using Garveto;
 using UnityEngine;
 using Xunit;
@@ -8,52 +7,50 @@ namespace Game.Tests
 	// Job 10: making an artifact at a lost point from the materials it asks for.
 	public class GenerateTests
 	{
-		static FieldArtifact PlaceLostPoint(string placementId)
+		// The party, on the world map a little south of the lost point that its table places there,
+		// walks north to it and, with the part it asks for in hand, makes the artifact that
+		// stands that many rows down the generate window's list.
+		internal static void MakeArtifact(int row)
 		{
-			// As the floor's map loads, PlacementManager places its lost points and MainScene makes
-			// the minimap.
-			UiManager ui = UiManager.instance;
-			ui.StartCoroutine(ui.CreateMinimapWindow(0));
-			GenerateSystemManager generate = GenerateSystemManager.instance;
-			generate.DeleteAll();
-			FieldPartyManager party = FieldPartyManager.instance;
-			party.StartCoroutine(party.Organization(new List<string> { "CP_0001", "CP_0002" }));
-			MstLostPointPlacementData.Param placement = MasterDataManager.instance.GetLostPointPlacementDataFromId(placementId);
-			MasterDataManager.instance.SetActivePlacementCollision(placement.m_floor);
-			FieldArtifact artifact = null;
-			generate.StartCoroutine(generate.Create("ART_0001", placement, generate.GetPlacementCollisionData(placementId), created => artifact = created));
-			Assert.True(GameBoot.StepUntil(() => artifact != null && ui.uiMinimapWindow != null && party.creatingCount == 0));
-			return artifact;
-		}
-
-		[Fact]
-		public void ALostPointMakesTheChosenArtifactAndTakesItsMaterials()
-		{
-			// On the title, whose menu leaves the keys to the windows in front as it does for its own.
-			GameBoot.Title().DisableUpdateEvent();
-			SaveDataManager save = OutsideTests.BootWithMasterData();
-			FieldArtifact lostPoint = PlaceLostPoint("LPP_0105_01");
+			TravelTests.JumpTo("mw_0001_01", new Vector3(12f, 0f, 0f));
+			FieldArtifact lostPoint = Assert.Single(GenerateSystemManager.instance.artifactList);
+			FieldCharacter leader = FieldPartyManager.instance.controlCharacter;
+			// The part that the first map's enemies drop.
 			ItemManager.instance.AddItem("ITM_STR_0001", 1);
+			Input.SetKey(KeyCode.W, true);
+			bool reached = GameBoot.StepUntil(() => lostPoint.IsRange(leader.transform, leader.capsuleCollider.radius), 200);
+			Input.SetKey(KeyCode.W, false);
+			Assert.True(reached);
+			PlayerLoop.Step(3);
 
-			lostPoint.Run();
+			Player.Press(KeyCode.Space);
 			UiManager ui = UiManager.instance;
-			Assert.True(GameBoot.StepUntil(() => ui.uiGenerateSystemWindow != null && ui.uiGenerateSystemWindow.showing));
-			Player.Press(KeyCode.S);
+			Assert.True(GameBoot.StepUntil(() => ui.uiGenerateSystemWindow != null && ui.uiGenerateSystemWindow.showing && !ui.uiGenerateSystemWindow.playingAnimation));
+			for (int i = 0; i < row; i++)
+			{
+				Player.Press(KeyCode.S);
+			}
 			Player.Press(KeyCode.Space);
 			Assert.True(ui.uiSystemSelectWindow.showing);
 			Player.Press(KeyCode.Space);
 			Assert.True(GameBoot.StepUntil(() => ui.uiGenerateSystemResultWindow != null && ui.uiGenerateSystemResultWindow.showing));
 			Player.Press(KeyCode.Space);
-			Assert.True(GameBoot.StepUntil(() => !EventManager.instance.isRunningGenerate));
+			Assert.True(GameBoot.StepUntil(() => !EventManager.instance.isRunningGenerate && GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
+		}
 
-			Assert.Equal("ART_0002", save.GetLostPointList()[0].m_artifactId);
+		// The lost point takes the artifact chosen (the scan's) in the place of its own and the part
+		// it asked for; the artifact's flag stands in the lost point's area.
+		[Fact]
+		public void ALostPointMakesTheChosenArtifactAndTakesItsMaterials()
+		{
+			SaveDataManager save = ShopTests.NewGame();
+			MakeArtifact(2);
+
+			Assert.Equal("ART_0003", Assert.Single(save.GetLostPointList()).m_artifactId);
 			Assert.Equal(0, ItemManager.instance.GetItem("ITM_STR_0001").possessionNumber);
-			Assert.Equal(1, save.GetPlacedArtifactCount("ART_0002"));
-			Assert.Equal("ART_0002", Assert.Single(GenerateSystemManager.instance.artifactList).GetParameter().artifactId);
-			// What the floor placed goes as the map is left, so a later new game makes its own party.
-			GenerateSystemManager.instance.DeleteAll();
-			FieldPartyManager.instance.DeleteAll();
-			ui.DeleteMinimapWindow();
+			Assert.Equal(1, save.GetPlacedArtifactCount("ART_0003"));
+			Assert.Equal("ART_0003", Assert.Single(GenerateSystemManager.instance.artifactList).GetParameter().artifactId);
+			Assert.True(GenerateSystemManager.instance.IsEnableArtifactFlag(EventValue.FIELD_SCAN_ENABLE, 1));
 		}
 
 		// An artifact release placed from its floor's table opens once: its run saves it open and

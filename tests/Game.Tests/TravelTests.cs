@@ -17,12 +17,19 @@ namespace Game.Tests
 			save.SetEventValue(2002, 1);
 			save.shipPosition = new Vector3(0f, 0f, shipZ);
 			save.airshipPosition = new Vector3(-20f, 0f, 0f);
-			save.playerPosition = position;
-			GameManager.instance.ChangeScene("mw_0001_01", SceneChangeManager.Scene.Main);
-			Assert.True(GameBoot.StepUntil(() => SceneChangeManager.currentSceneName == "mw_0001_01" && !SceneChangeManager.instance.isChanging
+			JumpTo("mw_0001_01", position);
+			return save;
+		}
+
+		// The party jumped to that map at that place, as a map jump brings it there, once the field
+		// runs.
+		internal static void JumpTo(string scene, Vector3 position)
+		{
+			SaveDataManager.instance.playerPosition = position;
+			GameManager.instance.ChangeScene(scene, SceneChangeManager.Scene.Main);
+			Assert.True(GameBoot.StepUntil(() => SceneChangeManager.currentSceneName == scene && !SceneChangeManager.instance.isChanging
 				&& !UiManager.instance.uiFadeMaskFront.fading && GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD, 2000));
 			PlayerLoop.Step(2);
-			return save;
 		}
 
 		static void Press(KeyCode key)
@@ -62,8 +69,8 @@ namespace Game.Tests
 			Assert.Equal(ship.transform.position, save.shipPosition);
 		}
 
-		// The party boards the airship, which takes off, flies north by the stick and lands, the
-		// party going down to the ground where it landed; the airship's place is saved.
+		// The party boards the airship, which takes off, flies north by the stick and lands on the
+		// ground, the party going down where it landed; the airship's place is saved.
 		[Fact]
 		public void TheAirshipTakesOffFliesAndLands()
 		{
@@ -82,7 +89,7 @@ namespace Game.Tests
 			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD, 1000));
 
 			Assert.False(FieldGimmickManager.instance.isAirshipRide);
-			Assert.InRange(airship.transform.position.y, -1f, 6f);
+			Assert.Equal(0f, airship.transform.position.y, 0.01f);
 			Assert.InRange(Vector2.Distance(new Vector2(control.transform.position.x, control.transform.position.z), new Vector2(airship.transform.position.x, airship.transform.position.z)), 0f, 6f);
 			Assert.Equal(airship.transform.position, save.airshipPosition);
 		}
@@ -104,28 +111,6 @@ namespace Game.Tests
 			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
 			Assert.False(FieldGimmickManager.instance.isShipRide);
 			Assert.Equal(Pier("PierSouth").shipObject.transform.position, FieldGimmickManager.instance.ship.transform.position);
-		}
-
-		// The machinery's boost, as its menu hands it on, spends its energy and lasts its time;
-		// without the energy it is refused with a message.
-		[Fact]
-		public void TheBoostSpendsEnergyAndLastsItsTime()
-		{
-			WorldMap(new Vector3(-10f, 0f, -10f));
-			GameManager game = GameManager.instance;
-			game.SetMachineryEnergy(30);
-			GameStateManager.instance.Add(new MainSceneStateBoost());
-			Assert.True(GameBoot.StepUntil(() => game.IsMachineryBoost()));
-			Assert.Equal(20, game.GetMachineryEnergy());
-			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
-			Assert.False(game.IsMachineryBoost());
-			Assert.False(game.IsEnableMachineryBoost());
-
-			game.SetMachineryEnergy(5);
-			GameStateManager.instance.Add(new MainSceneStateBoost());
-			GameBoot.Acknowledge();
-			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
-			Assert.Equal(5, game.GetMachineryEnergy());
 		}
 	}
 }
