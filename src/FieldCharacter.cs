@@ -56,6 +56,8 @@ namespace Garveto
 		private GameObject m_weaponObject;
 		private string m_weaponId;
 
+		private const float ELEVATOR_FOOT_RADIUS = 0.1f;
+
 		/// <summary>乗っている昇降機.</summary>
 		public FieldGimmick _elevator;
 
@@ -307,8 +309,9 @@ namespace Garveto
 
 		private static Common.RangeCollision GetRangeCollision(string collisionId)
 		{
+			// An empty id is a placement without that range, so its absence is not reported.
 			Common.RangeCollision range = new Common.RangeCollision();
-			MstPlacementCollisionData.Param data = SingletonMonoBehaviour<MasterDataManager>.instance.GetPlacementCollisionData(collisionId);
+			MstPlacementCollisionData.Param data = SingletonMonoBehaviour<MasterDataManager>.instance.GetPlacementCollisionData(collisionId, !collisionId.IsNullOrEmpty());
 			if (data != null)
 			{
 				range.type = (CollisionType)data.m_type;
@@ -836,6 +839,22 @@ namespace Garveto
 			{
 				transform.SetPositionY(hit.position.y);
 			}
+			_elevator = GetElevatorUnderFoot();
+		}
+
+		/// <summary>The lift whose box its feet touch, or null.</summary>
+		private FieldGimmick GetElevatorUnderFoot()
+		{
+			int count = Physics.SphereCastNonAlloc(transform.position, ELEVATOR_FOOT_RADIUS, Vector3.down, hitResults, 0f, LayerMask.GetMask("Gimmick"));
+			for (int i = 0; i < count; i++)
+			{
+				FieldGimmick gimmick = hitResults[i].collider.GetComponentInParent<FieldGimmick>();
+				if (gimmick is FieldGimmickElevatorMapJump || gimmick is FieldGimmickElevator)
+				{
+					return gimmick;
+				}
+			}
+			return null;
 		}
 	}
 }
