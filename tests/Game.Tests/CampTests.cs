@@ -131,7 +131,7 @@ namespace Game.Tests
 			CloseCamp();
 		}
 
-		// The skills menu opens on the first member's skills (none yet) and goes back; the status
+		// The skills menu opens on the first member's skills (the guard its stone gives) and goes back; the status
 		// menu's rename asks which name (the member's or the machine's) and takes the new one.
 		[Fact]
 		public void TheSkillsMenuListsTheSkillsAndAMemberIsRenamedFromTheStatusMenu()
@@ -139,7 +139,7 @@ namespace Game.Tests
 			UiCampMenuWindow camp = OpenCamp();
 			UiCampMenuWindowSkill skills = camp.uiCampMenuWindowSkill;
 			OpenMenu(camp, 2, skills);
-			Assert.Empty(skills.itemSkillList);
+			Assert.Equal("SKL_P01_010", Assert.Single(skills.itemSkillList).m_skillId);
 			Player.Press(KeyCode.K);
 			Assert.True(GameBoot.StepUntil(() => !skills.showing && !camp.isPlayingChildAnimation));
 			UiCampMenuWindowStatus status = camp.uiCampMenuWindowStatus;
