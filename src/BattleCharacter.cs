@@ -63,7 +63,7 @@ namespace Garveto
 		public bool isFreeRunning { get; private set; }
 		public int usableFunnelNum { get { return charaStatus.GetBuffFunnelNum(); } }
 		public bool disableVoice { get { return battleVoice == null || battleVoice.noSituationVoice || !isLive; } }
-		public bool playingDamageAnim { get { return m_damageAnimTime > 0f; } }
+		public bool playingDamageAnim { get { return m_damageAnimTime > 0f && isActiveAndEnabled; } }
 
 		//--------------------------------------------------------------------------------
 		// 初期化・終了
