@@ -28,6 +28,12 @@ namespace Game.Tests
 			{
 				SaveDataManager.instance.GetPlayerParameter(reserve).isPartyIn = true;
 			}
+			return EnterCamp();
+		}
+
+		// Opens the camp on the field with its key, as the player does.
+		internal static UiCampMenuWindow EnterCamp()
+		{
 			// The field takes the camp key once the map has faded in.
 			Assert.True(GameBoot.StepUntil(() =>
 			{

@@ -7,8 +7,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Job 11: the system config and the quick save, through SaveDataManager and SaveDataInterface
-	// as their callers use them.
+	// Job 11: the system config, the save/load window and the quick save, through SaveDataManager
+	// and SaveDataInterface as their callers use them.
 	public class SaveTests
 	{
 		[Fact]
@@ -33,6 +33,46 @@ namespace Game.Tests
 			save.SetSystemConfig(new SaveDataManager.SystemConfig());
 			Assert.False(save.LoadSystemConfigSaveData());
 			Assert.Equal(DisplaySize.Resolution_720p, save.GetSystemConfig().m_displaySize);
+		}
+
+		// The camp's save at the save point writes a new save through the save/load window; the
+		// title's load game lists it and loads it into its map, where the party stands where it
+		// saved, and its delete takes it away again after asking.
+		[Fact]
+		public void ASaveMadeAtTheSavePointLoadsFromTheTitleAndIsDeletedThere()
+		{
+			FieldCharacter leader = FieldTests.NewGameLeader();
+			leader.SetPosition(2f, 0f, -3f);
+			Assert.True(GameBoot.StepUntil(() => FieldGimmickManager.instance.isSavePointEnter));
+			UiCampMenuWindow camp = CampTests.EnterCamp();
+			GameBoot.Click(camp, "m_uiCampMenuWindowTop/m_menus8/m_btn");
+			UiSaveLoadWindow window = UiManager.instance.uiSaveLoadWindow;
+			Assert.True(GameBoot.StepUntil(() => window.showing && window.selectingUi != null && !window.playingAnimation && !camp.isPlayingChildAnimation));
+			Assert.True(Assert.Single(window.saveDataList).isNew);
+			Player.Press(KeyCode.Space);
+			GameBoot.Acknowledge();
+			Assert.True(GameBoot.StepUntil(() => !window.showing && camp.uiCampMenuWindowTop.showing));
+			CampTests.CloseCamp();
+
+			Func<UiSaveLoadWindow.SaveDataInfo> loadGame = () =>
+			{
+				GameBoot.Click(GameBoot.Title(), "LoadGame");
+				Assert.True(GameBoot.StepUntil(() => window.showing && window.selectingUi != null && !window.playingAnimation));
+				return Assert.Single(window.saveDataList);
+			};
+			Assert.False(loadGame().isNew);
+			Player.Press(KeyCode.Space);
+			GameBoot.Acknowledge();
+			Assert.True(GameBoot.StepUntil(() => SceneChangeManager.currentSceneName == "ma_0105_01_N" && GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
+			Assert.Equal(new Vector3(2f, 0f, -3f), FieldPartyManager.instance.controlCharacter.transform.position);
+
+			loadGame();
+			Player.Press(KeyCode.J);
+			GameBoot.Answer(0);
+			GameBoot.Acknowledge();
+			Assert.Empty(window.saveDataList);
+			Player.Press(KeyCode.K);
+			Assert.True(GameBoot.StepUntil(() => !window.showing));
 		}
 
 		// The player's quick save: Start on the field, whose state MainScene's loop runs a frame at a
