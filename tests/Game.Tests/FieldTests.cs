@@ -137,8 +137,10 @@ namespace Game.Tests
 			Player.Press(KeyCode.S);
 			Player.Press(KeyCode.Space);
 			UiManager ui = UiManager.instance;
-			Assert.True(GameBoot.StepUntil(() => ui.uiScanResultIconWindow != null && ui.uiScanResultIconWindow.showing));
-			Assert.Equal(80, game.GetMachineryEnergy());
+			// The scan result window may stand from an earlier game loaded from a save; the scan has
+			// ended once it has taken its energy and the field runs again.
+			Assert.True(GameBoot.StepUntil(() => game.GetMachineryEnergy() == 80 && GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD
+				&& ui.uiScanResultIconWindow != null && ui.uiScanResultIconWindow.showing));
 			Assert.All(FieldEnemyManager.instance.characterList, enemy => Assert.NotEqual(ExcelDefine.MachineryScanLevel.None, enemy.GetParameter<EnemyParameter>().machineryScanLevel));
 
 			game.SetMachineryEnergy(5);

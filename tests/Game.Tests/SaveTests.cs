@@ -48,19 +48,28 @@ namespace Game.Tests
 			GameBoot.Click(camp, "m_uiCampMenuWindowTop/m_menus8/m_btn");
 			UiSaveLoadWindow window = UiManager.instance.uiSaveLoadWindow;
 			Assert.True(GameBoot.StepUntil(() => window.showing && window.selectingUi != null && !window.playingAnimation && !camp.isPlayingChildAnimation));
-			Assert.True(Assert.Single(window.saveDataList).isNew);
+			// The list opens on the free slot, above the saves already made.
+			UiSaveLoadWindow.SaveDataInfo free = window.saveDataList[0];
+			Assert.True(free.isNew);
+			int slot = free.index;
 			Player.Press(KeyCode.Space);
 			GameBoot.Acknowledge();
 			Assert.True(GameBoot.StepUntil(() => !window.showing && camp.uiCampMenuWindowTop.showing));
 			CampTests.CloseCamp();
 
-			Func<UiSaveLoadWindow.SaveDataInfo> loadGame = () =>
+			// The title's load game, its cursor moved down to the save made here.
+			Action loadGame = () =>
 			{
 				GameBoot.Click(GameBoot.Title(), "LoadGame");
 				Assert.True(GameBoot.StepUntil(() => window.showing && window.selectingUi != null && !window.playingAnimation));
-				return Assert.Single(window.saveDataList);
+				Assert.DoesNotContain(window.saveDataList, save => save.isNew);
+				for (int moves = 0; window.saveDataList[window.selectingUi.m_parentScrollItem.index].index != slot; moves++)
+				{
+					Assert.True(moves < window.saveDataList.Count);
+					Player.Press(KeyCode.S);
+				}
 			};
-			Assert.False(loadGame().isNew);
+			loadGame();
 			Player.Press(KeyCode.Space);
 			GameBoot.Acknowledge();
 			Assert.True(GameBoot.StepUntil(() => SceneChangeManager.currentSceneName == "ma_0105_01_N" && GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
@@ -70,7 +79,7 @@ namespace Game.Tests
 			Player.Press(KeyCode.J);
 			GameBoot.Answer(0);
 			GameBoot.Acknowledge();
-			Assert.Empty(window.saveDataList);
+			Assert.DoesNotContain(window.saveDataList, save => save.index == slot);
 			Player.Press(KeyCode.K);
 			Assert.True(GameBoot.StepUntil(() => !window.showing));
 		}
