@@ -46,7 +46,10 @@ namespace Game.Tests
 			GameBoot.NewGame("1");
 			SaveDataManager save = SaveDataManager.instance;
 			save.money = 1234;
-			CoroutineManager.instance.StartCoroutine(UiCommon.QuickSaveFlow());
+			// Start on the field, once the map has faded in, asks for the quick save and writes it.
+			Assert.True(GameBoot.StepUntil(() => !UiManager.instance.uiFadeMaskFront.fading));
+			Player.Press(KeyCode.Alpha1);
+			GameBoot.Answer(0);
 			GameBoot.Acknowledge();
 
 			UiTitleWindow title = GameBoot.Title();
