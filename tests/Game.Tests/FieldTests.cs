@@ -70,6 +70,28 @@ namespace Game.Tests
 			Assert.Equal(new Vector3(0f, 0f, -12f), leader.transform.position);
 		}
 
+		// The elevator that the party runs into runs by the action key: the party steps onto its
+		// box, which carries it up once the last member stands on it, to its destination.
+		[Fact]
+		public void TheElevatorCarriesThePartyToItsDestination()
+		{
+			FieldCharacter leader = NewGameLeader();
+			var elevator = (FieldGimmickElevatorMapJump)Assert.Single(FieldGimmickManager.instance.GetGimmickList<FieldGimmickElevatorMapJump>());
+			leader.SetPosition(10f, 0f, -9f);
+			MainCameraManager.instance.SetTarget(leader.transform, true);
+			Input.SetKey(KeyCode.W, true);
+			bool entered = GameBoot.StepUntil(() => elevator.isEnter, 120);
+			Input.SetKey(KeyCode.W, false);
+			Assert.True(entered);
+			Player.Press(KeyCode.Space);
+			Assert.True(GameBoot.StepUntil(() => SceneChangeManager.instance.isChanging, 1000));
+			Assert.Same(elevator, FieldPartyManager.instance.characterList[1]._elevator);
+
+			Assert.True(GameBoot.StepUntil(() => !SceneChangeManager.instance.isChanging && GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
+			Assert.Equal("ma_0105_01_D", SceneChangeManager.currentSceneName);
+			Assert.Equal(new Vector3(0f, 0f, -12f), leader.transform.position);
+		}
+
 		// An enemy that reaches the party starts the battle with its group, and the field hands over
 		// to the battle state.
 		[Fact]
@@ -136,10 +158,12 @@ namespace Game.Tests
 			Player.Press(KeyCode.H);
 			Player.Press(KeyCode.S);
 			Player.Press(KeyCode.Space);
-			UiManager ui = UiManager.instance;
-			Assert.True(GameBoot.StepUntil(() => ui.uiScanResultIconWindow != null && ui.uiScanResultIconWindow.showing));
+			Assert.True(GameBoot.StepUntil(() => game.IsMachineryScan()));
 			Assert.Equal(80, game.GetMachineryEnergy());
 			Assert.All(FieldEnemyManager.instance.characterList, enemy => Assert.NotEqual(ExcelDefine.MachineryScanLevel.None, enemy.GetParameter<EnemyParameter>().machineryScanLevel));
+			UiManager ui = UiManager.instance;
+			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD
+				&& ui.uiScanResultIconWindow != null && ui.uiScanResultIconWindow.showing));
 
 			game.SetMachineryEnergy(5);
 			Player.Press(KeyCode.H);
