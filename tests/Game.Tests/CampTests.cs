@@ -28,6 +28,12 @@ namespace Game.Tests
 			{
 				SaveDataManager.instance.GetPlayerParameter(reserve).isPartyIn = true;
 			}
+			return EnterCamp();
+		}
+
+		// Opens the camp on the field with its key, as the player does.
+		internal static UiCampMenuWindow EnterCamp()
+		{
 			// The field takes the camp key once the map has faded in.
 			Assert.True(GameBoot.StepUntil(() =>
 			{
@@ -131,7 +137,7 @@ namespace Game.Tests
 			CloseCamp();
 		}
 
-		// The skills menu opens on the first member's skills (none yet) and goes back; the status
+		// The skills menu opens on the first member's skills (the guard its stone gives) and goes back; the status
 		// menu's rename asks which name (the member's or the machine's) and takes the new one.
 		[Fact]
 		public void TheSkillsMenuListsTheSkillsAndAMemberIsRenamedFromTheStatusMenu()
@@ -139,7 +145,7 @@ namespace Game.Tests
 			UiCampMenuWindow camp = OpenCamp();
 			UiCampMenuWindowSkill skills = camp.uiCampMenuWindowSkill;
 			OpenMenu(camp, 2, skills);
-			Assert.Empty(skills.itemSkillList);
+			Assert.Equal("SKL_P01_010", Assert.Single(skills.itemSkillList).m_skillId);
 			Player.Press(KeyCode.K);
 			Assert.True(GameBoot.StepUntil(() => !skills.showing && !camp.isPlayingChildAnimation));
 			UiCampMenuWindowStatus status = camp.uiCampMenuWindowStatus;
