@@ -270,14 +270,10 @@ namespace Garveto
 
 			if (m_type != Type.Backlog)
 			{
-				// The skip flag acts like a held confirm button and advances every frame. It has
-				// no effect during the StoryEvent state.
+				// The skip flag acts like a held confirm button and advances every frame.
 				if(skip ||  SingletonMonoBehaviour<GameManager>.instance.IsInputButton(KeyConfig.Circle) || SingletonMonoBehaviour<UiManager>.instance.uiScreenTap.isBtnScreenClicked)
 				{
-					if (SingletonMonoBehaviour<GameStateManager>.instance.GetActiveState() != MainSceneState.STATE_EVENT)
-					{
-						SkipMessage();
-					}
+					SkipMessage();
 				}
 			}
 

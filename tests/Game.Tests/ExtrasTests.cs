@@ -36,8 +36,8 @@ namespace Game.Tests
 			ColosseumDataManager.End();
 			GameStateManager.instance.Add(new MainSceneStateColosseumMenu(string.Empty, "Master"));
 			UiTalkWindow talk = UiManager.instance.uiTalkWindow;
-			Assert.True(RunStates(() => talk.isEndMessage && !talk.playingWindowAnim));
-			talk.Close();
+			Assert.True(RunStates(() => talk.showing));
+			FieldEventTests.ReadOn(talk);
 			Assert.True(RunStates(() => UiManager.instance.uiColosseumWindow != null && UiManager.instance.uiColosseumWindow.showing));
 			UnityEngine.UI.Text name = UiManager.instance.uiColosseumWindow.transform.Find("ScrollView/Content/0/Name").GetComponent<UnityEngine.UI.Text>();
 			Assert.Equal(MasterDataManager.instance.GetUniqueTextName("COL_0001"), name.text);

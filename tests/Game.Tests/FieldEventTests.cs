@@ -21,6 +21,19 @@ namespace Game.Tests
 			}
 		}
 
+		// Reads the open talk window on with the decide key alone, as the player does: a press
+		// types the page out, the next goes on, and the one after the last page closes it.
+		internal static void ReadOn(UiTalkWindow talk)
+		{
+			Assert.True(GameBoot.StepUntil(() => talk.showing && !talk.playingWindowAnim));
+			Assert.True(GameBoot.StepUntil(() =>
+			{
+				Player.Press(KeyCode.Space);
+				return talk.isInputedSkipLastPage;
+			}, 10));
+			Assert.True(GameBoot.StepUntil(() => !talk.showing));
+		}
+
 		static int PossessionNumber(string itemId)
 		{
 			return ItemManager.instance.GetItemList(ItemCommon.GetCategory(itemId)).Where(item => item.itemId == itemId).Sum(item => item.possessionNumber);
@@ -37,10 +50,7 @@ namespace Game.Tests
 				EventManager.instance.Run("field_event_test");
 				Assert.True(GameBoot.StepUntil(() => UiManager.instance.uiTalkWindow.showing));
 				Assert.Equal(MasterDataManager.instance.GetConversationText("CNV_0105_01"), EventManager.instance.TalkTextList.Last().m_text);
-				// Closed once its line has been typed out, as the decide button then closes it.
-				UiTalkWindow talk = UiManager.instance.uiTalkWindow;
-				Assert.True(GameBoot.StepUntil(() => talk.isEndMessage && !talk.playingWindowAnim));
-				talk.Close();
+				ReadOn(UiManager.instance.uiTalkWindow);
 				Assert.True(GameBoot.StepUntil(() => !EventManager.instance.isRunning));
 				Assert.Equal(before + 2 * flag, PossessionNumber("ITM_CNS_0001"));
 			}
@@ -83,10 +93,9 @@ namespace Game.Tests
 			Input.SetKey(KeyCode.Space, true);
 			PlayerLoop.Step();
 			Input.SetKey(KeyCode.Space, false);
-			UiTalkWindow talk = UiManager.instance.uiTalkWindow;
-			Assert.True(GameBoot.StepUntil(() => talk.showing && talk.isEndMessage && !talk.playingWindowAnim));
+			Assert.True(GameBoot.StepUntil(() => UiManager.instance.uiTalkWindow.showing));
 			Assert.Equal(MasterDataManager.instance.GetConversationText("CNV_0105_01"), EventManager.instance.TalkTextList.Last().m_text);
-			talk.Close();
+			ReadOn(UiManager.instance.uiTalkWindow);
 			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
 		}
 
@@ -104,9 +113,11 @@ namespace Game.Tests
 			bool entered = GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_EVENT, 120);
 			Input.SetKey(KeyCode.S, false);
 			Assert.True(entered);
+			// The word is the line of the chapter's scenario text.
 			UiTalkWindow talk = UiManager.instance.uiTalkWindow;
-			Assert.True(GameBoot.StepUntil(() => talk.showing && talk.isEndMessage && !talk.playingWindowAnim));
-			talk.Close();
+			Assert.True(GameBoot.StepUntil(() => talk.showing && !talk.playingWindowAnim));
+			Assert.Equal("Something seems to be going on in the clearing ahead.", talk.transform.Find("m_typewriterText").GetComponent<UiTypewriterText>().fullText);
+			ReadOn(talk);
 
 			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_SHOP && UiManager.instance.uiShopWindow != null && UiManager.instance.uiShopWindow.showing));
 			Assert.Equal("SHP_G_0001", UiManager.instance.uiShopWindow.shopId);
