@@ -36,8 +36,9 @@ namespace Game.Tests
 			ColosseumDataManager.End();
 			GameStateManager.instance.Add(new MainSceneStateColosseumMenu(string.Empty, "Master"));
 			UiTalkWindow talk = UiManager.instance.uiTalkWindow;
+			// Read on with taps: the decide key would choose on the title menu behind it too.
 			Assert.True(RunStates(() => talk.showing));
-			FieldEventTests.ReadOn(talk);
+			FieldEventTests.ReadOn(talk, true);
 			Assert.True(RunStates(() => UiManager.instance.uiColosseumWindow != null && UiManager.instance.uiColosseumWindow.showing));
 			UnityEngine.UI.Text name = UiManager.instance.uiColosseumWindow.transform.Find("ScrollView/Content/0/Name").GetComponent<UnityEngine.UI.Text>();
 			Assert.Equal(MasterDataManager.instance.GetUniqueTextName("COL_0001"), name.text);

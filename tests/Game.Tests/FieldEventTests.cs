@@ -21,14 +21,22 @@ namespace Game.Tests
 			}
 		}
 
-		// Reads the open talk window on with the decide key alone, as the player does: a press
-		// types the page out, the next goes on, and the one after the last page closes it.
-		internal static void ReadOn(UiTalkWindow talk)
+		// Reads the open talk window on as the player does, with the decide key alone or with taps
+		// on the screen: one types the page out, the next goes on, and the one after the last page
+		// closes it.
+		internal static void ReadOn(UiTalkWindow talk, bool byTap = false)
 		{
 			Assert.True(GameBoot.StepUntil(() => talk.showing && !talk.playingWindowAnim));
 			Assert.True(GameBoot.StepUntil(() =>
 			{
-				Player.Press(KeyCode.Space);
+				if (byTap)
+				{
+					GameBoot.Click(UiManager.instance.uiScreenTap, "Screen");
+				}
+				else
+				{
+					Player.Press(KeyCode.Space);
+				}
 				return talk.isInputedSkipLastPage;
 			}, 10));
 			Assert.True(GameBoot.StepUntil(() => !talk.showing));
