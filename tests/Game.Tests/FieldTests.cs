@@ -12,7 +12,7 @@ namespace Game.Tests
 		internal static FieldCharacter NewGameLeader()
 		{
 			GameBoot.NewGame("1");
-			Assert.True(GameBoot.StepUntil(() => !UiManager.instance.uiFadeMaskFront.fading && FieldEnemyManager.instance.characterList.Count == 2));
+			Assert.True(GameBoot.StepUntil(() => !UiManager.instance.uiFadeMaskFront.fading && FieldEnemyManager.instance.characterList.Count == 3));
 			PlayerLoop.Step();
 			return FieldPartyManager.instance.controlCharacter;
 		}
@@ -37,11 +37,9 @@ namespace Game.Tests
 			FieldCharacter npc = Assert.Single(FieldNpcManager.instance.characterList);
 			Assert.Equal("NPP_0105_01", npc.GetUniqueId());
 			Assert.Equal(new Vector3(3f, 0f, 4f), npc.transform.position);
-			foreach (FieldCharacter enemy in FieldEnemyManager.instance.characterList)
-			{
-				Assert.Equal("ENP_0105_01", enemy.GetUniqueId());
-				AssertNear(new Vector3(0f, 0f, 20f), enemy.transform.position, 4f);
-			}
+			// The two of the first group, then the one of the second (placed from the nearest), each within its range.
+			var groups = new[] { ("ENP_0105_01", new Vector3(0f, 0f, 20f)), ("ENP_0105_01", new Vector3(0f, 0f, 20f)), ("ENP_0105_02", new Vector3(-16f, 0f, 24f)) };
+			Assert.Equal(groups, FieldEnemyManager.instance.characterList.ConvertAll(enemy => (enemy.GetUniqueId(), enemy.transform.position)), (group, enemy) => group.Item1 == enemy.Item1 && Vector3.Distance(group.Item2, enemy.Item2) <= 4f);
 			var box = (FieldGimmickItemBox)Assert.Single(FieldGimmickManager.instance.GetGimmickList<FieldGimmickItemBox>());
 			Assert.Equal("PRS_BOX_0001", box.presentId);
 			Assert.Equal(new Vector3(-4f, 0f, 6f), box.transform.position);
@@ -67,6 +65,28 @@ namespace Game.Tests
 			Assert.True(GameBoot.StepUntil(() => !SceneChangeManager.instance.isChanging && GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
 			Assert.Equal("ma_0105_01_D", SceneChangeManager.currentSceneName);
 			Assert.Same(leader, FieldPartyManager.instance.controlCharacter);
+			Assert.Equal(new Vector3(0f, 0f, -12f), leader.transform.position);
+		}
+
+		// The elevator that the party runs into runs by the action key: the party steps onto its
+		// box, which carries it up once the last member stands on it, to its destination.
+		[Fact]
+		public void TheElevatorCarriesThePartyToItsDestination()
+		{
+			FieldCharacter leader = NewGameLeader();
+			var elevator = (FieldGimmickElevatorMapJump)Assert.Single(FieldGimmickManager.instance.GetGimmickList<FieldGimmickElevatorMapJump>());
+			leader.SetPosition(10f, 0f, -9f);
+			MainCameraManager.instance.SetTarget(leader.transform, true);
+			Input.SetKey(KeyCode.W, true);
+			bool entered = GameBoot.StepUntil(() => elevator.isEnter, 120);
+			Input.SetKey(KeyCode.W, false);
+			Assert.True(entered);
+			Player.Press(KeyCode.Space);
+			Assert.True(GameBoot.StepUntil(() => SceneChangeManager.instance.isChanging, 1000));
+			Assert.Same(elevator, FieldPartyManager.instance.characterList[1]._elevator);
+
+			Assert.True(GameBoot.StepUntil(() => !SceneChangeManager.instance.isChanging && GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
+			Assert.Equal("ma_0105_01_D", SceneChangeManager.currentSceneName);
 			Assert.Equal(new Vector3(0f, 0f, -12f), leader.transform.position);
 		}
 
@@ -110,6 +130,46 @@ namespace Game.Tests
 			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_BATTLE, 30));
 			Assert.Equal(ExcelDefine.BattleEncount.Sound, BattleManager.instance.encountType);
 			LeaveBattle();
+		}
+
+		// The machinery menu opens by its key off the world map. Its boost, once the story has let
+		// it loose, spends energy and lasts its time; its scan, once the area's lost point holds the
+		// scan's artifact, spends energy and marks the enemies; a command that the energy does not
+		// cover is refused with a message.
+		[Fact]
+		public void TheMachineryMenuRunsTheBoostAndTheScan()
+		{
+			Vector3 start = NewGameLeader().transform.position;
+			GameManager game = GameManager.instance;
+			UiMachinerySkillWindow menu = UiManager.instance.uiMachinerySkillWindow;
+			SaveDataManager.instance.SetEventValue(2014, 1);
+			Player.Press(KeyCode.H);
+			Assert.True(menu.showing);
+			Assert.False(menu.transform.Find("m_btnScan").GetComponent<UiSelectableController>().canClick);
+			Player.Press(KeyCode.Space);
+			Assert.True(GameBoot.StepUntil(() => game.IsMachineryBoost()));
+			Assert.Equal(90, game.GetMachineryEnergy());
+			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD && !game.IsMachineryBoost()));
+
+			GenerateTests.MakeArtifact(2);
+			TravelTests.JumpTo("ma_0105_01_N", start);
+			Player.Press(KeyCode.H);
+			Player.Press(KeyCode.S);
+			Player.Press(KeyCode.Space);
+			UiManager ui = UiManager.instance;
+			// The scan result window may stand from an earlier game loaded from a save; the scan has
+			// ended once it has taken its energy and the field runs again.
+			Assert.True(GameBoot.StepUntil(() => game.GetMachineryEnergy() == 80 && GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD
+				&& ui.uiScanResultIconWindow != null && ui.uiScanResultIconWindow.showing));
+			Assert.All(FieldEnemyManager.instance.characterList, enemy => Assert.NotEqual(ExcelDefine.MachineryScanLevel.None, enemy.GetParameter<EnemyParameter>().machineryScanLevel));
+
+			game.SetMachineryEnergy(5);
+			Player.Press(KeyCode.H);
+			Player.Press(KeyCode.Space);
+			GameBoot.Acknowledge();
+			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
+			Assert.Equal(5, game.GetMachineryEnergy());
+			Assert.False(game.IsMachineryBoost());
 		}
 
 		// A placement stands while every enable flag is set and no disable flag is, within its
