@@ -5,8 +5,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Jobs 5 and 6: the party moved by input on the field, and a Lua event run by EventManager and
-	// EventController.
+	// Job 6: talk and Lua events run by EventManager and EventController, on the first map of a
+	// new game.
 	public class FieldEventTests
 	{
 		// A fresh title (the field's managers emptied, the master data loaded) and a new game's save,
@@ -42,7 +42,7 @@ namespace Game.Tests
 		[Fact]
 		public void LuaEventShowsATalkLineAndGivesThePresentOnlyWhileItsFlagIsSet()
 		{
-			NewGame();
+			FieldTests.NewGameLeader();
 			foreach (int flag in new[] { 0, 1 })
 			{
 				SaveDataManager.instance.SetEventValue("EVT_0100", flag);
@@ -54,31 +54,6 @@ namespace Game.Tests
 				Assert.True(GameBoot.StepUntil(() => !EventManager.instance.isRunning));
 				Assert.Equal(before + 2 * flag, PossessionNumber("ITM_CNS_0001"));
 			}
-		}
-
-		[Fact]
-		public void InputMovesThePartysControlCharacterOnTheField()
-		{
-			NewGame();
-			FieldPartyManager party = FieldPartyManager.instance;
-			party.StartCoroutine(party.Create("CP_0001"));
-			Assert.True(GameBoot.StepUntil(() => party.controlCharacter != null));
-			FieldCharacter character = party.controlCharacter;
-			MainSceneStateField field = new MainSceneStateField(false, false);
-			GameStateManager.instance.Add(field);
-			GameManager.instance.Notify(Notification.FadeIn);
-			Vector3 start = character.transform.position;
-
-			Input.SetKey(KeyCode.W, true);
-			PlayerLoop.Step(30);
-			Assert.True(character.isRunning);
-			Input.SetKey(KeyCode.W, false);
-			PlayerLoop.Step();
-
-			Assert.InRange(Vector3.Distance(start, character.transform.position), 1.5f, 2.5f);
-			Assert.True(character.isIdle);
-			GameStateManager.instance.Delete(field);
-			party.DeleteAll();
 		}
 
 		// The action key before the first map's NPC runs its conversation: its line in the talk
