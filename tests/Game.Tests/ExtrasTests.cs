@@ -26,9 +26,7 @@ namespace Game.Tests
 				GameBoot.NewGame("1");
 				EventManager.instance.eventId = "colosseum_reception";
 				GameStateManager.instance.Add(new MainSceneStateEvent());
-				UiTalkWindow talk = UiManager.instance.uiTalkWindow;
-				Assert.True(GameBoot.StepUntil(() => talk.showing && talk.isEndMessage && !talk.playingWindowAnim));
-				talk.Close();
+				FieldEventTests.ReadOn(UiManager.instance.uiTalkWindow);
 				Assert.True(GameBoot.StepUntil(() => UiManager.instance.uiColosseumWindow != null && UiManager.instance.uiColosseumWindow.showing));
 				UiColosseumWindow window = UiManager.instance.uiColosseumWindow;
 				int row = MasterDataManager.instance.GetColosseumDataDic().Keys.ToList().IndexOf(id);

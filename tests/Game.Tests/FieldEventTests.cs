@@ -5,8 +5,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Jobs 5 and 6: the party moved by input on the field, and a Lua event run by EventManager and
-	// EventController.
+	// Job 6: talk and Lua events run by EventManager and EventController, on the first map of a
+	// new game.
 	public class FieldEventTests
 	{
 		// A fresh title (the field's managers emptied, the master data loaded) and a new game's save,
@@ -21,6 +21,19 @@ namespace Game.Tests
 			}
 		}
 
+		// Reads the open talk window on with the decide key alone, as the player does: a press
+		// types the page out, the next goes on, and the one after the last page closes it.
+		internal static void ReadOn(UiTalkWindow talk)
+		{
+			Assert.True(GameBoot.StepUntil(() => talk.showing && !talk.playingWindowAnim));
+			Assert.True(GameBoot.StepUntil(() =>
+			{
+				Player.Press(KeyCode.Space);
+				return talk.isInputedSkipLastPage;
+			}, 10));
+			Assert.True(GameBoot.StepUntil(() => !talk.showing));
+		}
+
 		static int PossessionNumber(string itemId)
 		{
 			return ItemManager.instance.GetItemList(ItemCommon.GetCategory(itemId)).Where(item => item.itemId == itemId).Sum(item => item.possessionNumber);
@@ -29,7 +42,7 @@ namespace Game.Tests
 		[Fact]
 		public void LuaEventShowsATalkLineAndGivesThePresentOnlyWhileItsFlagIsSet()
 		{
-			NewGame();
+			FieldTests.NewGameLeader();
 			foreach (int flag in new[] { 0, 1 })
 			{
 				SaveDataManager.instance.SetEventValue("EVT_0100", flag);
@@ -37,38 +50,10 @@ namespace Game.Tests
 				EventManager.instance.Run("field_event_test");
 				Assert.True(GameBoot.StepUntil(() => UiManager.instance.uiTalkWindow.showing));
 				Assert.Equal(MasterDataManager.instance.GetConversationText("CNV_0105_01"), EventManager.instance.TalkTextList.Last().m_text);
-				// Closed once its line has been typed out, as the decide button then closes it.
-				UiTalkWindow talk = UiManager.instance.uiTalkWindow;
-				Assert.True(GameBoot.StepUntil(() => talk.isEndMessage && !talk.playingWindowAnim));
-				talk.Close();
+				ReadOn(UiManager.instance.uiTalkWindow);
 				Assert.True(GameBoot.StepUntil(() => !EventManager.instance.isRunning));
 				Assert.Equal(before + 2 * flag, PossessionNumber("ITM_CNS_0001"));
 			}
-		}
-
-		[Fact]
-		public void InputMovesThePartysControlCharacterOnTheField()
-		{
-			NewGame();
-			FieldPartyManager party = FieldPartyManager.instance;
-			party.StartCoroutine(party.Create("CP_0001"));
-			Assert.True(GameBoot.StepUntil(() => party.controlCharacter != null));
-			FieldCharacter character = party.controlCharacter;
-			MainSceneStateField field = new MainSceneStateField(false, false);
-			GameStateManager.instance.Add(field);
-			GameManager.instance.Notify(Notification.FadeIn);
-			Vector3 start = character.transform.position;
-
-			Input.SetKey(KeyCode.W, true);
-			PlayerLoop.Step(30);
-			Assert.True(character.isRunning);
-			Input.SetKey(KeyCode.W, false);
-			PlayerLoop.Step();
-
-			Assert.InRange(Vector3.Distance(start, character.transform.position), 1.5f, 2.5f);
-			Assert.True(character.isIdle);
-			GameStateManager.instance.Delete(field);
-			party.DeleteAll();
 		}
 
 		// The action key before the first map's NPC runs its conversation: its line in the talk
@@ -83,10 +68,9 @@ namespace Game.Tests
 			Input.SetKey(KeyCode.Space, true);
 			PlayerLoop.Step();
 			Input.SetKey(KeyCode.Space, false);
-			UiTalkWindow talk = UiManager.instance.uiTalkWindow;
-			Assert.True(GameBoot.StepUntil(() => talk.showing && talk.isEndMessage && !talk.playingWindowAnim));
+			Assert.True(GameBoot.StepUntil(() => UiManager.instance.uiTalkWindow.showing));
 			Assert.Equal(MasterDataManager.instance.GetConversationText("CNV_0105_01"), EventManager.instance.TalkTextList.Last().m_text);
-			talk.Close();
+			ReadOn(UiManager.instance.uiTalkWindow);
 			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
 		}
 
@@ -104,9 +88,11 @@ namespace Game.Tests
 			bool entered = GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_EVENT, 120);
 			Input.SetKey(KeyCode.S, false);
 			Assert.True(entered);
+			// The word is the line of the chapter's scenario text.
 			UiTalkWindow talk = UiManager.instance.uiTalkWindow;
-			Assert.True(GameBoot.StepUntil(() => talk.showing && talk.isEndMessage && !talk.playingWindowAnim));
-			talk.Close();
+			Assert.True(GameBoot.StepUntil(() => talk.showing && !talk.playingWindowAnim));
+			Assert.Equal("Something seems to be going on in the clearing ahead.", talk.transform.Find("m_typewriterText").GetComponent<UiTypewriterText>().fullText);
+			ReadOn(talk);
 
 			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_SHOP && UiManager.instance.uiShopWindow != null && UiManager.instance.uiShopWindow.showing));
 			Assert.Equal("SHP_G_0001", UiManager.instance.uiShopWindow.shopId);
