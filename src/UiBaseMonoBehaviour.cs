@@ -35,7 +35,9 @@ namespace Garveto
 			{
 				if (m_uiRootCtrl == null)
 				{
-					m_uiRootCtrl = GetComponentInParent<UiRootController>();
+					// A hidden window still belongs to its root.
+					UiRootController[] roots = GetComponentsInParent<UiRootController>(true);
+					m_uiRootCtrl = roots.Length > 0 ? roots[0] : null;
 				}
 				return m_uiRootCtrl;
 			}

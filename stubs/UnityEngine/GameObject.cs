@@ -145,7 +145,7 @@ namespace UnityEngine
 			var found = new List<T>();
 			for (Transform t = transform; t != null; t = t.parent)
 			{
-				if (includeInactive || t.gameObject.activeInHierarchy)
+				if (includeInactive || activeInHierarchy)
 				{
 					found.AddRange(t.gameObject.m_components.OfType<T>());
 				}
