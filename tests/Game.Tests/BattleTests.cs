@@ -1,287 +1,213 @@
-using System;
 using System.Collections.Generic;
-using System.Reflection;
 using Garveto;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
-	// The shared boot, a new game's data, and the battle windows that the UI scenes would hold; all
-	// taken away again after the battle tests, so the tests after them find the world as it was.
-	public sealed class BattleWorld : IDisposable
+	// Job 7: a new game's first battle, fought through the battle windows as the player fights it.
+	public class BattleTests
 	{
-		readonly GameObject m_uiRoot;
-		readonly Dictionary<PropertyInfo, object> m_made = new Dictionary<PropertyInfo, object>();
-
-		public BattleWorld()
+		// A new game whose party walks north into the first map's enemy, until the battle has begun.
+		internal static BattleManager MeetFirstEnemy()
 		{
-			// From a fresh title, as the other tests that run the game's scenes start.
-			Assert.NotNull(GameBoot.Title());
-			FieldPartyManager.instance.DeleteAll();
-			FieldEnemyManager.instance.DeleteAll();
-			MasterDataManager master = MasterDataManager.instance;
-			if (!MasterDataManager.isInitialized)
-			{
-				master.StartCoroutine(master.Initialize());
-				GameBoot.StepUntil(() => MasterDataManager.isInitialized);
-			}
-			SaveDataManager.instance.Initialize();
-			// The battle tutorials count as seen.
-			for (EventValue tutorial = EventValue.TUTORIAL_BATTLE_MIN; tutorial < EventValue.TUTORIAL_BATTLE_MAX; tutorial++)
-			{
-				GameManager.instance.SetTutorialValue(tutorial, 9);
-			}
-
-			m_uiRoot = new GameObject("UiRoot");
-			m_uiRoot.AddComponent<RectTransform>();
-			m_uiRoot.AddComponent<Camera>();
-			m_uiRoot.AddComponent<UiRootController>().Initialize(UiRootType.Back);
-			// The windows wake once UiManager holds them all, as their rows look them up there.
-			m_uiRoot.SetActive(false);
-			string[] windows = { "uiBattleWindow", "uiBattleResultWindow", "uiButtonHelpWindow", "uiVirtualPad", "uiAnalogStick", "uiEnergyWindow", "uiResident" };
-			foreach (string name in windows)
-			{
-				PropertyInfo property = typeof(UiManager).GetProperty(name);
-				// The test scenes' battle windows hold only what closing them needs; the battles take their own.
-				object held = property.GetValue(UiManager.instance);
-				if (held == null || name.StartsWith("uiBattle"))
-				{
-					property.SetValue(UiManager.instance, BattleTests.BuildUi(property.PropertyType, m_uiRoot));
-					m_made.Add(property, held);
-				}
-			}
-			m_uiRoot.SetActive(true);
-			UiManager.instance.uiBattleWindow.Initialize();
+			FieldCharacter leader = FieldTests.NewGameLeader();
+			MainCameraManager.instance.SetTarget(leader.transform, true);
+			Input.SetKey(KeyCode.W, true);
+			bool met = GameBoot.StepUntil(() => BattleManager.instance.nowState == BattleState.BattleActive, 600);
+			Input.SetKey(KeyCode.W, false);
+			Assert.True(met);
+			return BattleManager.instance;
 		}
 
-		public void Dispose()
+		// A part of the battle window, as its scene holds it.
+		internal static Transform Part(string path)
 		{
-			PauseManager.instance.Resume(PauseFlag.Battle);
-			// The states the battles left (the event check after each) go with them.
-			GameStateManager.instance.DeleteAll();
-			FieldPartyManager.instance.DeleteAll();
-			FieldEnemyManager.instance.DeleteAll();
-			foreach (KeyValuePair<PropertyInfo, object> made in m_made)
-			{
-				made.Key.SetValue(UiManager.instance, made.Value);
-			}
-			UnityEngine.Object.Destroy(m_uiRoot);
-			PlayerLoop.Step();
-		}
-	}
-
-	public class BattleTests : IClassFixture<BattleWorld>
-	{
-		// A window as its scene would hold it: every serialized part it names is made under it.
-		internal static Component BuildUi(Type type, GameObject parent)
-		{
-			var go = new GameObject(type.Name);
-			go.SetActive(false);
-			go.AddComponent<RectTransform>();
-			go.transform.SetParent(parent.transform, false);
-			Component window = go.AddComponent(type);
-			Fill(window, 0);
-			go.SetActive(true);
-			return window;
+			return UiManager.instance.uiBattleWindow.transform.Find(path);
 		}
 
-		// The templates that a window copies its repeated parts from.
-		static readonly Dictionary<string, Type> s_templates = new Dictionary<string, Type>
+		// A tutorial that shows (each battle tutorial once a game) is closed with the cancel key.
+		internal static void CloseTutorial()
 		{
-			{ "m_goCursorOrg", typeof(UiBattleTargetCursorController) },
-			{ "m_orgGoPopupTxt", typeof(UiBattlePopupTextController) },
-			{ "m_orgGoPopupKillName", typeof(UiBattlePopupKillNameController) },
-			{ "m_orgGoPopupLvUp", typeof(UiBattlePopupLvUpController) },
-		};
-
-		// The rows of the windows that show a scroll list; the other windows hold none.
-		static readonly Dictionary<Type, Type> s_rows = new Dictionary<Type, Type>
-		{
-			{ typeof(UiBattleResultWindow), typeof(UiBattleResultScrollItem) },
-			{ typeof(UiBattleMemberChangeWindow), typeof(UiBattleMemberChangeItem) },
-			{ typeof(UiBattleScrollSelectWindow), typeof(UiBattleScrollSelectItem) },
-			{ typeof(UiBattleOriginalCommand01Window), typeof(UiBattleScrollSelectItem) },
-			{ typeof(UiBattleOriginalCommand02Window), typeof(UiBattleScrollSelectItem) },
-			{ typeof(UiBattleOriginalCommand03Window), typeof(UiBattleScrollSelectItem) },
-			{ typeof(UiBattleOriginalCommand04Window), typeof(UiBattleScrollSelectItem) },
-			{ typeof(UiBattleOriginalCommand05Window), typeof(UiBattleScrollSelectItem) },
-			{ typeof(UiBattleOriginalCommand06Window), typeof(UiBattleScrollSelectItem) },
-			{ typeof(UiBattleOriginalCommand07Window), typeof(UiBattleScrollSelectItem) },
-			{ typeof(UiBattleOriginalCommand08Window), typeof(UiBattleScrollSelectItem) },
-		};
-
-		static void Fill(Component owner, int depth)
-		{
-			for (Type type = owner.GetType(); type != typeof(MonoBehaviour) && type != null; type = type.BaseType)
+			UiTutorialWindow tutorial = UiManager.instance.uiTutorialWindow;
+			if (tutorial != null && tutorial.showing)
 			{
-				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					if ((field.IsPublic || field.GetCustomAttribute<SerializeField>() != null) && field.GetValue(owner) == null
-						&& (field.FieldType != typeof(UiInfiniteScrollView) || s_rows.ContainsKey(owner.GetType())))
-					{
-						Type template;
-						field.SetValue(owner, s_templates.TryGetValue(field.Name, out template) ? MakePart(template, owner, depth).gameObject : Make(field.FieldType, owner, depth));
-					}
-				}
+				Player.Press(KeyCode.K);
 			}
 		}
 
-		static object Make(Type type, Component owner, int depth)
+		// Steps on, closing each tutorial that shows with the cancel key, until a member waits for a
+		// command with the command menu open while no action plays and an enemy stands (true), or
+		// the battle has ended (false).
+		internal static bool WaitForCommand()
 		{
-			if (type == typeof(GameObject))
-			{
-				return MakePart(typeof(RectTransform), owner, depth).gameObject;
-			}
-			if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
-			{
-				// A window's parts point back at the window that holds them.
-				for (Transform t = owner.transform; t != null && typeof(UiBaseWindow).IsAssignableFrom(type); t = t.parent)
-				{
-					if (t.GetComponent(type) != null)
-					{
-						return t.GetComponent(type);
-					}
-				}
-				// Four levels of parts are as deep as the battle windows reach, and a slot reel's symbols one more.
-				return depth < 4 || owner is UiBattleSlotReelController ? MakePart(type, owner, depth) : null;
-			}
-			if (typeof(UnityEngine.Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
-			{
-				// An asset the prefab refers to (an animation clip, a sprite): a blank one.
-				return Activator.CreateInstance(type, true);
-			}
-			Type element = type.IsArray ? type.GetElementType() : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
-			if (element == null || !typeof(UnityEngine.Object).IsAssignableFrom(element))
-			{
-				return null;
-			}
-			// Ten of a window's own repeated parts (party members, commands), fewer further down: the
-			// windows stay a few thousand objects, and each frame stays short.
-			var list = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(element));
-			for (int i = 0; i < (depth == 0 ? 10 : 4); i++)
-			{
-				list.Add(Make(element, owner, depth));
-			}
-			if (!type.IsArray)
-			{
-				return list;
-			}
-			Array array = Array.CreateInstance(element, list.Count);
-			list.CopyTo(array, 0);
-			return array;
-		}
-
-		static Component MakePart(Type type, Component owner, int depth)
-		{
-			var go = new GameObject(type.Name);
-			go.AddComponent<RectTransform>();
-			go.transform.SetParent(owner.transform, false);
-			// The engine parts a prefab puts beside the game's own.
-			if (typeof(UiSelectableController).IsAssignableFrom(type))
-			{
-				go.AddComponent<UnityEngine.UI.Selectable>();
-			}
-			if (typeof(UiInfiniteScrollView).IsAssignableFrom(type))
-			{
-				go.AddComponent<UnityEngine.UI.ScrollRect>();
-			}
-			if (typeof(AnimationController).IsAssignableFrom(type))
-			{
-				go.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController();
-			}
-			Component part = type == typeof(RectTransform) ? go.transform : go.AddComponent(type);
-			if (part is UiInfiniteScrollView)
-			{
-				typeof(UiInfiniteScrollView).GetField("m_rectTransItemBase", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(part, MakePart(s_rows[owner.GetType()], part, depth).transform);
-			}
-			Fill(part, depth + 1);
-			return part;
-		}
-
-		// The party's first member and the two enemies of the shipped encounter, as the field holds them.
-		static FieldCharacter CreatePlayer(string characterId)
-		{
-			var chara = new GameObject(characterId).AddComponent<FieldCharacter>();
-			var param = new FieldCharacter.InitializePlayerParam { navMeshAreaMask = FieldCharacter.GetNavMeshAreaMask(true, true) };
-			chara.InitializePlayer(characterId, ref param);
-			FieldPartyManager.instance.Add(chara);
-			return chara;
-		}
-
-		static List<FieldCharacter> CreateEnemies(string placementId)
-		{
-			MasterDataManager master = MasterDataManager.instance;
-			MstEnemyPlacementData.Param placement = master.GetEnemyPlacementData(placementId)[0];
-			MstEnemySetData.Param enemySet = master.GetEnemySetData(placement.m_enemySetId)[0];
-			var list = new List<FieldCharacter>();
-			for (int i = 0; i < enemySet.m_enemyId.Length; i++)
-			{
-				var chara = new GameObject(enemySet.m_enemyId[i]).AddComponent<FieldCharacter>();
-				var param = new FieldCharacter.InitializeEnemyParam { placementData = placement, enemySetData = enemySet, enemyIndex = i, navMeshAreaMask = FieldCharacter.GetNavMeshAreaMask() };
-				chara.InitializeEnemy(enemySet.m_enemyId[i], ref param);
-				chara.GetParameter<EnemyParameter>().SetLevel(1, true);
-				chara.transform.position = new Vector3(i * 2f, 0f, 3f);
-				FieldEnemyManager.instance.Add(chara);
-				list.Add(chara);
-			}
-			return list;
-		}
-
-		static BattleManager StartBattle(ExcelDefine.BattleEncount encount)
-		{
-			FieldPartyManager.instance.DeleteAll();
-			FieldEnemyManager.instance.DeleteAll();
-			CreatePlayer("CP_0001");
-			List<FieldCharacter> enemies = CreateEnemies("ma_0105_01");
-			BattleManager manager = BattleManager.instance;
-			manager.SetEncountEnemy(enemies[0], enemies[0].GetParameter<EnemyParameter>(), encount);
-			GameStateManager.instance.Add(new MainSceneStateBattle());
-			Assert.Equal(BattleState.BattleActive, manager.nowState);
-			return manager;
-		}
-
-		static void StepUntil(Func<bool> condition, int maxFrames = 3000)
-		{
-			// MainScene runs the state machine once a frame.
+			BattleManager battle = BattleManager.instance;
+			UiBattleWindow window = UiManager.instance.uiBattleWindow;
+			GameObject commands = Part("UiBattleCommandWindow").gameObject;
 			Assert.True(GameBoot.StepUntil(() =>
 			{
-				GameStateManager.instance.Run();
-				return condition();
-			}, maxFrames));
+				CloseTutorial();
+				return battle.nowState == BattleState.Result
+					|| (window.nowUiState == UiBattleWindow.BattleUiState.SelectCommand && commands.activeSelf && !battle.isTutorial
+					&& !battle.isActioningOrStacking && battle.battleCharaListEnemy.Exists(x => x.isLive));
+			}, 3000));
+			return battle.nowState != BattleState.Result;
 		}
 
-		[Fact]
-		public void BattleRunsFromEncounterThroughAttacksToTheResult()
+		// A new game's party rides its machines. Each member on its machine, once it waits for a
+		// command, is chosen by a tap on its status panel and gets off by the machinery button.
+		internal static void GetOffMachines()
 		{
-			BattleManager manager = StartBattle(ExcelDefine.BattleEncount.Preempt);
-			BattleCharacter player = manager.battleCharaListPlayer[0];
-			Assert.Equal(2, manager.battleCharaListEnemy.Count);
-			int money = SaveDataManager.instance.money;
-			PlayerParameter playerParam = player.charaStatus.playerParam;
-			int exp = playerParam.experiencePoint;
-
-			// The player attacks whenever a command is wanted, until no enemy stands.
-			StepUntil(() =>
+			BattleManager battle = BattleManager.instance;
+			UiBattleWindow window = UiManager.instance.uiBattleWindow;
+			Assert.True(GameBoot.StepUntil(() =>
 			{
-				if (player.isActive)
+				CloseTutorial();
+				BattleCharacter riding = battle.battleCharaListPlayer.Find(x => x.isMachinery && x.isActive);
+				if (riding != null && !battle.isTutorial && !battle.isActioningOrStacking && window.nowUiState == UiBattleWindow.BattleUiState.SelectCommand)
 				{
-					player.SetActionAttackPlayer(new List<BattleCharacter> { manager.battleCharaListEnemy.Find(x => x.isLive) });
+					GameBoot.Click(Part("UiBattleStatusWindow"), "Status" + battle.battleCharaListPlayer.IndexOf(riding));
+					Assert.Same(riding, window.selectBattleChara);
+					GameBoot.Click(Part("UiBattleCommandWindow"), "Machinery");
+					Assert.False(riding.isActive);
 				}
-				return manager.nowState == BattleState.Result;
-			}, 3000);
-			Assert.True(manager.battleCharaListEnemy.TrueForAll(x => !x.isLive));
-
-			StepUntil(() => UiManager.instance.uiBattleResultWindow.showing);
-			Assert.True(manager.getExp > 0);
-			Assert.Equal(money + manager.getMoney, SaveDataManager.instance.money);
-			// The result window counts the experience up; closing it ends the battle.
-			StepUntil(() => playerParam.experiencePoint >= exp + manager.getExp, 2000);
-			UiManager.instance.uiBattleResultWindow.Close();
-			StepUntil(() => manager.nowState == BattleState.None);
-			Assert.Empty(manager.battleCharaList);
+				return !battle.battleCharaListPlayer.Exists(x => x.isMachinery);
+			}, 3000));
 		}
-	
+
+		static string Text(Component view, string path)
+		{
+			return view.transform.Find(path).GetComponent<Text>().text;
+		}
+
+		// The first battle: off their machines, the members attack, chosen by tap and by the decide key
+		// in turn, until no enemy stands; the result window shows the experience, money and drops the
+		// battle gave, and once it is read the field comes back without the defeated enemies.
+		[Fact]
+		public void TheFirstBattleIsFoughtByTapsAndKeysToItsResultAndTheFieldComesBack()
+		{
+			BattleManager battle = MeetFirstEnemy();
+			SaveDataManager save = SaveDataManager.instance;
+			int money = save.money;
+			Item dropItem = save.GetItem("ITM_STR_0001");
+			int dropped = dropItem.possessionNumber;
+			PlayerParameter leader = battle.battleCharaListPlayer[0].charaStatus.playerParam;
+			int exp = leader.experiencePoint;
+			List<FieldCharacter> enemies = battle.battleCharaListEnemy.ConvertAll(x => x.fieldChara);
+			GetOffMachines();
+			int taps = 0, keys = 0;
+			while (WaitForCommand())
+			{
+				BattleCharacter member = UiManager.instance.uiBattleWindow.selectBattleChara;
+				if (taps <= keys)
+				{
+					GameBoot.Click(Part("UiBattleCommandWindow"), "Attack");
+					GameBoot.Click(Part("UiBattleTargetCursorWindow"), "m_btnSubmit");
+					taps++;
+				}
+				else
+				{
+					Player.Press(KeyCode.Space);
+					Player.Press(KeyCode.Space);
+					keys++;
+				}
+				// Its attack is on its way.
+				Assert.False(member.isActive);
+			}
+			Assert.True(keys > 0);
+			Assert.True(battle.battleCharaListEnemy.TrueForAll(x => !x.isLive));
+
+			UiBattleResultWindow result = UiManager.instance.uiBattleResultWindow;
+			GameBoot.Open(result);
+			Assert.True(battle.getExp > 0);
+			Assert.Equal(battle.getExp.ToString(), Text(result, "Exp"));
+			Assert.Equal(battle.getMoney.ToString(), Text(result, "Money"));
+			Assert.Equal(money + battle.getMoney, save.money);
+			dropped = dropItem.possessionNumber - dropped;
+			Assert.Equal(dropped == 0, result.transform.Find("ItemNothing").gameObject.activeSelf);
+			if (dropped > 0)
+			{
+				Assert.Equal(dropped.ToString(), Text(result, "Scroll/Viewport/Content/0/m_txtItemNum"));
+			}
+			// The first tap counts the experience up at once, the next closes the window.
+			GameBoot.Click(result, "Close");
+			Assert.True(GameBoot.StepUntil(() =>
+			{
+				GameBoot.Click(result, "Close");
+				return !result.showing;
+			}));
+			Assert.Equal(exp + battle.getExp, leader.experiencePoint);
+			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
+			Assert.Equal(BattleState.None, battle.nowState);
+			Assert.False(UiManager.instance.uiBattleWindow.showing);
+			Assert.True(enemies.TrueForAll(x => !FieldEnemyManager.instance.characterList.Contains(x)));
+		}
+
+		// A party too weak to stand (its HP set low, as a try may set it) falls to the enemies' attacks;
+		// the game over window opens, and with no limited event to retry, the decide key goes on to the
+		// title.
+		[Fact]
+		public void ALostBattleReachesTheGameOverWindowAndTheTitleAfter()
+		{
+			BattleManager battle = MeetFirstEnemy();
+			GetOffMachines();
+			battle.battleCharaListPlayer.ForEach(x => x.charaStatus.nowHitPoint = 1);
+			Assert.True(GameBoot.StepUntil(() =>
+			{
+				CloseTutorial();
+				return UiManager.instance.uiGameOverWindow != null && UiManager.instance.uiGameOverWindow.showing;
+			}, 3000));
+			Assert.Equal(BattleManager.ResultType.Lose, battle.resultType);
+			UiGameOverWindow gameOver = UiManager.instance.uiGameOverWindow;
+			Assert.False(gameOver.transform.Find("Retry").gameObject.activeSelf);
+
+			int changes = GameBoot.scenes.Count;
+			Assert.True(GameBoot.StepUntil(() =>
+			{
+				Player.Press(KeyCode.Space);
+				return GameBoot.scenes.Count > changes;
+			}));
+			Assert.True(GameBoot.StepUntil(() => SceneChangeManager.instance.activeScene == SceneChangeManager.Scene.Title && !SceneChangeManager.instance.isChanging, 2000));
+			Assert.True(UiManager.instance.uiGameOverWindow == null);
+		}
+
+		// The escape button (its tutorial read first) lets a member run; held out of the battle's
+		// range until the escape gauge fills, the party gets away with no reward, and the enemies
+		// hold off for a while.
+		[Fact]
+		public void RunningOutOfTheBattleEscapesWithoutRewardsAndTheEnemiesHoldOff()
+		{
+			BattleManager battle = MeetFirstEnemy();
+			int money = SaveDataManager.instance.money;
+			List<FieldCharacter> enemies = battle.battleCharaListEnemy.ConvertAll(x => x.fieldChara);
+			UiBattleWindow window = UiManager.instance.uiBattleWindow;
+			// The button is lit while no action plays; the first tap shows the escape tutorial.
+			UiSelectableController escape = window.transform.Find("m_btnEscape").GetComponent<UiSelectableController>();
+			Assert.True(GameBoot.StepUntil(() =>
+			{
+				if (window.nowUiState == UiBattleWindow.BattleUiState.EscapeMode)
+				{
+					return true;
+				}
+				Assert.True(WaitForCommand());
+				if (escape.canClick)
+				{
+					GameBoot.Click(window, "m_btnEscape");
+				}
+				return false;
+			}, 100));
+			Input.SetKey(KeyCode.S, true);
+			bool escaped = GameBoot.StepUntil(() => battle.nowState != BattleState.BattleActive && battle.nowState != BattleState.BattleWait, 2000);
+			Input.SetKey(KeyCode.S, false);
+			Assert.True(escaped);
+			Assert.Equal(BattleManager.ResultType.Escape, battle.resultType);
+			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
+			Assert.Equal(0, battle.getExp);
+			Assert.Equal(money, SaveDataManager.instance.money);
+			Assert.True(enemies.TrueForAll(x => x.GetParameter<EnemyParameter>().disableEncount));
+		}
+
 		static MstBattleCollisionData.ValueParam EnemyHit()
 		{
 			return MasterDataManager.instance.GetBattleCollisionData("COL_EN_0001").m_valueParamList[0];
@@ -294,17 +220,12 @@ namespace Game.Tests
 			return hp - target.charaStatus.nowHitPoint;
 		}
 
-		static void EndBattle(BattleManager manager)
-		{
-			PauseManager.instance.Resume(PauseFlag.Battle);
-			manager.resultType = BattleManager.ResultType.Escape;
-			StepUntil(() => manager.nowState == BattleState.None);
-		}
-
+		// The guard and stun skills' buff and debuff, from the tables, on the first battle's party and enemy.
 		[Fact]
 		public void BuffsAndDebuffsHoldUntilTheirCountOrTimeIsSpent()
 		{
-			BattleManager manager = StartBattle(ExcelDefine.BattleEncount.Preempt);
+			BattleManager manager = MeetFirstEnemy();
+			GetOffMachines();
 			PauseManager.instance.Pause(PauseFlag.Battle);
 			BattleCharacter player = manager.battleCharaListPlayer[0];
 			BattleCharacter enemy = manager.battleCharaListEnemy[0];
@@ -325,21 +246,7 @@ namespace Game.Tests
 			Assert.Equal(atb, enemy.battlePoint.atbPoint);
 			enemy.UpdateBattle(0.1f);
 			Assert.True(enemy.isAction);
-			EndBattle(manager);
-		}
-
-		[Fact]
-		public void EscapeEndsTheBattleWithoutRewardsAndTheEnemiesHoldOff()
-		{
-			BattleManager manager = StartBattle(ExcelDefine.BattleEncount.Sound);
-			int money = SaveDataManager.instance.money;
-			List<FieldCharacter> enemies = manager.battleCharaListEnemy.ConvertAll(x => x.fieldChara);
-			// As the escape window does once its gauge is full.
-			manager.resultType = BattleManager.ResultType.Escape;
-			StepUntil(() => manager.nowState == BattleState.None);
-			Assert.Equal(0, manager.getExp);
-			Assert.Equal(money, SaveDataManager.instance.money);
-			Assert.True(enemies.TrueForAll(x => x != null && x.GetParameter<EnemyParameter>().disableEncount));
+			PauseManager.instance.Resume(PauseFlag.Battle);
 		}
 	}
 }
