@@ -248,5 +248,151 @@ namespace Game.Tests
 			Assert.True(enemy.isAction);
 			PauseManager.instance.Resume(PauseFlag.Battle);
 		}
+
+		// The first entry of the open skill or item list, as it shows: its rows take turns standing
+		// for the first entry.
+		static string FirstRow()
+		{
+			foreach (Transform row in Part("UiBattleScrollSelectWindow/Scroll/Viewport/Content"))
+			{
+				if (row.gameObject.activeSelf && row.GetComponent<UiInfiniteScrollItemBase>().index == 0)
+				{
+					return "Scroll/Viewport/Content/" + row.name + "/Select0";
+				}
+			}
+			return null;
+		}
+
+		// Taps the command, the first entry of its list, then the target's decide button.
+		static void TapFromList(string command)
+		{
+			GameBoot.Click(Part("UiBattleCommandWindow"), command);
+			GameBoot.Click(Part("UiBattleScrollSelectWindow"), FirstRow());
+			GameBoot.Click(Part("UiBattleTargetCursorWindow"), "m_btnSubmit");
+		}
+
+		// The leader walks by the keys towards the group of that placement until it meets the party.
+		static BattleManager WalkInto(string placementId)
+		{
+			FieldCharacter leader = FieldPartyManager.instance.controlCharacter;
+			FieldCharacter enemy = FieldEnemyManager.instance.characterList.Find(x => x.GetUniqueId() == placementId);
+			MainCameraManager.instance.SetTarget(leader.transform, true);
+			KeyCode[] keys = { KeyCode.W, KeyCode.S, KeyCode.D, KeyCode.A };
+			bool met = GameBoot.StepUntil(() =>
+			{
+				Vector3 way = enemy.transform.position - leader.transform.position;
+				bool[] press = { way.z > 0.5f, way.z < -0.5f, way.x > 0.5f, way.x < -0.5f };
+				for (int i = 0; i < keys.Length; i++)
+				{
+					Input.SetKey(keys[i], press[i]);
+				}
+				return BattleManager.instance.nowState == BattleState.BattleActive;
+			}, 1200);
+			System.Array.ForEach(keys, key => Input.SetKey(key, false));
+			Assert.True(met);
+			Assert.Equal(placementId, BattleManager.instance.encountGroupName);
+			return BattleManager.instance;
+		}
+
+		// Off their machines, the members take the commands that the given choice taps until no enemy
+		// stands; the result adds the experience and money the tables give for the enemies at their
+		// level, and each enemy's drop, and once it is read the field comes back.
+		static void FightForTheTablesRewards(BattleManager battle, System.Action<BattleCharacter> choose)
+		{
+			MasterDataManager master = MasterDataManager.instance;
+			SaveDataManager save = SaveDataManager.instance;
+			int exp = 0, money = 0;
+			var items = new Dictionary<Item, int>();
+			foreach (BattleCharacter enemy in battle.battleCharaListEnemy)
+			{
+				MstEnemyGrowthData.Param growth = master.GetEnemyGrowthData(enemy.charaStatus.characterId).Find(x => x.m_level == enemy.charaStatus.level);
+				exp += growth.m_exp;
+				money += growth.m_money;
+				MstPresentData.Param drop = master.GetPresentData(master.GetEnemyData(enemy.charaStatus.characterId).m_presentId)[0];
+				Item item = save.GetItem(drop.m_itemId);
+				items[item] = (items.ContainsKey(item) ? items[item] : item.possessionNumber) + drop.m_itemNum;
+			}
+			money += save.money;
+			GetOffMachines();
+			while (WaitForCommand())
+			{
+				choose(UiManager.instance.uiBattleWindow.selectBattleChara);
+			}
+			UiBattleResultWindow result = UiManager.instance.uiBattleResultWindow;
+			GameBoot.Open(result);
+			Assert.Equal(exp, battle.getExp);
+			Assert.Equal(money, save.money);
+			foreach (KeyValuePair<Item, int> item in items)
+			{
+				Assert.Equal(item.Value, item.Key.possessionNumber);
+			}
+			Assert.True(GameBoot.StepUntil(() =>
+			{
+				GameBoot.Click(result, "Close");
+				return !result.showing;
+			}));
+			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
+		}
+
+		static void TapAttack(BattleCharacter member)
+		{
+			GameBoot.Click(Part("UiBattleCommandWindow"), "Attack");
+			GameBoot.Click(Part("UiBattleTargetCursorWindow"), "m_btnSubmit");
+		}
+
+		// Each member holds the skill its stone gives. The guard puts a perfect defence on its user
+		// for its MP, and a second one, with less MP left than it costs, is refused with its message;
+		// the stun stops an enemy; a potion is used. The first map's second group, another enemy, is
+		// met after the first; each result adds what the tables give for its enemies.
+		[Fact]
+		public void SkillsWithTheirBuffAndDebuffAndAnItemServeAndBothGroupsGiveTheirRewards()
+		{
+			BattleManager battle = MeetFirstEnemy();
+			SaveDataManager save = SaveDataManager.instance;
+			BattleCharacter guard = battle.battleCharaListPlayer.Find(x => x.charaStatus.characterId == "CP_0001");
+			BattleCharacterStatus guardStatus = guard.charaStatus;
+			Item potion = save.GetItem("ITM_CNS_0001");
+			int potions = potion.possessionNumber;
+			bool guarded = false, refused = false, stunned = false;
+			FightForTheTablesRewards(battle, member =>
+			{
+				if (member == guard && !guarded)
+				{
+					TapFromList("Skill");
+					Assert.True(GameBoot.StepUntil(() => guard.IsBuffType(ExcelDefine.Buff.PerfectDefence)));
+					int cost = MasterDataManager.instance.GetSkillData("SKL_P01_010").m_costMp;
+					Assert.True(GameBoot.StepUntil(() => guardStatus.nowMagicPoint == guardStatus.maxMagicPoint - cost));
+					guarded = true;
+				}
+				else if (member == guard && !refused)
+				{
+					GameBoot.Click(Part("UiBattleCommandWindow"), "Skill");
+					GameBoot.Click(Part("UiBattleScrollSelectWindow"), FirstRow());
+					UiSystemWindow message = UiManager.instance.uiSystemWindow;
+					GameBoot.Open(message);
+					Assert.Equal(MasterDataManager.instance.GetStaticTextData(UiCommon.TEXT_KEY_BATTLE_MP_NOT_ENOUGH), Text(message, "m_uiHyphenationJpnText").Replace("\n", ""));
+					GameBoot.Acknowledge();
+					Player.Press(KeyCode.K);
+					refused = true;
+				}
+				else if (member != guard && !stunned)
+				{
+					TapFromList("Skill");
+					Assert.True(GameBoot.StepUntil(() => battle.battleCharaListEnemy.Exists(x => x.IsDebuffType(ExcelDefine.Debuff.DisableAction) && !x.isAction)));
+					stunned = true;
+				}
+				else if (potion.possessionNumber == potions)
+				{
+					TapFromList("Item");
+					Assert.True(GameBoot.StepUntil(() => potion.possessionNumber == potions - 1));
+				}
+				else
+				{
+					TapAttack(member);
+				}
+			});
+			Assert.True(guarded && refused && stunned);
+			FightForTheTablesRewards(WalkInto("ENP_0105_02"), TapAttack);
+		}
 	}
 }
