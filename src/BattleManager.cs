@@ -186,6 +186,7 @@ namespace Garveto
 				if (!chara.charaStatus.startAddBuffId.IsNullOrEmpty()) chara.AddBuff(chara.charaStatus.startAddBuffId);
 				if (!chara.charaStatus.startAddDebuffId.IsNullOrEmpty()) AddDebuffById(chara, chara.charaStatus.startAddDebuffId);
 			}
+			SingletonMonoBehaviour<UiManager>.instance.uiEncountWindow.Open(encountType);
 			SingletonMonoBehaviour<UiManager>.instance.uiBattleWindow.Open();
 			nowState = BattleState.BattleActive;
 		}

@@ -88,6 +88,9 @@ namespace Game.Tests
 		public void TheFirstBattleIsFoughtByTapsAndKeysToItsResultAndTheFieldComesBack()
 		{
 			BattleManager battle = MeetFirstEnemy();
+			// The encounter's banner names how the enemy met the party.
+			Assert.True(UiManager.instance.uiEncountWindow.showing);
+			Assert.Equal(MasterDataManager.instance.GetStaticTextData("BTL00" + (11 + (int)battle.encountType)), Text(UiManager.instance.uiEncountWindow, "Announce"));
 			SaveDataManager save = SaveDataManager.instance;
 			int money = save.money;
 			Item dropItem = save.GetItem("ITM_STR_0001");
