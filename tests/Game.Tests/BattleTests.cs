@@ -131,7 +131,7 @@ namespace Game.Tests
 			Assert.Equal(dropped == 0, result.transform.Find("ItemNothing").gameObject.activeSelf);
 			if (dropped > 0)
 			{
-				Assert.Equal(dropped.ToString(), Text(result, "Scroll/Viewport/Content/0/m_txtItemNum"));
+				Assert.Equal(dropped.ToString(), Text(FirstRow(result.transform.Find("Scroll/Viewport/Content")), "m_txtItemNum"));
 			}
 			// The first tap counts the experience up at once, the next closes the window.
 			GameBoot.Click(result, "Close");
@@ -252,18 +252,24 @@ namespace Game.Tests
 			PauseManager.instance.Resume(PauseFlag.Battle);
 		}
 
-		// The first entry of the open skill or item list, as it shows: its rows take turns standing
-		// for the first entry.
-		static string FirstRow()
+		// The row of a list's content that shows its first entry: the rows take turns standing for
+		// it as the list scrolls, and keep their turn when the list opens again.
+		static Transform FirstRow(Transform content)
 		{
-			foreach (Transform row in Part("UiBattleScrollSelectWindow/Scroll/Viewport/Content"))
+			foreach (Transform row in content)
 			{
 				if (row.gameObject.activeSelf && row.GetComponent<UiInfiniteScrollItemBase>().index == 0)
 				{
-					return "Scroll/Viewport/Content/" + row.name + "/Select0";
+					return row;
 				}
 			}
 			return null;
+		}
+
+		// The first entry of the open skill or item list, as it shows.
+		static string FirstRow()
+		{
+			return "Scroll/Viewport/Content/" + FirstRow(Part("UiBattleScrollSelectWindow/Scroll/Viewport/Content")).name + "/Select0";
 		}
 
 		// Taps the command, the first entry of its list, then the target's decide button.
