@@ -16,16 +16,17 @@ namespace Game.Tests
 			Assert.NotNull(GameBoot.Title());
 		}
 
-		// Job 14 from a new game: the colosseum's reception lists the fights of the master data; the
-		// one chosen and confirmed is fought in the arena against its own placement.
+		// Job 14 from a new game: the reception, the first map's NPC, lists the fights of the master
+		// data; the one chosen and confirmed is fought in the arena against its own placement, to its
+		// result; the closing script then takes the party to that placement's floor at the fight's
+		// destination, and the colosseum ends.
 		[Fact]
-		public void EachColosseumFightChosenAtTheReceptionIsFoughtInTheArena()
+		public void EachColosseumFightChosenAtTheReceptionIsFoughtInTheArenaAndLeftForItsFloor()
 		{
 			foreach (string id in new[] { "COL_0001", "COL_0002" })
 			{
-				GameBoot.NewGame("1");
-				EventManager.instance.eventId = "colosseum_reception";
-				GameStateManager.instance.Add(new MainSceneStateEvent());
+				FieldTests.NewGameLeader();
+				FieldEventTests.TalkTo("NPP_0105_03");
 				FieldEventTests.ReadOn(UiManager.instance.uiTalkWindow);
 				Assert.True(GameBoot.StepUntil(() => UiManager.instance.uiColosseumWindow != null && UiManager.instance.uiColosseumWindow.showing));
 				UiColosseumWindow window = UiManager.instance.uiColosseumWindow;
@@ -33,47 +34,64 @@ namespace Game.Tests
 				Assert.Equal(MasterDataManager.instance.GetUniqueTextName(id), window.transform.Find("ScrollView/Content/" + row + "/Name").GetComponent<UnityEngine.UI.Text>().text);
 				GameBoot.Click(window, "ScrollView/Content/" + row + "/Button");
 				GameBoot.Answer(0);
-				Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_BATTLE, 2000));
+				Assert.True(GameBoot.StepUntil(() => BattleManager.instance.nowState == BattleState.BattleActive, 2000));
 				Assert.Equal("ma_0411_04_A", SceneChangeManager.currentSceneName);
-				Assert.Equal(id, ColosseumDataManager.GetData().m_id);
-				Assert.Equal(ColosseumDataManager.GetData().m_enemyPlacementId, BattleManager.instance.encountGroupName);
-				Assert.NotNull(GameBoot.Title());
-				ColosseumDataManager.End();
+				MstColosseumData.Param fight = ColosseumDataManager.GetData();
+				Assert.Equal(id, fight.m_id);
+				Assert.Equal(fight.m_enemyPlacementId, BattleManager.instance.encountGroupName);
+
+				BattleTests.GetOffMachines();
+				while (BattleTests.WaitForCommand())
+				{
+					Player.Press(KeyCode.Space);
+					Player.Press(KeyCode.Space);
+				}
+				Assert.Equal(BattleManager.ResultType.Win, BattleManager.instance.resultType);
+				UiBattleResultWindow result = UiManager.instance.uiBattleResultWindow;
+				GameBoot.Open(result);
+				Assert.True(GameBoot.StepUntil(() =>
+				{
+					GameBoot.Click(result, "Close");
+					return !result.showing;
+				}));
+				string floor = MasterDataManager.instance.GetEnemyPlacementDataFromId(fight.m_enemyPlacementId).m_floor;
+				Assert.True(GameBoot.StepUntil(() => GameManager.GetPlacementSceneName(SceneChangeManager.currentSceneName) == floor && !SceneChangeManager.instance.isChanging
+					&& GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD, 2000));
+				Assert.False(ColosseumDataManager.IsColosseum());
+				MstPlacementCollisionData.Param destination = MasterDataManager.instance.GetPlacementCollisionData(fight.m_destinationPosId);
+				Assert.Equal(new Vector3(destination.m_posX, destination.m_posY, destination.m_posZ), FieldPartyManager.instance.controlCharacter.transform.position);
 			}
+			Assert.NotNull(GameBoot.Title());
 		}
 
-		// Job 14 from a new game: the guide's dungeon menu shows the last dungeon once the other
-		// three are cleared; the dungeon chosen takes the party onto its first floor, drawn from its
-		// floors, where each placement of that floor's table fights a set of the dungeon's lottery at
-		// the first floor's levels, the master sets as they were.
+		// Job 14 from a new game: the dungeon menu of the guide, the first map's NPC, offers the first
+		// three dungeons, not the last while they are not cleared; the dungeon chosen takes the party
+		// onto its first floor, drawn from its floors, where each placement of that floor's table
+		// fights a set of the dungeon's lottery at the first floor's levels, the master sets as they
+		// were.
 		[Fact]
 		public void TheDungeonMenusChoiceTakesThePartyOntoAFloorOfItsEnemies()
 		{
-			GameBoot.NewGame("1");
-			for (int dungeon = 1; dungeon <= 3; dungeon++)
-			{
-				ExDungeonDataManager.SetClear(dungeon);
-			}
-			EventManager.instance.eventId = "ex_dungeon_guide";
-			GameStateManager.instance.Add(new MainSceneStateEvent());
+			FieldTests.NewGameLeader();
+			FieldEventTests.TalkTo("NPP_0105_02");
 			Assert.True(GameBoot.StepUntil(() => UiManager.instance.uiDungeonMenuWindow != null && UiManager.instance.uiDungeonMenuWindow.showing));
 			UiDungeonMenuWindow menu = UiManager.instance.uiDungeonMenuWindow;
-			Assert.True(menu.transform.Find("Menu3").gameObject.activeSelf);
-			GameBoot.Click(menu, "Menu3/Button");
+			Assert.Equal(new[] { true, true, true, false }, Enumerable.Range(0, 4).Select(i => menu.transform.Find("Menu" + i).gameObject.activeSelf));
+			GameBoot.Click(menu, "Menu0/Button");
 			GameBoot.Answer(0);
 			Assert.True(GameBoot.StepUntil(() => SceneChangeManager.currentSceneName.EndsWith("_A") && !SceneChangeManager.instance.isChanging
 				&& GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD, 2000));
-			Assert.Equal(4, ExDungeonDataManager.GetId());
+			Assert.Equal(1, ExDungeonDataManager.GetId());
 			Assert.Equal(1, ExDungeonDataManager.GetFloor());
 			MasterDataManager master = MasterDataManager.instance;
 			string floor = GameManager.GetPlacementSceneName(SceneChangeManager.currentSceneName);
-			Assert.True(master.GetExDungeonFloorDataDic()[floor].m_lottery[3]);
+			Assert.True(master.GetExDungeonFloorDataDic()[floor].m_lottery[0]);
 			Assert.Equal(master.GetEnemyPlacementData(floor).Select(p => p.m_id), FieldEnemyManager.instance.characterList.Select(e => e.GetUniqueId()));
 			foreach (FieldCharacter enemy in FieldEnemyManager.instance.characterList)
 			{
 				EnemyParameter parameter = enemy.GetParameter<EnemyParameter>();
-				Assert.True(parameter.enemySetData.m_exDungeonLottery[3]);
-				Assert.InRange(parameter.level, 70, 72);
+				Assert.True(parameter.enemySetData.m_exDungeonLottery[0]);
+				Assert.InRange(parameter.level, 10, 12);
 				Assert.Equal(new[] { 1, 1 }, master.GetEnemySetData(parameter.enemySetData.m_id)[0].m_enemyLevel);
 			}
 			Assert.NotNull(GameBoot.Title());

@@ -56,18 +56,25 @@ namespace Game.Tests
 			}
 		}
 
-		// The action key before the first map's NPC runs its conversation: its line in the talk
-		// window, then the field again.
-		[Fact]
-		public void TheActionKeyBeforeAnNpcShowsItsConversation()
+		// The leader stands before the placed NPC (each faces south), facing it, and presses the action key.
+		internal static void TalkTo(string placementId)
 		{
-			FieldCharacter leader = FieldTests.NewGameLeader();
-			leader.SetPosition(FieldNpcManager.instance.characterList[0].transform.position + new Vector3(0f, 0f, -1.2f));
+			FieldCharacter leader = FieldPartyManager.instance.controlCharacter;
+			leader.SetPosition(FieldNpcManager.instance.characterList.Find(npc => npc.GetUniqueId() == placementId).transform.position + new Vector3(0f, 0f, -1.2f));
 			leader.transform.rotation = Quaternion.identity;
 			PlayerLoop.Step();
 			Input.SetKey(KeyCode.Space, true);
 			PlayerLoop.Step();
 			Input.SetKey(KeyCode.Space, false);
+		}
+
+		// The action key before the first map's NPC runs its conversation: its line in the talk
+		// window, then the field again.
+		[Fact]
+		public void TheActionKeyBeforeAnNpcShowsItsConversation()
+		{
+			FieldTests.NewGameLeader();
+			TalkTo("NPP_0105_01");
 			Assert.True(GameBoot.StepUntil(() => UiManager.instance.uiTalkWindow.showing));
 			Assert.Equal(MasterDataManager.instance.GetConversationText("CNV_0105_01"), EventManager.instance.TalkTextList.Last().m_text);
 			ReadOn(UiManager.instance.uiTalkWindow);

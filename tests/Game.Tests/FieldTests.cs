@@ -34,9 +34,9 @@ namespace Game.Tests
 		{
 			NewGameLeader();
 
-			FieldCharacter npc = Assert.Single(FieldNpcManager.instance.characterList);
-			Assert.Equal("NPP_0105_01", npc.GetUniqueId());
-			Assert.Equal(new Vector3(3f, 0f, 4f), npc.transform.position);
+			// The NPC, the extra dungeon's guide and the colosseum's reception (placed from the nearest).
+			var npcs = new[] { ("NPP_0105_01", new Vector3(3f, 0f, 4f)), ("NPP_0105_02", new Vector3(6f, 0f, 0f)), ("NPP_0105_03", new Vector3(-7f, 0f, 0f)) };
+			Assert.Equal(npcs, FieldNpcManager.instance.characterList.ConvertAll(npc => (npc.GetUniqueId(), npc.transform.position)));
 			// The two of the first group, then the one of the second (placed from the nearest), each within its range.
 			var groups = new[] { ("ENP_0105_01", new Vector3(0f, 0f, 20f)), ("ENP_0105_01", new Vector3(0f, 0f, 20f)), ("ENP_0105_02", new Vector3(-16f, 0f, 24f)) };
 			Assert.Equal(groups, FieldEnemyManager.instance.characterList.ConvertAll(enemy => (enemy.GetUniqueId(), enemy.transform.position)), (group, enemy) => group.Item1 == enemy.Item1 && Vector3.Distance(group.Item2, enemy.Item2) <= 4f);
