@@ -92,10 +92,14 @@ namespace Game.Tests
 				Assert.False(Steam.UserStats.GetAchievement(achievement));
 				string name = MasterDataManager.instance.GetUniqueTextName(dishes[i]);
 				UnityEngine.UI.Text row = Array.Find(camp.uiCampMenuWindowItem.GetComponentsInChildren<UnityEngine.UI.Text>(), text => text.name == "m_txtName" && text.text == name);
-				GameBoot.Click(row.transform.parent.parent, "m_selectUis0");
+				GameBoot.Click(row.transform.parent.parent, "0");
 				Assert.True(Steam.UserStats.GetAchievement(achievement));
 				Assert.Equal(dishes[i], GameManager.instance.GetFoodItemId());
 			}
+			// The last dish eaten was the list's last: the cursor goes back to the row before it, whose
+			// item the description shows.
+			UiCampMenuWindowItem items = camp.uiCampMenuWindowItem;
+			Assert.Equal(UiCommon.GetItemDescriptionText(items.itemList[items.itemList.Count - 1].itemId), items.transform.Find("m_txtDescription").GetComponent<UnityEngine.UI.Text>().text);
 			CampTests.CloseCamp();
 		}
 	}
