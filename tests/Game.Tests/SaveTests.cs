@@ -84,68 +84,38 @@ namespace Game.Tests
 			Assert.True(GameBoot.StepUntil(() => !window.showing));
 		}
 
-		// The player's quick save: Start on the field, whose state MainScene's loop runs a frame at a
-		// time. Barred, it only says so; No leaves without saving; Yes writes the quick slot, tells so
-		// and reads back.
+		// The player's quick save: Start on a new game's field. Barred by the story, it only says so;
+		// No leaves without saving; Yes pauses the game, writes the quick slot, tells so and reads back.
 		[Fact]
 		public void AQuickSaveFromTheFieldAsksFirstThenWritesTheQuickSlotThatReadsBack()
 		{
-			GameBoot.Title();
+			GameBoot.NewGame("1");
 			SaveDataManager save = SaveDataManager.instance;
 			SaveDataInterface storage = save.saveDataInterface;
-			storage.QuickDelete();
-			FieldPartyManager party = FieldPartyManager.instance;
-			party.StartCoroutine(party.Create("CP_0001"));
-			Assert.True(GameBoot.StepUntil(() => party.controlCharacter != null));
-			GameStateManager states = GameStateManager.instance;
-			MainSceneStateField field = new MainSceneStateField(false, false);
-			states.Add(field);
-			Func<Func<bool>, bool> runUntil = until =>
-			{
-				for (int frame = 0; frame < 600; frame++, PlayerLoop.Step())
-				{
-					states.Run();
-					if (until())
-					{
-						return true;
-					}
-				}
-				return false;
-			};
 			UiSystemWindow message = UiManager.instance.uiSystemWindow;
-			// Start is read as the frame begins, before the state runs; the field then runs only in
-			// frames with Start down (the rest of its frame needs views the tests do not bring).
-			Action<Func<bool>> quickSave = until =>
-			{
-				Input.SetKey(KeyCode.Alpha1, true);
-				PlayerLoop.Step();
-				Assert.True(runUntil(until));
-				Input.SetKey(KeyCode.Alpha1, false);
-			};
-			Action close = () =>
-			{
-				GameBoot.Acknowledge();
-				Assert.True(runUntil(() => states.GetActiveState() == MainSceneState.STATE_FIELD));
-			};
-
+			Func<string> said = () => message.transform.Find("m_uiHyphenationJpnText").GetComponent<Text>().text.Replace("\n", "");
+			Assert.True(GameBoot.StepUntil(() => !UiManager.instance.uiFadeMaskFront.fading));
 			try
 			{
-				save.SetEventValue(2015, 1);
-				quickSave(() => message.showing);
-				close();
-				save.SetEventValue(2015, 0);
-				quickSave(() => UiManager.instance.uiSystemSelectWindow.showing);
+				save.SetEventValue((int)EventValue.QUICKSAVE_DISABLE, 1);
+				Player.Press(KeyCode.Alpha1);
+				GameBoot.Open(message);
+				Assert.Equal(MasterDataManager.instance.GetStaticTextData("MNU0702", false).Replace("\n", ""), said());
+				GameBoot.Acknowledge();
+				save.SetEventValue((int)EventValue.QUICKSAVE_DISABLE, 0);
+				Player.Press(KeyCode.Alpha1);
 				GameBoot.Answer(1);
-				Assert.True(runUntil(() => states.GetActiveState() == MainSceneState.STATE_FIELD));
+				Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
 				Assert.False(storage.QuickSaveExist());
 
 				save.money = 1234;
-				quickSave(() => UiManager.instance.uiSystemSelectWindow.showing);
+				Player.Press(KeyCode.Alpha1);
 				Assert.True(PauseManager.instance.IsPause(PauseFlag.Menu));
 				GameBoot.Answer(0);
-				Assert.True(runUntil(() => message.showing));
-				Assert.Equal(MasterDataManager.instance.GetStaticTextData(UiCommon.TEXT_KEY_QUICK_SAVE_SUCCESS), message.transform.Find("m_uiHyphenationJpnText").GetComponent<Text>().text.Replace("\n", ""));
-				close();
+				GameBoot.Open(message);
+				Assert.Equal(MasterDataManager.instance.GetStaticTextData(UiCommon.TEXT_KEY_QUICK_SAVE_SUCCESS), said());
+				GameBoot.Acknowledge();
+				Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
 				Assert.False(PauseManager.instance.IsPause(PauseFlag.Menu));
 				save.money = 0;
 				Assert.True(storage.QuickLoad());
@@ -157,9 +127,6 @@ namespace Game.Tests
 			{
 				// No quick save is left for the title to offer the other tests.
 				storage.QuickDelete();
-				Input.SetKey(KeyCode.Alpha1, false);
-				states.Delete(field);
-				party.DeleteAll();
 			}
 		}
 	}
