@@ -53,7 +53,7 @@ namespace Game.Tests
 			{
 				if (text.name == "m_txtName" && text.text == name)
 				{
-					Click(shop, view + "/" + text.transform.parent.name + "/m_selectUis0");
+					Click(shop, view + "/" + text.transform.parent.name + "/" + text.GetComponentInParent<UiInfiniteScrollItemBase>().m_selectUis[0].name);
 					return;
 				}
 			}
