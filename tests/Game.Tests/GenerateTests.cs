@@ -7,6 +7,19 @@ namespace Game.Tests
 	// Job 10: making an artifact at a lost point from the materials it asks for.
 	public class GenerateTests
 	{
+		// The party walks north until the leader stands in the range of what is ahead, and uses it
+		// with the action key.
+		static void WalkNorthToUse(System.Func<Transform, float, bool> isRange)
+		{
+			FieldCharacter leader = FieldPartyManager.instance.controlCharacter;
+			Input.SetKey(KeyCode.W, true);
+			bool reached = GameBoot.StepUntil(() => isRange(leader.transform, leader.capsuleCollider.radius), 200);
+			Input.SetKey(KeyCode.W, false);
+			Assert.True(reached);
+			PlayerLoop.Step(3);
+			Player.Press(KeyCode.Space);
+		}
+
 		// The party, on the world map a little south of the lost point that its table places there,
 		// walks north to it and, with the part it asks for in hand, makes the artifact that
 		// stands that many rows down the generate window's list.
@@ -14,16 +27,9 @@ namespace Game.Tests
 		{
 			TravelTests.JumpTo("mw_0001_01", new Vector3(12f, 0f, 0f));
 			FieldArtifact lostPoint = Assert.Single(GenerateSystemManager.instance.artifactList);
-			FieldCharacter leader = FieldPartyManager.instance.controlCharacter;
 			// The part that the first map's enemies drop.
 			ItemManager.instance.AddItem("ITM_STR_0001", 1);
-			Input.SetKey(KeyCode.W, true);
-			bool reached = GameBoot.StepUntil(() => lostPoint.IsRange(leader.transform, leader.capsuleCollider.radius), 200);
-			Input.SetKey(KeyCode.W, false);
-			Assert.True(reached);
-			PlayerLoop.Step(3);
-
-			Player.Press(KeyCode.Space);
+			WalkNorthToUse(lostPoint.IsRange);
 			UiManager ui = UiManager.instance;
 			Assert.True(GameBoot.StepUntil(() => ui.uiGenerateSystemWindow != null && ui.uiGenerateSystemWindow.showing && !ui.uiGenerateSystemWindow.playingAnimation));
 			for (int i = 0; i < row; i++)
@@ -53,26 +59,21 @@ namespace Game.Tests
 			Assert.True(GenerateSystemManager.instance.IsEnableArtifactFlag(EventValue.FIELD_SCAN_ENABLE, 1));
 		}
 
-		// An artifact release placed from its floor's table opens once: its run saves it open and
-		// sets its startup flag, and the floor places it no more.
+		// The party, on the floor whose table places an artifact release, walks to it and opens it
+		// with the action key: the release is saved open and its startup flag set, and the floor,
+		// entered again, places it no more.
 		[Fact]
 		public void AnArtifactReleaseOpensOnceAndSetsItsStartupFlag()
 		{
-			Assert.NotNull(GameBoot.Title());
-			SaveDataManager save = OutsideTests.BootWithMasterData();
-			PlacementManager placement = PlacementManager.instance;
-			var list = MasterDataManager.instance.GetArtifactReleasePlacementData("ma_0105_11");
-			placement.StartCoroutine(placement.Placement(list, false, false));
-			FieldGimmickArtifactRelease release = null;
-			Assert.True(GameBoot.StepUntil(() => (release = Object.FindObjectOfType<FieldGimmickArtifactRelease>()) != null));
+			SaveDataManager save = ShopTests.NewGame();
+			TravelTests.JumpTo("ma_0105_11_A", new Vector3(0f, 0f, -4f));
+			WalkNorthToUse(Object.FindObjectOfType<FieldGimmickArtifactRelease>().IsRange);
 
-			release.Run();
-			Assert.True(GameBoot.StepUntil(() => save.IsArtifactReleaseOpen("ARL_0001")));
+			Assert.True(GameBoot.StepUntil(() => save.IsArtifactReleaseOpen("ARL_0001") && GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
 			Assert.Equal(1, save.GetEventValue("ARTIFACT_1762"));
-			placement.StartCoroutine(placement.Placement(list, false, false));
-			PlayerLoop.Step(10);
+			TravelTests.JumpTo("ma_0105_01_N", Vector3.zero);
+			TravelTests.JumpTo("ma_0105_11_A", Vector3.zero);
 			Assert.Null(Object.FindObjectOfType<FieldGimmickArtifactRelease>());
-			FieldGimmickManager.instance.DeleteAll();
 		}
 	}
 }
