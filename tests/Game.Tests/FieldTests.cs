@@ -34,8 +34,10 @@ namespace Game.Tests
 		{
 			NewGameLeader();
 
-			// The NPC, the extra dungeon's guide and the colosseum's reception (placed from the nearest).
-			var npcs = new[] { ("NPP_0105_01", new Vector3(3f, 0f, 4f)), ("NPP_0105_02", new Vector3(6f, 0f, 0f)), ("NPP_0105_03", new Vector3(-7f, 0f, 0f)) };
+			// The NPC, the extra dungeon's guide, the colosseum's reception, the general store's and the
+			// diner's keepers (placed from the nearest).
+			var npcs = new[] { ("NPP_0105_01", new Vector3(3f, 0f, 4f)), ("NPP_0105_02", new Vector3(6f, 0f, 0f)), ("NPP_0105_03", new Vector3(-7f, 0f, 0f)),
+				("NPP_0105_04", new Vector3(6f, 0f, 4f)), ("NPP_0105_05", new Vector3(-7f, 0f, 4f)) };
 			Assert.Equal(npcs, FieldNpcManager.instance.characterList.ConvertAll(npc => (npc.GetUniqueId(), npc.transform.position)));
 			// The two of the first group, then the one of the second (placed from the nearest), each within its range.
 			var groups = new[] { ("ENP_0105_01", new Vector3(0f, 0f, 20f)), ("ENP_0105_01", new Vector3(0f, 0f, 20f)), ("ENP_0105_02", new Vector3(-16f, 0f, 24f)) };

@@ -4,8 +4,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Job 9: the shop, opened as an event opens it (MainSceneStateShop) and driven through its
-	// windows as the player clicks them; the scene's windows come as test data.
+	// Job 9: the shop, opened by talking to a shopkeeper of the first map, whose script opens it,
+	// and driven through its windows as the player clicks them; the scene's windows come as test data.
 	public class ShopTests
 	{
 		// A new game as the player starts it, in English; the shop opens over its first map.
@@ -16,9 +16,12 @@ namespace Game.Tests
 			return SaveDataManager.instance;
 		}
 
-		static UiShopWindow OpenShop(string shopId)
+		// Talks to the first map's shopkeeper by the action key, once the field runs: NPP_0105_04
+		// keeps the general store, NPP_0105_05 the diner that trades.
+		static UiShopWindow OpenShop(string shopkeeper)
 		{
-			GameStateManager.instance.Add(new MainSceneStateShop(shopId, "Welcome!", "Keeper"));
+			Assert.True(GameBoot.StepUntil(() => !UiManager.instance.uiFadeMaskFront.fading && GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
+			FieldEventTests.TalkTo(shopkeeper);
 			Assert.True(GameBoot.StepUntil(() => !UiManager.instance.isOpeningShop && UiManager.instance.uiShopWindow != null && UiManager.instance.uiShopWindow.showing));
 			PlayerLoop.Step(70);
 			return UiManager.instance.uiShopWindow;
@@ -95,7 +98,7 @@ namespace Game.Tests
 			SaveDataManager save = NewGame();
 			save.money = 100;
 			int potions = Count("ITM_CNS_0001");
-			UiShopWindow shop = OpenShop("SHP_G_0001");
+			UiShopWindow shop = OpenShop("NPP_0105_04");
 
 			Choose(shop, 0);
 			// The buy list's first row shows what the shop sells and its price.
@@ -117,7 +120,7 @@ namespace Game.Tests
 			SaveDataManager save = NewGame();
 			save.money = 0;
 			int potions = ItemManager.instance.AddItem("ITM_CNS_0001", 3).possessionNumber;
-			UiShopWindow shop = OpenShop("SHP_G_0001");
+			UiShopWindow shop = OpenShop("NPP_0105_04");
 
 			Choose(shop, 1);
 			Pick(shop, 1);
@@ -135,7 +138,7 @@ namespace Game.Tests
 			save.money = 50;
 			ItemManager.instance.AddItem("ITM_STR_0001", 5);
 			int potions = Count("ITM_CNS_0001");
-			UiShopWindow shop = OpenShop("SHP_F_0001");
+			UiShopWindow shop = OpenShop("NPP_0105_05");
 
 			Choose(shop, 0);
 			Pick(shop, 2);
@@ -155,7 +158,7 @@ namespace Game.Tests
 			save.SetEventValue(2020, 1);
 			Item weapon = save.GetPlayerParameter("CP_0001").GetEquipmentItem(EquipmentIndex.Weapon);
 			Item ore = ItemManager.instance.AddItem("ITM_STR_0002", 2);
-			UiShopWindow shop = OpenShop("SHP_G_0001");
+			UiShopWindow shop = OpenShop("NPP_0105_04");
 
 			Choose(shop, 1);
 			ClickRow(shop, "m_uiShopWindowItemList/m_infiniteScrollView/View", "Iron Sword");
@@ -180,7 +183,7 @@ namespace Game.Tests
 			Item sword = save.GetPlayerParameter("CP_0001").GetEquipmentItem(EquipmentIndex.Weapon);
 			Item staff = save.GetPlayerParameter("CP_0002").GetEquipmentItem(EquipmentIndex.Weapon);
 			sword.GetParameter<ItemWeaponParameter>().SetSpecialEffectId(1, "SPE_0001");
-			UiShopWindow shop = OpenShop("SHP_G_0001");
+			UiShopWindow shop = OpenShop("NPP_0105_04");
 
 			Choose(shop, 2);
 			ClickRow(shop, "m_uiShopWindowItemList/m_infiniteScrollView/View", "Iron Sword");
@@ -204,7 +207,7 @@ namespace Game.Tests
 			save.SetEventValue(2020, 1);
 			save.SetEventValue(1950, 1);
 			save.GetPlayerParameter("CP_0001").GetEquipmentItem(EquipmentIndex.Weapon).GetParameter<ItemWeaponParameter>().SetSpecialEffectId(1, "SPE_0002");
-			UiShopWindow shop = OpenShop("SHP_G_0001");
+			UiShopWindow shop = OpenShop("NPP_0105_04");
 
 			Choose(shop, 1);
 			ClickRow(shop, "m_uiShopWindowItemList/m_infiniteScrollView/View", "Iron Sword");
