@@ -89,12 +89,11 @@ namespace Game.Tests
 		[Fact]
 		public void AQuickSaveFromTheFieldAsksFirstThenWritesTheQuickSlotThatReadsBack()
 		{
-			GameBoot.NewGame("1");
+			FieldTests.NewGameLeader();
 			SaveDataManager save = SaveDataManager.instance;
 			SaveDataInterface storage = save.saveDataInterface;
 			UiSystemWindow message = UiManager.instance.uiSystemWindow;
 			Func<string> said = () => message.transform.Find("m_uiHyphenationJpnText").GetComponent<Text>().text.Replace("\n", "");
-			Assert.True(GameBoot.StepUntil(() => !UiManager.instance.uiFadeMaskFront.fading));
 			try
 			{
 				save.SetEventValue((int)EventValue.QUICKSAVE_DISABLE, 1);
