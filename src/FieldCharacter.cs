@@ -151,7 +151,7 @@ namespace Garveto
 			}
 		}
 
-		/// <summary>Field and world-map speeds of the global field data, the machinery ones while boarded.</summary>
+		/// <summary>Field and world-map speeds of the global field data, the machinery ones while boarded, scaled by its boost speed while boosted.</summary>
 		public float walkSpeed
 		{
 			get
@@ -172,6 +172,10 @@ namespace Garveto
 
 		private float Speed(float world, float worldMachinery, float field, float fieldMachinery)
 		{
+			if (isMachineryBoost)
+			{
+				return (SceneChangeManager.isWorldMap ? worldMachinery : fieldMachinery) * SingletonMonoBehaviour<MasterDataManager>.instance.GetGlobalFieldData().m_boostSpeed;
+			}
 			if (SceneChangeManager.isWorldMap)
 			{
 				return isMachinery ? worldMachinery : world;

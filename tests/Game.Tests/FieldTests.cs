@@ -24,6 +24,18 @@ namespace Game.Tests
 			Assert.NotNull(GameBoot.Title());
 		}
 
+		// The distance that the leader covers in a frame, running north by the key.
+		static float RunFrame(FieldCharacter leader)
+		{
+			Input.SetKey(KeyCode.W, true);
+			PlayerLoop.Step(2);
+			Vector3 from = leader.transform.position;
+			PlayerLoop.Step();
+			Input.SetKey(KeyCode.W, false);
+			PlayerLoop.Step();
+			return Vector3.Distance(from, leader.transform.position);
+		}
+
 		static void AssertNear(Vector3 expected, Vector3 actual, float distance)
 		{
 			Assert.InRange(Vector3.Distance(expected, actual), 0f, distance);
@@ -135,13 +147,16 @@ namespace Game.Tests
 		}
 
 		// The machinery menu opens by its key off the world map. Its boost, once the story has let
-		// it loose, spends energy and lasts its time; its scan, once the area's lost point holds the
-		// scan's artifact, spends energy and marks the enemies; a command that the energy does not
-		// cover is refused with a message.
+		// it loose, spends energy and lasts its time, in which the party runs the table's boost
+		// speed times as far a frame as before and after; its scan, once the area's lost point
+		// holds the scan's artifact, spends energy and marks the enemies; a command that the energy
+		// does not cover is refused with a message.
 		[Fact]
 		public void TheMachineryMenuRunsTheBoostAndTheScan()
 		{
-			Vector3 start = NewGameLeader().transform.position;
+			FieldCharacter leader = NewGameLeader();
+			Vector3 start = leader.transform.position;
+			float run = RunFrame(leader);
 			GameManager game = GameManager.instance;
 			UiMachinerySkillWindow menu = UiManager.instance.uiMachinerySkillWindow;
 			SaveDataManager.instance.SetEventValue(2014, 1);
@@ -151,7 +166,9 @@ namespace Game.Tests
 			Player.Press(KeyCode.Space);
 			Assert.True(GameBoot.StepUntil(() => game.IsMachineryBoost()));
 			Assert.Equal(90, game.GetMachineryEnergy());
+			Assert.Equal(run * MasterDataManager.instance.GetGlobalFieldData().m_boostSpeed, RunFrame(leader), 4);
 			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD && !game.IsMachineryBoost()));
+			Assert.Equal(run, RunFrame(leader), 4);
 
 			GenerateTests.MakeArtifact(2);
 			TravelTests.JumpTo("ma_0105_01_N", start);
