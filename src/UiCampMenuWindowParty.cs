@@ -291,10 +291,10 @@ namespace Garveto
                 int selectingSiblingIndex = m_changingCharacterInfo.transform.GetSiblingIndex();
                 int targetSiblingIndex = GetCharacterInfo( clickedUi ).transform.GetSiblingIndex();
 
-                // Each side's destination is the opposite column of its current one. When both
-                // entries are in the same column, each ends up in the other column.
-                Transform selectingChangeTransform = ( m_changingCharacterInfo.transform.parent == m_transPartyCharacter ) ? m_transSubCharacter : m_transPartyCharacter;
-                Transform targetChangeTransform = ( GetCharacterInfo( clickedUi ).transform.parent == m_transPartyCharacter ) ? m_transSubCharacter : m_transPartyCharacter;
+                // Each side's destination is the other one's column. When both entries are in the
+                // same column, they stay in it and swap places.
+                Transform selectingChangeTransform = GetCharacterInfo( clickedUi ).transform.parent;
+                Transform targetChangeTransform = m_changingCharacterInfo.transform.parent;
 
                 m_changingCharacterInfo.transform.SetParent( selectingChangeTransform );
                 m_changingCharacterInfo.transform.SetSiblingIndex( targetSiblingIndex );
@@ -323,10 +323,10 @@ namespace Garveto
                 if ( GetCharacterInfo( clickedUi ).transform.parent == m_transSubCharacter )
                 {
                     m_changingCharacterInfo = GetCharacterInfo( clickedUi );
-                    // The index read here is the add button's own index, and its container is
-                    // reparented. Its parent is not compared against m_transPartyCharacter.
+                    // The member takes the place of the add button's entry, in that entry's column
+                    // (the party's).
                     int selectingSiblingIndex = m_changingButtonAdd.transform.GetSiblingIndex();
-                    Transform targetChangeTransform = ( m_changingButtonAdd.transform.parent == m_transPartyCharacter ) ? m_transSubCharacter : m_transPartyCharacter;
+                    Transform targetChangeTransform = m_changingButtonAdd.transform.parent;
                     m_changingCharacterInfo.transform.SetParent( targetChangeTransform );
                     m_changingCharacterInfo.transform.SetSiblingIndex( selectingSiblingIndex );
 

@@ -1,3 +1,4 @@
+using System.IO;
 using Garveto;
 using UnityEngine;
 using Xunit;
@@ -95,6 +96,47 @@ namespace Game.Tests
 			FieldPartyManager field = FieldPartyManager.instance;
 			Assert.True(GameBoot.StepUntil(() => field.creatingCount == 0));
 			Assert.Equal(new[] { "CP_0001", "CP_0003" }, field.characterList.ConvertAll(character => character.GetParameter<PlayerParameter>().characterId));
+		}
+
+		// The party menu's remove button, then a member, sends it to the reserve and the field party
+		// walks without it; an add button, then the member, brings it back; two party members tapped in
+		// turn swap places. The party never empties and nothing throws.
+		[Fact]
+		public void TheRemoveAndAddButtonsMoveAMemberAndTwoPartyMembersSwapPlaces()
+		{
+			UiCampMenuWindow camp = OpenCamp("CP_0003");
+			UiCampMenuWindowParty party = camp.uiCampMenuWindowParty;
+			TextWriter error = System.Console.Error;
+			StringWriter log = new StringWriter();
+			System.Console.SetError(log);
+			try
+			{
+				OpenMenu(camp, 4, party);
+				GameBoot.Click(party, "m_transPartyCharacter/RemoveParty/m_btnRemoveParty");
+				GameBoot.Click(party, "m_transPartyCharacter/CP_0002/m_button");
+				Assert.Equal(new[] { "CP_0001" }, camp.partyCharacterList.ConvertAll(member => member.characterId));
+				Assert.Equal(new[] { "CP_0003", "CP_0002" }, camp.subCharacterList.ConvertAll(member => member.characterId));
+				CloseCamp();
+				FieldPartyManager field = FieldPartyManager.instance;
+				Assert.True(GameBoot.StepUntil(() => field.creatingCount == 0));
+				Assert.Equal(new[] { "CP_0001" }, field.characterList.ConvertAll(character => character.GetUniqueId()));
+
+				EnterCamp();
+				OpenMenu(camp, 4, party);
+				GameBoot.Click(party, "m_transPartyCharacter/AddParty0/m_btnAddParty0");
+				GameBoot.Click(party, "m_transSubCharacter/CP_0002/m_button");
+				Assert.Equal(new[] { "CP_0001", "CP_0002" }, camp.partyCharacterList.ConvertAll(member => member.characterId));
+				GameBoot.Click(party, "m_transPartyCharacter/CP_0002/m_button");
+				GameBoot.Click(party, "m_transPartyCharacter/CP_0001/m_button");
+				Assert.Equal(new[] { "CP_0002", "CP_0001" }, camp.partyCharacterList.ConvertAll(member => member.characterId));
+				Assert.Equal(new[] { "CP_0003" }, camp.subCharacterList.ConvertAll(member => member.characterId));
+				CloseCamp();
+			}
+			finally
+			{
+				System.Console.SetError(error);
+			}
+			Assert.DoesNotContain("Exception", log.ToString());
 		}
 
 		// The sound tab's gauge sets the saved volume and the sound's; the defaults button puts it back.
