@@ -78,6 +78,11 @@ namespace Game.Tests
 			UiDungeonMenuWindow menu = UiManager.instance.uiDungeonMenuWindow;
 			Assert.Equal(new[] { true, true, true, false }, Enumerable.Range(0, 4).Select(i => menu.transform.Find("Menu" + i).gameObject.activeSelf));
 			GameBoot.Click(menu, "Menu0/Button");
+			// The question names the dungeon as its row shows it.
+			string name = menu.transform.Find("Menu0/Text").GetComponent<UnityEngine.UI.Text>().text;
+			GameBoot.Open(UiManager.instance.uiSystemSelectWindow);
+			Assert.NotEmpty(name);
+			Assert.Contains(name, UiManager.instance.uiSystemSelectWindow.transform.Find("m_hyphenationJpnText").GetComponent<UnityEngine.UI.Text>().text.Replace("\n", ""));
 			GameBoot.Answer(0);
 			Assert.True(GameBoot.StepUntil(() => SceneChangeManager.currentSceneName.EndsWith("_A") && !SceneChangeManager.instance.isChanging
 				&& GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD, 2000));

@@ -48,6 +48,48 @@ namespace Game.Tests
 			CampTests.CloseCamp();
 		}
 
+		// Down walks the list from its first row to its last, each row showing its own entry as
+		// the scroll brings it in.
+		static void SeeEveryRow(UiBaseWindow list, int count, System.Func<int, string> entry)
+		{
+			for (int row = 0; row < count; row++)
+			{
+				var item = (UiInfiniteScrollItemBase)list.selectingUi.m_parentScrollItem;
+				Assert.Equal(row, item.index);
+				Assert.Equal(entry(row), item.transform.Find("m_txt").GetComponent<Text>().text);
+				Player.Press(KeyCode.S);
+			}
+		}
+
+		// The characters' tab lists its main characters, the enemy and item tabs their categories,
+		// every row shown as the cursor goes down.
+		[Fact]
+		public void TheMainCharactersAndTheEnemyAndItemTabsListEveryRow()
+		{
+			UiCampMenuWindow camp = CampTests.OpenCamp();
+			UiRecordWindow records = OpenRecords(camp);
+			Player.Press(KeyCode.I);
+			Player.Press(KeyCode.Space);
+			Assert.True(GameBoot.StepUntil(() => records.state == UiRecordWindow.State.CharacterMain && !records.playingAnimation));
+			UiRecordWindowCharacter characters = records.transform.Find("m_uiRecordWindowCharacter").GetComponent<UiRecordWindowCharacter>();
+			SeeEveryRow(characters, characters.infoList.Count, row => UiCommon.GetPlayerNameText(characters.infoList[row].m_id));
+			Player.Press(KeyCode.K);
+
+			UiRecordListWindow list = records.transform.Find("m_uiRecordListWindow").GetComponent<UiRecordListWindow>();
+			foreach (UiRecordWindow.State tab in new[] { UiRecordWindow.State.Machinery, UiRecordWindow.State.EnemyTop, UiRecordWindow.State.ItemTop })
+			{
+				Player.Press(KeyCode.I);
+				Assert.True(GameBoot.StepUntil(() => records.state == tab && !records.playingAnimation), tab.ToString());
+			}
+			SeeEveryRow(list, records.textIdList.Count, row => MasterDataManager.instance.GetStaticTextData(records.textIdList[row]));
+			Player.Press(KeyCode.U);
+			Assert.True(GameBoot.StepUntil(() => records.state == UiRecordWindow.State.EnemyTop && !records.playingAnimation));
+			SeeEveryRow(list, records.textIdList.Count, row => MasterDataManager.instance.GetStaticTextData(records.textIdList[row]));
+			Player.Press(KeyCode.K);
+			Assert.True(GameBoot.StepUntil(() => camp.uiCampMenuWindowTop.showing && !camp.isPlayingChildAnimation));
+			CampTests.CloseCamp();
+		}
+
 		// The rates on the play log count what was found of the tables' items.
 		[Fact]
 		public void TheRecordsRateTheItemsFound()

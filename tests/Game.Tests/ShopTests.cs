@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Garveto;
 using UnityEngine;
 using Xunit;
@@ -151,25 +153,35 @@ namespace Game.Tests
 			Leave(shop, "m_uiShopWindowTrade");
 		}
 
+		// The strengthening list shows every weapon held, the members' own and three more swords,
+		// each on its own row; the weapon of the third row chosen takes one material.
 		[Fact]
 		public void StrengtheningRaisesTheWeaponWithAMaterialOnce()
 		{
 			SaveDataManager save = NewGame();
 			save.SetEventValue(2020, 1);
-			Item weapon = save.GetPlayerParameter("CP_0001").GetEquipmentItem(EquipmentIndex.Weapon);
+			for (int i = 0; i < 3; i++)
+			{
+				ItemManager.instance.AddItem("ITM_WPN_0001");
+			}
+			List<Item> weapons = ItemManager.instance.GetItemList(ItemCategory.Weapon).FindAll(weapon => weapon.possessionNumber > 0);
 			Item ore = ItemManager.instance.AddItem("ITM_STR_0002", 2);
 			UiShopWindow shop = OpenShop("NPP_0105_04");
 
 			Choose(shop, 1);
-			ClickRow(shop, "m_uiShopWindowItemList/m_infiniteScrollView/View", "Iron Sword");
+			string view = "m_uiShopWindowItemList/m_infiniteScrollView/View";
+			UiShopItemListItem[] rows = shop.transform.Find(view).GetComponentsInChildren<UiShopItemListItem>().OrderBy(row => row.index).ToArray();
+			Assert.Equal(Enumerable.Range(0, 5), rows.Select(row => row.index));
+			Assert.Equal(weapons.Select(weapon => UiCommon.GetItemNameText(weapon.itemId)), rows.Select(row => row.transform.Find("m_txtName").GetComponent<UnityEngine.UI.Text>().text));
+			Click(shop, view + "/" + rows[2].name + "/" + rows[2].m_selectUis[0].name);
 			ClickRow(shop, "m_uiShopWindowSpecialEffect/m_infiniteScrollView/View", "Hard Ore");
 			Click(shop, "m_btnDecide");
 
-			ItemWeaponParameter parameter = weapon.GetParameter<ItemWeaponParameter>();
+			ItemWeaponParameter parameter = weapons[2].GetParameter<ItemWeaponParameter>();
 			Assert.Equal(6, parameter.physicalAttack);
-			Assert.Equal(1, ItemCommon.GetStrengtheningCount(weapon));
+			Assert.Equal(new[] { 0, 0, 1, 0, 0 }, weapons.Select(ItemCommon.GetStrengtheningCount));
 			Assert.Equal(1, ore.possessionNumber);
-			Assert.False(ItemCommon.IsEnableStrengthening(weapon, ore));
+			Assert.False(ItemCommon.IsEnableStrengthening(weapons[2], ore));
 			Press(KeyCode.Space);
 			Leave(shop, "m_uiShopWindowStrengthening");
 		}
