@@ -664,6 +664,20 @@ namespace Garveto
 			{
 				SingletonMonoBehaviour<UiManager>.instance.uiBattleWindow.ShowPopupKillName(this, m_dropType);
 				fieldChara.EnemyCommonDeadActing(null, 0.25f, charaStatus.deathType);
+				if (m_dropType == ExcelDefine.DropType.MachineKill)
+				{
+					SingletonMonoBehaviour<SaveDataManager>.instance.SetEnemyMachineryKill(charaStatus.characterId);
+					SingletonMonoBehaviour<GameManager>.instance.AddMachineryKillCount();
+				}
+				else if (m_dropType == ExcelDefine.DropType.SetsunaKill)
+				{
+					SingletonMonoBehaviour<SaveDataManager>.instance.SetEnemySetsunaKill(charaStatus.characterId);
+					SingletonMonoBehaviour<GameManager>.instance.AddSetsunaKillCount();
+				}
+				if (fieldChara.GetParameter<EnemyParameter>().machineryScanLevel != ExcelDefine.MachineryScanLevel.None)
+				{
+					SingletonMonoBehaviour<GameManager>.instance.AddScanKillCount(1);
+				}
 			}
 			return true;
 		}
@@ -746,6 +760,10 @@ namespace Garveto
 				param.m_overrideCollisionId = command01.m_overrideCollisionId;
 				param.m_linkMemberCharaList = command01.m_memberList;
 				param.AddOriginalSourceSkillSetsunaAndSublimation(command01.m_sourceSkillId);
+				if (!command01.m_memberList.IsNullOrEmpty())
+				{
+					SingletonMonoBehaviour<GameManager>.instance.SetSimultaneousAttackCount(command01.m_memberList.Count + 1);
+				}
 			}
 			StackPlayerAction(param);
 		}
@@ -826,6 +844,10 @@ namespace Garveto
 			param.m_counterSkillBuffId = buffId;
 			param.m_costMp = 0;
 			SingletonMonoBehaviour<BattleManager>.instance.StackAction(param, true);
+			if (isPlayer)
+			{
+				SingletonMonoBehaviour<GameManager>.instance.AddCounterCount();
+			}
 		}
 
 		public void CancelAction()
@@ -852,6 +874,18 @@ namespace Garveto
 				if (m_ai != null)
 				{
 					m_ai.FinishAction();
+				}
+				// A member's own attack, skill or item counts as its action, on foot or on its machine.
+				if (isPlayer && (actionType == BattleActionType.Attack || actionType == BattleActionType.Skill || actionType == BattleActionType.Item))
+				{
+					if (isMachineryAction)
+					{
+						SingletonMonoBehaviour<GameManager>.instance.AddMachineryBattleActionCount();
+					}
+					else
+					{
+						SingletonMonoBehaviour<GameManager>.instance.AddHumanBattleActionCount();
+					}
 				}
 			}
 			if (addSpValue >= 0 && isPlayer && !SingletonMonoBehaviour<BattleManager>.instance.disableSp)

@@ -177,6 +177,7 @@ namespace Garveto
 			SetBattleRange();
 			SetEnableArtifactFlags();
 			CreateBattleCharacters();
+			SingletonMonoBehaviour<GameManager>.instance.AddBattleCount();
 			SetStartPositions();
 			SetFloorPassives();
 			RefreshBattleItemList();
@@ -272,6 +273,7 @@ namespace Garveto
 			BattleCharacter chara = fieldChara.gameObject.AddComponent<BattleCharacter>();
 			chara.InitializeEnemy(fieldChara, enemyParam);
 			m_battleCharaList.Add(chara);
+			SingletonMonoBehaviour<SaveDataManager>.instance.SetEnemyBattled(chara.charaStatus.characterId);
 			return chara;
 		}
 
@@ -544,7 +546,8 @@ namespace Garveto
 			UiBattleResultWindow resultWindow = SingletonMonoBehaviour<UiManager>.instance.uiBattleResultWindow;
 			List<MstPresentData.Param> dropList = GetDropList();
 			SingletonMonoBehaviour<ItemManager>.instance.AddItem(dropList, resultWindow.OnAddItemSuccess, resultWindow.OnAddItemFailed, true);
-			SingletonMonoBehaviour<SaveDataManager>.instance.money += getMoney;
+			SingletonMonoBehaviour<GameManager>.instance.AddMoney(getMoney);
+			SingletonMonoBehaviour<GameManager>.instance.AddTotalExperience(getExp);
 			resultWindow.Open();
 			yield return new WaitWhile(() => resultWindow.showing);
 			if (!sublimationResultList.IsNullOrEmpty())
@@ -691,6 +694,10 @@ namespace Garveto
 				if (!m_availableSetsunaList.Exists(x => x.m_userChara == add.m_userChara && x.m_mainSetsunaData == add.m_mainSetsunaData && x.m_sublimationData == add.m_sublimationData))
 				{
 					m_availableSetsunaList.Add(add);
+					if (add.isSublimation)
+					{
+						SingletonMonoBehaviour<GameManager>.instance.AddSublimationCount();
+					}
 				}
 			}
 		}

@@ -76,7 +76,7 @@ namespace Game.Tests
 			}, 3000));
 		}
 
-		static string Text(Component view, string path)
+		internal static string Text(Component view, string path)
 		{
 			return view.transform.Find(path).GetComponent<Text>().text;
 		}
@@ -131,7 +131,7 @@ namespace Game.Tests
 			Assert.Equal(dropped == 0, result.transform.Find("ItemNothing").gameObject.activeSelf);
 			if (dropped > 0)
 			{
-				Assert.Equal(dropped.ToString(), Text(FirstRow(result.transform.Find("Scroll/Viewport/Content")), "m_txtItemNum"));
+				Assert.Equal(dropped.ToString(), Text(Row(result.transform.Find("Scroll/Viewport/Content")), "m_txtItemNum"));
 			}
 			// The first tap counts the experience up at once, the next closes the window.
 			GameBoot.Click(result, "Close");
@@ -252,13 +252,14 @@ namespace Game.Tests
 			PauseManager.instance.Resume(PauseFlag.Battle);
 		}
 
-		// The row of a list's content that shows its first entry: the rows take turns standing for
-		// it as the list scrolls, and keep their turn when the list opens again.
-		static Transform FirstRow(Transform content)
+		// The row of a list's content that shows its entry of that index (the first by default): the
+		// rows take turns standing for it as the list scrolls, and keep their turn when the list
+		// opens again.
+		internal static Transform Row(Transform content, int index = 0)
 		{
 			foreach (Transform row in content)
 			{
-				if (row.gameObject.activeSelf && row.GetComponent<UiInfiniteScrollItemBase>().index == 0)
+				if (row.gameObject.activeSelf && row.GetComponent<UiInfiniteScrollItemBase>().index == index)
 				{
 					return row;
 				}
@@ -269,7 +270,7 @@ namespace Game.Tests
 		// The first entry of the open skill or item list, as it shows.
 		static string FirstRow()
 		{
-			return "Scroll/Viewport/Content/" + FirstRow(Part("UiBattleScrollSelectWindow/Scroll/Viewport/Content")).name + "/Select0";
+			return "Scroll/Viewport/Content/" + Row(Part("UiBattleScrollSelectWindow/Scroll/Viewport/Content")).name + "/Select0";
 		}
 
 		// Taps the command, the first entry of its list, then the target's decide button.
@@ -281,7 +282,7 @@ namespace Game.Tests
 		}
 
 		// The leader walks by the keys towards the group of that placement until it meets the party.
-		static BattleManager WalkInto(string placementId)
+		internal static BattleManager WalkInto(string placementId)
 		{
 			FieldCharacter leader = FieldPartyManager.instance.controlCharacter;
 			FieldCharacter enemy = FieldEnemyManager.instance.characterList.Find(x => x.GetUniqueId() == placementId);
@@ -306,7 +307,7 @@ namespace Game.Tests
 		// Off their machines, the members take the commands that the given choice taps until no enemy
 		// stands; the result adds the experience and money the tables give for the enemies at their
 		// level, and each enemy's drop, and once it is read the field comes back.
-		static void FightForTheTablesRewards(BattleManager battle, System.Action<BattleCharacter> choose)
+		internal static void FightForTheTablesRewards(BattleManager battle, System.Action<BattleCharacter> choose)
 		{
 			MasterDataManager master = MasterDataManager.instance;
 			SaveDataManager save = SaveDataManager.instance;
@@ -343,7 +344,7 @@ namespace Game.Tests
 			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
 		}
 
-		static void TapAttack(BattleCharacter member)
+		internal static void TapAttack(BattleCharacter member)
 		{
 			GameBoot.Click(Part("UiBattleCommandWindow"), "Attack");
 			GameBoot.Click(Part("UiBattleTargetCursorWindow"), "m_btnSubmit");

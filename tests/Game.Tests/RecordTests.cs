@@ -1,3 +1,4 @@
+using System.Linq;
 using Garveto;
 using UnityEngine;
 using UnityEngine.UI;
@@ -62,6 +63,43 @@ namespace Game.Tests
 			Player.Press(KeyCode.K);
 			Assert.True(GameBoot.StepUntil(() => camp.uiCampMenuWindowTop.showing && !camp.isPlayingChildAnimation));
 			CampTests.CloseCamp();
+		}
+
+		// The number on the play log's row of that statistic, scrolled to by the down key.
+		static string PlayLog(UiRecordWindow records, UiRecordWindow.PlayLogItem item)
+		{
+			Transform row = null;
+			Assert.True(GameBoot.StepUntil(() =>
+			{
+				row = BattleTests.Row(records.transform.Find("Scroll/Viewport/Content"), (int)item);
+				if (row == null)
+				{
+					Player.Press(KeyCode.S);
+				}
+				return row != null;
+			}, 60), item.ToString());
+			return BattleTests.Text(row, "m_txtNum");
+		}
+
+		// A battle won from a new game counts in the records: the play log shows the battle and the
+		// experience and money that its result window gave, and the enemy list counts its enemy as
+		// met. The records count from story progress 110000 on, which no shipped flow reaches yet, so
+		// the test sets it.
+		[Fact]
+		public void AWonBattleCountsInThePlayLogAndItsEnemyAsMet()
+		{
+			FieldTests.NewGameLeader();
+			SaveDataManager.instance.scenarioProgress = 110000;
+			BattleTests.FightForTheTablesRewards(BattleTests.WalkInto("ENP_0105_02"), BattleTests.TapAttack);
+			UiBattleResultWindow result = UiManager.instance.uiBattleResultWindow;
+			UiRecordWindow records = OpenRecords(CampTests.EnterCamp());
+			Assert.Equal(BattleTests.Text(result, "Exp"), PlayLog(records, UiRecordWindow.PlayLogItem.Experience));
+			Assert.Equal(BattleTests.Text(result, "Money"), PlayLog(records, UiRecordWindow.PlayLogItem.Money));
+			Assert.Equal("1", PlayLog(records, UiRecordWindow.PlayLogItem.Battle));
+			// The enemy is one of the tables' two. The enemy tab's rows are not laid out in the
+			// stand-in scene yet, so its list is read as its rows read it.
+			Assert.StartsWith("50", BattleTests.Text(records, "m_rates2/m_txtRate"));
+			Assert.Equal("EN_0002", Assert.Single(records.enemyInfoDic.Values.SelectMany(x => x)).m_id);
 		}
 	}
 }
