@@ -91,11 +91,12 @@ namespace UnityEngine
 			}
 		}
 
+		// Calls the scripts enabled and ready as the pass begins, each still enabled at its turn, as the engine does.
 		static void Send(string message, Func<MonoBehaviour, bool> when)
 		{
-			foreach (MonoBehaviour behaviour in MonoBehaviour.s_awoken.ToList())
+			foreach (MonoBehaviour behaviour in MonoBehaviour.s_awoken.Where(b => b.m_enabledCalled && when(b)).ToList())
 			{
-				if (behaviour.m_enabledCalled && when(behaviour))
+				if (behaviour.m_enabledCalled)
 				{
 					behaviour.SendMessage(message);
 				}

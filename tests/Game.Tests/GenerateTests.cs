@@ -36,6 +36,12 @@ namespace Game.Tests
 			{
 				Player.Press(KeyCode.S);
 			}
+			// The decide key that asks the make question does not answer it; No makes nothing and
+			// leaves the list for a later decide to ask again.
+			Player.Press(KeyCode.Space);
+			GameBoot.Answer(1);
+			GameBoot.Open(ui.uiGenerateSystemWindow);
+			Assert.Equal(1, ItemManager.instance.GetItem("ITM_STR_0001").possessionNumber);
 			Player.Press(KeyCode.Space);
 			Assert.True(ui.uiSystemSelectWindow.showing);
 			Player.Press(KeyCode.Space);
