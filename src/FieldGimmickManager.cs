@@ -936,9 +936,8 @@ namespace Garveto
                 yield break;
             }
 
-            // Dungeon warps share warpCreatingCount with normal warps. Waiting on that count
-            // covers both kinds.
-            ++warpCreatingCount;
+            // Dungeon warps have a count of their own, which their placement waits on.
+            ++exDungeonWarpMapJumpCreatingCount;
 
             FieldGimmickExDungeonWarpMapJump warp = null;
             yield return StartCoroutine(SingletonMonoBehaviour<ResourcesManager>.instance.LoadGimmick(gimmickData.m_graphicId, (filePath, prefab) =>
@@ -952,7 +951,7 @@ namespace Garveto
                 }
             }, ResourcesLoadCategory.Field));
 
-            --warpCreatingCount;
+            --exDungeonWarpMapJumpCreatingCount;
 
             if (null == warp)
             {

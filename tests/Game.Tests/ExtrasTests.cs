@@ -68,7 +68,9 @@ namespace Game.Tests
 		// three dungeons, not the last while they are not cleared; the dungeon chosen takes the party
 		// onto its first floor, drawn from its floors, where each placement of that floor's table
 		// fights a set of the dungeon's lottery at the first floor's levels, the master sets as they
-		// were.
+		// were. The floor's warp, walked to, opens the warp window: its next floor takes the party onto
+		// floor 2, drawn and fought so at floor 2's levels, and there its exit ends the dungeon and
+		// takes the party to ma_0403_01.
 		[Fact]
 		public void TheDungeonMenusChoiceTakesThePartyOntoAFloorOfItsEnemies()
 		{
@@ -81,19 +83,42 @@ namespace Game.Tests
 			GameBoot.Answer(0);
 			Assert.True(GameBoot.StepUntil(() => SceneChangeManager.currentSceneName.EndsWith("_A") && !SceneChangeManager.instance.isChanging
 				&& GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD, 2000));
-			Assert.Equal(1, ExDungeonDataManager.GetId());
-			Assert.Equal(1, ExDungeonDataManager.GetFloor());
 			MasterDataManager master = MasterDataManager.instance;
-			string floor = GameManager.GetPlacementSceneName(SceneChangeManager.currentSceneName);
-			Assert.True(master.GetExDungeonFloorDataDic()[floor].m_lottery[0]);
-			Assert.Equal(master.GetEnemyPlacementData(floor).Select(p => p.m_id), FieldEnemyManager.instance.characterList.Select(e => e.GetUniqueId()));
-			foreach (FieldCharacter enemy in FieldEnemyManager.instance.characterList)
+			foreach (int number in new[] { 1, 2 })
 			{
-				EnemyParameter parameter = enemy.GetParameter<EnemyParameter>();
-				Assert.True(parameter.enemySetData.m_exDungeonLottery[0]);
-				Assert.InRange(parameter.level, 10, 12);
-				Assert.Equal(new[] { 1, 1 }, master.GetEnemySetData(parameter.enemySetData.m_id)[0].m_enemyLevel);
+				Assert.Equal(1, ExDungeonDataManager.GetId());
+				Assert.Equal(number, ExDungeonDataManager.GetFloor());
+				string floor = GameManager.GetPlacementSceneName(SceneChangeManager.currentSceneName);
+				Assert.True(master.GetExDungeonFloorDataDic()[floor].m_lottery[0]);
+				Assert.Equal(master.GetEnemyPlacementData(floor).Select(p => p.m_id), FieldEnemyManager.instance.characterList.Select(e => e.GetUniqueId()));
+				foreach (FieldCharacter enemy in FieldEnemyManager.instance.characterList)
+				{
+					EnemyParameter parameter = enemy.GetParameter<EnemyParameter>();
+					Assert.True(parameter.enemySetData.m_exDungeonLottery[0]);
+					// The first dungeon's levels: 10 to 12 on floor 1, 20 to 22 on floor 2.
+					Assert.InRange(parameter.level, 10 * number, 10 * number + 2);
+					Assert.Equal(new[] { 1, 1 }, master.GetEnemySetData(parameter.enemySetData.m_id)[0].m_enemyLevel);
+				}
+
+				// The warp window's next floor on floor 1, its exit (the button to the right) on floor 2,
+				// said yes to; the map it leads to (the same scene again for floor 2) then runs its field.
+				int changes = GameBoot.scenes.Count;
+				GenerateTests.WalkNorthToUse(Object.FindObjectOfType<FieldGimmickExDungeonWarpMapJump>().IsRange);
+				Assert.True(GameBoot.StepUntil(() => UiManager.instance.uiWarpWindow != null));
+				GameBoot.Open(UiManager.instance.uiWarpWindow);
+				for (int i = 1; i < number; i++)
+				{
+					Player.Press(KeyCode.D);
+				}
+				Player.Press(KeyCode.Space);
+				GameBoot.Answer(0);
+				Assert.True(GameBoot.StepUntil(() => GameBoot.scenes.Count > changes && !SceneChangeManager.instance.isChanging
+					&& GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD, 2000));
 			}
+			Assert.Equal("ma_0403_01_A", SceneChangeManager.currentSceneName);
+			Assert.False(ExDungeonDataManager.IsExDungeon());
+			MstPlacementCollisionData.Param entry = master.GetPlacementCollisionData("MJP_TO_110");
+			Assert.Equal(new Vector3(entry.m_posX, entry.m_posY, entry.m_posZ), FieldPartyManager.instance.controlCharacter.transform.position);
 			Assert.NotNull(GameBoot.Title());
 		}
 

@@ -9,7 +9,7 @@ namespace Game.Tests
 	{
 		// The party walks north until the leader stands in the range of what is ahead, and uses it
 		// with the action key.
-		static void WalkNorthToUse(System.Func<Transform, float, bool> isRange)
+		internal static void WalkNorthToUse(System.Func<Transform, float, bool> isRange)
 		{
 			FieldCharacter leader = FieldPartyManager.instance.controlCharacter;
 			Input.SetKey(KeyCode.W, true);
@@ -20,13 +20,14 @@ namespace Game.Tests
 			Player.Press(KeyCode.Space);
 		}
 
-		// The party, on the world map a little south of the lost point that its table places there,
-		// walks north to it and, with the part it asks for in hand, makes the artifact that
-		// stands that many rows down the generate window's list.
-		internal static void MakeArtifact(int row)
+		// The party, on the world map a little south of that lost point of its table (by default the
+		// lost point, else the monument's site), walks north to it and, with the part it asks for in
+		// hand, makes the artifact that stands that many rows down the generate window's list.
+		internal static void MakeArtifact(int row, string placementId = "LPP_0001_01")
 		{
-			TravelTests.JumpTo("mw_0001_01", new Vector3(12f, 0f, 0f));
-			FieldArtifact lostPoint = Assert.Single(GenerateSystemManager.instance.artifactList);
+			MstPlacementCollisionData.Param place = MasterDataManager.instance.GetLostPointPlacementCollisionData(placementId);
+			TravelTests.JumpTo("mw_0001_01", new Vector3(place.m_posX, 0f, place.m_posZ - 6f));
+			FieldArtifact lostPoint = GenerateSystemManager.instance.artifactList.Find(artifact => artifact.placementData.m_id == placementId);
 			// The part that the first map's enemies drop.
 			ItemManager.instance.AddItem("ITM_STR_0001", 1);
 			WalkNorthToUse(lostPoint.IsRange);
@@ -55,7 +56,7 @@ namespace Game.Tests
 			Assert.Equal("ART_0003", Assert.Single(save.GetLostPointList()).m_artifactId);
 			Assert.Equal(0, ItemManager.instance.GetItem("ITM_STR_0001").possessionNumber);
 			Assert.Equal(1, save.GetPlacedArtifactCount("ART_0003"));
-			Assert.Equal("ART_0003", Assert.Single(GenerateSystemManager.instance.artifactList).GetParameter().artifactId);
+			Assert.Equal("ART_0003", Assert.Single(GenerateSystemManager.instance.artifactList, artifact => artifact.placementData.m_id == "LPP_0001_01").GetParameter().artifactId);
 			Assert.True(GenerateSystemManager.instance.IsEnableArtifactFlag(EventValue.FIELD_SCAN_ENABLE, 1));
 		}
 
@@ -74,6 +75,35 @@ namespace Game.Tests
 			TravelTests.JumpTo("ma_0105_01_N", Vector3.zero);
 			TravelTests.JumpTo("ma_0105_11_A", Vector3.zero);
 			Assert.Null(Object.FindObjectOfType<FieldGimmickArtifactRelease>());
+		}
+
+		// The monument's site, made into the monument as a lost point makes its artifact, opens the
+		// monument window by its key; the window's switch turns the monument's effect off, then on,
+		// and the floor passive it names leaves the passives of its area's floor, then comes back.
+		[Fact]
+		public void TheMonumentsSwitchTurnsItsFloorPassiveOffAndOn()
+		{
+			ShopTests.NewGame();
+			MakeArtifact(0, "LPP_0001_02");
+			FieldArtifact monument = GenerateSystemManager.instance.artifactList.Find(artifact => artifact.placementData.m_id == "LPP_0001_02");
+			Assert.Equal(ExcelDefine.ArtifactType.Monument, (ExcelDefine.ArtifactType)monument.GetParameter().masterData.m_artifactType);
+			string passive = monument.GetParameter().masterData.m_floorPassiveId;
+			Vector3 before = monument.transform.position - new Vector3(0f, 0f, 1f);
+			UiManager ui = UiManager.instance;
+			foreach (bool enable in new[] { false, true })
+			{
+				Player.Press(KeyCode.I);
+				Assert.True(GameBoot.StepUntil(() => ui.uiMonumentWindow != null));
+				GameBoot.Open(ui.uiMonumentWindow);
+				Assert.Equal(!enable, ui.uiMonumentWindow.isArtifactEnable);
+				Player.Press(KeyCode.H);
+				Assert.Equal(enable, ui.uiMonumentWindow.isArtifactEnable);
+				Player.Press(KeyCode.Space);
+				Assert.True(GameBoot.StepUntil(() => !EventManager.instance.isRunningGenerate && GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
+				TravelTests.JumpTo("ma_0105_01_N", Vector3.zero);
+				Assert.Equal(enable, GameManager.instance.GetFloorPassiveIdList().Contains(passive));
+				TravelTests.JumpTo("mw_0001_01", before);
+			}
 		}
 	}
 }
