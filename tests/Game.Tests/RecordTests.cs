@@ -1,4 +1,3 @@
-using System.Linq;
 using Garveto;
 using UnityEngine;
 using UnityEngine.UI;
@@ -62,6 +61,16 @@ namespace Game.Tests
 			}
 		}
 
+		// R1 turns the tabs, each reached in turn.
+		static void TurnTabs(UiRecordWindow records, params UiRecordWindow.State[] tabs)
+		{
+			foreach (UiRecordWindow.State tab in tabs)
+			{
+				Player.Press(KeyCode.I);
+				Assert.True(GameBoot.StepUntil(() => records.state == tab && !records.playingAnimation), tab.ToString());
+			}
+		}
+
 		// The characters' tab lists its main characters, the enemy and item tabs their categories,
 		// every row shown as the cursor goes down.
 		[Fact]
@@ -77,11 +86,7 @@ namespace Game.Tests
 			Player.Press(KeyCode.K);
 
 			UiRecordListWindow list = records.transform.Find("m_uiRecordListWindow").GetComponent<UiRecordListWindow>();
-			foreach (UiRecordWindow.State tab in new[] { UiRecordWindow.State.Machinery, UiRecordWindow.State.EnemyTop, UiRecordWindow.State.ItemTop })
-			{
-				Player.Press(KeyCode.I);
-				Assert.True(GameBoot.StepUntil(() => records.state == tab && !records.playingAnimation), tab.ToString());
-			}
+			TurnTabs(records, UiRecordWindow.State.Machinery, UiRecordWindow.State.EnemyTop, UiRecordWindow.State.ItemTop);
 			SeeEveryRow(list, records.textIdList.Count, row => MasterDataManager.instance.GetStaticTextData(records.textIdList[row]));
 			Player.Press(KeyCode.U);
 			Assert.True(GameBoot.StepUntil(() => records.state == UiRecordWindow.State.EnemyTop && !records.playingAnimation));
@@ -138,10 +143,15 @@ namespace Game.Tests
 			Assert.Equal(BattleTests.Text(result, "Exp"), PlayLog(records, UiRecordWindow.PlayLogItem.Experience));
 			Assert.Equal(BattleTests.Text(result, "Money"), PlayLog(records, UiRecordWindow.PlayLogItem.Money));
 			Assert.Equal("1", PlayLog(records, UiRecordWindow.PlayLogItem.Battle));
-			// The enemy is one of the tables' two. The enemy tab's rows are not laid out in the
-			// stand-in scene yet, so its list is read as its rows read it.
+			// The enemy is one of the tables' two. Its category on the enemy tab lists it by its name,
+			// first, as only met enemies are listed.
 			Assert.StartsWith("50", BattleTests.Text(records, "m_rates2/m_txtRate"));
-			Assert.Equal("EN_0002", Assert.Single(records.enemyInfoDic.Values.SelectMany(x => x)).m_id);
+			TurnTabs(records, UiRecordWindow.State.CharacterTop, UiRecordWindow.State.Machinery, UiRecordWindow.State.EnemyTop);
+			int category = System.Array.IndexOf(records.enemyCategoryArray, (ExcelDefine.EnemyCategory)MasterDataManager.instance.GetEnemyData("EN_0002").m_category);
+			SeeEveryRow(records.transform.Find("m_uiRecordListWindow").GetComponent<UiRecordListWindow>(), category, row => MasterDataManager.instance.GetStaticTextData(records.textIdList[row]));
+			Player.Press(KeyCode.Space);
+			Assert.True(GameBoot.StepUntil(() => records.state == UiRecordWindow.State.Enemy && !records.playingAnimation));
+			SeeEveryRow(records.transform.Find("m_uiRecordWindowCharacter").GetComponent<UiRecordWindowCharacter>(), 1, row => MasterDataManager.instance.GetUniqueTextName("EN_0002"));
 		}
 	}
 }
