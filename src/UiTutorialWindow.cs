@@ -5,13 +5,15 @@ using UnityEngine.UI;
 namespace Garveto
 {
 	/// <summary>
-	/// Tutorial pages, one graphic a page in the order MstTutorialData lists them. Circle turns to
-	/// the next page and closes after the last one. L1 looks back at the pages already read (the
-	/// backlog), where L1 and R1 turn the pages and Cross returns to the page being read.
+	/// Tutorial pages, one graphic a page in the order MstTutorialData lists them, with the page's
+	/// text (the description of the unique text named as the graphic). Circle turns to the next
+	/// page and closes after the last one. L1 looks back at the pages already read (the backlog),
+	/// where L1 and R1 turn the pages and Cross returns to the page being read.
 	/// </summary>
 	public class UiTutorialWindow : UiBaseWindow
 	{
 		[SerializeField] private Image m_imgPage = null;
+		[SerializeField] private Text m_txtPage = null;
 		[SerializeField] private GameObject m_goBackground = null;
 
 		private string[] m_graphicIds = new string[0];
@@ -133,6 +135,7 @@ namespace Garveto
 			if (pageIndex < m_graphicIds.Length)
 			{
 				m_imgPage.sprite = SingletonMonoBehaviour<UiManager>.instance.GetSprite(m_graphicIds[pageIndex], ResourcesLoadCategory.Menu);
+				m_txtPage.text = SingletonMonoBehaviour<MasterDataManager>.instance.GetUniqueTextDescription(m_graphicIds[pageIndex]);
 			}
 		}
 	}

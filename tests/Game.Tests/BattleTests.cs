@@ -187,6 +187,7 @@ namespace Game.Tests
 			UiBattleWindow window = UiManager.instance.uiBattleWindow;
 			// The button is lit while no action plays; the first tap shows the escape tutorial.
 			UiSelectableController escape = window.transform.Find("m_btnEscape").GetComponent<UiSelectableController>();
+			string page = null;
 			Assert.True(GameBoot.StepUntil(() =>
 			{
 				if (window.nowUiState == UiBattleWindow.BattleUiState.EscapeMode)
@@ -197,9 +198,15 @@ namespace Game.Tests
 				if (escape.canClick)
 				{
 					GameBoot.Click(window, "m_btnEscape");
+					if (battle.isTutorial)
+					{
+						Assert.True(GameBoot.StepUntil(() => UiManager.instance.uiTutorialWindow != null && UiManager.instance.uiTutorialWindow.showing));
+						page = Text(UiManager.instance.uiTutorialWindow, "Page/Text");
+					}
 				}
 				return false;
 			}, 100));
+			Assert.StartsWith("Keep away from the enemies until the escape gauge fills", page);
 			Input.SetKey(KeyCode.S, true);
 			bool escaped = GameBoot.StepUntil(() => battle.nowState != BattleState.BattleActive && battle.nowState != BattleState.BattleWait, 2000);
 			Input.SetKey(KeyCode.S, false);
@@ -281,7 +288,7 @@ namespace Game.Tests
 		}
 
 		// The leader walks by the keys towards the group of that placement until it meets the party.
-		static BattleManager WalkInto(string placementId)
+		internal static BattleManager WalkInto(string placementId)
 		{
 			FieldCharacter leader = FieldPartyManager.instance.controlCharacter;
 			FieldCharacter enemy = FieldEnemyManager.instance.characterList.Find(x => x.GetUniqueId() == placementId);
@@ -306,7 +313,7 @@ namespace Game.Tests
 		// Off their machines, the members take the commands that the given choice taps until no enemy
 		// stands; the result adds the experience and money the tables give for the enemies at their
 		// level, and each enemy's drop, and once it is read the field comes back.
-		static void FightForTheTablesRewards(BattleManager battle, System.Action<BattleCharacter> choose)
+		internal static void FightForTheTablesRewards(BattleManager battle, System.Action<BattleCharacter> choose)
 		{
 			MasterDataManager master = MasterDataManager.instance;
 			SaveDataManager save = SaveDataManager.instance;
@@ -343,7 +350,7 @@ namespace Game.Tests
 			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
 		}
 
-		static void TapAttack(BattleCharacter member)
+		internal static void TapAttack(BattleCharacter member)
 		{
 			GameBoot.Click(Part("UiBattleCommandWindow"), "Attack");
 			GameBoot.Click(Part("UiBattleTargetCursorWindow"), "m_btnSubmit");

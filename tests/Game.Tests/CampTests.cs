@@ -67,6 +67,7 @@ namespace Game.Tests
 		public void AnItemUsedFromTheCampHealsTheChosenMember()
 		{
 			UiCampMenuWindow camp = OpenCamp();
+			Assert.Equal("First Village", camp.transform.Find("m_uiOtherInformation/m_uiCampLocationName/m_txtLocation").GetComponent<UnityEngine.UI.Text>().text);
 			Item potion = ItemManager.instance.GetItem("ITM_CNS_0001");
 			int potions = potion.possessionNumber;
 			PlayerParameter hero = SaveDataManager.instance.GetPlayerParameter("CP_0001");
@@ -189,16 +190,16 @@ namespace Game.Tests
 		[Fact]
 		public void TheWeaponListOffersOnlyTheMembersOwnAndAGuardRaisesTheDefence()
 		{
-			UiCampMenuWindow camp = OpenCamp("CP_0003");
-			PlayerParameter guy = SaveDataManager.instance.GetPlayerParameter("CP_0003");
-			int defence = guy.physicalDefence;
+			UiCampMenuWindow camp = OpenCamp("CP_0004");
+			PlayerParameter member = SaveDataManager.instance.GetPlayerParameter("CP_0004");
+			int defence = member.physicalDefence;
 			Item guard = ItemManager.instance.AddItem("ITM_GRD_0001");
 			ItemManager.instance.AddItem("ITM_WPN_0003");
 			UiCampMenuWindowEquipment equipment = camp.uiCampMenuWindowEquipment;
 			OpenMenu(camp, 3, equipment);
 			Player.Press(KeyCode.I);
 			Player.Press(KeyCode.I);
-			Assert.Equal(guy, equipment.playerParameter);
+			Assert.Equal(member, equipment.playerParameter);
 
 			Player.Press(KeyCode.Space);
 			Player.Press(KeyCode.Space);
@@ -211,8 +212,8 @@ namespace Game.Tests
 			Assert.Equal(guard, Assert.Single(list.itemList));
 			Player.Press(KeyCode.Space);
 
-			Assert.Equal(guard, guy.GetEquipmentItem(EquipmentIndex.GuardMin));
-			Assert.True(guy.physicalDefence > defence);
+			Assert.Equal(guard, member.GetEquipmentItem(EquipmentIndex.GuardMin));
+			Assert.True(member.physicalDefence > defence);
 			CloseCamp();
 		}
 	}

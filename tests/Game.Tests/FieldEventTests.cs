@@ -84,7 +84,8 @@ namespace Game.Tests
 		// Running into the first map's clearing starts its flow's Lua event: a word, then the shop
 		// it opens until the player leaves it; the flow's end lets CP_0003 join and CP_0002 leave,
 		// the party order the script set puts CP_0003 at the head, and the flow that follows the
-		// event starts the battle with the map's enemies.
+		// event starts the battle with the map's enemies. That won, the party meets the map's second
+		// group, where CP_0003's attack lands.
 		[Fact]
 		public void AnEventOpensAShopChangesThePartyAndStartsABattle()
 		{
@@ -114,6 +115,17 @@ namespace Game.Tests
 			Assert.Equal("CP_0003", FieldPartyManager.instance.controlCharacter.GetUniqueId());
 			// Made inactive, the joined character still finds its model's animator.
 			Assert.NotNull(FieldPartyManager.instance.controlCharacter.normalAnimCtrl);
+
+			BattleTests.FightForTheTablesRewards(BattleManager.instance, BattleTests.TapAttack);
+			BattleManager battle = BattleTests.WalkInto("ENP_0105_02");
+			bool landed = false;
+			BattleTests.FightForTheTablesRewards(battle, member =>
+			{
+				int hp = battle.battleCharaListEnemy.Sum(x => x.charaStatus.nowHitPoint);
+				BattleTests.TapAttack(member);
+				landed |= member.charaStatus.characterId == "CP_0003" && GameBoot.StepUntil(() => battle.battleCharaListEnemy.Sum(x => x.charaStatus.nowHitPoint) < hp);
+			});
+			Assert.True(landed);
 			Assert.NotNull(GameBoot.Title());
 		}
 

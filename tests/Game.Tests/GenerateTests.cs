@@ -38,6 +38,7 @@ namespace Game.Tests
 			}
 			Player.Press(KeyCode.Space);
 			Assert.True(ui.uiSystemSelectWindow.showing);
+			Assert.Matches("^Make the .+\\?$", ui.uiSystemSelectWindow.transform.Find("m_hyphenationJpnText").GetComponent<UnityEngine.UI.Text>().text.Replace("\n", ""));
 			Player.Press(KeyCode.Space);
 			Assert.True(GameBoot.StepUntil(() => ui.uiGenerateSystemResultWindow != null && ui.uiGenerateSystemResultWindow.showing));
 			Player.Press(KeyCode.Space);

@@ -57,8 +57,8 @@ namespace Game.Tests
 			UiRecordWindow records = OpenRecords(camp);
 
 			Assert.Equal("ITM_CNS_0001", Assert.Single(records.consumptionInfoList).m_id);
-			// Two of the ten items of the tables were found.
-			Assert.StartsWith("20", records.transform.Find("m_rates3/m_txtRate").GetComponent<Text>().text);
+			// Two of the eleven items of the tables were found.
+			Assert.StartsWith("18", records.transform.Find("m_rates3/m_txtRate").GetComponent<Text>().text);
 			Player.Press(KeyCode.K);
 			Assert.True(GameBoot.StepUntil(() => camp.uiCampMenuWindowTop.showing && !camp.isPlayingChildAnimation));
 			CampTests.CloseCamp();
