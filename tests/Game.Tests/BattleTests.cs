@@ -187,6 +187,7 @@ namespace Game.Tests
 			UiBattleWindow window = UiManager.instance.uiBattleWindow;
 			// The button is lit while no action plays; the first tap shows the escape tutorial.
 			UiSelectableController escape = window.transform.Find("m_btnEscape").GetComponent<UiSelectableController>();
+			string page = null;
 			Assert.True(GameBoot.StepUntil(() =>
 			{
 				if (window.nowUiState == UiBattleWindow.BattleUiState.EscapeMode)
@@ -197,9 +198,15 @@ namespace Game.Tests
 				if (escape.canClick)
 				{
 					GameBoot.Click(window, "m_btnEscape");
+					if (battle.isTutorial)
+					{
+						Assert.True(GameBoot.StepUntil(() => UiManager.instance.uiTutorialWindow != null && UiManager.instance.uiTutorialWindow.showing));
+						page = Text(UiManager.instance.uiTutorialWindow, "Page/Text");
+					}
 				}
 				return false;
 			}, 100));
+			Assert.StartsWith("Keep away from the enemies until the escape gauge fills", page);
 			Input.SetKey(KeyCode.S, true);
 			bool escaped = GameBoot.StepUntil(() => battle.nowState != BattleState.BattleActive && battle.nowState != BattleState.BattleWait, 2000);
 			Input.SetKey(KeyCode.S, false);
