@@ -154,7 +154,8 @@ namespace Game.Tests
 		}
 
 		// The strengthening list shows every weapon held, the members' own and three more swords,
-		// each on its own row; the weapon of the third row chosen takes one material.
+		// each on its own row, but what those out of the party wear; the weapon of the third row
+		// chosen takes one material.
 		[Fact]
 		public void StrengtheningRaisesTheWeaponWithAMaterialOnce()
 		{
@@ -164,7 +165,8 @@ namespace Game.Tests
 			{
 				ItemManager.instance.AddItem("ITM_WPN_0001");
 			}
-			List<Item> weapons = ItemManager.instance.GetItemList(ItemCategory.Weapon).FindAll(weapon => weapon.possessionNumber > 0);
+			List<Item> weapons = ItemManager.instance.GetItemList(ItemCategory.Weapon).FindAll(weapon => weapon.possessionNumber > 0
+				&& (string.IsNullOrEmpty(weapon.characterId) || save.GetPlayerParameter(weapon.characterId).isPartyIn));
 			Item ore = ItemManager.instance.AddItem("ITM_STR_0002", 2);
 			UiShopWindow shop = OpenShop("NPP_0105_04");
 
