@@ -99,13 +99,14 @@ namespace Game.Tests
 			Assert.Equal(new[] { "CP_0001", "CP_0003" }, field.characterList.ConvertAll(character => character.GetParameter<PlayerParameter>().characterId));
 		}
 
-		// The party menu's remove button, then a member, sends it to the reserve and the field party
-		// walks without it; an add button, then the member, brings it back; two party members tapped in
-		// turn swap places. The party never empties and nothing throws.
+		// In a new game's party, the party menu's remove button, then a member, sends it to the
+		// reserve and the field party walks without it; an add button, then the member, brings it
+		// back; two party members tapped in turn swap places. The party never empties and nothing
+		// throws.
 		[Fact]
 		public void TheRemoveAndAddButtonsMoveAMemberAndTwoPartyMembersSwapPlaces()
 		{
-			UiCampMenuWindow camp = OpenCamp("CP_0003");
+			UiCampMenuWindow camp = OpenCamp();
 			UiCampMenuWindowParty party = camp.uiCampMenuWindowParty;
 			TextWriter error = System.Console.Error;
 			StringWriter log = new StringWriter();
@@ -116,7 +117,7 @@ namespace Game.Tests
 				GameBoot.Click(party, "m_transPartyCharacter/RemoveParty/m_btnRemoveParty");
 				GameBoot.Click(party, "m_transPartyCharacter/CP_0002/m_button");
 				Assert.Equal(new[] { "CP_0001" }, camp.partyCharacterList.ConvertAll(member => member.characterId));
-				Assert.Equal(new[] { "CP_0003", "CP_0002" }, camp.subCharacterList.ConvertAll(member => member.characterId));
+				Assert.Equal(new[] { "CP_0002" }, camp.subCharacterList.ConvertAll(member => member.characterId));
 				CloseCamp();
 				FieldPartyManager field = FieldPartyManager.instance;
 				Assert.True(GameBoot.StepUntil(() => field.creatingCount == 0));
@@ -130,7 +131,7 @@ namespace Game.Tests
 				GameBoot.Click(party, "m_transPartyCharacter/CP_0002/m_button");
 				GameBoot.Click(party, "m_transPartyCharacter/CP_0001/m_button");
 				Assert.Equal(new[] { "CP_0002", "CP_0001" }, camp.partyCharacterList.ConvertAll(member => member.characterId));
-				Assert.Equal(new[] { "CP_0003" }, camp.subCharacterList.ConvertAll(member => member.characterId));
+				Assert.Empty(camp.subCharacterList);
 				CloseCamp();
 			}
 			finally
