@@ -84,9 +84,10 @@ namespace Game.Tests
 			Assert.Null(Object.FindObjectOfType<FieldGimmickArtifactRelease>());
 		}
 
-		// The monument's site, made into the monument as a lost point makes its artifact, opens the
-		// monument window by its key; the window's switch turns the monument's effect off, then on,
-		// and the floor passive it names leaves the passives of its area's floor, then comes back.
+		// The monument's site, made into the monument as a lost point makes its artifact, names its
+		// action on the action button and opens the monument window by its key; the window's switch
+		// turns the monument's effect off, then on, and the floor passive it names leaves the
+		// passives of its area's floor, then comes back.
 		[Fact]
 		public void TheMonumentsSwitchTurnsItsFloorPassiveOffAndOn()
 		{
@@ -97,6 +98,7 @@ namespace Game.Tests
 			string passive = monument.GetParameter().masterData.m_floorPassiveId;
 			Vector3 before = monument.transform.position - new Vector3(0f, 0f, 1f);
 			UiManager ui = UiManager.instance;
+			Assert.Equal("View", ui.uiVirtualPad.transform.Find("m_txtAction").GetComponent<UnityEngine.UI.Text>().text);
 			foreach (bool enable in new[] { false, true })
 			{
 				Player.Press(KeyCode.I);
