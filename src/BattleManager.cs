@@ -599,6 +599,12 @@ namespace Garveto
 					dropList.AddRange(list);
 				}
 			}
+			// The extra dungeon's floor gives its own drop once for the battle won.
+			List<MstPresentData.Param> exDrop = ExDungeonDataManager.IsExDungeon() ? ExDungeonDataManager.GetDropItemList(ExDungeonDataManager.GetId(), ExDungeonDataManager.GetFloor()) : null;
+			if (!exDrop.IsNullOrEmpty())
+			{
+				dropList.AddRange(exDrop);
+			}
 			return dropList;
 		}
 

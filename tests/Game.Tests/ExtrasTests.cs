@@ -40,20 +40,7 @@ namespace Game.Tests
 				Assert.Equal(id, fight.m_id);
 				Assert.Equal(fight.m_enemyPlacementId, BattleManager.instance.encountGroupName);
 
-				BattleTests.GetOffMachines();
-				while (BattleTests.WaitForCommand())
-				{
-					Player.Press(KeyCode.Space);
-					Player.Press(KeyCode.Space);
-				}
-				Assert.Equal(BattleManager.ResultType.Win, BattleManager.instance.resultType);
-				UiBattleResultWindow result = UiManager.instance.uiBattleResultWindow;
-				GameBoot.Open(result);
-				Assert.True(GameBoot.StepUntil(() =>
-				{
-					GameBoot.Click(result, "Close");
-					return !result.showing;
-				}));
+				WinAndReadTheResult();
 				string floor = MasterDataManager.instance.GetEnemyPlacementDataFromId(fight.m_enemyPlacementId).m_floor;
 				Assert.True(GameBoot.StepUntil(() => GameManager.GetPlacementSceneName(SceneChangeManager.currentSceneName) == floor && !SceneChangeManager.instance.isChanging
 					&& GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD, 2000));
@@ -62,6 +49,43 @@ namespace Game.Tests
 				Assert.Equal(new Vector3(destination.m_posX, destination.m_posY, destination.m_posZ), FieldPartyManager.instance.controlCharacter.transform.position);
 			}
 			Assert.NotNull(GameBoot.Title());
+		}
+
+		// Off their machines, the members attack by the decide key until no enemy stands; the battle is
+		// won and its result window read and closed.
+		static void WinAndReadTheResult()
+		{
+			BattleTests.GetOffMachines();
+			while (BattleTests.WaitForCommand())
+			{
+				Player.Press(KeyCode.Space);
+				Player.Press(KeyCode.Space);
+			}
+			Assert.Equal(BattleManager.ResultType.Win, BattleManager.instance.resultType);
+			UiBattleResultWindow result = UiManager.instance.uiBattleResultWindow;
+			GameBoot.Open(result);
+			Assert.True(GameBoot.StepUntil(() =>
+			{
+				GameBoot.Click(result, "Close");
+				return !result.showing;
+			}));
+		}
+
+		// A new game's guide, the first map's NPC, opens the dungeon menu.
+		static UiDungeonMenuWindow DungeonMenu()
+		{
+			FieldTests.NewGameLeader();
+			FieldEventTests.TalkTo("NPP_0105_02");
+			Assert.True(GameBoot.StepUntil(() => UiManager.instance.uiDungeonMenuWindow != null && UiManager.instance.uiDungeonMenuWindow.showing));
+			return UiManager.instance.uiDungeonMenuWindow;
+		}
+
+		// The chosen dungeon's question said yes to, the party stands on its first floor, the field running.
+		static void EnterTheDungeon()
+		{
+			GameBoot.Answer(0);
+			Assert.True(GameBoot.StepUntil(() => SceneChangeManager.currentSceneName.EndsWith("_A") && !SceneChangeManager.instance.isChanging
+				&& GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD, 2000));
 		}
 
 		// Job 14 from a new game: the dungeon menu of the guide, the first map's NPC, offers the first
@@ -74,10 +98,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheDungeonMenusChoiceTakesThePartyOntoAFloorOfItsEnemies()
 		{
-			FieldTests.NewGameLeader();
-			FieldEventTests.TalkTo("NPP_0105_02");
-			Assert.True(GameBoot.StepUntil(() => UiManager.instance.uiDungeonMenuWindow != null && UiManager.instance.uiDungeonMenuWindow.showing));
-			UiDungeonMenuWindow menu = UiManager.instance.uiDungeonMenuWindow;
+			UiDungeonMenuWindow menu = DungeonMenu();
 			Assert.Equal(new[] { true, true, true, false }, Enumerable.Range(0, 4).Select(i => menu.transform.Find("Menu" + i).gameObject.activeSelf));
 			GameBoot.Click(menu, "Menu0/Button");
 			// The question names the dungeon as its row shows it.
@@ -85,9 +106,7 @@ namespace Game.Tests
 			GameBoot.Open(UiManager.instance.uiSystemSelectWindow);
 			Assert.NotEmpty(name);
 			Assert.Contains(name, UiManager.instance.uiSystemSelectWindow.transform.Find("m_hyphenationJpnText").GetComponent<UnityEngine.UI.Text>().text.Replace("\n", ""));
-			GameBoot.Answer(0);
-			Assert.True(GameBoot.StepUntil(() => SceneChangeManager.currentSceneName.EndsWith("_A") && !SceneChangeManager.instance.isChanging
-				&& GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD, 2000));
+			EnterTheDungeon();
 			MasterDataManager master = MasterDataManager.instance;
 			foreach (int number in new[] { 1, 2 })
 			{
@@ -124,6 +143,23 @@ namespace Game.Tests
 			Assert.False(ExDungeonDataManager.IsExDungeon());
 			MstPlacementCollisionData.Param entry = master.GetPlacementCollisionData("MJP_TO_110");
 			Assert.Equal(new Vector3(entry.m_posX, entry.m_posY, entry.m_posZ), FieldPartyManager.instance.controlCharacter.transform.position);
+			Assert.NotNull(GameBoot.Title());
+		}
+
+		// A battle won on the first dungeon's first floor gives the floor's own drop, a weapon, held
+		// after the result (with a special effect at the dungeon's ratio, not checked here). The
+		// party's levels are raised, as a try may set them, to stand the floor's enemies.
+		[Fact]
+		public void ABattleWonInTheFirstDungeonGivesItsFloorsWeapon()
+		{
+			GameBoot.Click(DungeonMenu(), "Menu0/Button");
+			EnterTheDungeon();
+			SaveDataManager.instance.playerParameterList.ForEach(x => x.SetLevel(30));
+			List<Item> weapons = ItemManager.instance.GetItemList(ItemCategory.Weapon);
+			int held = weapons.Count(x => x.itemId == "ITM_WPN_0003" && x.possessionNumber > 0);
+			BattleTests.WalkInto(FieldEnemyManager.instance.characterList[0].GetUniqueId());
+			WinAndReadTheResult();
+			Assert.Equal(held + 1, weapons.Count(x => x.itemId == "ITM_WPN_0003" && x.possessionNumber > 0));
 			Assert.NotNull(GameBoot.Title());
 		}
 
