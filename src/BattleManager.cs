@@ -159,8 +159,18 @@ namespace Garveto
 
 		public void StartEncount()
 		{
+			StartCoroutine(StartEncountCoroutine());
+		}
+
+		/// <summary>
+		/// The battle is made from the field party, so it waits for the members still being made
+		/// (one who joined at an event's end) before its characters are made.
+		/// </summary>
+		private IEnumerator StartEncountCoroutine()
+		{
 			globalArtifactData = SingletonMonoBehaviour<MasterDataManager>.instance.GetGlobalArtifactData();
 			nowState = BattleState.Start;
+			yield return new WaitWhile(() => SingletonMonoBehaviour<FieldPartyManager>.instance.creatingCount > 0);
 			resultType = ResultType.None;
 			getExp = getExpSubMember = getMoney = 0;
 			m_actionStack.Clear();

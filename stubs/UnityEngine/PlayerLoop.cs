@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's player loop: runs frames (Start, FixedUpdate, Update, coroutines,
-// LateUpdate, the end-of-frame destroys and coroutines) until Application.Quit; tests step frames.
+// Stand-in for the Unity engine's player loop: runs frames (Start, FixedUpdate and the physics step, Start again,
+// Update, coroutines, LateUpdate, the end-of-frame destroys and coroutines) until Application.Quit; tests step frames.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -51,18 +51,11 @@ namespace UnityEngine
 			s_sceneLoad?.Invoke();
 			s_sceneLoad = null;
 			AsyncOperation.UpdatePending();
-			List<MonoBehaviour> starting;
-			while ((starting = MonoBehaviour.s_awoken.Where(b => !b.m_started && b.m_enabledCalled).ToList()).Count > 0)
-			{
-				foreach (MonoBehaviour behaviour in starting.Where(b => b.m_enabledCalled && !b.m_started))
-				{
-					behaviour.m_started = true;
-					behaviour.SendMessage("Start");
-				}
-			}
+			StartEnabled();
 			Send("FixedUpdate", b => b.m_started);
 			Physics.UpdateTriggers();
 			Resume(FramePhase.FixedUpdate);
+			StartEnabled();
 			Send("Update", b => b.m_started);
 			Resume(FramePhase.Update);
 			Animator.UpdateAll();
@@ -88,6 +81,21 @@ namespace UnityEngine
 			for (int i = 0; i < frames; i++)
 			{
 				Step();
+			}
+		}
+
+		// Calls Start on each script enabled and not yet started: as the frame begins, and after the physics step, so
+		// that one a trigger or a fixed update enabled has its Start and Update in that frame, as in the engine.
+		static void StartEnabled()
+		{
+			List<MonoBehaviour> starting;
+			while ((starting = MonoBehaviour.s_awoken.Where(b => !b.m_started && b.m_enabledCalled).ToList()).Count > 0)
+			{
+				foreach (MonoBehaviour behaviour in starting.Where(b => b.m_enabledCalled && !b.m_started))
+				{
+					behaviour.m_started = true;
+					behaviour.SendMessage("Start");
+				}
 			}
 		}
 

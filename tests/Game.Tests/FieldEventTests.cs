@@ -84,8 +84,7 @@ namespace Game.Tests
 		// Running into the first map's clearing starts its flow's Lua event: a word, then the shop
 		// it opens until the player leaves it; the flow's end lets CP_0003 join and CP_0002 leave,
 		// the party order the script set puts CP_0003 at the head, and the flow that follows the
-		// event starts the battle with the map's enemies. That won, the party meets the map's second
-		// group, where CP_0003's attack lands.
+		// event starts the battle with the map's enemies once CP_0003 is made, so his attack lands in it.
 		[Fact]
 		public void AnEventOpensAShopChangesThePartyAndStartsABattle()
 		{
@@ -107,8 +106,9 @@ namespace Game.Tests
 			PlayerLoop.Step(70);
 			GameBoot.Click(UiManager.instance.uiShopWindow, "m_uiShopWindowTop/m_btnClose");
 
-			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_BATTLE));
-			Assert.Equal("ENP_0105_01", BattleManager.instance.encountGroupName);
+			BattleManager battle = BattleManager.instance;
+			Assert.True(GameBoot.StepUntil(() => battle.nowState == BattleState.BattleActive));
+			Assert.Equal("ENP_0105_01", battle.encountGroupName);
 			Assert.Equal(100020, SaveDataManager.instance.scenarioProgress);
 			Assert.Equal(new[] { true, false, true }, SaveDataManager.instance.playerParameterList.GetRange(0, 3).ConvertAll(p => p.isPartyIn));
 			Assert.True(GameBoot.StepUntil(() => FieldPartyManager.instance.characterList.ConvertAll(c => c.GetUniqueId()).SequenceEqual(new[] { "CP_0003", "CP_0001" })));
@@ -116,8 +116,6 @@ namespace Game.Tests
 			// Made inactive, the joined character still finds its model's animator.
 			Assert.NotNull(FieldPartyManager.instance.controlCharacter.normalAnimCtrl);
 
-			BattleTests.FightForTheTablesRewards(BattleManager.instance, BattleTests.TapAttack);
-			BattleManager battle = BattleTests.WalkInto("ENP_0105_02");
 			bool landed = false;
 			BattleTests.FightForTheTablesRewards(battle, member =>
 			{
