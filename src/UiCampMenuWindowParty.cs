@@ -384,7 +384,7 @@ namespace Garveto
 
             ResetAdjacentButton();
 
-            Transform selectingTransform = ( m_changingCharacterInfo.transform.parent == m_transPartyCharacter ) ? m_transSubCharacter : m_transPartyCharacter;
+            Transform selectingTransform = m_changingCharacterInfo.transform.parent;
 
             if ( selectingTransform == m_transSubCharacter )
             {

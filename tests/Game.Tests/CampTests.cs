@@ -101,8 +101,8 @@ namespace Game.Tests
 
 		// In a new game's party, the party menu's remove button, then a member, sends it to the
 		// reserve and the field party walks without it; an add button, then the member, brings it
-		// back; two party members tapped in turn swap places. The party never empties and nothing
-		// throws.
+		// back; two party members tapped in turn swap places; a member tapped before either button
+		// moves the same way. The party never empties and nothing throws.
 		[Fact]
 		public void TheRemoveAndAddButtonsMoveAMemberAndTwoPartyMembersSwapPlaces()
 		{
@@ -132,6 +132,14 @@ namespace Game.Tests
 				GameBoot.Click(party, "m_transPartyCharacter/CP_0001/m_button");
 				Assert.Equal(new[] { "CP_0002", "CP_0001" }, camp.partyCharacterList.ConvertAll(member => member.characterId));
 				Assert.Empty(camp.subCharacterList);
+				// A member tapped first, then the remove button, leaves; tapped in the reserve, then an
+				// add button, comes back.
+				GameBoot.Click(party, "m_transPartyCharacter/CP_0001/m_button");
+				GameBoot.Click(party, "m_transPartyCharacter/RemoveParty/m_btnRemoveParty");
+				Assert.Equal(new[] { "CP_0001" }, camp.subCharacterList.ConvertAll(member => member.characterId));
+				GameBoot.Click(party, "m_transSubCharacter/CP_0001/m_button");
+				GameBoot.Click(party, "m_transPartyCharacter/AddParty0/m_btnAddParty0");
+				Assert.Equal(new[] { "CP_0002", "CP_0001" }, camp.partyCharacterList.ConvertAll(member => member.characterId));
 				CloseCamp();
 			}
 			finally
