@@ -553,6 +553,7 @@ namespace Garveto
 			SingletonMonoBehaviour<UiManager>.instance.uiBattleWindow.Close();
 			yield return new WaitForSeconds(RESULT_WAIT_TIME);
 			SetResultReward();
+			SetSublimationResult();
 			UiBattleResultWindow resultWindow = SingletonMonoBehaviour<UiManager>.instance.uiBattleResultWindow;
 			List<MstPresentData.Param> dropList = GetDropList();
 			SingletonMonoBehaviour<ItemManager>.instance.AddItem(dropList, resultWindow.OnAddItemSuccess, resultWindow.OnAddItemFailed, true);
@@ -566,8 +567,39 @@ namespace Garveto
 				yield return new WaitWhile(() => isTutorial);
 				SingletonMonoBehaviour<UiManager>.instance.uiBattleSublimationWindow.Open();
 				yield return new WaitWhile(() => SingletonMonoBehaviour<UiManager>.instance.uiBattleSublimationWindow.showing);
+				// Each stock the player left on gives its stone the sublimation.
+				for (int i = 0; i < sublimationResultList.Count; i++)
+				{
+					if (sublimationResultList[i].m_isOn)
+					{
+						sublimationResultList[i].baseSpritniteParam.AddSublimationId(sublimationResultList[i].m_sublimationId);
+					}
+				}
 			}
 			nowState = BattleState.Finish;
+		}
+
+		/// <summary>
+		/// Each member's command stone that may take its sub stone's sublimation is offered it at the
+		/// battle data's chance: the base ratio, raised by the rate for the enemies' average level,
+		/// times the success rate, held between the min and max ratios; no more a battle than its limit.
+		/// </summary>
+		private void SetSublimationResult()
+		{
+			MstGlobalBattleData.Param data = globalBattleData;
+			float ratio = Mathf.Clamp((data.m_sublimationBaseRatio + enemyAverageLv * data.m_sublimationEnemyLvRate) * data.m_sublimationSuccessRate, data.m_sublimationMinRatio, data.m_sublimationMaxRatio);
+			List<BattleCharacter> players = battleCharaListPlayer;
+			for (int i = 0; i < players.Count; i++)
+			{
+				List<BattleSpritniteParameter> spritnites = players[i].charaStatus.commandSpritniteList;
+				for (int j = 0; spritnites != null && j < spritnites.Count; j++)
+				{
+					if (sublimationResultList.Count < data.m_sublimationLimitAtBattle && spritnites[j].sublimationEnable && Common.RandomRange(1, 100) <= ratio)
+					{
+						sublimationResultList.Add(new BattleSublimationStock(players[i].charaStatus.playerParam, spritnites[j].m_baseSpritnite, spritnites[j].subMstSublimationData.m_id));
+					}
+				}
+			}
 		}
 
 		private void SetResultReward()

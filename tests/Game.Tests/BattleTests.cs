@@ -411,5 +411,95 @@ namespace Game.Tests
 			Assert.True(guarded && refused && stunned);
 			FightForTheTablesRewards(WalkInto("ENP_0105_02"), TapAttack);
 		}
+
+		// In the camp's equipment, the shown member's first stone takes in its sub slot the first
+		// Setsuna stone that the slot's list offers.
+		static void SetSubStone(UiCampMenuWindowEquipment equipment)
+		{
+			GameBoot.Click(equipment, "m_topWindow/m_btnSpritnite");
+			GameBoot.Click(equipment, "m_spritniteObjects0/m_btnSetsuna");
+			Player.Press(KeyCode.Space);
+			Assert.NotNull(equipment.playerParameter.GetSpritniteItem(0, SpritniteIndex.Setsuna));
+		}
+
+		// Off their machines, the members attack until no enemy stands; the result is read, the
+		// sublimation tutorial closed, and the sublimation window that opens after is given back.
+		static UiBattleSublimationWindow WinForSublimation()
+		{
+			GetOffMachines();
+			while (WaitForCommand())
+			{
+				TapAttack(UiManager.instance.uiBattleWindow.selectBattleChara);
+			}
+			UiBattleResultWindow result = UiManager.instance.uiBattleResultWindow;
+			GameBoot.Open(result);
+			UiBattleSublimationWindow window = UiManager.instance.uiBattleSublimationWindow;
+			Assert.True(GameBoot.StepUntil(() =>
+			{
+				GameBoot.Click(result, "Close");
+				CloseTutorial();
+				return window.showing;
+			}));
+			PlayerLoop.Step(3);
+			return window;
+		}
+
+		// A new game gives two Setsuna stones, set from the camp in the sub slots of both members'
+		// command stones. With the chance made sure (the battle data's least and most ratio at 100, as
+		// a try may set them), the won battle offers each stone its sub stone's sublimation; the
+		// second member's, turned off by the right key, is not taken, while the first member's, left
+		// on, is, and the camp shows it. The next won battle, the first stone at its add limit, offers
+		// only the second's.
+		[Fact]
+		public void AWonBattleOffersTheSubStonesSublimationAndTheStoneTakesItIfLeftOn()
+		{
+			UiCampMenuWindow camp = CampTests.OpenCamp();
+			UiCampMenuWindowEquipment equipment = camp.uiCampMenuWindowEquipment;
+			CampTests.OpenMenu(camp, 3, equipment);
+			SetSubStone(equipment);
+			Player.Press(KeyCode.K);
+			Player.Press(KeyCode.I);
+			SetSubStone(equipment);
+			CampTests.CloseCamp();
+			MstGlobalBattleData.Param data = MasterDataManager.instance.GetGlobalBattleData();
+			int min = data.m_sublimationMinRatio, max = data.m_sublimationMaxRatio;
+			data.m_sublimationMinRatio = data.m_sublimationMaxRatio = 100;
+			try
+			{
+				SaveDataManager save = SaveDataManager.instance;
+				ItemSpritniteParameter first = save.GetPlayerParameter("CP_0001").GetSpritniteItem(0, SpritniteIndex.Base).GetParameter<ItemSpritniteParameter>();
+				ItemSpritniteParameter second = save.GetPlayerParameter("CP_0002").GetSpritniteItem(0, SpritniteIndex.Base).GetParameter<ItemSpritniteParameter>();
+				BattleManager battle = WalkInto("ENP_0105_01");
+				UiBattleSublimationWindow window = WinForSublimation();
+				Transform content = window.transform.Find("Scroll/Viewport/Content");
+				Assert.Equal(new[] { first, second }, battle.sublimationResultList.ConvertAll(x => x.baseSpritniteParam));
+				Assert.Equal("Keen Edge", Text(Row(content, 1), "m_txtSublimationName"));
+				Player.Press(KeyCode.S);
+				Player.Press(KeyCode.D);
+				Assert.False(Row(content, 1).Find("m_toggleOn").GetComponent<Toggle>().isOn);
+				GameBoot.Click(window, "m_btnSubmit");
+				Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
+				Assert.Equal(new[] { "SBL_0001" }, first.sublimationList);
+				Assert.Empty(second.sublimationList);
+
+				CampTests.EnterCamp();
+				CampTests.OpenMenu(camp, 3, equipment);
+				GameBoot.Click(equipment, "m_topWindow/m_btnSpritnite");
+				Assert.Equal("1", Text(equipment, "m_spritniteObjects0/m_txtSublimationNum"));
+				Assert.Equal("Keen Edge", Text(equipment, "m_sublimationObjects0/m_txtName"));
+				CampTests.CloseCamp();
+
+				WalkInto("ENP_0105_02");
+				window = WinForSublimation();
+				Assert.Equal(second, Assert.Single(battle.sublimationResultList).baseSpritniteParam);
+				GameBoot.Click(window, "m_btnSubmit");
+				Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
+			}
+			finally
+			{
+				data.m_sublimationMinRatio = min;
+				data.m_sublimationMaxRatio = max;
+			}
+		}
 	}
 }

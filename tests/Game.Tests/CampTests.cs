@@ -48,7 +48,7 @@ namespace Game.Tests
 		}
 
 		// Opens the menu of the top's button at that index and waits for it to settle.
-		static void OpenMenu(UiCampMenuWindow camp, int button, UiBaseWindow menu)
+		internal static void OpenMenu(UiCampMenuWindow camp, int button, UiBaseWindow menu)
 		{
 			GameBoot.Click(camp, "m_uiCampMenuWindowTop/m_menus" + button + "/m_btn");
 			Assert.True(GameBoot.StepUntil(() => menu.showing && !camp.isPlayingChildAnimation));
