@@ -291,6 +291,10 @@ namespace Garveto
 			{
 				battleVoice.PlayDebuffVoicePlayer();
 			}
+			if (param.isDebuff)
+			{
+				param.m_debuffTypeList.ForEach(x => SingletonMonoBehaviour<AchievementManager>.instance.OpenDebuff(x, null));
+			}
 			SetBuffDebuffCharaAlpha();
 			SetBuffDebuffColorFlash();
 			return true;
@@ -663,6 +667,7 @@ namespace Garveto
 			else
 			{
 				SingletonMonoBehaviour<UiManager>.instance.uiBattleWindow.ShowPopupKillName(this, m_dropType);
+				SingletonMonoBehaviour<AchievementManager>.instance.OpenEnemyKill(charaStatus.characterId);
 				fieldChara.EnemyCommonDeadActing(null, 0.25f, charaStatus.deathType);
 				if (m_dropType == ExcelDefine.DropType.MachineKill)
 				{

@@ -330,19 +330,32 @@ namespace Game.Tests
 				items[item] = (items.ContainsKey(item) ? items[item] : item.possessionNumber) + drop.m_itemNum;
 			}
 			money += save.money;
-			GetOffMachines();
-			while (WaitForCommand())
-			{
-				choose(UiManager.instance.uiBattleWindow.selectBattleChara);
-			}
-			UiBattleResultWindow result = UiManager.instance.uiBattleResultWindow;
-			GameBoot.Open(result);
+			Win(choose);
 			Assert.Equal(exp, battle.getExp);
 			Assert.Equal(money, save.money);
 			foreach (KeyValuePair<Item, int> item in items)
 			{
 				Assert.Equal(item.Value, item.Key.possessionNumber);
 			}
+			CloseResult();
+		}
+
+		// Off their machines, the members take the commands that the given choice taps until no enemy
+		// stands, and the result window opens.
+		internal static void Win(System.Action<BattleCharacter> choose)
+		{
+			GetOffMachines();
+			while (WaitForCommand())
+			{
+				choose(UiManager.instance.uiBattleWindow.selectBattleChara);
+			}
+			GameBoot.Open(UiManager.instance.uiBattleResultWindow);
+		}
+
+		// The result window read is closed, and the field comes back.
+		internal static void CloseResult()
+		{
+			UiBattleResultWindow result = UiManager.instance.uiBattleResultWindow;
 			Assert.True(GameBoot.StepUntil(() =>
 			{
 				GameBoot.Click(result, "Close");

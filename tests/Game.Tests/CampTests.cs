@@ -64,10 +64,19 @@ namespace Game.Tests
 			}, 20));
 		}
 
+		// Two plates are had after the potions (by the game's own add, as a present gives them), the
+		// later id first and a second of play apart; the item list sorted by id, then by when each
+		// was had, shows them in that order, and the potion, still chosen, heals.
 		[Fact]
-		public void AnItemUsedFromTheCampHealsTheChosenMember()
+		public void AnItemUsedFromTheCampHealsTheChosenMemberAndTheListSortsByWhenEachWasHad()
 		{
-			UiCampMenuWindow camp = OpenCamp();
+			GameBoot.NewGame("1");
+			SaveDataManager save = SaveDataManager.instance;
+			ItemManager.instance.AddItem("ITM_CNS_0239");
+			long had = save.playTime;
+			Assert.True(GameBoot.StepUntil(() => save.playTime > had));
+			ItemManager.instance.AddItem("ITM_CNS_0205");
+			UiCampMenuWindow camp = EnterCamp();
 			Assert.Equal("First Village", camp.transform.Find("m_uiOtherInformation/m_uiCampLocationName/m_txtLocation").GetComponent<UnityEngine.UI.Text>().text);
 			Item potion = ItemManager.instance.GetItem("ITM_CNS_0001");
 			int potions = potion.possessionNumber;
@@ -75,6 +84,13 @@ namespace Game.Tests
 			hero.nowHitPoint = 1;
 
 			OpenMenu(camp, 1, camp.uiCampMenuWindowItem);
+			Transform content = camp.transform.Find("m_uiCampMenuWindowItem/Scroll/Viewport/Content");
+			foreach ((int sort, string[] names) in new[] { (0, new[] { "Potion", "Pradrio Plate", "Teradrio Plate" }), (2, new[] { "Potion", "Teradrio Plate", "Pradrio Plate" }) })
+			{
+				GameBoot.Click(camp, "m_uiCampMenuWindowItem/m_btnSort");
+				GameBoot.Click(camp, "m_uiCampMenuWindowItem/m_uiSortSelectWindow/m_btnSorts" + sort);
+				Assert.Equal(names, System.Array.ConvertAll(new[] { 0, 1, 2 }, i => BattleTests.Text(BattleTests.Row(content, i), "m_objects0/m_txtName")));
+			}
 			Player.Press(KeyCode.Space);
 			Assert.True(camp.IsOpenCharacterInformation());
 			Player.Press(KeyCode.Space);

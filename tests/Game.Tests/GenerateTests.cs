@@ -87,7 +87,7 @@ namespace Game.Tests
 		// The monument's site, made into the monument as a lost point makes its artifact, names its
 		// action on the action button and opens the monument window by its key; the window's switch
 		// turns the monument's effect off, then on, and the floor passive it names leaves the
-		// passives of its area's floor, then comes back.
+		// passives of its area's floor and the first map's battles, then comes back.
 		[Fact]
 		public void TheMonumentsSwitchTurnsItsFloorPassiveOffAndOn()
 		{
@@ -111,7 +111,16 @@ namespace Game.Tests
 				Assert.True(GameBoot.StepUntil(() => !EventManager.instance.isRunningGenerate && GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
 				TravelTests.JumpTo("ma_0105_01_N", Vector3.zero);
 				Assert.Equal(enable, GameManager.instance.GetFloorPassiveIdList().Contains(passive));
-				TravelTests.JumpTo("mw_0001_01", before);
+				// In the battle with the map's first group, the members' hits read the passive's cut
+				// of the enemies' defence; that battle won, the party goes back to the monument.
+				BattleManager battle = BattleTests.WalkInto("ENP_0105_01");
+				Assert.All(battle.battleCharaListPlayer, member => Assert.Equal(enable, battle.CheckPassiveAvailableActioning(member, ExcelDefine.BattleCollisionValue.CutDefence) != null));
+				if (!enable)
+				{
+					BattleTests.Win(BattleTests.TapAttack);
+					BattleTests.CloseResult();
+					TravelTests.JumpTo("mw_0001_01", before);
+				}
 			}
 		}
 	}

@@ -197,6 +197,8 @@ namespace Game.Tests
 			Item sword = save.GetPlayerParameter("CP_0001").GetEquipmentItem(EquipmentIndex.Weapon);
 			Item staff = save.GetPlayerParameter("CP_0002").GetEquipmentItem(EquipmentIndex.Weapon);
 			sword.GetParameter<ItemWeaponParameter>().SetSpecialEffectId(1, "SPE_0001");
+			PlayerParameter mage = save.GetPlayerParameter("CP_0002");
+			int attack = mage.physicalAttack;
 			UiShopWindow shop = OpenShop("NPP_0105_04");
 
 			Choose(shop, 2);
@@ -207,6 +209,8 @@ namespace Game.Tests
 			Click(shop, "m_btnDecide");
 
 			Assert.Equal("SPE_0001", ItemCommon.GetSpecialEffectId(staff, 0));
+			// The effect's passive raises the attack of the staff's wearer by its 5.
+			Assert.Equal(attack + 5, mage.physicalAttack);
 			Assert.True(ItemCommon.IsEnableInheritDst(sword));
 			Press(KeyCode.Space);
 			Leave(shop, "m_uiShopWindowInherit");
