@@ -411,5 +411,98 @@ namespace Game.Tests
 			Assert.True(guarded && refused && stunned);
 			FightForTheTablesRewards(WalkInto("ENP_0105_02"), TapAttack);
 		}
+
+		// Whether a shown entry under that part of the battle window reads the text at that path.
+		static bool Shows(string part, string path, string text)
+		{
+			foreach (Transform entry in Part(part))
+			{
+				if (entry.gameObject.activeInHierarchy && entry.Find(path) != null && Text(entry, path) == text)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		// Each member's attack and CP_0002's stun name a setsuna, whose input opens during the action
+		// when the member has the setsuna points it costs. The leader's first attack, left without the
+		// key, deals the normal damage; with H pressed in the input, the attacks show the setsuna's
+		// name and deal its power, twice the attack's (both counted on hits that are not critical,
+		// within the damage's random spread); the stun's setsuna opens only once CP_0002 has acted
+		// enough to pay for it; each enemy felled by a setsuna shows the setsuna kill.
+		[Fact]
+		public void AnAttackWithTheSetsunaKeyPressedInItsInputDealsTheSetsunasPowerOnceItsCostIsBuilt()
+		{
+			BattleManager battle = MeetFirstEnemy();
+			MasterDataManager master = MasterDataManager.instance;
+			GameObject input = Part("m_rectTransSetsunaMask").gameObject;
+			string killText = master.GetStaticTextData(UiCommon.TEXT_KEY_DROPTYPE_DIC[ExcelDefine.DropType.SetsunaKill]);
+			Assert.NotEmpty(killText);
+			int normal = 0, setsunaKills = 0;
+			var powered = new List<int>();
+			bool unpaid = false, paid = false;
+			MstSetsunaSystemData.Param stun = master.GetSetsunaSystemData(master.GetSkillData("SKL_P02_010").m_setsunaId)[0];
+			GetOffMachines();
+			while (WaitForCommand())
+			{
+				BattleCharacter member = UiManager.instance.uiBattleWindow.selectBattleChara;
+				float points = member.battlePoint.setsunaPoint;
+				bool stuns = member.charaStatus.characterId == "CP_0002" && (points < stun.m_costSp ? !unpaid : !paid);
+				MstSetsunaSystemData.Param setsuna = stuns ? stun : master.GetSetsunaSystemData(master.GetSkillData(member.charaStatus.attackSkillId).m_setsunaId)[0];
+				bool press = stuns || member.charaStatus.characterId != "CP_0001" || normal > 0;
+				int hp = 0, standing = battle.battleCharaListEnemy.FindAll(x => x.isLive).Count;
+				battle.battleCharaListEnemy.ForEach(x => hp += x.charaStatus.nowHitPoint);
+				int criticals = GameManager.instance.GetCriticalCount();
+				if (stuns)
+				{
+					TapFromList("Skill");
+				}
+				else
+				{
+					TapAttack(member);
+				}
+				bool opened = GameBoot.StepUntil(() => input.activeSelf || !battle.isActioningOrStacking, 600) && input.activeSelf;
+				Assert.Equal(points >= setsuna.m_costSp, opened);
+				unpaid |= stuns && !opened;
+				paid |= stuns && opened;
+				press &= opened;
+				if (press)
+				{
+					Player.Press(KeyCode.H);
+					Assert.True(GameBoot.StepUntil(() => Shows("UiBattleActionEffectWindow/m_specialTextCtrl", "m_txtSpecialText", master.GetUniqueTextName(setsuna.m_recordId))));
+				}
+				bool killShown = false;
+				Assert.True(GameBoot.StepUntil(() =>
+				{
+					killShown |= Shows("UiBattlePopupTextWindow", "m_txtStr", killText);
+					return !battle.isActioningOrStacking;
+				}, 600));
+				bool felled = battle.battleCharaListEnemy.FindAll(x => x.isLive).Count < standing;
+				// The stun's setsuna raises CP_0002's gauge by its value once the stun is done.
+				Assert.True(!stuns || !press || member.battlePoint.atbPoint >= stun.m_param[0].ToInt());
+				Assert.Equal(felled && press, killShown);
+				setsunaKills += killShown ? 1 : 0;
+				battle.battleCharaListEnemy.ForEach(x => hp -= x.charaStatus.nowHitPoint);
+				if (member.charaStatus.characterId == "CP_0001" && !felled && hp > 0 && GameManager.instance.GetCriticalCount() == criticals)
+				{
+					if (press)
+					{
+						powered.Add(hp);
+					}
+					else
+					{
+						normal = hp;
+					}
+				}
+			}
+			Assert.True(unpaid && paid);
+			Assert.True(setsunaKills > 0);
+			Assert.NotEmpty(powered);
+			// The setsuna adds its power to the attack's, as the tables give them.
+			float power = master.GetBattleCollisionData("COL_P01_001").m_valueParamList[0].m_valueParam[0].ToFloat();
+			float rate = (power + master.GetSetsunaSystemData("STN_P01_001")[0].m_param[0].ToFloat()) / power;
+			powered.ForEach(x => Assert.InRange(x, normal * rate * 0.9f / 1.1f - 1, normal * rate * 1.1f / 0.9f + 1));
+		}
 	}
 }
