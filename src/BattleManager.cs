@@ -607,6 +607,8 @@ namespace Garveto
 				if (!list.IsNullOrEmpty())
 				{
 					dropList.AddRange(list);
+					// The records learn each drop had from the enemy by its row's record bit (1 is the first).
+					list.ForEach(x => SingletonMonoBehaviour<SaveDataManager>.instance.OrEnemyDropItem(chara.charaStatus.characterId, x.m_recordId > 0 ? 1u << (x.m_recordId - 1) : 0u));
 				}
 			}
 			// The extra dungeon's floor gives its own drop once for the battle won.
@@ -1107,6 +1109,7 @@ namespace Garveto
 			var info = new VoiceInfo { m_characterId = characterId, m_playIndex = GetVoiceIndex(characterId), m_packName = packName, m_voiceName = voiceName, m_situation = situation };
 			m_voiceList.RemoveAll(x => x.m_playIndex == info.m_playIndex || !IsPlaying(x));
 			SingletonMonoBehaviour<SoundManager>.instance.PlayVoice(info.m_playIndex, packName, voiceName);
+			SingletonMonoBehaviour<SaveDataManager>.instance.SetRecordVoicePlayed(characterId, voiceName);
 			m_voiceList.Add(info);
 		}
 

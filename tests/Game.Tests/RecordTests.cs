@@ -129,15 +129,18 @@ namespace Game.Tests
 		}
 
 		// A battle won from a new game counts in the records: the play log shows the battle and the
-		// experience and money that its result window gave, and the enemy list counts its enemy as
-		// met. The records count from story progress 110000 on, which no shipped flow reaches yet, so
-		// the test sets it.
+		// experience and money that its result window gave, the enemy list counts its enemy as met
+		// and its page names the drop had, and each member's attack line, heard in the battle, is
+		// listed on the member's voice page and plays from it. The records count from story progress
+		// 110000 on, which no shipped flow reaches yet, so the test sets it.
 		[Fact]
-		public void AWonBattleCountsInThePlayLogAndItsEnemyAsMet()
+		public void AWonBattleCountsInThePlayLogAndItsEnemyItsDropAndTheVoicesHeard()
 		{
 			FieldTests.NewGameLeader();
 			SaveDataManager.instance.scenarioProgress = 110000;
 			BattleTests.FightForTheTablesRewards(BattleTests.WalkInto("ENP_0105_02"), BattleTests.TapAttack);
+			// The story releases the enemy's second drop after the battle (the test sets its flag).
+			SaveDataManager.instance.SetEventValue("FLAG_0901", 1);
 			UiBattleResultWindow result = UiManager.instance.uiBattleResultWindow;
 			UiRecordWindow records = OpenRecords(CampTests.EnterCamp());
 			Assert.Equal(BattleTests.Text(result, "Exp"), PlayLog(records, UiRecordWindow.PlayLogItem.Experience));
@@ -152,6 +155,26 @@ namespace Game.Tests
 			Player.Press(KeyCode.Space);
 			Assert.True(GameBoot.StepUntil(() => records.state == UiRecordWindow.State.Enemy && !records.playingAnimation));
 			SeeEveryRow(records.transform.Find("m_uiRecordWindowCharacter").GetComponent<UiRecordWindowCharacter>(), 1, row => MasterDataManager.instance.GetUniqueTextName("EN_0002"));
+			Assert.Equal(MasterDataManager.instance.GetUniqueTextName("ITM_CNS_0001"), BattleTests.Text(records, "m_uiRecordWindowCharacter/m_dropItemNames0"));
+			// The second, released but not had, stays unnamed, without the lock of a drop not yet released.
+			Assert.Equal("???", BattleTests.Text(records, "m_uiRecordWindowCharacter/m_dropItemNames1"));
+			Assert.False(records.transform.Find("m_uiRecordWindowCharacter/m_dropItemKeyIcons1").gameObject.activeSelf);
+
+			// Back to the characters' tab, the main characters' list opens on the leader, whose
+			// voice page (Square) lists the attack line heard, which the decide key plays.
+			Player.Press(KeyCode.K);
+			Player.Press(KeyCode.U);
+			Player.Press(KeyCode.U);
+			Assert.True(GameBoot.StepUntil(() => records.state == UiRecordWindow.State.CharacterTop && !records.playingAnimation));
+			Player.Press(KeyCode.Space);
+			Assert.True(GameBoot.StepUntil(() => records.state == UiRecordWindow.State.CharacterMain && !records.playingAnimation));
+			Player.Press(KeyCode.H);
+			Transform voices = records.transform.Find("m_uiRecordWindowCharacter/m_uiRecordWindowVoice/Scroll/Viewport/Content");
+			Assert.Equal("Attack 1", BattleTests.Text(BattleTests.Row(voices), "m_txt"));
+			Assert.Null(BattleTests.Row(voices, 1));
+			Input.SetKey(KeyCode.Space, true);
+			Assert.True(GameBoot.StepUntil(() => SoundTests.Playing(cue => cue.cueSheet == "CP_0001" && cue.cueName == "CP_0001_002") != null, 5));
+			Input.SetKey(KeyCode.Space, false);
 		}
 	}
 }

@@ -15,7 +15,7 @@ namespace Game.Tests
 		}
 
 		// The source that plays that cue now.
-		static CriAtomSource Playing(Func<CriAtomExPlayback, bool> cue)
+		internal static CriAtomSource Playing(Func<CriAtomExPlayback, bool> cue)
 		{
 			return Array.Find(Sound.GetComponentsInChildren<CriAtomSource>(), source => source.player.playbacks.Exists(playback => playback.GetStatus() == CriAtomExPlayback.Status.Playing && cue(playback)));
 		}
