@@ -10,7 +10,7 @@
 // component names it by its path from the file's top, as GameObject.Find does ("Root/Child"); a
 // component field takes the first component of its type on that object. A path outside the tree
 // is an asset loaded through Resources. Objects wake only once the whole tree is built. An object's
-// "position" is its local position, [x, y, z].
+// "position" is its local position, [x, y, z], and its "scale" its local scale.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -61,6 +61,10 @@ namespace UnityEngine
 			if (json.TryGetProperty("position", out JsonElement position))
 			{
 				gameObject.transform.localPosition = new Vector3(position[0].GetSingle(), position[1].GetSingle(), position[2].GetSingle());
+			}
+			if (json.TryGetProperty("scale", out JsonElement scale))
+			{
+				gameObject.transform.localScale = new Vector3(scale[0].GetSingle(), scale[1].GetSingle(), scale[2].GetSingle());
 			}
 			foreach (JsonElement component in json.TryGetProperty("components", out JsonElement list) ? list.EnumerateArray() : Enumerable.Empty<JsonElement>())
 			{

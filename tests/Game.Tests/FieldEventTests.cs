@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using System.Linq;
 using Garveto;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -49,7 +51,7 @@ namespace Game.Tests
 				int before = PossessionNumber("ITM_CNS_0001");
 				EventManager.instance.Run("field_event_test");
 				Assert.True(GameBoot.StepUntil(() => UiManager.instance.uiTalkWindow.showing));
-				Assert.Equal(MasterDataManager.instance.GetConversationText("CNV_0105_01"), EventManager.instance.TalkTextList.Last().m_text);
+				Assert.EndsWith(EventManager.instance.TalkTextList.Last().m_text, MasterDataManager.instance.GetConversationText("CNV_0105_01"));
 				ReadOn(UiManager.instance.uiTalkWindow);
 				Assert.True(GameBoot.StepUntil(() => !EventManager.instance.isRunning));
 				Assert.Equal(before + 2 * flag, PossessionNumber("ITM_CNS_0001"));
@@ -76,9 +78,59 @@ namespace Game.Tests
 			FieldTests.NewGameLeader();
 			TalkTo("NPP_0105_01");
 			Assert.True(GameBoot.StepUntil(() => UiManager.instance.uiTalkWindow.showing));
-			Assert.Equal(MasterDataManager.instance.GetConversationText("CNV_0105_01"), EventManager.instance.TalkTextList.Last().m_text);
+			Assert.EndsWith(EventManager.instance.TalkTextList.Last().m_text, MasterDataManager.instance.GetConversationText("CNV_0105_01"));
 			ReadOn(UiManager.instance.uiTalkWindow);
 			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
+		}
+
+		// The line that the backlog shows in the talk window.
+		static string BacklogLine(UiTalkWindow talk)
+		{
+			return talk.transform.Find("m_goBackLog/m_hyphenationBackLogText").GetComponent<Text>().text.Replace("\n", "");
+		}
+
+		// The NPC's talk runs over three lines. On the last, L1 opens the backlog on the line before
+		// it, L1 again goes back to the first, R1 on to the second, and Cross back to the talk. The
+		// last line offers a memory: Square held until its gauge fills takes it, its effect plays and
+		// it is marked taken; the line, heard again, offers it no more.
+		[Fact]
+		public void TheTalksBacklogListsItsLinesAndItsMemoryIsTakenOnce()
+		{
+			FieldTests.NewGameLeader();
+			UiTalkWindow talk = UiManager.instance.uiTalkWindow;
+			GameStateManager states = GameStateManager.instance;
+			List<string> lines = EventManager.instance.SplitMessage(MasterDataManager.instance.GetConversationText("CNV_0105_01"));
+			foreach (bool offered in new[] { true, false })
+			{
+				TalkTo("NPP_0105_01");
+				Assert.True(GameBoot.StepUntil(() => talk.showing && !talk.playingWindowAnim));
+				Assert.True(GameBoot.StepUntil(() =>
+				{
+					Player.Press(KeyCode.Space);
+					return talk.textIndex == lines.Count - 1;
+				}, 10));
+				Assert.Equal(offered, GameBoot.StepUntil(() => talk.isMemoryExtraction, 60));
+				if (offered)
+				{
+					Player.Press(KeyCode.U);
+					Assert.Equal(MainSceneState.STATE_BACKLOG, states.GetActiveState());
+					Assert.Equal(lines[1], BacklogLine(talk));
+					Player.Press(KeyCode.U);
+					Assert.Equal(lines[0], BacklogLine(talk));
+					Player.Press(KeyCode.I);
+					Assert.Equal(lines[1], BacklogLine(talk));
+					Player.Press(KeyCode.K);
+					Assert.True(GameBoot.StepUntil(() => states.GetActiveState() == MainSceneState.STATE_EVENT && talk.isMemoryExtraction));
+
+					Input.SetKey(KeyCode.H, true);
+					Assert.True(GameBoot.StepUntil(() => states.GetActiveState() == MainSceneState.STATE_MEMORY_EXTRACTION, 120));
+					Input.SetKey(KeyCode.H, false);
+					Assert.True(SaveDataManager.instance.IsMemoryExtraction("MEX_0001"));
+					Assert.True(GameBoot.StepUntil(() => states.GetActiveState() == MainSceneState.STATE_EVENT && !talk.isMemoryExtraction));
+				}
+				ReadOn(talk);
+				Assert.True(GameBoot.StepUntil(() => states.GetActiveState() == MainSceneState.STATE_FIELD));
+			}
 		}
 
 		// Running into the first map's clearing starts its flow's Lua event: a word, then the shop

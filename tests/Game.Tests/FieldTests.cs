@@ -82,6 +82,23 @@ namespace Game.Tests
 			Assert.Equal(new Vector3(0f, 0f, -12f), leader.transform.position);
 		}
 
+		// The soft reset's buttons on the field (L2 held with one stick button, the other pressed)
+		// take the game back to the title.
+		[Fact]
+		public void TheSoftResetButtonsTakeTheFieldBackToTheTitle()
+		{
+			NewGameLeader();
+			int changes = GameBoot.scenes.Count;
+			string[] buttons = { InputName.L2, InputName.L3, InputName.R3 };
+			foreach (string button in buttons)
+			{
+				Input.SetButton(button, true);
+				PlayerLoop.Step();
+			}
+			System.Array.ForEach(buttons, button => Input.SetButton(button, false));
+			Assert.True(GameBoot.StepUntil(() => GameBoot.scenes.Count > changes && SceneChangeManager.instance.activeScene == SceneChangeManager.Scene.Title && !SceneChangeManager.instance.isChanging, 2000));
+		}
+
 		// The elevator that the party runs into runs by the action key: the party steps onto its
 		// box, which carries it up once the last member stands on it, to its destination.
 		[Fact]

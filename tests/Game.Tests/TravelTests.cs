@@ -94,6 +94,25 @@ namespace Game.Tests
 			Assert.Equal(airship.transform.position, save.airshipPosition);
 		}
 
+		// With the airship had and the artifact that calls it made at the world map's lost point,
+		// Square asks to call the airship; yes brings it down beside the party, where it is saved.
+		[Fact]
+		public void TheCalledAirshipComesDownBesideTheParty()
+		{
+			SaveDataManager save = WorldMap(Vector3.zero);
+			GenerateTests.MakeArtifact(3);
+			FieldGimmickAirship airship = FieldGimmickManager.instance.airShip;
+			FieldCharacter control = FieldPartyManager.instance.controlCharacter;
+			Assert.True(Vector3.Distance(control.transform.position, airship.transform.position) > 10f);
+
+			Press(KeyCode.H);
+			GameBoot.Answer(0);
+			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD, 1000));
+			Assert.Equal(0f, airship.transform.position.y, 0.01f);
+			Assert.InRange(Vector3.Distance(control.transform.position, airship.transform.position), 0f, 6f);
+			Assert.Equal(airship.transform.position, save.airshipPosition);
+		}
+
 		// Boarding is refused with a message while the party has no ship; a ship left away from
 		// the pier is brought to it when the player agrees, and boarding waits for the next try.
 		[Fact]

@@ -1,17 +1,20 @@
 // Stand-in for the Unity engine's ParticleSystem and its modules: settings, play state and time
-// kept; no particle is simulated.
+// kept; no particle is simulated, so a system that does not loop ends with its duration.
 namespace UnityEngine
 {
 	public class ParticleSystem : Component
 	{
 		int m_maxParticles = 1000;
+		[SerializeField]
 		bool m_loop = true;
 		bool m_playOnAwake = true;
 		MinMaxCurve m_startSize = 1f;
 		MinMaxCurve m_startSpeed = 5f;
 		float m_simulationSpeed = 1f;
 		MinMaxCurve m_rateOverTime = 10f;
+		float m_duration = 5f;
 		bool m_playing;
+		float m_playTime;
 
 		public bool isPaused { get; private set; }
 		public float time { get; set; }
@@ -23,6 +26,7 @@ namespace UnityEngine
 		{
 			m_playing = true;
 			isPaused = false;
+			m_playTime = Time.time;
 		}
 
 		public void Stop(bool withChildren = true)
@@ -41,10 +45,11 @@ namespace UnityEngine
 			time = t;
 		}
 
-		// With no particles, a system lives while it plays.
+		// With no particles, a system lives while it plays: one that loops until it stops, another
+		// for its duration.
 		public bool IsAlive()
 		{
-			return m_playing;
+			return m_playing && (m_loop || Time.time - m_playTime < m_duration);
 		}
 
 		public struct MainModule
