@@ -57,7 +57,7 @@ namespace Garveto
 		public bool isAction { get { return isLiveAndNotBreakaway && !IsDebuffType(ExcelDefine.Debuff.DisableAction); } }
 		/// <summary>A player whose gauge is full and whose command is still to be chosen.</summary>
 		public bool isActive { get { return isPlayer && !m_isStacked && !isAtbpStop && battlePoint.atbPoint >= 100f; } }
-		public bool isEnableLinkSkill { get { return isAction && !isMachinery; } }
+		public bool isEnableLinkSkill { get { return isAction && (isMachinery || isEnemy); } }
 		public bool isFinalAttacking { get { return SingletonMonoBehaviour<BattleManager>.instance.IsFinalAttacking(this); } }
 		public bool enableFreeRun { get { return isPlayer && isAction && !isStopMotion; } }
 		public bool isFreeRunning { get; private set; }

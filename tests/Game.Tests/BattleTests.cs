@@ -274,10 +274,10 @@ namespace Game.Tests
 			return null;
 		}
 
-		// The first entry of the open skill or item list, as it shows.
-		static string FirstRow()
+		// The first entry of the open list of that window (the skill or item list by default), as it shows.
+		static string FirstRow(string window = "UiBattleScrollSelectWindow")
 		{
-			return "Scroll/Viewport/Content/" + Row(Part("UiBattleScrollSelectWindow/Scroll/Viewport/Content")).name + "/Select0";
+			return "Scroll/Viewport/Content/" + Row(Part(window + "/Scroll/Viewport/Content")).name + "/Select0";
 		}
 
 		// Taps the command, the first entry of its list, then the target's decide button.
@@ -410,6 +410,97 @@ namespace Game.Tests
 			});
 			Assert.True(guarded && refused && stunned);
 			FightForTheTablesRewards(WalkInto("ENP_0105_02"), TapAttack);
+		}
+
+		// Taps a member's original command; the window of that command (its number given) opens
+		// its list, whose first entry is tapped, then the target's decide button.
+		static void TapOriginal(int window)
+		{
+			GameBoot.Click(Part("UiBattleCommandWindow"), "Original");
+			string list = "UiBattleOriginalCommandWindow/UiBattleOriginalCommand0" + window + "Window";
+			GameBoot.Click(Part(list), FirstRow(list));
+			GameBoot.Click(Part("UiBattleTargetCursorWindow"), "m_btnSubmit");
+		}
+
+		// A tap on the original command in its cool turn shows the turns left, and is read.
+		static void TapOriginalInItsCoolTurn(BattleCharacter member)
+		{
+			GameBoot.Click(Part("UiBattleCommandWindow"), "Original");
+			UiSystemWindow message = UiManager.instance.uiSystemWindow;
+			GameBoot.Open(message);
+			string left = string.Format(MasterDataManager.instance.GetStaticTextData("BTL0302"), member.battlePoint.GetRemainCoolTurn(member.charaStatus.originalCommand));
+			Assert.Equal(left, Text(message, "m_uiHyphenationJpnText").Replace("\n", ""));
+			GameBoot.Acknowledge();
+		}
+
+		// The energy the original command's table row costs has left the party's machines.
+		static void AssertEnergySpent(BattleCharacter member, int energy)
+		{
+			int cost = MasterDataManager.instance.GetOriginalCommandCommonData(member.charaStatus.characterId).m_costEnergy;
+			Assert.True(GameBoot.StepUntil(() => member.charaStatus.nowEnergy == energy - cost));
+		}
+
+		// A member on its machine gets off it; on foot, it attacks.
+		static void GetOffOrAttack(BattleCharacter member)
+		{
+			if (member.isMachinery)
+			{
+				GameBoot.Click(Part("UiBattleCommandWindow"), "Machinery");
+			}
+			else
+			{
+				TapAttack(member);
+			}
+		}
+
+		static int EnemyHp(BattleManager battle)
+		{
+			int hp = 0;
+			battle.battleCharaListEnemy.ForEach(x => hp += x.charaStatus.nowHitPoint);
+			return hp;
+		}
+
+		// On their machines in the first battle, CP_0001's team-up (chosen from its window) strikes
+		// the enemy with CP_0002 beside it, and CP_0002's reaction puts its stance on it, each for
+		// the command's energy; in the cool turn that follows, a tap on the command shows the turns
+		// left.
+		[Fact]
+		public void TeamUpAndReactionActFromTheirWindowsForTheirEnergyAndWaitTheirCoolTurns()
+		{
+			BattleManager battle = MeetFirstEnemy();
+			var used = new List<BattleCharacter>();
+			var refused = new List<BattleCharacter>();
+			while (WaitForCommand())
+			{
+				BattleCharacter member = UiManager.instance.uiBattleWindow.selectBattleChara;
+				if (!used.Contains(member))
+				{
+					int energy = member.charaStatus.nowEnergy;
+					int hp = EnemyHp(battle);
+					bool teamUp = member.charaStatus.characterId == "CP_0001";
+					TapOriginal(teamUp ? 1 : 2);
+					if (teamUp)
+					{
+						Assert.True(GameBoot.StepUntil(() => EnemyHp(battle) < hp));
+					}
+					else
+					{
+						Assert.True(GameBoot.StepUntil(() => member.IsBuffType(ExcelDefine.Buff.Reaction)));
+					}
+					AssertEnergySpent(member, energy);
+					used.Add(member);
+				}
+				else if (!refused.Contains(member))
+				{
+					TapOriginalInItsCoolTurn(member);
+					refused.Add(member);
+				}
+				else
+				{
+					GetOffOrAttack(member);
+				}
+			}
+			Assert.Equal(2, refused.Count);
 		}
 	}
 }
