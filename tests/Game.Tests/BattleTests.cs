@@ -280,11 +280,12 @@ namespace Game.Tests
 			return "Scroll/Viewport/Content/" + Row(Part(window + "/Scroll/Viewport/Content")).name + "/Select0";
 		}
 
-		// Taps the command, the first entry of its list, then the target's decide button.
-		static void TapFromList(string command)
+		// Taps the command, the first entry of the list it opens (in the skill or item list by
+		// default), then the target's decide button.
+		static void TapFromList(string command, string window = "UiBattleScrollSelectWindow")
 		{
 			GameBoot.Click(Part("UiBattleCommandWindow"), command);
-			GameBoot.Click(Part("UiBattleScrollSelectWindow"), FirstRow());
+			GameBoot.Click(Part(window), FirstRow(window));
 			GameBoot.Click(Part("UiBattleTargetCursorWindow"), "m_btnSubmit");
 		}
 
@@ -412,14 +413,10 @@ namespace Game.Tests
 			FightForTheTablesRewards(WalkInto("ENP_0105_02"), TapAttack);
 		}
 
-		// Taps a member's original command; the window of that command (its number given) opens
-		// its list, whose first entry is tapped, then the target's decide button.
-		static void TapOriginal(int window)
+		// The list window of the original command of that number.
+		static string OriginalList(int number)
 		{
-			GameBoot.Click(Part("UiBattleCommandWindow"), "Original");
-			string list = "UiBattleOriginalCommandWindow/UiBattleOriginalCommand0" + window + "Window";
-			GameBoot.Click(Part(list), FirstRow(list));
-			GameBoot.Click(Part("UiBattleTargetCursorWindow"), "m_btnSubmit");
+			return "UiBattleOriginalCommandWindow/UiBattleOriginalCommand0" + number + "Window";
 		}
 
 		// A tap on the original command in its cool turn shows the turns left, and is read.
@@ -478,7 +475,7 @@ namespace Game.Tests
 					int energy = member.charaStatus.nowEnergy;
 					int hp = EnemyHp(battle);
 					bool teamUp = member.charaStatus.characterId == "CP_0001";
-					TapOriginal(teamUp ? 1 : 2);
+					TapFromList("Original", OriginalList(teamUp ? 1 : 2));
 					if (teamUp)
 					{
 						Assert.True(GameBoot.StepUntil(() => EnemyHp(battle) < hp));
@@ -501,6 +498,76 @@ namespace Game.Tests
 				}
 			}
 			Assert.Equal(2, refused.Count);
+		}
+
+		// A new game's CP_0002, sent to the reserve by the camp's party menu, waits beside the
+		// battle; the Member command's list shows it, and a tap on it swaps it in for the member
+		// who chose it, who goes to the reserve.
+		[Fact]
+		public void TheMemberCommandSwapsInTheMemberTheCampPutInTheReserve()
+		{
+			UiCampMenuWindow camp = CampTests.OpenCamp();
+			UiCampMenuWindowParty party = camp.uiCampMenuWindowParty;
+			CampTests.OpenMenu(camp, 4, party);
+			GameBoot.Click(party, "m_transPartyCharacter/RemoveParty/m_btnRemoveParty");
+			GameBoot.Click(party, "m_transPartyCharacter/CP_0002/m_button");
+			CampTests.CloseCamp();
+			BattleManager battle = WalkInto("ENP_0105_01");
+			Assert.Equal(new[] { "CP_0002" }, battle.subPlayerParamList.ConvertAll(x => x.characterId));
+			Assert.True(WaitForCommand());
+			BattleCharacter member = UiManager.instance.uiBattleWindow.selectBattleChara;
+			GameBoot.Click(Part("UiBattleCommandWindow"), "Member");
+			GameBoot.Click(Part("UiBattleMemberChangeWindow"), "Scroll/Viewport/Content/" + Row(Part("UiBattleMemberChangeWindow/Scroll/Viewport/Content")).name + "/Select");
+			Assert.True(GameBoot.StepUntil(() => battle.battleCharaListPlayer.Exists(x => x.charaStatus.characterId == "CP_0002")));
+			Assert.Equal(new[] { member.charaStatus.playerParam }, battle.subPlayerParamList);
+			Assert.DoesNotContain(member, battle.battleCharaListPlayer);
+		}
+
+		// CP_0003, who joined in the first map's event, charges on his machine in its battle: the
+		// Original command goes straight to its target, and the charge's PowerUp buff is on him for
+		// the command's energy; in his cool turn a tap on the command shows the turns left, and his
+		// Skill command opens the power-up list, whose Charged Smash strikes the enemy.
+		[Fact]
+		public void PowerUpChargesThenItsListStrikesAndTheCommandWaitsItsCoolTurn()
+		{
+			BattleManager battle = FieldEventTests.RunIntoTheClearing();
+			BattleCharacter charger = battle.battleCharaListPlayer.Find(x => x.charaStatus.characterId == "CP_0003");
+			bool charged = false, refused = false, smashed = false;
+			while (WaitForCommand())
+			{
+				BattleCharacter member = UiManager.instance.uiBattleWindow.selectBattleChara;
+				if (member == charger && !charged)
+				{
+					int energy = member.charaStatus.nowEnergy;
+					GameBoot.Click(Part("UiBattleCommandWindow"), "Original");
+					GameBoot.Click(Part("UiBattleTargetCursorWindow"), "m_btnSubmit");
+					// The power-up's tutorial shows as it acts.
+					Assert.True(GameBoot.StepUntil(() =>
+					{
+						CloseTutorial();
+						return member.IsBuffType(ExcelDefine.Buff.PowerUp);
+					}));
+					AssertEnergySpent(member, energy);
+					charged = true;
+				}
+				else if (member == charger && !refused)
+				{
+					TapOriginalInItsCoolTurn(member);
+					refused = true;
+				}
+				else if (member == charger && !smashed)
+				{
+					int hp = EnemyHp(battle);
+					TapFromList("Skill", OriginalList(3));
+					Assert.True(GameBoot.StepUntil(() => EnemyHp(battle) < hp));
+					smashed = true;
+				}
+				else
+				{
+					GetOffOrAttack(member);
+				}
+			}
+			Assert.True(smashed);
 		}
 	}
 }

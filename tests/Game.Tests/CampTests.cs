@@ -48,7 +48,7 @@ namespace Game.Tests
 		}
 
 		// Opens the menu of the top's button at that index and waits for it to settle.
-		static void OpenMenu(UiCampMenuWindow camp, int button, UiBaseWindow menu)
+		internal static void OpenMenu(UiCampMenuWindow camp, int button, UiBaseWindow menu)
 		{
 			GameBoot.Click(camp, "m_uiCampMenuWindowTop/m_menus" + button + "/m_btn");
 			Assert.True(GameBoot.StepUntil(() => menu.showing && !camp.isPlayingChildAnimation));
@@ -189,7 +189,8 @@ namespace Game.Tests
 			CloseCamp();
 		}
 
-		// The skills menu opens on the first member's skills (the guard its stone gives) and goes back; the status
+		// The skills menu opens on the first member's skills (the guard its stone gives, and the team-up
+		// its machine gives with a partner in the party) and goes back; the status
 		// menu's rename asks which name (the member's or the machine's) and takes the new one.
 		[Fact]
 		public void TheSkillsMenuListsTheSkillsAndAMemberIsRenamedFromTheStatusMenu()
@@ -197,7 +198,7 @@ namespace Game.Tests
 			UiCampMenuWindow camp = OpenCamp();
 			UiCampMenuWindowSkill skills = camp.uiCampMenuWindowSkill;
 			OpenMenu(camp, 2, skills);
-			Assert.Equal("SKL_P01_010", Assert.Single(skills.itemSkillList).m_skillId);
+			Assert.Equal(new[] { "SKL_P01_010", "SKL_P01_020" }, skills.itemSkillList.ConvertAll(skill => skill.m_skillId));
 			Player.Press(KeyCode.K);
 			Assert.True(GameBoot.StepUntil(() => !skills.showing && !camp.isPlayingChildAnimation));
 			UiCampMenuWindowStatus status = camp.uiCampMenuWindowStatus;

@@ -81,12 +81,9 @@ namespace Game.Tests
 			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
 		}
 
-		// Running into the first map's clearing starts its flow's Lua event: a word, then the shop
-		// it opens until the player leaves it; the flow's end lets CP_0003 join and CP_0002 leave,
-		// the party order the script set puts CP_0003 at the head, and the flow that follows the
-		// event starts the battle with the map's enemies once CP_0003 is made, so his attack lands in it.
-		[Fact]
-		public void AnEventOpensAShopChangesThePartyAndStartsABattle()
+		// From a new game, the party runs into the first map's clearing, reads the event's word and
+		// leaves the shop it opens, until the battle that the event's flow starts has begun.
+		internal static BattleManager RunIntoTheClearing()
 		{
 			FieldCharacter leader = FieldTests.NewGameLeader();
 			leader.SetPosition(-8f, 0f, -6f);
@@ -106,8 +103,18 @@ namespace Game.Tests
 			PlayerLoop.Step(70);
 			GameBoot.Click(UiManager.instance.uiShopWindow, "m_uiShopWindowTop/m_btnClose");
 
-			BattleManager battle = BattleManager.instance;
-			Assert.True(GameBoot.StepUntil(() => battle.nowState == BattleState.BattleActive));
+			Assert.True(GameBoot.StepUntil(() => BattleManager.instance.nowState == BattleState.BattleActive));
+			return BattleManager.instance;
+		}
+
+		// Running into the first map's clearing starts its flow's Lua event: a word, then the shop
+		// it opens until the player leaves it; the flow's end lets CP_0003 join and CP_0002 leave,
+		// the party order the script set puts CP_0003 at the head, and the flow that follows the
+		// event starts the battle with the map's enemies once CP_0003 is made, so his attack lands in it.
+		[Fact]
+		public void AnEventOpensAShopChangesThePartyAndStartsABattle()
+		{
+			BattleManager battle = RunIntoTheClearing();
 			Assert.Equal("ENP_0105_01", battle.encountGroupName);
 			Assert.Equal(100020, SaveDataManager.instance.scenarioProgress);
 			Assert.Equal(new[] { true, false, true }, SaveDataManager.instance.playerParameterList.GetRange(0, 3).ConvertAll(p => p.isPartyIn));
