@@ -274,17 +274,18 @@ namespace Game.Tests
 			return null;
 		}
 
-		// The first entry of the open skill or item list, as it shows.
-		static string FirstRow()
+		// The first entry of the open list of that window (the skill or item list by default), as it shows.
+		static string FirstRow(string window = "UiBattleScrollSelectWindow")
 		{
-			return "Scroll/Viewport/Content/" + Row(Part("UiBattleScrollSelectWindow/Scroll/Viewport/Content")).name + "/Select0";
+			return "Scroll/Viewport/Content/" + Row(Part(window + "/Scroll/Viewport/Content")).name + "/Select0";
 		}
 
-		// Taps the command, the first entry of its list, then the target's decide button.
-		static void TapFromList(string command)
+		// Taps the command, the first entry of the list it opens (in the skill or item list by
+		// default), then the target's decide button.
+		static void TapFromList(string command, string window = "UiBattleScrollSelectWindow")
 		{
 			GameBoot.Click(Part("UiBattleCommandWindow"), command);
-			GameBoot.Click(Part("UiBattleScrollSelectWindow"), FirstRow());
+			GameBoot.Click(Part(window), FirstRow(window));
 			GameBoot.Click(Part("UiBattleTargetCursorWindow"), "m_btnSubmit");
 		}
 
@@ -606,6 +607,163 @@ namespace Game.Tests
 			float power = master.GetBattleCollisionData("COL_P01_001").m_valueParamList[0].m_valueParam[0].ToFloat();
 			float rate = (power + master.GetSetsunaSystemData("STN_P01_001")[0].m_param[0].ToFloat()) / power;
 			powered.ForEach(x => Assert.InRange(x, normal * rate * 0.9f / 1.1f - 1, normal * rate * 1.1f / 0.9f + 1));
+		}
+
+		// The list window of the original command of that number.
+		static string OriginalList(int number)
+		{
+			return "UiBattleOriginalCommandWindow/UiBattleOriginalCommand0" + number + "Window";
+		}
+
+		// A tap on the original command in its cool turn shows the turns left, and is read.
+		static void TapOriginalInItsCoolTurn(BattleCharacter member)
+		{
+			GameBoot.Click(Part("UiBattleCommandWindow"), "Original");
+			UiSystemWindow message = UiManager.instance.uiSystemWindow;
+			GameBoot.Open(message);
+			string left = string.Format(MasterDataManager.instance.GetStaticTextData("BTL0302"), member.battlePoint.GetRemainCoolTurn(member.charaStatus.originalCommand));
+			Assert.Equal(left, Text(message, "m_uiHyphenationJpnText").Replace("\n", ""));
+			GameBoot.Acknowledge();
+		}
+
+		// The energy the original command's table row costs has left the party's machines.
+		static void AssertEnergySpent(BattleCharacter member, int energy)
+		{
+			int cost = MasterDataManager.instance.GetOriginalCommandCommonData(member.charaStatus.characterId).m_costEnergy;
+			Assert.True(GameBoot.StepUntil(() => member.charaStatus.nowEnergy == energy - cost));
+		}
+
+		// A member on its machine gets off it; on foot, it attacks.
+		static void GetOffOrAttack(BattleCharacter member)
+		{
+			if (member.isMachinery)
+			{
+				GameBoot.Click(Part("UiBattleCommandWindow"), "Machinery");
+			}
+			else
+			{
+				TapAttack(member);
+			}
+		}
+
+		static int EnemyHp(BattleManager battle)
+		{
+			int hp = 0;
+			battle.battleCharaListEnemy.ForEach(x => hp += x.charaStatus.nowHitPoint);
+			return hp;
+		}
+
+		// On their machines in the first battle, CP_0001's team-up (chosen from its window) strikes
+		// the enemy with CP_0002 beside it, and CP_0002's reaction puts its stance on it, each for
+		// the command's energy; in the cool turn that follows, a tap on the command shows the turns
+		// left.
+		[Fact]
+		public void TeamUpAndReactionActFromTheirWindowsForTheirEnergyAndWaitTheirCoolTurns()
+		{
+			BattleManager battle = MeetFirstEnemy();
+			var used = new List<BattleCharacter>();
+			var refused = new List<BattleCharacter>();
+			while (WaitForCommand())
+			{
+				BattleCharacter member = UiManager.instance.uiBattleWindow.selectBattleChara;
+				if (!used.Contains(member))
+				{
+					int energy = member.charaStatus.nowEnergy;
+					int hp = EnemyHp(battle);
+					bool teamUp = member.charaStatus.characterId == "CP_0001";
+					TapFromList("Original", OriginalList(teamUp ? 1 : 2));
+					if (teamUp)
+					{
+						Assert.True(GameBoot.StepUntil(() => EnemyHp(battle) < hp));
+					}
+					else
+					{
+						Assert.True(GameBoot.StepUntil(() => member.IsBuffType(ExcelDefine.Buff.Reaction)));
+					}
+					AssertEnergySpent(member, energy);
+					used.Add(member);
+				}
+				else if (!refused.Contains(member))
+				{
+					TapOriginalInItsCoolTurn(member);
+					refused.Add(member);
+				}
+				else
+				{
+					GetOffOrAttack(member);
+				}
+			}
+			Assert.Equal(2, refused.Count);
+		}
+
+		// A new game's CP_0002, sent to the reserve by the camp's party menu, waits beside the
+		// battle; the Member command's list shows it, and a tap on it swaps it in for the member
+		// who chose it, who goes to the reserve.
+		[Fact]
+		public void TheMemberCommandSwapsInTheMemberTheCampPutInTheReserve()
+		{
+			UiCampMenuWindow camp = CampTests.OpenCamp();
+			UiCampMenuWindowParty party = camp.uiCampMenuWindowParty;
+			CampTests.OpenMenu(camp, 4, party);
+			GameBoot.Click(party, "m_transPartyCharacter/RemoveParty/m_btnRemoveParty");
+			GameBoot.Click(party, "m_transPartyCharacter/CP_0002/m_button");
+			CampTests.CloseCamp();
+			BattleManager battle = WalkInto("ENP_0105_01");
+			Assert.Equal(new[] { "CP_0002" }, battle.subPlayerParamList.ConvertAll(x => x.characterId));
+			Assert.True(WaitForCommand());
+			BattleCharacter member = UiManager.instance.uiBattleWindow.selectBattleChara;
+			GameBoot.Click(Part("UiBattleCommandWindow"), "Member");
+			GameBoot.Click(Part("UiBattleMemberChangeWindow"), "Scroll/Viewport/Content/" + Row(Part("UiBattleMemberChangeWindow/Scroll/Viewport/Content")).name + "/Select");
+			Assert.True(GameBoot.StepUntil(() => battle.battleCharaListPlayer.Exists(x => x.charaStatus.characterId == "CP_0002")));
+			Assert.Equal(new[] { member.charaStatus.playerParam }, battle.subPlayerParamList);
+			Assert.DoesNotContain(member, battle.battleCharaListPlayer);
+		}
+
+		// CP_0003, who joined in the first map's event, charges on his machine in its battle: the
+		// Original command goes straight to its target, and the charge's PowerUp buff is on him for
+		// the command's energy; in his cool turn a tap on the command shows the turns left, and his
+		// Skill command opens the power-up list, whose Charged Smash strikes the enemy.
+		[Fact]
+		public void PowerUpChargesThenItsListStrikesAndTheCommandWaitsItsCoolTurn()
+		{
+			BattleManager battle = FieldEventTests.RunIntoTheClearing();
+			BattleCharacter charger = battle.battleCharaListPlayer.Find(x => x.charaStatus.characterId == "CP_0003");
+			bool charged = false, refused = false, smashed = false;
+			while (WaitForCommand())
+			{
+				BattleCharacter member = UiManager.instance.uiBattleWindow.selectBattleChara;
+				if (member == charger && !charged)
+				{
+					int energy = member.charaStatus.nowEnergy;
+					GameBoot.Click(Part("UiBattleCommandWindow"), "Original");
+					GameBoot.Click(Part("UiBattleTargetCursorWindow"), "m_btnSubmit");
+					// The power-up's tutorial shows as it acts.
+					Assert.True(GameBoot.StepUntil(() =>
+					{
+						CloseTutorial();
+						return member.IsBuffType(ExcelDefine.Buff.PowerUp);
+					}));
+					AssertEnergySpent(member, energy);
+					charged = true;
+				}
+				else if (member == charger && !refused)
+				{
+					TapOriginalInItsCoolTurn(member);
+					refused = true;
+				}
+				else if (member == charger && !smashed)
+				{
+					int hp = EnemyHp(battle);
+					TapFromList("Skill", OriginalList(3));
+					Assert.True(GameBoot.StepUntil(() => EnemyHp(battle) < hp));
+					smashed = true;
+				}
+				else
+				{
+					GetOffOrAttack(member);
+				}
+			}
+			Assert.True(smashed);
 		}
 	}
 }

@@ -205,7 +205,8 @@ namespace Game.Tests
 			CloseCamp();
 		}
 
-		// The skills menu opens on the first member's skills (the guard its stone gives) and goes back; the status
+		// The skills menu opens on the first member's skills (the guard its stone gives, and the team-up
+		// its machine gives with a partner in the party) and goes back; the status
 		// menu's rename asks which name (the member's or the machine's) and takes the new one.
 		[Fact]
 		public void TheSkillsMenuListsTheSkillsAndAMemberIsRenamedFromTheStatusMenu()
@@ -213,7 +214,7 @@ namespace Game.Tests
 			UiCampMenuWindow camp = OpenCamp();
 			UiCampMenuWindowSkill skills = camp.uiCampMenuWindowSkill;
 			OpenMenu(camp, 2, skills);
-			Assert.Equal("SKL_P01_010", Assert.Single(skills.itemSkillList).m_skillId);
+			Assert.Equal(new[] { "SKL_P01_010", "SKL_P01_020" }, skills.itemSkillList.ConvertAll(skill => skill.m_skillId));
 			Player.Press(KeyCode.K);
 			Assert.True(GameBoot.StepUntil(() => !skills.showing && !camp.isPlayingChildAnimation));
 			UiCampMenuWindowStatus status = camp.uiCampMenuWindowStatus;
