@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's NavMeshAgent: on the open ground of the stand-in NavMesh, it
-// moves its object over frames in a straight line toward its destination at its speed.
+// moves its object over frames in a straight line toward its destination at its speed; a Move
+// stops short of the holes that obstacles carve.
 using System.Collections.Generic;
 
 namespace UnityEngine.AI
@@ -94,9 +95,14 @@ namespace UnityEngine.AI
 			velocity = Vector3.zero;
 		}
 
+		// A move into a hole that an obstacle carves stays where it was.
 		public void Move(Vector3 offset)
 		{
-			transform.position += offset;
+			Vector3 to = transform.position + offset;
+			if (!NavMeshObstacle.IsCarved(to, radius, gameObject) || NavMeshObstacle.IsCarved(transform.position, radius, gameObject))
+			{
+				transform.position = to;
+			}
 		}
 
 		public bool Warp(Vector3 newPosition)

@@ -1,0 +1,55 @@
+using Garveto;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Job 5: the gimmicks that the first map's scene holds, each reading its own rows, worked as
+	// the player works them: by walking and by the action key.
+	public class GimmickSceneTests
+	{
+		// The leader run north by the key for that many frames from that place, the camera put
+		// behind it so that the key means north.
+		static void RunNorth(FieldCharacter leader, Vector3 from, int frames)
+		{
+			leader.SetPosition(from);
+			MainCameraManager.instance.SetTarget(leader.transform, true);
+			Input.SetKey(KeyCode.W, true);
+			PlayerLoop.Step(frames);
+			Input.SetKey(KeyCode.W, false);
+			PlayerLoop.Step();
+		}
+
+		// The action key on what the leader stands at, then frames until the field runs again.
+		static void Act()
+		{
+			Player.Press(KeyCode.Space);
+			Assert.True(GameBoot.StepUntil(() => !EventManager.instance.isRunningGimmick && GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD, 1200));
+		}
+
+		// A closed door and a raised bridge hold the party; the switch before each (its placement id
+		// naming it) opens the door or lowers the bridge, and the party goes on; the floor's switch
+		// turns the floor on, whose ground the party's hazard checks then pass over.
+		[Fact]
+		public void ASwitchOpensItsDoorAndLowersItsBridgeOrFloor()
+		{
+			FieldCharacter leader = FieldTests.NewGameLeader();
+			SaveDataManager save = SaveDataManager.instance;
+			foreach (float x in new[] { 30f, 36f })
+			{
+				RunNorth(leader, new Vector3(x, 0f, 3f), 60);
+				Assert.InRange(leader.transform.position.z, 4.5f, 5.75f);
+				Act();
+				RunNorth(leader, leader.transform.position, 60);
+				Assert.True(leader.transform.position.z > 7f);
+			}
+			Assert.True(save.IsDoorOpen("DOR_0105_01"));
+			Assert.True(save.IsBridgeOpen("BRG_0105_01"));
+
+			RunNorth(leader, new Vector3(42f, 0f, 3f), 20);
+			Act();
+			Assert.True(save.IsFloorOn("FLR_0105_01"));
+			Assert.Contains(FieldGimmickManager.instance.ignoreAreaMaskList, mask => mask.m_areaName == "Poison Water");
+		}
+	}
+}
