@@ -51,5 +51,22 @@ namespace Game.Tests
 			Assert.True(save.IsFloorOn("FLR_0105_01"));
 			Assert.Contains(FieldGimmickManager.instance.ignoreAreaMaskList, mask => mask.m_areaName == "Poison Water");
 		}
+
+		// The force field pushes the party standing in it along its way; its switch turns the push
+		// round.
+		[Fact]
+		public void AForceFieldPushesThePartyAndItsSwitchTurnsItRound()
+		{
+			FieldCharacter leader = FieldTests.NewGameLeader();
+			foreach (float push in new[] { 1f, -1f })
+			{
+				leader.SetPosition(48f, 0f, 9f);
+				PlayerLoop.Step(30);
+				Assert.Equal(9f + push * 1.5f, leader.transform.position.z, 0.2f);
+				RunNorth(leader, new Vector3(48f, 0f, 3f), 20);
+				Act();
+			}
+			Assert.False(SaveDataManager.instance.IsForceFieldReverse("FFD_0105_01"));
+		}
 	}
 }
