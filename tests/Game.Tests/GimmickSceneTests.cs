@@ -68,5 +68,17 @@ namespace Game.Tests
 			}
 			Assert.False(SaveDataManager.instance.IsForceFieldReverse("FFD_0105_01"));
 		}
+
+		// The enemy eraser's switch does away with the enemies of the group its row names, and
+		// leaves the others.
+		[Fact]
+		public void AnEnemyEraserDoesAwayWithItsGroup()
+		{
+			FieldCharacter leader = FieldTests.NewGameLeader();
+			RunNorth(leader, new Vector3(54f, 0f, 3f), 20);
+			Act();
+			Assert.True(SaveDataManager.instance.IsEnemyEraserOn("EER_0105_01"));
+			Assert.All(FieldEnemyManager.instance.characterList, enemy => Assert.Equal(enemy.GetUniqueId() != "ENP_0105_02", enemy.gameObject.activeSelf));
+		}
 	}
 }
