@@ -80,5 +80,22 @@ namespace Game.Tests
 			Assert.True(SaveDataManager.instance.IsEnemyEraserOn("EER_0105_01"));
 			Assert.All(FieldEnemyManager.instance.characterList, enemy => Assert.Equal(enemy.GetUniqueId() != "ENP_0105_02", enemy.gameObject.activeSelf));
 		}
+
+		// The party that steps onto the elevator and works it by the action key is carried up with
+		// it, and down again.
+		[Fact]
+		public void TheElevatorCarriesThePartyUpAndDown()
+		{
+			FieldCharacter leader = FieldTests.NewGameLeader();
+			var elevator = (FieldGimmickElevator)Assert.Single(FieldGimmickManager.instance.GetGimmickList<FieldGimmickElevator>());
+			RunNorth(leader, new Vector3(60f, 0f, 3f), 30);
+			Assert.True(elevator.isEnter);
+			foreach (float y in new[] { 5f, 0f })
+			{
+				Act();
+				Assert.Equal(y, elevator.transform.position.y, 0.01f);
+				Assert.All(FieldPartyManager.instance.characterList, member => Assert.Equal(y, member.transform.position.y, 0.01f));
+			}
+		}
 	}
 }
