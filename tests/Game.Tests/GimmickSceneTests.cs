@@ -97,5 +97,18 @@ namespace Game.Tests
 				Assert.All(FieldPartyManager.instance.characterList, member => Assert.Equal(y, member.transform.position.y, 0.01f));
 			}
 		}
+
+		// A rock holds the party until the action key breaks it.
+		[Fact]
+		public void AnObstacleHoldsThePartyUntilItIsBroken()
+		{
+			FieldCharacter leader = FieldTests.NewGameLeader();
+			RunNorth(leader, new Vector3(66f, 0f, 3f), 60);
+			Assert.InRange(leader.transform.position.z, 4.5f, 5.75f);
+			Act();
+			Assert.True(SaveDataManager.instance.IsObstacleDestruction("OBS_0105_01"));
+			RunNorth(leader, leader.transform.position, 60);
+			Assert.True(leader.transform.position.z > 7f);
+		}
 	}
 }
