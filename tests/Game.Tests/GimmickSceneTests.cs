@@ -110,5 +110,28 @@ namespace Game.Tests
 			RunNorth(leader, leader.transform.position, 60);
 			Assert.True(leader.transform.position.z > 7f);
 		}
+
+		// The leader at the foot of the ladder climbs it by the action key and the stick held up,
+		// steps off at its top, and climbs down again from there with the stick held down.
+		[Fact]
+		public void ThePartyClimbsUpAndDown()
+		{
+			FieldCharacter leader = FieldTests.NewGameLeader();
+			var climb = (FieldGimmickClimb)Assert.Single(FieldGimmickManager.instance.GetGimmickList<FieldGimmickClimb>());
+			RunNorth(leader, new Vector3(72f, 0f, 0f), 0);
+			foreach ((GameObject end, KeyCode key, float y) in new[] { (climb.bottomObject, KeyCode.W, 4f), (climb.topObject, KeyCode.S, 0f) })
+			{
+				Input.SetKey(key, true);
+				bool entered = GameBoot.StepUntil(() => climb.isEnter && climb.enterObject == end, 120);
+				Input.SetKey(key, false);
+				Assert.True(entered);
+				Player.Press(KeyCode.Space);
+				Input.SetKey(key, true);
+				bool climbed = GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD, 1200);
+				Input.SetKey(key, false);
+				Assert.True(climbed);
+				Assert.Equal(y, leader.transform.position.y, 0.01f);
+			}
+		}
 	}
 }
