@@ -29,9 +29,10 @@ namespace Game.Tests
 
 		// A closed door and a raised bridge hold the party; the switch before each (its placement id
 		// naming it) opens the door or lowers the bridge, and the party goes on; the floor's switch
-		// turns the floor on, whose ground the party's hazard checks then pass over.
+		// turns the floor on, whose ground the party's hazard checks then pass over; the elevator's
+		// switch sends the elevator up without the party.
 		[Fact]
-		public void ASwitchOpensItsDoorAndLowersItsBridgeOrFloor()
+		public void ASwitchWorksTheDoorBridgeFloorOrElevatorItNames()
 		{
 			FieldCharacter leader = FieldTests.NewGameLeader();
 			SaveDataManager save = SaveDataManager.instance;
@@ -50,10 +51,16 @@ namespace Game.Tests
 			Act();
 			Assert.True(save.IsFloorOn("FLR_0105_01"));
 			Assert.Contains(FieldGimmickManager.instance.ignoreAreaMaskList, mask => mask.m_areaName == "Poison Water");
+
+			RunNorth(leader, new Vector3(64f, 0f, 3f), 20);
+			Act();
+			Assert.True(save.IsElevatorOn("ELV_0105_01"));
+			Assert.Equal(5f, Assert.Single(FieldGimmickManager.instance.GetGimmickList<FieldGimmickElevator>()).transform.position.y, 0.01f);
+			Assert.Equal(0f, leader.transform.position.y, 0.01f);
 		}
 
 		// The force field pushes the party standing in it along its way; its switch turns the push
-		// round.
+		// round, and back again.
 		[Fact]
 		public void AForceFieldPushesThePartyAndItsSwitchTurnsItRound()
 		{
@@ -111,8 +118,10 @@ namespace Game.Tests
 			Assert.True(leader.transform.position.z > 7f);
 		}
 
-		// The leader at the foot of the ladder climbs it by the action key and the stick held up,
-		// steps off at its top, and climbs down again from there with the stick held down.
+		// The party runs through the region before the ladder, which takes it off its machinery (a
+		// machine cannot climb); at the ladder's foot the leader climbs it by the action key and the
+		// stick held up, steps off at its top, and climbs down again from there with the stick held
+		// down.
 		[Fact]
 		public void ThePartyClimbsUpAndDown()
 		{
