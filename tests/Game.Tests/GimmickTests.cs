@@ -44,5 +44,18 @@ namespace Game.Tests
 			TravelTests.JumpTo("ma_0105_11_A", Vector3.zero);
 			Assert.Null(Object.FindObjectOfType<FieldGimmickBronzeStatue>());
 		}
+
+		// The leader in machinery (as a new game's party stands) blows the object up: it gives what
+		// it holds and is gone.
+		[Fact]
+		public void TheDestructionBreaksAndGivesWhatItHolds()
+		{
+			FieldGimmickDestruction destruction = Before<FieldGimmickDestruction>();
+			GenerateTests.WalkNorthToUse(destruction.IsRange);
+			GameBoot.Acknowledge();
+			AwaitField();
+			Assert.Equal(1, ItemManager.instance.GetItem("ITM_STR_0002").possessionNumber);
+			Assert.False(destruction.gameObject.activeSelf);
+		}
 	}
 }
