@@ -22,6 +22,13 @@ namespace Game.Tests
 			return gimmick;
 		}
 
+		// The party leaves the floor for the first map and comes back.
+		static void Reenter()
+		{
+			TravelTests.JumpTo("ma_0105_01_N", Vector3.zero);
+			TravelTests.JumpTo("ma_0105_11_A", Vector3.zero);
+		}
+
 		static void AwaitField()
 		{
 			Assert.True(GameBoot.StepUntil(() => !EventManager.instance.isRunningGimmick && GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
@@ -40,8 +47,8 @@ namespace Game.Tests
 			AwaitField();
 
 			Assert.Equal(1, ItemManager.instance.GetItem("ITM_STR_0002").possessionNumber);
-			Assert.True(save.IsBronzeStatueEnd("BSP_0105_11"));
-			TravelTests.JumpTo("ma_0105_11_A", Vector3.zero);
+			Assert.True(save.IsBronzeStatueEnd("BSP_0001"));
+			Reenter();
 			Assert.Null(Object.FindObjectOfType<FieldGimmickBronzeStatue>());
 		}
 
@@ -56,6 +63,40 @@ namespace Game.Tests
 			AwaitField();
 			Assert.Equal(1, ItemManager.instance.GetItem("ITM_STR_0002").possessionNumber);
 			Assert.False(destruction.gameObject.activeSelf);
+		}
+
+		// The shining point gives its present, is counted and goes out; saved as taken, it is not
+		// placed again until its pop time has passed.
+		[Fact]
+		public void TheShiningPointGivesItsPresentAndGoesOut()
+		{
+			FieldGimmickShiningPoint point = Before<FieldGimmickShiningPoint>();
+			SaveDataManager save = SaveDataManager.instance;
+			// The records count from story progress 110000 on, which no shipped flow reaches yet.
+			save.scenarioProgress = 110000;
+			GenerateTests.WalkNorthToUse(point.IsRange);
+			GameBoot.Acknowledge();
+			AwaitField();
+
+			Assert.Equal(1, ItemManager.instance.GetItem("ITM_STR_0001").possessionNumber);
+			Assert.Equal(1, GameManager.instance.GetShiningPointCount());
+			Assert.False(point.gameObject.activeSelf);
+			Assert.False(save.IsShiningPointPop("SPP_0001"));
+			Reenter();
+			Assert.Empty(FieldGimmickManager.instance.GetGimmickList<FieldGimmickShiningPoint>());
+		}
+
+		// The symbol stands at its place but is never started from the field: the action key beside
+		// it starts nothing.
+		[Fact]
+		public void TheSymbolStandsButIsNotStartedByThePlayer()
+		{
+			FieldGimmickSymbol symbol = Before<FieldGimmickSymbol>();
+			Assert.Equal(new Vector3(-24f, 0f, 0f), symbol.transform.position);
+			GenerateTests.WalkNorthToUse(symbol.IsRange);
+			PlayerLoop.Step(5);
+			Assert.Equal(MainSceneState.STATE_FIELD, GameStateManager.instance.GetActiveState());
+			Assert.False(EventManager.instance.isRunning);
 		}
 	}
 }
