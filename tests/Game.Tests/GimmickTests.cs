@@ -98,5 +98,30 @@ namespace Game.Tests
 			Assert.Equal(MainSceneState.STATE_FIELD, GameStateManager.instance.GetActiveState());
 			Assert.False(EventManager.instance.isRunning);
 		}
+
+		// The lost object asks for its materials in the generate window under its name; made, it
+		// takes them, is saved released and stands no more.
+		[Fact]
+		public void TheLostObjectIsMadeFromItsMaterials()
+		{
+			FieldGimmickLostObject lost = Before<FieldGimmickLostObject>();
+			SaveDataManager save = SaveDataManager.instance;
+			// The part that the first map's enemies drop.
+			ItemManager.instance.AddItem("ITM_STR_0001", 1);
+			GenerateTests.WalkNorthToUse(lost.IsRange);
+			UiManager ui = UiManager.instance;
+			Assert.True(GameBoot.StepUntil(() => ui.uiGenerateSystemWindow != null && ui.uiGenerateSystemWindow.showing && !ui.uiGenerateSystemWindow.playingAnimation));
+			Assert.Contains(ui.uiGenerateSystemWindow.GetComponentsInChildren<UnityEngine.UI.Text>(), text => text.text == "Decayed Shrine");
+			Player.Press(KeyCode.Space);
+			Assert.True(ui.uiSystemSelectWindow.showing);
+			Player.Press(KeyCode.Space);
+			Assert.True(GameBoot.StepUntil(() => !EventManager.instance.isRunningGenerate && !EventManager.instance.isRunning && GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
+
+			Assert.Equal(0, ItemManager.instance.GetItem("ITM_STR_0001").possessionNumber);
+			Assert.True(save.IsLostObjectReleaseKey("LOP_0001"));
+			Assert.False(lost.gameObject.activeSelf);
+			Reenter();
+			Assert.Null(Object.FindObjectOfType<FieldGimmickLostObject>());
+		}
 	}
 }
