@@ -123,5 +123,17 @@ namespace Game.Tests
 			Reenter();
 			Assert.Null(Object.FindObjectOfType<FieldGimmickLostObject>());
 		}
+
+		// The warp gathers the party on it and sends it to its destination on the same floor.
+		[Fact]
+		public void TheWarpSendsThePartyToItsDestination()
+		{
+			FieldGimmickWarp warp = Before<FieldGimmickWarp>();
+			GenerateTests.WalkNorthToUse(warp.IsRange);
+			AwaitField();
+
+			Assert.Equal(new Vector3(12f, 0f, 12f), FieldPartyManager.instance.controlCharacter.transform.position);
+			Assert.Equal("ma_0105_11_A", SceneChangeManager.currentSceneName);
+		}
 	}
 }
