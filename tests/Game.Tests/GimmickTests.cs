@@ -135,5 +135,20 @@ namespace Game.Tests
 			Assert.Equal(new Vector3(12f, 0f, 12f), FieldPartyManager.instance.controlCharacter.transform.position);
 			Assert.Equal("ma_0105_11_A", SceneChangeManager.currentSceneName);
 		}
+
+		// The floor's SE point plays its sound, from its cue sheet, at its place as the floor is
+		// entered; leaving the floor takes the cue sheet away.
+		[Fact]
+		public void TheSePointPlaysItsSoundAtItsPlaceOnTheFloor()
+		{
+			ShopTests.NewGame();
+			TravelTests.JumpTo("ma_0105_11_A", Vector3.zero);
+			CriAtomSource source = System.Array.Find(SoundManager.instance.GetComponentsInChildren<CriAtomSource>(), atom => atom.player.playbacks.Exists(cue => cue.cueSheet == "se_env" && cue.cueName == "ENV_WATERFALL"));
+			Assert.Equal(new Vector3(0f, 0f, 12f), source.transform.position);
+			Assert.NotNull(CriAtom.GetCueSheet("se_env"));
+
+			TravelTests.JumpTo("ma_0105_01_N", Vector3.zero);
+			Assert.Null(CriAtom.GetCueSheet("se_env"));
+		}
 	}
 }
