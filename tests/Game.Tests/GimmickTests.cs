@@ -150,5 +150,27 @@ namespace Game.Tests
 			TravelTests.JumpTo("ma_0105_01_N", Vector3.zero);
 			Assert.Null(CriAtom.GetCueSheet("se_env"));
 		}
+
+		// At the fishing spot CP_0001 casts; the action key once the fish bites lands it: the catch
+		// is shown, given and counted with its size, and the spot rests for its interval.
+		[Fact]
+		public void FishingLandsTheCatchWhenTheKeyAnswersTheBite()
+		{
+			FieldGimmickFishing fishing = Before<FieldGimmickFishing>();
+			SaveDataManager save = SaveDataManager.instance;
+			// The records count from story progress 110000 on, which no shipped flow reaches yet.
+			save.scenarioProgress = 110000;
+			GenerateTests.WalkNorthToUse(fishing.IsRange);
+			FieldCharacter fisher = FieldPartyManager.instance.FindFromCharacterId("CP_0001");
+			Assert.True(GameBoot.StepUntil(() => ("" + fisher.animCtrl.GetPlayingAnimationClipName()).EndsWith("@f_fishingHitLoop"), 1200));
+			Player.Press(KeyCode.Space);
+			GameBoot.Acknowledge();
+			AwaitField();
+
+			Assert.Equal(1, ItemManager.instance.GetItem("ITM_STR_0002").possessionNumber);
+			Assert.Equal(1, GameManager.instance.GetFishingCount());
+			Assert.Equal(1, save.GetFishSizeMax("ITM_STR_0002"));
+			Assert.False(fishing.IsEnable());
+		}
 	}
 }
