@@ -14,12 +14,29 @@ namespace Game.Tests
 			ShopTests.NewGame();
 			TravelTests.JumpTo("ma_0105_11_A", Vector3.zero);
 			T gimmick = Object.FindObjectOfType<T>();
-			FieldCharacter leader = FieldPartyManager.instance.controlCharacter;
-			leader.SetPosition(gimmick.transform.position - new Vector3(0f, 0f, 4f));
-			leader.transform.SetLocalEulerAngles(0f, 0f, 0f);
-			MainCameraManager.instance.SetTarget(leader.transform, true);
+			Place(gimmick.transform.position - new Vector3(0f, 0f, 4f));
 			PlayerLoop.Step(2);
 			return gimmick;
+		}
+
+		// The leader put at that place, facing north with the camera behind it.
+		static void Place(Vector3 place)
+		{
+			FieldCharacter leader = FieldPartyManager.instance.controlCharacter;
+			leader.SetPosition(place);
+			leader.transform.SetLocalEulerAngles(0f, 0f, 0f);
+			MainCameraManager.instance.SetTarget(leader.transform, true);
+		}
+
+		// The leader, put at that place facing north with the camera behind it, runs by the key until
+		// the condition holds.
+		static void RunFrom(Vector3 place, KeyCode key, System.Func<bool> until)
+		{
+			Place(place);
+			Input.SetKey(key, true);
+			bool reached = GameBoot.StepUntil(until, 300);
+			Input.SetKey(key, false);
+			Assert.True(reached);
 		}
 
 		// The party leaves the floor for the first map and comes back.
@@ -171,6 +188,45 @@ namespace Game.Tests
 			Assert.Equal(1, GameManager.instance.GetFishingCount());
 			Assert.Equal(1, save.GetFishSizeMax("ITM_STR_0002"));
 			Assert.False(fishing.IsEnable());
+		}
+
+		// A floor panel lights under the leader's feet, with one of the group's lights. More floors
+		// lit than lights is wrong: the floors go out and the party is put back at the switch's
+		// return point. The switch asks and puts the lit floors out; the goal's floor alone is then
+		// right: the group is solved, saved so, and its floors answer no more.
+		[Fact]
+		public void ThePanelsLightUnderfootAndTheGoalsFloorSolvesThem()
+		{
+			ShopTests.NewGame();
+			TravelTests.JumpTo("ma_0105_11_A", Vector3.zero);
+			SaveDataManager save = SaveDataManager.instance;
+			System.Func<string, FieldGimmickPanel> panel = id => (FieldGimmickPanel)Assert.Single(FieldGimmickManager.instance.GetGimmickList(id));
+			FieldGimmickPanel goalFloor = panel("PNP_0003"), otherFloor = panel("PNP_0004"), light = panel("PNP_0002"), sw = panel("PNP_0001");
+			FieldCharacter leader = FieldPartyManager.instance.controlCharacter;
+			Vector3 returnPoint = new Vector3(26f, 0f, -20f);
+
+			RunFrom(returnPoint, KeyCode.W, () => otherFloor.isLighting);
+			Assert.True(light.isLighting);
+			Input.SetKey(KeyCode.W, true);
+			bool wrong = GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() != MainSceneState.STATE_FIELD, 300);
+			Input.SetKey(KeyCode.W, false);
+			Assert.True(wrong);
+			AwaitField();
+			Assert.Equal(returnPoint, leader.transform.position);
+			Assert.False(goalFloor.isLighting || otherFloor.isLighting || light.isLighting);
+
+			RunFrom(returnPoint, KeyCode.W, () => otherFloor.isLighting);
+			Place(new Vector3(20f, 0f, -20f));
+			GenerateTests.WalkNorthToUse(sw.IsRange);
+			GameBoot.Answer(0);
+			AwaitField();
+			Assert.False(otherFloor.isLighting);
+
+			RunFrom(new Vector3(26f, 0f, -6f), KeyCode.S, () => GameStateManager.instance.GetActiveState() != MainSceneState.STATE_FIELD);
+			AwaitField();
+			Assert.True(goalFloor.isLighting);
+			Assert.True(save.IsPanelOn("PNP_0001") && save.IsPanelOn("PNP_0005"));
+			Assert.True(sw.isInvalid && goalFloor.isInvalid && otherFloor.isInvalid);
 		}
 	}
 }
