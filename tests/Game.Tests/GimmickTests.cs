@@ -141,16 +141,25 @@ namespace Game.Tests
 			Assert.Null(Object.FindObjectOfType<FieldGimmickLostObject>());
 		}
 
-		// The warp gathers the party on it and sends it to its destination on the same floor.
+		// The warp gathers the party on it and sends it to its destination on the same floor; the
+		// floor's warp map jump, run into and used, sends it to its destination on the first map.
 		[Fact]
-		public void TheWarpSendsThePartyToItsDestination()
+		public void TheWarpsSendThePartyToTheirDestinations()
 		{
 			FieldGimmickWarp warp = Before<FieldGimmickWarp>();
 			GenerateTests.WalkNorthToUse(warp.IsRange);
 			AwaitField();
-
-			Assert.Equal(new Vector3(12f, 0f, 12f), FieldPartyManager.instance.controlCharacter.transform.position);
+			FieldCharacter leader = FieldPartyManager.instance.controlCharacter;
+			Assert.Equal(new Vector3(12f, 0f, 12f), leader.transform.position);
 			Assert.Equal("ma_0105_11_A", SceneChangeManager.currentSceneName);
+
+			FieldGimmickWarpMapJump jump = Object.FindObjectOfType<FieldGimmickWarpMapJump>();
+			RunFrom(leader.transform.position, KeyCode.W, () => jump.isEnter);
+			Player.Press(KeyCode.Space);
+			Assert.True(GameBoot.StepUntil(() => SceneChangeManager.instance.isChanging, 600));
+			Assert.True(GameBoot.StepUntil(() => !SceneChangeManager.instance.isChanging && GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
+			Assert.StartsWith("ma_0105_01_", SceneChangeManager.currentSceneName);
+			Assert.Equal(new Vector3(0f, 0f, -12f), leader.transform.position);
 		}
 
 		// The floor's SE point plays its sound, from its cue sheet, at its place as the floor is
