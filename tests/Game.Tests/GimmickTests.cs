@@ -237,5 +237,16 @@ namespace Game.Tests
 			Assert.True(save.IsPanelOn("PNP_0001") && save.IsPanelOn("PNP_0005"));
 			Assert.True(sw.isInvalid && goalFloor.isInvalid && otherFloor.isInvalid);
 		}
+
+		// The fall point's notice shows the drop icon while the leader stands in it.
+		[Fact]
+		public void TheFallPointShowsTheDropIconWhileTheLeaderStandsInIt()
+		{
+			ShopTests.NewGame();
+			TravelTests.JumpTo("ma_0105_11_A", Vector3.zero);
+			UiDropIconWindow icon = UiManager.instance.uiDropIconWindow;
+			RunFrom(new Vector3(-30f, 0f, -6f), KeyCode.W, () => icon.showing);
+			RunFrom(new Vector3(-30f, 0f, 4f), KeyCode.W, () => !icon.showing);
+		}
 	}
 }
