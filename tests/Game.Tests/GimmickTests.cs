@@ -248,5 +248,23 @@ namespace Game.Tests
 			RunFrom(new Vector3(-30f, 0f, -6f), KeyCode.W, () => icon.showing);
 			RunFrom(new Vector3(-30f, 0f, 4f), KeyCode.W, () => !icon.showing);
 		}
+
+		// The guard does not see the leader behind its patrol collision's wall, but sees it beside
+		// the wall: it tells so and puts the party back at its restart point.
+		[Fact]
+		public void TheGuardSeesThePartyOnlyPastItsWall()
+		{
+			ShopTests.NewGame();
+			TravelTests.JumpTo("ma_0105_11_A", Vector3.zero);
+			FieldCharacter leader = FieldPartyManager.instance.controlCharacter;
+			leader.SetPosition(0f, 0f, 35f);
+			PlayerLoop.Step(10);
+			Assert.Equal(MainSceneState.STATE_FIELD, GameStateManager.instance.GetActiveState());
+
+			leader.SetPosition(3f, 0f, 35f);
+			FieldEventTests.ReadOn(UiManager.instance.uiTalkWindow);
+			AwaitField();
+			Assert.Equal(new Vector3(0f, 0f, 30f), leader.transform.position);
+		}
 	}
 }
