@@ -4,15 +4,25 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Job 5: the gimmicks that the tables place, each on the first map's dungeon floor (ma_0105_11),
-	// a step south of where it stands, used by walking north and the action key.
+	// Job 5: the gimmicks that the tables place (and the warp map jump of the floor's scene), one of
+	// each on the first map's dungeon floor (ma_0105_11), which the first map's west exit leads to;
+	// each is walked to and used with the action key.
 	public class GimmickTests
 	{
+		// A new game's party, run into the first map's west exit, on the dungeon floor's entry.
+		static void OnFloor()
+		{
+			FieldTests.NewGameLeader();
+			RunFrom(new Vector3(-20f, 0f, -12.5f), KeyCode.S, () => SceneChangeManager.instance.isChanging);
+			Assert.True(GameBoot.StepUntil(() => SceneChangeManager.currentSceneName == "ma_0105_11_A" && !SceneChangeManager.instance.isChanging
+				&& !UiManager.instance.uiFadeMaskFront.fading && GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD, 2000));
+			Assert.Equal(new Vector3(0f, 0f, -8f), FieldPartyManager.instance.controlCharacter.transform.position);
+		}
+
 		// A new game's party on the floor, a step south of that gimmick, facing north.
 		static T Before<T>() where T : FieldGimmick
 		{
-			ShopTests.NewGame();
-			TravelTests.JumpTo("ma_0105_11_A", Vector3.zero);
+			OnFloor();
 			T gimmick = Object.FindObjectOfType<T>();
 			Place(gimmick.transform.position - new Vector3(0f, 0f, 4f));
 			PlayerLoop.Step(2);
@@ -123,6 +133,7 @@ namespace Game.Tests
 		{
 			FieldGimmickLostObject lost = Before<FieldGimmickLostObject>();
 			SaveDataManager save = SaveDataManager.instance;
+			save.SetLanguage(Language.English);
 			// The part that the first map's enemies drop.
 			ItemManager.instance.AddItem("ITM_STR_0001", 1);
 			GenerateTests.WalkNorthToUse(lost.IsRange);
@@ -167,8 +178,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheSePointPlaysItsSoundAtItsPlaceOnTheFloor()
 		{
-			ShopTests.NewGame();
-			TravelTests.JumpTo("ma_0105_11_A", Vector3.zero);
+			OnFloor();
 			CriAtomSource source = System.Array.Find(SoundManager.instance.GetComponentsInChildren<CriAtomSource>(), atom => atom.player.playbacks.Exists(cue => cue.cueSheet == "se_env" && cue.cueName == "ENV_WATERFALL"));
 			Assert.Equal(new Vector3(0f, 0f, 12f), source.transform.position);
 			Assert.NotNull(CriAtom.GetCueSheet("se_env"));
@@ -206,8 +216,7 @@ namespace Game.Tests
 		[Fact]
 		public void ThePanelsLightUnderfootAndTheGoalsFloorSolvesThem()
 		{
-			ShopTests.NewGame();
-			TravelTests.JumpTo("ma_0105_11_A", Vector3.zero);
+			OnFloor();
 			SaveDataManager save = SaveDataManager.instance;
 			System.Func<string, FieldGimmickPanel> panel = id => (FieldGimmickPanel)Assert.Single(FieldGimmickManager.instance.GetGimmickList(id));
 			FieldGimmickPanel goalFloor = panel("PNP_0003"), otherFloor = panel("PNP_0004"), light = panel("PNP_0002"), sw = panel("PNP_0001");
@@ -242,8 +251,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheFallPointShowsTheDropIconWhileTheLeaderStandsInIt()
 		{
-			ShopTests.NewGame();
-			TravelTests.JumpTo("ma_0105_11_A", Vector3.zero);
+			OnFloor();
 			UiDropIconWindow icon = UiManager.instance.uiDropIconWindow;
 			RunFrom(new Vector3(-30f, 0f, -6f), KeyCode.W, () => icon.showing);
 			RunFrom(new Vector3(-30f, 0f, 4f), KeyCode.W, () => !icon.showing);
@@ -254,8 +262,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheGuardSeesThePartyOnlyPastItsWall()
 		{
-			ShopTests.NewGame();
-			TravelTests.JumpTo("ma_0105_11_A", Vector3.zero);
+			OnFloor();
 			FieldCharacter leader = FieldPartyManager.instance.controlCharacter;
 			leader.SetPosition(0f, 0f, 35f);
 			PlayerLoop.Step(10);
