@@ -49,11 +49,13 @@ namespace Game.Tests
 			Assert.True(reached);
 		}
 
-		// The party leaves the floor for the first map and comes back.
-		static void Reenter()
+		// The party leaves the floor for the first map and comes back, to find no gimmick of that
+		// kind placed.
+		static void AssertPlacedNoMore<T>() where T : FieldGimmick
 		{
 			TravelTests.JumpTo("ma_0105_01_N", Vector3.zero);
 			TravelTests.JumpTo("ma_0105_11_A", Vector3.zero);
+			Assert.Empty(FieldGimmickManager.instance.GetGimmickList<T>());
 		}
 
 		static void AwaitField()
@@ -75,8 +77,7 @@ namespace Game.Tests
 
 			Assert.Equal(1, ItemManager.instance.GetItem("ITM_STR_0002").possessionNumber);
 			Assert.True(save.IsBronzeStatueEnd("BSP_0001"));
-			Reenter();
-			Assert.Null(Object.FindObjectOfType<FieldGimmickBronzeStatue>());
+			AssertPlacedNoMore<FieldGimmickBronzeStatue>();
 		}
 
 		// The leader in machinery (as a new game's party stands) blows the object up: it gives what
@@ -109,8 +110,7 @@ namespace Game.Tests
 			Assert.Equal(1, GameManager.instance.GetShiningPointCount());
 			Assert.False(point.gameObject.activeSelf);
 			Assert.False(save.IsShiningPointPop("SPP_0001"));
-			Reenter();
-			Assert.Empty(FieldGimmickManager.instance.GetGimmickList<FieldGimmickShiningPoint>());
+			AssertPlacedNoMore<FieldGimmickShiningPoint>();
 		}
 
 		// The symbol stands at its place but is never started from the field: the action key beside
@@ -148,8 +148,7 @@ namespace Game.Tests
 			Assert.Equal(0, ItemManager.instance.GetItem("ITM_STR_0001").possessionNumber);
 			Assert.True(save.IsLostObjectReleaseKey("LOP_0001"));
 			Assert.False(lost.gameObject.activeSelf);
-			Reenter();
-			Assert.Null(Object.FindObjectOfType<FieldGimmickLostObject>());
+			AssertPlacedNoMore<FieldGimmickLostObject>();
 		}
 
 		// The warp gathers the party on it and sends it to its destination on the same floor; the
@@ -247,14 +246,15 @@ namespace Game.Tests
 			Assert.True(sw.isInvalid && goalFloor.isInvalid && otherFloor.isInvalid);
 		}
 
-		// The fall point's notice shows the drop icon while the leader stands in it.
+		// The fall point's notice shows the drop icon while the leader stands in it, and no more
+		// once the leader has run on out of it.
 		[Fact]
 		public void TheFallPointShowsTheDropIconWhileTheLeaderStandsInIt()
 		{
 			OnFloor();
 			UiDropIconWindow icon = UiManager.instance.uiDropIconWindow;
 			RunFrom(new Vector3(-30f, 0f, -6f), KeyCode.W, () => icon.showing);
-			RunFrom(new Vector3(-30f, 0f, 4f), KeyCode.W, () => !icon.showing);
+			RunFrom(FieldPartyManager.instance.controlCharacter.transform.position, KeyCode.W, () => !icon.showing);
 		}
 
 		// The guard does not see the leader behind its patrol collision's wall, but sees it beside
