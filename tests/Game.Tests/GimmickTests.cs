@@ -58,6 +58,14 @@ namespace Game.Tests
 			Assert.Empty(FieldGimmickManager.instance.GetGimmickList<T>());
 		}
 
+		// The save, at the story progress from which the records count (110000, which no shipped flow
+		// reaches yet).
+		static SaveDataManager Counting()
+		{
+			SaveDataManager.instance.scenarioProgress = 110000;
+			return SaveDataManager.instance;
+		}
+
 		static void AwaitField()
 		{
 			Assert.True(GameBoot.StepUntil(() => !EventManager.instance.isRunningGimmick && GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
@@ -99,9 +107,7 @@ namespace Game.Tests
 		public void TheShiningPointGivesItsPresentAndGoesOut()
 		{
 			FieldGimmickShiningPoint point = Before<FieldGimmickShiningPoint>();
-			SaveDataManager save = SaveDataManager.instance;
-			// The records count from story progress 110000 on, which no shipped flow reaches yet.
-			save.scenarioProgress = 110000;
+			SaveDataManager save = Counting();
 			GenerateTests.WalkNorthToUse(point.IsRange);
 			GameBoot.Acknowledge();
 			AwaitField();
@@ -192,9 +198,7 @@ namespace Game.Tests
 		public void FishingLandsTheCatchWhenTheKeyAnswersTheBite()
 		{
 			FieldGimmickFishing fishing = Before<FieldGimmickFishing>();
-			SaveDataManager save = SaveDataManager.instance;
-			// The records count from story progress 110000 on, which no shipped flow reaches yet.
-			save.scenarioProgress = 110000;
+			SaveDataManager save = Counting();
 			GenerateTests.WalkNorthToUse(fishing.IsRange);
 			FieldCharacter fisher = FieldPartyManager.instance.FindFromCharacterId("CP_0001");
 			Assert.True(GameBoot.StepUntil(() => ("" + fisher.animCtrl.GetPlayingAnimationClipName()).EndsWith("@f_fishingHitLoop"), 1200));
