@@ -9,10 +9,12 @@ namespace Game.Tests
 	// Job 7: a new game's first battle, fought through the battle windows as the player fights it.
 	public class BattleTests
 	{
-		// A new game whose party walks north into the first map's enemy, until the battle has begun.
-		internal static BattleManager MeetFirstEnemy()
+		// A new game whose party (after the given set-up, if any) walks north into the first map's
+		// enemy, until the battle has begun.
+		internal static BattleManager MeetFirstEnemy(System.Action setUp = null)
 		{
 			FieldCharacter leader = FieldTests.NewGameLeader();
+			setUp?.Invoke();
 			MainCameraManager.instance.SetTarget(leader.transform, true);
 			Input.SetKey(KeyCode.W, true);
 			bool met = GameBoot.StepUntil(() => BattleManager.instance.nowState == BattleState.BattleActive, 600);

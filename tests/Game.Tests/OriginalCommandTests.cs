@@ -1,0 +1,95 @@
+using System.Collections.Generic;
+using System.Linq;
+using Garveto;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Job 7: the original commands of the members that join later, each on its machine in a new
+	// game's first battle, chosen from its window as the player chooses it.
+	public class OriginalCommandTests
+	{
+		// A new game's first battle with that member in CP_0002's place. The member joins only by
+		// story flows that don't ship, so it joins here by the game's call at a flow's end that lets
+		// members join (EventManager.GameFlowPartyInOut, with a flow whose party column lets it
+		// join), owning its machine as such a flow's machine column gives it; the camp's party
+		// call (FieldPartyManager.Organization) then walks it in CP_0002's place.
+		static BattleCharacter JoinAndMeetFirstEnemy(string member)
+		{
+			BattleManager battle = BattleTests.MeetFirstEnemy(() =>
+			{
+				EventManager events = EventManager.instance;
+				SaveDataManager save = SaveDataManager.instance;
+				int[] party = System.Array.ConvertAll(Common.m_playerCharacterIdArray, id => (int)(id == member || save.GetPlayerParameter(id).isPartyIn ? ExcelDefine.PartyStateInfo.Normal : ExcelDefine.PartyStateInfo.Preservation));
+				events.runningGameFlowParam = new MstGameFlowData.Param { m_cpInfo = party, m_cmInfo = party };
+				events.GameFlowPartyInOut();
+				events.runningGameFlowParam = null;
+				save.GetPlayerParameter(member).isHaveMachinery = true;
+				CoroutineManager.instance.StartCoroutine(FieldPartyManager.instance.Organization(new List<string> { "CP_0001", member }, true));
+				Assert.True(GameBoot.StepUntil(() => FieldPartyManager.instance.FindFromCharacterId(member) != null && FieldPartyManager.instance.creatingCount == 0));
+			});
+			return battle.battleCharaListPlayer.Find(x => x.charaStatus.characterId == member);
+		}
+
+		// Steps on until the member, on its machine, waits for a command, chosen by a tap on its
+		// status panel, then taps its original command.
+		static void TapOriginal(BattleCharacter member)
+		{
+			BattleManager battle = BattleManager.instance;
+			UiBattleWindow window = UiManager.instance.uiBattleWindow;
+			Assert.True(GameBoot.StepUntil(() =>
+			{
+				BattleTests.CloseTutorial();
+				if (member.isActive && !battle.isTutorial && !battle.isActioningOrStacking && window.nowUiState == UiBattleWindow.BattleUiState.SelectCommand && window.selectBattleChara != member)
+				{
+					GameBoot.Click(BattleTests.Part("UiBattleStatusWindow"), "Status" + battle.battleCharaListPlayer.IndexOf(member));
+				}
+				return window.selectBattleChara == member && window.nowUiState == UiBattleWindow.BattleUiState.SelectCommand && !battle.isActioningOrStacking;
+			}, 3000));
+			Assert.True(member.isMachinery);
+			GameBoot.Click(BattleTests.Part("UiBattleCommandWindow"), "Original");
+		}
+
+		// Taps the entry of that index in the open original command window's list.
+		static void TapEntry(string command, int index = 0)
+		{
+			Transform list = BattleTests.Part("UiBattleOriginalCommandWindow/" + command);
+			Transform row = BattleTests.Row(list.Find("Scroll/Viewport/Content"), index / 2);
+			GameBoot.Click(list, "Scroll/Viewport/Content/" + row.name + "/Select" + index % 2);
+		}
+
+		// Steps on, closing each tutorial that shows, until the effect is seen.
+		static void Until(System.Func<bool> seen)
+		{
+			Assert.True(GameBoot.StepUntil(() =>
+			{
+				BattleTests.CloseTutorial();
+				return seen();
+			}, 1200));
+		}
+
+		static void TapTarget()
+		{
+			GameBoot.Click(BattleTests.Part("UiBattleTargetCursorWindow"), "m_btnSubmit");
+		}
+
+		// CP_0004 enchants: the enchant its stone's skill names puts the enchant buff on it, and while
+		// the buff holds, its original command strikes with the enchant's attack.
+		[Fact]
+		public void CP0004EnchantsItsAttacksWithItsStonesSkill()
+		{
+			BattleCharacter member = JoinAndMeetFirstEnemy("CP_0004");
+			BattleManager battle = BattleManager.instance;
+			TapOriginal(member);
+			TapEntry("UiBattleOriginalCommand04Window");
+			TapTarget();
+			Until(() => member.IsBuffType(ExcelDefine.Buff.EnchantAttack));
+
+			int hp = battle.battleCharaListEnemy.ConvertAll(x => x.charaStatus.nowHitPoint).Sum();
+			TapOriginal(member);
+			TapTarget();
+			Until(() => battle.battleCharaListEnemy.ConvertAll(x => x.charaStatus.nowHitPoint).Sum() < hp);
+		}
+	}
+}
