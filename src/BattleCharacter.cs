@@ -765,6 +765,11 @@ namespace Garveto
 					SingletonMonoBehaviour<GameManager>.instance.SetSimultaneousAttackCount(command01.m_memberList.Count + 1);
 				}
 			}
+			var command06 = commandParam as OriginalCommand06ActionParam;
+			if (command06 != null)
+			{
+				param.m_eatType = command06.m_eatType;
+			}
 			StackPlayerAction(param);
 		}
 

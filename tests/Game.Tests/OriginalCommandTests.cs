@@ -91,5 +91,18 @@ namespace Game.Tests
 			TapTarget();
 			Until(() => battle.battleCharaListEnemy.ConvertAll(x => x.charaStatus.nowHitPoint).Sum() < hp);
 		}
+
+		// CP_0006 absorbs: the absorb its stone's skill names strikes the enemy and devours it, so
+		// the enemy's kind lends CP_0006 the buff its row names, and the enemy is recorded devoured.
+		[Fact]
+		public void CP0006AbsorbsTheEnemysPowerWithItsStonesSkill()
+		{
+			BattleCharacter member = JoinAndMeetFirstEnemy("CP_0006");
+			TapOriginal(member);
+			TapEntry("UiBattleOriginalCommand06Window");
+			TapTarget();
+			Until(() => member.IsBuffType(ExcelDefine.Buff.PerfectDefence));
+			Assert.True(SaveDataManager.instance.IsEnemyEat("EN_0001", (int)ExcelDefine.EatType.Eat1));
+		}
 	}
 }
