@@ -728,7 +728,12 @@ namespace Garveto
 
 		public void SetActionSkillPlayer(BattleSpritniteParameter spritnite, List<BattleCharacter> targetCharaList)
 		{
-			StackPlayerAction(CreateSkillAction(BattleActionType.Skill, spritnite.baseSkillId, targetCharaList, spritnite));
+			BattleActionParameter param = CreateSkillAction(BattleActionType.Skill, spritnite.baseSkillId, targetCharaList, spritnite);
+			if (System.Array.IndexOf(BattleCommon.MONEY_INPUT_SKILL_IDS, spritnite.baseSkillId) >= 0)
+			{
+				param.m_costMoney = SingletonMonoBehaviour<UiManager>.instance.uiBattleWindow.inputMoney;
+			}
+			StackPlayerAction(param);
 		}
 
 		public void SetActionItemPlayer(string itemId, List<BattleCharacter> targetCharaList, BattleSpritniteParameter spritnite)

@@ -33,8 +33,8 @@ namespace Game.Tests
 		}
 
 		// Steps on until the member, on its machine, waits for a command, chosen by a tap on its
-		// status panel, then taps its original command.
-		static void TapOriginal(BattleCharacter member)
+		// status panel, then taps that command (its original command by default).
+		static void TapCommand(BattleCharacter member, string command = "Original")
 		{
 			BattleManager battle = BattleManager.instance;
 			UiBattleWindow window = UiManager.instance.uiBattleWindow;
@@ -48,7 +48,7 @@ namespace Game.Tests
 				return window.selectBattleChara == member && window.nowUiState == UiBattleWindow.BattleUiState.SelectCommand && !battle.isActioningOrStacking;
 			}, 3000));
 			Assert.True(member.isMachinery);
-			GameBoot.Click(BattleTests.Part("UiBattleCommandWindow"), "Original");
+			GameBoot.Click(BattleTests.Part("UiBattleCommandWindow"), command);
 		}
 
 		// Taps the entry of that index in the open original command window's list.
@@ -81,13 +81,13 @@ namespace Game.Tests
 		{
 			BattleCharacter member = JoinAndMeetFirstEnemy("CP_0004");
 			BattleManager battle = BattleManager.instance;
-			TapOriginal(member);
+			TapCommand(member);
 			TapEntry("UiBattleOriginalCommand04Window");
 			TapTarget();
 			Until(() => member.IsBuffType(ExcelDefine.Buff.EnchantAttack));
 
 			int hp = battle.battleCharaListEnemy.ConvertAll(x => x.charaStatus.nowHitPoint).Sum();
-			TapOriginal(member);
+			TapCommand(member);
 			TapTarget();
 			Until(() => battle.battleCharaListEnemy.ConvertAll(x => x.charaStatus.nowHitPoint).Sum() < hp);
 		}
@@ -98,11 +98,35 @@ namespace Game.Tests
 		public void CP0006AbsorbsTheEnemysPowerWithItsStonesSkill()
 		{
 			BattleCharacter member = JoinAndMeetFirstEnemy("CP_0006");
-			TapOriginal(member);
+			TapCommand(member);
 			TapEntry("UiBattleOriginalCommand06Window");
 			TapTarget();
 			Until(() => member.IsBuffType(ExcelDefine.Buff.PerfectDefence));
 			Assert.True(SaveDataManager.instance.IsEnemyEat("EN_0001", (int)ExcelDefine.EatType.Eat1));
+		}
+
+		// CP_0007's stone skill throws money: its entry in the skill list opens the money input, the
+		// up key types the amount on the tens digit, the input's decide button and the target's
+		// throw it, and that money is spent.
+		[Fact]
+		public void CP0007sStoneSkillThrowsTheMoneyTyped()
+		{
+			BattleCharacter member = JoinAndMeetFirstEnemy("CP_0007");
+			int money = SaveDataManager.instance.money;
+			TapCommand(member, "Skill");
+			Transform list = BattleTests.Part("UiBattleScrollSelectWindow");
+			GameBoot.Click(list, "Scroll/Viewport/Content/" + BattleTests.Row(list.Find("Scroll/Viewport/Content")).name + "/Select0");
+			UiBattleMoneyInputWindow input = BattleTests.Part("UiBattleMoneyInputWindow").GetComponent<UiBattleMoneyInputWindow>();
+			Assert.True(input.showing);
+			Assert.Equal(money.ToString(), BattleTests.Text(input, "m_txtHaveMoney"));
+			for (int i = 0; i < 3; i++)
+			{
+				Player.Press(KeyCode.W);
+			}
+			Assert.Equal(30, input.inputMoney);
+			GameBoot.Click(input, "m_btnSubmit");
+			TapTarget();
+			Until(() => SaveDataManager.instance.money == money - 30);
 		}
 	}
 }
