@@ -775,6 +775,11 @@ namespace Garveto
 			{
 				param.m_eatType = command06.m_eatType;
 			}
+			var command07 = commandParam as OriginalCommand07ActionParam;
+			if (command07 != null)
+			{
+				battlePoint.slotBonusParamList = new List<MstOriginalCommand0702Data.Param>(command07.m_bonusParamList);
+			}
 			StackPlayerAction(param);
 		}
 

@@ -128,5 +128,34 @@ namespace Game.Tests
 			TapTarget();
 			Until(() => SaveDataManager.instance.money == money - 30);
 		}
+
+		// CP_0007 searches with the slot reel: the search its stone's skill names spins the three
+		// reels, the decide key stops them one by one, and the symbols they stop at go with its
+		// strike as its bonuses while the strike lands on the enemy.
+		[Fact]
+		public void CP0007sSlotReelStoppedByItsKeyLendsItsStrikeTheStoppedSymbols()
+		{
+			BattleCharacter member = JoinAndMeetFirstEnemy("CP_0007");
+			BattleManager battle = BattleManager.instance;
+			TapCommand(member);
+			TapEntry("UiBattleOriginalCommand07Window");
+			UiBattleSlotController slot = BattleTests.Part("UiBattleOriginalCommandWindow/UiBattleOriginalCommand07Window/m_slotCtrl").GetComponent<UiBattleSlotController>();
+			Assert.True(slot.showing);
+			Assert.Equal("Damage up", BattleTests.Text(slot, "m_reelDescriptionTxts0"));
+			Until(() => slot.spinStarted);
+			for (int i = 0; i < 3; i++)
+			{
+				Player.Press(KeyCode.Space);
+			}
+			Until(() => UiManager.instance.uiBattleWindow.nowUiState == UiBattleWindow.BattleUiState.SelectTarget);
+			var stopped = new[] { slot.stoppedSymbolParamLeft, slot.stoppedSymbolParamCenter, slot.stoppedSymbolParamRight };
+			Assert.Equal(new[] { "LOT_0701", "LOT_0702", "LOT_0703" }, System.Array.ConvertAll(stopped, x => x.m_lotTypeId));
+
+			int hp = battle.battleCharaListEnemy.ConvertAll(x => x.charaStatus.nowHitPoint).Sum();
+			TapTarget();
+			Assert.True(member.battlePoint.IsSlotBonus(ExcelDefine.LotType.DamageUp, out string damageUp));
+			Assert.Equal(stopped[0].m_lotValue, damageUp);
+			Until(() => battle.battleCharaListEnemy.ConvertAll(x => x.charaStatus.nowHitPoint).Sum() < hp);
+		}
 	}
 }
