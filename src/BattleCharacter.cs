@@ -748,7 +748,8 @@ namespace Garveto
 		/// <summary>An original command is played as its skill; an item picked through it is carried along.</summary>
 		public void SetOriginalCommandPlayer(OriginalCommandActionParam commandParam, List<BattleCharacter> targetCharaList, string itemId)
 		{
-			string skillId = SingletonMonoBehaviour<UiManager>.instance.uiBattleWindow.selectedSkillId;
+			var command05 = commandParam as OriginalCommand05ActionParam;
+			string skillId = command05 != null ? command05.m_mixSkillId : SingletonMonoBehaviour<UiManager>.instance.uiBattleWindow.selectedSkillId;
 			if (skillId.IsNullOrEmpty())
 			{
 				skillId = charaStatus.attackSkillId;

@@ -157,5 +157,20 @@ namespace Game.Tests
 			Assert.Equal(stopped[0].m_lotValue, damageUp);
 			Until(() => battle.battleCharaListEnemy.ConvertAll(x => x.charaStatus.nowHitPoint).Sum() < hp);
 		}
+
+		// CP_0005 mixes by a recipe: the skills of its two stones, picked in turn from its window,
+		// make the recipe's skill, which strikes the enemy and stops it.
+		[Fact]
+		public void CP0005sSkillsPickedInTurnMakeTheirRecipesSkill()
+		{
+			BattleCharacter member = JoinAndMeetFirstEnemy("CP_0005");
+			BattleManager battle = BattleManager.instance;
+			TapCommand(member);
+			TapEntry("UiBattleOriginalCommand05Window", 0);
+			Assert.Equal(UiBattleWindow.BattleUiState.OriginalCommand, UiManager.instance.uiBattleWindow.nowUiState);
+			TapEntry("UiBattleOriginalCommand05Window", 1);
+			TapTarget();
+			Until(() => battle.battleCharaListEnemy.Exists(x => x.IsDebuffType(ExcelDefine.Debuff.DisableAction)));
+		}
 	}
 }
