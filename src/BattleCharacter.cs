@@ -749,7 +749,14 @@ namespace Garveto
 		public void SetOriginalCommandPlayer(OriginalCommandActionParam commandParam, List<BattleCharacter> targetCharaList, string itemId)
 		{
 			var command05 = commandParam as OriginalCommand05ActionParam;
-			string skillId = command05 != null ? command05.m_mixSkillId : SingletonMonoBehaviour<UiManager>.instance.uiBattleWindow.selectedSkillId;
+			var command08 = commandParam as OriginalCommand08ActionParam;
+			string skillId = command05 != null ? command05.m_mixSkillId : command08 != null ? command08.m_finishSkillId : SingletonMonoBehaviour<UiManager>.instance.uiBattleWindow.selectedSkillId;
+			// The skills picked for a deduction play in turn before its finish, or the last of them ends it.
+			int combo = command08 == null ? 0 : skillId.IsNullOrEmpty() ? command08.m_spritniteList.Count - 1 : command08.m_spritniteList.Count;
+			if (command08 != null && skillId.IsNullOrEmpty())
+			{
+				skillId = command08.m_spritniteList[combo].baseSkillId;
+			}
 			if (skillId.IsNullOrEmpty())
 			{
 				skillId = charaStatus.attackSkillId;
@@ -780,6 +787,15 @@ namespace Garveto
 			if (command07 != null)
 			{
 				battlePoint.slotBonusParamList = new List<MstOriginalCommand0702Data.Param>(command07.m_bonusParamList);
+			}
+			for (int i = combo - 1; i >= 0; i--)
+			{
+				BattleSpritniteParameter spritnite = command08.m_spritniteList[i];
+				BattleActionParameter part = CreateSkillAction(BattleActionType.Skill, spritnite.baseSkillId, targetCharaList, spritnite);
+				part.m_isMachineOriginalCommand = true;
+				part.m_costMp = BattleCommon.GetSkillCostMp(spritnite.baseSkillId, charaStatus, command08.m_costCutRatio);
+				part.m_chainAction = param;
+				param = part;
 			}
 			StackPlayerAction(param);
 		}

@@ -172,5 +172,28 @@ namespace Game.Tests
 			TapTarget();
 			Until(() => battle.battleCharaListEnemy.Exists(x => x.IsDebuffType(ExcelDefine.Debuff.DisableAction)));
 		}
+
+		// CP_0008 deduces: the skills of its two stones, picked in turn from its window within its
+		// time and sent by its decide button, play one after the other, each for its energy cut by
+		// the deduction's ratio, and as they match the deduction's row its finish follows, which
+		// readies CP_0008 to block the next physical hit.
+		[Fact]
+		public void CP0008sSkillsPickedInTurnPlayAsAComboAndItsDeductionsFinishFollows()
+		{
+			BattleCharacter member = JoinAndMeetFirstEnemy("CP_0008");
+			MstOriginalCommand0802Data.Param deduction = MasterDataManager.instance.GetOriginalCommand0802Data();
+			int energy = member.charaStatus.nowEnergy - member.charaStatus.originalCommandCostEnergy;
+			TapCommand(member);
+			TapEntry("UiBattleOriginalCommand08Window", 0);
+			TapEntry("UiBattleOriginalCommand08Window", 1);
+			foreach (string skill in new[] { "SKL_P08_010", "SKL_P08_011" })
+			{
+				energy -= BattleCommon.GetSkillCostMp(skill, member.charaStatus, deduction.m_skillEnergyCutRatio);
+			}
+			GameBoot.Click(BattleTests.Part("UiBattleOriginalCommandWindow/UiBattleOriginalCommand08Window"), "m_btnSubmit");
+			TapTarget();
+			Until(() => member.IsBuffType(ExcelDefine.Buff.PerfectDefence));
+			Until(() => member.charaStatus.nowEnergy == energy);
+		}
 	}
 }
