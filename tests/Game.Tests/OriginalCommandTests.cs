@@ -51,10 +51,10 @@ namespace Game.Tests
 			GameBoot.Click(BattleTests.Part("UiBattleCommandWindow"), command);
 		}
 
-		// Taps the entry of that index in the open original command window's list.
-		static void TapEntry(string command, int index = 0)
+		// Taps the entry of that index in the list of the member's open original command window.
+		static void TapEntry(BattleCharacter member, int index = 0)
 		{
-			Transform list = BattleTests.Part("UiBattleOriginalCommandWindow/" + command);
+			Transform list = BattleTests.Part("UiBattleOriginalCommandWindow/UiBattleOriginalCommand0" + (int)member.charaStatus.originalCommand + "Window");
 			Transform row = BattleTests.Row(list.Find("Scroll/Viewport/Content"), index / 2);
 			GameBoot.Click(list, "Scroll/Viewport/Content/" + row.name + "/Select" + index % 2);
 		}
@@ -69,6 +69,21 @@ namespace Game.Tests
 			}, 1200));
 		}
 
+		// The member, joined and in the first battle, taps its original command and the first entry
+		// of its window.
+		static BattleCharacter JoinAndTapFirstEntry(string id)
+		{
+			BattleCharacter member = JoinAndMeetFirstEnemy(id);
+			TapCommand(member);
+			TapEntry(member);
+			return member;
+		}
+
+		static int EnemiesHp()
+		{
+			return BattleManager.instance.battleCharaListEnemy.Sum(x => x.charaStatus.nowHitPoint);
+		}
+
 		static void TapTarget()
 		{
 			GameBoot.Click(BattleTests.Part("UiBattleTargetCursorWindow"), "m_btnSubmit");
@@ -79,17 +94,14 @@ namespace Game.Tests
 		[Fact]
 		public void CP0004EnchantsItsAttacksWithItsStonesSkill()
 		{
-			BattleCharacter member = JoinAndMeetFirstEnemy("CP_0004");
-			BattleManager battle = BattleManager.instance;
-			TapCommand(member);
-			TapEntry("UiBattleOriginalCommand04Window");
+			BattleCharacter member = JoinAndTapFirstEntry("CP_0004");
 			TapTarget();
 			Until(() => member.IsBuffType(ExcelDefine.Buff.EnchantAttack));
 
-			int hp = battle.battleCharaListEnemy.ConvertAll(x => x.charaStatus.nowHitPoint).Sum();
+			int hp = EnemiesHp();
 			TapCommand(member);
 			TapTarget();
-			Until(() => battle.battleCharaListEnemy.ConvertAll(x => x.charaStatus.nowHitPoint).Sum() < hp);
+			Until(() => EnemiesHp() < hp);
 		}
 
 		// CP_0006 absorbs: the absorb its stone's skill names strikes the enemy and devours it, so
@@ -97,9 +109,7 @@ namespace Game.Tests
 		[Fact]
 		public void CP0006AbsorbsTheEnemysPowerWithItsStonesSkill()
 		{
-			BattleCharacter member = JoinAndMeetFirstEnemy("CP_0006");
-			TapCommand(member);
-			TapEntry("UiBattleOriginalCommand06Window");
+			BattleCharacter member = JoinAndTapFirstEntry("CP_0006");
 			TapTarget();
 			Until(() => member.IsBuffType(ExcelDefine.Buff.PerfectDefence));
 			Assert.True(SaveDataManager.instance.IsEnemyEat("EN_0001", (int)ExcelDefine.EatType.Eat1));
@@ -135,10 +145,7 @@ namespace Game.Tests
 		[Fact]
 		public void CP0007sSlotReelStoppedByItsKeyLendsItsStrikeTheStoppedSymbols()
 		{
-			BattleCharacter member = JoinAndMeetFirstEnemy("CP_0007");
-			BattleManager battle = BattleManager.instance;
-			TapCommand(member);
-			TapEntry("UiBattleOriginalCommand07Window");
+			BattleCharacter member = JoinAndTapFirstEntry("CP_0007");
 			UiBattleSlotController slot = BattleTests.Part("UiBattleOriginalCommandWindow/UiBattleOriginalCommand07Window/m_slotCtrl").GetComponent<UiBattleSlotController>();
 			Assert.True(slot.showing);
 			Assert.Equal("Damage up", BattleTests.Text(slot, "m_reelDescriptionTxts0"));
@@ -151,11 +158,11 @@ namespace Game.Tests
 			var stopped = new[] { slot.stoppedSymbolParamLeft, slot.stoppedSymbolParamCenter, slot.stoppedSymbolParamRight };
 			Assert.Equal(new[] { "LOT_0701", "LOT_0702", "LOT_0703" }, System.Array.ConvertAll(stopped, x => x.m_lotTypeId));
 
-			int hp = battle.battleCharaListEnemy.ConvertAll(x => x.charaStatus.nowHitPoint).Sum();
+			int hp = EnemiesHp();
 			TapTarget();
 			Assert.True(member.battlePoint.IsSlotBonus(ExcelDefine.LotType.DamageUp, out string damageUp));
 			Assert.Equal(stopped[0].m_lotValue, damageUp);
-			Until(() => battle.battleCharaListEnemy.ConvertAll(x => x.charaStatus.nowHitPoint).Sum() < hp);
+			Until(() => EnemiesHp() < hp);
 		}
 
 		// CP_0005 mixes by a recipe: the skills of its two stones, picked in turn from its window,
@@ -163,14 +170,11 @@ namespace Game.Tests
 		[Fact]
 		public void CP0005sSkillsPickedInTurnMakeTheirRecipesSkill()
 		{
-			BattleCharacter member = JoinAndMeetFirstEnemy("CP_0005");
-			BattleManager battle = BattleManager.instance;
-			TapCommand(member);
-			TapEntry("UiBattleOriginalCommand05Window", 0);
+			BattleCharacter member = JoinAndTapFirstEntry("CP_0005");
 			Assert.Equal(UiBattleWindow.BattleUiState.OriginalCommand, UiManager.instance.uiBattleWindow.nowUiState);
-			TapEntry("UiBattleOriginalCommand05Window", 1);
+			TapEntry(member, 1);
 			TapTarget();
-			Until(() => battle.battleCharaListEnemy.Exists(x => x.IsDebuffType(ExcelDefine.Debuff.DisableAction)));
+			Until(() => BattleManager.instance.battleCharaListEnemy.Exists(x => x.IsDebuffType(ExcelDefine.Debuff.DisableAction)));
 		}
 
 		// CP_0008 deduces: the skills of its two stones, picked in turn from its window within its
@@ -180,12 +184,10 @@ namespace Game.Tests
 		[Fact]
 		public void CP0008sSkillsPickedInTurnPlayAsAComboAndItsDeductionsFinishFollows()
 		{
-			BattleCharacter member = JoinAndMeetFirstEnemy("CP_0008");
+			BattleCharacter member = JoinAndTapFirstEntry("CP_0008");
 			MstOriginalCommand0802Data.Param deduction = MasterDataManager.instance.GetOriginalCommand0802Data();
 			int energy = member.charaStatus.nowEnergy - member.charaStatus.originalCommandCostEnergy;
-			TapCommand(member);
-			TapEntry("UiBattleOriginalCommand08Window", 0);
-			TapEntry("UiBattleOriginalCommand08Window", 1);
+			TapEntry(member, 1);
 			foreach (string skill in new[] { "SKL_P08_010", "SKL_P08_011" })
 			{
 				energy -= BattleCommon.GetSkillCostMp(skill, member.charaStatus, deduction.m_skillEnergyCutRatio);
