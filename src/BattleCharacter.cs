@@ -733,7 +733,12 @@ namespace Garveto
 
 		public void SetActionSkillPlayer(BattleSpritniteParameter spritnite, List<BattleCharacter> targetCharaList)
 		{
-			StackPlayerAction(CreateSkillAction(BattleActionType.Skill, spritnite.baseSkillId, targetCharaList, spritnite));
+			BattleActionParameter param = CreateSkillAction(BattleActionType.Skill, spritnite.baseSkillId, targetCharaList, spritnite);
+			if (System.Array.IndexOf(BattleCommon.MONEY_INPUT_SKILL_IDS, spritnite.baseSkillId) >= 0)
+			{
+				param.m_costMoney = SingletonMonoBehaviour<UiManager>.instance.uiBattleWindow.inputMoney;
+			}
+			StackPlayerAction(param);
 		}
 
 		public void SetActionItemPlayer(string itemId, List<BattleCharacter> targetCharaList, BattleSpritniteParameter spritnite)
@@ -748,7 +753,15 @@ namespace Garveto
 		/// <summary>An original command is played as its skill; an item picked through it is carried along.</summary>
 		public void SetOriginalCommandPlayer(OriginalCommandActionParam commandParam, List<BattleCharacter> targetCharaList, string itemId)
 		{
-			string skillId = SingletonMonoBehaviour<UiManager>.instance.uiBattleWindow.selectedSkillId;
+			var command05 = commandParam as OriginalCommand05ActionParam;
+			var command08 = commandParam as OriginalCommand08ActionParam;
+			string skillId = command05 != null ? command05.m_mixSkillId : command08 != null ? command08.m_finishSkillId : SingletonMonoBehaviour<UiManager>.instance.uiBattleWindow.selectedSkillId;
+			// The skills picked for a deduction play in turn before its finish, or the last of them ends it.
+			int combo = command08 == null ? 0 : skillId.IsNullOrEmpty() ? command08.m_spritniteList.Count - 1 : command08.m_spritniteList.Count;
+			if (command08 != null && skillId.IsNullOrEmpty())
+			{
+				skillId = command08.m_spritniteList[combo].baseSkillId;
+			}
 			if (skillId.IsNullOrEmpty())
 			{
 				skillId = charaStatus.attackSkillId;
@@ -769,6 +782,25 @@ namespace Garveto
 				{
 					SingletonMonoBehaviour<GameManager>.instance.SetSimultaneousAttackCount(command01.m_memberList.Count + 1);
 				}
+			}
+			var command06 = commandParam as OriginalCommand06ActionParam;
+			if (command06 != null)
+			{
+				param.m_eatType = command06.m_eatType;
+			}
+			var command07 = commandParam as OriginalCommand07ActionParam;
+			if (command07 != null)
+			{
+				battlePoint.slotBonusParamList = new List<MstOriginalCommand0702Data.Param>(command07.m_bonusParamList);
+			}
+			for (int i = combo - 1; i >= 0; i--)
+			{
+				BattleSpritniteParameter spritnite = command08.m_spritniteList[i];
+				BattleActionParameter part = CreateSkillAction(BattleActionType.Skill, spritnite.baseSkillId, targetCharaList, spritnite);
+				part.m_isMachineOriginalCommand = true;
+				part.m_costMp = BattleCommon.GetSkillCostMp(spritnite.baseSkillId, charaStatus, command08.m_costCutRatio);
+				part.m_chainAction = param;
+				param = part;
 			}
 			StackPlayerAction(param);
 		}

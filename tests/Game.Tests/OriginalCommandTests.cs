@@ -1,0 +1,201 @@
+using System.Collections.Generic;
+using System.Linq;
+using Garveto;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Job 7: the original commands of the members that join later, each on its machine in a new
+	// game's first battle, chosen from its window as the player chooses it.
+	public class OriginalCommandTests
+	{
+		// A new game's first battle with that member in CP_0002's place. The member joins only by
+		// story flows that don't ship, so it joins here by the game's call at a flow's end that lets
+		// members join (EventManager.GameFlowPartyInOut, with a flow whose party column lets it
+		// join), owning its machine as such a flow's machine column gives it; the camp's party
+		// call (FieldPartyManager.Organization) then walks it in CP_0002's place.
+		static BattleCharacter JoinAndMeetFirstEnemy(string member)
+		{
+			BattleManager battle = BattleTests.MeetFirstEnemy(() =>
+			{
+				EventManager events = EventManager.instance;
+				SaveDataManager save = SaveDataManager.instance;
+				int[] party = System.Array.ConvertAll(Common.m_playerCharacterIdArray, id => (int)(id == member || save.GetPlayerParameter(id).isPartyIn ? ExcelDefine.PartyStateInfo.Normal : ExcelDefine.PartyStateInfo.Preservation));
+				events.runningGameFlowParam = new MstGameFlowData.Param { m_cpInfo = party, m_cmInfo = party };
+				events.GameFlowPartyInOut();
+				events.runningGameFlowParam = null;
+				save.GetPlayerParameter(member).isHaveMachinery = true;
+				CoroutineManager.instance.StartCoroutine(FieldPartyManager.instance.Organization(new List<string> { "CP_0001", member }, true));
+				Assert.True(GameBoot.StepUntil(() => FieldPartyManager.instance.FindFromCharacterId(member) != null && FieldPartyManager.instance.creatingCount == 0));
+			});
+			return battle.battleCharaListPlayer.Find(x => x.charaStatus.characterId == member);
+		}
+
+		// Steps on until the member, on its machine, waits for a command, chosen by a tap on its
+		// status panel, then taps that command (its original command by default).
+		static void TapCommand(BattleCharacter member, string command = "Original")
+		{
+			BattleManager battle = BattleManager.instance;
+			UiBattleWindow window = UiManager.instance.uiBattleWindow;
+			Assert.True(GameBoot.StepUntil(() =>
+			{
+				BattleTests.CloseTutorial();
+				if (member.isActive && !battle.isTutorial && !battle.isActioningOrStacking && window.nowUiState == UiBattleWindow.BattleUiState.SelectCommand && window.selectBattleChara != member)
+				{
+					GameBoot.Click(BattleTests.Part("UiBattleStatusWindow"), "Status" + battle.battleCharaListPlayer.IndexOf(member));
+				}
+				return window.selectBattleChara == member && window.nowUiState == UiBattleWindow.BattleUiState.SelectCommand && !battle.isActioningOrStacking;
+			}, 3000));
+			Assert.True(member.isMachinery);
+			GameBoot.Click(BattleTests.Part("UiBattleCommandWindow"), command);
+		}
+
+		// Taps the entry of that index in the list of the member's open original command window.
+		static void TapEntry(BattleCharacter member, int index = 0)
+		{
+			Transform list = BattleTests.Part("UiBattleOriginalCommandWindow/UiBattleOriginalCommand0" + (int)member.charaStatus.originalCommand + "Window");
+			Transform row = BattleTests.Row(list.Find("Scroll/Viewport/Content"), index / 2);
+			GameBoot.Click(list, "Scroll/Viewport/Content/" + row.name + "/Select" + index % 2);
+		}
+
+		// Steps on, closing each tutorial that shows, until the effect is seen.
+		static void Until(System.Func<bool> seen)
+		{
+			Assert.True(GameBoot.StepUntil(() =>
+			{
+				BattleTests.CloseTutorial();
+				return seen();
+			}, 1200));
+		}
+
+		// The member, joined and in the first battle, taps its original command and the first entry
+		// of its window.
+		static BattleCharacter JoinAndTapFirstEntry(string id)
+		{
+			BattleCharacter member = JoinAndMeetFirstEnemy(id);
+			TapCommand(member);
+			TapEntry(member);
+			return member;
+		}
+
+		static int EnemiesHp()
+		{
+			return BattleManager.instance.battleCharaListEnemy.Sum(x => x.charaStatus.nowHitPoint);
+		}
+
+		static void TapTarget()
+		{
+			GameBoot.Click(BattleTests.Part("UiBattleTargetCursorWindow"), "m_btnSubmit");
+		}
+
+		// CP_0004 enchants: the enchant its stone's skill names puts the enchant buff on it, and while
+		// the buff holds, its original command strikes with the enchant's attack.
+		[Fact]
+		public void CP0004EnchantsItsAttacksWithItsStonesSkill()
+		{
+			BattleCharacter member = JoinAndTapFirstEntry("CP_0004");
+			TapTarget();
+			Until(() => member.IsBuffType(ExcelDefine.Buff.EnchantAttack));
+
+			int hp = EnemiesHp();
+			TapCommand(member);
+			TapTarget();
+			Until(() => EnemiesHp() < hp);
+		}
+
+		// CP_0006 absorbs: the absorb its stone's skill names strikes the enemy and devours it, so
+		// the enemy's kind lends CP_0006 the buff its row names, and the enemy is recorded devoured.
+		[Fact]
+		public void CP0006AbsorbsTheEnemysPowerWithItsStonesSkill()
+		{
+			BattleCharacter member = JoinAndTapFirstEntry("CP_0006");
+			TapTarget();
+			Until(() => member.IsBuffType(ExcelDefine.Buff.PerfectDefence));
+			Assert.True(SaveDataManager.instance.IsEnemyEat("EN_0001", (int)ExcelDefine.EatType.Eat1));
+		}
+
+		// CP_0007's stone skill throws money: its entry in the skill list opens the money input, the
+		// up key types the amount on the tens digit, the input's decide button and the target's
+		// throw it, and that money is spent.
+		[Fact]
+		public void CP0007sStoneSkillThrowsTheMoneyTyped()
+		{
+			BattleCharacter member = JoinAndMeetFirstEnemy("CP_0007");
+			int money = SaveDataManager.instance.money;
+			TapCommand(member, "Skill");
+			Transform list = BattleTests.Part("UiBattleScrollSelectWindow");
+			GameBoot.Click(list, "Scroll/Viewport/Content/" + BattleTests.Row(list.Find("Scroll/Viewport/Content")).name + "/Select0");
+			UiBattleMoneyInputWindow input = BattleTests.Part("UiBattleMoneyInputWindow").GetComponent<UiBattleMoneyInputWindow>();
+			Assert.True(input.showing);
+			Assert.Equal(money.ToString(), BattleTests.Text(input, "m_txtHaveMoney"));
+			for (int i = 0; i < 3; i++)
+			{
+				Player.Press(KeyCode.W);
+			}
+			Assert.Equal(30, input.inputMoney);
+			GameBoot.Click(input, "m_btnSubmit");
+			TapTarget();
+			Until(() => SaveDataManager.instance.money == money - 30);
+		}
+
+		// CP_0007 searches with the slot reel: the search its stone's skill names spins the three
+		// reels, the decide key stops them one by one, and the symbols they stop at go with its
+		// strike as its bonuses while the strike lands on the enemy.
+		[Fact]
+		public void CP0007sSlotReelStoppedByItsKeyLendsItsStrikeTheStoppedSymbols()
+		{
+			BattleCharacter member = JoinAndTapFirstEntry("CP_0007");
+			UiBattleSlotController slot = BattleTests.Part("UiBattleOriginalCommandWindow/UiBattleOriginalCommand07Window/m_slotCtrl").GetComponent<UiBattleSlotController>();
+			Assert.True(slot.showing);
+			Assert.Equal("Damage up", BattleTests.Text(slot, "m_reelDescriptionTxts0"));
+			Until(() => slot.spinStarted);
+			for (int i = 0; i < 3; i++)
+			{
+				Player.Press(KeyCode.Space);
+			}
+			Until(() => UiManager.instance.uiBattleWindow.nowUiState == UiBattleWindow.BattleUiState.SelectTarget);
+			var stopped = new[] { slot.stoppedSymbolParamLeft, slot.stoppedSymbolParamCenter, slot.stoppedSymbolParamRight };
+			Assert.Equal(new[] { "LOT_0701", "LOT_0702", "LOT_0703" }, System.Array.ConvertAll(stopped, x => x.m_lotTypeId));
+
+			int hp = EnemiesHp();
+			TapTarget();
+			Assert.True(member.battlePoint.IsSlotBonus(ExcelDefine.LotType.DamageUp, out string damageUp));
+			Assert.Equal(stopped[0].m_lotValue, damageUp);
+			Until(() => EnemiesHp() < hp);
+		}
+
+		// CP_0005 mixes by a recipe: the skills of its two stones, picked in turn from its window,
+		// make the recipe's skill, which strikes the enemy and stops it.
+		[Fact]
+		public void CP0005sSkillsPickedInTurnMakeTheirRecipesSkill()
+		{
+			BattleCharacter member = JoinAndTapFirstEntry("CP_0005");
+			Assert.Equal(UiBattleWindow.BattleUiState.OriginalCommand, UiManager.instance.uiBattleWindow.nowUiState);
+			TapEntry(member, 1);
+			TapTarget();
+			Until(() => BattleManager.instance.battleCharaListEnemy.Exists(x => x.IsDebuffType(ExcelDefine.Debuff.DisableAction)));
+		}
+
+		// CP_0008 deduces: the skills of its two stones, picked in turn from its window within its
+		// time and sent by its decide button, play one after the other, each for its energy cut by
+		// the deduction's ratio, and as they match the deduction's row its finish follows, which
+		// readies CP_0008 to block the next physical hit.
+		[Fact]
+		public void CP0008sSkillsPickedInTurnPlayAsAComboAndItsDeductionsFinishFollows()
+		{
+			BattleCharacter member = JoinAndTapFirstEntry("CP_0008");
+			MstOriginalCommand0802Data.Param deduction = MasterDataManager.instance.GetOriginalCommand0802Data();
+			int energy = member.charaStatus.nowEnergy - member.charaStatus.originalCommandCostEnergy;
+			TapEntry(member, 1);
+			foreach (string skill in new[] { "SKL_P08_010", "SKL_P08_011" })
+			{
+				energy -= BattleCommon.GetSkillCostMp(skill, member.charaStatus, deduction.m_skillEnergyCutRatio);
+			}
+			GameBoot.Click(BattleTests.Part("UiBattleOriginalCommandWindow/UiBattleOriginalCommand08Window"), "m_btnSubmit");
+			TapTarget();
+			Until(() => member.IsBuffType(ExcelDefine.Buff.PerfectDefence));
+			Until(() => member.charaStatus.nowEnergy == energy);
+		}
+	}
+}
