@@ -54,6 +54,11 @@ namespace UnityEngine
 				asset = (Object)constructor.Invoke(constructor.GetParameters().Select(p => p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray());
 			}
 			asset.name = Path.GetFileNameWithoutExtension(path);
+			// A clip of a model@clip file is named after its clip, as the engine's model import names it.
+			if (asset is AnimationClip)
+			{
+				asset.name = asset.name.Substring(asset.name.IndexOf('@') + 1);
+			}
 			return asset;
 		}
 

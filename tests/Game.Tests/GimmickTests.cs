@@ -201,7 +201,7 @@ namespace Game.Tests
 			SaveDataManager save = Counting();
 			GenerateTests.WalkNorthToUse(fishing.IsRange);
 			FieldCharacter fisher = FieldPartyManager.instance.FindFromCharacterId("CP_0001");
-			Assert.True(GameBoot.StepUntil(() => ("" + fisher.animCtrl.GetPlayingAnimationClipName()).EndsWith("@f_fishingHitLoop"), 1200));
+			Assert.True(GameBoot.StepUntil(() => fisher.animCtrl.GetPlayingAnimationClipName() == "f_fishingHitLoop", 1200));
 			Player.Press(KeyCode.Space);
 			GameBoot.Acknowledge();
 			AwaitField();
