@@ -2,7 +2,8 @@
 // Resources folder beside the program. A ScriptableObject is read from the JSON of its serialized
 // fields (public and [SerializeField] ones, by name; lists, arrays and nested [Serializable] classes;
 // enums as numbers or names). Art (prefabs, textures, models...) is not shipped: it comes back as a
-// blank placeholder of the asked type.
+// blank placeholder of the asked type; a material's data file gives it its shader's float properties
+// by name ({ "_Name": 0 }).
 using System;
 using System.Collections;
 using System.IO;
@@ -52,6 +53,16 @@ namespace UnityEngine
 				ConstructorInfo constructor = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
 					.OrderBy(c => c.GetParameters().Length).First();
 				asset = (Object)constructor.Invoke(constructor.GetParameters().Select(p => p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray());
+				if (asset is Material material && file != null)
+				{
+					using (JsonDocument json = JsonDocument.Parse(File.ReadAllBytes(file)))
+					{
+						foreach (JsonProperty property in json.RootElement.EnumerateObject())
+						{
+							material.SetFloat(property.Name, property.Value.GetSingle());
+						}
+					}
+				}
 			}
 			asset.name = Path.GetFileNameWithoutExtension(path);
 			return asset;

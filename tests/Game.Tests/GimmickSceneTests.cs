@@ -142,5 +142,15 @@ namespace Game.Tests
 				Assert.Equal(y, leader.transform.position.y, 0.01f);
 			}
 		}
+
+		// The mesh color shows its ore (its material's second albedo, off in the material's own
+		// data) once the story has come as far as its row asks, as a new game's has.
+		[Fact]
+		public void TheMeshColorShowsItsOreFromItsRowsProgress()
+		{
+			FieldTests.NewGameLeader();
+			var meshColor = Assert.Single(FieldGimmickManager.instance.GetGimmickList<FieldGimmickMeshColor>());
+			Assert.Equal(1f, meshColor.GetComponentInChildren<Renderer>().material.GetFloat(Shader.PropertyToID("_Albedo2ndRate")));
+		}
 	}
 }
