@@ -855,6 +855,41 @@ namespace Garveto
 			}
 		}
 
+		/// <summary>
+		/// At the end of a turn that was no reaction, a member in a reaction stance strikes with its
+		/// reaction skill when the turn met the stance's trigger.
+		/// </summary>
+		public void CheckReaction(BattleCharacter actor)
+		{
+			string skillId, sourceSkillId, param;
+			ExcelDefine.ReactionTrigger trigger;
+			BattleGlobalPointParameter point = SingletonMonoBehaviour<BattleManager>.instance.globalPoint;
+			if (!isAction || point.isTurnPlayerReaction || !charaStatus.GetBuffParamReaction(out skillId, out sourceSkillId, out trigger, out param))
+			{
+				return;
+			}
+			int value = param.ToInt();
+			bool allyAction = actor != this && IsParty(actor) && point.isTurnPlayerAction;
+			bool met = trigger == ExcelDefine.ReactionTrigger.PartyActionElement ? allyAction && point.turnUsedElementList.Contains((ExcelDefine.Element)value)
+				: trigger == ExcelDefine.ReactionTrigger.PartyActionCritical ? allyAction && point.isTurnPlayerCritical
+				: trigger == ExcelDefine.ReactionTrigger.PartyActionSetsuna ? allyAction && point.isTurnPlayerPlayedSetsuna
+				: trigger == ExcelDefine.ReactionTrigger.PartyActionHitCountUpper ? allyAction && point.nowHitCount >= value
+				: trigger == ExcelDefine.ReactionTrigger.PartyActionEnRatioLower ? allyAction && actor.charaStatus.nowEnergyRatio <= value
+				: trigger == ExcelDefine.ReactionTrigger.PartyDamageHpRatioUpper ? point.turnCharaHpDamageList.Exists(x => IsParty(x) && point.GetTurnCharacterHpDamage(x) * 100 >= x.charaStatus.maxHitPoint * value)
+				: trigger == ExcelDefine.ReactionTrigger.PartyDamageHpRatioLower ? point.turnCharaHpDamageList.Exists(x => IsParty(x) && point.GetTurnCharacterHpDamage(x) * 100 <= x.charaStatus.maxHitPoint * value)
+				: trigger == ExcelDefine.ReactionTrigger.RivalAttackMiss && point.isTurnEnemyMiss;
+			MstSkillData.Param skill = SingletonMonoBehaviour<MasterDataManager>.instance.GetSkillData(skillId);
+			List<BattleCharacter> targetCharaList = met && skill != null ? BattleCommon.GetDefaultTargetCharaListAtNear(this, (ExcelDefine.SkillSelectTarget)skill.m_selectTarget) : null;
+			if (!targetCharaList.IsNullOrEmpty())
+			{
+				BattleActionParameter action = CreateSkillAction(BattleActionType.Skill, skillId, targetCharaList);
+				action.m_isReactionAttack = true;
+				action.m_costMp = 0;
+				action.AddOriginalSourceSkillSetsunaAndSublimation(sourceSkillId);
+				SingletonMonoBehaviour<BattleManager>.instance.StackAction(action, true);
+			}
+		}
+
 		public void CancelAction()
 		{
 			FinishAction(BattleActionType.Skip, 0, -1, null, 0, 0);

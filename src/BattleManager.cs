@@ -463,13 +463,14 @@ namespace Garveto
 		}
 
 		/// <summary>
-		/// The end of a turn: buffs that react to damage and counters are checked, drains heal, and
-		/// the turn's records are cleared.
+		/// The end of a turn: buffs that react to damage, counters and reactions are checked, drains
+		/// heal, and the turn's records are cleared.
 		/// </summary>
 		public void FinishAction(BattleCharacter chara)
 		{
 			globalPoint.CheckSelfBuffOnHpDamage();
 			globalPoint.CheckCounterSkill();
+			m_battleCharaList.ForEach(x => x.CheckReaction(chara));
 			if (chara != null && chara.battlePoint != null)
 			{
 				BattleCommon.PlayDrainHeal(chara);

@@ -655,8 +655,8 @@ namespace Game.Tests
 
 		// On their machines in the first battle, CP_0001's team-up (chosen from its window) strikes
 		// the enemy with CP_0002 beside it, and CP_0002's reaction puts its stance on it, each for
-		// the command's energy; in the cool turn that follows, a tap on the command shows the turns
-		// left.
+		// the command's energy, and the stance strikes the enemy back when it hits a member; in the
+		// cool turn that follows, a tap on the command shows the turns left.
 		[Fact]
 		public void TeamUpAndReactionActFromTheirWindowsForTheirEnergyAndWaitTheirCoolTurns()
 		{
@@ -672,15 +672,27 @@ namespace Game.Tests
 					int hp = EnemyHp(battle);
 					bool teamUp = member.charaStatus.characterId == "CP_0001";
 					TapFromList("Original", OriginalList(teamUp ? 1 : 2));
-					if (teamUp)
+					// The command's tutorial may show as it acts.
+					Assert.True(GameBoot.StepUntil(() =>
 					{
+						CloseTutorial();
+						return teamUp ? EnemyHp(battle) < hp : member.IsBuffType(ExcelDefine.Buff.Reaction);
+					}));
+					AssertEnergySpent(member, energy);
+					if (!teamUp)
+					{
+						// The enemy's next hit on a member is struck back: the reaction's name shows
+						// and the enemy's HP falls.
+						Text banner = Part("UiBattleSkillNameWindow/m_txtSkillName").GetComponent<Text>();
+						hp = 0;
+						Assert.True(GameBoot.StepUntil(() =>
+						{
+							CloseTutorial();
+							hp = EnemyHp(battle);
+							return banner.text == MasterDataManager.instance.GetUniqueTextName("SKL_P02_020");
+						}, 3000));
 						Assert.True(GameBoot.StepUntil(() => EnemyHp(battle) < hp));
 					}
-					else
-					{
-						Assert.True(GameBoot.StepUntil(() => member.IsBuffType(ExcelDefine.Buff.Reaction)));
-					}
-					AssertEnergySpent(member, energy);
 					used.Add(member);
 				}
 				else if (!refused.Contains(member))
