@@ -30,11 +30,11 @@ namespace UnityEngine
 		public AnimatorCullingMode cullingMode { get; set; }
 		public int layerCount { get { return 1; } }
 
-		// A hash that is the same in every run (FNV-1a).
+		// A hash that is the same in every run (FNV-1a); no name hashes as the empty one.
 		public static int StringToHash(string name)
 		{
 			uint hash = 2166136261;
-			foreach (char c in name)
+			foreach (char c in name ?? "")
 			{
 				hash = (hash ^ c) * 16777619;
 			}
