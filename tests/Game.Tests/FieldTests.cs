@@ -187,7 +187,7 @@ namespace Game.Tests
 			Assert.True(GameBoot.StepUntil(() => GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD && !game.IsMachineryBoost()));
 			Assert.Equal(run, RunFrame(leader), 4);
 
-			GenerateTests.MakeArtifact(2);
+			GenerateTests.MakeArtifact(1);
 			TravelTests.JumpTo("ma_0105_01_N", start);
 			Player.Press(KeyCode.H);
 			Player.Press(KeyCode.S);

@@ -58,7 +58,7 @@ namespace Game.Tests
 		public void ALostPointMakesTheChosenArtifactAndTakesItsMaterials()
 		{
 			SaveDataManager save = ShopTests.NewGame();
-			MakeArtifact(2);
+			MakeArtifact(1);
 
 			Assert.Equal("ART_0003", Assert.Single(save.GetLostPointList()).m_artifactId);
 			Assert.Equal(0, ItemManager.instance.GetItem("ITM_STR_0001").possessionNumber);
@@ -68,14 +68,18 @@ namespace Game.Tests
 		}
 
 		// The party, on the floor whose table places an artifact release, walks to it and opens it
-		// with the action key: the release is saved open and its startup flag set, and the floor,
-		// entered again, places it no more.
+		// with the action key: it names the artifact that its startup flag lets be made, the release
+		// is saved open and its startup flag set, and the floor, entered again, places it no more.
 		[Fact]
 		public void AnArtifactReleaseOpensOnceAndSetsItsStartupFlag()
 		{
 			SaveDataManager save = ShopTests.NewGame();
 			TravelTests.JumpTo("ma_0105_11_A", new Vector3(0f, 0f, -4f));
 			WalkNorthToUse(Object.FindObjectOfType<FieldGimmickArtifactRelease>().IsRange);
+			UiSystemWindow message = UiManager.instance.uiSystemWindow;
+			GameBoot.Open(message);
+			Assert.Equal("Hearth Stone can now be made.", message.transform.Find("m_uiHyphenationJpnText").GetComponent<UnityEngine.UI.Text>().text.Replace("\n", ""));
+			GameBoot.Acknowledge();
 
 			Assert.True(GameBoot.StepUntil(() => save.IsArtifactReleaseOpen("ARL_0001") && GameStateManager.instance.GetActiveState() == MainSceneState.STATE_FIELD));
 			Assert.Equal(1, save.GetEventValue("ARTIFACT_1762"));

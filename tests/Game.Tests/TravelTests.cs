@@ -100,7 +100,7 @@ namespace Game.Tests
 		public void TheCalledAirshipComesDownBesideTheParty()
 		{
 			SaveDataManager save = WorldMap(Vector3.zero);
-			GenerateTests.MakeArtifact(3);
+			GenerateTests.MakeArtifact(2);
 			FieldGimmickAirship airship = FieldGimmickManager.instance.airShip;
 			FieldCharacter control = FieldPartyManager.instance.controlCharacter;
 			Assert.True(Vector3.Distance(control.transform.position, airship.transform.position) > 10f);
