@@ -483,6 +483,11 @@ namespace Garveto
 				{
 					manager.globalPoint.turnEnemyReceiveMaxDamage = damage;
 				}
+				if (isEnemy && attacker != null && attacker.isPlayer)
+				{
+					manager.globalPoint.nowHitCount++;
+					SingletonMonoBehaviour<UiManager>.instance.uiBattleWindow.ShowHitCount();
+				}
 			}
 			charaStatus.buffDebuffParamList.FindAll(x => x.m_removeTimeType == ExcelDefine.BuffDebuffTime.Damage).ForEach(CountRemoveTime);
 			if (showPopup)

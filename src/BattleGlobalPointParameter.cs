@@ -686,6 +686,7 @@ namespace Garveto
 				SingletonMonoBehaviour<GameManager>.instance.SetMaxDamage(m_turnEnemyReceiveMaxDamage);
 				SingletonMonoBehaviour<GameManager>.instance.AddWeakAttackCount(m_turnEnemyReceiveWeakElementDamageCount);
 			}
+			m_nowHitCount = 0;
 			m_turnEnemyReceiveMaxDamage = 0;
 			m_turnEnemyReceiveWeakElementDamageCount = 0;
 

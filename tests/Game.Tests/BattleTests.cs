@@ -779,5 +779,61 @@ namespace Game.Tests
 			}
 			Assert.True(smashed);
 		}
+
+		// The number the battle window's hit count shows, or 0 while it is hidden.
+		static int HitCountShown()
+		{
+			Transform count = Part("UiBattleActionEffectWindow/m_hitCountCtrl");
+			return count.gameObject.activeInHierarchy ? int.Parse(count.Find("m_imgNo0").GetComponent<Image>().sprite.name.Substring("ui_btl_hit_".Length)) : 0;
+		}
+
+		// CP_0008's deduction (joined as in its own test) plays its two stones' skills as one action,
+		// and the window counts each hit up; the others change machines, which hits nothing, until
+		// both skills have landed (either may miss; the command comes back after its cool turns).
+		// The enemies' HP then set low (as a try may set it), the leader's attacks of one hit each win
+		// the battle (CP_0008, who holds no weapon, goes on changing machines), and the play log
+		// (counting from progress 110000, set by the test) reads the most hits one action landed.
+		[Fact]
+		public void TheDeductionsComboShowsItsHitCountAndThePlayLogReadsItsMaximum()
+		{
+			BattleCharacter deducer = OriginalCommandTests.JoinAndMeetFirstEnemy("CP_0008");
+			SaveDataManager.instance.scenarioProgress = 110000;
+			BattleManager battle = BattleManager.instance;
+			int shown = 0;
+			while (shown < 2 && WaitForCommand())
+			{
+				BattleCharacter member = UiManager.instance.uiBattleWindow.selectBattleChara;
+				GameBoot.Click(Part("UiBattleCommandWindow"), member == deducer && member.isMachinery && !member.battlePoint.IsCoolTurn(member.charaStatus.originalCommand) ? "Original" : "Machinery");
+				if (UiManager.instance.uiBattleWindow.nowUiState == UiBattleWindow.BattleUiState.OriginalCommand)
+				{
+					OriginalCommandTests.TapEntry(member);
+					OriginalCommandTests.TapEntry(member, 1);
+					GameBoot.Click(Part("UiBattleOriginalCommandWindow/UiBattleOriginalCommand08Window"), "m_btnSubmit");
+					GameBoot.Click(Part("UiBattleTargetCursorWindow"), "m_btnSubmit");
+					Assert.True(GameBoot.StepUntil(() =>
+					{
+						CloseTutorial();
+						shown = Mathf.Max(shown, HitCountShown());
+						return !battle.isActioningOrStacking;
+					}, 1200));
+				}
+			}
+			Assert.True(shown >= 2);
+			battle.battleCharaListEnemy.ForEach(x => x.charaStatus.nowHitPoint = 1);
+			Win(member =>
+			{
+				if (member == deducer)
+				{
+					GameBoot.Click(Part("UiBattleCommandWindow"), "Machinery");
+				}
+				else
+				{
+					TapAttack(member);
+				}
+			});
+			CloseResult();
+			UiRecordWindow records = RecordTests.OpenRecords(CampTests.EnterCamp());
+			Assert.Equal(shown.ToString(), RecordTests.PlayLog(records, UiRecordWindow.PlayLogItem.Hit));
+		}
 	}
 }

@@ -15,7 +15,7 @@ namespace Game.Tests
 		// members join (EventManager.GameFlowPartyInOut, with a flow whose party column lets it
 		// join), owning its machine as such a flow's machine column gives it; the camp's party
 		// call (FieldPartyManager.Organization) then walks it in CP_0002's place.
-		static BattleCharacter JoinAndMeetFirstEnemy(string member)
+		internal static BattleCharacter JoinAndMeetFirstEnemy(string member)
 		{
 			BattleManager battle = BattleTests.MeetFirstEnemy(() =>
 			{
@@ -52,7 +52,7 @@ namespace Game.Tests
 		}
 
 		// Taps the entry of that index in the list of the member's open original command window.
-		static void TapEntry(BattleCharacter member, int index = 0)
+		internal static void TapEntry(BattleCharacter member, int index = 0)
 		{
 			Transform list = BattleTests.Part("UiBattleOriginalCommandWindow/UiBattleOriginalCommand0" + (int)member.charaStatus.originalCommand + "Window");
 			Transform row = BattleTests.Row(list.Find("Scroll/Viewport/Content"), index / 2);

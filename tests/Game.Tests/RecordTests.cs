@@ -9,7 +9,7 @@ namespace Game.Tests
 	// was found; a category at a time, and Cross back to the camp.
 	public class RecordTests
 	{
-		static UiRecordWindow OpenRecords(UiCampMenuWindow camp)
+		internal static UiRecordWindow OpenRecords(UiCampMenuWindow camp)
 		{
 			GameBoot.Click(camp, "m_uiCampMenuWindowTop/m_menus6/m_btn");
 			UiManager ui = UiManager.instance;
@@ -113,7 +113,7 @@ namespace Game.Tests
 		}
 
 		// The number on the play log's row of that statistic, scrolled to by the down key.
-		static string PlayLog(UiRecordWindow records, UiRecordWindow.PlayLogItem item)
+		internal static string PlayLog(UiRecordWindow records, UiRecordWindow.PlayLogItem item)
 		{
 			Transform row = null;
 			Assert.True(GameBoot.StepUntil(() =>
