@@ -15,6 +15,7 @@ namespace Garveto
 		private Item m_item;
 		private MstSpecialEffectData.Param m_inheritSrcSpecialEffect;
 		private bool m_isSelecting;
+		private int m_selectedIndex = -1;
 
 		public override bool showing
 		{
@@ -25,14 +26,21 @@ namespace Garveto
 		}
 
 		/// <summary>
-		/// The slot clicked while selecting, or -1.
+		/// The slot clicked while selecting, or -1. Reading this clears it, so each click is handed over only once.
 		/// </summary>
-		public int selectedIndex { get; private set; }
+		public int selectedIndex
+		{
+			get
+			{
+				int index = m_selectedIndex;
+				m_selectedIndex = -1;
+				return index;
+			}
+		}
 
 		protected override void Awake()
 		{
 			base.Awake();
-			selectedIndex = -1;
 			for (int i = 0; i < m_btnSlots.Length; ++i)
 			{
 				AddClickUiAction(m_btnSlots[i], OnBtnSlotClicked);
@@ -70,7 +78,7 @@ namespace Garveto
 		public void StartSelectSpecialEffect()
 		{
 			m_isSelecting = true;
-			selectedIndex = -1;
+			m_selectedIndex = -1;
 			EnableUpdateEvent();
 			SetSelectUi(m_btnSlots[0], false);
 		}
@@ -78,13 +86,13 @@ namespace Garveto
 		public void EndSelectSpecialEffect()
 		{
 			m_isSelecting = false;
-			selectedIndex = -1;
+			m_selectedIndex = -1;
 			SetSelectUi(null);
 		}
 
 		private void OnBtnSlotClicked(UiSelectableController clickedUi)
 		{
-			selectedIndex = System.Array.IndexOf(m_btnSlots, clickedUi);
+			m_selectedIndex = System.Array.IndexOf(m_btnSlots, clickedUi);
 		}
 	}
 }

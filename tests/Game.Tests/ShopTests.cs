@@ -203,6 +203,11 @@ namespace Game.Tests
 
 			Choose(shop, 2);
 			ClickRow(shop, "m_uiShopWindowItemList/m_infiniteScrollView/View", "Iron Sword");
+			// The sword's empty slot is refused, and Cross steps back from its slots to the list.
+			ChooseSlot(shop, 0);
+			Press(KeyCode.K);
+			Assert.True(shop.transform.Find("m_uiShopWindowItemList/m_goCursors0").gameObject.activeSelf);
+			ClickRow(shop, "m_uiShopWindowItemList/m_infiniteScrollView/View", "Iron Sword");
 			ChooseSlot(shop, 1);
 			ClickRow(shop, "m_uiShopWindowItemList/m_infiniteScrollView/View", "Oak Staff");
 			ChooseSlot(shop, 0);
