@@ -117,11 +117,11 @@ namespace Game.Tests
 
 		// CP_0007's stone skill throws money: its entry in the skill list opens the money input, the
 		// up key types the amount on the tens digit, the input's decide button and the target's
-		// throw it, and that money is spent.
-		[Fact]
-		public void CP0007sStoneSkillThrowsTheMoneyTyped()
+		// throw it at the enemy (the cursor's first, or the one given, chosen by the right key), and
+		// that money is spent. Thrown again while it misses that enemy, it gives the enemy's damage,
+		// over the critical ratio where the critical banner showed.
+		static float Throw(BattleCharacter member, int tens, ref BattleCharacter enemy)
 		{
-			BattleCharacter member = JoinAndMeetFirstEnemy("CP_0007");
 			int money = SaveDataManager.instance.money;
 			TapCommand(member, "Skill");
 			Transform list = BattleTests.Part("UiBattleScrollSelectWindow");
@@ -129,14 +129,46 @@ namespace Game.Tests
 			UiBattleMoneyInputWindow input = BattleTests.Part("UiBattleMoneyInputWindow").GetComponent<UiBattleMoneyInputWindow>();
 			Assert.True(input.showing);
 			Assert.Equal(money.ToString(), BattleTests.Text(input, "m_txtHaveMoney"));
-			for (int i = 0; i < 3; i++)
+			for (int i = 0; i < tens; i++)
 			{
 				Player.Press(KeyCode.W);
 			}
-			Assert.Equal(30, input.inputMoney);
+			Assert.Equal(tens * 10, input.inputMoney);
 			GameBoot.Click(input, "m_btnSubmit");
+			UiBattleTargetCursorWindow cursor = BattleTests.Part("UiBattleTargetCursorWindow").GetComponent<UiBattleTargetCursorWindow>();
+			BattleCharacter target = enemy ??= cursor.selectCharaList[0];
+			for (int i = 0; i < 4 && cursor.selectCharaList[0] != target; i++)
+			{
+				Player.Press(KeyCode.RightArrow);
+			}
+			Assert.Same(target, cursor.selectCharaList[0]);
+			GameObject banner = BattleTests.Part("UiBattleActionEffectWindow/m_criticalCtrl").gameObject;
+			Assert.True(GameBoot.StepUntil(() => !banner.activeSelf));
+			int hp = target.charaStatus.nowHitPoint;
+			bool critical = false;
 			TapTarget();
-			Until(() => SaveDataManager.instance.money == money - 30);
+			Until(() =>
+			{
+				critical |= banner.activeSelf;
+				return SaveDataManager.instance.money == money - tens * 10;
+			});
+			float ratio = critical ? BattleManager.instance.globalBattleData.m_criticalDamageRatioPhysical / BattleCommon.SETSUNA_STOCK_POINT : 1f;
+			return hp > target.charaStatus.nowHitPoint ? (hp - target.charaStatus.nowHitPoint) / ratio : Throw(member, tens, ref enemy);
+		}
+
+		// The money thrown raises the throw's power by the collision's CostMoney row, so 80 hits an
+		// enemy harder than 10 did, by the powers' ratio within the damage's spread (0.9 to 1.1, the
+		// 10's damage rounded up).
+		[Fact]
+		public void CP0007sStoneSkillThrowsTheMoneyTypedAndMoreHitsHarder()
+		{
+			BattleCharacter member = JoinAndMeetFirstEnemy("CP_0007");
+			BattleCharacter enemy = null;
+			float ten = Throw(member, 1, ref enemy);
+			float eighty = Throw(member, 8, ref enemy);
+			List<MstBattleCollisionData.ValueParam> rows = MasterDataManager.instance.GetBattleCollisionData("COL_P07_072").m_valueParamList;
+			float power = rows[0].m_valueParam[0].ToFloat(), coin = rows[1].m_valueParam[1].ToFloat();
+			Assert.True(eighty >= (ten - 1) * (power + 80 * coin) / (power + 10 * coin) * 0.9f / 1.1f);
 		}
 
 		// CP_0007 searches with the slot reel: the search its stone's skill names spins the three
