@@ -88,14 +88,14 @@ namespace Game.Tests
 			Assert.All(FieldEnemyManager.instance.characterList, enemy => Assert.Equal(enemy.GetUniqueId() != "ENP_0105_02", enemy.gameObject.activeSelf));
 		}
 
-		// The party that steps onto the elevator and works it by the action key is carried up with
-		// it, and down again.
+		// The party that runs onto the elevator, its follower behind, and works it by the action key
+		// is carried up with it, and down again, and stays there, the follower too.
 		[Fact]
 		public void TheElevatorCarriesThePartyUpAndDown()
 		{
 			FieldCharacter leader = FieldTests.NewGameLeader();
 			var elevator = (FieldGimmickElevator)Assert.Single(FieldGimmickManager.instance.GetGimmickList<FieldGimmickElevator>());
-			RunNorth(leader, new Vector3(60f, 0f, 3f), 30);
+			RunNorth(leader, new Vector3(60f, 0f, -20f), 300);
 			Assert.True(elevator.isEnter);
 			foreach (float y in new[] { 5f, 0f })
 			{

@@ -112,6 +112,15 @@ namespace UnityEngine.AI
 			return true;
 		}
 
+		// Disabled, the agent drops its path, so enabled again it starts from where its object stands.
+		internal override void Refresh()
+		{
+			if (!isActiveAndEnabled)
+			{
+				ResetPath();
+			}
+		}
+
 		// Called once a frame, after the Update calls.
 		internal static void UpdateAll()
 		{
