@@ -753,25 +753,37 @@ namespace Garveto
 		/// <summary>An original command is played as its skill; an item picked through it is carried along.</summary>
 		public void SetOriginalCommandPlayer(OriginalCommandActionParam commandParam, List<BattleCharacter> targetCharaList, string itemId)
 		{
+			UiBattleWindow window = SingletonMonoBehaviour<UiManager>.instance.uiBattleWindow;
+			var command03 = commandParam as OriginalCommand03ActionParam;
 			var command05 = commandParam as OriginalCommand05ActionParam;
 			var command08 = commandParam as OriginalCommand08ActionParam;
-			string skillId = command05 != null ? command05.m_mixSkillId : command08 != null ? command08.m_finishSkillId : SingletonMonoBehaviour<UiManager>.instance.uiBattleWindow.selectedSkillId;
-			// The skills picked for a deduction play in turn before its finish, or the last of them ends it.
-			int combo = command08 == null ? 0 : skillId.IsNullOrEmpty() ? command08.m_spritniteList.Count - 1 : command08.m_spritniteList.Count;
-			if (command08 != null && skillId.IsNullOrEmpty())
+			string skillId = command05 != null ? command05.m_mixSkillId : command08 != null ? command08.m_finishSkillId : window.selectedSkillId;
+			// The skills picked for a deduction play in turn before its finish; those of a recipe with
+			// no mix, or of a deduction with no finish, play in turn and the last of them ends it.
+			List<BattleSpritniteParameter> picks = command05 != null ? command05.m_spritniteList : command08 != null ? command08.m_spritniteList : null;
+			int combo = picks == null ? 0 : skillId.IsNullOrEmpty() ? picks.Count - 1 : command08 != null ? picks.Count : 0;
+			if (picks != null && skillId.IsNullOrEmpty())
 			{
-				skillId = command08.m_spritniteList[combo].baseSkillId;
+				skillId = picks[combo].baseSkillId;
 			}
 			if (skillId.IsNullOrEmpty())
 			{
 				skillId = charaStatus.attackSkillId;
 			}
 			BattleActionParameter param = CreateSkillAction(BattleActionType.Skill, skillId, targetCharaList, null, itemId);
+			BattleActionParameter finish = param;
 			param.m_isMachineOriginalCommand = true;
-			param.m_costMp = charaStatus.originalCommandCostEnergy;
+			param.m_costMp = window.originalCommandWindow.selectingOriginalCommandTotalCostEn;
 			param.m_overrideAfterAtbp = charaStatus.originalCommandAfterAtbpRatio;
-			param.m_overrideCoolTurnSkillId = charaStatus.originalCommand.ToString();
-			param.m_overrideCoolTurnValue = charaStatus.originalCommandCoolTurn;
+			// A power-up skill picked while charged leaves the command's cool turn as it was.
+			if (command03 == null || command03.isAvailableSkill)
+			{
+				param.m_overrideCoolTurnSkillId = charaStatus.originalCommand.ToString();
+				param.m_overrideCoolTurnValue = charaStatus.originalCommandCoolTurn;
+			}
+			// The deduction's combo rate goes with each picked skill that plays, the last one too when no finish follows.
+			float comboRate = command08 == null ? 0f : command08.m_comboBonusRate;
+			param.m_powBonusRate = combo < picks?.Count ? comboRate : 0f;
 			var command01 = commandParam as OriginalCommand01ActionParam;
 			if (command01 != null)
 			{
@@ -795,10 +807,12 @@ namespace Garveto
 			}
 			for (int i = combo - 1; i >= 0; i--)
 			{
-				BattleSpritniteParameter spritnite = command08.m_spritniteList[i];
+				BattleSpritniteParameter spritnite = picks[i];
 				BattleActionParameter part = CreateSkillAction(BattleActionType.Skill, spritnite.baseSkillId, targetCharaList, spritnite);
 				part.m_isMachineOriginalCommand = true;
-				part.m_costMp = BattleCommon.GetSkillCostMp(spritnite.baseSkillId, charaStatus, command08.m_costCutRatio);
+				part.m_costMp = command08 == null ? 0 : BattleCommon.GetSkillCostMp(spritnite.baseSkillId, charaStatus, command08.m_costCutRatio);
+				part.m_powBonusRate = comboRate;
+				finish.m_costMp -= part.m_costMp;
 				part.m_chainAction = param;
 				param = part;
 			}

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Garveto;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -87,6 +88,25 @@ namespace Game.Tests
 		static void TapTarget()
 		{
 			GameBoot.Click(BattleTests.Part("UiBattleTargetCursorWindow"), "m_btnSubmit");
+		}
+
+		// CP_0003 charges by his original command, then, charged, picks Charged Smash from the list
+		// his Skill command opens: it spends its skill's cost, and the command's cool turn only counts
+		// down by the turn he took.
+		[Fact]
+		public void CP0003sChargedSmashSpendsItsSkillsCostAndLeavesTheCommandsCoolTurn()
+		{
+			BattleCharacter member = JoinAndMeetFirstEnemy("CP_0003");
+			TapCommand(member);
+			TapTarget();
+			Until(() => member.IsBuffType(ExcelDefine.Buff.PowerUp));
+			TapCommand(member, "Skill");
+			int energy = member.charaStatus.nowEnergy, coolTurn = member.battlePoint.GetRemainCoolTurn(member.charaStatus.originalCommand), turn = member.battlePoint.turnCount;
+			TapEntry(member);
+			TapTarget();
+			Until(() => member.battlePoint.turnCount > turn);
+			Assert.Equal(energy - BattleCommon.GetSkillCostMp("SKL_P03_011", member.charaStatus), member.charaStatus.nowEnergy);
+			Assert.Equal(coolTurn - 1, member.battlePoint.GetRemainCoolTurn(member.charaStatus.originalCommand));
 		}
 
 		// CP_0004 enchants: the enchant its stone's skill names puts the enchant buff on it, and while
@@ -177,6 +197,29 @@ namespace Game.Tests
 			Until(() => BattleManager.instance.battleCharaListEnemy.Exists(x => x.IsDebuffType(ExcelDefine.Debuff.DisableAction)));
 		}
 
+		// CP_0005's recipe spends the total its window reached as the stones were picked (the
+		// command's energy and each stone's cut cost), which the target step checked.
+		[Fact]
+		public void CP0005sRecipeSpendsItsWindowsTotal()
+		{
+			BattleCharacter member = JoinAndTapFirstEntry("CP_0005");
+			TapEntry(member, 1);
+			int energy = member.charaStatus.nowEnergy, total = UiManager.instance.uiBattleWindow.originalCommandWindow.selectingOriginalCommandTotalCostEn;
+			Assert.True(total > member.charaStatus.originalCommandCostEnergy);
+			TapTarget();
+			Until(() => member.charaStatus.nowEnergy == energy - total);
+		}
+
+		// CP_0005's same stone picked twice makes no recipe: its skill plays twice in turn.
+		[Fact]
+		public void CP0005sPicksThatMakeNoRecipePlayTheirSkillsInTurn()
+		{
+			BattleCharacter member = JoinAndTapFirstEntry("CP_0005");
+			TapEntry(member);
+			TapTarget();
+			Until(() => member.battlePoint.GetSkillUseCount("SKL_P05_010") == 2);
+		}
+
 		// CP_0008 deduces: the skills of its two stones, picked in turn from its window within its
 		// time and sent by its decide button, play one after the other, each for its energy cut by
 		// the deduction's ratio, and as they match the deduction's row its finish follows, which
@@ -196,6 +239,54 @@ namespace Game.Tests
 			TapTarget();
 			Until(() => member.IsBuffType(ExcelDefine.Buff.PerfectDefence));
 			Until(() => member.charaStatus.nowEnergy == energy);
+		}
+
+		// CP_0008's deduction that matches its row hands its parts the finish's combo rate from its
+		// table: its Keen Thrust hits the enemy harder than the one its Skill command plays while the
+		// command cools (hits that miss or are critical not counted).
+		[Fact]
+		public void CP0008sPartsWithTheFinishsRateHitHarderThanWithout()
+		{
+			BattleCharacter member = JoinAndMeetFirstEnemy("CP_0008");
+			Assert.True(MasterDataManager.instance.GetOriginalCommand0802Data().m_comboBonusRateWithFinish > 1f);
+			List<BattleCharacter> enemies = BattleManager.instance.battleCharaListEnemy;
+			Text banner = BattleTests.Part("UiBattleSkillNameWindow/m_txtSkillName").GetComponent<Text>();
+			var plain = new Dictionary<BattleCharacter, int>();
+			var rated = new Dictionary<BattleCharacter, int>();
+			while (!rated.Keys.Any(plain.ContainsKey))
+			{
+				bool deduce = !member.battlePoint.IsCoolTurn(member.charaStatus.originalCommand);
+				TapCommand(member, deduce ? "Original" : "Skill");
+				if (deduce)
+				{
+					TapEntry(member, 0);
+					TapEntry(member, 1);
+					GameBoot.Click(BattleTests.Part("UiBattleOriginalCommandWindow/UiBattleOriginalCommand08Window"), "m_btnSubmit");
+				}
+				else
+				{
+					Transform list = BattleTests.Part("UiBattleScrollSelectWindow");
+					GameBoot.Click(list, "Scroll/Viewport/Content/" + BattleTests.Row(list.Find("Scroll/Viewport/Content")).name + "/Select0");
+				}
+				int turn = member.battlePoint.turnCount;
+				List<int> damage = enemies.ConvertAll(x => x.battlePoint.totalHpDamage);
+				TapTarget();
+				Until(() =>
+				{
+					for (int i = 0; i < enemies.Count; i++)
+					{
+						int hit = enemies[i].battlePoint.totalHpDamage - damage[i];
+						if (hit > 0 && !member.battlePoint.isTurnCriticalAttack && banner.text == MasterDataManager.instance.GetUniqueTextName("SKL_P08_010"))
+						{
+							(deduce ? rated : plain)[enemies[i]] = hit;
+						}
+						damage[i] += hit;
+					}
+					return !BattleManager.instance.isActioningOrStacking && member.battlePoint.turnCount > turn;
+				});
+			}
+			BattleCharacter enemy = rated.Keys.First(plain.ContainsKey);
+			Assert.True(rated[enemy] > plain[enemy]);
 		}
 	}
 }
