@@ -281,6 +281,10 @@ namespace Garveto
 			{
 				return false;
 			}
+			if (param.IsBuffType(ExcelDefine.Buff.PowerUp))
+			{
+				charaStatus.CalculateAllStatus(false);
+			}
 			PlayBuffDebuffEffect(param.m_playEffectId);
 			if (!param.m_addSeId.IsNullOrEmpty())
 			{
@@ -315,7 +319,12 @@ namespace Garveto
 
 		public void RemoveBuff(string buffId)
 		{
+			bool isPowerUp = IsBuffType(ExcelDefine.Buff.PowerUp);
 			charaStatus.RemoveBuff(buffId);
+			if (isPowerUp && !IsBuffType(ExcelDefine.Buff.PowerUp))
+			{
+				charaStatus.CalculateAllStatus(false);
+			}
 			SetBuffDebuffCharaAlpha();
 		}
 

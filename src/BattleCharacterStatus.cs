@@ -2460,7 +2460,8 @@ namespace Garveto
 		public float GetUpAndDownStatusParam(ExcelDefine.StatusParam targetStatusParam, float originalValue, bool selfCall = false)
 		{
 			List<StatusUpDownParameter> list = this.statusUpDownParamList;
-			if ((targetStatusParam == ExcelDefine.StatusParam.None || list.IsNullOrEmpty<StatusUpDownParameter>()))
+			// An empty list still goes on to the PowerUp rates below.
+			if ((targetStatusParam == ExcelDefine.StatusParam.None || list == null))
 			{
 				return originalValue;
 			}

@@ -349,6 +349,8 @@ namespace Garveto
 				}
 			}
 			m_battleCharaList.Clear();
+			// The battle's buffs and debuffs end with it; those that carry to the field stay.
+			allPlayerParamList.ForEach(x => x.RemoveBattleBuffDebuff());
 			m_actionStack.Clear();
 			m_availableSetsunaList.Clear();
 			m_encountEnemy = null;
@@ -390,6 +392,11 @@ namespace Garveto
 			{
 				BattleActionParameter param = m_actionStack[0];
 				m_actionStack.RemoveAt(0);
+				// A strike made under the enchant uses one of its count.
+				if (param.m_isMachineOriginalCommand && param.m_userChara.IsBuffType(ExcelDefine.Buff.EnchantAttack))
+				{
+					globalPoint.AddBuffRemoveCountReserve(param.m_userChara, ExcelDefine.Buff.EnchantAttack);
+				}
 				m_actionCtrl.PlayBattleAction(param);
 			}
 		}

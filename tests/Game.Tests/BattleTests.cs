@@ -733,6 +733,43 @@ namespace Game.Tests
 			Assert.DoesNotContain(member, battle.battleCharaListPlayer);
 		}
 
+		// CP_0003's charge raises his attack and defence by its table's rates, which work on his
+		// machine's own values (rounded up) below what his equipment adds; the other turns only get
+		// on and off the machines, and once the charge has ended, both are his plain ones again.
+		[Fact]
+		public void TheChargeRaisesHisAttackAndDefenceByItsRatesUntilItEnds()
+		{
+			BattleManager battle = FieldEventTests.RunIntoTheClearing();
+			BattleCharacter charger = battle.battleCharaListPlayer.Find(x => x.charaStatus.characterId == "CP_0003");
+			BattleCharacterStatus status = charger.charaStatus;
+			PlayerParameter plain = status.playerParam;
+			MstOriginalCommand0302Data.Param rates = MasterDataManager.instance.GetOriginalCommand0302Data();
+			bool charged = false;
+			while (WaitForCommand() && (!charged || charger.IsBuffType(ExcelDefine.Buff.PowerUp)))
+			{
+				if (UiManager.instance.uiBattleWindow.selectBattleChara == charger && !charged)
+				{
+					GameBoot.Click(Part("UiBattleCommandWindow"), "Original");
+					GameBoot.Click(Part("UiBattleTargetCursorWindow"), "m_btnSubmit");
+					Assert.True(GameBoot.StepUntil(() =>
+					{
+						CloseTutorial();
+						return charger.IsBuffType(ExcelDefine.Buff.PowerUp);
+					}));
+					Assert.Equal(plain.physicalAttack - plain.physicalAttackBase + Mathf.CeilToInt(plain.physicalAttackBase * rates.m_powUpPhysicAtkRate), status.physicalAttack);
+					Assert.Equal(plain.physicalDefence - plain.physicalDefenceBase + Mathf.CeilToInt(plain.physicalDefenceBase * rates.m_powUpPhysicDefRate), status.physicalDefence);
+					charged = true;
+				}
+				else
+				{
+					GameBoot.Click(Part("UiBattleCommandWindow"), "Machinery");
+				}
+			}
+			Assert.True(charged && !charger.IsBuffType(ExcelDefine.Buff.PowerUp));
+			Assert.Equal(plain.physicalAttack, status.physicalAttack);
+			Assert.Equal(plain.physicalDefence, status.physicalDefence);
+		}
+
 		// CP_0003, who joined in the first map's event, charges on his machine in its battle: the
 		// Original command goes straight to its target, and the charge's PowerUp buff is on him for
 		// the command's energy; in his cool turn a tap on the command shows the turns left, and his

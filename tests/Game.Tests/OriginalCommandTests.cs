@@ -25,6 +25,8 @@ namespace Game.Tests
 				events.runningGameFlowParam = new MstGameFlowData.Param { m_cpInfo = party, m_cmInfo = party };
 				events.GameFlowPartyInOut();
 				events.runningGameFlowParam = null;
+				// As at an event's end, the flow's party lists are dropped for the next flow.
+				events.Uninitialize();
 				save.GetPlayerParameter(member).isHaveMachinery = true;
 				CoroutineManager.instance.StartCoroutine(FieldPartyManager.instance.Organization(new List<string> { "CP_0001", member }, true));
 				Assert.True(GameBoot.StepUntil(() => FieldPartyManager.instance.FindFromCharacterId(member) != null && FieldPartyManager.instance.creatingCount == 0));
@@ -102,6 +104,46 @@ namespace Game.Tests
 			TapCommand(member);
 			TapTarget();
 			Until(() => EnemiesHp() < hp);
+		}
+
+		// CP_0004's enchant ends after the count its row gives: each strike made under it uses one.
+		[Fact]
+		public void CP0004sEnchantEndsAfterItsCountOfStrikes()
+		{
+			BattleCharacter member = JoinAndTapFirstEntry("CP_0004");
+			TapTarget();
+			Until(() => member.IsBuffType(ExcelDefine.Buff.EnchantAttack));
+			for (int strikes = MasterDataManager.instance.GetOriginalCommand0401Data("SKL_P04_101").m_removeTurn; strikes > 0; strikes--)
+			{
+				Assert.True(member.IsBuffType(ExcelDefine.Buff.EnchantAttack));
+				TapCommand(member);
+				TapTarget();
+				Until(() => !BattleManager.instance.isActioningOrStacking);
+			}
+			Assert.False(member.IsBuffType(ExcelDefine.Buff.EnchantAttack));
+		}
+
+		// The enchant, still on CP_0004 when the party escapes (by the escape button, its tutorial
+		// closed, held out of the battle's range until the escape gauge fills), ends with that
+		// battle: in the first map's next battle it is gone.
+		[Fact]
+		public void CP0004sEnchantEndsWithItsBattle()
+		{
+			BattleCharacter member = JoinAndTapFirstEntry("CP_0004");
+			TapTarget();
+			Until(() => member.IsBuffType(ExcelDefine.Buff.EnchantAttack));
+			UiBattleWindow window = UiManager.instance.uiBattleWindow;
+			Until(() =>
+			{
+				if (window.transform.Find("m_btnEscape").GetComponent<UiSelectableController>().canClick) GameBoot.Click(window, "m_btnEscape");
+				return window.nowUiState == UiBattleWindow.BattleUiState.EscapeMode;
+			});
+			Input.SetKey(KeyCode.S, true);
+			Until(() => BattleManager.instance.nowState == BattleState.Result);
+			Input.SetKey(KeyCode.S, false);
+			Assert.True(member.IsBuffType(ExcelDefine.Buff.EnchantAttack));
+			member = BattleTests.WalkInto("ENP_0105_02").battleCharaListPlayer.Find(x => x.charaStatus.characterId == "CP_0004");
+			Assert.False(member.IsBuffType(ExcelDefine.Buff.EnchantAttack));
 		}
 
 		// CP_0006 absorbs: the absorb its stone's skill names strikes the enemy and devours it, so
