@@ -39,20 +39,43 @@ namespace Game.Tests
 			}
 		}
 
+		// A check for StepUntil that the moment holds and was seen to hold in the frame before: the
+		// battle opens the tutorial of such a moment (a member waiting, a tutorial closed) in the
+		// frame after it, so a tap in its first frame would meet that tutorial.
+		internal static System.Func<bool> Settled(System.Func<bool> moment)
+		{
+			int first = -1, last = -1;
+			return () =>
+			{
+				int frame = Time.frameCount;
+				if (!moment())
+				{
+					last = -1;
+					return false;
+				}
+				if (last < frame - 1)
+				{
+					first = frame;
+				}
+				last = frame;
+				return frame > first;
+			};
+		}
+
 		// Steps on, closing each tutorial that shows with the cancel key, until a member waits for a
-		// command with the command menu open while no action plays and an enemy stands (true), or
-		// the battle has ended (false).
+		// command with the command menu open while no action plays and an enemy stands, settled
+		// (true), or the battle has ended (false).
 		internal static bool WaitForCommand()
 		{
 			BattleManager battle = BattleManager.instance;
 			UiBattleWindow window = UiManager.instance.uiBattleWindow;
 			GameObject commands = Part("UiBattleCommandWindow").gameObject;
+			System.Func<bool> waiting = Settled(() => window.nowUiState == UiBattleWindow.BattleUiState.SelectCommand && commands.activeSelf
+				&& !battle.isTutorial && !battle.isActioningOrStacking && battle.battleCharaListEnemy.Exists(x => x.isLive));
 			Assert.True(GameBoot.StepUntil(() =>
 			{
 				CloseTutorial();
-				return battle.nowState == BattleState.Result
-					|| (window.nowUiState == UiBattleWindow.BattleUiState.SelectCommand && commands.activeSelf && !battle.isTutorial
-					&& !battle.isActioningOrStacking && battle.battleCharaListEnemy.Exists(x => x.isLive));
+				return battle.nowState == BattleState.Result || waiting();
 			}, 3000));
 			return battle.nowState != BattleState.Result;
 		}

@@ -36,11 +36,13 @@ namespace Game.Tests
 		}
 
 		// Steps on until the member, on its machine, waits for a command, chosen by a tap on its
-		// status panel, then taps that command (its original command by default).
+		// status panel and settled, then taps that command (its original command by default).
 		static void TapCommand(BattleCharacter member, string command = "Original")
 		{
 			BattleManager battle = BattleManager.instance;
 			UiBattleWindow window = UiManager.instance.uiBattleWindow;
+			System.Func<bool> chosen = BattleTests.Settled(() => window.selectBattleChara == member && window.nowUiState == UiBattleWindow.BattleUiState.SelectCommand
+				&& !battle.isTutorial && !battle.isActioningOrStacking);
 			Assert.True(GameBoot.StepUntil(() =>
 			{
 				BattleTests.CloseTutorial();
@@ -48,7 +50,7 @@ namespace Game.Tests
 				{
 					GameBoot.Click(BattleTests.Part("UiBattleStatusWindow"), "Status" + battle.battleCharaListPlayer.IndexOf(member));
 				}
-				return window.selectBattleChara == member && window.nowUiState == UiBattleWindow.BattleUiState.SelectCommand && !battle.isActioningOrStacking;
+				return chosen();
 			}, 3000));
 			Assert.True(member.isMachinery);
 			GameBoot.Click(BattleTests.Part("UiBattleCommandWindow"), command);
