@@ -693,30 +693,32 @@ namespace Game.Tests
 				BattleCharacter member = UiManager.instance.uiBattleWindow.selectBattleChara;
 				if (!used.Contains(member))
 				{
-					int energy = member.charaStatus.nowEnergy;
-					int hp = EnemyHp(battle);
+					int energy = 0, hp = 0;
 					bool teamUp = member.charaStatus.characterId == "CP_0001";
-					TapFromList("Original", OriginalList(teamUp ? 1 : 2));
-					// The command's tutorial may show as it acts.
-					Assert.True(GameBoot.StepUntil(() =>
+					string list = OriginalList(teamUp ? 1 : 2);
+					// The command's tutorial may show as it acts; a team-up that misses is made again.
+					OriginalCommandTests.UseUntilSeen(member, () =>
 					{
-						CloseTutorial();
-						return teamUp ? EnemyHp(battle) < hp : member.IsBuffType(ExcelDefine.Buff.Reaction);
-					}));
+						energy = member.charaStatus.nowEnergy;
+						hp = EnemyHp(battle);
+						GameBoot.Click(Part(list), FirstRow(list));
+						GameBoot.Click(Part("UiBattleTargetCursorWindow"), "m_btnSubmit");
+					}, () => teamUp ? EnemyHp(battle) < hp : member.IsBuffType(ExcelDefine.Buff.Reaction));
 					AssertEnergySpent(member, energy);
 					if (!teamUp)
 					{
 						// The enemy's next hit on a member is struck back: the reaction's name shows
-						// and the enemy's HP falls.
+						// and the enemy's HP falls (where it misses, the stance strikes back again at
+						// the enemy's next hit).
 						Text banner = Part("UiBattleSkillNameWindow/m_txtSkillName").GetComponent<Text>();
-						hp = 0;
+						bool shown = false;
 						Assert.True(GameBoot.StepUntil(() =>
 						{
 							CloseTutorial();
-							hp = EnemyHp(battle);
-							return banner.text == MasterDataManager.instance.GetUniqueTextName("SKL_P02_020");
+							hp = shown ? hp : EnemyHp(battle);
+							shown |= banner.text == MasterDataManager.instance.GetUniqueTextName("SKL_P02_020");
+							return shown && EnemyHp(battle) < hp;
 						}, 3000));
-						Assert.True(GameBoot.StepUntil(() => EnemyHp(battle) < hp));
 					}
 					used.Add(member);
 				}
@@ -796,17 +798,20 @@ namespace Game.Tests
 		// CP_0003, who joined in the first map's event, charges on his machine in its battle: the
 		// Original command goes straight to its target, and the charge's PowerUp buff is on him for
 		// the command's energy; in his cool turn a tap on the command shows the turns left, and his
-		// Skill command opens the power-up list, whose Charged Smash strikes the enemy.
+		// Skill command opens the power-up list, whose Charged Smash strikes the enemy. The smash may
+		// miss: then he smashes again while charged, or charges again once the command is lit, and
+		// until it lands the others change machines, which hits nothing.
 		[Fact]
 		public void PowerUpChargesThenItsListStrikesAndTheCommandWaitsItsCoolTurn()
 		{
 			BattleManager battle = FieldEventTests.RunIntoTheClearing();
 			BattleCharacter charger = battle.battleCharaListPlayer.Find(x => x.charaStatus.characterId == "CP_0003");
-			bool charged = false, refused = false, smashed = false;
+			bool refused = false, smashed = false;
+			int misses = 0;
 			while (WaitForCommand())
 			{
 				BattleCharacter member = UiManager.instance.uiBattleWindow.selectBattleChara;
-				if (member == charger && !charged)
+				if (member == charger && !smashed && OriginalCommandTests.Lit("Original"))
 				{
 					int energy = member.charaStatus.nowEnergy;
 					GameBoot.Click(Part("UiBattleCommandWindow"), "Original");
@@ -818,23 +823,27 @@ namespace Game.Tests
 						return member.IsBuffType(ExcelDefine.Buff.PowerUp);
 					}));
 					AssertEnergySpent(member, energy);
-					charged = true;
 				}
 				else if (member == charger && !refused)
 				{
 					TapOriginalInItsCoolTurn(member);
 					refused = true;
 				}
-				else if (member == charger && !smashed)
+				else if (member == charger && !smashed && member.IsBuffType(ExcelDefine.Buff.PowerUp))
 				{
-					int hp = EnemyHp(battle);
+					int hp = EnemyHp(battle), turn = member.battlePoint.turnCount;
 					TapFromList("Skill", OriginalList(3));
-					Assert.True(GameBoot.StepUntil(() => EnemyHp(battle) < hp));
-					smashed = true;
+					Assert.True(GameBoot.StepUntil(() => EnemyHp(battle) < hp || !battle.isActioningOrStacking && member.battlePoint.turnCount > turn));
+					smashed = EnemyHp(battle) < hp;
+					Assert.True(smashed || ++misses < 4);
+				}
+				else if (smashed)
+				{
+					GetOffOrAttack(member);
 				}
 				else
 				{
-					GetOffOrAttack(member);
+					GameBoot.Click(Part("UiBattleCommandWindow"), "Machinery");
 				}
 			}
 			Assert.True(smashed);

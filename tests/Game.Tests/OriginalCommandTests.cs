@@ -35,9 +35,9 @@ namespace Game.Tests
 			return battle.battleCharaListPlayer.Find(x => x.charaStatus.characterId == member);
 		}
 
-		// Steps on until the member, on its machine, waits for a command, chosen by a tap on its
-		// status panel and settled, then taps that command (its original command by default).
-		static void TapCommand(BattleCharacter member, string command = "Original")
+		// Steps on until the member waits for a command, chosen by a tap on its status panel and
+		// settled.
+		static void Choose(BattleCharacter member)
 		{
 			BattleManager battle = BattleManager.instance;
 			UiBattleWindow window = UiManager.instance.uiBattleWindow;
@@ -52,8 +52,48 @@ namespace Game.Tests
 				}
 				return chosen();
 			}, 3000));
+		}
+
+		// Steps on until the member, on its machine, waits for a command, chosen and settled, then
+		// taps that command (its original command by default).
+		static void TapCommand(BattleCharacter member, string command = "Original")
+		{
+			Choose(member);
 			Assert.True(member.isMachinery);
 			GameBoot.Click(BattleTests.Part("UiBattleCommandWindow"), command);
+		}
+
+		// Whether the command window shows that command lit for the chosen member: shown (on its
+		// machine, for its original command) and not greyed out (as in the command's cool turns).
+		internal static bool Lit(string command)
+		{
+			Transform button = BattleTests.Part("UiBattleCommandWindow/" + command);
+			return button.gameObject.activeSelf && button.Find("m_txtCommandName").GetComponent<Text>().color == UiCommon.COLOR_DEFAULT;
+		}
+
+		// The member taps its original command and the rest of its use (its entries and target) until
+		// what it is for is seen. Its strike may miss (the enemies' evasion): its turn then ends
+		// unseen, and as a player would, the member changes machines (which hits nothing) while the
+		// command is not lit, and uses it again, four tries at most.
+		internal static void UseUntilSeen(BattleCharacter member, System.Action use, System.Func<bool> seen)
+		{
+			BattleManager battle = BattleManager.instance;
+			for (int tries = 1; ; tries++)
+			{
+				int turn = member.battlePoint.turnCount;
+				TapCommand(member);
+				use();
+				Until(() => seen() || !battle.isActioningOrStacking && member.battlePoint.turnCount > turn);
+				if (seen())
+				{
+					return;
+				}
+				Assert.True(tries < 4);
+				for (Choose(member); !Lit("Original"); Choose(member))
+				{
+					GameBoot.Click(BattleTests.Part("UiBattleCommandWindow"), "Machinery");
+				}
+			}
 		}
 
 		// Taps the entry of that index in the list of the member's open original command window.
@@ -123,9 +163,7 @@ namespace Game.Tests
 			Until(() => member.IsBuffType(ExcelDefine.Buff.EnchantAttack));
 
 			int hp = EnemiesHp();
-			TapCommand(member);
-			TapTarget();
-			Until(() => EnemiesHp() < hp);
+			UseUntilSeen(member, TapTarget, () => EnemiesHp() < hp);
 		}
 
 		// CP_0004's enchant ends after the count its row gives: each strike made under it uses one.
@@ -173,9 +211,12 @@ namespace Game.Tests
 		[Fact]
 		public void CP0006AbsorbsTheEnemysPowerWithItsStonesSkill()
 		{
-			BattleCharacter member = JoinAndTapFirstEntry("CP_0006");
-			TapTarget();
-			Until(() => member.IsBuffType(ExcelDefine.Buff.PerfectDefence));
+			BattleCharacter member = JoinAndMeetFirstEnemy("CP_0006");
+			UseUntilSeen(member, () =>
+			{
+				TapEntry(member);
+				TapTarget();
+			}, () => member.IsBuffType(ExcelDefine.Buff.PerfectDefence));
 			Assert.True(SaveDataManager.instance.IsEnemyEat("EN_0001", (int)ExcelDefine.EatType.Eat1));
 		}
 
@@ -241,24 +282,28 @@ namespace Game.Tests
 		[Fact]
 		public void CP0007sSlotReelStoppedByItsKeyLendsItsStrikeTheStoppedSymbols()
 		{
-			BattleCharacter member = JoinAndTapFirstEntry("CP_0007");
-			UiBattleSlotController slot = BattleTests.Part("UiBattleOriginalCommandWindow/UiBattleOriginalCommand07Window/m_slotCtrl").GetComponent<UiBattleSlotController>();
-			Assert.True(slot.showing);
-			Assert.Equal("Damage up", BattleTests.Text(slot, "m_reelDescriptionTxts0"));
-			Until(() => slot.spinStarted);
-			for (int i = 0; i < 3; i++)
+			BattleCharacter member = JoinAndMeetFirstEnemy("CP_0007");
+			int hp = 0;
+			UseUntilSeen(member, () =>
 			{
-				Player.Press(KeyCode.Space);
-			}
-			Until(() => UiManager.instance.uiBattleWindow.nowUiState == UiBattleWindow.BattleUiState.SelectTarget);
-			var stopped = new[] { slot.stoppedSymbolParamLeft, slot.stoppedSymbolParamCenter, slot.stoppedSymbolParamRight };
-			Assert.Equal(new[] { "LOT_0701", "LOT_0702", "LOT_0703" }, System.Array.ConvertAll(stopped, x => x.m_lotTypeId));
+				TapEntry(member);
+				UiBattleSlotController slot = BattleTests.Part("UiBattleOriginalCommandWindow/UiBattleOriginalCommand07Window/m_slotCtrl").GetComponent<UiBattleSlotController>();
+				Assert.True(slot.showing);
+				Assert.Equal("Damage up", BattleTests.Text(slot, "m_reelDescriptionTxts0"));
+				Until(() => slot.spinStarted);
+				for (int i = 0; i < 3; i++)
+				{
+					Player.Press(KeyCode.Space);
+				}
+				Until(() => UiManager.instance.uiBattleWindow.nowUiState == UiBattleWindow.BattleUiState.SelectTarget);
+				var stopped = new[] { slot.stoppedSymbolParamLeft, slot.stoppedSymbolParamCenter, slot.stoppedSymbolParamRight };
+				Assert.Equal(new[] { "LOT_0701", "LOT_0702", "LOT_0703" }, System.Array.ConvertAll(stopped, x => x.m_lotTypeId));
 
-			int hp = EnemiesHp();
-			TapTarget();
-			Assert.True(member.battlePoint.IsSlotBonus(ExcelDefine.LotType.DamageUp, out string damageUp));
-			Assert.Equal(stopped[0].m_lotValue, damageUp);
-			Until(() => EnemiesHp() < hp);
+				hp = EnemiesHp();
+				TapTarget();
+				Assert.True(member.battlePoint.IsSlotBonus(ExcelDefine.LotType.DamageUp, out string damageUp));
+				Assert.Equal(stopped[0].m_lotValue, damageUp);
+			}, () => EnemiesHp() < hp);
 		}
 
 		// CP_0005 mixes by a recipe: the skills of its two stones, picked in turn from its window,
@@ -266,11 +311,14 @@ namespace Game.Tests
 		[Fact]
 		public void CP0005sSkillsPickedInTurnMakeTheirRecipesSkill()
 		{
-			BattleCharacter member = JoinAndTapFirstEntry("CP_0005");
-			Assert.Equal(UiBattleWindow.BattleUiState.OriginalCommand, UiManager.instance.uiBattleWindow.nowUiState);
-			TapEntry(member, 1);
-			TapTarget();
-			Until(() => BattleManager.instance.battleCharaListEnemy.Exists(x => x.IsDebuffType(ExcelDefine.Debuff.DisableAction)));
+			BattleCharacter member = JoinAndMeetFirstEnemy("CP_0005");
+			UseUntilSeen(member, () =>
+			{
+				TapEntry(member);
+				Assert.Equal(UiBattleWindow.BattleUiState.OriginalCommand, UiManager.instance.uiBattleWindow.nowUiState);
+				TapEntry(member, 1);
+				TapTarget();
+			}, () => BattleManager.instance.battleCharaListEnemy.Exists(x => x.IsDebuffType(ExcelDefine.Debuff.DisableAction)));
 		}
 
 		// CP_0005's recipe spends the total its window reached as the stones were picked (the
