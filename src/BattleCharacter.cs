@@ -789,8 +789,8 @@ namespace Garveto
 			param.m_isMachineOriginalCommand = true;
 			param.m_costMp = window.originalCommandWindow.selectingOriginalCommandTotalCostEn;
 			param.m_overrideAfterAtbp = charaStatus.originalCommandAfterAtbpRatio;
-			// A power-up skill picked while charged leaves the command's cool turn as it was.
-			if (command03 == null || command03.isAvailableSkill)
+			// A power-up skill picked while charged, or a strike under the enchant, leaves the command's cool turn as it was.
+			if ((command03 == null || command03.isAvailableSkill) && !IsBuffType(ExcelDefine.Buff.EnchantAttack))
 			{
 				param.m_overrideCoolTurnSkillId = charaStatus.originalCommand.ToString();
 				param.m_overrideCoolTurnValue = charaStatus.originalCommandCoolTurn;
@@ -842,7 +842,9 @@ namespace Garveto
 
 		public void SetActionMachineryChangePlayer()
 		{
-			StackAction(new BattleActionParameter(this, null, BattleActionType.Machinery, null, null, null, null));
+			var param = new BattleActionParameter(this, null, BattleActionType.Machinery, null, null, null, null);
+			param.m_overrideAfterAtbp = SingletonMonoBehaviour<BattleManager>.instance.globalBattleData.m_machineryChangeAfterAtbp;
+			StackAction(param);
 		}
 
 		/// <summary>The skill an enemy plays when its reserved turn comes, chosen by its AI.</summary>
@@ -1023,7 +1025,6 @@ namespace Garveto
 		{
 			fieldChara.SetMachinery(!isMachinery, playEffect, true);
 			charaStatus.CalculateAllStatus(false);
-			FinishAction(BattleActionType.Machinery, SingletonMonoBehaviour<BattleManager>.instance.globalBattleData.m_machineryChangeAfterAtbp, -1, null, 0, 0);
 			PlayBattleIdleLoopAnimation();
 		}
 

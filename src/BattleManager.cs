@@ -199,6 +199,7 @@ namespace Garveto
 			}
 			SingletonMonoBehaviour<UiManager>.instance.uiEncountWindow.Open(encountType);
 			SingletonMonoBehaviour<UiManager>.instance.uiBattleWindow.Open();
+			PlaySituationVoicePartyRandom(ExcelDefine.BattleVoiceSituation.StartCommon, false, true, false, null, ExcelDefine.BattleVoiceSituation.None);
 			nowState = BattleState.BattleActive;
 		}
 
