@@ -681,13 +681,15 @@ namespace Game.Tests
 		// On their machines in the first battle, CP_0001's team-up (chosen from its window) strikes
 		// the enemy with CP_0002 beside it, and CP_0002's reaction puts its stance on it, each for
 		// the command's energy, and the stance strikes the enemy back when it hits a member; in the
-		// cool turn that follows, a tap on the command shows the turns left.
+		// cool turn that follows, a tap on the command shows the turns left, and the member's
+		// machine change then ends its turn once: its turn count goes one up, the cool turn one down.
 		[Fact]
 		public void TeamUpAndReactionActFromTheirWindowsForTheirEnergyAndWaitTheirCoolTurns()
 		{
 			BattleManager battle = MeetFirstEnemy();
 			var used = new List<BattleCharacter>();
 			var refused = new List<BattleCharacter>();
+			int changed = 0;
 			while (WaitForCommand())
 			{
 				BattleCharacter member = UiManager.instance.uiBattleWindow.selectBattleChara;
@@ -727,12 +729,26 @@ namespace Game.Tests
 					TapOriginalInItsCoolTurn(member);
 					refused.Add(member);
 				}
+				else if (member.isMachinery)
+				{
+					int turn = member.battlePoint.turnCount, coolTurn = member.battlePoint.GetRemainCoolTurn(member.charaStatus.originalCommand);
+					GameBoot.Click(Part("UiBattleCommandWindow"), "Machinery");
+					Assert.True(GameBoot.StepUntil(() =>
+					{
+						CloseTutorial();
+						return !battle.isActioningOrStacking && member.battlePoint.turnCount > turn;
+					}, 1200));
+					Assert.Equal(turn + 1, member.battlePoint.turnCount);
+					Assert.Equal(coolTurn - 1, member.battlePoint.GetRemainCoolTurn(member.charaStatus.originalCommand));
+					changed++;
+				}
 				else
 				{
-					GetOffOrAttack(member);
+					TapAttack(member);
 				}
 			}
 			Assert.Equal(2, refused.Count);
+			Assert.True(changed > 0);
 		}
 
 		// A new game's CP_0002, sent to the reserve by the camp's party menu, waits beside the
