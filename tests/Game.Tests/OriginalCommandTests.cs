@@ -167,18 +167,25 @@ namespace Game.Tests
 		}
 
 		// CP_0004's enchant ends after the count its row gives: each strike made under it uses one.
+		// The strikes leave the command's cool turn as the enchant's use set it: each of his turns
+		// counts it down by one, to none, rather than a strike starting it again.
 		[Fact]
 		public void CP0004sEnchantEndsAfterItsCountOfStrikes()
 		{
 			BattleCharacter member = JoinAndTapFirstEntry("CP_0004");
+			int turn = member.battlePoint.turnCount;
 			TapTarget();
-			Until(() => member.IsBuffType(ExcelDefine.Buff.EnchantAttack));
+			Until(() => member.IsBuffType(ExcelDefine.Buff.EnchantAttack) && member.battlePoint.turnCount > turn);
+			int coolTurn = member.battlePoint.GetRemainCoolTurn(member.charaStatus.originalCommand), enchanted = member.battlePoint.turnCount;
+			Assert.Equal(member.charaStatus.originalCommandCoolTurn, coolTurn);
 			for (int strikes = MasterDataManager.instance.GetOriginalCommand0401Data("SKL_P04_101").m_removeTurn; strikes > 0; strikes--)
 			{
 				Assert.True(member.IsBuffType(ExcelDefine.Buff.EnchantAttack));
+				turn = member.battlePoint.turnCount;
 				TapCommand(member);
 				TapTarget();
-				Until(() => !BattleManager.instance.isActioningOrStacking);
+				Until(() => !BattleManager.instance.isActioningOrStacking && member.battlePoint.turnCount > turn);
+				Assert.Equal(Mathf.Max(0, coolTurn - (member.battlePoint.turnCount - enchanted)), member.battlePoint.GetRemainCoolTurn(member.charaStatus.originalCommand));
 			}
 			Assert.False(member.IsBuffType(ExcelDefine.Buff.EnchantAttack));
 		}
