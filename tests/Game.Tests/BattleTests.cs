@@ -116,6 +116,10 @@ namespace Game.Tests
 			// The encounter's banner names how the enemy met the party.
 			Assert.True(UiManager.instance.uiEncountWindow.showing);
 			Assert.Equal(MasterDataManager.instance.GetStaticTextData("BTL00" + (11 + (int)battle.encountType)), Text(UiManager.instance.uiEncountWindow, "Announce"));
+			// The party's start line, CP_0001's (the only one the voice data has), is heard: a cue
+			// plays until its source's next update, and the battle began after it, in this frame's
+			// state loop.
+			Assert.NotNull(SoundTests.Playing(cue => cue.cueSheet == "CP_0001" && cue.cueName == "CP_0001_001"));
 			SaveDataManager save = SaveDataManager.instance;
 			int money = save.money;
 			Item dropItem = save.GetItem("ITM_STR_0001");
