@@ -737,11 +737,7 @@ namespace Game.Tests
 				{
 					int turn = member.battlePoint.turnCount, coolTurn = member.battlePoint.GetRemainCoolTurn(member.charaStatus.originalCommand);
 					GameBoot.Click(Part("UiBattleCommandWindow"), "Machinery");
-					Assert.True(GameBoot.StepUntil(() =>
-					{
-						CloseTutorial();
-						return !battle.isActioningOrStacking && member.battlePoint.turnCount > turn;
-					}, 1200));
+					OriginalCommandTests.Until(() => !battle.isActioningOrStacking && member.battlePoint.turnCount > turn);
 					Assert.Equal(turn + 1, member.battlePoint.turnCount);
 					Assert.Equal(coolTurn - 1, member.battlePoint.GetRemainCoolTurn(member.charaStatus.originalCommand));
 					changed++;

@@ -105,7 +105,7 @@ namespace Game.Tests
 		}
 
 		// Steps on, closing each tutorial that shows, until the effect is seen.
-		static void Until(System.Func<bool> seen)
+		internal static void Until(System.Func<bool> seen)
 		{
 			Assert.True(GameBoot.StepUntil(() =>
 			{
