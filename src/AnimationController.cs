@@ -254,10 +254,10 @@ namespace Garveto
 					finish.Call();
 				}
 
-				// A loop is counted when normalizedTime fails to grow past last frame's value. The
+				// A loop is counted when normalizedTime drops below last frame's value. The
 				// first frame never counts, because m_lastNormalizedTime starts at -1.
 				if (nowParam.m_isLoop &&
-					nowNormalizedTime <= nowParam.m_lastNormalizedTime)
+					nowNormalizedTime < nowParam.m_lastNormalizedTime)
 				{
 					nowParam.m_loopCount++;
 				}
