@@ -385,8 +385,8 @@ namespace Garveto
 
 		/// <summary>
 		/// Adds the sub-slot setsuna and base sublimations of the sphere tied to a source skill, so
-		/// that follow-up actions keep them. m_sublimationList must still be non-null, which means
-		/// this cannot be called after Clear.
+		/// that follow-up actions keep them. This cannot be called after Clear, because the user
+		/// character is null then.
 		/// </summary>
 		public void AddOriginalSourceSkillSetsunaAndSublimation(string sourceSkillId)
 		{
@@ -404,6 +404,10 @@ namespace Garveto
 				var sublimationDataList = spritnite.baseSublimationDataList;
 				if (!sublimationDataList.IsNullOrEmpty())
 				{
+					if (m_sublimationList == null)
+					{
+						m_sublimationList = new List<MstSublimationData.Param>(16);
+					}
 					m_sublimationList.AddRange(sublimationDataList);
 				}
 			}
