@@ -350,6 +350,9 @@ public class BattleCharacterSimulator : BaseMonoBehaviour
 			invisibleVirtualStickInput.Normalize();
 			direction = MainCameraManager.instance.BlendStickInput(invisibleVirtualStickInput);
 			m_shadowModelTransform.LookAt(position + direction);
+			float moveSpeed = BattleManager.instance.globalBattleData.m_freeRunMoveSpeed;
+			direction *= moveSpeed * GameManager.instance.deltaTime;
+			position += direction;
 
 			// Update animation.
 			PlayBattleRunLoopAnimation();
