@@ -3407,9 +3407,9 @@ namespace Garveto
 									{
 										array[0] = (num2 - 1).ToString();
 									}
-									// This break leaves only the inner loop, so older funnel buffs
-									// are also charged the same cost.
-									break;
+									// Returning here leaves both loops, so older funnel buffs
+									// are not charged.
+									return;
 								}
 							}
 						}
