@@ -74,6 +74,7 @@ namespace Garveto
 		private RaycastHit[] m_hitResults = new RaycastHit[32];
 		private Collider[] m_overlapResults = new Collider[32];
 		private List<HitData> m_hitDataList = new List<HitData>(64);
+		private HashSet<MstBattleCollisionData.ValueParam> m_sublimationScaledParamSet = new HashSet<MstBattleCollisionData.ValueParam>();
 
 		private MstBattleCollisionData.BaseParam baseParam { get { return this.m_collisionData.m_baseParam; } }
 		private MstBattleCollisionData.MoveParam nowMoveParam
@@ -146,12 +147,12 @@ namespace Garveto
 					for (int i = 0; i < valueParamList.Count; i++)
 					{
 						int value = valueParamList[i].m_valueParam[1].ToInt();
-						if (value > 0)
+						if (value > 0 && this.m_sublimationScaledParamSet.Add( valueParamList[i] ))
 						{
 							value = Mathf.CeilToInt( value * this.m_battleSeqCtrl.sublimationPowerManageRate );
-							// The scaled value is stored back into the clone, and this getter runs
-							// again on every hit, so a later hit scales the already scaled number.
-							// With a rate of 1.5, a value of 10 becomes 15 and then 23.
+							// The scaled value is stored back into the clone. Each param is scaled
+							// only once, so later hits reuse the scaled number.
+							// With a rate of 1.5, a value of 10 becomes 15 and stays 15.
 							valueParamList[i].m_valueParam[1] = value.ToString();
 						}
 					}
@@ -169,11 +170,11 @@ namespace Garveto
 					for (int i = 0; i < valueParamList.Count; i++)
 					{
 						int value = valueParamList[i].m_valueParam[1].ToInt();
-						if (value > 0)
+						if (value > 0 && this.m_sublimationScaledParamSet.Add( valueParamList[i] ))
 						{
 							value = Mathf.CeilToInt( value * this.m_battleSeqCtrl.sublimationPowerManageRate );
-							// Stored back into the clone like the buff values, so each later read
-							// scales the result of the previous one again.
+							// Stored back into the clone like the buff values, and scaled only
+							// once per param.
 							valueParamList[i].m_valueParam[1] = value.ToString();
 						}
 					}
