@@ -291,7 +291,10 @@ namespace Garveto
 			this.m_skillData = MasterDataManager.instance.GetSkillData(skillId);
 
 			if (this.m_skillData == null)
+			{
+				this.m_showingParsonalRangeMesh = false;
 				return;
+			}
 
 			// Skills that hit everyone, or a forced select-all, show the single arena circle
 			// instead of the skill's own collision shapes.
@@ -523,12 +526,12 @@ namespace Garveto
 					if(pointList.IsNullOrEmpty())
 					{
 						pointList.Add(from);
+						colScaleList.Add(orgScale);
 					}
 					pointList.Add(Vector3.Lerp(from, predictPos, 0.5f));
 					pointList.Add(predictPos);
-					// Three scales match the start, midpoint and end points, keeping colScaleList
-					// aligned with pointList.
-					colScaleList.Add(orgScale);
+					// The start scale is added with the start point, and the midpoint and end
+					// scales follow, keeping colScaleList aligned with pointList.
 					colScaleList.Add(Mathf.Lerp(orgScale, colScale, 0.5f));
 					colScaleList.Add(colScale);
 				}
@@ -541,10 +544,10 @@ namespace Garveto
 					if(pointList.IsNullOrEmpty())
 					{
 						pointList.Add(from);
+						colScaleList.Add(orgScale);
 					}
 					pointList.Add(Vector3.Lerp(from, predictPos, 0.5f));
 					pointList.Add(predictPos);
-					colScaleList.Add(orgScale);
 					colScaleList.Add(Mathf.Lerp(orgScale, colScale, 0.5f));
 					colScaleList.Add(colScale);
 				}
@@ -558,6 +561,7 @@ namespace Garveto
 					if(pointList.IsNullOrEmpty())
 					{
 						pointList.Add(from);
+						colScaleList.Add(orgScale);
 					}
 
 					// The CIRCLE_POINT_NUM budget is shared among all trail moves. With 4 moves
@@ -569,7 +573,6 @@ namespace Garveto
 						pointList.Add(Bezier.GetCurvePoint(from, centerPos, predictPos, (float)i/(float)pntNum));
 					}
 					pointList.Add(predictPos);
-					colScaleList.Add(orgScale);
 					for(int i=1; i<pntNum; i++)
 					{
 						colScaleList.Add(Mathf.Lerp(orgScale, colScale, (float)i/(float)pntNum));
