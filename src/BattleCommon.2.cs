@@ -271,9 +271,8 @@ namespace Garveto
             else result = self.m_formParam1;
             // AllTagetでなくて、刹那スキルによる当たり判定変更があるなら加算して、ダメージ処理で反映させるようにする
             if (!isAllTartget) result += GetRangeUpSumValue(SingletonMonoBehaviour<BattleManager>.instance.availableSetsunaList, setsunaData);
-            // The clamp comes last, so neither the status scaling nor the setsuna bonus can push
-            // the size outside the two constants' bounds.
-            return Mathf.Clamp(result, NOT_MOVE_CHARA_FADE_TIME, SETSUNA_STOCK_POINT);
+            // The setsuna bonus is added after the status scaling.
+            return result;
         }
 
         /// <summary>当たり判定の補正値2取得拡張メソッド</summary>
@@ -298,9 +297,8 @@ namespace Garveto
             else result = self.m_formParam2;
             // AllTagetでなくて、刹那スキルによる当たり判定変更があるなら加算して、ダメージ処理で反映させるようにする
             if (!isAllTartget) result += GetRangeUpSumValue(SingletonMonoBehaviour<BattleManager>.instance.availableSetsunaList, setsunaData);
-            // The clamp comes last, so the default height plus the bonus is also kept within the
-            // bounds.
-            return Mathf.Clamp(result, NOT_MOVE_CHARA_FADE_TIME, SETSUNA_STOCK_POINT);
+            // The default height also receives the bonus.
+            return result;
         }
 
         /// <summary>当たり判定の補正値3取得拡張メソッド</summary>
@@ -325,9 +323,8 @@ namespace Garveto
             else result = self.m_formParam3;
             // AllTagetでなくて、刹那スキルによる当たり判定変更があるなら加算して、ダメージ処理で反映させるようにする
             if (!isAllTartget) result += GetRangeUpSumValue(SingletonMonoBehaviour<BattleManager>.instance.availableSetsunaList, setsunaData);
-            // The clamp comes last, so the default height plus the bonus is also kept within the
-            // bounds.
-            return Mathf.Clamp(result, NOT_MOVE_CHARA_FADE_TIME, SETSUNA_STOCK_POINT);
+            // The default height also receives the bonus.
+            return result;
         }
         #endregion
 
