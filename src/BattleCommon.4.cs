@@ -590,11 +590,11 @@ namespace Garveto
                     }
                 case ExcelDefine.CollisionType.Box:
                     {
-                        // A position is inside the box when clamping does not move it on XZ.
-                        // Height is ignored because the distance is measured on XZ only.
-                        Vector3 calcPosition = position;
-                        ClampBattleRange(ref calcPosition);
-                        return position.DistanceXZ(calcPosition) <= 0.0f;
+                        // A position is inside the box when, in the box's own frame, it lies within
+                        // half the size on X and Z. Height is ignored.
+                        Vector3 calcPosition = position - battleRangeCollision.position;
+                        calcPosition = Quaternion.Euler(0.0f, -battleRangeCollision.rotY, 0.0f) * calcPosition;
+                        return Mathf.Abs(calcPosition.x) <= battleRangeCollision.size.x / 2.0f && Mathf.Abs(calcPosition.z) <= battleRangeCollision.size.z / 2.0f;
                     }
             }
 
