@@ -621,7 +621,7 @@ public partial class BattleSequenceController : BaseMonoBehaviour
 		// セツナ通常＜コリジョン上書き通常＜セツナコリジョンの優先順位の切り替えとしている
 
 		int index = collisionNo - 1;
-		if( !m_actionParam.m_overrideCollisionId.IsNullOrEmpty() && !m_actionParam.m_overrideCollisionId[ index ].IsNullOrEmpty() )
+		if( !m_actionParam.m_overrideCollisionId.IsNullOrEmpty() && index >= 0 && index < m_actionParam.m_overrideCollisionId.Length && !m_actionParam.m_overrideCollisionId[ index ].IsNullOrEmpty() )
 		{
 			// コリジョンが上書きされている場合は「スーパー昇華・カウンターセツナ」でも上書き
 			collisionId = m_actionParam.m_overrideCollisionId[ index ];
