@@ -672,6 +672,12 @@ namespace Garveto {
 			
 			//ステータスアップダウンリストを作り直すためにクリア.
 			m_statusUpDownParamList.Clear();
+
+			//バフが残っていたらそのバフを参照してステータスアップダウンリストを作り直し.
+			for( int i = 0 ; i < m_buffDebuffParamList.Count ; i++ )
+			{
+				CheckAddStatusUpDownParamList( m_buffDebuffParamList[i] );
+			}
 			
 			//現在のHP／MPが最大値を超えている可能性があり
 			//かつバフ・デバフの影響でステータスが変化してしまうのでここで不正な値を丸める
