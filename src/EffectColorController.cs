@@ -125,7 +125,9 @@ namespace Garveto
                             // The state is cleared before the callback runs, so a callback that
                             // starts a new fade is not overwritten afterwards.
                             m_animation = Animation.None;
-                            m_finishCallback.Call(m_renderer);
+                            System.Action<RenderEffectUnit> callback = m_finishCallback;
+                            m_finishCallback = null;
+                            callback.Call(m_renderer);
                         }
                         break;
                     }
@@ -178,10 +180,13 @@ namespace Garveto
         /// <param name="time">Time.</param>
         public void SetFade(float from, float to, float time, System.Action<RenderEffectUnit> finishCallback = null)
         {
-            // A zero or negative duration applies the end value at once and fires the callback
-            // straight away, which also avoids dividing by zero in Update.
+            // A zero or negative duration stops any running animation, dropping its callback,
+            // then applies the end value at once and fires the callback straight away, which
+            // also avoids dividing by zero in Update.
             if (time <= 0f)
             {
+                m_animation = Animation.None;
+                m_finishCallback = null;
                 SetAlpha(to);
                 finishCallback.Call(m_renderer);
                 return;
@@ -232,7 +237,9 @@ namespace Garveto
         {
             m_animation = Animation.None;
             // The finish callback also fires when the animation is stopped early.
-            m_finishCallback.Call(m_renderer);
+            System.Action<RenderEffectUnit> callback = m_finishCallback;
+            m_finishCallback = null;
+            callback.Call(m_renderer);
         }
     }
 }
