@@ -281,7 +281,7 @@ namespace Garveto
                     yield return new WaitWhile(() => FieldPartyManager.instance.creatingCount > 0);
 
                     // If the spawn produced no character, the party fade is undone and the
-                    // coroutine exits early. In that case isRunning and isRunningGimmick stay set.
+                    // coroutine exits early. In that case isRunning and isRunningGimmick are cleared.
                     if (m_characterList.Count > 0)
                     {
                         fishingCharacter = m_characterList[0];
@@ -289,6 +289,8 @@ namespace Garveto
                     else
                     {
                         FieldPartyManager.instance.SetFadeAlpha(0.0f, 1.0f, 1.0f);
+                        isRunning = false;
+                        EventManager.instance.isRunningGimmick = false;
                         yield break;
                     }
                 }
