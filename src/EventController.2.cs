@@ -867,10 +867,10 @@ namespace Garveto
 				}
 
 				int multiLotter = Common.RandomRange(presentList[0].m_lotteryMin, lotteryCount);
-				for (int i = 0; i < multiLotter; ++i)
+				for (int i = 0; i < multiLotter && presentList.Count > 0; ++i)
 				{
-					// Each draw removes the row it picked, so no present is given twice. The draw
-					// count should not exceed the number of rows.
+					// Each draw removes the row it picked, so no present is given twice, and the
+					// draws stop once every row has been picked.
 					selectValue = Common.RandomChoose(presentList.Select(a => (float)a.m_itemRate).ToArray());
 					choosenPresentList.SafeAdd(presentList[selectValue]);
 					presentList.RemoveAt(selectValue);
