@@ -362,6 +362,11 @@ namespace Garveto
                     }
                 },
                 ResourcesLoadCategory.Event));
+            if (go == null)
+            {
+                OtherExtension.Call(finish);
+                yield break;
+            }
             {
                 // Animationを再生してから非表示にする
                 Animator anim = go.GetComponent<Animator>();
@@ -400,7 +405,7 @@ namespace Garveto
             {
                 PlayerParameter pParam = SingletonMonoBehaviour<SaveDataManager>.instance.GetPlayerParameter(id);
                 // A character whose save data says it has no machinery is left unchanged.
-                if (pParam != null && !pParam.isHaveMachinery)
+                if (pParam == null || !pParam.isHaveMachinery)
                 {
                     return;
                 }
