@@ -307,6 +307,7 @@ namespace Garveto
 			{
 				return;
 			}
+			if( character.neckController == null ) return;
 			// The neck is enabled before the reset so the return to the default pose is animated
 			// over the given time.
 			character.neckController.enableNeck = true;
@@ -532,6 +533,7 @@ namespace Garveto
 					parentObj = child.gameObject;
 				} else {
 					parentObj = new GameObject( uniqueName );
+					parentObj.transform.SetParent( targetNode.transform, false );
 					parentObj.transform.localPosition = Common.VECTOR3_ZERO;
 					parentObj.transform.localEulerAngles = Common.VECTOR3_ZERO;
 					parentObj.transform.localScale = Common.VECTOR3_ONE;
@@ -539,13 +541,15 @@ namespace Garveto
 			}
 			// The holder is reparented each call, so an existing one found anywhere on the target
 			// is moved under the target node.
-			parentObj.transform.parent = targetNode.transform;
+			if( parentObj != targetNode.gameObject ) parentObj.transform.parent = targetNode.transform;
 			//扇風機は中身だけ持つ
 			if( node.childCount > 0 ) {
-				// Each reparent takes a child out of node, so childCount shrinks while i grows;
-				// with several children only part of them move on one pass.
-				for( int i = 0; i < node.childCount; i++ ) {
-					var child = node.GetChild( i );
+				// Each reparent takes a child out of node, so the children are listed first and
+				// all of them move on one pass.
+				var children = new List<Transform>();
+				foreach( Transform c in node ) children.Add( c );
+				for( int i = 0; i < children.Count; i++ ) {
+					var child = children[ i ];
 					// Local scale is read before reparenting and written back after, so the child
 					// keeps its own scale under the new parent.
 					var localScale = child.localScale;
@@ -563,7 +567,7 @@ namespace Garveto
 			}
 			// The offset goes on the holder, not the moved node, which keeps a zero local
 			// transform.
-			parentObj.transform.localPosition = new Vector3(offsetX, offsetY, offsetZ);
+			if( parentObj != targetNode.gameObject ) parentObj.transform.localPosition = new Vector3(offsetX, offsetY, offsetZ);
 			TransformMoveController transformCtl = parentObj.GetComponent<TransformMoveController>();
 			if( transformCtl != null ) {
 				var nodeCtl = m_nodeControllerList.Find( n => { return n.m_nodeController == transformCtl; } );
@@ -917,9 +921,9 @@ namespace Garveto
 			pos += Vector3.right * offsetPosX + Vector3.up * offsetPosY;
 			// Turned into the character's local space because the effect is parented to the
 			// character; the Z is then dropped to 0.
-			pos = character.transform.InverseTransformPoint(pos);
+			if(character != null) pos = character.transform.InverseTransformPoint(pos);
 
-			PlayEffect(effectId, pos.x, pos.y, 0f, index: index, parent: character.transform);
+			PlayEffect(effectId, pos.x, pos.y, 0f, index: index, parent: character != null ? character.transform : null);
 			// Only IDs above 0 play a sound; the default -1 plays none.
 			if( seId > 0 ) {
 				PlaySystemSe( seId );
