@@ -30,6 +30,7 @@ namespace Garveto
                 ShowSystemWindow(new string[] { SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticTextData("FLD2011", false) });
                 yield return new WaitWhile(() => SingletonMonoBehaviour<UiManager>.instance.uiSystemWindow.showing == true);
                 //終了
+                isRunning = false;
                 yield break;
             }
             // コスト計算対象のPresentセット.
