@@ -333,10 +333,8 @@ namespace Garveto
 						{
 							var lostObjectParameter	= SingletonMonoBehaviour<MasterDataManager>.instance.GetLostObjectPlacementDataFromId( lostObjectList[j].placementId );
 							// Keeps only objects whose placement data has a disable flag equal to
-							// the current lost flag. With several flags, each pass filters what
-							// earlier passes left, so after the loop only objects that matched
-							// every flag remain.
-							if( lostObjectParameter == null || lostObjectParameter.m_disableFlag != lostFlags[i] )
+							// one of the lost flags, so objects matching any flag remain.
+							if( lostObjectParameter == null || Array.IndexOf( lostFlags, lostObjectParameter.m_disableFlag ) < 0 )
 								lostObjectList.RemoveAt( j );
 						}
 
