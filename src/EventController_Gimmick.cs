@@ -68,7 +68,7 @@ namespace Garveto
 					jumpDestinationId = "MJP_TO_110";
 					ExDungeonDataManager.End();
 				}
-				else if (SingletonMonoBehaviour<UiManager>.instance.uiWarpWindow.isCancelInput)
+				else
 				{
 					isCancel = true;
 				}
@@ -129,6 +129,7 @@ namespace Garveto
 			// otherwise the agent or the snap would hold the character on the floor while it walks
 			// over the opening and descends.
 			SingletonMonoBehaviour<FieldPartyManager>.instance.SetNavMeshAgentEnable(false);
+			bool prevFloorSnap = controlCharacter.isFloorSnap;
 			controlCharacter.isFloorSnap = false;
 			// Waits one frame so the disabled agent and snap take effect before the scripted
 			// movement starts.
@@ -183,6 +184,7 @@ namespace Garveto
 			// The camera is locked only after the party has been regrouped.
 			SingletonMonoBehaviour<MainCameraManager>.instance.cameraLock = true;
 			SingletonMonoBehaviour<FieldPartyManager>.instance.SetNavMeshAgentEnable(true);
+			controlCharacter.isFloorSnap = prevFloorSnap;
 			isRunning = false;
 			SingletonMonoBehaviour<EventManager>.instance.isRunningGimmick = false;
 			yield break;
