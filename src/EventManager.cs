@@ -2565,7 +2565,7 @@ namespace Garveto
 				 && param.m_id.Equals(p.m_criteriaArgument)
 				 && this.IsStartFlag(p.m_startFlag, omitFlag)
 				 && IsStartInvalidFlag(p.m_startInvalidFlag, omitInvalidFlag) == false
-				 && IsStartCounter(p.m_referenceCounter, param.m_startCounter)
+				 && IsStartCounter(p.m_referenceCounter, p.m_startCounter)
 				 )
 				{
 					return true;
@@ -3078,7 +3078,7 @@ namespace Garveto
 					// false.
 					if (flagStr.IsNullOrEmpty()) return false;
 					if(SingletonMonoBehaviour<SaveDataManager>.instance.IsSubEventClear(flagStr) == false
-					&& flowData[i].m_endProgress == flowData[i].m_startProgress
+					&& runningSubEventParam.m_endProgress == flowData[i].m_startProgress
 					&& IsStartFlag(flowData[i].m_startFlag)
 					&& IsStartInvalidFlag(flowData[i].m_startInvalidFlag) == false
 					&& flowData[i].m_criteriaArgument.Equals(runningSubEventParam.m_id)
@@ -3935,7 +3935,7 @@ namespace Garveto
 					});
 				}
 
-				if(data != null)
+				if(data.IsNullOrEmpty() == false)
 				{
 					// The entry with the highest m_progress + m_timeZone is chosen, so a
 					// time-of-day entry beats a general one at the same progress.
