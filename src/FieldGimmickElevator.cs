@@ -191,7 +191,7 @@ namespace Garveto {
 		/// </summary>
 		/// <param name="animation">If set to <c>true</c> animation.</param>
 		public override void SetOn(bool animation = true) {
-			if (SingletonMonoBehaviour<SaveDataManager>.instance.IsElevatorReleaseKey(m_placementId)) {
+			if (GetKeyPresentList() != null) {
 				return;
 			}
 			
