@@ -283,6 +283,7 @@ namespace Garveto
                     // with 3 points: 0,1,2,1,0,1.
                     if ( m_pointIndex <= 0 )
                     {
+                      m_pointIndex = 0;
                       m_pingPong = !m_pingPong;
                     }
                   }
@@ -291,6 +292,7 @@ namespace Garveto
                     m_pointIndex++;
                     if ( m_pointIndex >= m_pointList.Count - 1 )
                     {
+                      m_pointIndex = m_pointList.Count - 1;
                       m_pingPong = !m_pingPong;
                     }
                   }
