@@ -272,9 +272,8 @@ namespace Garveto
             });
 
             // The argument becomes the front member's target, and every other member chases the
-            // one ahead. Passing the new character makes the leader's target the character just
-            // added.
-            SetChaseTarget(character);
+            // one ahead. Passing the front member makes the leader chase itself.
+            SetChaseTarget(m_characterList[0]);
         }
 
         /// <summary>
@@ -526,6 +525,7 @@ namespace Garveto
                 {
                     // 生成.
                     yield return StartCoroutine(Organization(characterId, i, ignoreSaveMachineryState: false, callback: (ret) => { character = ret; }));
+                    if (character == null) { continue; }
                     character.gameObject.SetActive(true);
                     character.colorController.SetFade(0f, 1f, 1f);
                 }
@@ -1034,6 +1034,7 @@ namespace Garveto
             // Floor damage needs a leader. Its machinery state decides which damage column applies
             // to every member.
             if (controlCharacter == null) { return; }
+            bool isEnergyDamaged = false;
 
             List<PlayerParameter> playerList = SingletonMonoBehaviour<SaveDataManager>.instance.playerParameterList;
             for (int i = 0; i < playerList.Count; ++i)
@@ -1066,11 +1067,12 @@ namespace Garveto
 
                 // [床 エネルギー DAMAGE処理]
                 {
-                    // Energy is shared but sits inside the per-member loop, so it is reduced once
-                    // for each party member.
+                    // Energy is shared, so it is reduced only once even though it sits inside the
+                    // per-member loop.
                     int energyDamageRatio = groundData.m_energyDamage; 
-                    if (energyDamageRatio != 0)
+                    if (energyDamageRatio != 0 && !isEnergyDamaged)
                     {
+                        isEnergyDamaged = true;
                         int energy = SingletonMonoBehaviour<GameManager>.instance.GetMachineryEnergy();
                         int energyMax = SingletonMonoBehaviour<GameManager>.instance.GetMachineryEnergyMax();
                         int damage = Mathf.Max(1, Mathf.CeilToInt(energyMax * (energyDamageRatio / 100f)));
