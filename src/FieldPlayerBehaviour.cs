@@ -1381,12 +1381,13 @@ namespace Garveto
 			NavMesh.Raycast(sampleSrc, sampleDst, out sampleHit, Common.NAVMESH_AGENT_ALL_AREAS);
 
 			// A missed NavMesh raycast leaves the hit position at infinity. SamplePosition then
-			// searches around the lower sample point, and its result is kept even when it reports
+			// searches around the lower sample point, and no fall starts when it reports
 			// failure.
 			if (sampleHit.position.y == float.PositiveInfinity)
 			{
 				if (NavMesh.SamplePosition(sampleDst, out sampleHit, FALL_CHECK_RAY_UNDER_LENGTH, Common.NAVMESH_AGENT_ALL_AREAS) == false)
 				{
+					return false;
 				}
 			}
 
