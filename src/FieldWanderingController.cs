@@ -365,7 +365,7 @@ namespace Garveto
 							case ExcelDefine.CharacterWanderingType.FixedPointR:
 								if (this.m_pointMoveParam.m_pingPong)
 								{
-									--this.m_pointMoveParam.m_pointIndex;
+									this.m_pointMoveParam.m_pointIndex = Mathf.Max(this.m_pointMoveParam.m_pointIndex - 1, 0);
 									// Reverses on reaching an end, so a 3-point route visits
 									// 0,1,2,1,0,1,… without repeating an end point.
 									if (this.m_pointMoveParam.m_pointIndex <= 0)
@@ -375,7 +375,7 @@ namespace Garveto
 								}
 								else
 								{
-									++this.m_pointMoveParam.m_pointIndex;
+									this.m_pointMoveParam.m_pointIndex = Mathf.Min(this.m_pointMoveParam.m_pointIndex + 1, this.m_pointMoveParam.m_pointList.Count - 1);
 									if (this.m_pointMoveParam.m_pointIndex >= this.m_pointMoveParam.m_pointList.Count - 1)
 									{
 										this.m_pointMoveParam.m_pingPong = !this.m_pointMoveParam.m_pingPong;
