@@ -63,8 +63,8 @@ namespace Garveto
 		{
 			get
 			{
-				// Resolved lazily and cached. The cache is not cleared when SetModel swaps the
-				// model, so the first model's controller stays in use.
+				// Resolved lazily and cached. The cache is cleared when SetModel swaps the
+				// model, so the current model's controller is used.
 				if (m_animCtrl == null) m_animCtrl = GetAnimationController(m_prefabModel);
 				return m_animCtrl;
 			}
@@ -97,6 +97,7 @@ namespace Garveto
 			// object.
 			model.transform.SetParent(transform, false);
 			m_prefabModel = model;
+			m_animCtrl = null;
 
 			// Re-applies the cached visibility so a model set while hidden starts hidden.
 			isVisible = m_isVisible;
@@ -144,9 +145,11 @@ namespace Garveto
 			// cached is used first; only otherwise is it loaded synchronously.
 			string path = SingletonMonoBehaviour<ResourcesManager>.instance.GetAnimationClipPath(animCtrl.overrideCtrl.name, stateName);
 			if (SingletonMonoBehaviour<ResourcesManager>.instance.GetAsset<AnimationClip>(path, out clip))
-				animCtrl.PlayOverride(stateName, clip, crossFade, 0.1f, animSpeed, normalizedTime, onStart, onFinish, onCancel);
+				animCtrl.PlayOverride(stateName, clip, crossFade, crossFadeDuration, animSpeed, normalizedTime, onStart, onFinish, onCancel);
 			else if (SingletonMonoBehaviour<ResourcesManager>.instance.LoadSync<AnimationClip>(path, out clip, ResourcesLoadCategory.Dynamic))
-				animCtrl.PlayOverride(stateName, clip, crossFade, 0.1f, animSpeed, normalizedTime, onStart, onFinish, onCancel);
+				animCtrl.PlayOverride(stateName, clip, crossFade, crossFadeDuration, animSpeed, normalizedTime, onStart, onFinish, onCancel);
+			else
+				onCancel.Call();
 		}
 
 		public bool IsPlayingAnimation(string stateName)
