@@ -29,7 +29,7 @@ namespace Garveto
 
 					// 必要なAABB
 					Bounds tempBounds = renderer.bounds;
-					bounds.Encapsulate( tempBounds );
+					if( i == 0 ){ bounds = tempBounds; } else { bounds.Encapsulate( tempBounds ); }
 
 					// マテリアル設定
 					for( int j = 0; j < renderer.materials.Length; j++ )
@@ -43,7 +43,8 @@ namespace Garveto
 
 			// The merged box is kept relative to this object; CalcBounds moves its centre with the
 			// transform each frame.
-			m_bounds.Encapsulate( bounds );
+			bounds.center = transform.InverseTransformPoint( bounds.center );
+			m_bounds = bounds;
 
 			// パーティクル
 			m_particles = GetComponentsInChildren<ParticleSystem>( true );
