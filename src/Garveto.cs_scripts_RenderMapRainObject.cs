@@ -31,6 +31,7 @@ namespace Garveto
 		private float									m_rainDropSpeedRate = 1.0f;
 		private bool									m_isEnd;
 		private Vector3									m_euler = Vector3.zero;
+		private bool									m_isDisp = true;
 
 
 		public Color		color
@@ -83,6 +84,7 @@ namespace Garveto
 		public bool		isDisp
 		{
 			set {
+					m_isDisp = value;
 					Renderer	renderer = this.gameObject.GetComponent<Renderer>();
 					if( renderer == null ){ return; }
 					
@@ -227,7 +229,7 @@ namespace Garveto
 				renderer.material.SetColor("_Color", m_color );
 				renderer.material.SetFloat("_Rand", m_random );
 				renderer.material.SetFloat("_Density", m_density );
-				renderer.enabled = ( m_density > 0 );
+				renderer.enabled = ( m_isDisp && m_density > 0 );
 			}
 			
 			// isEnd is true only on the frame a cycle wraps, which the owner uses to swap rain
