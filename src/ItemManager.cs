@@ -50,7 +50,7 @@ namespace Garveto
                             failureCallback.Call(param);
                             continue;
                         }
-                        Item item = AddItem(param.m_itemId, param.m_itemNum,true);
+                        Item item = AddItem(param.m_itemId, 1,true);
                         successCallback.Call(param, item);
                     }
                 }
