@@ -1200,7 +1200,7 @@ namespace Garveto
 			}
 			// Floor data overrides the scene defaults field by field. Offsets use 0 to mean the
 			// default, angles use 9999, and distance, field of view and far plane use values that
-			// are not positive. The world map falls back to a far plane of 25, not 100.
+			// are not positive. The world map falls back to the same far plane of 100.
 			Vector3 vector = DEFAULT_TRACE_OFFSET;
 			Vector3 vector2 = DEFAULT_CAMERA_ANGLE;
 			float num = 26f;
@@ -1213,7 +1213,7 @@ namespace Garveto
 				vector2 = WORLD_CAMERA_ANGLE;
 				num = 60f;
 				num2 = 25f;
-				num3 = 25f;
+				num3 = 100f;
 				keepRadiusVal = 0.5f;
 			}
 			MstFloorData.Param activeFloorData = SingletonMonoBehaviour<GameManager>.instance.activeFloorData;
