@@ -92,7 +92,7 @@ public class NcCaptureAnimation : NcEffectAniBehaviour {
 	{
 		// UpdateCapture runs before UpdateAnimation, so m_fElapsedRate still holds the previous
 		// frame's rate in this test.
-		if (m_fElapsedRate <= m_fCaptureTime && m_fCaptureTime <= m_fElapsedRate + fElapsedRate)
+		if (m_fElapsedRate <= m_fCaptureTime && m_fCaptureTime <= fElapsedRate)
 		{
 			Garveto.RenderManager.CopyMainBuffer();
 		}
