@@ -188,6 +188,10 @@ namespace Garveto
 				{
 					for (int i = 0; i < this.m_particlePauseList.Count; i++)
 					{
+						if (this.m_particlePauseList[i].m_particleSystem == null)
+						{
+							continue;
+						}
 						ParticleSystem.MainModule main = this.m_particlePauseList[i].m_particleSystem.main;
 						main.simulationSpeed = this.m_particlePauseList[i].m_particleSimulationSpeed;
 					}
