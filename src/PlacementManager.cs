@@ -595,6 +595,10 @@ namespace Garveto
 							list4.RemoveAt(num);
 						}
 					}
+					if (list3.Count == 0)
+					{
+						continue;
+					}
 					MstEnemySetData.Param param2 = null;
 					int num2 = 0;
 					// With exactly one set left, it is taken directly and the weighted roll is
@@ -1438,7 +1442,7 @@ namespace Garveto
 				{
 					for (int j = 0; j < 4; j++)
 					{
-						if ((shiningPointPresentId & (j << 1)) > 0)
+						if ((shiningPointPresentId & (1 << j)) > 0)
 						{
 							num = j;
 							break;
