@@ -164,9 +164,8 @@ namespace Garveto
                             {
                                 m_textureBlendTime = blendTime;
                             }
-                            // A blend time of 0 divides 0 by 0 and gives NaN, so the rate never
-                            // reaches 1 and the index never advances.
-                            m_textureBlendRate = m_textureBlendTime / blendTime;
+                            // A blend time of 0 or less completes the blend at once.
+                            m_textureBlendRate = blendTime > 0.0f ? m_textureBlendTime / blendTime : 1.0f;
                         }
                         Texture2D texture = m_textures[m_textureIndex].m_texture;
                         if (texture != null)
@@ -252,9 +251,9 @@ namespace Garveto
                             {
                                 m_particleBlendTime = blendTime;
                             }
-                            // As with the textures, a blend time of 0 leaves the lerp at NaN and
-                            // the index stuck on this entry.
-                            m_particleBlendLerp = m_particleBlendTime / blendTime;
+                            // As with the textures, a blend time of 0 or less completes the blend
+                            // at once.
+                            m_particleBlendLerp = blendTime > 0.0f ? m_particleBlendTime / blendTime : 1.0f;
                         }
                         m_particleBlendRateCur = m_particles.m_parameters[m_particleIndex].m_emissionRate;
                         float emissionRate = Mathf.Lerp(m_particleBlendRateOld, m_particleBlendRateCur, m_particleBlendLerp);
