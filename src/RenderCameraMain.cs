@@ -191,6 +191,8 @@ namespace Garveto
 		/// </summary>
 		void OnDestroy()
 		{
+			SceneManager.activeSceneChanged -= ActiveSceneChanged;
+
 			if (m_camera != null)
 			{
 				m_camera.targetTexture = null;

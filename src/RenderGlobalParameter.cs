@@ -226,8 +226,8 @@ namespace Garveto {
 
         // Messageイベント (MonoBehaviour)
         protected void Awake() {
-            // Subscribed here and never removed in OnDestroy; the handler rebuilds the zone list
-            // from the scene being entered.
+            // Subscribed here and removed in OnDestroy; the handler rebuilds the zone list from
+            // the scene being entered.
             UnityEngine.SceneManagement.SceneManager.activeSceneChanged += ActiveSceneChanged;
 
             if (m_parameter == null) {
@@ -304,6 +304,8 @@ namespace Garveto {
 
         // Messageイベント (MonoBehaviour)
         protected void OnDestroy() {
+            UnityEngine.SceneManagement.SceneManager.activeSceneChanged -= ActiveSceneChanged;
+
             RenderPostEffectManager postEffectManager = RenderManager.PostEffectManager;
 
             if (postEffectManager != null) {
