@@ -210,7 +210,7 @@ namespace Garveto
             Renderer[] rr = GameObject.FindObjectsOfType(typeof(Renderer)) as Renderer[];
             foreach (Renderer r in rr)
             {
-                foreach (Material mat in r.materials)
+                foreach (Material mat in r.sharedMaterials)
                 {
                     // Renderers whose material has this map function are reflection targets; their
                     // union bounds size the fallback plane below.
