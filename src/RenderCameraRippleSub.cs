@@ -139,6 +139,21 @@ namespace Garveto
         private void OnDestroy()
         {
             RenderUtility.DeleteRenderTexture(ref m_renderTexture);
+            for (int i = 0; i < m_waveBuffer.Length; i++)
+            {
+                if (m_waveBuffer[i] != null)
+                {
+                    m_waveBuffer[i].Release();
+                    Destroy(m_waveBuffer[i]);
+                    m_waveBuffer[i] = null;
+                }
+            }
+            m_rippleTexture = null;
+            if (m_commandBuffer != null)
+            {
+                m_commandBuffer.Release();
+                m_commandBuffer = null;
+            }
         }
 
         //--------------------------------------------

@@ -43,6 +43,10 @@ namespace UnityEngine.Rendering
 		public void Clear()
 		{
 		}
+
+		public void Release()
+		{
+		}
 	}
 
 	// Light probe lighting as spherical-harmonic coefficients, nine for each colour channel.
