@@ -105,13 +105,18 @@ namespace Garveto
 				Keyframe[] keys = this.m_autoAnimationCurve.keys;
 				for (int j = 0; j < keys.Length; j++)
 				{
-					// Start and end begin inverted (1 > -1), so only the first key sets them and
-					// later keys leave them unchanged. Both end up at that first key's time.
+					// Start and end begin inverted (1 > -1), so the first key sets both and
+					// later keys widen them to the earliest and latest key times.
+					Keyframe keyframe = keys[j];
 					if (this.m_curveStartTime > this.m_curveEndTime)
 					{
-						Keyframe keyframe = keys[j];
 						this.m_curveStartTime = keyframe.time;
 						this.m_curveEndTime = keyframe.time;
+					}
+					else
+					{
+						this.m_curveStartTime = Mathf.Min(this.m_curveStartTime, keyframe.time);
+						this.m_curveEndTime = Mathf.Max(this.m_curveEndTime, keyframe.time);
 					}
 				}
 				switch (this.m_autoAnimationCurve.postWrapMode)
