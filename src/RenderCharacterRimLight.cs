@@ -40,7 +40,10 @@ namespace Garveto
 
 		private void Awake()
 		{
-			this.m_rimLightParameter.Initialize();
+			if (this.m_rimLightParameter.Equals(default(RenderRimLightParam)))
+			{
+				this.m_rimLightParameter.Initialize();
+			}
 		}
 
 		private void Update()
