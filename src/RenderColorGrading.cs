@@ -10,19 +10,24 @@ namespace Garveto
     public struct RenderColorGradingSettings
     {
         /// <summary>
-        /// Shared by every field copy and by Copy, so the AnimationCurve and Vector3[] instances
-        /// inside it are shared references; editing a copied curve or channel array in place edits
-        /// this default too.
+        /// A property rather than a static field, so each read builds fresh curves and channel
+        /// arrays; editing a copied curve or channel array in place does not edit this default.
         /// </summary>
-        public static readonly RenderColorGradingSettings defaultSettings = new RenderColorGradingSettings()
+        public static RenderColorGradingSettings defaultSettings
         {
-            m_blend = 0.0f,
-            m_showDebug = false,
-            m_colorWheels = RenderColorWheelsSettings.defaultSettings,
-            m_basics = RenderBasicsSettings.defaultSettings,
-            m_channelMixer = RenderChannelMixerSettings.defaultSettings,
-            m_curves = RenderCurvesSettings.defaultSettings,
-        };
+            get
+            {
+                return new RenderColorGradingSettings()
+                {
+                    m_blend = 0.0f,
+                    m_showDebug = false,
+                    m_colorWheels = RenderColorWheelsSettings.defaultSettings,
+                    m_basics = RenderBasicsSettings.defaultSettings,
+                    m_channelMixer = RenderChannelMixerSettings.defaultSettings,
+                    m_curves = RenderCurvesSettings.defaultSettings,
+                };
+            }
+        }
 
         /// <summary>
         /// カラーグレーディング効力
