@@ -126,7 +126,13 @@ public class  RenderCulling : BaseMonoBehaviour
                 if(m_renderers[i] == null) { continue; }
                 
                 // All renderers are switched together as one group, by their GameObjects rather
-                // than by the Renderer components.
+                // than by the Renderer components, except a renderer on this component's own
+                // GameObject, which is switched by its Renderer component so Update keeps running.
+                if(m_renderers[i].gameObject == this.gameObject)
+                {
+                    m_renderers[i].enabled = m_isEnableParent;
+                    continue;
+                }
                 m_renderers[i].gameObject.SetActive(m_isEnableParent);
             }
         }
