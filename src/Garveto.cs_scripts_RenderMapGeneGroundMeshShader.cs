@@ -58,11 +58,13 @@ namespace Garveto
 			bool isDisp = RenderCameraUtility.TestPlanesAABB(CalcBounds());
 
 			// Activation changes only on a visibility edge, so objects are not toggled every
-			// frame.
+			// frame. Particles on this object itself are switched by their Renderer, so Update
+			// keeps running.
 			if( isDisp && !m_isDisp )
 			{
 				for( int i = 0; i < m_particles.Length; i++ )
 				{
+					if( m_particles[i].gameObject == gameObject ){ m_particles[i].GetComponent<Renderer>().enabled = true; continue; }
 					m_particles[i].gameObject.SetActive(true);
 				}
 				m_isDisp = true;
@@ -71,6 +73,7 @@ namespace Garveto
 			{
 				for( int i = 0; i < m_particles.Length; i++ )
 				{
+					if( m_particles[i].gameObject == gameObject ){ m_particles[i].GetComponent<Renderer>().enabled = false; continue; }
 					m_particles[i].gameObject.SetActive(false);
 				}
 				m_isDisp = false;

@@ -16,8 +16,8 @@ namespace Garveto
 			if (!componentsInChildren.IsNullOrEmpty<ParticleSystem>())
 			{
 				this.m_renderers = new Renderer[componentsInChildren.Length];
-				// The per-system bounds are allocated but never filled here, so each entry is a
-				// zero-size box at the origin.
+				// Each per-system bounds is a cube of size m_parentBoundsAutoCalcSize around the
+				// system's position.
 				this.m_bounds = new Bounds[componentsInChildren.Length];
 				if (!this.m_renderers.IsNullOrEmpty<Renderer>() && !this.m_bounds.IsNullOrEmpty<Bounds>())
 				{
@@ -35,10 +35,10 @@ namespace Garveto
 					}
 					for (int j = 0; j < componentsInChildren.Length; j++)
 					{
-						Bounds bounds;
+						Bounds bounds = new Bounds(componentsInChildren[j].gameObject.transform.position, new Vector3(this.m_parentBoundsAutoCalcSize, this.m_parentBoundsAutoCalcSize, this.m_parentBoundsAutoCalcSize));
+						this.m_bounds[j] = bounds;
 						if (this.m_parentBoundsAutoCalc)
 						{
-							bounds = new Bounds(componentsInChildren[j].gameObject.transform.position, new Vector3(this.m_parentBoundsAutoCalcSize, this.m_parentBoundsAutoCalcSize, this.m_parentBoundsAutoCalcSize));
 							this.m_parentBounds.Encapsulate(bounds);
 						}
 					}
@@ -69,9 +69,17 @@ namespace Garveto
 				{
 					if (!(this.m_renderers[i] == null))
 					{
-						// Deactivating the whole GameObject also stops the particle simulation,
-						// not just its drawing.
-						this.m_renderers[i].gameObject.SetActive(this.m_isEnableParent);
+						// Deactivating a child's whole GameObject also stops the particle
+						// simulation, not just its drawing. On this component's own GameObject
+						// only the Renderer is switched, so Update keeps running.
+						if (this.m_renderers[i].gameObject == base.gameObject)
+						{
+							this.m_renderers[i].enabled = this.m_isEnableParent;
+						}
+						else
+						{
+							this.m_renderers[i].gameObject.SetActive(this.m_isEnableParent);
+						}
 					}
 				}
 			}
