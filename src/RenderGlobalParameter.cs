@@ -711,9 +711,10 @@ namespace Garveto {
             }
 
             if (isDirty) {
-                // Assigns the same array reference, not a copy, so the two fields share storage
-                // from here on.
-                m_targetLocalParameters = m_prevTargetLocalParameters;
+                // Copies only the entries matched this frame, so the two fields keep separate
+                // storage.
+                m_targetLocalParameters = new RenderLocalParameter[id];
+                System.Array.Copy(m_prevTargetLocalParameters, m_targetLocalParameters, id);
             }
 
             if (isDirty && m_sourceLocalParameter != null) {
