@@ -74,8 +74,7 @@ namespace Garveto
                 m_parameter.m_particleDofLength = src.m_parameter.m_particleDofLength;
             }
 
-            // Sepia and monochrome rates are not copied here, unlike in MergeUpdate, so they keep
-            // their previous values.
+            // Sepia and monochrome rates are copied here as well, as in MergeUpdate.
             if ( src.m_parameter.m_postCcMode != RenderLocalParameterObject.Mode.Ignore )
             {
                 m_parameter.m_postCcMode = src.m_parameter.m_postCcMode;
@@ -86,6 +85,8 @@ namespace Garveto
                 m_parameter.m_postCcContrast = src.m_parameter.m_postCcContrast;
                 m_parameter.m_postCcBrightness = src.m_parameter.m_postCcBrightness;
                 m_parameter.m_postCcBlendColor = src.m_parameter.m_postCcBlendColor;
+                m_parameter.m_postCcSepiaRate = src.m_parameter.m_postCcSepiaRate;
+                m_parameter.m_postCcMonochromeRate = src.m_parameter.m_postCcMonochromeRate;
             }
 
             // Fog is always overwritten, whatever the source mode. Default resets to a fresh
@@ -110,6 +111,23 @@ namespace Garveto
                 m_parameter.m_fogMode = src.m_parameter.m_fogMode;
 
                 m_parameter.m_fogParameter = fp;
+            }
+
+            // Vignette and colour grading are written into this instance's own objects, as the fog
+            // is copied, so later blending does not change the source zone. Colour grading is
+            // blended fully rather than copied, since a copy would share the channel mixer array.
+            if ( src.m_parameter.m_vignetteMode != RenderLocalParameterObject.Mode.Ignore )
+            {
+                m_parameter.m_vignetteMode = src.m_parameter.m_vignetteMode;
+
+                RenderVignetteChromaticAberrationParameter.Copy( m_parameter.m_postEffectParameter.m_vignetteParameter, src.m_parameter.m_postEffectParameter.m_vignetteParameter );
+            }
+
+            if ( src.m_parameter.m_colorGradingMode != RenderLocalParameterObject.Mode.Ignore )
+            {
+                m_parameter.m_colorGradingMode = src.m_parameter.m_colorGradingMode;
+
+                RenderColorGradingParameter.Lerp( m_parameter.m_postEffectParameter.m_colorGradingParameter, m_parameter.m_postEffectParameter.m_colorGradingParameter, src.m_parameter.m_postEffectParameter.m_colorGradingParameter, 1.0f );
             }
         }
 
