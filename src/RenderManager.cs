@@ -1289,7 +1289,7 @@ namespace Garveto
       // The shared shadow-control state is reset before the scene's own shadow-control parameter
       // applies its values.
       RenderShadowControlParameter.InitializeSceneSetUpCoreCommon();
-      RenderShadowControlParameter shadow_control_parameter = m_renderRootObject.shadowControlParameter;
+      RenderShadowControlParameter shadow_control_parameter = (m_renderRootObject != null) ? m_renderRootObject.shadowControlParameter : null;
       if (shadow_control_parameter != null)
       {
         shadow_control_parameter.InitializeSceneSetUpCore();
