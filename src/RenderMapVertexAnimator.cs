@@ -434,6 +434,10 @@ public class RenderMapVertexAnimator : PauseMonoBehaviour
 			m_textureCurveTimeMax = curveTimeMax;
 			// 120 samples per curve second at speed 1, e.g. speed 0.5 gives a step of 1/240.
 			m_textureCurveLength =  (1.0f / 120.0f) * m_textureCurveTimeMin;
+			if (m_textureCurveLength <= 0.0f)
+			{
+				m_textureCurveLength = 1.0f / 120.0f;
+			}
 
 			// 小数点以下の切り上げ天井上げでアクセスを保障する
 			int arrayLength = (int)(m_curveInfo.m_endTime / m_textureCurveLength) + 1;
