@@ -249,15 +249,9 @@ public class RenderMapVertexAnimatorCluster : BaseMonoBehaviour
 
 			// 頂点座標インデックスを登録する
 
-			int maxIndexNum = -1;
-			
 			int[] triangles = meshData.m_mesh.GetTriangles(0);
 			for (int tLoop = 0; tLoop < triangles.Length; ++tLoop)
 			{
-				if (maxIndexNum < triangles[tLoop])
-				{
-					maxIndexNum = triangles[tLoop];
-				}
 				// Offsets indices by the vertices already appended from earlier meshes so each
 				// submesh points at its own vertices.
 				triangles[tLoop] += vertexCount;
@@ -265,9 +259,8 @@ public class RenderMapVertexAnimatorCluster : BaseMonoBehaviour
 
 			indexList.Add(triangles);
 
-			// Advances by the highest used index plus one; this matches the appended vertices only
-			// when every vertex is referenced.
-			vertexCount += maxIndexNum + 1;
+			// Advances by the number of vertices appended from this mesh, referenced or not.
+			vertexCount += meshData.m_mesh.vertexCount;
 		}
 
 		{
@@ -384,11 +377,10 @@ public class RenderMapVertexAnimatorCluster : BaseMonoBehaviour
 
 					// カメラ範囲内に物体がなければ更新をストップする
 					Bounds bounds = new Bounds(doChara.position, new Vector3(0.1f, 0.1f, 0.1f));
-					// Stops at the first off-screen character, so later characters in the list are
-					// not tested this frame.
+					// Skips an off-screen character and goes on testing the later ones in the list.
 					if (RenderCameraUtility.TestPlanesAABB(bounds) == false)
 					{
-						break;
+						continue;
 					}
 
 					if (charaCount >= m_characterColliderDataList.Count)
