@@ -324,7 +324,7 @@ namespace Garveto
 
                     // If the next entry would reach the limit, the current group is closed first;
                     // the entry is counted again from zero in a new group.
-                    if ( total_vertex_count + combine_data[j][i].m_mesh.vertexCount >= 65534 || ( total_vertex_index + combine_data[j][i].m_mesh.triangles.Length / 3 ) >= 65534 ) {
+                    if ( merge_mesh != null && ( total_vertex_count + combine_data[j][i].m_mesh.vertexCount >= 65534 || ( total_vertex_index + combine_data[j][i].m_mesh.triangles.Length / 3 ) >= 65534 ) ) {
                         total_vertex_count = 0;
                         total_vertex_index = 0;
                         merge_mesh_list.Add( merge_mesh );
