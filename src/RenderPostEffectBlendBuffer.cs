@@ -234,17 +234,17 @@ namespace Garveto
 			RenderColorGradingSettings renderColorGradingSettings4 = this.colorGrading;
 			blue = renderColorGradingSettings4.m_curves.m_blue;
 			Color[] array = new Color[256];
-			// Steps by 1/255 across 256 entries; float accumulation can skip or repeat a slot near
-			// 1.0, so an entry may keep its default black.
-			for (float num = 0f; num <= 1f; num += 0.003921569f)
+			// Steps by 1/255 across 256 entries, writing each slot exactly once.
+			for (int i = 0; i < 256; i++)
 			{
+				float num = (float)i / 255f;
 				float num2 = Mathf.Clamp(master.Evaluate(num), 0f, 1f);
 				float num3 = Mathf.Clamp(red.Evaluate(num), 0f, 1f);
 				float num4 = Mathf.Clamp(green.Evaluate(num), 0f, 1f);
 				float num5 = Mathf.Clamp(blue.Evaluate(num), 0f, 1f);
 				// RGB carry the per-channel curves and alpha carries the master curve, all clamped
 				// to 0..1.
-				array[(int)Mathf.Floor(num * 255f)] = new Color(num3, num4, num5, num2);
+				array[i] = new Color(num3, num4, num5, num2);
 			}
 			this.curveTexture.SetPixels(array);
 			this.curveTexture.Apply();
