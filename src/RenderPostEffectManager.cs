@@ -138,14 +138,15 @@ namespace Garveto
         /// </summary>
         public void UpdateScreenOverlay( RenderGlobalParameterObject.ScreenOverlayKind kind, UnityEngine.Texture overlayTexture )
         {
-            // While the overlay is off, requests are dropped and the kind is not saved.
+            // While the overlay is off, requests are only saved and applied when it is turned on.
             if ( !m_isScreenOverlay ) {
+                m_screenOverlayKind = kind;
+                m_screenOverlayTexture = overlayTexture;
                 return;
             }
 
-            // A call with the same kind but a new texture is ignored, because only a change of
-            // kind reapplies.
-            if ( m_screenOverlayKind != kind ) {
+            // A change of kind or of texture reapplies.
+            if ( m_screenOverlayKind != kind || m_screenOverlayTexture != overlayTexture ) {
                 m_screenOverlayKind = kind;
                 UpdateScreenOverlayInner( m_screenOverlayKind, overlayTexture );
             }
