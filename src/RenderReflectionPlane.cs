@@ -169,7 +169,7 @@ namespace Garveto
                 m_mesh = new Mesh();
                 m_mesh.vertices = vertices;
                 // Two triangles that share the 1-3 diagonal to cover the quad.
-                m_mesh.triangles = new int[6] { 0, 1, 3, 1, 3, 2 };
+                m_mesh.triangles = new int[6] { 0, 3, 1, 1, 3, 2 };
             }
         }
 
