@@ -237,6 +237,16 @@ namespace Garveto
         private void OnDestroy()
         {
             DeleteColliderList();
+
+            for (int i = 0, max_i = m_waveBuffer.Length; i < max_i; ++i)
+            {
+                if (m_waveBuffer[i] != null)
+                {
+                    m_waveBuffer[i].Release();
+                    Destroy(m_waveBuffer[i]);
+                    m_waveBuffer[i] = null;
+                }
+            }
         }
 
         /// <summary>
@@ -377,7 +387,7 @@ namespace Garveto
             // 波紋水面用の波紋更新タイミングを取得
             bool unequal = false;
             // Both branches come to the same thing: selfFlag 1 updates when currentIndex is 1,
-            // selfFlag 0 updates when nextIndex is 0, so each surface updates when the frame
+            // selfFlag 0 updates when nextIndex is 1, so each surface updates when the frame
             // parity equals its own flag.
             if (unequalPrev)
             {
@@ -388,7 +398,7 @@ namespace Garveto
             }
             else
             {
-                if (nextIndex != selfFlag)
+                if (nextIndex == selfFlag)
                 {
                     unequal = true;
                 }
