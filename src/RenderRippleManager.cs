@@ -5,8 +5,8 @@ using UnityEngine;
 namespace Garveto
 {
 	/// <summary>
-	/// Holds every registered ripple surface; a surface's rippleIndex equals its position in the
-	/// list when it was added.
+	/// Holds every registered ripple surface; a surface's rippleIndex is the lowest index not held
+	/// by another registered surface when it was added.
 	/// </summary>
 	[Serializable]
 	public class RenderRippleManager
@@ -39,6 +39,16 @@ namespace Garveto
 		{
 		}
 
+		private int GetFreeRippleIndex()
+		{
+			int index = 0;
+			while (m_rippleList.Exists(r => r != null && r.rippleIndex == index))
+			{
+				index++;
+			}
+			return index;
+		}
+
 		/// <summary>
 		/// Registering a surface twice does nothing. Each new surface gets its own sub camera and a
 		/// point object parented under it, both named with its index.
@@ -47,9 +57,9 @@ namespace Garveto
 		{
 			if (m_rippleList != null && !m_rippleList.Contains(rippleObject))
 			{
-				// The index is taken before Add, so the first surface gets 0, the second 1, and so
-				// on.
-				rippleObject.rippleIndex = m_rippleList.Count;
+				// The lowest unused index is taken before Add, so the first surface gets 0, the
+				// second 1, and so on.
+				rippleObject.rippleIndex = GetFreeRippleIndex();
 				m_rippleList.Add(rippleObject);
 				RenderCameraRippleSub renderCameraRippleSub = null;
 				GameObject gameObject = new GameObject("RenderCameraRippleSub" + rippleObject.rippleIndex);
@@ -118,8 +128,8 @@ namespace Garveto
 					}
 					UnityEngine.Object.Destroy(cameraRippleSubObject.gameObject);
 				}
-				// The remaining surfaces keep their old rippleIndex, so indexes can stop matching
-				// list positions after a removal.
+				// The remaining surfaces keep their rippleIndex, so indexes can stop matching list
+				// positions after a removal; lookups go by the index.
 				m_rippleList.Remove(rippleObject);
 			}
 		}
@@ -167,7 +177,9 @@ namespace Garveto
 				RenderCameraRipple ripple = cameraManager.ripple;
 				if (ripple != null)
 				{
-					RenderCameraRippleSub cameraRippleSub = ripple.GetCameraRippleSub(index);
+					// Sub cameras are listed in the order of their surfaces, so the camera is found
+					// at the list position of the surface that holds the index.
+					RenderCameraRippleSub cameraRippleSub = ripple.GetCameraRippleSub(m_rippleList.FindIndex(r => r != null && r.rippleIndex == index));
 					return cameraRippleSub;
 				}
 			}
@@ -176,9 +188,9 @@ namespace Garveto
 
 		public RenderRipple GetRipple(int index)
 		{
-			if (!m_rippleList.IsNullOrEmpty() && index >= 0 && index < m_rippleList.Count)
+			if (!m_rippleList.IsNullOrEmpty())
 			{
-				return m_rippleList[index];
+				return m_rippleList.Find(r => r != null && r.rippleIndex == index);
 			}
 			return null;
 		}
