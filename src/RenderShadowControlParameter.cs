@@ -250,9 +250,8 @@ namespace Garveto
 
             // ハイド設定
             {
-                // One entry is added for each target that is found, across all hide groups. A
-                // missing target shifts the entries, so Update's index i lines up with m_hides
-                // only when every group has exactly one target that resolves.
+                // One entry is added for each hide group, holding the materials of all of its
+                // targets that are found, so Update's index i lines up with m_hides.
                 m_shadowHideList.Clear();
 
                 RenderShadowHideControlParameter[] hides = m_parameter.m_hides;
@@ -264,22 +263,18 @@ namespace Garveto
                     for (int i = 0; i < hides.Length; i++)
                     {
                         string[] hideTargets = hides[i].m_hideTargets;
+                        List<Material> shadowMaterialList = new List<Material>();
+                        List<RenderShadowColorRate> shadowColorRateList = new List<RenderShadowColorRate>();
 
                         for (int t = 0; t < hideTargets.Length; t++)
                         {
                             GameObject go = SearchGameObject(hideTargets[t]);
                             if (go != null)
                             {
-                                // A target with no renderers still adds an entry, and its material
-                                // lists stay null.
-                                RenderShadowHide shadowHideParam = new RenderShadowHide();
-
+                                // A target with no renderers adds no materials to its group.
                                 Renderer[] renderers = go.GetComponentsInChildren<Renderer>();
                                 if (renderers.IsNullOrEmpty() == false)
                                 {
-                                    List<Material> shadowMaterialList = new List<Material>();
-                                    List<RenderShadowColorRate> shadowColorRateList = new List<RenderShadowColorRate>();
-
                                     for (int r = 0; r < renderers.Length; r++)
                                     {
                                         // Renderer.materials creates per-renderer material
@@ -308,21 +303,21 @@ namespace Garveto
                                             }
                                         }
                                     }
-
-                                    shadowHideParam.m_shadowMaterialList = shadowMaterialList;
-                                    shadowHideParam.m_shadowColorRateList = shadowColorRateList;
                                 }
-
-                                m_shadowHideList.Add(shadowHideParam);
                             }
                         }
+
+                        RenderShadowHide shadowHideParam = new RenderShadowHide();
+                        shadowHideParam.m_shadowMaterialList = shadowMaterialList;
+                        shadowHideParam.m_shadowColorRateList = shadowColorRateList;
+                        m_shadowHideList.Add(shadowHideParam);
                     }
                 }
             }
             
             // ギミック設定
             {
-                // A gimmick found without a SceneObject adds a null entry. UpdateRenderer reads
+                // A gimmick found without a SceneObject is not added, since UpdateRenderer reads
                 // its transform and does not skip nulls.
                 m_gimmickList.Clear();
 
@@ -339,7 +334,10 @@ namespace Garveto
                             if (goGimmick != null)
                             {
                                 SceneObject so = goGimmick.GetComponent<SceneObject>();
-                                m_gimmickList.Add(so);
+                                if (so != null)
+                                {
+                                    m_gimmickList.Add(so);
+                                }
                             }
                         }
                     }
