@@ -111,7 +111,7 @@ namespace Garveto
 			// Only renderers with a cast-shadow material widen the bounds; with no groups, a fixed
 			// 100 x 150 x 100 box around the origin stands in.
 			RenderStaticObjectGroup[] rsos = (RenderStaticObjectGroup[])FindObjectsOfType(typeof(RenderStaticObjectGroup));
-			if (rsos != null)
+			if (rsos != null && rsos.Length > 0)
 			{
 				for (int p = 0; p < rsos.Length; p++)
 				{
@@ -120,7 +120,7 @@ namespace Garveto
 					{
 						bool isCastShadows = false;
 
-						Material[] materials = renderers[i].materials;
+						Material[] materials = renderers[i].sharedMaterials;
 						foreach (var mat in materials)
 						{
 							if (RenderShaderDefine.IsEnabled(mat, RenderShaderDefine.Category.Common, (ulong)RenderShaderDefine.Common.RealTimeShadowCast))
@@ -521,9 +521,9 @@ namespace Garveto
 				m_cameraRotation = rot;
 				m_cameraPosition = pos;
 
-				// This is the light camera's own pose matrix, applied as it stands to the world
-				// corners. The larger of the x and z extents sets the half-size.
-				Matrix4x4 world2viewmtx = Matrix4x4.TRS(pos, rot, Vector3.one);
+				// The inverse of the light camera's pose matrix takes the world corners into its
+				// view space. The larger of the x and y extents sets the half-size.
+				Matrix4x4 world2viewmtx = Matrix4x4.TRS(pos, rot, Vector3.one).inverse;
 				float l = m_viewBounds.min.x;
 				float r = m_viewBounds.max.x;
 				float b = m_viewBounds.min.y;
@@ -558,7 +558,7 @@ namespace Garveto
 				viewbounds.Encapsulate(point6);
 				viewbounds.Encapsulate(point7);
 
-				m_cameraSize = Mathf.Max(viewbounds.extents.x, viewbounds.extents.z);
+				m_cameraSize = Mathf.Max(viewbounds.extents.x, viewbounds.extents.y);
 			}
 
 			m_rendererCount = 1;
