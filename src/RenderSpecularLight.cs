@@ -51,9 +51,12 @@ namespace Garveto
         /// </summary>
         private void Awake() 
         {
-            // Awake overwrites the serialized values, so direction and colour set in the inspector
-            // are reset to the defaults before the first Update.
-            m_parameter.Initialize();
+            // Direction and colour set in the inspector are kept; only unset values get the
+            // defaults.
+            if (m_parameter.Equals(default(RenderSpecularLightParam)))
+            {
+                m_parameter.Initialize();
+            }
         }
         
         /// <summary>
