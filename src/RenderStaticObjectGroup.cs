@@ -152,6 +152,7 @@ namespace Garveto
 		{
 			// バウンディングボックスの更新
 			Bounds boundsAll = new Bounds();
+			bool hasBounds = false;
 
 			Renderer[] renderers = this.childRenderers;
 			if (renderers != null)
@@ -159,7 +160,15 @@ namespace Garveto
 				for (int i = 0; i < renderers.Length; i++)
 				{
 					Bounds boundsSingle = renderers[i].bounds;
-					boundsAll.Encapsulate(boundsSingle);
+					if (!hasBounds)
+					{
+						boundsAll = boundsSingle;
+						hasBounds = true;
+					}
+					else
+					{
+						boundsAll.Encapsulate(boundsSingle);
+					}
 
 					for (int j = 0; j < renderers[i].materials.Length; j++)
 					{
@@ -170,8 +179,19 @@ namespace Garveto
 				}
 			}
 
-			// Grows any bounds already set on the property rather than replacing them.
-			this.m_bounds.Encapsulate(boundsAll);
+			// Grows any bounds already set on the property rather than replacing them; unset
+			// bounds are replaced by the children's box, so the origin is not taken in.
+			if (hasBounds)
+			{
+				if (this.m_bounds == new Bounds())
+				{
+					this.m_bounds = boundsAll;
+				}
+				else
+				{
+					this.m_bounds.Encapsulate(boundsAll);
+				}
+			}
 
 		}
 

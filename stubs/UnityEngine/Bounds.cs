@@ -34,6 +34,26 @@ namespace UnityEngine
 			set { SetMinMax(min, value); }
 		}
 
+		public static bool operator ==(Bounds lhs, Bounds rhs)
+		{
+			return lhs.center == rhs.center && lhs.extents == rhs.extents;
+		}
+
+		public static bool operator !=(Bounds lhs, Bounds rhs)
+		{
+			return !(lhs == rhs);
+		}
+
+		public override bool Equals(object other)
+		{
+			return other is Bounds bounds && this == bounds;
+		}
+
+		public override int GetHashCode()
+		{
+			return center.GetHashCode() ^ extents.GetHashCode() << 2;
+		}
+
 		void SetMinMax(Vector3 min, Vector3 max)
 		{
 			extents = (max - min) * 0.5f;
