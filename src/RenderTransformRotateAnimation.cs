@@ -23,7 +23,7 @@ namespace Garveto
         {
             base.Awake();
 
-            // Slots whose curve is null stay null, and Update indexes all three.
+            // Slots whose curve is null stay null, and Update keeps that axis at 0.
             m_curvePlayer = new RenderAnimationCurvePlayer[3];
             if (m_curvePlayer != null)
             {
@@ -68,14 +68,17 @@ namespace Garveto
             float deltaTime = RenderUtility.GetDeltaTime();
             for (int i = 0; i < m_curvePlayer.Length; i++)
             {
-                m_curvePlayer[i].Play(deltaTime);
+                if (m_curvePlayer[i] != null)
+                {
+                    m_curvePlayer[i].Play(deltaTime);
+                }
             }
 
             for (int i = 0; i < m_curvePlayer.Length; i++)
             {
                 // The curve value is taken as turns: only its fractional part counts, times 360
                 // degrees, so 1.25 gives 90. A negative value stays negative, so -0.25 gives -90.
-                m_rotations[i] = (m_curvePlayer[i].Evaluate() % 1.0f) * 360.0f;
+                m_rotations[i] = m_curvePlayer[i] != null ? (m_curvePlayer[i].Evaluate() % 1.0f) * 360.0f : 0.0f;
             }
 
             // The curve rotation is multiplied on the right, so it acts in the frame of the
