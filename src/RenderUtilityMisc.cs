@@ -1143,37 +1143,31 @@ namespace Garveto
 			if (cameraBlendBufferMask == null)
 				return;
 
-			int count = 0;
-
 			
 			int playerCount = globalParameter.postColorMaskCountPlayer;
 			if(gameObject.layer == LayerMask.NameToLayer( "Player" ))
 			{
 				globalParameter.postColorMaskCountPlayer = --playerCount;
-				// Only the cleared object's layer count is added, so count can be 0 while other
-				// layers still have masked objects.
-				count += globalParameter.postColorMaskCountPlayer;
 			}
 			int enemyCount = globalParameter.postColorMaskCountEnemy;
 			if(gameObject.layer == LayerMask.NameToLayer( "Enemy" ))
 			{
 				globalParameter.postColorMaskCountEnemy = --enemyCount;
-				count += globalParameter.postColorMaskCountEnemy;
 			}
 			int npcCount = globalParameter.postColorMaskCountNpc;
 			if(gameObject.layer == LayerMask.NameToLayer( "Npc" ))
 			{
 				globalParameter.postColorMaskCountNpc = --npcCount;
-				count += globalParameter.postColorMaskCountNpc;
 			}
 			int gimmickCount = globalParameter.postColorMaskCountGimmick;
 			if(gameObject.layer == LayerMask.NameToLayer( "Gimmick" ))
 			{
 				globalParameter.postColorMaskCountGimmick = --gimmickCount;
-				count += globalParameter.postColorMaskCountGimmick;
 			}
 
 
+			// The mask target goes back to Layer only when no layer has a masked object left.
+			int count = globalParameter.postColorMaskCountPlayer + globalParameter.postColorMaskCountEnemy + globalParameter.postColorMaskCountNpc + globalParameter.postColorMaskCountGimmick;
 			if(count <= 0)
 				cameraBlendBufferMask.maskTarget = RenderCameraBlendBufferMask.MaskTarget.Layer;
 			SwitchMaterialTagTrueFalseTraverse(gameObject, "GarvetoBlendBufferMask", false);
