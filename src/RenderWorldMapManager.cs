@@ -111,6 +111,7 @@ namespace Garveto
 			}
 
 			// 初期化完了
+			m_interporateOld = -1.0f;
 			m_initialized = true;
 		}
 
@@ -151,10 +152,6 @@ namespace Garveto
 				return;
 			}
 
-			// The old value is kept before the airship can change it, so the dirty check compares
-			// this frame with the last one.
-			m_interporateOld = m_interporate;
-
 			var airShip = FieldGimmickManager.instance.airShip;
 			// 月に行っている間は、フィールド用の計算は行わない
 			if (airShip != null && !airShip.movingToMoon)
@@ -170,6 +167,7 @@ namespace Garveto
 
 			// 高さ情報によって背景物の影マテリアルの明るさを設定を行います.
 			bool interporateDirty = m_interporateOld != m_interporate;
+			m_interporateOld = m_interporate;
 
 			// At rate 0 both vectors are zero and the map is drawn flat.
 			Vector4 bend = m_bend * m_interporate;
