@@ -653,8 +653,16 @@ namespace Garveto
                 return true;
             }
 
-            // Only the exact requested type is cached. A miss earlier caused by a type mismatch on
-            // a path that is already cached makes the Add below throw on the duplicate key.
+            // An entry already cached under another type is reused when its object is a T, so the
+            // Add below is not reached for that path.
+            data = this.GetResourcesData(filePath);
+            if (data != null && data.m_resObject is T)
+            {
+                data.m_category |= category;
+                asset = data.m_resObject as T;
+                return true;
+            }
+
             T entity = Resources.Load<T>(filePath);
 
             if (entity == null)
@@ -1058,9 +1066,9 @@ namespace Garveto
         /// </summary>
         public void SetCharacterRootCategory(string fileName, ResourcesLoadCategory category)
         {
-            // The path is always built in Resources form, so with bundles active the key does not
-            // match the cached "<name>_root" entry and no category is changed.
-            string path = GetCharacterPath(fileName);
+            // Under bundles the key is built from the name itself, otherwise from the Resources
+            // path, matching the key used by LoadCharacterRoot.
+            string path = this.isAssetBundle == true ? fileName : GetCharacterPath(fileName);
             string fileExtension = "_root";
             SetCategory(path + fileExtension, category);
         }
@@ -1603,17 +1611,16 @@ namespace Garveto
             ResourcesData data = null;
             {
                 T asset = null;
-                // A cache hit must match typeof(T) exactly, not a base type. Asking for a path
-                // already cached under another type misses here, and the later m_loadedList.Add
-                // for that path throws because the key already exists.
-                if (this.GetAsset<T>(filePath, out asset, out data) == true)
+                // An entry already cached under another type is reused when its object is a T, so
+                // the m_loadedList.Add below is not reached for that path.
+                if (this.GetAsset<T>(filePath, out asset, out data) == true || (data != null && data.m_resObject is T))
                 {
                     // Categories are flags and accumulate. Each caller ORs in its own bit, and the
                     // entry is kept until UnloadCategory has cleared every bit, so one asset can
                     // be shared by Static and Dynamic users.
                     data.m_category |= category;
 
-                    callBack.Call(filePath, asset);
+                    callBack.Call(filePath, data.m_resObject as T);
                     yield break;
                 }
 
@@ -1772,10 +1779,9 @@ namespace Garveto
             List<string> keyList = new List<string>(m_loadedList.Keys);
             for (int i = 0; i < keyList.Count; i++)
             {
-                // The match is made on the exact directory string that Path.GetDirectoryName
-                // returns. It has no trailing slash and may use the platform separator, so a
-                // folderPath such as "Effect/Prefab/" will not match entries stored under it.
-                if (System.IO.Path.GetDirectoryName(keyList[i]) == folderPath)
+                // The match is made on the directory of each key, with separators unified to '/'
+                // and any trailing slash on folderPath ignored.
+                if (System.IO.Path.GetDirectoryName(keyList[i]).Replace('\\', '/') == folderPath.TrimEnd('/'))
                 {
                     Unload(keyList[i]);
                 }
