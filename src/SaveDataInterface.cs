@@ -719,14 +719,11 @@ namespace Garveto
 			{
 				get
 				{
-					// Measures progress by reading the stream to the end as text. This consumes
-					// the stream position, and the value is a character count, not a byte count.
+					// Measures progress by the current stream length in bytes, without moving the
+					// stream position.
 					if( isProcessStateNormal || isProcessStateQuick )
 					{
-						var buf = string.Empty;
-						StreamReader sr = new StreamReader( m_fileStream );
-						buf = sr.ReadToEnd();
-						return buf.Length;
+						return ( m_fileStream != null ) ? ( int )m_fileStream.Length : 0;
 					}
 					else
 					{ return 0; }
@@ -885,20 +882,28 @@ namespace Garveto
 				var param = new SaveDataListParameter();
 				var headerSize = SaveDataListParameter.WRITE_SIZE;
 				var bodySize = size - headerSize;
-				// The state stays Busy if anything below throws, because it is only set back to
-				// Wait at the end.
-				var fileStream = new FileStream( filePath , FileMode.Open , FileAccess.Read , FileShare.Read , size , true );
-				var buff = new byte[bodySize];
+				// The stream is closed and the state is set back to Wait even if anything below
+				// throws.
+				FileStream fileStream = null;
+				try
+				{
+					fileStream = new FileStream( filePath , FileMode.Open , FileAccess.Read , FileShare.Read , size , true );
+					var buff = new byte[bodySize];
 
-				// ヘッダーをスルーして読込む
-				fileStream.Seek( headerSize , SeekOrigin.Begin );
-				fileStream.Read( buff , 0 , bodySize );
-				fileStream.Close();
+					// ヘッダーをスルーして読込む
+					fileStream.Seek( headerSize , SeekOrigin.Begin );
+					fileStream.Read( buff , 0 , bodySize );
+					fileStream.Close();
 
-				var language = Language.Invalid;
-				header = SingletonMonoBehaviour<SaveDataManager>.instance.LoadHeader( ref buff , out language );
-				UpdateHeaderDataText( ref header , language );
-				processState = ProcessState.Wait;
+					var language = Language.Invalid;
+					header = SingletonMonoBehaviour<SaveDataManager>.instance.LoadHeader( ref buff , out language );
+					UpdateHeaderDataText( ref header , language );
+				}
+				finally
+				{
+					if( fileStream != null ) { fileStream.Close(); }
+					processState = ProcessState.Wait;
+				}
 				return true;
 			}
 			
@@ -913,9 +918,8 @@ namespace Garveto
 				var size = SaveDataListParameter.WRITE_SIZE;
 				var fileStream = new FileStream( filePath , FileMode.Open , FileAccess.Read , FileShare.Read , size , true );
 				var buff = new byte[size];
-				// The asynchronous read is started and the stream is closed straight away, without
-				// waiting for it. The buffer may therefore still be zeros when it is parsed.
-				fileStream.BeginRead( buff , 0 , size , null , fileStream );
+				// The header is read before the stream is closed and parsed.
+				fileStream.Read( buff , 0 , size );
 
 				fileStream.Close();
 
@@ -989,16 +993,16 @@ namespace Garveto
 					Directory.CreateDirectory( dirPath );
 				}
 
+				// The expected final length is the header plus the body. SaveCallback compares the
+				// stream length against this value.
+				ioDataSize = SaveDataListParameter.WRITE_SIZE + data.Length;
+
 				// FileMode.Create truncates any existing save. The header write and the body write
 				// are queued back to back on the same stream, and only the second one reports
 				// completion.
 				m_fileStream = new FileStream( filePath , FileMode.Create , FileAccess.ReadWrite , FileShare.ReadWrite , data.Length , true );
 				m_fileStream.BeginWrite( slotParam.ToByteArray() , 0 , SaveDataListParameter.WRITE_SIZE , null , m_fileStream );
 				m_fileStream.BeginWrite( data , 0 , data.Length , SaveCallback , m_fileStream );
-
-				// The expected final length is the header plus the body. SaveCallback compares the
-				// stream length against this value.
-				ioDataSize = SaveDataListParameter.WRITE_SIZE + data.Length;
 
 				return true;
 			}
