@@ -1157,7 +1157,7 @@ namespace Garveto
 			CriAtom.AddCueSheet(cueSheetName, acbPath, awbPath, binder);
 			// The count starts at 1 for this first user. The sheet is unregistered from CRI only
 			// when the count drops back to 0.
-			this.m_cueSheetDic.Add(cueSheetName, 1);
+			this.m_cueSheetDic[cueSheetName] = 1;
 		}
 
 		/// <summary>
@@ -1219,8 +1219,10 @@ namespace Garveto
 
 			// A new track always fades in from silence to the BGM volume. A fadeTime of 0 or less
 			// sets the full volume at once.
+			string oldCueSheet = this.m_criBgms[index].atomSource.cueSheet;
 			this.m_criBgms[index].SetVolume(0f, volume, fadeTime);
 			this.m_criBgms[index].Play(cueName, cueName, loop, startTime);
+			this.RemoveCueSheet(oldCueSheet);
 			this.playingBgmNameCri = cueName;
 			
 			this.m_criBgmIndex = index;
@@ -1280,6 +1282,9 @@ namespace Garveto
 
 			// Only the current slot gets the new volume. A slot that is fading out keeps its fade
 			// to 0.
+			if (this.playingBgmNameCri.IsNullOrEmpty())
+				return;
+
 			this.m_criBgms[this.m_criBgmIndex].SetVolume(this.m_criBgms[this.m_criBgmIndex].atomSource.volume, volume, fadeTime);
 		}
 		
@@ -1304,8 +1309,10 @@ namespace Garveto
 				this.StopEnvironmentBgmCri(fadeTime);
 			}
 
+			string oldCueSheet = this.m_criEnvironmentBgms[index].atomSource.cueSheet;
 			this.m_criEnvironmentBgms[index].SetVolume(0f, volume, fadeTime);
 			this.m_criEnvironmentBgms[index].Play(cueName, cueName, loop, startTime);
+			this.RemoveCueSheet(oldCueSheet);
 			this.playingEnvironmentBgmNameCri = cueName;
 			
 			this.m_criEnvironmentBgmIndex = index;
@@ -1354,6 +1361,9 @@ namespace Garveto
 		private void SetVolumeEnvironmentBgmCri(float volume, float fadeTime)
 		{
 			if (this.m_criEnvironmentBgms.IsNullOrEmpty())
+				return;
+
+			if (this.playingEnvironmentBgmNameCri.IsNullOrEmpty())
 				return;
 
 			this.m_criEnvironmentBgms[this.m_criEnvironmentBgmIndex].SetVolume(this.m_criEnvironmentBgms[this.m_criEnvironmentBgmIndex].atomSource.volume, volume, fadeTime);
