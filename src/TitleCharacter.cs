@@ -43,14 +43,14 @@ namespace Garveto
                         if(weaponRight02Transform != null)
                         {
                             // Each SetParent removes a child from this node, so childCount drops
-                            // and the child at the next index is skipped. Two matching children in
-                            // a row leave the second one behind.
+                            // and the index steps back to check the child that moved into its slot.
                             for (int i = 0; i < weaponRight02Transform.childCount; ++i)
                             {
                                 Transform childTransform = weaponRight02Transform.GetChild(i);
                                 if (childTransform.gameObject.name.IndexOf("right02") >= 0)
                                 {
                                     childTransform.SetParent(parentTransform, false);
+                                    --i;
                                 }
                             }
                         }
@@ -152,7 +152,7 @@ namespace Garveto
                             parentTransform = gameObject.transform;
                         }
                         // Spear works like Fist but on the left side, moving the children of
-                        // "mesh" named "left02"; the same skipped-index effect on removal applies.
+                        // "mesh" named "left02"; the index steps back after each removal in the same way.
                         Transform weaponLeft02Transform = TransformExtension.FindInChildren(weaponObject.transform, "mesh");
                         if (weaponLeft02Transform != null)
                         {
@@ -162,6 +162,7 @@ namespace Garveto
                                 if (childTransform.gameObject.name.IndexOf("left02") >= 0)
                                 {
                                     childTransform.SetParent(parentTransform, false);
+                                    --i;
                                 }
                             }
                         }
