@@ -315,15 +315,14 @@ namespace Garveto
                             int conditionCharacter = (int)condition - (int)TitleCharacterCondition.LevelMax - 1;
                             if (conditionCharacter < 0 || conditionCharacter >= m_characterCondition.Length)
                             {
-                                // An index outside the table, or relic data whose count differs
-                                // from the condition's, leaves this branch without a continue, so
-                                // the entry is still accepted.
+                                // An index outside the table leaves this branch without a
+                                // continue, so the entry is still accepted.
                                 break;
                             }
                             CharacterCondition characterCondition = m_characterCondition[conditionCharacter];
                             if (createArtifactData.IsNullOrEmpty() || characterCondition.m_artifactId.Length != createArtifactData.Length)
                             {
-                                break;
+                                continue;
                             }
                             // Ordered check: slot k must hold the listed relic, and an empty
                             // listed id matches any slot, including an empty one.
