@@ -204,9 +204,9 @@ namespace Garveto
 
             if (m_moveParam.m_timeCount >= m_moveParam.m_totalTime)
             {
-                // onFinish runs before the final snap and before Clear, so a callback that starts
-                // a new move has it overwritten by the lines below.
-                m_moveParam.m_onFinish.Call();
+                // onFinish runs after the final snap and after Clear, so a callback may start
+                // a new move.
+                System.Action onFinish = m_moveParam.m_onFinish;
                 if (m_moveParam.m_useGravity)
                 {
                     transform.SetPositionX(m_moveParam.m_toPosition.x);
@@ -220,6 +220,7 @@ namespace Garveto
                 // Clear has already reset m_autoSpinToMovePos to false, so this condition is never
                 // true at this point.
                 if (m_moveParam.m_autoSpinToMovePos) m_spinParam.Clear();
+                onFinish.Call();
             }
         }
 
@@ -262,9 +263,10 @@ namespace Garveto
             transform.rotation = Quaternion.Lerp(m_spinParam.m_fromQuat, m_spinParam.m_toQuat, percentage);
             if (m_spinParam.m_timeCount >= m_spinParam.m_totalTime)
             {
-                m_spinParam.m_onFinish.Call();
+                System.Action onFinish = m_spinParam.m_onFinish;
                 transform.rotation = m_spinParam.m_toQuat;
                 m_spinParam.Clear();
+                onFinish.Call();
             }
         }
 
@@ -333,9 +335,8 @@ namespace Garveto
                     transform.position = m_moveParam.m_toPosition;
                 }
                 
-                m_moveParam.m_onFinish.Call();
-
                 m_moveParam.Clear();
+                onFinish.Call();
                 return;
             }
 
@@ -370,9 +371,8 @@ namespace Garveto
                     transform.position = m_moveParam.m_toPosition;
                 }
                 
-                m_moveParam.m_onFinish.Call();
-
                 m_moveParam.Clear();
+                onFinish.Call();
                 return;
             }
 
@@ -459,9 +459,8 @@ namespace Garveto
             if (m_spinParam.m_totalTime <= 0f)
             {
                 transform.rotation = m_spinParam.m_toQuat;
-                m_spinParam.m_onFinish.Call();
-
                 m_spinParam.Clear();
+                onFinish.Call();
                 return;
             }
 
@@ -481,9 +480,8 @@ namespace Garveto
             if (m_spinParam.m_totalTime <= 0f)
             {
                 transform.rotation = m_spinParam.m_toQuat;
-                m_spinParam.m_onFinish.Call();
-
                 m_spinParam.Clear();
+                onFinish.Call();
                 return;
             }
 
