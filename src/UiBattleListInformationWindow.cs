@@ -471,8 +471,8 @@ namespace Garveto
 					// Passives that are not currently active add no notes.
 					if( !BattleCommon.IsPassiveActioning( passiveDataList ) ){ continue; }
 
-					// Each call here can only continue this inner loop, so the condition results
-					// do not filter the notes added in the loop below.
+					// A failed condition skips this passive, so it adds no notes in the loop below.
+					bool isTermsSatisfied = true;
 					for( int i = 0; i < passiveDataList.Count; i++ )
 					{
 						PassiveTarget termsTarget = ( PassiveTarget )passiveDataList[ i ].m_termsTarget;
@@ -481,12 +481,13 @@ namespace Garveto
 
 						if( termsTarget == PassiveTarget.PlayerAll || termsTarget == PassiveTarget.EnemyAll || termsTarget == PassiveTarget.All )
 						{
-							if( !BattleCommon.CheckPassiveTermsParty( termsTarget, termsValue, termsParam ) ){ continue; }
+							if( !BattleCommon.CheckPassiveTermsParty( termsTarget, termsValue, termsParam ) ){ isTermsSatisfied = false; break; }
 						}else if( termsTarget == PassiveTarget.PlayerOne || termsTarget == PassiveTarget.EnemyOne || termsTarget == PassiveTarget.PlayerEnemyOne )
 						{
-							if( !BattleCommon.CheckPassiveTermsParsonal( m_battleWindow.selectBattleChara, m_battleWindow.selectBattleChara, termsTarget, termsValue, termsParam, false ) ) { continue; }
+							if( !BattleCommon.CheckPassiveTermsParsonal( m_battleWindow.selectBattleChara, m_battleWindow.selectBattleChara, termsTarget, termsValue, termsParam, false ) ) { isTermsSatisfied = false; break; }
 						}
 					}
+					if( !isTermsSatisfied ){ continue; }
 
 					for( int i = 0; i < passiveDataList.Count; i++ )
 					{
