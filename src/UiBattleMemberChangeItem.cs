@@ -78,7 +78,7 @@ namespace Garveto
 			PlayerParameter subPlayerParam = subPlayerParamList[ itemIndex ];
 			// HP and MP are refreshed only when the character changes, so a change in HP alone is
 			// not shown.
-			if( m_characterId == subPlayerParam.characterId ){ return; }
+			if( m_characterId == subPlayerParam.characterId ){ m_selectUis[ 0 ].gameObject.SetActive( true ); return; }
 			m_characterId = subPlayerParam.characterId;
 
 			battleWindow.SetFaceSprite( m_imgFaceIcon, subPlayerParam.characterId );
