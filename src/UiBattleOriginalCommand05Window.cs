@@ -214,6 +214,7 @@ namespace Garveto
 				{
 					num2 = 0;
 				}
+				num2 /= this.m_scrollItemBase.selectUiNum;
 				bool flag7 = normalizedPosition >= 0f;
 				if (flag7)
 				{
