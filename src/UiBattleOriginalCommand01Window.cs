@@ -238,11 +238,12 @@ namespace Garveto
 			}
 			else
 			{
-				m_infiniteScrollView.Scroll(lastSelectIndex, true);
+				m_infiniteScrollView.Scroll(lastSelectIndex / m_scrollItemBase.selectUiNum, true);
 			}
 			
-			// Row index and entry index are the same only when each row holds one entry.
-			SetSelectUi(m_infiniteScrollView.GetScrollItem(lastSelectIndex).m_selectUis[0], false);
+			// Each row holds selectUiNum entries, so the entry's row and its place in the row are
+			// found from its index.
+			SetSelectUi(m_infiniteScrollView.GetScrollItem(lastSelectIndex / m_scrollItemBase.selectUiNum).m_selectUis[lastSelectIndex % m_scrollItemBase.selectUiNum], false);
 			m_scrollItemCaptionMp.gameObject.SetActive (false);
 			m_scrollItemCaptionEn.gameObject.SetActive (true);
 			m_scrollItemCaptionCt.gameObject.SetActive (false);

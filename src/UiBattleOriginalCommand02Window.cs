@@ -247,10 +247,10 @@ namespace Garveto
 			}
 			else
 			{
-				m_infiniteScrollView.Scroll(lastSelectIndex, true);
+				m_infiniteScrollView.Scroll(lastSelectIndex / m_scrollItemBase.selectUiNum, true);
 			}
 
-			SetSelectUi(m_infiniteScrollView.GetScrollItem(lastSelectIndex).m_selectUis[0], false);
+			SetSelectUi(m_infiniteScrollView.GetScrollItem(lastSelectIndex / m_scrollItemBase.selectUiNum).m_selectUis[lastSelectIndex % m_scrollItemBase.selectUiNum], false);
 			m_scrollItemCaptionMp.gameObject.SetActive (false);
 			m_scrollItemCaptionEn.gameObject.SetActive (true);
 			m_scrollItemCaptionCt.gameObject.SetActive (false);

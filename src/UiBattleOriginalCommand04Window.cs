@@ -241,11 +241,11 @@ namespace Garveto
 			}
 			else
 			{
-				m_infiniteScrollView.Scroll(num, true);
+				m_infiniteScrollView.Scroll(num / m_scrollItemBase.selectUiNum, true);
 			}
-			// The index is passed to GetScrollItem as given, and the first entry of that scroll
-			// item is highlighted.
-			SetSelectUi(m_infiniteScrollView.GetScrollItem(num).m_selectUis[0], false);
+			// The entry's row is its index over the entries a row holds, and the remainder picks
+			// the entry within that row, which is highlighted.
+			SetSelectUi(m_infiniteScrollView.GetScrollItem(num / m_scrollItemBase.selectUiNum).m_selectUis[num % m_scrollItemBase.selectUiNum], false);
 			m_scrollItemCaptionMp.gameObject.SetActive(value: false);
 			m_scrollItemCaptionEn.gameObject.SetActive(value: true);
 			m_scrollItemCaptionCt.gameObject.SetActive(value: false);

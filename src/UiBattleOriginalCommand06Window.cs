@@ -241,9 +241,9 @@ namespace Garveto
 				}
 				else
 				{
-					this.m_infiniteScrollView.Scroll(num2, true);
+					this.m_infiniteScrollView.Scroll(num2 / this.m_scrollItemBase.selectUiNum, true);
 				}
-				this.SetSelectUi(this.m_infiniteScrollView.GetScrollItem(num2).m_selectUis[0], false);
+				this.SetSelectUi(this.m_infiniteScrollView.GetScrollItem(num2 / this.m_scrollItemBase.selectUiNum).m_selectUis[num2 % this.m_scrollItemBase.selectUiNum], false);
 				this.m_scrollItemCaptionMp.gameObject.SetActive(false);
 				this.m_scrollItemCaptionEn.gameObject.SetActive(true);
 				this.m_scrollItemCaptionCt.gameObject.SetActive(false);
