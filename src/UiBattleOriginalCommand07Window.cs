@@ -265,6 +265,8 @@ namespace Garveto
 			// FindIndex gives -1 when the remembered skill is no longer unlocked, so fall back to
 			// the first item.
 			if(nextTargetSpritnite < 0)	nextTargetSpritnite = 0;
+			int nextTargetRow		= nextTargetSpritnite / m_scrollItemBase.selectUiNum;
+			int nextTargetColumn	= nextTargetSpritnite % m_scrollItemBase.selectUiNum;
 			//表示位置移動
 			if(nextNormarizedPosition >= 0.0f)
 			{
@@ -272,11 +274,11 @@ namespace Garveto
 			}
 			else
 			{
-				m_infiniteScrollView.Scroll(nextTargetSpritnite);
+				m_infiniteScrollView.Scroll(nextTargetRow);
 			}
 
 			//表示開始位置の項目を選択
-			SetSelectUi(m_infiniteScrollView.GetScrollItem(nextTargetSpritnite).m_selectUis[0]);
+			SetSelectUi(m_infiniteScrollView.GetScrollItem(nextTargetRow).m_selectUis[nextTargetColumn]);
 
 			//表示フォーマット：En表示
 			m_scrollItemCaptionMp.gameObject.SetActive(false);
