@@ -305,6 +305,7 @@ namespace Garveto
             {
                 focusScrollItemIndex = 0;
             }
+            focusScrollItemIndex /= m_scrollItemBase.selectUiNum;
 
             // A saved normalized position restores the exact scroll offset; otherwise the view
             // scrolls to the focused row.
@@ -372,6 +373,7 @@ namespace Garveto
             {
                 focusScrollItemIndex = 0;
             }
+            focusScrollItemIndex /= m_scrollItemBase.selectUiNum;
 
             if (posItem >= 0)
             {
