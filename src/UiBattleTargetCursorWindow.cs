@@ -544,10 +544,9 @@ namespace Garveto
                         // When a mix skill id is set, only the mix skill is checked. The
                         // individual spritnite base skills are checked only when there is no mix
                         // skill.
-                        if (!originalCommand05ActionParam.m_mixSkillId.IsNullOrEmpty() &&
-                            !BattleCommon.CheckSkillUsable(m_battleWindow.selectBattleChara, originalCommand05ActionParam.m_mixSkillId, selectingOriginalCommandTotalCostEn, false, false))
+                        if (!originalCommand05ActionParam.m_mixSkillId.IsNullOrEmpty())
                         {
-                            isFail = true;
+                            isFail = !BattleCommon.CheckSkillUsable(m_battleWindow.selectBattleChara, originalCommand05ActionParam.m_mixSkillId, selectingOriginalCommandTotalCostEn, false, false);
                         }
                         else
                         {
