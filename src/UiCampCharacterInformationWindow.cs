@@ -56,8 +56,8 @@ namespace Garveto
 				if (inputUp)
 				{
 					SingletonMonoBehaviour<SoundManager>.instance.PlaySe(2);
-					// m_dispCharacterNum is the number of members at the last Open; it must be at
-					// least 1 and no more than the card count here.
+					// m_dispCharacterNum is the number of cards shown at the last Open; it must be at
+					// least 1 here.
 					SetSelectUi(m_uiCampCharacterInformation[m_dispCharacterNum - 1].button);
 				}
 				else if (inputDown)
@@ -108,7 +108,7 @@ namespace Garveto
 					m_uiCampCharacterInformation[i].SetActive(false);
 				}
 			}
-			m_dispCharacterNum = playerParameterList.Count;
+			m_dispCharacterNum = Mathf.Min(playerParameterList.Count, m_uiCampCharacterInformation.Length);
 			SetSelectUi(null);
 
 			// All-select mode disables the individual cards and maps the circle key to the
