@@ -32,6 +32,7 @@ namespace Garveto
             // Indexes past the list are ignored; negative indexes are not checked.
             if (index >= m_switchBtn.Count) return;
             m_switchBtn[index].SetToggleValue(value);
+            if (!value) return;
             m_transCursor.gameObject.SetActive(true);
             // The cursor is reparented with its local layout kept and placed first so it draws
             // behind the button's own graphics.
