@@ -109,12 +109,11 @@ namespace Garveto
 
             for ( int i = 0; i < m_lostPointInfoList.Count; ++i )
             {
-                // Only the first marker past the saved count is hidden before the loop stops; any
-                // later ones keep their earlier state.
+                // Every marker past the saved count is hidden.
                 if(i>=lostPointInfoList.Count)
                 {
                     m_lostPointInfoList[i].m_transform.gameObject.SetActive(false);
-                    break;
+                    continue;
                 }
 
                 m_lostPointInfoList[i].Set(lostPointInfoList[i].m_placementId, rate, diviationFromCenter);
