@@ -347,7 +347,7 @@ namespace Garveto
 				}
 
 				// 違っていたら
-				if (m_dicWeapon[m_partyCharacterList[i].characterId].itemId != weapon.itemId)
+				if (m_dicWeapon[m_partyCharacterList[i].characterId] == null || m_dicWeapon[m_partyCharacterList[i].characterId].itemId != weapon.itemId)
 				{
 					// 全身モデルのオーバーライト武器置き換えを行う
 					FieldCharacter fieldChar = SingletonMonoBehaviour<FieldPartyManager>.instance.FindFromCharacterId(m_partyCharacterList[i].characterId);
