@@ -249,7 +249,15 @@ public class UiCampMenuWindowItem : UiBaseWindow
                             if (index <= (m_infiniteScrollView.itemMaxCount - 1))
                             {
                                 m_infiniteScrollView.Scroll(index, true);
-                                SetSelectUi(m_infiniteScrollView.GetScrollItem(index).m_selectUis[startIndex], true);
+                                var pageItem = m_infiniteScrollView.GetScrollItem(index);
+                                for (int i = startIndex; i >= 0; i--)
+                                {
+                                    if (pageItem.m_selectUis[i].isActiveAndEnabled == true)
+                                    {
+                                        SetSelectUi(pageItem.m_selectUis[i], true);
+                                        break;
+                                    }
+                                }
                             }
                             else
                             {
