@@ -665,10 +665,9 @@ namespace Garveto
 			if(m_isSorted == true)
 			{
 				// Rewrites every saved list, not just the current one, in the current display
-				// order; each list's own on/off values are kept, only key order changes. This
-				// assumes every list has exactly the same placement ids as the current one; a
-				// missing id throws KeyNotFoundException here, and an id missing from the display
-				// list is dropped from all lists.
+				// order; each list's own on/off values are kept, only key order changes. Ids a
+				// list lacks are passed over, and ids not in the display list keep their entries
+				// after the sorted ones.
 				for(int i = 0; i < 3; ++i)
 				{
 					SaveDataManager.FloorPassive floorPassive = SingletonMonoBehaviour<SaveDataManager>.instance.GetFloorPassive(i);
@@ -677,7 +676,19 @@ namespace Garveto
 					for(int j = 0; j < m_floorPassiveList.Count; ++j)
 					{
 						string placementId	= m_floorPassiveList[j].m_placementId;
-						tmpEnableDic.Add(placementId, floorPassive.m_enableDic[placementId]);
+						bool enable;
+						if(floorPassive.m_enableDic.TryGetValue(placementId, out enable))
+						{
+							tmpEnableDic.Add(placementId, enable);
+						}
+					}
+
+					foreach(KeyValuePair<string,bool> pair in floorPassive.m_enableDic)
+					{
+						if(!tmpEnableDic.ContainsKey(pair.Key))
+						{
+							tmpEnableDic.Add(pair.Key, pair.Value);
+						}
 					}
 
 					floorPassive.m_enableDic	= tmpEnableDic;
