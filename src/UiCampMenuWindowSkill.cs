@@ -321,7 +321,15 @@ namespace Garveto
                         if (index <= m_infiniteScrollView.itemMaxCount - 1)
                         {
                             m_infiniteScrollView.Scroll(index);
-                            SetSelectUi(m_infiniteScrollView.GetScrollItem(index).m_selectUis[selectUi]);
+                            var targetListItem = m_infiniteScrollView.GetScrollItem(index);
+                            for (int i = selectUi; i >= 0; --i)
+                            {
+                                if (targetListItem.m_selectUis[i].isActiveAndEnabled == true)
+                                {
+                                    SetSelectUi(targetListItem.m_selectUis[i]);
+                                    break;
+                                }
+                            }
                         }
                         else
                         {
@@ -472,6 +480,10 @@ namespace Garveto
             }
 
             UiCampMenuSkillListItem skillListItem = selectingUi.m_parentScrollItem as UiCampMenuSkillListItem;
+            if (skillListItem == null)
+            {
+                return;
+            }
             // The rename target depends on the kind of entry: an original command is renamed by
             // its skill id, and a spritnite by its parameter.
             var skill = skillListItem.GetClickedItem(selectingUi);
