@@ -349,9 +349,9 @@ namespace Garveto
 		/// <summary>閉じるボタンを押したときのイベント</summary>
 		private void OnBtnCloseCampMenuClicked(UiSelectableController clickedUi)
 		{
-			// Ignored while hidden or animating, and also when Open forwards a return while this
+			// Ignored while hidden or animating, except when Open forwards a return while this
 			// window is closed.
-			if(!showing || (animCtrl && animCtrl.playing)){ return; }
+			if(clickedUi != null && (!showing || (animCtrl && animCtrl.playing))){ return; }
 
 			// 何かしらの閉じる系のボタン押下演出中は戻らない
 			if(m_uiCampMenuWindow.isBtnCloseCampClicked){ return; }
