@@ -184,7 +184,15 @@ namespace Garveto
 				if (num2 <= m_infiniteScrollView.itemMaxCount - 1)
 				{
 					m_infiniteScrollView.Scroll(num2);
-					SetSelectUi(m_infiniteScrollView.GetScrollItem(num2).m_selectUis[num]);
+					var targetRow = m_infiniteScrollView.GetScrollItem(num2);
+					for (int l = num; l >= 0; l--)
+					{
+						if (targetRow.m_selectUis[l].isActiveAndEnabled)
+						{
+							SetSelectUi(targetRow.m_selectUis[l]);
+							break;
+						}
+					}
 				}
 				else
 				{
