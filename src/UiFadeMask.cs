@@ -116,14 +116,15 @@ namespace Garveto
             m_canvasGroup.alpha = Mathf.Lerp(fadeParam.fromAlpha, fadeParam.toAlpha, t);
             m_imgMask.color = Color.Lerp(fadeParam.fromColor, fadeParam.toColor, t);
 
-            // onFinish runs before the final values are written and before Clear. The end values
-            // are then set exactly, removing any overshoot from the last frame.
+            // onFinish runs after the final values are written and after Clear. The end values
+            // are set exactly, removing any overshoot from the last frame.
             if (fadeParam.timeCount >= fadeParam.totalTime)
             {
-                fadeParam.onFinish.Call();
+                var onFinish = fadeParam.onFinish;
                 m_canvasGroup.alpha = fadeParam.toAlpha;
                 m_imgMask.color = fadeParam.toColor;
                 fadeParam.Clear();
+                onFinish.Call();
             }
         }
 
@@ -181,8 +182,8 @@ namespace Garveto
                 //時間指定が0以下なら即座に反映
                 m_imgMask.color = fadeParam.toColor;
                 m_canvasGroup.alpha = toAlpha;
-                fadeParam.onFinish.Call();
                 fadeParam.Clear();
+                onFinish.Call();
             }
             else
             {
