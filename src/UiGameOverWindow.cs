@@ -160,6 +160,9 @@ namespace Garveto
 			}
 			else
 			{
+				m_btnRetry.gameObject.SetActive(true);
+				m_btnTitle.gameObject.SetActive(true);
+				m_textPanel.gameObject.SetActive(true);
 				SetSelectUi(m_defaultSelectUi, false);
 			}
 
@@ -171,6 +174,7 @@ namespace Garveto
 			m_message.text = SingletonMonoBehaviour<MasterDataManager>.instance.GetGameOverText(SingletonMonoBehaviour<SaveDataManager>.instance.scenarioProgress);
 			// Hides the message object when the text for the current scenario progress is null or
 			// empty.
+			m_message.gameObject.SetActive(true);
 			if (m_message.text.IsNullOrEmpty())
 			{
 				m_message.gameObject.SetActive(false);
