@@ -322,6 +322,8 @@ namespace Garveto
 			m_materialDetail.enableQuestion = true;
 			this.Open();
 			m_artifactPlaceInfo.gameObject.SetActive(true);
+			m_txtNum.gameObject.SetActive(true);
+			m_txtPossession.gameObject.SetActive(true);
 		}
 
 		/// <summary>
