@@ -321,7 +321,7 @@ namespace Garveto
                 // opening bracket when a non-Latin character follows, and where the next character
                 // is neither Latin nor forbidden at a line start. Always breaks at the end of the
                 // text.
-                if (IsLineEnd(current) || (IsLatin(current) && !IsLatin(prev)) || (!IsLatin(current) && CheckHypBack(prev)) || (!IsLatin(next) && !CheckHypFront(next) && !(CheckHypBack(current)) || i == tmpText.Length - 1))
+                if (IsLineEnd(current) || (IsLatin(next) && !IsLatin(current) && !CheckHypBack(current)) || (!IsLatin(current) && CheckHypBack(prev)) || (!IsLatin(next) && !CheckHypFront(next) && !(CheckHypBack(current)) || i == tmpText.Length - 1))
                 {
                     rst.Add(word.ToString());
                     word = new StringBuilder();
