@@ -270,9 +270,12 @@ namespace Garveto
       }
 
       Vector2 resizeSize = rectTransform.sizeDelta;
-      // The content height always follows the item count, so the scroll range covers every entry
-      // though only the pool exists, even for a horizontal view.
-      resizeSize.y = itemScale * m_itemMaxCount;
+      // The content length along the scroll direction follows the item count, so the scroll range
+      // covers every entry though only the pool exists.
+      if (m_direction == ScrollDirection.Vertical)
+        resizeSize.y = itemScale * m_itemMaxCount;
+      else
+        resizeSize.x = itemScale * m_itemMaxCount;
       rectTransform.sizeDelta = resizeSize;
     }
 
