@@ -154,7 +154,14 @@ namespace Garveto
 						if (num3 <= m_infiniteScrollView.itemMaxCount - 1)
 						{
 							m_infiniteScrollView.Scroll(num3);
-							SetSelectUi(m_infiniteScrollView.GetScrollItem(num3).m_selectUis[num]);
+							for (int num6 = num; num6 >= 0; num6--)
+							{
+								if (m_infiniteScrollView.GetScrollItem(num3).m_selectUis[num6].isActiveAndEnabled)
+								{
+									SetSelectUi(m_infiniteScrollView.GetScrollItem(num3).m_selectUis[num6]);
+									break;
+								}
+							}
 						}
 						else
 						{
