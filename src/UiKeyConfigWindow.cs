@@ -790,8 +790,8 @@ namespace Garveto
             inputDeviceMgr.SetKeyboardSetting(InputDeviceManager.KeyMap.DpadDown, KeyCode.S);
             inputDeviceMgr.SetKeyboardSetting(InputDeviceManager.KeyMap.DpadLeft, KeyCode.A);
             inputDeviceMgr.SetKeyboardSetting(InputDeviceManager.KeyMap.DpadRight, KeyCode.D);
-            inputDeviceMgr.SetKeyboardSetting(InputDeviceManager.KeyMap.RightStickRight, KeyCode.N);
-            inputDeviceMgr.SetKeyboardSetting(InputDeviceManager.KeyMap.RightStickLeft, KeyCode.M);
+            inputDeviceMgr.SetKeyboardSetting(InputDeviceManager.KeyMap.RightStickRight, KeyCode.M);
+            inputDeviceMgr.SetKeyboardSetting(InputDeviceManager.KeyMap.RightStickLeft, KeyCode.N);
 
             m_updateConfig = false;
             SetEnableDefaultButton(false);
