@@ -89,9 +89,9 @@ public class UiLogoWindow : UiBaseWindow
 
         isAnimation = true;
 
-        // Starts at phase 1 with m_showIndex untouched, so the first pass waits on whatever fade
-        // is already running instead of running phase 0 for image 0.
-        m_animationPhase = 1;
+        // Starts at phase 0 with image 0, so the first pass fades the first logo in.
+        m_showIndex = 0;
+        m_animationPhase = 0;
 
         // 非表示
         for( int i=1; i < m_image.Length; ++i ){
