@@ -56,11 +56,12 @@ namespace Garveto
                                 {
                                     Transform tr = meshtrans.GetChild(i);
                                     // A reparented child leaves meshtrans and shifts the later
-                                    // children down one index, so the loop can skip the sibling
-                                    // after a moved one.
+                                    // children down one index, so the index is stepped back
+                                    // after a move.
                                     if (tr.gameObject.name.IndexOf("right02") >= 0)
                                     {
                                         tr.SetParent(rightTransform, false);
+                                        i--;
                                     }
                                 }
                             }
@@ -170,6 +171,7 @@ namespace Garveto
                                     if (tr.gameObject.name.IndexOf("left02") >= 0)
                                     {
                                         tr.SetParent(leftTransform, false);
+                                        i--;
                                     }
                                 }
                             }
