@@ -216,6 +216,7 @@ namespace Garveto
             // ひとまず一旦非表示にする
             for (int i = 0; i < m_transParents.Length; ++i)
             {
+                if (m_transParents[i] == null) continue;
                 m_transParents[i].gameObject.SetActive(false);
             }
 
@@ -376,7 +377,7 @@ namespace Garveto
             for (int i = 0; i < eventColliderList.Count; ++i)
             {
                 // Markers are only ever added, never removed, so the pool only grows; extra
-                // markers are left untouched by the later loops.
+                // markers are hidden by the later loops.
                 if (i >= m_transMapJumpList.Count)
                 {
                     GameObject go = GameObject.Instantiate(m_transMapJumpBase.gameObject);
@@ -403,7 +404,8 @@ namespace Garveto
                 // まずは表示サイズを調整する
                 if (i >= colliderList.Count)
                 {
-                    break;
+                    m_transMapJumpList[i].gameObject.SetActive(false);
+                    continue;
                 }
 
                 // 大きさ
@@ -455,7 +457,8 @@ namespace Garveto
                 // まずは表示サイズを調整する
                 if (i >= artifactList.Count)
                 {
-                    break;
+                    m_transLostPointList[i].gameObject.SetActive(false);
+                    continue;
                 }
 
                 // 大きさ
