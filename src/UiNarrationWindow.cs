@@ -414,7 +414,7 @@ public class UiNarrationWindow : UiBaseWindow
             }
 
             // 一番下(テキスト)の位置が完全に停止したら抜ける
-            int idx = m_scrollTextList.Count - 1;
+            int idx = m_fullTextList.Count - 1;
             if( idx >= 0 ){
                 // Ends once the last line's centre is half a line above the top edge, fully out of
                 // view. An empty list never reaches End and keeps scrolling.
