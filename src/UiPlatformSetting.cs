@@ -57,6 +57,8 @@ namespace Garveto
         [SerializeField] bool m_isActiveMobile = true;
         [SerializeField] bool m_isActiveNX = true;
 
+        Vector3 m_appliedPositionOffset = new Vector3(0, 0, 0);
+
         void Awake()
         {
             // Registered so UiManager can call ResetAll again later; OnDestroy removes it.
@@ -234,7 +236,8 @@ namespace Garveto
             };
 
             // 加工していくトランスフォームも存在するので足してオフセットを足してあげる
-            transform.localPosition += positionOffset;
+            transform.localPosition += positionOffset - m_appliedPositionOffset;
+            m_appliedPositionOffset = positionOffset;
         }
 
     }
