@@ -221,7 +221,7 @@ namespace Garveto
 						var infoList = m_uiRecordWindow.ingredientInfoDic[ type ];
 						// Find returns null when no entry is unviewed, so isNew stays true. A type
 						// with no key also leaves it true.
-						isNew = infoList.Find( ( x ) => ! x.m_isBrowsed ) == null;
+						isNew = infoList == null || infoList.Find( ( x ) => ! x.m_isBrowsed ) == null;
 					}
 					m_imgNew.gameObject.SetActive( ! isNew );
 					break;
@@ -387,8 +387,8 @@ namespace Garveto
 						btnUi.DisableClick();
 					}
 					var isNew = true;
-					var infoList = m_uiRecordWindow.areaList[ itemIndex ].m_floorInfoList;
-					for( var i=0;i<infoList.Count;i++ )
+					var infoList = areaInfo != null ? areaInfo.m_floorInfoList : null;
+					for( var i=0;infoList != null && i<infoList.Count;i++ )
 					{
 						if( ! infoList[ i ].m_isBrowsed ) { isNew = false; break; }
 					}
