@@ -33,6 +33,8 @@ namespace Garveto
 
         private bool m_isLoadingModel;
 
+        private int m_loadModelCount;
+
         private float m_loadModelStartTime;
 
         private float m_initRotationY;
@@ -121,11 +123,23 @@ namespace Garveto
 
         private IEnumerator LoadModelCoroutine(string fileName, Vector3 position, Vector3 angle, float scale)
         {
+            int loadId = ++m_loadModelCount;
             DestroyModel();
             yield return UiCommon.CreateWeaponModel(fileName, m_transModelParent);
             
             // Update clears m_isLoadingModel if the selection changed during the load. A model
-            // that arrives late is then thrown away instead of shown.
+            // that arrives late is then thrown away instead of shown; once a newer load has
+            // started, only this load's own model, the last child added, is removed.
+            if(loadId != m_loadModelCount)
+            {
+                Transform model = m_transModelParent.childCount > 0 ? m_transModelParent.GetChild(m_transModelParent.childCount - 1) : null;
+                if(model != null && model.name == fileName)
+                {
+                    SingletonMonoBehaviour<ResourcesManager>.instance.UnloadWeapon(fileName, ResourcesLoadCategory.Menu);
+                    UnityEngine.Object.Destroy(model.gameObject);
+                }
+                yield break;
+            }
             if(!m_isLoadingModel)
             {
                 DestroyModel();
