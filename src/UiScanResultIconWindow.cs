@@ -54,9 +54,9 @@ namespace Garveto
                 spr.iconObject.SetActive(false);
 
                 FieldCharacter src = m_spriteList[i].srcCharacter;
-                // GetParameter is called on src before src is null-checked, so the check below
-                // does not cover a null character here.
-                EnemyParameter parameter = src.GetParameter<EnemyParameter>();
+                // GetParameter is called only when src is not null; the check below then skips
+                // the icon of a missing character.
+                EnemyParameter parameter = src != null ? src.GetParameter<EnemyParameter>() : null;
                 Transform node = m_spriteList[i].node;
 
                 if (parameter == null || src == null || node == null)
