@@ -98,8 +98,8 @@ namespace Garveto
                 return;
             }
 
-            // Inherit rows never change click state or colour here, so they keep whatever an
-            // earlier Strengthning setup left on this row.
+            // Inherit rows reset click state and colour here, so nothing an earlier
+            // Strengthning setup left on this row remains.
             Item itemData = m_uiShopWindowSpecialEffect.inheritSrcItemList[index];
 
             // 例外安全でハジく
@@ -111,6 +111,9 @@ namespace Garveto
             m_selectUis[0].gameObject.SetActive(true);
 
             m_txtName.text = SingletonMonoBehaviour<MasterDataManager>.instance.GetUniqueTextName(itemData.itemId);
+
+            UiCommon.SetColor(m_txtName, UiCommon.ColorType.White);
+            m_selectUis[0].EnableClick();
         }
     }
 }
