@@ -98,7 +98,7 @@ namespace Garveto
                     // skipped.
                     for (int i = m_menus.Length - 1; i >= 0; --i)
                     {
-                        if (m_menus[i].m_go.activeSelf)
+                        if (m_menus[i].m_go.activeSelf && m_menus[i].m_btn.gameObject.activeSelf)
                         {
                             SetSelectUi(m_menus[i].m_btn, true);
                             break;
