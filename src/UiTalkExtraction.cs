@@ -138,7 +138,7 @@ namespace Garveto
             // The width is set from the phrase alone, before m_txt is reused below to measure the
             // prefix, so the gauge spans exactly the highlighted phrase.
             rectTransform.SetSizeDeltaX(m_txt.preferredWidth);
-            string[] separators = { "\n", "\r", "\r\n" };
+            string[] separators = { "\r\n", "\n", "\r" };
             var allText = text.Split(separators, StringSplitOptions.None); // 分割
             for (var i = 0; i < allText.Length; i++)
             {
