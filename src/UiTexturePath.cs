@@ -18,6 +18,7 @@ namespace Garveto
 
 		public void OnAfterDeserialize()
 		{
+			m_dictionary.Clear();
 			for (int i = 0; i < m_list.Count; ++i)
 			{
 				// Dictionary.Add throws on a repeated key, so every path in m_list must be unique.
