@@ -351,6 +351,25 @@ namespace Game.Tests
 			Until(() => member.battlePoint.GetSkillUseCount("SKL_P05_010") == 2);
 		}
 
+		// CP_0005's Skill command lists its two stones' skills in one row of two. The second, tapped,
+		// is remembered when its target is cancelled by the cancel key: the list opens again with the
+		// cursor on a shown entry of that row, not on a hidden row past the list's end.
+		[Fact]
+		public void CP0005sSkillListOpenedAgainFromItsTargetPutsTheCursorInTheRowOfTheSkillTaken()
+		{
+			BattleCharacter member = JoinAndMeetFirstEnemy("CP_0005");
+			TapCommand(member, "Skill");
+			UiBattleWindow window = UiManager.instance.uiBattleWindow;
+			UiBattleScrollSelectWindow list = BattleTests.Part("UiBattleScrollSelectWindow").GetComponent<UiBattleScrollSelectWindow>();
+			GameBoot.Click(list, "Scroll/Viewport/Content/" + BattleTests.Row(list.transform.Find("Scroll/Viewport/Content")).name + "/Select1");
+			Assert.Equal(UiBattleWindow.BattleUiState.SelectTarget, window.nowUiState);
+			Player.Press(KeyCode.K);
+			Assert.Equal(UiBattleWindow.BattleUiState.SelectSkill, window.nowUiState);
+			Assert.True(list.selectingUi.gameObject.activeInHierarchy);
+			Assert.Equal(0, list.selectingUi.m_parentScrollItem.index);
+			Assert.NotNull(list.selectingSpritnite);
+		}
+
 		// CP_0008 deduces: the skills of its two stones, picked in turn from its window within its
 		// time and sent by its decide button, play one after the other, each for its energy cut by
 		// the deduction's ratio, and as they match the deduction's row its finish follows, which
