@@ -29,5 +29,26 @@ namespace Game.Tests
 			Assert.True(ResourcesManager.instance.isResidentLoaded);
 			Assert.Equal(new[] { "Logo", "Download", "Title" }, GameBoot.scenes.Take(3));
 		}
+
+		// The logo window, as the logo scene makes and opens it, fades its first logo in from the
+		// back mask, holds it and ends; opened again, it runs once more from its first logo.
+		[Fact]
+		public void TheLogoFadesItsFirstLogoInAndRunsAgainWhenOpenedAgain()
+		{
+			Assert.NotNull(GameBoot.Title());
+			UiManager ui = UiManager.instance;
+			CoroutineManager.instance.StartCoroutine(ui.CreateLogoWindow());
+			Assert.True(GameBoot.StepUntil(() => !ui.isCreatingLogoUi && ui.uiLogoWindow != null));
+			for (int pass = 0; pass < 2; pass++)
+			{
+				ui.uiLogoWindow.Open();
+				PlayerLoop.Step();
+				Assert.True(ui.uiFadeMaskBack.fading);
+				Assert.True(GameBoot.StepUntil(() => !ui.uiLogoWindow.isAnimation, 1200));
+				ui.uiLogoWindow.Close();
+			}
+			ui.DeleteLogoWindow();
+			ui.uiFadeMaskBack.StartFade(0f, 0f, 0f);
+		}
 	}
 }
