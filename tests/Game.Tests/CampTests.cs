@@ -99,6 +99,28 @@ namespace Game.Tests
 			CloseCamp();
 		}
 
+		// A member waiting beside the party makes three, more than the two cards that pick whom an
+		// item is used on; up on the first card wraps to the last card shown, whose member the potion
+		// heals.
+		[Fact]
+		public void UpOnTheFirstCardForAnItemWrapsToTheLastCardShownWhenTheMembersOutnumberTheCards()
+		{
+			UiCampMenuWindow camp = OpenCamp("CP_0003");
+			PlayerParameter hero = SaveDataManager.instance.GetPlayerParameter("CP_0001");
+			PlayerParameter second = SaveDataManager.instance.GetPlayerParameter("CP_0002");
+			hero.nowHitPoint = 1;
+			second.nowHitPoint = 1;
+			OpenMenu(camp, 1, camp.uiCampMenuWindowItem);
+
+			Player.Press(KeyCode.Space);
+			Assert.True(camp.IsOpenCharacterInformation());
+			Player.Press(KeyCode.W);
+			Player.Press(KeyCode.Space);
+			Assert.True(second.nowHitPoint > 1);
+			Assert.Equal(1, hero.nowHitPoint);
+			CloseCamp();
+		}
+
 		[Fact]
 		public void AMemberSwappedForAReserveOneWalksWithThePartyOnceTheCampCloses()
 		{
