@@ -90,6 +90,29 @@ namespace Game.Tests
 			Sound.StopBgm();
 		}
 
+		// A BGM stopped with a fade still stops at its end when the config's BGM volume is set
+		// during the fade, and so does the ambient BGM. On the title, where no state plays one
+		// meanwhile.
+		[Fact]
+		public void ABgmStoppedWithAFadeStopsThoughTheVolumeIsSetDuringTheFade()
+		{
+			GameBoot.Title();
+			SaveDataManager save = SingletonMonoBehaviour<SaveDataManager>.instance;
+			Sound.PlayBgm(bgm.BGM_003, 0f);
+			Sound.PlayEnvironmentBgm(bgm.BGM_004, 0f, true);
+			CriAtomSource music = Playing(cue => cue.cueName == bgm.BGM_003);
+			CriAtomSource ambient = Playing(cue => cue.cueName == bgm.BGM_004);
+
+			Sound.StopBgm(1f);
+			Sound.StopEnvironmentBgm(1f);
+			PlayerLoop.Step(10);
+			save.SetBgmVolume(0.5f);
+			PlayerLoop.Step(90);
+			Assert.Equal(CriAtomSource.Status.Stop, music.status);
+			Assert.Equal(CriAtomSource.Status.Stop, ambient.status);
+			save.InitializeConfig();
+		}
+
 		// Eight SE loops play at once, each in its slot until it has stopped; the one-shots that play
 		// together stop by their own cue.
 		[Fact]
