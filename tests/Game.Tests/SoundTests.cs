@@ -113,6 +113,20 @@ namespace Game.Tests
 			save.InitializeConfig();
 		}
 
+		// A BGM that takes a slot still fading out another BGM releases that one's cue sheet, so
+		// once every BGM has stopped none of their cue sheets stays registered. On the title.
+		[Fact]
+		public void ABgmTakingASlotThatStillFadesOutReleasesTheCueSheetItHeld()
+		{
+			GameBoot.Title();
+			Sound.PlayBgm(bgm.BGM_005, 0f);
+			Sound.PlayBgm(bgm.BGM_006, 1f);
+			Sound.PlayBgm(bgm.BGM_007, 1f);
+			Sound.StopBgm();
+			PlayerLoop.Step(90);
+			Assert.All(new[] { bgm.BGM_005, bgm.BGM_006, bgm.BGM_007 }, name => Assert.Null(CriAtom.GetCueSheet(name)));
+		}
+
 		// Eight SE loops play at once, each in its slot until it has stopped; the one-shots that play
 		// together stop by their own cue.
 		[Fact]
