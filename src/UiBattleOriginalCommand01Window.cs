@@ -340,8 +340,8 @@ namespace Garveto
 						else
 						{
 							neededTargetsCount = 1;
-							// If no ally has that id, null is added, so the count check passes
-							// with an empty slot.
+							// If no ally has that id, SafeAdd skips the null, so the count check
+							// below fails.
 							targetList = targetList.SafeAdd (battleCharaList.FirstOrDefault (x => x.charaStatus.characterId == selectMst0101Data.m_memberId));
 						}
 
