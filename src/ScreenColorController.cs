@@ -56,7 +56,7 @@ namespace Garveto
     /// One slot per FilterIndex value below Max, so Field, Battle and Event index this array
     /// directly. Max itself has no slot.
     /// </summary>
-    private ScreenColorController.FilterData[] m_filterData = new ScreenColorController.FilterData[3];
+    private ScreenColorController.FilterData[] m_filterData = new ScreenColorController.FilterData[(int)ScreenColorController.FilterIndex.Max];
 
     public bool IsAnimation(ScreenColorController.FilterIndex index)
     {
@@ -139,26 +139,26 @@ namespace Garveto
       {
         return;
       }
-      RenderColorToneCorrectionBaseColor renderColorToneCorrectionBaseColor;
+      RenderColorToneCorrectionBaseColor toneCorrection;
       if (filterType == ScreenColorController.FilterType.Addition)
       {
-        renderColorToneCorrectionBaseColor = new RenderColorToneCorrectionAddition(from);
+        toneCorrection = new RenderColorToneCorrectionAddition(from);
       }
       else
       {
-        renderColorToneCorrectionBaseColor = new RenderColorToneCorrectionBlend(from);
+        toneCorrection = new RenderColorToneCorrectionBlend(from);
       }
       // Event always uses event filter slot 0. Field and Battle use the effect filter slot that
       // matches their enum value.
       if (index != ScreenColorController.FilterIndex.Event)
       {
-        RenderManager.ColorToneCorrection.SetEffectFilter((int)index, renderColorToneCorrectionBaseColor);
+        RenderManager.ColorToneCorrection.SetEffectFilter((int)index, toneCorrection);
       }
       else
       {
-        RenderManager.ColorToneCorrection.SetEventFilter(0, renderColorToneCorrectionBaseColor);
+        RenderManager.ColorToneCorrection.SetEventFilter(0, toneCorrection);
       }
-      this.m_filterData[(int)index].toneCorrection = renderColorToneCorrectionBaseColor;
+      this.m_filterData[(int)index].toneCorrection = toneCorrection;
       this.m_filterData[(int)index].type = filterType;
       this.m_filterData[(int)index].animation = ScreenColorController.Animation.Fade;
       this.m_filterData[(int)index].from = from;
@@ -182,24 +182,24 @@ namespace Garveto
       {
         return;
       }
-      RenderColorToneCorrectionBaseColor renderColorToneCorrectionBaseColor;
+      RenderColorToneCorrectionBaseColor toneCorrection;
       if (filterType == ScreenColorController.FilterType.Addition)
       {
-        renderColorToneCorrectionBaseColor = new RenderColorToneCorrectionAddition(from);
+        toneCorrection = new RenderColorToneCorrectionAddition(from);
       }
       else
       {
-        renderColorToneCorrectionBaseColor = new RenderColorToneCorrectionBlend(from);
+        toneCorrection = new RenderColorToneCorrectionBlend(from);
       }
       if (index != ScreenColorController.FilterIndex.Event)
       {
-        RenderManager.ColorToneCorrection.SetEffectFilter((int)index, renderColorToneCorrectionBaseColor);
+        RenderManager.ColorToneCorrection.SetEffectFilter((int)index, toneCorrection);
       }
       else
       {
-        RenderManager.ColorToneCorrection.SetEventFilter(0, renderColorToneCorrectionBaseColor);
+        RenderManager.ColorToneCorrection.SetEventFilter(0, toneCorrection);
       }
-      this.m_filterData[(int)index].toneCorrection = renderColorToneCorrectionBaseColor;
+      this.m_filterData[(int)index].toneCorrection = toneCorrection;
       this.m_filterData[(int)index].type = filterType;
       this.m_filterData[(int)index].animation = ScreenColorController.Animation.Fade;
       this.m_filterData[(int)index].from = from;
@@ -226,28 +226,28 @@ namespace Garveto
       }
       // Both ends of a ping-pong are fixed at opaque black. Only the peak colour comes from the
       // caller.
-      Color color = new Color(0f, 0f, 0f, 1f);
-      RenderColorToneCorrectionBaseColor renderColorToneCorrectionBaseColor;
+      Color black = new Color(0f, 0f, 0f, 1f);
+      RenderColorToneCorrectionBaseColor toneCorrection;
       if (filterType == ScreenColorController.FilterType.Addition)
       {
-        renderColorToneCorrectionBaseColor = new RenderColorToneCorrectionAddition(to);
+        toneCorrection = new RenderColorToneCorrectionAddition(to);
       }
       else
       {
-        renderColorToneCorrectionBaseColor = new RenderColorToneCorrectionBlend(to);
+        toneCorrection = new RenderColorToneCorrectionBlend(to);
       }
       if (index != ScreenColorController.FilterIndex.Event)
       {
-        RenderManager.ColorToneCorrection.SetEffectFilter((int)index, renderColorToneCorrectionBaseColor);
+        RenderManager.ColorToneCorrection.SetEffectFilter((int)index, toneCorrection);
       }
       else
       {
-        RenderManager.ColorToneCorrection.SetEventFilter(0, renderColorToneCorrectionBaseColor);
+        RenderManager.ColorToneCorrection.SetEventFilter(0, toneCorrection);
       }
-      this.m_filterData[(int)index].toneCorrection = renderColorToneCorrectionBaseColor;
+      this.m_filterData[(int)index].toneCorrection = toneCorrection;
       this.m_filterData[(int)index].type = filterType;
       this.m_filterData[(int)index].animation = ScreenColorController.Animation.PingPong;
-      this.m_filterData[(int)index].from = color;
+      this.m_filterData[(int)index].from = black;
       this.m_filterData[(int)index].to = to;
       this.m_filterData[(int)index].time = 0f;
       this.m_filterData[(int)index].totalTime = time;
@@ -272,13 +272,13 @@ namespace Garveto
       }
       else if (this.m_filterData[(int)index].type == ScreenColorController.FilterType.Addition)
       {
-        RenderColorToneCorrectionBaseColor renderColorToneCorrectionBaseColor = new RenderColorToneCorrectionAddition(new Color(0f, 0f, 0f, 1f));
-        RenderManager.ColorToneCorrection.SetEffectFilter((int)index, renderColorToneCorrectionBaseColor);
+        RenderColorToneCorrectionBaseColor toneCorrection = new RenderColorToneCorrectionAddition(new Color(0f, 0f, 0f, 1f));
+        RenderManager.ColorToneCorrection.SetEffectFilter((int)index, toneCorrection);
       }
       else
       {
-        RenderColorToneCorrectionBaseColor renderColorToneCorrectionBaseColor2 = new RenderColorToneCorrectionBlend(new Color(0f, 0f, 0f, 1f));
-        RenderManager.ColorToneCorrection.SetEffectFilter((int)index, renderColorToneCorrectionBaseColor2);
+        RenderColorToneCorrectionBaseColor toneCorrection = new RenderColorToneCorrectionBlend(new Color(0f, 0f, 0f, 1f));
+        RenderManager.ColorToneCorrection.SetEffectFilter((int)index, toneCorrection);
       }
       this.m_filterData[(int)index].toneCorrection = null;
       this.m_filterData[(int)index].animation = ScreenColorController.Animation.None;
