@@ -32,8 +32,8 @@ namespace Garveto
       {
         return;
       }
-      GameObject gameObject = new GameObject("SelectCollision");
-      this.m_transCollider = gameObject.transform;
+      GameObject colliderObject = new GameObject("SelectCollision");
+      this.m_transCollider = colliderObject.transform;
       this.m_transCollider.SetParent(base.transform);
       this.m_transCollider.ResetPosition(false);
       // Only capsule, sphere and box colliders are copied. The copy is enlarged by 1.5: a capsule
@@ -42,37 +42,37 @@ namespace Garveto
       CapsuleCollider capsuleCollider = base.collider as CapsuleCollider;
       if (capsuleCollider != null)
       {
-        CapsuleCollider capsuleCollider2 = gameObject.AddComponent<CapsuleCollider>();
+        CapsuleCollider capsuleCopy = colliderObject.AddComponent<CapsuleCollider>();
         // The copy is a trigger, so it catches selection without adding physical contact.
-        capsuleCollider2.isTrigger = true;
-        capsuleCollider2.center = capsuleCollider.center;
-        capsuleCollider2.height = capsuleCollider.height;
-        capsuleCollider2.radius = capsuleCollider.radius * 1.5f;
-        capsuleCollider2.direction = capsuleCollider.direction;
+        capsuleCopy.isTrigger = true;
+        capsuleCopy.center = capsuleCollider.center;
+        capsuleCopy.height = capsuleCollider.height;
+        capsuleCopy.radius = capsuleCollider.radius * 1.5f;
+        capsuleCopy.direction = capsuleCollider.direction;
       }
       else
       {
         SphereCollider sphereCollider = base.collider as SphereCollider;
         if (sphereCollider != null)
         {
-          SphereCollider sphereCollider2 = gameObject.AddComponent<SphereCollider>();
-          sphereCollider2.isTrigger = true;
-          sphereCollider2.center = sphereCollider.center;
-          sphereCollider2.radius = sphereCollider.radius * 1.5f;
+          SphereCollider sphereCopy = colliderObject.AddComponent<SphereCollider>();
+          sphereCopy.isTrigger = true;
+          sphereCopy.center = sphereCollider.center;
+          sphereCopy.radius = sphereCollider.radius * 1.5f;
         }
         else
         {
           BoxCollider boxCollider = base.collider as BoxCollider;
           if (boxCollider != null)
           {
-            BoxCollider boxCollider2 = gameObject.AddComponent<BoxCollider>();
-            boxCollider2.isTrigger = true;
-            boxCollider2.center = boxCollider.center;
-            boxCollider2.size = boxCollider.size * 1.5f;
+            BoxCollider boxCopy = colliderObject.AddComponent<BoxCollider>();
+            boxCopy.isTrigger = true;
+            boxCopy.center = boxCollider.center;
+            boxCopy.size = boxCollider.size * 1.5f;
           }
         }
       }
-      this.m_selectEvTrigger = gameObject.AddComponent<EventTrigger>();
+      this.m_selectEvTrigger = colliderObject.AddComponent<EventTrigger>();
       this.m_colliderCreated = true;
       // The selection collider starts disabled. Callers must enable it with SetActive(true).
       this.SetActive(false);
@@ -101,10 +101,10 @@ namespace Garveto
       // Callbacks are matched by the target's ToString plus the method name. Two targets with the
       // same text and method count as one registration.
       string callbackStr = callback.Target.ToString() + "." + callback.Method.Name;
-      int num = this.registEvParamList.FindIndex((Selectable3dController.RegistEventParam x) => x.m_eventId == eventId && x.m_callbackStr == callbackStr);
+      int paramIndex = this.registEvParamList.FindIndex((Selectable3dController.RegistEventParam x) => x.m_eventId == eventId && x.m_callbackStr == callbackStr);
       // Registering the same event and callback again is ignored, so the listener is never added
       // twice.
-      if (num >= 0)
+      if (paramIndex >= 0)
       {
         return;
       }
@@ -119,13 +119,13 @@ namespace Garveto
         return;
       }
       string callbackStr = callback.Target.ToString() + "." + callback.Method.Name;
-      int num = this.registEvParamList.FindIndex((Selectable3dController.RegistEventParam x) => x.m_eventId == eventId && x.m_callbackStr == callbackStr);
-      if (num >= 0)
+      int paramIndex = this.registEvParamList.FindIndex((Selectable3dController.RegistEventParam x) => x.m_eventId == eventId && x.m_callbackStr == callbackStr);
+      if (paramIndex >= 0)
       {
         // The listener is removed through the stored entry, because that entry is what AddListener
         // returned.
-        this.m_selectEvTrigger.RemoveListener(this.registEvParamList[num].m_entry);
-        this.registEvParamList.RemoveAt(num);
+        this.m_selectEvTrigger.RemoveListener(this.registEvParamList[paramIndex].m_entry);
+        this.registEvParamList.RemoveAt(paramIndex);
       }
     }
 
