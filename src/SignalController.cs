@@ -68,16 +68,16 @@ namespace Garveto
       {
         return;
       }
-      int num = Mathf.RoundToInt(Mathf.Abs((this.m_ownerTransform.localScale)[(int)this.m_signalType]));
+      int scaleValue = Mathf.RoundToInt(Mathf.Abs((this.m_ownerTransform.localScale)[(int)this.m_signalType]));
       // A drop in value also updates the stored value without firing, so the next rise is measured
       // from the lower value.
-      if (this.m_oldValue != num)
+      if (this.m_oldValue != scaleValue)
       {
-        if (this.m_oldValue < num)
+        if (this.m_oldValue < scaleValue)
         {
-          this.m_callback.Call(num, this.m_userData, this.m_ownerTransform, this.m_targetTransform);
+          this.m_callback.Call(scaleValue, this.m_userData, this.m_ownerTransform, this.m_targetTransform);
         }
-        this.m_oldValue = num;
+        this.m_oldValue = scaleValue;
       }
     }
   }
