@@ -38,7 +38,7 @@ namespace Garveto {
 
     private void CreateLightList() {
       if (RenderEffectLight.s_lightList == null) {
-        RenderEffectLight.s_lightList = (List<RenderEffectLight>) new List<RenderEffectLight>();
+        RenderEffectLight.s_lightList = new List<RenderEffectLight>();
       }
     }
 
@@ -50,14 +50,14 @@ namespace Garveto {
       if (RenderEffectLight.s_lightList == null) {
         return;
       }
-      bool flag = false;
+      bool enableKeyword = false;
       for (int index = 0; index < RenderEffectLight.s_lightList.Count; ++index) {
         if (!RenderEffectLight.s_lightList[index].m_characterOnly) {
-          flag = true;
+          enableKeyword = true;
           break;
         }
       }
-      if (flag) {
+      if (enableKeyword) {
         Shader.EnableKeyword("GLOBAL_EFFECT_LIGHT_ENABLE");
       } else {
         Shader.DisableKeyword("GLOBAL_EFFECT_LIGHT_ENABLE");
@@ -98,33 +98,33 @@ namespace Garveto {
       this.m_shaderParam[0].z = this.transform.position.z;
       // A Curve mode only takes effect when the matching player exists, which needs its curve to
       // have been set at Awake; otherwise the constant field is used.
-      if (this.m_rangeMode == RenderEffectLight.Mode.Curve && this.m_curvePlayer != null && this.m_curvePlayer[0] != null) {
-        this.m_shaderParam[0].w = this.m_curvePlayer[0].Evaluate();
+      if (this.m_rangeMode == RenderEffectLight.Mode.Curve && this.m_curvePlayer != null && this.m_curvePlayer[(int)RenderEffectLight.CurveKind.Range] != null) {
+        this.m_shaderParam[0].w = this.m_curvePlayer[(int)RenderEffectLight.CurveKind.Range].Evaluate();
       } else {
         this.m_shaderParam[0].w = this.m_range;
       }
       // Curve colour needs all four channel players; if any is missing the constant m_color is
       // used for all channels.
-      if (this.m_colorMode == RenderEffectLight.Mode.Curve && this.m_curvePlayer != null && (this.m_curvePlayer[1] != null && this.m_curvePlayer[2] != null) && (this.m_curvePlayer[3] != null && this.m_curvePlayer[4] != null)) {
-        this.m_shaderParam[1].x = this.m_curvePlayer[1].Evaluate();
-        this.m_shaderParam[1].y = this.m_curvePlayer[2].Evaluate();
-        this.m_shaderParam[1].z = this.m_curvePlayer[3].Evaluate();
-        this.m_shaderParam[1].w = this.m_curvePlayer[4].Evaluate();
+      if (this.m_colorMode == RenderEffectLight.Mode.Curve && this.m_curvePlayer != null && (this.m_curvePlayer[(int)RenderEffectLight.CurveKind.ColorR] != null && this.m_curvePlayer[(int)RenderEffectLight.CurveKind.ColorG] != null) && (this.m_curvePlayer[(int)RenderEffectLight.CurveKind.ColorB] != null && this.m_curvePlayer[(int)RenderEffectLight.CurveKind.ColorA] != null)) {
+        this.m_shaderParam[1].x = this.m_curvePlayer[(int)RenderEffectLight.CurveKind.ColorR].Evaluate();
+        this.m_shaderParam[1].y = this.m_curvePlayer[(int)RenderEffectLight.CurveKind.ColorG].Evaluate();
+        this.m_shaderParam[1].z = this.m_curvePlayer[(int)RenderEffectLight.CurveKind.ColorB].Evaluate();
+        this.m_shaderParam[1].w = this.m_curvePlayer[(int)RenderEffectLight.CurveKind.ColorA].Evaluate();
       } else {
         this.m_shaderParam[1].x = this.m_color.r;
         this.m_shaderParam[1].y = this.m_color.g;
         this.m_shaderParam[1].z = this.m_color.b;
         this.m_shaderParam[1].w = this.m_color.a;
       }
-      float num = 0.0f;
-      if (this.m_intensityMode == RenderEffectLight.Mode.Curve && this.m_curvePlayer != null && this.m_curvePlayer[5] != null) {
-        num = this.m_curvePlayer[5].Evaluate();
+      float intensity = 0.0f;
+      if (this.m_intensityMode == RenderEffectLight.Mode.Curve && this.m_curvePlayer != null && this.m_curvePlayer[(int)RenderEffectLight.CurveKind.Intensity] != null) {
+        intensity = this.m_curvePlayer[(int)RenderEffectLight.CurveKind.Intensity].Evaluate();
       } else {
-        num = this.m_intensity;
+        intensity = this.m_intensity;
       }
       // Colour is premultiplied by alpha and intensity, then w is cleared. Example: colour (1,
       // 0.5, 0, 0.5) at intensity 2 gives (1, 0.5, 0, 0).
-      this.m_shaderParam[1] *= this.m_shaderParam[1].w * num;
+      this.m_shaderParam[1] *= this.m_shaderParam[1].w * intensity;
       this.m_shaderParam[1].w = 0.0f;
       // Only lights that are not character-only write the global position and colour;
       // character-only lights still compute m_shaderParam.
@@ -149,31 +149,31 @@ namespace Garveto {
         return;
       }
       for (int index = 0; index < this.m_curvePlayer.Length; ++index) {
-        this.m_curvePlayer[index] = (RenderAnimationCurvePlayer) null;
+        this.m_curvePlayer[index] = null;
       }
       if (this.m_rangeCurve != null) {
-        this.m_curvePlayer[0] = new RenderAnimationCurvePlayer();
-        this.m_curvePlayer[0].Init(this.m_rangeCurve, false);
+        this.m_curvePlayer[(int)RenderEffectLight.CurveKind.Range] = new RenderAnimationCurvePlayer();
+        this.m_curvePlayer[(int)RenderEffectLight.CurveKind.Range].Init(this.m_rangeCurve, false);
       }
       if (this.m_colorRCurve != null) {
-        this.m_curvePlayer[1] = new RenderAnimationCurvePlayer();
-        this.m_curvePlayer[1].Init(this.m_colorRCurve, false);
+        this.m_curvePlayer[(int)RenderEffectLight.CurveKind.ColorR] = new RenderAnimationCurvePlayer();
+        this.m_curvePlayer[(int)RenderEffectLight.CurveKind.ColorR].Init(this.m_colorRCurve, false);
       }
       if (this.m_colorGCurve != null) {
-        this.m_curvePlayer[2] = new RenderAnimationCurvePlayer();
-        this.m_curvePlayer[2].Init(this.m_colorGCurve, false);
+        this.m_curvePlayer[(int)RenderEffectLight.CurveKind.ColorG] = new RenderAnimationCurvePlayer();
+        this.m_curvePlayer[(int)RenderEffectLight.CurveKind.ColorG].Init(this.m_colorGCurve, false);
       }
       if (this.m_colorBCurve != null) {
-        this.m_curvePlayer[3] = new RenderAnimationCurvePlayer();
-        this.m_curvePlayer[3].Init(this.m_colorBCurve, false);
+        this.m_curvePlayer[(int)RenderEffectLight.CurveKind.ColorB] = new RenderAnimationCurvePlayer();
+        this.m_curvePlayer[(int)RenderEffectLight.CurveKind.ColorB].Init(this.m_colorBCurve, false);
       }
       if (this.m_colorACurve != null) {
-        this.m_curvePlayer[4] = new RenderAnimationCurvePlayer();
-        this.m_curvePlayer[4].Init(this.m_colorACurve, false);
+        this.m_curvePlayer[(int)RenderEffectLight.CurveKind.ColorA] = new RenderAnimationCurvePlayer();
+        this.m_curvePlayer[(int)RenderEffectLight.CurveKind.ColorA].Init(this.m_colorACurve, false);
       }
       if (this.m_intensityCurve != null) {
-        this.m_curvePlayer[5] = new RenderAnimationCurvePlayer();
-        this.m_curvePlayer[5].Init(this.m_intensityCurve, false);
+        this.m_curvePlayer[(int)RenderEffectLight.CurveKind.Intensity] = new RenderAnimationCurvePlayer();
+        this.m_curvePlayer[(int)RenderEffectLight.CurveKind.Intensity].Init(this.m_intensityCurve, false);
       }
     }
 
@@ -182,10 +182,10 @@ namespace Garveto {
         return;
       }
       // Curves advance by frame time scaled by the pause scale, so a scale of 0 holds them still.
-      float num = RenderUtility.GetDeltaTime() * this.m_pauseTimeScale;
+      float deltaTime = RenderUtility.GetDeltaTime() * this.m_pauseTimeScale;
       for (int index = 0; index < this.m_curvePlayer.Length; ++index) {
         if (this.m_curvePlayer[index] != null) {
-          this.m_curvePlayer[index].Play(num);
+          this.m_curvePlayer[index].Play(deltaTime);
         }
       }
     }
