@@ -35,34 +35,34 @@ namespace Garveto {
     }
 
     private void OnEnable() {
-      if ((double) this.m_rendererTime < 0.0 || (UnityEngine.Object) this.m_trailObject == (UnityEngine.Object) null) {
+      if (this.m_rendererTime < 0.0 || this.m_trailObject == null) {
         return;
       }
-      TrailRenderer component = this.m_trailObject.GetComponent<TrailRenderer>();
-      if ((UnityEngine.Object) component == (UnityEngine.Object) null) {
+      TrailRenderer trailRenderer = this.m_trailObject.GetComponent<TrailRenderer>();
+      if (trailRenderer == null) {
         return;
       }
-      component.time = this.m_rendererTime;
+      trailRenderer.time = this.m_rendererTime;
     }
 
     private void OnDisable() {
-      if ((double) this.m_rendererTime < 0.0 || (UnityEngine.Object) this.m_trailObject == (UnityEngine.Object) null) {
+      if (this.m_rendererTime < 0.0 || this.m_trailObject == null) {
         return;
       }
-      TrailRenderer component = this.m_trailObject.GetComponent<TrailRenderer>();
-      if ((UnityEngine.Object) component == (UnityEngine.Object) null) {
+      TrailRenderer trailRenderer = this.m_trailObject.GetComponent<TrailRenderer>();
+      if (trailRenderer == null) {
         return;
       }
       // While disabled the live trail's time is set to the maximum so its points do not fade;
       // OnEnable restores the stored time.
-      component.time = float.MaxValue;
+      trailRenderer.time = float.MaxValue;
     }
 
     private void Start() {
       this.m_renderer = this.GetComponent<TrailRenderer>();
-      if ((UnityEngine.Object) this.m_renderer == (UnityEngine.Object) null) {
+      if (this.m_renderer == null) {
         // Without a TrailRenderer on the same object this unit removes itself.
-        UnityEngine.Object.Destroy((UnityEngine.Object) this);
+        UnityEngine.Object.Destroy(this);
       } else {
         this.m_rendererTime = this.m_renderer.time;
         // The renderer on this object only serves as a template for clones, so it stays off.
@@ -74,7 +74,7 @@ namespace Garveto {
     private void Update() {
       // If the clone is gone, for example after autodestruct, the state drops to stopped so a
       // later Play spawns a new one.
-      if ((UnityEngine.Object) this.m_trailObject == (UnityEngine.Object) null) {
+      if (this.m_trailObject == null) {
         this.m_isPlayingPrev = 0;
       }
       // Orders are applied once, in Update; repeating the current state or having no pending order
@@ -83,12 +83,12 @@ namespace Garveto {
         return;
       }
       if (this.m_isPlayingOrder == 0) {
-        UnityEngine.Object.Destroy((UnityEngine.Object) this.m_trailObject);
-        this.m_trailObject = (GameObject) null;
+        UnityEngine.Object.Destroy(this.m_trailObject);
+        this.m_trailObject = null;
       } else if (this.m_isPlayingOrder == 1) {
         // Play while a trail exists destroys the old one and starts a fresh trail.
-        if ((UnityEngine.Object) this.m_trailObject != (UnityEngine.Object) null) {
-          UnityEngine.Object.Destroy((UnityEngine.Object) this.m_trailObject);
+        if (this.m_trailObject != null) {
+          UnityEngine.Object.Destroy(this.m_trailObject);
         }
         this.m_renderer.enabled = true;
         this.m_renderer.autodestruct = true;
@@ -98,7 +98,7 @@ namespace Garveto {
         this.m_trailObject = UnityEngine.Object.Instantiate<GameObject>(this.gameObject);
         this.m_renderer.enabled = false;
         this.m_renderer.autodestruct = false;
-        if ((UnityEngine.Object) this.m_trailObject != (UnityEngine.Object) null) {
+        if (this.m_trailObject != null) {
           // The clone is parented at zero offset, rotation and unit scale so the trail follows
           // this object exactly.
           this.m_trailObject.transform.parent = this.transform;
@@ -109,13 +109,13 @@ namespace Garveto {
           // cannot run a copy of this unit or any other behaviour from the template.
           foreach (Component component in this.m_trailObject.GetComponents<Component>()) {
             if (!(component is Transform) && !(component is TrailRenderer)) {
-              UnityEngine.Object.Destroy((UnityEngine.Object) component);
+              UnityEngine.Object.Destroy(component);
             }
           }
-          TrailRenderer component1 = this.m_trailObject.GetComponent<TrailRenderer>();
-          if ((UnityEngine.Object) component1 != (UnityEngine.Object) null) {
-            component1.enabled = true;
-            component1.autodestruct = true;
+          TrailRenderer cloneRenderer = this.m_trailObject.GetComponent<TrailRenderer>();
+          if (cloneRenderer != null) {
+            cloneRenderer.enabled = true;
+            cloneRenderer.autodestruct = true;
           }
         }
       }
