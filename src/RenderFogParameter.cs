@@ -31,8 +31,7 @@ namespace Garveto
 			}
 			// The mode cannot be interpolated, so it switches at the midpoint and takes src0 up to
 			// and including 0.5.
-			bool flag = rate <= 0.5f;
-			dst.m_mode = ((!flag) ? src1.m_mode : src0.m_mode);
+			dst.m_mode = ((rate <= 0.5f) ? src0.m_mode : src1.m_mode);
 			dst.m_flag = Mathf.Lerp(src0.m_flag, src1.m_flag, rate);
 			dst.m_color.r = Mathf.Lerp(src0.m_color.r, src1.m_color.r, rate);
 			dst.m_color.g = Mathf.Lerp(src0.m_color.g, src1.m_color.g, rate);

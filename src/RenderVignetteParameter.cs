@@ -14,8 +14,7 @@ namespace Garveto
 		{
 			dst.m_blur = Mathf.Lerp(src0.m_blur, src1.m_blur, rate);
 			dst.m_blurSpread = Mathf.Lerp(src0.m_blurSpread, src1.m_blurSpread, rate);
-			bool flag = rate <= 0.5f;
-			dst.m_blurMask = ((!flag) ? src1.m_blurMask : src0.m_blurMask);
+			dst.m_blurMask = ((rate <= 0.5f) ? src0.m_blurMask : src1.m_blurMask);
 		}
 
 		[SerializeField]
