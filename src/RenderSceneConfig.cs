@@ -30,10 +30,10 @@ namespace Garveto
 				return;
 			}
 			m_useMapTextureEffect = false;
-			Object[] array = Object.FindObjectsOfType(typeof(RenderEffectUnit));
-			foreach (Object @object in array)
+			Object[] effectUnits = Object.FindObjectsOfType(typeof(RenderEffectUnit));
+			foreach (Object effectUnitObject in effectUnits)
 			{
-				RenderEffectUnit renderEffectUnit = (RenderEffectUnit)@object;
+				RenderEffectUnit renderEffectUnit = (RenderEffectUnit)effectUnitObject;
 				if (renderEffectUnit.m_drawLayer == RenderEffectUnit.DrawLayer.MapTexture)
 				{
 					m_useMapTextureEffect = true;
@@ -50,17 +50,17 @@ namespace Garveto
 			}
 			m_hasGround = false;
 			m_groundBounds = new Bounds(Vector3.zero, Vector3.zero);
-			Object[] array2 = Object.FindObjectsOfType(typeof(Renderer));
-			foreach (Object object2 in array2)
+			Object[] renderers = Object.FindObjectsOfType(typeof(Renderer));
+			foreach (Object rendererObject in renderers)
 			{
-				Renderer renderer = (Renderer)object2;
+				Renderer renderer = (Renderer)rendererObject;
 				Material[] sharedMaterials = renderer.sharedMaterials;
 				for (int j = 0; j < sharedMaterials.Length; j++)
 				{
 					Material material = sharedMaterials[j];
 					// Any renderer with a Map material matching this flag mask counts as ground.
 					// One renderer with several such materials is added once per material.
-					if (RenderShaderDefine.IsEnabled(material, RenderShaderDefine.Category.Map, 896uL))
+					if (RenderShaderDefine.IsEnabled(material, RenderShaderDefine.Category.Map, (ulong)RenderShaderDefine.Map.Ground))
 					{
 						if (!m_hasGround)
 						{
