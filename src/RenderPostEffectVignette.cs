@@ -26,21 +26,21 @@ namespace Garveto
 			}
 			int width = source.width;
 			int height = source.height;
-			int num = width / 4;
-			int num2 = height / 4;
-			bool flag = Mathf.Abs(this.m_parameter.m_blur) > 0f;
-			float num3 = 1f * (float)width / (1f * (float)height);
+			int blurWidth = width / 4;
+			int blurHeight = height / 4;
+			bool hasBlur = Mathf.Abs(this.m_parameter.m_blur) > 0f;
+			float aspect = 1f * width / (1f * height);
 			RenderPostEffectManager postEffectManager = RenderManager.PostEffectManager;
-			if (flag)
+			if (hasBlur)
 			{
-				bool flag2 = true;
+				bool isVignetteBlur = true;
 				if (postEffectManager != null)
 				{
-					flag2 = postEffectManager.m_isVignetteBlur;
+					isVignetteBlur = postEffectManager.m_isVignetteBlur;
 				}
-				if (flag2)
+				if (isVignetteBlur)
 				{
-					RenderTexture renderTexture = RenderUtility.CreateTemporaryRenderTexture(num, num2, source.format, FilterMode.Bilinear);
+					RenderTexture renderTexture = RenderUtility.CreateTemporaryRenderTexture(blurWidth, blurHeight, source.format, FilterMode.Bilinear);
 					Graphics.Blit(source, renderTexture, this.m_downSample.material, 0);
 					// Two rounds of vertical plus horizontal; each temporary is freed as soon as
 					// the next pass has read it.
@@ -49,13 +49,13 @@ namespace Garveto
 						// Vertical pass, then horizontal; the horizontal offset is divided by the
 						// aspect ratio so the spread looks equal in both directions.
 						this.m_blur.material.SetVector("offsets", new Vector4(0f, this.m_parameter.m_blurSpread * 0.001953125f, 0f, 0f));
-						RenderTexture renderTexture2 = RenderUtility.CreateTemporaryRenderTexture(num, num2, source.format, FilterMode.Bilinear);
-						Graphics.Blit(renderTexture, renderTexture2, this.m_blur.material);
+						RenderTexture blurTexture = RenderUtility.CreateTemporaryRenderTexture(blurWidth, blurHeight, source.format, FilterMode.Bilinear);
+						Graphics.Blit(renderTexture, blurTexture, this.m_blur.material);
 						RenderUtility.DeleteTemporaryRenderTexture(ref renderTexture);
-						this.m_blur.material.SetVector("offsets", new Vector4(this.m_parameter.m_blurSpread * 0.001953125f / num3, 0f, 0f, 0f));
-						renderTexture = RenderUtility.CreateTemporaryRenderTexture(num, num2, source.format, FilterMode.Bilinear);
-						Graphics.Blit(renderTexture2, renderTexture, this.m_blur.material);
-						RenderUtility.DeleteTemporaryRenderTexture(ref renderTexture2);
+						this.m_blur.material.SetVector("offsets", new Vector4(this.m_parameter.m_blurSpread * 0.001953125f / aspect, 0f, 0f, 0f));
+						renderTexture = RenderUtility.CreateTemporaryRenderTexture(blurWidth, blurHeight, source.format, FilterMode.Bilinear);
+						Graphics.Blit(blurTexture, renderTexture, this.m_blur.material);
+						RenderUtility.DeleteTemporaryRenderTexture(ref blurTexture);
 					}
 					// Maps blur 0..1 to 0..infinity: 0.5 gives 1, 0.75 gives 3. Blur of exactly 1
 					// divides by zero.
