@@ -64,7 +64,7 @@ namespace Garveto
 				{
 					if (!this.m_facialMaterials.Contains(material))
 					{
-						if (RenderShaderDefine.GetFunction(material, RenderShaderDefine.Category.Character, 4UL) != 0UL)
+						if (RenderShaderDefine.GetFunction(material, RenderShaderDefine.Category.Character, (ulong)RenderShaderDefine.Character.Facial) != 0UL)
 						{
 							this.m_facialMaterials.Add(material);
 						}
@@ -86,8 +86,8 @@ namespace Garveto
 				int i = 0;
 				while (true)
 				{
-					string text = "_FacialAutoOffset" + i + "_X";
-					if (!this.m_facialMaterials[0].HasProperty(text))
+					string propertyName = "_FacialAutoOffset" + i + "_X";
+					if (!this.m_facialMaterials[0].HasProperty(propertyName))
 					{
 						break;
 					}
@@ -145,80 +145,80 @@ namespace Garveto
 			{
 				return;
 			}
-			float d = this.m_autoAnimationCurve.Evaluate(this.m_curveTime);
+			float curveValue = this.m_autoAnimationCurve.Evaluate(this.m_curveTime);
 			// The curve value is rounded to pick an expression slot: 1.4 selects 1 and 1.6 selects
 			// 2.
-			int num = (int)Mathf.Round(d);
+			int facialIndex = (int)Mathf.Round(curveValue);
 			if (this.m_enableManualFacial && this.m_animationDataIndex >= 0)
 			{
-				num = this.m_animationDataIndex;
+				facialIndex = this.m_animationDataIndex;
 			}
 			// When manual mode is on, manualIndex wins over animationDataIndex, and either
 			// overrides the curve only while it is 0 or more.
 			if (this.m_enableManualFacial && this.m_manualIndex >= 0)
 			{
-				num = this.m_manualIndex;
+				facialIndex = this.m_manualIndex;
 			}
 			// Only the upper bound is clamped. A negative index falls through to the default case,
 			// which zeroes all four rates.
-			if (num >= RenderCharacterFacial.s_animationMax)
+			if (facialIndex >= RenderCharacterFacial.s_animationMax)
 			{
-				num = RenderCharacterFacial.s_animationMax - 1;
+				facialIndex = RenderCharacterFacial.s_animationMax - 1;
 			}
-			int num2 = RenderShaderPropertyID.Get(RenderShaderPropertyID.ShaderPropertyID._FacialRate0);
-			int num3 = RenderShaderPropertyID.Get(RenderShaderPropertyID.ShaderPropertyID._FacialRate1);
-			int num4 = RenderShaderPropertyID.Get(RenderShaderPropertyID.ShaderPropertyID._FacialRate2);
-			int num5 = RenderShaderPropertyID.Get(RenderShaderPropertyID.ShaderPropertyID._FacialRate3);
+			int facialRate0Id = RenderShaderPropertyID.Get(RenderShaderPropertyID.ShaderPropertyID._FacialRate0);
+			int facialRate1Id = RenderShaderPropertyID.Get(RenderShaderPropertyID.ShaderPropertyID._FacialRate1);
+			int facialRate2Id = RenderShaderPropertyID.Get(RenderShaderPropertyID.ShaderPropertyID._FacialRate2);
+			int facialRate3Id = RenderShaderPropertyID.Get(RenderShaderPropertyID.ShaderPropertyID._FacialRate3);
 			for (int i = 0; i < this.m_facialMaterials.Count; i++)
 			{
 				Material material = this.m_facialMaterials[i];
-				if (material.HasProperty(num2))
+				if (material.HasProperty(facialRate0Id))
 				{
 					// Exactly one rate is set to 1 and the rest to 0, so the shader shows one
 					// expression at a time. Only slots 0 to 3 are mapped.
-					switch (num)
+					switch (facialIndex)
 					{
 					case 0:
-						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate0, 1f, num2);
-						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate1, 0f, num3);
-						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate2, 0f, num4);
-						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate3, 0f, num5);
+						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate0, 1f, facialRate0Id);
+						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate1, 0f, facialRate1Id);
+						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate2, 0f, facialRate2Id);
+						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate3, 0f, facialRate3Id);
 						break;
 					case 1:
-						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate0, 0f, num2);
-						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate1, 1f, num3);
-						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate2, 0f, num4);
-						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate3, 0f, num5);
+						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate0, 0f, facialRate0Id);
+						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate1, 1f, facialRate1Id);
+						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate2, 0f, facialRate2Id);
+						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate3, 0f, facialRate3Id);
 						break;
 					case 2:
-						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate0, 0f, num2);
-						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate1, 0f, num3);
-						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate2, 1f, num4);
-						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate3, 0f, num5);
+						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate0, 0f, facialRate0Id);
+						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate1, 0f, facialRate1Id);
+						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate2, 1f, facialRate2Id);
+						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate3, 0f, facialRate3Id);
 						break;
 					case 3:
-						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate0, 0f, num2);
-						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate1, 0f, num3);
-						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate2, 0f, num4);
-						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate3, 1f, num5);
+						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate0, 0f, facialRate0Id);
+						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate1, 0f, facialRate1Id);
+						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate2, 0f, facialRate2Id);
+						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate3, 1f, facialRate3Id);
 						break;
 					default:
-						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate0, 0f, num2);
-						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate1, 0f, num3);
-						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate2, 0f, num4);
-						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate3, 0f, num5);
+						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate0, 0f, facialRate0Id);
+						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate1, 0f, facialRate1Id);
+						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate2, 0f, facialRate2Id);
+						RenderUtility.SetMaterialFloat(material, RenderShaderPropertyID.ShaderPropertyID._FacialRate3, 0f, facialRate3Id);
 						break;
 					}
 				}
 			}
-			float n = RenderUtility.GetDeltaTime();
+			float deltaTime = RenderUtility.GetDeltaTime();
 			// Pauses are counted, so time stays frozen until every PauseRequest has a matching
 			// UnPauseRequest.
 			if (this.m_pauseRequestCount > 0)
 			{
-				n = 0f;
+				deltaTime = 0f;
 			}
-			this.m_curveTime += n;
+			this.m_curveTime += deltaTime;
 			if (this.m_curveTime > this.m_curveEndTime)
 			{
 				if (this.m_curveLoop)
