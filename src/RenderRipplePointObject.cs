@@ -80,18 +80,16 @@ namespace Garveto
 			base.Awake();
 			// One vertex at the origin is shared by every mesh; the position comes from DrawMesh,
 			// not from the vertex.
-			int num = 1;
-			m_vertices = new Vector3[num];
-			m_colors = new Color[num];
-			for (int i = 0; i < num; i++)
+			int vertexCount = 1;
+			m_vertices = new Vector3[vertexCount];
+			m_colors = new Color[vertexCount];
+			for (int i = 0; i < vertexCount; i++)
 			{
-				ref Vector3 reference = ref m_vertices[i];
-				reference = new Vector3(0f, 0f, 0f);
-				ref Color reference2 = ref m_colors[i];
-				reference2 = Color.white;
+				m_vertices[i] = new Vector3(0f, 0f, 0f);
+				m_colors[i] = Color.white;
 			}
-			int num2 = 1;
-			m_indices = new int[num2];
+			int indexCount = 1;
+			m_indices = new int[indexCount];
 			m_indices[0] = 0;
 		}
 
@@ -157,8 +155,8 @@ namespace Garveto
 			int drawColor = RenderShaderPropertyID.Get(RenderShaderPropertyID.ShaderPropertyID._Color);
 			int footPrintNum = 0;
 			float deltaTime = RenderUtility.GetDeltaTime();
-			float num = m_rippleInitialPower;
-			num = Mathf.Clamp01(num);
+			float initialPower = m_rippleInitialPower;
+			initialPower = Mathf.Clamp01(initialPower);
 			// This indexes meshes and materials by footprint slot, so the footprint array must be
 			// no longer than meshNum.
 			for (int i = 0; i < m_footPrints.Length; i++)
@@ -167,21 +165,21 @@ namespace Garveto
 				{
 					continue;
 				}
-				float num2 = m_footPrints[i].m_u;
-				float num3 = m_footPrints[i].m_v;
-				num2 = RenderUtility.NormalizeUV(num2);
-				num3 = RenderUtility.NormalizeUV(num3);
+				float u = m_footPrints[i].m_u;
+				float v = m_footPrints[i].m_v;
+				u = RenderUtility.NormalizeUV(u);
+				v = RenderUtility.NormalizeUV(v);
 				// Fraction of life left, for example 0.3 of a max of 0.6 gives 0.5, then it is
 				// scaled by the clamped initial power.
-				float num4 = m_footPrints[i].m_footPrintTime / m_footPrints[i].m_footPrintTimeMax;
-				num4 = Mathf.Clamp(num4, 0f, 1f);
-				num4 *= num;
+				float power = m_footPrints[i].m_footPrintTime / m_footPrints[i].m_footPrintTimeMax;
+				power = Mathf.Clamp(power, 0f, 1f);
+				power *= initialPower;
 				float channelB = m_footPrints[i].m_channelB;
-				Color color = new Color(num4, channelB, 0f, 1f);
+				Color color = new Color(power, channelB, 0f, 1f);
 				// V is flipped and UV is mapped to -1..1; for example u 0.75 and v 0.25 become x
 				// 0.5 and y 0.5.
-				num3 = 1f - num3;
-				Vector3 position = new Vector3((num2 - 0.5f) * 2f, (num3 - 0.5f) * 2f, 0f);
+				v = 1f - v;
+				Vector3 position = new Vector3((u - 0.5f) * 2f, (v - 0.5f) * 2f, 0f);
 				Material material = m_materials[i].material;
 				if (!(material == null))
 				{
