@@ -62,8 +62,8 @@ namespace Garveto
 				rippleObject.rippleIndex = GetFreeRippleIndex();
 				m_rippleList.Add(rippleObject);
 				RenderCameraRippleSub renderCameraRippleSub = null;
-				GameObject gameObject = new GameObject("RenderCameraRippleSub" + rippleObject.rippleIndex);
-				if (gameObject != null && (renderCameraRippleSub = gameObject.AddComponent<RenderCameraRippleSub>()) != null)
+				GameObject cameraObject = new GameObject("RenderCameraRippleSub" + rippleObject.rippleIndex);
+				if (cameraObject != null && (renderCameraRippleSub = cameraObject.AddComponent<RenderCameraRippleSub>()) != null)
 				{
 					renderCameraRippleSub.textureSize = rippleObject.m_textureSize;
 					// The index doubles as a depth offset, so surface 2 gets an offset of 2 and
@@ -83,11 +83,11 @@ namespace Garveto
 						}
 					}
 				}
-				GameObject gameObject2 = new GameObject("RippleObject" + rippleObject.rippleIndex);
-				if (gameObject2 != null)
+				GameObject pointObject = new GameObject("RippleObject" + rippleObject.rippleIndex);
+				if (pointObject != null)
 				{
-					gameObject2.transform.parent = rippleObject.transform;
-					RenderRipplePointObject renderRipplePointObject = gameObject2.AddComponent<RenderRipplePointObject>();
+					pointObject.transform.parent = rippleObject.transform;
+					RenderRipplePointObject renderRipplePointObject = pointObject.AddComponent<RenderRipplePointObject>();
 					if (renderRipplePointObject != null)
 					{
 						// One point mesh is made for each ripple slot, so rippleCount sets how
