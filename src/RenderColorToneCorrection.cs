@@ -20,9 +20,9 @@ namespace Garveto
 			// The color matrix translates RGB by srcColor times alpha times rate in column 3.
 			// Color (1,0,0,0.5) at rate 1 adds 0.5 to red.
 			float a = this.m_srcColor.a * this.m_rate;
-			Vector4 value = new Vector4(this.m_srcColor.r * a, this.m_srcColor.g * a, this.m_srcColor.b * a, 1f);
+			Vector4 offset = new Vector4(this.m_srcColor.r * a, this.m_srcColor.g * a, this.m_srcColor.b * a, 1f);
 			this.m_colorMatrix = Matrix4x4.identity;
-			this.m_colorMatrix.SetColumn(3, value);
+			this.m_colorMatrix.SetColumn(3, offset);
 		}
 	}
 
@@ -158,8 +158,8 @@ namespace Garveto
 			// Lerps toward srcColor: out = in*(1-a) + color*a, so a = 0.25 keeps 75% of the input.
 			Vector3 s = new Vector3(1f - a, 1f - a, 1f - a);
 			this.m_colorMatrix = Matrix4x4.Scale(s);
-			Vector4 value = new Vector4(this.m_srcColor.r * a, this.m_srcColor.g * a, this.m_srcColor.b * a, 1f);
-			this.m_colorMatrix.SetColumn(3, value);
+			Vector4 offset = new Vector4(this.m_srcColor.r * a, this.m_srcColor.g * a, this.m_srcColor.b * a, 1f);
+			this.m_colorMatrix.SetColumn(3, offset);
 		}
 	}
 
@@ -212,14 +212,14 @@ namespace Garveto
 		{
 			// The scale is 1/(1 - v/255), so 127.5 doubles the contrast. A value equal to 255
 			// divides by zero.
-			float d = 1f / (1f - this.m_value * this.m_rate / 255f);
-			Matrix4x4 identity = Matrix4x4.identity;
-			identity.m00 = d;
-			identity.m11 = d;
-			identity.m22 = d;
+			float scale = 1f / (1f - this.m_value * this.m_rate / 255f);
+			Matrix4x4 scaleMatrix = Matrix4x4.identity;
+			scaleMatrix.m00 = scale;
+			scaleMatrix.m11 = scale;
+			scaleMatrix.m22 = scale;
 			// Scales about mid-gray 0.5: shift by -0.5, scale, then shift back. This relies on
 			// InitializeTemporaryMatrix having run, or the static matrices are all zero.
-			this.m_colorMatrix = RenderColorToneCorrectionContrast.s_tmpMatrix0 * identity * RenderColorToneCorrectionContrast.s_tmpMatrix1;
+			this.m_colorMatrix = RenderColorToneCorrectionContrast.s_tmpMatrix0 * scaleMatrix * RenderColorToneCorrectionContrast.s_tmpMatrix1;
 		}
 
 		private static Matrix4x4 s_tmpMatrix0;
@@ -244,15 +244,15 @@ namespace Garveto
 		{
 			// Mixes luma weights with the identity by v*rate: at 1 every channel becomes luma, and
 			// at 0 the color is unchanged.
-			Vector4 a = RenderColorToneCorrectionMonochrome.s_tmpVector0 * this.m_value * this.m_rate;
-			float num = 1f - this.m_value * this.m_rate;
-			this.m_colorMatrix.SetRow(0, a);
-			this.m_colorMatrix.SetRow(1, a);
-			this.m_colorMatrix.SetRow(2, a);
+			Vector4 luma = RenderColorToneCorrectionMonochrome.s_tmpVector0 * this.m_value * this.m_rate;
+			float keep = 1f - this.m_value * this.m_rate;
+			this.m_colorMatrix.SetRow(0, luma);
+			this.m_colorMatrix.SetRow(1, luma);
+			this.m_colorMatrix.SetRow(2, luma);
 			this.m_colorMatrix.SetRow(3, RenderColorToneCorrectionMonochrome.s_tmpVector1);
-			this.m_colorMatrix.m00 += num;
-			this.m_colorMatrix.m11 += num;
-			this.m_colorMatrix.m22 += num;
+			this.m_colorMatrix.m00 += keep;
+			this.m_colorMatrix.m11 += keep;
+			this.m_colorMatrix.m22 += keep;
 		}
 
 		private static Vector4 s_tmpVector0 = new Vector4(0.299f, 0.587f, 0.114f, 0f);
@@ -275,17 +275,17 @@ namespace Garveto
 
 		protected override void UpdateMatrix()
 		{
-			Vector4 a = RenderColorToneCorrectionSepia.s_tmpVector0 * this.m_value * this.m_rate;
-			float num = 1f - this.m_value * this.m_rate;
+			Vector4 luma = RenderColorToneCorrectionSepia.s_tmpVector0 * this.m_value * this.m_rate;
+			float keep = 1f - this.m_value * this.m_rate;
 			// The sepia tint scales the luma for each channel, so pure white maps to about (0.94,
 			// 0.78, 0.57) at full strength.
-			this.m_colorMatrix.SetRow(0, a * 0.941176474f);
-			this.m_colorMatrix.SetRow(1, a * 0.7843137f);
-			this.m_colorMatrix.SetRow(2, a * 0.5686275f);
+			this.m_colorMatrix.SetRow(0, luma * 0.941176474f);
+			this.m_colorMatrix.SetRow(1, luma * 0.7843137f);
+			this.m_colorMatrix.SetRow(2, luma * 0.5686275f);
 			this.m_colorMatrix.SetRow(3, RenderColorToneCorrectionSepia.s_tmpVector1);
-			this.m_colorMatrix.m00 += num;
-			this.m_colorMatrix.m11 += num;
-			this.m_colorMatrix.m22 += num;
+			this.m_colorMatrix.m00 += keep;
+			this.m_colorMatrix.m11 += keep;
+			this.m_colorMatrix.m22 += keep;
 		}
 
 		private static Vector4 s_tmpVector0 = new Vector4(0.299f, 0.587f, 0.114f, 0f);
