@@ -101,14 +101,12 @@ namespace Garveto
 			}
 			set
 			{
-				bool maskFlag = this.m_maskFlag;
-				bool flag = value;
-				if (maskFlag != flag)
+				if (this.m_maskFlag != value)
 				{
-					this.m_maskFlag = flag;
+					this.m_maskFlag = value;
 					if (this.m_materialMerge != null)
 					{
-						if (flag)
+						if (value)
 						{
 							this.m_materialMerge.SetTexture("_MaskTex", RenderManager.SubBuffer);
 							this.m_materialMerge.EnableKeyword("ENABLE_COLOR_MASK");
@@ -133,29 +131,29 @@ namespace Garveto
 			{
 				return null;
 			}
-			Color[] array = new Color[dim * dim * dim];
+			Color[] pixels = new Color[dim * dim * dim];
 			// With dim 16 the step is 1/15, so the last index maps exactly to 1.0.
-			float num = 1f / (float)(dim - 1);
+			float step = 1f / (dim - 1);
 			for (int i = 0; i < dim; i++)
 			{
 				for (int j = 0; j < dim; j++)
 				{
 					for (int k = 0; k < dim; k++)
 					{
-						array[i + j * dim + k * dim * dim] = new Color((float)i * num, Mathf.Abs((float)k * num), (float)j * num, 1f);
+						pixels[i + j * dim + k * dim * dim] = new Color(i * step, Mathf.Abs(k * step), j * step, 1f);
 					}
 				}
 			}
 			// Created linear and DontSave, so it is neither gamma-converted nor saved with the
 			// scene.
-			Texture2D texture2D = new Texture2D(dim * dim, dim, TextureFormat.RGB24, false, true);
-			texture2D.name = "Identity LUT";
-			texture2D.filterMode = FilterMode.Bilinear;
-			texture2D.anisoLevel = 0;
-			texture2D.hideFlags = HideFlags.DontSave;
-			texture2D.SetPixels(array);
-			texture2D.Apply();
-			return texture2D;
+			Texture2D lutTexture = new Texture2D(dim * dim, dim, TextureFormat.RGB24, false, true);
+			lutTexture.name = "Identity LUT";
+			lutTexture.filterMode = FilterMode.Bilinear;
+			lutTexture.anisoLevel = 0;
+			lutTexture.hideFlags = HideFlags.DontSave;
+			lutTexture.SetPixels(pixels);
+			lutTexture.Apply();
+			return lutTexture;
 		}
 
 		public void SetDirty()
@@ -177,13 +175,13 @@ namespace Garveto
 		/// </summary>
 		private Vector3 CIExyToLMS(float x, float y)
 		{
-			float num = 1f;
-			float num2 = num * x / y;
-			float num3 = num * (1f - x - y) / y;
-			float x2 = 0.7328f * num2 + 0.4296f * num - 0.1624f * num3;
-			float y2 = -0.7036f * num2 + 1.6975f * num + 0.0061f * num3;
-			float z = 0.003f * num2 + 0.0136f * num + 0.9834f * num3;
-			return new Vector3(x2, y2, z);
+			float luminance = 1f;
+			float cieX = luminance * x / y;
+			float cieZ = luminance * (1f - x - y) / y;
+			float l = 0.7328f * cieX + 0.4296f * luminance - 0.1624f * cieZ;
+			float m = -0.7036f * cieX + 1.6975f * luminance + 0.0061f * cieZ;
+			float s = 0.003f * cieX + 0.0136f * luminance + 0.9834f * cieZ;
+			return new Vector3(l, m, s);
 		}
 
 		/// <summary>
@@ -192,19 +190,15 @@ namespace Garveto
 		/// </summary>
 		private Vector3 GetWhiteBalance()
 		{
-			float temperatureShift;
-			RenderColorGradingSettings renderColorGradingSettings = this.colorGrading;
-			temperatureShift = renderColorGradingSettings.m_basics.m_temperatureShift;
-			float tint;
-			RenderColorGradingSettings renderColorGradingSettings2 = this.colorGrading;
-			tint = renderColorGradingSettings2.m_basics.m_tint;
-			float num = 0.31271f - temperatureShift * ((!(temperatureShift < 0f)) ? 0.05f : 0.1f);
-			float x = this.StandardIlluminantY(num) + tint * 0.05f;
-			Vector3 v = new Vector3(0.949237f, 1.03542f, 1.08728f);
-			Vector3 v2 = this.CIExyToLMS(num, x);
+			float temperatureShift = this.colorGrading.m_basics.m_temperatureShift;
+			float tint = this.colorGrading.m_basics.m_tint;
+			float whiteX = 0.31271f - temperatureShift * ((!(temperatureShift < 0f)) ? 0.05f : 0.1f);
+			float whiteY = this.StandardIlluminantY(whiteX) + tint * 0.05f;
+			Vector3 d65Lms = new Vector3(0.949237f, 1.03542f, 1.08728f);
+			Vector3 whiteLms = this.CIExyToLMS(whiteX, whiteY);
 			// Per-channel ratio of the D65 LMS white to the shifted white, so zero shift and zero
 			// tint give roughly (1,1,1).
-			return new Vector3(v.x / v2.x, v.y / v2.y, v.z / v2.z);
+			return new Vector3(d65Lms.x / whiteLms.x, d65Lms.y / whiteLms.y, d65Lms.z / whiteLms.z);
 		}
 
 		/// <summary>
@@ -221,32 +215,24 @@ namespace Garveto
 
 		private void GenCurveTexture()
 		{
-			AnimationCurve master;
-			RenderColorGradingSettings renderColorGradingSettings = this.colorGrading;
-			master = renderColorGradingSettings.m_curves.m_master;
-			AnimationCurve red;
-			RenderColorGradingSettings renderColorGradingSettings2 = this.colorGrading;
-			red = renderColorGradingSettings2.m_curves.m_red;
-			AnimationCurve green;
-			RenderColorGradingSettings renderColorGradingSettings3 = this.colorGrading;
-			green = renderColorGradingSettings3.m_curves.m_green;
-			AnimationCurve blue;
-			RenderColorGradingSettings renderColorGradingSettings4 = this.colorGrading;
-			blue = renderColorGradingSettings4.m_curves.m_blue;
-			Color[] array = new Color[256];
+			AnimationCurve master = this.colorGrading.m_curves.m_master;
+			AnimationCurve red = this.colorGrading.m_curves.m_red;
+			AnimationCurve green = this.colorGrading.m_curves.m_green;
+			AnimationCurve blue = this.colorGrading.m_curves.m_blue;
+			Color[] pixels = new Color[256];
 			// Steps by 1/255 across 256 entries, writing each slot exactly once.
 			for (int i = 0; i < 256; i++)
 			{
-				float num = (float)i / 255f;
-				float num2 = Mathf.Clamp(master.Evaluate(num), 0f, 1f);
-				float num3 = Mathf.Clamp(red.Evaluate(num), 0f, 1f);
-				float num4 = Mathf.Clamp(green.Evaluate(num), 0f, 1f);
-				float num5 = Mathf.Clamp(blue.Evaluate(num), 0f, 1f);
+				float t = i / 255f;
+				float masterValue = Mathf.Clamp(master.Evaluate(t), 0f, 1f);
+				float redValue = Mathf.Clamp(red.Evaluate(t), 0f, 1f);
+				float greenValue = Mathf.Clamp(green.Evaluate(t), 0f, 1f);
+				float blueValue = Mathf.Clamp(blue.Evaluate(t), 0f, 1f);
 				// RGB carry the per-channel curves and alpha carries the master curve, all clamped
 				// to 0..1.
-				array[i] = new Color(num3, num4, num5, num2);
+				pixels[i] = new Color(redValue, greenValue, blueValue, masterValue);
 			}
-			this.curveTexture.SetPixels(array);
+			this.curveTexture.SetPixels(pixels);
 			this.curveTexture.Apply();
 		}
 
@@ -320,30 +306,30 @@ namespace Garveto
 			{
 				return result;
 			}
-			bool flag = true;
+			bool useAA = true;
 			if (this.m_materialAA == null)
 			{
-				flag = false;
+				useAA = false;
 			}
-			// Anti-aliasing is skipped on NORMAL quality, when the AA material is missing, or when
+			// Anti-aliasing is skipped on Middle quality, when the AA material is missing, or when
 			// it is disabled globally.
 			if (RenderQuality.kind == RenderQuality.QualityKind.Middle)
 			{
-				flag = false;
+				useAA = false;
 			}
 			if (RenderManager.ParameterManager.isAADisableFlag)
 			{
-				flag = false;
+				useAA = false;
 			}
-			RenderTexture renderTexture = src;
-			RenderTexture renderTexture2 = null;
+			RenderTexture currentTexture = src;
+			RenderTexture aaTemporary = null;
 			RenderPostEffectManager postEffectManager = RenderManager.PostEffectManager;
-			bool flag2 = true;
+			bool isBloom = true;
 			if (postEffectManager != null)
 			{
-				flag2 = postEffectManager.m_isBloom;
+				isBloom = postEffectManager.m_isBloom;
 			}
-			if (flag2)
+			if (isBloom)
 			{
 				RenderCameraManager cameraManager = RenderManager.CameraManager;
 				if (cameraManager != null)
@@ -360,46 +346,46 @@ namespace Garveto
 					{
 						// Bloom is added in place into src through pass 4, so it also shows in
 						// every later step.
-						Graphics.Blit(texture, renderTexture, material, 4);
+						Graphics.Blit(texture, currentTexture, material, 4);
 					}
 				}
 			}
-			if (flag)
+			if (useAA)
 			{
-				RenderTexture renderTexture3 = RenderUtility.CreateTemporaryRenderTexture(RenderManager.MainBuffer.width, RenderManager.MainBuffer.height, RenderManager.MainBuffer.format, RenderManager.MainBuffer.filterMode);
-				if (renderTexture3 != null)
+				RenderTexture aaTexture = RenderUtility.CreateTemporaryRenderTexture(RenderManager.MainBuffer.width, RenderManager.MainBuffer.height, RenderManager.MainBuffer.format, RenderManager.MainBuffer.filterMode);
+				if (aaTexture != null)
 				{
-					Graphics.Blit(renderTexture, renderTexture3, this.m_materialAA.material, 0);
-					renderTexture = renderTexture3;
-					renderTexture2 = renderTexture3;
+					Graphics.Blit(currentTexture, aaTexture, this.m_materialAA.material, 0);
+					currentTexture = aaTexture;
+					aaTemporary = aaTexture;
 				}
 			}
-			bool flag3 = true;
+			bool isFeedbackBlur = true;
 			if (postEffectManager != null)
 			{
-				flag3 = postEffectManager.m_isFeedbackBlur;
+				isFeedbackBlur = postEffectManager.m_isFeedbackBlur;
 			}
-			if (flag3 && this.m_feedbackBlurBuffer != null)
+			if (isFeedbackBlur && this.m_feedbackBlurBuffer != null)
 			{
 				// The first frame seeds the buffer with a straight copy; later frames blend
 				// through the feedback material, whose alpha is set to 0.5 in OnStart.
 				if (!this.m_feedbackBlurFlag)
 				{
-					Graphics.Blit(renderTexture, this.m_feedbackBlurBuffer);
+					Graphics.Blit(currentTexture, this.m_feedbackBlurBuffer);
 					this.m_feedbackBlurFlag = true;
 				}
 				else
 				{
-					Graphics.Blit(renderTexture, this.m_feedbackBlurBuffer, this.m_materialFeedback.material, 0);
+					Graphics.Blit(currentTexture, this.m_feedbackBlurBuffer, this.m_materialFeedback.material, 0);
 				}
-				renderTexture = this.m_feedbackBlurBuffer;
+				currentTexture = this.m_feedbackBlurBuffer;
 			}
-			this.UpdateMergeMaterial(renderTexture);
-			Graphics.Blit(renderTexture, dst, this.m_materialMerge.material, 0);
+			this.UpdateMergeMaterial(currentTexture);
+			Graphics.Blit(currentTexture, dst, this.m_materialMerge.material, 0);
 			result = true;
 			// Releases the AA temporary; this must come after the merge blit, which may still read
 			// from it.
-			RenderUtility.DeleteTemporaryRenderTexture(ref renderTexture2);
+			RenderUtility.DeleteTemporaryRenderTexture(ref aaTemporary);
 			return result;
 		}
 
@@ -417,12 +403,12 @@ namespace Garveto
 				srcTexture = RenderManager.MainBuffer;
 			}
 			RenderPostEffectManager postEffectManager = RenderManager.PostEffectManager;
-			bool flag = true;
+			bool isChromaticAberration = true;
 			if (postEffectManager != null)
 			{
-				flag = postEffectManager.m_isChromaticAberration;
+				isChromaticAberration = postEffectManager.m_isChromaticAberration;
 			}
-			if (flag)
+			if (isChromaticAberration)
 			{
 				this.m_materialMerge.material.SetFloat("_ChromaticAberration", this.m_chromaticAberrationParameter.m_chromaticAberration);
 				this.m_materialMerge.EnableKeyword("ENABLE_CHROMATIC_ABERRATION");
@@ -431,52 +417,52 @@ namespace Garveto
 			{
 				this.m_materialMerge.DisableKeyword("ENABLE_CHROMATIC_ABERRATION");
 			}
-			Texture texture = null;
-			Texture texture2 = null;
-			Texture texture3 = null;
+			Texture internalLut = null;
+			Texture userLut1 = null;
+			Texture userLut2 = null;
 			float blend = 0f;
 			float lutBlend = 0f;
 			float texBlend = 0f;
 			// -1 means no grading; 0 internal LUT only, 1 first user LUT, 2 second user LUT. The
 			// second LUT overrides 1 when both qualify.
-			int num = -1;
-			bool flag2 = true;
+			int lutMode = -1;
+			bool isLUT = true;
 			if (postEffectManager != null)
 			{
-				flag2 = postEffectManager.m_isLUT;
+				isLUT = postEffectManager.m_isLUT;
 			}
-			if (flag2)
+			if (isLUT)
 			{
 				if (this.lut.m_texture1 != null && this.lut.m_texture1.height == this.lutSize && this.lut.m_lutBlend > 0f)
 				{
-					texture2 = this.lut.m_texture1;
+					userLut1 = this.lut.m_texture1;
 					lutBlend = this.lut.m_lutBlend;
-					num = 1;
+					lutMode = 1;
 				}
 				if (this.lut.m_texture2 != null && this.lut.m_texture2.height == this.lutSize && this.lut.m_texBlend > 0f)
 				{
-					texture3 = this.lut.m_texture2;
+					userLut2 = this.lut.m_texture2;
 					texBlend = this.lut.m_texBlend;
-					num = 2;
+					lutMode = 2;
 				}
 			}
-			bool flag3 = true;
+			bool isColorGrading = true;
 			if (postEffectManager != null)
 			{
-				flag3 = postEffectManager.m_isColorGrading;
+				isColorGrading = postEffectManager.m_isColorGrading;
 			}
-			if (flag3 && this.colorGrading.m_blend > 0f)
+			if (isColorGrading && this.colorGrading.m_blend > 0f)
 			{
-				if (num < 0)
+				if (lutMode < 0)
 				{
-					num = 0;
+					lutMode = 0;
 				}
 				blend = this.colorGrading.m_blend;
 				// The internal LUT is regenerated only when settings changed or the render texture
 				// was lost, e.g. after a device reset.
 				if (this.m_Dirty || !this.m_internalLut.IsCreated())
 				{
-					Vector4 userLutParams = new Vector4(1f / (float)this.identityLut.width, 1f / (float)this.identityLut.height, (float)this.identityLut.height - 1f, 1f);
+					Vector4 userLutParams = new Vector4(1f / this.identityLut.width, 1f / this.identityLut.height, this.identityLut.height - 1f, 1f);
 					this.m_materialMerge.SetVector("_UserLutParams", ref userLutParams);
 					this.m_materialMerge.material.SetTexture("_UserLutTex", this.identityLut);
 					Color lift;
@@ -501,39 +487,39 @@ namespace Garveto
 					// Overwriting the whole target without clearing it first is intended, so
 					// restore warnings are suppressed.
 					this.internalLutRt.MarkRestoreExpected();
-					Graphics.Blit(this.identityLut, this.internalLutRt, this.m_materialMerge.material, 1);
+					Graphics.Blit(this.identityLut, this.internalLutRt, this.m_materialMerge.material, (int)Pass.LutGen);
 					this.m_Dirty = false;
 				}
-				texture = this.internalLutRt;
+				internalLut = this.internalLutRt;
 			}
-			if (num >= 0)
+			if (lutMode >= 0)
 			{
-				if (texture != null)
+				if (internalLut != null)
 				{
-					this.m_materialMerge.material.SetTexture("_LutTex1", texture);
+					this.m_materialMerge.material.SetTexture("_LutTex1", internalLut);
 				}
-				if (texture2 != null)
+				if (userLut1 != null)
 				{
-					this.m_materialMerge.material.SetTexture("_LutTex2", texture2);
+					this.m_materialMerge.material.SetTexture("_LutTex2", userLut1);
 				}
-				if (texture3 != null)
+				if (userLut2 != null)
 				{
-					this.m_materialMerge.material.SetTexture("_LutTex3", texture3);
+					this.m_materialMerge.material.SetTexture("_LutTex3", userLut2);
 				}
 				// Without an internal LUT the size defaults to 1, giving params (1,1,0,blend).
-				int num2 = (!(texture != null)) ? 1 : texture.width;
-				int num3 = (!(texture != null)) ? 1 : texture.height;
-				Vector4 lutParams = new Vector4(1f / (float)num2, 1f / (float)num3, (float)num3 - 1f, blend);
+				int lutWidth = (!(internalLut != null)) ? 1 : internalLut.width;
+				int lutHeight = (!(internalLut != null)) ? 1 : internalLut.height;
+				Vector4 lutParams = new Vector4(1f / lutWidth, 1f / lutHeight, lutHeight - 1f, blend);
 				this.m_materialMerge.SetVector("_LutParams", ref lutParams);
 				Vector4 lutTexBlend = new Vector4(lutBlend, texBlend, 0f, 0f);
 				this.m_materialMerge.SetVector("_LutTexBlend", ref lutTexBlend);
-				if (num == 2)
+				if (lutMode == 2)
 				{
 					this.m_materialMerge.material.DisableKeyword("ENABLE_COLOR_GRADING");
 					this.m_materialMerge.material.DisableKeyword("ENABLE_COLOR_GRADING2");
 					this.m_materialMerge.material.EnableKeyword("ENABLE_COLOR_GRADING3");
 				}
-				else if (num == 1)
+				else if (lutMode == 1)
 				{
 					this.m_materialMerge.material.DisableKeyword("ENABLE_COLOR_GRADING");
 					this.m_materialMerge.material.EnableKeyword("ENABLE_COLOR_GRADING2");
@@ -570,26 +556,26 @@ namespace Garveto
 			{
 				this.m_materialMerge.DisableKeyword("ENABLE_DISTORTION_2D");
 			}
-			Vector4 value = new Vector4(1f, 1f, 0.5f, 0.5f);
+			Vector4 scaleUV = new Vector4(1f, 1f, 0.5f, 0.5f);
 			if (RenderManager.IsNeedLetterBox())
 			{
 				// Aspect wider than 16:9 shrinks U: e.g. 21:9 gives x = 9*21/9/16 = 1.3125.
 				// Narrower shrinks V instead. The centre stays at 0.5.
-				float num4 = (float)RenderManager.screenWidth / (float)RenderManager.screenHeight;
-				if (num4 > 1.7777778f)
+				float aspect = (float)RenderManager.screenWidth / RenderManager.screenHeight;
+				if (aspect > 1.7777778f)
 				{
-					value.x = 9f * (float)RenderManager.screenWidth / (float)RenderManager.screenHeight / 16f;
-					value.y = 1f;
+					scaleUV.x = 9f * RenderManager.screenWidth / RenderManager.screenHeight / 16f;
+					scaleUV.y = 1f;
 				}
 				else
 				{
-					value.x = 1f;
-					value.y = 16f * (float)RenderManager.screenHeight / (float)RenderManager.screenWidth / 9f;
+					scaleUV.x = 1f;
+					scaleUV.y = 16f * RenderManager.screenHeight / RenderManager.screenWidth / 9f;
 				}
-				value.z = 0.5f;
-				value.w = 0.5f;
+				scaleUV.z = 0.5f;
+				scaleUV.w = 0.5f;
 			}
-			this.m_materialMerge.SetVector("_ScaleUV", ref value);
+			this.m_materialMerge.SetVector("_ScaleUV", ref scaleUV);
 		}
 
 		[SerializeField]
