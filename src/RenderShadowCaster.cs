@@ -346,17 +346,17 @@ namespace Garveto
             // 変更がなかったら生成しない
             if ( m_renderersAll.count == renderers.Length )
             {
-                bool flag = true;
+                bool sameRenderers = true;
                 for ( int i = 0; i < renderers.Length; i++ )
                 {
                     if ( m_renderersAll.Contains( renderers[i] ) == false )
                     {
-                        flag = false;
+                        sameRenderers = false;
                         break;
                     }
                 }
 
-                if ( flag == true )
+                if ( sameRenderers == true )
                 {
                     return false;
                 }
