@@ -259,7 +259,7 @@ namespace Garveto
 				{
 					// A renderer counts toward grab3d if any of its materials has this Effect
 					// shader flag set. The search stops at the first match.
-					if (RenderShaderDefine.IsEnabled(m_renderersAll[i].m_renderer.materials[j], RenderShaderDefine.Category.Effect, 65536ul))
+					if (RenderShaderDefine.IsEnabled(m_renderersAll[i].m_renderer.materials[j], RenderShaderDefine.Category.Effect, (ulong)RenderShaderDefine.Effect.Grab3D))
 					{
 						m_grab3d = true;
 						break;
