@@ -26,7 +26,7 @@ namespace Garveto
 
 		public void SetNeckTarget(float posX, float posY, float posZ, float time)
 		{
-			if ((UnityEngine.Object)this.neckTransform == (UnityEngine.Object)null || (UnityEngine.Object)this.m_fieldCharacter == (UnityEngine.Object)null)
+			if (this.neckTransform == null || this.m_fieldCharacter == null)
 			{
 				return;
 			}
@@ -43,7 +43,7 @@ namespace Garveto
 
 		public void SetNeckTarget(Transform trans, float time)
 		{
-			if ((UnityEngine.Object)this.neckTransform == (UnityEngine.Object)null || (UnityEngine.Object)this.m_fieldCharacter == (UnityEngine.Object)null)
+			if (this.neckTransform == null || this.m_fieldCharacter == null)
 			{
 				return;
 			}
@@ -90,7 +90,7 @@ namespace Garveto
 
 		private void NeckUpdate()
 		{
-			if ((UnityEngine.Object)this.neckTransform == (UnityEngine.Object)null)
+			if (this.neckTransform == null)
 			{
 				this.neckTarget = null;
 				this.enableNeck = false;
@@ -98,7 +98,7 @@ namespace Garveto
 			}
 			// With no target at all the neck eases back to the pose the animation gave it this
 			// frame.
-			if ((UnityEngine.Object)this.neckTarget == (UnityEngine.Object)null && !this.m_eventNeckTarget.HasValue)
+			if (this.neckTarget == null && !this.m_eventNeckTarget.HasValue)
 			{
 				this.LookAtForward();
 				return;
@@ -119,15 +119,15 @@ namespace Garveto
 			// written pose. Once t passes m_neckRollTime the ratio goes above 1 and Slerp holds at
 			// the animated pose; a roll time of zero divides by zero.
 			this.neckTransform.rotation = Quaternion.Slerp(this.m_oldNeckRotation, rotation, t / this.m_neckRollTime);
-			float num = Quaternion.Angle(this.neckTransform.rotation, rotation);
+			float angleFromAnimated = Quaternion.Angle(this.neckTransform.rotation, rotation);
 			// Within one degree counts as back at rest, which ends the turn and forgets the start
 			// pose.
-			if (num < 1f)
+			if (angleFromAnimated < 1f)
 			{
 				this.spinning = false;
 				this.m_oldNeckRotation = this.neckTransform.rotation;
 				this.m_startNeckRotation = default(Quaternion?);
-				if ((UnityEngine.Object)this.neckTarget == (UnityEngine.Object)null)
+				if (this.neckTarget == null)
 				{
 					this.enableNeck = false;
 				}
@@ -136,25 +136,25 @@ namespace Garveto
 
 		private void LookAtDirection(Vector3 target)
 		{
-			Vector3 b = target - this.neckTransform.position;
+			Vector3 direction = target - this.neckTransform.position;
 			// A target at the neck's own position has no direction, so LookRotation cannot be used
 			// and the neck is switched off.
-			if (b == Vector3.zero)
+			if (direction == Vector3.zero)
 			{
 				this.spinning = false;
 				this.enableNeck = false;
 				return;
 			}
-			Quaternion quaternion = Quaternion.LookRotation(b, this.neckTransform.up);
+			Quaternion lookRotation = Quaternion.LookRotation(direction, this.neckTransform.up);
 			// The facing is measured against the parent bone, or the character when the neck has
 			// no parent, so that turning the neck does not move its own reference.
-			Vector3 vector = (!(this.neckTransform.parent == null)) ? this.neckTransform.parent.forward : this.m_fieldCharacter.transform.forward;
-			float num = Vector3.Angle(vector, b);
+			Vector3 facing = (!(this.neckTransform.parent == null)) ? this.neckTransform.parent.forward : this.m_fieldCharacter.transform.forward;
+			float angleFromFacing = Vector3.Angle(facing, direction);
 			this.m_neckStartTime += SingletonMonoBehaviour<GameManager>.instance.deltaTime;
 			// A target more than 90 degrees off the facing holds the last pose within the clamp.
 			// The timer restarts once on entering this state and again on leaving it, so the blend
 			// out starts fresh.
-			if (num > 90f)
+			if (angleFromFacing > 90f)
 			{
 				if (!this.m_isNeckAngleMax)
 				{
@@ -174,9 +174,9 @@ namespace Garveto
 					this.m_isNeckAngleMax = false;
 				}
 				// Requires a start rotation; every SetNeckTarget sets one before a target exists.
-				quaternion = Quaternion.Slerp(this.m_startNeckRotation.Value, quaternion, this.m_neckStartTime / this.m_neckRollTime);
+				lookRotation = Quaternion.Slerp(this.m_startNeckRotation.Value, lookRotation, this.m_neckStartTime / this.m_neckRollTime);
 			}
-			this.neckTransform.rotation = quaternion;
+			this.neckTransform.rotation = lookRotation;
 			this.NeckLookLimit();
 			this.m_oldNeckRotation = this.neckTransform.rotation;
 		}
@@ -189,18 +189,18 @@ namespace Garveto
 		private void NeckLookLimit()
 		{
 			Vector3 localEulerAngles = this.neckTransform.localEulerAngles;
-			float angle = Common.Get180Angle(this.m_baseNeckAngle.x);
-			float angle2 = Common.Get180Angle(this.m_baseNeckAngle.y);
-			float num = angle - 30f;
-			float num2 = angle + 30f;
-			float num3 = angle2 - 45f;
-			float num4 = angle2 + 45f;
-			float val = Mathf.Clamp(Common.Get180Angle(localEulerAngles.x), num, num2);
-			float val2 = Mathf.Clamp(Common.Get180Angle(localEulerAngles.y), num3, num4);
-			this.neckTransform.localEulerAngles = new Vector3(Common.Get360Angle(val), Common.Get360Angle(val2), this.m_baseNeckAngle.z);
+			float basePitch = Common.Get180Angle(this.m_baseNeckAngle.x);
+			float baseYaw = Common.Get180Angle(this.m_baseNeckAngle.y);
+			float minPitch = basePitch - 30f;
+			float maxPitch = basePitch + 30f;
+			float minYaw = baseYaw - 45f;
+			float maxYaw = baseYaw + 45f;
+			float pitch = Mathf.Clamp(Common.Get180Angle(localEulerAngles.x), minPitch, maxPitch);
+			float yaw = Mathf.Clamp(Common.Get180Angle(localEulerAngles.y), minYaw, maxYaw);
+			this.neckTransform.localEulerAngles = new Vector3(Common.Get360Angle(pitch), Common.Get360Angle(yaw), this.m_baseNeckAngle.z);
 			// The turn ends once its time has run out and it has either settled within one degree
-			// or reached a limit. The current pose becomes the start of the next blend.
-			if (this.m_neckStartTime >= this.m_neckRollTime && (Quaternion.Angle(this.m_oldNeckRotation, this.neckTransform.rotation) < 1f || Mathf.Abs(val) >= 30f || Mathf.Abs(val2) >= 45f))
+			// or stands 30 degrees of pitch or 45 of yaw from zero. The current pose becomes the start of the next blend.
+			if (this.m_neckStartTime >= this.m_neckRollTime && (Quaternion.Angle(this.m_oldNeckRotation, this.neckTransform.rotation) < 1f || Mathf.Abs(pitch) >= 30f || Mathf.Abs(yaw) >= 45f))
 			{
 				this.spinning = false;
 				this.m_startNeckRotation = new Quaternion?(this.neckTransform.rotation);
