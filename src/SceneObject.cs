@@ -83,14 +83,14 @@ namespace Garveto
 			}
 			if (renderGeneColorObject != null)
 			{
-				Renderer[] componentsInChildren = base.GetComponentsInChildren<Renderer>();
+				Renderer[] renderers = base.GetComponentsInChildren<Renderer>();
 				// Ground-mesh shaders take the fade path in the coroutine instead of the blend
 				// path, so the blend flag is left unchanged for them.
-				this.m_isEnableGeneGroundMeshShader = RenderUtility.IsGeneGroundMeshShader(componentsInChildren);
-				bool flag = RenderUtility.EnableGeneShader(componentsInChildren, renderGeneColorObject.m_color1st, renderGeneColorObject.m_color2nd, geneColorRate, base.gameObject);
+				this.m_isEnableGeneGroundMeshShader = RenderUtility.IsGeneGroundMeshShader(renderers);
+				bool isEnabled = RenderUtility.EnableGeneShader(renderers, renderGeneColorObject.m_color1st, renderGeneColorObject.m_color2nd, geneColorRate, base.gameObject);
 				if (!this.m_isEnableGeneGroundMeshShader)
 				{
-					this.m_isEnableGeneShader = flag;
+					this.m_isEnableGeneShader = isEnabled;
 				}
 				// The sound starts only when the gene colours could be found.
 				this.PlayLostSe();
@@ -222,16 +222,16 @@ namespace Garveto
 			case LostSeType.Normal:
 				// The index is kept so that StopLostSe can stop this sound. None plays nothing and
 				// leaves the index at -1.
-				this.m_lostSeIndex = SingletonMonoBehaviour<SoundManager>.instance.PlaySe3D(677, ref position);
+				this.m_lostSeIndex = SingletonMonoBehaviour<SoundManager>.instance.PlaySe3D(se_sys.LOST_01, ref position);
 				break;
 			case LostSeType.Normal_2d:
-				this.m_lostSeIndex = SingletonMonoBehaviour<SoundManager>.instance.PlaySeLoop(677, null);
+				this.m_lostSeIndex = SingletonMonoBehaviour<SoundManager>.instance.PlaySeLoop(se_sys.LOST_01, null);
 				break;
 			case LostSeType.Long:
-				this.m_lostSeIndex = SingletonMonoBehaviour<SoundManager>.instance.PlaySe3D(688, ref position);
+				this.m_lostSeIndex = SingletonMonoBehaviour<SoundManager>.instance.PlaySe3D(se_sys.LOST_02, ref position);
 				break;
 			case LostSeType.Long_2d:
-				this.m_lostSeIndex = SingletonMonoBehaviour<SoundManager>.instance.PlaySeLoop(688, null);
+				this.m_lostSeIndex = SingletonMonoBehaviour<SoundManager>.instance.PlaySeLoop(se_sys.LOST_02, null);
 				break;
 			}
 		}
