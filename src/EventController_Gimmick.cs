@@ -35,7 +35,7 @@ namespace Garveto
 				UiCommon.ShowYesNoSelectWindow(SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticTextData("FLD2204"));
 				// Nothing below runs until the player answers; "No" cancels without ending the
 				// dungeon.
-				yield return new WaitWhile((System.Func<bool>)(() => UiCommon.IsYesNoSelectWindowShowing() == true));
+				yield return new WaitWhile(() => UiCommon.IsYesNoSelectWindowShowing() == true);
 				if (UiCommon.IsSelectNo())
 				{
 					isCancel = true;
@@ -53,7 +53,7 @@ namespace Garveto
 				break;
 			case ExcelDefine.ExDungeonWarpType.Normal:
 				yield return StartCoroutine(SingletonMonoBehaviour<UiManager>.instance.CreateWarpWindow());
-				yield return new WaitWhile((System.Func<bool>)(() => SingletonMonoBehaviour<UiManager>.instance.uiWarpWindow.showing == true));
+				yield return new WaitWhile(() => SingletonMonoBehaviour<UiManager>.instance.uiWarpWindow.showing == true);
 				if (SingletonMonoBehaviour<UiManager>.instance.uiWarpWindow.isSelectNext)
 				{
 					jumpDestinationScene = ExDungeonDataManager.ChooseScene(exDungeonId, floor + 1);
@@ -112,13 +112,13 @@ namespace Garveto
 				{
 					SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticTextData("FLD1002")
 				});
-				yield return new WaitWhile((System.Func<bool>)(() => SingletonMonoBehaviour<UiManager>.instance.uiSystemWindow.showing == true));
+				yield return new WaitWhile(() => SingletonMonoBehaviour<UiManager>.instance.uiSystemWindow.showing == true);
 				isRunning = false;
 				SingletonMonoBehaviour<EventManager>.instance.isRunningGimmick = false;
 				yield break;
 			}
 			UiCommon.ShowYesNoSelectWindow(SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticTextData("FLD1003"));
-			yield return new WaitWhile((System.Func<bool>)(() => UiCommon.IsYesNoSelectWindowShowing() == true));
+			yield return new WaitWhile(() => UiCommon.IsYesNoSelectWindowShowing() == true);
 			if (UiCommon.IsSelectNo())
 			{
 				isRunning = false;
@@ -141,7 +141,7 @@ namespace Garveto
 			// and both fade back in after landing.
 			SingletonMonoBehaviour<FieldPartyManager>.instance.SetFadeAlpha(1f, 0f, 0.5f);
 			SingletonMonoBehaviour<FieldPartyManager>.instance.SetShadowRate(1f, 0f, 0.5f, ignoreControlCharacter: false);
-			yield return new WaitWhile((System.Func<bool>)(() => controlCharacter.transMoveCtrl.moving == true));
+			yield return new WaitWhile(() => controlCharacter.transMoveCtrl.moving == true);
 			controlCharacter.PlayAnimation("f_fallLoop", crossFade: true, 0.1f);
 			// A fall speed of zero or below on the gimmick means "not set", so the character's own
 			// fall speed is used instead.
@@ -150,14 +150,14 @@ namespace Garveto
 			yield return new WaitWhile(delegate
 			{
 				Vector3 position = controlCharacter.transform.position;
-				Vector3 position2 = fall.bottomObject.transform.position;
+				Vector3 bottomPosition = fall.bottomObject.transform.position;
 				// Steps down by speed per frame but clamps at the bottom object's height, so the
 				// character lands exactly on it instead of overshooting; the wait ends on the
 				// frame the clamp is reached.
-				position.y = Mathf.Max(position2.y, position.y - speed * SingletonMonoBehaviour<GameManager>.instance.deltaTime);
+				position.y = Mathf.Max(bottomPosition.y, position.y - speed * SingletonMonoBehaviour<GameManager>.instance.deltaTime);
 				controlCharacter.SetPosition(position);
-				Vector3 position3 = controlCharacter.transform.position;
-				return (position3.y > fall.bottomObject.transform.position.y) ? true : false;
+				Vector3 newPosition = controlCharacter.transform.position;
+				return (newPosition.y > fall.bottomObject.transform.position.y) ? true : false;
 			});
 			SingletonMonoBehaviour<MainCameraManager>.instance.ResetCameraMoveSpeed();
 			controlCharacter.PlayAnimation("f_fallEnd", crossFade: true, 0.1f, 1f, 0f, null, delegate
@@ -166,13 +166,13 @@ namespace Garveto
 			{
 				controlCharacter.PlayAnimation(controlCharacter.idleStateName, crossFade: true);
 			});
-			yield return new WaitWhile((System.Func<bool>)(() => controlCharacter.animCtrl.playing == true));
+			yield return new WaitWhile(() => controlCharacter.animCtrl.playing == true);
 			// Every other party member is moved into formation around the control character at the
 			// bottom and faces the same way, so the party arrives together.
-			List<FieldCharacter> list = SingletonMonoBehaviour<FieldPartyManager>.instance.characterList;
-			for (int num = 0; num < list.Count; num++)
+			List<FieldCharacter> characterList = SingletonMonoBehaviour<FieldPartyManager>.instance.characterList;
+			for (int i = 0; i < characterList.Count; i++)
 			{
-				FieldCharacter fieldCharacter = list[num];
+				FieldCharacter fieldCharacter = characterList[i];
 				if (!(fieldCharacter == controlCharacter))
 				{
 					fieldCharacter.SetPosition(PlacementManager.GetPlayerPlacementPosition(controlCharacter.transform, fieldCharacter.characterIndex));
@@ -205,7 +205,7 @@ namespace Garveto
 			FieldCharacter controlCharacter = SingletonMonoBehaviour<FieldPartyManager>.instance.controlCharacter;
 			if (restart)
 			{
-				SingletonMonoBehaviour<SoundManager>.instance.PlaySe(579);
+				SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.GIMMICK_50);
 				Transform nodeTrans = patrol.transform.FindInChildren("PG_STATUS_01");
 				if (null != nodeTrans)
 				{
@@ -224,31 +224,31 @@ namespace Garveto
 				{
 					patrol.PlayGimmickAnimation("f_walkLoop", crossFade: true);
 				}
-				yield return new WaitWhile((System.Func<bool>)(() => patrol.transMoveCtrl.spinning == true));
+				yield return new WaitWhile(() => patrol.transMoveCtrl.spinning == true);
 				ShowTalkWindow(null, null, new string[1]
 				{
 					SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticTextData("FLD1501")
 				});
-				yield return new WaitWhile((System.Func<bool>)(() => SingletonMonoBehaviour<UiManager>.instance.uiTalkWindow.showing == true));
+				yield return new WaitWhile(() => SingletonMonoBehaviour<UiManager>.instance.uiTalkWindow.showing == true);
 				// The failure is counted before the fade so that a sneaking event checked later
 				// can react to it.
 				SingletonMonoBehaviour<EventManager>.instance.AddCounter(patrol.placementId, ExcelDefine.EventTrigger.SneakingFailure);
 				SingletonMonoBehaviour<UiManager>.instance.uiFadeMaskBack.StartFade(0f, 1f, 0.5f);
-				yield return new WaitWhile((System.Func<bool>)(() => SingletonMonoBehaviour<UiManager>.instance.uiFadeMaskBack.fading == true));
+				yield return new WaitWhile(() => SingletonMonoBehaviour<UiManager>.instance.uiFadeMaskBack.fading == true);
 				MstPlacementCollisionData.Param collisionData = SingletonMonoBehaviour<MasterDataManager>.instance.GetPlacementCollisionData(patrol.placementData.m_restartPosId);
 				// If no restart position is found, the party stays where it is, but the guards are
 				// still reset.
 				if (collisionData != null)
 				{
-					Vector3 vector = new Vector3(collisionData.m_posX, collisionData.m_posY, collisionData.m_posZ);
-					controlCharacter.SetPosition(vector);
+					Vector3 restartPosition = new Vector3(collisionData.m_posX, collisionData.m_posY, collisionData.m_posZ);
+					controlCharacter.SetPosition(restartPosition);
 					controlCharacter.transform.SetEulerAnglesY(collisionData.m_rotY);
-					for (int num = 0; num < SingletonMonoBehaviour<FieldPartyManager>.instance.characterCount; num++)
+					for (int i = 0; i < SingletonMonoBehaviour<FieldPartyManager>.instance.characterCount; i++)
 					{
-						FieldCharacter fieldCharacter = SingletonMonoBehaviour<FieldPartyManager>.instance.characterList[num];
+						FieldCharacter fieldCharacter = SingletonMonoBehaviour<FieldPartyManager>.instance.characterList[i];
 						// Each member's formation slot is taken from its index in the list, with
 						// the control character as the anchor.
-						Vector3 playerPlacementPosition = PlacementManager.GetPlayerPlacementPosition(controlCharacter.transform, num);
+						Vector3 playerPlacementPosition = PlacementManager.GetPlayerPlacementPosition(controlCharacter.transform, i);
 						fieldCharacter.SetPosition(playerPlacementPosition);
 						fieldCharacter.transform.SetEulerAnglesY(collisionData.m_rotY);
 					}
@@ -264,7 +264,7 @@ namespace Garveto
 					}
 				}
 				SingletonMonoBehaviour<UiManager>.instance.uiFadeMaskBack.StartFade(1f, 0f, 0.5f);
-				yield return new WaitWhile((System.Func<bool>)(() => SingletonMonoBehaviour<UiManager>.instance.uiFadeMaskBack.fading == true));
+				yield return new WaitWhile(() => SingletonMonoBehaviour<UiManager>.instance.uiFadeMaskBack.fading == true);
 				// If a sneaking event takes over, it runs in place of the normal end;
 				// isRunningGimmick is never set on this path.
 				if (SneakingEventCheck(patrol.placementId))
@@ -285,10 +285,10 @@ namespace Garveto
 				// Waits 0.66 s into the attack animation so the sound and the guard's knock-down
 				// line up with the hit.
 				yield return new WaitForSecondsWithPause(0.66f);
-				SingletonMonoBehaviour<SoundManager>.instance.PlaySe(328);
+				SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.PATROL_ATTACK);
 				patrol.SetOff(true);
-				yield return new WaitWhile((System.Func<bool>)(() => patrol.playingAnimation == true));
-				yield return new WaitWhile((System.Func<bool>)(() => controlCharacter.animCtrl.playing == true));
+				yield return new WaitWhile(() => patrol.playingAnimation == true);
+				yield return new WaitWhile(() => controlCharacter.animCtrl.playing == true);
 				// The knock-out is saved only after both animations finish.
 				SingletonMonoBehaviour<SaveDataManager>.instance.SetPatrolFaint(patrol.placementId, value: true);
 			}
@@ -370,7 +370,7 @@ namespace Garveto
 				// The placeholder in the text is replaced with the name of the statue's item.
 				question = question.Replace("<PRESENT_NAME>", SingletonMonoBehaviour<MasterDataManager>.instance.GetUniqueTextName(placementData.m_itemId));
 				UiCommon.ShowYesNoSelectWindow(question);
-				yield return new WaitWhile((System.Func<bool>)(() => UiCommon.IsYesNoSelectWindowShowing() == true));
+				yield return new WaitWhile(() => UiCommon.IsYesNoSelectWindowShowing() == true);
 				if (UiCommon.IsSelectNo())
 				{
 					isRunning = false;
@@ -379,14 +379,14 @@ namespace Garveto
 				}
 				// The statue is removed before the item is shown and added.
 				SingletonMonoBehaviour<FieldGimmickManager>.instance.Delete(bronzeStatue);
-				SingletonMonoBehaviour<SoundManager>.instance.PlaySe(533);
+				SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.GIMMICK_34);
 				List<MstPresentData.Param> presentDataList = new List<MstPresentData.Param>(1);
 				MstPresentData.Param presentData = new MstPresentData.Param();
 				presentData.m_itemId = placementData.m_itemId;
 				presentData.m_itemNum = 1;
 				presentDataList.Add(presentData);
 				ShowSystemWindowFromPresentList(presentDataList);
-				yield return new WaitWhile((System.Func<bool>)(() => SingletonMonoBehaviour<UiManager>.instance.uiSystemWindow.showing == true));
+				yield return new WaitWhile(() => SingletonMonoBehaviour<UiManager>.instance.uiSystemWindow.showing == true);
 				SingletonMonoBehaviour<ItemManager>.instance.AddItem(presentDataList);
 				SingletonMonoBehaviour<SaveDataManager>.instance.SetBronzeStatueEnd(placementData.m_id, value: true);
 				break;
@@ -394,7 +394,7 @@ namespace Garveto
 			case ExcelDefine.BronzeStatueType.Pedestal:
 			{
 				SingletonMonoBehaviour<UiManager>.instance.uiSystemWindow.Open(SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticTextData(placementData.m_textId));
-				yield return new WaitWhile((System.Func<bool>)(() => SingletonMonoBehaviour<UiManager>.instance.uiSystemWindow.showing == true));
+				yield return new WaitWhile(() => SingletonMonoBehaviour<UiManager>.instance.uiSystemWindow.showing == true);
 				if (placementData.m_itemId.IsNullOrEmpty())
 				{
 					break;
@@ -411,10 +411,10 @@ namespace Garveto
 				}
 				List<string> itemIdList = new List<string>();
 				List<string> gimmickIdList = new List<string>();
-				for (int num = 0; num < split.Length; num += 2)
+				for (int i = 0; i < split.Length; i += 2)
 				{
-					itemIdList.Add(split[num]);
-					gimmickIdList.Add(split[num + 1]);
+					itemIdList.Add(split[i]);
+					gimmickIdList.Add(split[i + 1]);
 				}
 				List<Item> itemList = new List<Item>();
 				List<Item> valuableItemList = SingletonMonoBehaviour<ItemManager>.instance.GetItemList(ItemCategory.Valuable);
@@ -435,7 +435,7 @@ namespace Garveto
 					break;
 				}
 				SingletonMonoBehaviour<UiManager>.instance.uiItemSelectWindow.Open(itemList, resetSelectUi: true, UiItemSelectWindow.DecideText.Put);
-				yield return new WaitWhile((System.Func<bool>)(() => SingletonMonoBehaviour<UiManager>.instance.uiItemSelectWindow.showing == true));
+				yield return new WaitWhile(() => SingletonMonoBehaviour<UiManager>.instance.uiItemSelectWindow.showing == true);
 				if (SingletonMonoBehaviour<UiManager>.instance.uiItemSelectWindow.selectedItem == null)
 				{
 					isRunning = false;
@@ -463,7 +463,7 @@ namespace Garveto
 				LoadResourceEffect("eff_gm_005_00", 1);
 				yield return new WaitWhile(() => m_loadingAssetCount > 0);
 				PlayEffect("eff_gm_005_00", newBronzeStatue.transform.position.x, newBronzeStatue.transform.position.y, newBronzeStatue.transform.position.z);
-				SingletonMonoBehaviour<SoundManager>.instance.PlaySe(534);
+				SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.GIMMICK_35);
 				// Only the pedestal's own item opens the linked bronze-statue doors. The doors
 				// open one at a time, with the camera on each and a 1 s pause after each, then the
 				// camera returns to its earlier target.
@@ -473,15 +473,15 @@ namespace Garveto
 					if (!gimmickList.IsNullOrEmpty())
 					{
 						Transform transTraceTarget = SingletonMonoBehaviour<MainCameraManager>.instance.transTraceTarget;
-						for (int num2 = 0; num2 < gimmickList.Count; num2++)
+						for (int i = 0; i < gimmickList.Count; i++)
 						{
-							FieldGimmick fieldGimmick = gimmickList[num2];
+							FieldGimmick fieldGimmick = gimmickList[i];
 							FieldGimmickDoor fieldGimmickDoor = fieldGimmick as FieldGimmickDoor;
 							if (!(null == fieldGimmickDoor) && fieldGimmickDoor.doorType == FieldGimmickDoor.DoorType.BronzeStatue)
 							{
 								yield return StartCoroutine(SingletonMonoBehaviour<FieldGimmickManager>.instance.SetCameraTarget(fieldGimmick.transform));
 								fieldGimmick.SetOn(true);
-								yield return new WaitWhile((System.Func<bool>)(() => fieldGimmick.playingAnimation == true));
+								yield return new WaitWhile(() => fieldGimmick.playingAnimation == true);
 								yield return new WaitForSecondsWithPause(1f);
 							}
 						}
@@ -507,7 +507,7 @@ namespace Garveto
 				// used up.
 				if (!GimmickFailureEventCheck(placementData.m_id, eventEndCallback))
 				{
-					SingletonMonoBehaviour<SoundManager>.instance.PlaySe(535);
+					SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.GIMMICK_36);
 					PlayEffect("eff_gm_008_00", newBronzeStatue.transform.position.x, newBronzeStatue.transform.position.y, newBronzeStatue.transform.position.z);
 					PlayEffect("eff_gm_009_00", newBronzeStatue.transform.position.x, newBronzeStatue.transform.position.y, newBronzeStatue.transform.position.z);
 					SingletonMonoBehaviour<FieldGimmickManager>.instance.Delete(newBronzeStatue);
