@@ -18,16 +18,14 @@ namespace Garveto
 		protected float m_timeScale = 1f;
 
 		/// <summary>
-		/// Hold time in seconds that turns on fast-forward. Run compares against the literal 2f, so
-		/// a change here must be mirrored there.
+		/// Hold time in seconds that turns on fast-forward.
 		/// </summary>
 		private const float TAP_SECONDS_SKIP = 2f;
 
 		private float m_tapSeconds;
 
 		/// <summary>
-		/// Seconds the party-in notice ignores input. Used as the literal 2f in
-		/// IsShowPartyInWindow.
+		/// Seconds the party-in notice ignores input.
 		/// </summary>
 		private const float WAIT_PARTY_IN_WINDOW = 2f;
 
@@ -96,8 +94,8 @@ namespace Garveto
 			}
 			if (SingletonMonoBehaviour<UiManager>.instance.uiScreenTap.isBtnScreenPressed)
 			{
-				// Each frame adds at most 2 seconds, so one long hitch cannot cross the 2-second
-				// threshold by itself.
+				// Each frame adds at most 2 seconds, so one long hitch alone can just reach the
+				// 2-second threshold.
 				m_tapSeconds += Mathf.Min(SingletonMonoBehaviour<GameManager>.instance.deltaTime, 2f);
 			}
 			else
@@ -106,7 +104,7 @@ namespace Garveto
 			}
 			// Skip state is written every frame in both branches, so releasing the input or
 			// setting disableEventSkip stops fast-forward on the next frame.
-			if (!SingletonMonoBehaviour<EventManager>.instance.disableEventSkip && (SingletonMonoBehaviour<GameManager>.instance.isInputEventForward || m_tapSeconds >= 2f))
+			if (!SingletonMonoBehaviour<EventManager>.instance.disableEventSkip && (SingletonMonoBehaviour<GameManager>.instance.isInputEventForward || m_tapSeconds >= TAP_SECONDS_SKIP))
 			{
 				SingletonMonoBehaviour<UiManager>.instance.uiTalkWindow.skip = true;
 				SingletonMonoBehaviour<UiManager>.instance.uiNarrationWindow.skip = true;
@@ -164,14 +162,14 @@ namespace Garveto
 			}
 			// Pages of the current message still to be shown, clamped at 0. Example: 5 pages at
 			// index 1 leaves 3.
-			int num = SingletonMonoBehaviour<UiManager>.instance.uiTalkWindow.fullTextListCount - SingletonMonoBehaviour<UiManager>.instance.uiTalkWindow.textIndex - 1;
-			if (num < 0)
+			int remainingPageCount = SingletonMonoBehaviour<UiManager>.instance.uiTalkWindow.fullTextListCount - SingletonMonoBehaviour<UiManager>.instance.uiTalkWindow.textIndex - 1;
+			if (remainingPageCount < 0)
 			{
-				num = 0;
+				remainingPageCount = 0;
 			}
 			// The backlog needs at least two already shown entries, and a talk or narration window
 			// that is open, not animating and not scrolling.
-			if (SingletonMonoBehaviour<EventManager>.instance.TalkTextList.Count - num >= 2 && (SingletonMonoBehaviour<UiManager>.instance.uiTalkWindow.textStarted && SingletonMonoBehaviour<UiManager>.instance.uiTalkWindow.showing && !SingletonMonoBehaviour<UiManager>.instance.uiTalkWindow.playingWindowAnim || SingletonMonoBehaviour<UiManager>.instance.uiNarrationWindow.showing && !SingletonMonoBehaviour<UiManager>.instance.uiNarrationWindow.playingWindowAnim && !SingletonMonoBehaviour<UiManager>.instance.uiNarrationWindow.scrollMode))
+			if (SingletonMonoBehaviour<EventManager>.instance.TalkTextList.Count - remainingPageCount >= 2 && (SingletonMonoBehaviour<UiManager>.instance.uiTalkWindow.textStarted && SingletonMonoBehaviour<UiManager>.instance.uiTalkWindow.showing && !SingletonMonoBehaviour<UiManager>.instance.uiTalkWindow.playingWindowAnim || SingletonMonoBehaviour<UiManager>.instance.uiNarrationWindow.showing && !SingletonMonoBehaviour<UiManager>.instance.uiNarrationWindow.playingWindowAnim && !SingletonMonoBehaviour<UiManager>.instance.uiNarrationWindow.scrollMode))
 			{
 				SingletonMonoBehaviour<UiManager>.instance.uiVirtualPad.SetActiveBacklogButton(true);
 				if (SingletonMonoBehaviour<UiManager>.instance.isInputBacklog && !SingletonMonoBehaviour<UiManager>.instance.uiItemSelectWindow.showing && !SingletonMonoBehaviour<UiManager>.instance.uiTalkWindow.isDisableCloseByInput)
@@ -264,7 +262,7 @@ namespace Garveto
 					type = UiButtonHelpWindow.Type.Event;
 				}
 				// Value 0 is taken to mean no hint. Any other type opens the help window.
-				if (type != 0)
+				if (type != UiButtonHelpWindow.Type.Invalid)
 				{
 					SingletonMonoBehaviour<UiManager>.instance.uiButtonHelpWindow.Open(type);
 				}
@@ -316,7 +314,7 @@ namespace Garveto
 
 		public override int GetState()
 		{
-			return 4;
+			return STATE_EVENT;
 		}
 
 		private bool IsPartyOutZeroCount()
@@ -330,22 +328,22 @@ namespace Garveto
 				// on.
 				if (SingletonMonoBehaviour<EventManager>.instance.IsPartyOutInFieldPartyCountZero())
 				{
-					List<PlayerParameter> list = SingletonMonoBehaviour<SaveDataManager>.instance.playerParameterList.FindAll((PlayerParameter player) => player.isPartyIn && SingletonMonoBehaviour<EventManager>.instance.partyOutList.IndexOf(player.characterId) < 0);
-					if (!list.IsNullOrEmpty())
+					List<PlayerParameter> stayingPlayerList = SingletonMonoBehaviour<SaveDataManager>.instance.playerParameterList.FindAll((PlayerParameter player) => player.isPartyIn && SingletonMonoBehaviour<EventManager>.instance.partyOutList.IndexOf(player.characterId) < 0);
+					if (!stayingPlayerList.IsNullOrEmpty())
 					{
 						SingletonMonoBehaviour<FieldPartyManager>.instance.disableSetCameraTarget = SingletonMonoBehaviour<EventManager>.instance.disableEventEndResetCamera;
-						list.Sort((PlayerParameter a, PlayerParameter b) => a.characterIndex - b.characterIndex);
+						stayingPlayerList.Sort((PlayerParameter a, PlayerParameter b) => a.characterIndex - b.characterIndex);
 						FieldCharacter controlCharacter = SingletonMonoBehaviour<FieldPartyManager>.instance.controlCharacter;
 						if (null != controlCharacter)
 						{
 							string uniqueId = controlCharacter.GetUniqueId();
 							// Swaps the current leader's model for the new one. Create is used
 							// only when no character is under control.
-							SingletonMonoBehaviour<CoroutineManager>.instance.StartIE(SingletonMonoBehaviour<FieldPartyManager>.instance.Organization(uniqueId, list[0].characterId));
+							SingletonMonoBehaviour<CoroutineManager>.instance.StartIE(SingletonMonoBehaviour<FieldPartyManager>.instance.Organization(uniqueId, stayingPlayerList[0].characterId));
 						}
 						else
 						{
-							SingletonMonoBehaviour<CoroutineManager>.instance.StartIE(SingletonMonoBehaviour<FieldPartyManager>.instance.Create(list[0].characterId));
+							SingletonMonoBehaviour<CoroutineManager>.instance.StartIE(SingletonMonoBehaviour<FieldPartyManager>.instance.Create(stayingPlayerList[0].characterId));
 						}
 					}
 					else
@@ -422,7 +420,7 @@ namespace Garveto
 				}
 				case PartyInWindow.WaitDisableInput:
 					m_waitTime += SingletonMonoBehaviour<GameManager>.instance.deltaTime;
-					if (m_waitTime >= 2f)
+					if (m_waitTime >= WAIT_PARTY_IN_WINDOW)
 					{
 						SingletonMonoBehaviour<UiManager>.instance.uiSystemWindow.disableInput = false;
 						m_partyInWindow = PartyInWindow.PartyInWindowWait;
@@ -485,27 +483,27 @@ namespace Garveto
 				{
 					string presentId = SingletonMonoBehaviour<EventManager>.instance.presentId;
 					List<string> extractionPresentIdList = SingletonMonoBehaviour<EventManager>.instance.extractionPresentIdList;
-					List<string> list = new List<string>();
+					List<string> presentIdList = new List<string>();
 					// One flag per id, kept the same length as the id list for
 					// uiSystemWindow.Open.
-					List<bool> list2 = new List<bool>();
+					List<bool> getEnableList = new List<bool>();
 					if (!presentId.IsNullOrEmpty())
 					{
-						list.Add(presentId);
-						list2.Add(true);
+						presentIdList.Add(presentId);
+						getEnableList.Add(true);
 					}
 					if (!extractionPresentIdList.IsNullOrEmpty())
 					{
 						for (int i = 0; i < extractionPresentIdList.Count; i++)
 						{
-							list.Add(extractionPresentIdList[i]);
-							list2.Add(true);
+							presentIdList.Add(extractionPresentIdList[i]);
+							getEnableList.Add(true);
 						}
 					}
-					if (!list.IsNullOrEmpty())
+					if (!presentIdList.IsNullOrEmpty())
 					{
-						SingletonMonoBehaviour<SoundManager>.instance.PlaySe(6);
-						SingletonMonoBehaviour<UiManager>.instance.uiSystemWindow.Open(list, list2);
+						SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.GET_ITEM);
+						SingletonMonoBehaviour<UiManager>.instance.uiSystemWindow.Open(presentIdList, getEnableList);
 						m_getItemWindow = GetItemWindow.GetItemWindowWait;
 						return true;
 					}
