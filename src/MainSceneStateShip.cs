@@ -74,12 +74,12 @@ namespace Garveto
 				{
 					SoundManager.instance.PlayBgm(defaultShipBgmId);
 				}
-				m_state = 8;
+				m_state = (int)State.Skip;
 			}
 			m_accessPier = accessPier;
 			// The wake effect is pooled once per state instance and released in Uninitialize, so
 			// InputMove can reuse it without loading it again.
-			EffectManager.instance.LoadAndPooling("eff_lvl_001_08", 1, null);
+			EffectManager.instance.LoadAndPooling(EFFECT_GRAPHICS_ID, 1, null);
 		}
 
 		public override void Initialize()
@@ -126,7 +126,7 @@ namespace Garveto
 			// Sailing (8) is checked before the switch because it is the only step that takes
 			// field input such as quick save, camp, chat or action.
 			int state = m_state;
-			if (state == 8)
+			if (state == (int)State.Skip)
 			{
 				if (GameManager.instance.isInputQuickSave)
 				{
@@ -158,24 +158,24 @@ namespace Garveto
 					// the access icon an event collider comes first and the pier comes last.
 					fieldGimmickPier = gimmickList.Find((FieldGimmick pier) => pier.isEnter) as FieldGimmickPier;
 					FieldGimmick fieldGimmick = null;
-					List<FieldGimmick> gimmickList2 = FieldGimmickManager.instance.GetGimmickList<FieldGimmickShiningPoint>();
-					for (int i = 0; i < gimmickList2.Count; i++)
+					List<FieldGimmick> shiningPointList = FieldGimmickManager.instance.GetGimmickList<FieldGimmickShiningPoint>();
+					for (int i = 0; i < shiningPointList.Count; i++)
 					{
-						FieldGimmick fieldGimmick2 = gimmickList2[i];
-						if (!fieldGimmick2.isInvalid && fieldGimmick2.IsConditionsEnable())
+						FieldGimmick shiningPoint = shiningPointList[i];
+						if (!shiningPoint.isInvalid && shiningPoint.IsConditionsEnable())
 						{
-							switch (fieldGimmick2.contactType)
+							switch (shiningPoint.contactType)
 							{
 							case FieldGimmick.ContactType.Range:
-								if (fieldGimmick2.IsRange(ship.transform, ship.capsuleCollider.radius))
+								if (shiningPoint.IsRange(ship.transform, ship.capsuleCollider.radius))
 								{
-									fieldGimmick = fieldGimmick2;
+									fieldGimmick = shiningPoint;
 								}
 								break;
 							case FieldGimmick.ContactType.Collider:
-								if (fieldGimmick2.isEnter)
+								if (shiningPoint.isEnter)
 								{
-									fieldGimmick = fieldGimmick2;
+									fieldGimmick = shiningPoint;
 								}
 								break;
 							}
@@ -207,7 +207,7 @@ namespace Garveto
 						type = fieldGimmick.GetButtonHelpType();
 					}
 					// Type value 0 means "none" for both windows, so the window is closed instead.
-					if (type != 0)
+					if (type != UiButtonHelpWindow.Type.Invalid)
 					{
 						UiManager.instance.uiButtonHelpWindow.Open(type);
 					}
@@ -215,40 +215,40 @@ namespace Garveto
 					{
 						UiManager.instance.uiButtonHelpWindow.Close();
 					}
-					UiAccessIconWindow.Type type2 = UiAccessIconWindow.Type.Invalid;
+					UiAccessIconWindow.Type accessIconType = UiAccessIconWindow.Type.Invalid;
 					if (null != eventCollider)
 					{
-						type2 = eventCollider.GetAccessIconType();
+						accessIconType = eventCollider.GetAccessIconType();
 					}
 					else if (null != fieldGimmick)
 					{
-						type2 = fieldGimmick.GetAccessIconType();
+						accessIconType = fieldGimmick.GetAccessIconType();
 					}
 					else if (null != fieldGimmickPier)
 					{
-						type2 = fieldGimmickPier.GetAccessIconType();
+						accessIconType = fieldGimmickPier.GetAccessIconType();
 					}
-					if (type2 != 0)
+					if (accessIconType != UiAccessIconWindow.Type.Invalid)
 					{
-						UiManager.instance.uiAccessIconWindow.Open(type2, FieldGimmickManager.instance.ship.transform, "PG_STATUS_01");
+						UiManager.instance.uiAccessIconWindow.Open(accessIconType, FieldGimmickManager.instance.ship.transform, "PG_STATUS_01");
 					}
 					else
 					{
 						UiManager.instance.uiAccessIconWindow.Close();
 					}
-					string text = string.Empty;
+					string actionTextId = string.Empty;
 					if (null != fieldGimmickPier)
 					{
-						text = fieldGimmickPier.GetActionButtonTextId();
+						actionTextId = fieldGimmickPier.GetActionButtonTextId();
 					}
 					else if (null != fieldGimmick)
 					{
-						text = fieldGimmick.GetActionButtonTextId();
+						actionTextId = fieldGimmick.GetActionButtonTextId();
 					}
-					if (!text.IsNullOrEmpty())
+					if (!actionTextId.IsNullOrEmpty())
 					{
 						UiManager.instance.uiVirtualPad.SetActiveActionButton(isActive: true);
-						UiManager.instance.uiVirtualPad.SetActionTextId(text);
+						UiManager.instance.uiVirtualPad.SetActionTextId(actionTextId);
 					}
 					else
 					{
@@ -283,7 +283,7 @@ namespace Garveto
 					{
 						m_state = 100;
 					}
-					else if (m_accessPier.shipObject.transform.DistanceXZ(ship.transform) > 8f)
+					else if (m_accessPier.shipObject.transform.DistanceXZ(ship.transform) > BERTHING_CHECK_LENGTH)
 					{
 						m_state = 200;
 					}
@@ -298,12 +298,12 @@ namespace Garveto
 					break;
 				case 2:
 				{
-					for (int k = 0; k < FieldPartyManager.instance.characterCount; k++)
+					for (int i = 0; i < FieldPartyManager.instance.characterCount; i++)
 					{
-						FieldCharacter fieldCharacter2 = FieldPartyManager.instance.characterList[k];
-						float walkSpeed = fieldCharacter2.walkSpeed;
-						Vector3 vector = PlacementManager.GetPlayerPlacementPosition(m_accessPier.characterObject.transform, fieldCharacter2.characterIndex);
-						fieldCharacter2.MoveToPos(walkSpeed, vector, null, null);
+						FieldCharacter fieldCharacter = FieldPartyManager.instance.characterList[i];
+						float walkSpeed = fieldCharacter.walkSpeed;
+						Vector3 placementPosition = PlacementManager.GetPlayerPlacementPosition(m_accessPier.characterObject.transform, fieldCharacter.characterIndex);
+						fieldCharacter.MoveToPos(walkSpeed, placementPosition, null, null);
 					}
 					// Reallocated on every boarding so its length matches the current party size
 					// for the all-spinning check in step 3.
@@ -313,22 +313,21 @@ namespace Garveto
 				}
 				case 3:
 				{
-					for (int l = 0; l < FieldPartyManager.instance.characterCount; l++)
+					for (int i = 0; i < FieldPartyManager.instance.characterCount; i++)
 					{
-						if (!m_spinning[l])
+						if (!m_spinning[i])
 						{
-							FieldCharacter fieldCharacter = FieldPartyManager.instance.characterList[l];
+							FieldCharacter fieldCharacter = FieldPartyManager.instance.characterList[i];
 							if (!fieldCharacter.transMoveCtrl.moving)
 							{
 								// A spin starts only once the character has stopped walking; step
 								// 3 ends only when every flag is set.
 								fieldCharacter.SpinToAngle(540f, m_accessPier.characterObject.transform.eulerAngles.y);
-								m_spinning[l] = true;
+								m_spinning[i] = true;
 							}
 						}
 					}
-					int num = Array.FindIndex(m_spinning, (bool spinning) => !spinning);
-					if (num < 0)
+					if (Array.FindIndex(m_spinning, (bool spinning) => !spinning) < 0)
 					{
 						m_state++;
 					}
@@ -343,7 +342,7 @@ namespace Garveto
 				case 5:
 					// CHARACTER_FADE_TIME: the party fades out over 0.5 s before it is moved onto
 					// the ship.
-					FieldPartyManager.instance.SetFadeAlpha(1f, 0f, 0.5f);
+					FieldPartyManager.instance.SetFadeAlpha(1f, 0f, CHARACTER_FADE_TIME);
 					m_state++;
 					break;
 				case 6:
@@ -392,30 +391,30 @@ namespace Garveto
 					break;
 				case 11:
 				{
-					for (int m = 0; m < FieldPartyManager.instance.characterCount; m++)
+					for (int i = 0; i < FieldPartyManager.instance.characterCount; i++)
 					{
-						FieldCharacter fieldCharacter3 = FieldPartyManager.instance.characterList[m];
-						int num3 = fieldCharacter3.characterIndex;
+						FieldCharacter fieldCharacter = FieldPartyManager.instance.characterList[i];
+						int placementIndex = fieldCharacter.characterIndex;
 						// Indices 0 and 3 are swapped and 1 and 2 stay, so the party lines up in
 						// mirror order on the berthing pier, turned 180 degrees from its facing.
-						switch (num3)
+						switch (placementIndex)
 						{
 						case 0:
-							num3 = 3;
+							placementIndex = 3;
 							break;
 						case 1:
-							num3 = 1;
+							placementIndex = 1;
 							break;
 						case 2:
-							num3 = 2;
+							placementIndex = 2;
 							break;
 						case 3:
-							num3 = 0;
+							placementIndex = 0;
 							break;
 						}
-						Vector3 position = PlacementManager.GetPlayerPlacementPosition(m_berthingPier.characterObject.transform, num3);
-						fieldCharacter3.SetPosition(position);
-						fieldCharacter3.transform.eulerAngles = new Vector3(m_berthingPier.characterObject.transform.eulerAngles.x, m_berthingPier.characterObject.transform.eulerAngles.y - 180f, m_berthingPier.characterObject.transform.eulerAngles.z);
+						Vector3 position = PlacementManager.GetPlayerPlacementPosition(m_berthingPier.characterObject.transform, placementIndex);
+						fieldCharacter.SetPosition(position);
+						fieldCharacter.transform.eulerAngles = new Vector3(m_berthingPier.characterObject.transform.eulerAngles.x, m_berthingPier.characterObject.transform.eulerAngles.y - 180f, m_berthingPier.characterObject.transform.eulerAngles.z);
 					}
 					MainCameraManager.instance.SetTarget(FieldPartyManager.instance.controlCharacter.transform, positionReset: false);
 					FieldGimmickManager.instance.isShipRide = false;
@@ -423,7 +422,7 @@ namespace Garveto
 					break;
 				}
 				case 12:
-					FieldPartyManager.instance.SetFadeAlpha(0f, 1f, 0.5f);
+					FieldPartyManager.instance.SetFadeAlpha(0f, 1f, CHARACTER_FADE_TIME);
 					// Fade-in is only started here; the state returns without waiting for it to
 					// finish.
 					return true;
@@ -496,14 +495,14 @@ namespace Garveto
 			// sound or effect.
 			if (!(GameManager.instance.deltaTime <= 0f))
 			{
-				Vector2 stickInputDeviceOrVirtual = UiManager.instance.GetStickInputDeviceOrVirtual();
-				if (stickInputDeviceOrVirtual.magnitude <= 0f)
+				Vector2 stickInput = UiManager.instance.GetStickInputDeviceOrVirtual();
+				if (stickInput.magnitude <= 0f)
 				{
 					if (m_isPlayMoveSe)
 					{
 						// EFFECT_FADE_TIME (1/6 s): the wake fades out and the loop SE stops as
 						// soon as the stick is released.
-						EffectManager.instance.AlphaFade(m_renderEffectUnit, 1f, 0f, 1f / 6f);
+						EffectManager.instance.AlphaFade(m_renderEffectUnit, 1f, 0f, EFFECT_FADE_TIME);
 						SoundManager.instance.StopSeLoop(m_playMoveSe);
 						m_playMoveSe = -1;
 						m_isPlayMoveSe = false;
@@ -516,7 +515,7 @@ namespace Garveto
 					{
 						if (null == m_renderEffectUnit)
 						{
-							m_renderEffectUnit = EffectManager.instance.Play("eff_lvl_001_08", ship.transform, Common.VECTOR3_ZERO);
+							m_renderEffectUnit = EffectManager.instance.Play(EFFECT_GRAPHICS_ID, ship.transform, Common.VECTOR3_ZERO);
 						}
 						else
 						{
@@ -528,25 +527,25 @@ namespace Garveto
 						// before a new loop starts, so the loops never stack.
 						if (null != m_playMoveSeAtomSource)
 						{
-							if (m_playMoveSeAtomSource.status != 0)
+							if (m_playMoveSeAtomSource.status != CriAtomSource.Status.Stop)
 							{
 								m_playMoveSeAtomSource.player.SetFadeOutTime(0);
 								m_playMoveSeAtomSource.player.Stop();
 							}
 							m_playMoveSeAtomSource = null;
 						}
-						m_playMoveSe = SoundManager.instance.PlaySeLoop(576, delegate(CriAtomSource atomSource)
+						m_playMoveSe = SoundManager.instance.PlaySeLoop(se_sys.SHIP_MOVE, delegate(CriAtomSource atomSource)
 						{
 							m_playMoveSeAtomSource = atomSource;
 						});
 						m_isPlayMoveSe = true;
 					}
-					stickInputDeviceOrVirtual.Normalize();
-					Vector3 vector = MainCameraManager.instance.BlendStickInput(stickInputDeviceOrVirtual);
-					ship.transMoveCtrl.SpinToPos(540f, (ship.transform.position + vector).x, (ship.transform.position + vector).z);
+					stickInput.Normalize();
+					Vector3 moveDirection = MainCameraManager.instance.BlendStickInput(stickInput);
+					ship.transMoveCtrl.SpinToPos(540f, (ship.transform.position + moveDirection).x, (ship.transform.position + moveDirection).z);
 					// The speed is 15 units per second along the camera-blended direction, and the
 					// direction was normalized, so stick strength does not change it.
-					Vector3 add = vector * 15f * GameManager.instance.deltaTime;
+					Vector3 add = moveDirection * 15f * GameManager.instance.deltaTime;
 					ship.navMeshCtrl.SetAgentEnable(true);
 					ship.navMeshCtrl.AddPosition(ref add);
 					// Wrap around: if x is below LT.x it moves by |LT.x|+|RB.x|, so with LT.x=-500
@@ -583,8 +582,8 @@ namespace Garveto
 			switch (prevState)
 			{
 			// Pier colliders are enabled again on return from states 4 and 5.
-			case 4:
-			case 5:
+			case STATE_EVENT:
+			case STATE_EVENT_CHECK:
 				SetPierColliderEnable(true);
 				break;
 			}
@@ -614,7 +613,7 @@ namespace Garveto
 		{
 			if (m_isPlayMoveSe)
 			{
-				EffectManager.instance.AlphaFade(m_renderEffectUnit, 1f, 0f, 1f / 6f);
+				EffectManager.instance.AlphaFade(m_renderEffectUnit, 1f, 0f, EFFECT_FADE_TIME);
 				SoundManager.instance.StopSeLoop(m_playMoveSe);
 				m_playMoveSe = -1;
 				m_isPlayMoveSe = false;
@@ -625,14 +624,14 @@ namespace Garveto
 		{
 			// The ship's position is saved, and the save no longer records this state as active.
 			SaveDataManager.instance.SaveShip();
-			SaveDataManager.instance.mainSceneState = -1;
-			EffectManager.instance.UnloadAndClearPool("eff_lvl_001_08", -1);
+			SaveDataManager.instance.mainSceneState = STATE_INVALID;
+			EffectManager.instance.UnloadAndClearPool(EFFECT_GRAPHICS_ID, -1);
 			return null;
 		}
 
 		public override int GetState()
 		{
-			return 7;
+			return STATE_SHIP;
 		}
 	}
 }
