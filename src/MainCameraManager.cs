@@ -127,7 +127,7 @@ namespace Garveto
 
 		private bool m_isKeepRadius;
 
-		private float m_cameraMoveSpeed = 10f;
+		private float m_cameraMoveSpeed = DEFAULT_CAMERA_MOVE_SPEED;
 
 		private float m_traceDistanceStart;
 
@@ -239,7 +239,7 @@ namespace Garveto
 		{
 			get
 			{
-				Vector3 position = new Vector3((float)Screen.width / 2f, (float)Screen.height / 2f, traceDistance);
+				Vector3 position = new Vector3(Screen.width / 2f, Screen.height / 2f, traceDistance);
 				return camera.ScreenToWorldPoint(position);
 			}
 		}
@@ -405,10 +405,10 @@ namespace Garveto
 				// Advances the auto-shake phase by one full turn per m_autoShakeTime seconds. With
 				// time 2 and deltaTime 0.5, the phase grows by 2π/2*0.5 = π/2 per frame. Wrapping
 				// past π keeps it in (-π, π], so it never grows unbounded.
-				m_autoShakeRadian += 6.2831855f / m_autoShakeTime * SingletonMonoBehaviour<GameManager>.instance.deltaTime;
-				if (m_autoShakeRadian > 3.1415927f)
+				m_autoShakeRadian += Mathf.PI * 2f / m_autoShakeTime * SingletonMonoBehaviour<GameManager>.instance.deltaTime;
+				if (m_autoShakeRadian > Mathf.PI)
 				{
-					m_autoShakeRadian -= 6.2831855f;
+					m_autoShakeRadian -= Mathf.PI * 2f;
 				}
 			}
 			if (isShake || isShakeKeep)
@@ -419,10 +419,10 @@ namespace Garveto
 			}
 			if (m_transMainCamera != null)
 			{
-				// A jump of more than 10 units in one frame counts as a camera cut. This literal
-				// matches CUT_DISTANCE. The modulo keeps the counter below int.MaxValue, so it
+				// A jump of more than CUT_DISTANCE (10 units) in one frame counts as a camera cut.
+				// The modulo keeps the counter below int.MaxValue, so it
 				// wraps to 0 instead of overflowing.
-				if (OtherExtension.Distance(m_oldPosition, m_transMainCamera.position) > 10f)
+				if (OtherExtension.Distance(m_oldPosition, m_transMainCamera.position) > CUT_DISTANCE)
 				{
 					cutNumber = (cutNumber + 1) % int.MaxValue;
 				}
@@ -462,17 +462,17 @@ namespace Garveto
 			// main camera.
 			m_mainCamera.cullingMask = LayerMask.GetMask("Default", "TransparentFX", "Ignore Raycast", "Water", "BackGround", "Player", "Enemy", "Npc", "Gimmick", "SelectCollision", "BattleCollision", "GeneGround", "RenderDistortion");
 			m_mainCamera.orthographic = false;
-			m_mainCamera.fieldOfView = 25f;
-			m_mainCamera.nearClipPlane = 0.1f;
-			m_mainCamera.farClipPlane = 100f;
+			m_mainCamera.fieldOfView = DEFAULT_FIELD_OF_VIEW;
+			m_mainCamera.nearClipPlane = DEFAULT_NEAR_CLIP_PLANE;
+			m_mainCamera.farClipPlane = DEFAULT_FAR_CLIP_PLANE;
 			m_mainCamera.rect = new Rect(new Vector2(0f, 0f), new Vector2(1f, 1f));
-			m_mainCamera.depth = 0f;
+			m_mainCamera.depth = DEFAULT_CAMERA_DEPTH;
 			m_mainCamera.renderingPath = RenderingPath.UsePlayerSettings;
 			m_mainCamera.targetTexture = null;
 			m_mainCamera.useOcclusionCulling = false;
 			m_mainCamera.hdr = false;
-			m_defaultNearClipPlane = 0.1f;
-			m_defaultFarClipPlane = 100f;
+			m_defaultNearClipPlane = DEFAULT_NEAR_CLIP_PLANE;
+			m_defaultFarClipPlane = DEFAULT_FAR_CLIP_PLANE;
 			m_transMainCamera = m_mainCamera.transform;
 			m_transMainCamera.SetParent(base.transform);
 			m_transMainCamera.ResetPosition();
@@ -484,9 +484,9 @@ namespace Garveto
 			physicsRaycaster.eventMask = LayerMask.GetMask("SelectCollision");
 			m_traceOffset = DEFAULT_TRACE_OFFSET;
 			m_cameraAngle = DEFAULT_CAMERA_ANGLE;
-			traceDistance = 26f;
+			traceDistance = DEFAULT_TRACE_DISTANCE;
 			m_isKeepRadius = true;
-			keepRadiusVal = 0.5f;
+			keepRadiusVal = DEFAULT_KEEP_RADIUS_VAL;
 			// Places the camera at its follow position right away, so there is no glide in from
 			// the origin on the first frame.
 			m_transMainCamera.position = CalcCameraPosition();
@@ -505,29 +505,28 @@ namespace Garveto
 			m_cameraAngle.x = Common.Get180Angle(cameraAngle.x);
 			m_cameraAngle.y = Common.Get180Angle(cameraAngle.y);
 			m_cameraAngle.z = Common.Get180Angle(cameraAngle.z);
-			Vector3 zero = Common.VECTOR3_ZERO;
+			Vector3 shakeOffset = Common.VECTOR3_ZERO;
 			int i;
 			for (i = 0; i < m_shakeControllerList.Count; i++)
 			{
-				zero += m_shakeControllerList[i].shakePosition;
+				shakeOffset += m_shakeControllerList[i].shakePosition;
 			}
 			if (m_autoShakeTime > 0f)
 			{
-				zero.y += Mathf.Cos(m_autoShakeRadian) * m_autoShakeAmplitude;
+				shakeOffset.y += Mathf.Cos(m_autoShakeRadian) * m_autoShakeAmplitude;
 			}
-			Quaternion quaternion = Quaternion.Euler(cameraAngle);
+			Quaternion rotation = Quaternion.Euler(cameraAngle);
 			// Rotating -forward gives the direction from the look-at point back toward the camera.
-			Vector3 vector = (quaternion * -Vector3.forward).normalized;
-			return m_lookAtPosition + traceOffset + vector * traceDistance + zero;
+			Vector3 backDirection = (rotation * -Vector3.forward).normalized;
+			return m_lookAtPosition + traceOffset + backDirection * traceDistance + shakeOffset;
 		}
 
 		public Vector3 BlendStickInput(Vector2 inputVal)
 		{
 			// Flattens forward onto the XZ plane, so stick input moves along the ground whatever
 			// the camera pitch is.
-			Vector3 normalized = Vector3.Scale(m_transMainCamera.forward, PLUS_VECTOR).normalized;
-			Vector3 vector = normalized * inputVal.y + m_transMainCamera.right * inputVal.x;
-			return vector;
+			Vector3 flatForward = Vector3.Scale(m_transMainCamera.forward, PLUS_VECTOR).normalized;
+			return flatForward * inputVal.y + m_transMainCamera.right * inputVal.x;
 		}
 
 		/// <summary>
@@ -601,15 +600,15 @@ namespace Garveto
 			cameraAngle.x = Common.Get180Angle(cameraAngle.x);
 			cameraAngle.y = Common.Get180Angle(cameraAngle.y);
 			cameraAngle.z = Common.Get180Angle(cameraAngle.z);
-			Vector3 zero = Common.VECTOR3_ZERO;
+			Vector3 shakeOffset = Common.VECTOR3_ZERO;
 			int i;
 			for (i = 0; i < m_shakeControllerList.Count; i++)
 			{
-				zero += m_shakeControllerList[i].shakePosition;
+				shakeOffset += m_shakeControllerList[i].shakePosition;
 			}
-			Quaternion quaternion = Quaternion.Euler(cameraAngle);
-			Vector3 vector = (quaternion * -Vector3.forward).normalized;
-			Vector3 result = m_lookAtPosition + traceOffset + vector * traceDistance + zero;
+			Quaternion rotation = Quaternion.Euler(cameraAngle);
+			Vector3 backDirection = (rotation * -Vector3.forward).normalized;
+			Vector3 result = m_lookAtPosition + traceOffset + backDirection * traceDistance + shakeOffset;
 			return result = CalcCameraLockedPosition(ref result);
 		}
 
@@ -630,21 +629,21 @@ namespace Garveto
 			if (isKeepRadius)
 			{
 				Vector3 lookAtPosition = m_lookAtPosition;
-				Vector3 position = m_transTraceTarget.position;
-				Vector3 vector = position - lookAtPosition;
-				vector.y = 0f;
-				float magnitude = vector.magnitude;
+				Vector3 targetPosition = m_transTraceTarget.position;
+				Vector3 toTarget = targetPosition - lookAtPosition;
+				toTarget.y = 0f;
+				float magnitude = toTarget.magnitude;
 				if (magnitude <= keepRadiusVal)
 				{
-					Vector3 lookAtPosition2 = m_lookAtPosition;
-					lookAtPosition2.y = m_transTraceTarget.position.y;
-					m_lookAtPosition = lookAtPosition2;
+					Vector3 newLookAtPosition = m_lookAtPosition;
+					newLookAtPosition.y = m_transTraceTarget.position.y;
+					m_lookAtPosition = newLookAtPosition;
 				}
 				else
 				{
-					Vector3 lookAtPosition3 = lookAtPosition + vector.normalized * (magnitude - keepRadiusVal);
-					lookAtPosition3.y = position.y;
-					m_lookAtPosition = lookAtPosition3;
+					Vector3 newLookAtPosition = lookAtPosition + toTarget.normalized * (magnitude - keepRadiusVal);
+					newLookAtPosition.y = targetPosition.y;
+					m_lookAtPosition = newLookAtPosition;
 				}
 			}
 			else
@@ -666,8 +665,8 @@ namespace Garveto
 				{
 					// While a timed follow is running, the goal is re-issued with the remaining
 					// time whenever the target's goal has moved, so it still arrives on time.
-					Vector3 vector2 = CalcCameraPosition();
-					if (!m_goalMovePosition.Equals(vector2))
+					Vector3 goalPosition = CalcCameraPosition();
+					if (!m_goalMovePosition.Equals(goalPosition))
 					{
 						Ease moveEaseType = m_transMoveCtrlCamera.moveEaseType;
 						MoveCameraPositionFromTime(remainingMoveTime, moveEaseType);
@@ -716,76 +715,76 @@ namespace Garveto
 				RenderCameraLockBounds[] bounds = cameraLockParameter.bounds;
 				if (bounds != null)
 				{
-					int num = bounds.Length;
-					if (num == 1)
+					int boundsCount = bounds.Length;
+					if (boundsCount == 1)
 					{
 						if (!bounds[0].Contains(position))
 						{
 							m_cameraLockAreaIndex = 0;
 							m_cameraMoveSpeed = 0f;
-							RenderCameraLockBounds renderCameraLockBounds = bounds[m_cameraLockAreaIndex];
-							position.x = Mathf.Clamp(position.x, renderCameraLockBounds.minPosition.x, renderCameraLockBounds.maxPosition.x);
-							position.y = Mathf.Clamp(position.y, renderCameraLockBounds.minPosition.y, renderCameraLockBounds.maxPosition.y);
-							position.z = Mathf.Clamp(position.z, renderCameraLockBounds.minPosition.z, renderCameraLockBounds.maxPosition.z);
+							RenderCameraLockBounds areaBounds = bounds[m_cameraLockAreaIndex];
+							position.x = Mathf.Clamp(position.x, areaBounds.minPosition.x, areaBounds.maxPosition.x);
+							position.y = Mathf.Clamp(position.y, areaBounds.minPosition.y, areaBounds.maxPosition.y);
+							position.z = Mathf.Clamp(position.z, areaBounds.minPosition.z, areaBounds.maxPosition.z);
 						}
 					}
-					else if (num > 1)
+					else if (boundsCount > 1)
 					{
-						int num2 = -1;
-						for (int i = 0; i < num; i++)
+						int containingAreaIndex = -1;
+						for (int i = 0; i < boundsCount; i++)
 						{
 							if (bounds[i].Contains(position))
 							{
-								num2 = i;
+								containingAreaIndex = i;
 								break;
 							}
 						}
-						bool flag = false;
-						bool flag2 = false;
-						if (num2 >= 0)
+						bool isAreaChanged = false;
+						bool isClamped = false;
+						if (containingAreaIndex >= 0)
 						{
-							if (m_cameraLockAreaIndex != num2)
+							if (m_cameraLockAreaIndex != containingAreaIndex)
 							{
 								m_cameraLockAreaIndexOld = m_cameraLockAreaIndex;
-								m_cameraLockAreaIndex = num2;
-								flag = true;
+								m_cameraLockAreaIndex = containingAreaIndex;
+								isAreaChanged = true;
 							}
-							flag2 = true;
+							isClamped = true;
 						}
-						else if (0 <= m_cameraLockAreaIndex && m_cameraLockAreaIndex < num)
+						else if (0 <= m_cameraLockAreaIndex && m_cameraLockAreaIndex < boundsCount)
 						{
-							flag2 = true;
+							isClamped = true;
 						}
-						if (flag2)
+						if (isClamped)
 						{
 							m_cameraMoveSpeed = 0f;
 							// When the area changes from a valid earlier area, the clamp box
 							// blends from the old bounds to the new ones over
 							// m_cameraLockTransitionTimeLength. Example: with a length of 1 and
 							// 0.25 s elapsed, the box is 25% of the way to the new bounds.
-							if (flag && m_cameraLockAreaIndexOld >= 0)
+							if (isAreaChanged && m_cameraLockAreaIndexOld >= 0)
 							{
 								m_cameraLockTransitionTime = m_cameraLockTransitionTimeLength;
 							}
 							if (m_cameraLockTransitionTime > 0f)
 							{
-								RenderCameraLockBounds renderCameraLockBounds2 = bounds[m_cameraLockAreaIndexOld];
-								RenderCameraLockBounds renderCameraLockBounds3 = bounds[m_cameraLockAreaIndex];
+								RenderCameraLockBounds oldAreaBounds = bounds[m_cameraLockAreaIndexOld];
+								RenderCameraLockBounds newAreaBounds = bounds[m_cameraLockAreaIndex];
 								m_cameraLockTransitionTime -= SingletonMonoBehaviour<GameManager>.instance.deltaTime;
-								float num3 = 1f - m_cameraLockTransitionTime / m_cameraLockTransitionTimeLength;
-								num3 = Mathf.Clamp(num3, 0f, 1f);
-								Vector3 vector = Vector3.Lerp(renderCameraLockBounds2.minPosition, renderCameraLockBounds3.minPosition, num3);
-								Vector3 vector2 = Vector3.Lerp(renderCameraLockBounds2.maxPosition, renderCameraLockBounds3.maxPosition, num3);
-								position.x = Mathf.Clamp(position.x, vector.x, vector2.x);
-								position.y = Mathf.Clamp(position.y, vector.y, vector2.y);
-								position.z = Mathf.Clamp(position.z, vector.z, vector2.z);
+								float blendRate = 1f - m_cameraLockTransitionTime / m_cameraLockTransitionTimeLength;
+								blendRate = Mathf.Clamp(blendRate, 0f, 1f);
+								Vector3 minPosition = Vector3.Lerp(oldAreaBounds.minPosition, newAreaBounds.minPosition, blendRate);
+								Vector3 maxPosition = Vector3.Lerp(oldAreaBounds.maxPosition, newAreaBounds.maxPosition, blendRate);
+								position.x = Mathf.Clamp(position.x, minPosition.x, maxPosition.x);
+								position.y = Mathf.Clamp(position.y, minPosition.y, maxPosition.y);
+								position.z = Mathf.Clamp(position.z, minPosition.z, maxPosition.z);
 							}
 							else
 							{
-								RenderCameraLockBounds renderCameraLockBounds4 = bounds[m_cameraLockAreaIndex];
-								position.x = Mathf.Clamp(position.x, renderCameraLockBounds4.minPosition.x, renderCameraLockBounds4.maxPosition.x);
-								position.y = Mathf.Clamp(position.y, renderCameraLockBounds4.minPosition.y, renderCameraLockBounds4.maxPosition.y);
-								position.z = Mathf.Clamp(position.z, renderCameraLockBounds4.minPosition.z, renderCameraLockBounds4.maxPosition.z);
+								RenderCameraLockBounds areaBounds = bounds[m_cameraLockAreaIndex];
+								position.x = Mathf.Clamp(position.x, areaBounds.minPosition.x, areaBounds.maxPosition.x);
+								position.y = Mathf.Clamp(position.y, areaBounds.minPosition.y, areaBounds.maxPosition.y);
+								position.z = Mathf.Clamp(position.z, areaBounds.minPosition.z, areaBounds.maxPosition.z);
 							}
 						}
 					}
@@ -802,7 +801,7 @@ namespace Garveto
 
 		public void ResetCameraMoveSpeed()
 		{
-			m_cameraMoveSpeed = 10f;
+			m_cameraMoveSpeed = DEFAULT_CAMERA_MOVE_SPEED;
 		}
 
 		public void MoveCameraPosition(Vector3 position, float moveSpeed = 10f, Ease easeType = Ease.Linear)
@@ -868,9 +867,9 @@ namespace Garveto
 			Action action = delegate
 			{
 			};
-			Vector3 vector = m_transMainCamera.position;
+			Vector3 cameraPosition = m_transMainCamera.position;
 			cameraAngle = new Vector3(angleX, angleY, angleZ);
-			m_cameraMoveSpeed = Common.GetMoveSpeed(Vector3.Distance(CalcCameraPosition(), vector), time);
+			m_cameraMoveSpeed = Common.GetMoveSpeed(Vector3.Distance(CalcCameraPosition(), cameraPosition), time);
 			m_transMoveCtrlCamera.SpinToAngleFromTime(time, cameraAngle.x, cameraAngle.y, cameraAngle.z, action, action, easeType);
 		}
 
@@ -1037,33 +1036,33 @@ namespace Garveto
 
 		public void ResetFieldOfView()
 		{
-			SetFieldOfView((!SceneChangeManager.isWorldMap) ? 25f : 25f);
+			SetFieldOfView((!SceneChangeManager.isWorldMap) ? DEFAULT_FIELD_OF_VIEW : WORLD_FIELD_OF_VIEW);
 		}
 
 		public void ResetParameter()
 		{
-			m_defaultNearClipPlane = 0.1f;
+			m_defaultNearClipPlane = DEFAULT_NEAR_CLIP_PLANE;
 			GetDefaultFarClipPlane(out m_defaultFarClipPlane);
 			if (SceneChangeManager.isWorldMap)
 			{
-				SetFieldOfView(25f);
+				SetFieldOfView(WORLD_FIELD_OF_VIEW);
 				m_traceOffset = WORLD_TRACE_OFFSET;
 				m_cameraAngle = WORLD_CAMERA_ANGLE;
 			}
 			else
 			{
-				SetFieldOfView(25f);
+				SetFieldOfView(DEFAULT_FIELD_OF_VIEW);
 				m_traceOffset = DEFAULT_TRACE_OFFSET;
 				m_cameraAngle = DEFAULT_CAMERA_ANGLE;
 			}
 			GetDefaultTraceDistance(out m_traceDistance);
 			m_traceDistanceStart = m_traceDistance;
 			m_traceDistanceEnd = m_traceDistance;
-			m_cameraMoveSpeed = 10f;
+			m_cameraMoveSpeed = DEFAULT_CAMERA_MOVE_SPEED;
 			// Sets the tween to 1 s, but start and end are the same, so the distance stays where
 			// it is.
-			m_traceDistanceTime = 1f;
-			m_traceDistanceTimeMax = 1f;
+			m_traceDistanceTime = TRACE_DISTANCE_TIME;
+			m_traceDistanceTimeMax = TRACE_DISTANCE_TIME;
 			m_mainCamera.nearClipPlane = m_defaultNearClipPlane;
 			m_mainCamera.farClipPlane = m_defaultFarClipPlane;
 			m_isMoveOnTime = false;
@@ -1071,9 +1070,9 @@ namespace Garveto
 
 		public void SetTitleParameter()
 		{
-			m_defaultNearClipPlane = 0.1f;
-			m_defaultFarClipPlane = 1000f;
-			SetFieldOfView(21f);
+			m_defaultNearClipPlane = TITLE_NEAR_CLIP_PLANE;
+			m_defaultFarClipPlane = TITLE_FAR_CLIP_PLANE;
+			SetFieldOfView(TITLE_FIELD_OF_VIEW);
 			m_mainCamera.nearClipPlane = m_defaultNearClipPlane;
 			m_mainCamera.farClipPlane = m_defaultFarClipPlane;
 			m_mainCamera.transform.position = TITLE_TRACE_OFFSET;
@@ -1082,12 +1081,12 @@ namespace Garveto
 
 		public void SetAirshipParameter()
 		{
-			m_defaultNearClipPlane = 0.1f;
-			m_defaultFarClipPlane = 200f;
+			m_defaultNearClipPlane = AIRSHIP_NEAR_CLIP_PLANE;
+			m_defaultFarClipPlane = AIRSHIP_FAR_CLIP_PLANE;
 			m_traceOffset = WORLD_TRACE_OFFSET;
 			m_cameraAngle = WORLD_CAMERA_ANGLE;
-			m_cameraMoveSpeed = 25f;
-			SetTraceDistance(80f);
+			m_cameraMoveSpeed = AIRSHIP_CAMERA_MOVE_SPEED;
+			SetTraceDistance(AIRSHIP_TRACE_DISTANCE);
 			m_mainCamera.nearClipPlane = m_defaultNearClipPlane;
 			m_mainCamera.farClipPlane = m_defaultFarClipPlane;
 		}
@@ -1108,11 +1107,11 @@ namespace Garveto
 
 		public void SetLandingAirshipParameter()
 		{
-			m_defaultNearClipPlane = 0.1f;
-			m_defaultFarClipPlane = 200f;
+			m_defaultNearClipPlane = AIRSHIP_NEAR_CLIP_PLANE;
+			m_defaultFarClipPlane = AIRSHIP_FAR_CLIP_PLANE;
 			m_traceOffset = AIRSHIP_TRACE_OFFSET;
 			m_cameraAngle = AIRSHIP_CAMERA_ANGLE;
-			m_cameraMoveSpeed = 25f;
+			m_cameraMoveSpeed = AIRSHIP_CAMERA_MOVE_SPEED;
 			GetDefaultTraceDistance(out m_traceDistance);
 			SetTraceDistance(m_traceDistance);
 			m_mainCamera.nearClipPlane = m_defaultNearClipPlane;
@@ -1133,17 +1132,17 @@ namespace Garveto
 
 		public void ResetAirshipParameter()
 		{
-			m_defaultNearClipPlane = 0.1f;
+			m_defaultNearClipPlane = DEFAULT_NEAR_CLIP_PLANE;
 			GetDefaultFarClipPlane(out m_defaultFarClipPlane);
 			m_traceOffset = WORLD_TRACE_OFFSET;
 			m_cameraAngle = WORLD_CAMERA_ANGLE;
-			m_cameraMoveSpeed = 10f;
+			m_cameraMoveSpeed = DEFAULT_CAMERA_MOVE_SPEED;
 			// Tweens the trace distance from its current value to the floor or scene default over
 			// 1 s.
 			m_traceDistanceStart = m_traceDistance;
 			GetDefaultTraceDistance(out m_traceDistanceEnd);
-			m_traceDistanceTime = 1f;
-			m_traceDistanceTimeMax = 1f;
+			m_traceDistanceTime = TRACE_DISTANCE_TIME;
+			m_traceDistanceTimeMax = TRACE_DISTANCE_TIME;
 			m_mainCamera.nearClipPlane = m_defaultNearClipPlane;
 			m_mainCamera.farClipPlane = m_defaultFarClipPlane;
 		}
@@ -1156,11 +1155,11 @@ namespace Garveto
 		{
 			if (SceneChangeManager.isWorldMap)
 			{
-				ret = 60f;
+				ret = WORLD_TRACE_DISTANCE;
 			}
 			else
 			{
-				ret = 26f;
+				ret = DEFAULT_TRACE_DISTANCE;
 			}
 			MstFloorData.Param activeFloorData = SingletonMonoBehaviour<GameManager>.instance.activeFloorData;
 			if (activeFloorData != null)
@@ -1184,7 +1183,7 @@ namespace Garveto
 
 		public void GetDefaultFarClipPlane(out float ret)
 		{
-			ret = 100f;
+			ret = DEFAULT_FAR_CLIP_PLANE;
 			MstFloorData.Param activeFloorData = SingletonMonoBehaviour<GameManager>.instance.activeFloorData;
 			if (activeFloorData != null)
 			{
@@ -1201,43 +1200,43 @@ namespace Garveto
 			// Floor data overrides the scene defaults field by field. Offsets use 0 to mean the
 			// default, angles use 9999, and distance, field of view and far plane use values that
 			// are not positive. The world map falls back to the same far plane of 100.
-			Vector3 vector = DEFAULT_TRACE_OFFSET;
-			Vector3 vector2 = DEFAULT_CAMERA_ANGLE;
-			float num = 26f;
-			float num2 = 25f;
-			float num3 = 100f;
-			float keepRadiusVal = 0.5f;
+			Vector3 defaultTraceOffset = DEFAULT_TRACE_OFFSET;
+			Vector3 defaultCameraAngle = DEFAULT_CAMERA_ANGLE;
+			float defaultTraceDistance = DEFAULT_TRACE_DISTANCE;
+			float defaultFieldOfView = DEFAULT_FIELD_OF_VIEW;
+			float defaultFarClipPlane = DEFAULT_FAR_CLIP_PLANE;
+			float keepRadiusVal = DEFAULT_KEEP_RADIUS_VAL;
 			if (SceneChangeManager.isWorldMap)
 			{
-				vector = WORLD_TRACE_OFFSET;
-				vector2 = WORLD_CAMERA_ANGLE;
-				num = 60f;
-				num2 = 25f;
-				num3 = 100f;
-				keepRadiusVal = 0.5f;
+				defaultTraceOffset = WORLD_TRACE_OFFSET;
+				defaultCameraAngle = WORLD_CAMERA_ANGLE;
+				defaultTraceDistance = WORLD_TRACE_DISTANCE;
+				defaultFieldOfView = WORLD_FIELD_OF_VIEW;
+				defaultFarClipPlane = DEFAULT_FAR_CLIP_PLANE;
+				keepRadiusVal = WORLD_KEEP_RADIUS_VAL;
 			}
 			MstFloorData.Param activeFloorData = SingletonMonoBehaviour<GameManager>.instance.activeFloorData;
 			if (activeFloorData != null)
 			{
-				m_traceOffset.x = ((activeFloorData.m_cameraOffsetX == 0f) ? vector.x : activeFloorData.m_cameraOffsetX);
-				m_traceOffset.y = ((activeFloorData.m_cameraOffsetY == 0f) ? vector.y : activeFloorData.m_cameraOffsetY);
-				m_traceOffset.z = ((activeFloorData.m_cameraOffsetZ == 0f) ? vector.z : activeFloorData.m_cameraOffsetZ);
-				m_cameraAngle.x = ((activeFloorData.m_cameraAngleX == 9999f) ? vector2.x : activeFloorData.m_cameraAngleX);
-				m_cameraAngle.y = ((activeFloorData.m_cameraAngleY == 9999f) ? vector2.y : activeFloorData.m_cameraAngleY);
-				m_cameraAngle.z = ((activeFloorData.m_cameraAngleZ == 9999f) ? vector2.z : activeFloorData.m_cameraAngleZ);
-				SetTraceDistance((!(activeFloorData.m_cameraDistance > 0f)) ? num : activeFloorData.m_cameraDistance);
-				SetFieldOfView((!(activeFloorData.m_fieldOfView > 0f)) ? num2 : activeFloorData.m_fieldOfView);
-				SetFarClipPlane((!(activeFloorData.m_farClipPlane > 0f)) ? num3 : activeFloorData.m_farClipPlane);
+				m_traceOffset.x = ((activeFloorData.m_cameraOffsetX == 0f) ? defaultTraceOffset.x : activeFloorData.m_cameraOffsetX);
+				m_traceOffset.y = ((activeFloorData.m_cameraOffsetY == 0f) ? defaultTraceOffset.y : activeFloorData.m_cameraOffsetY);
+				m_traceOffset.z = ((activeFloorData.m_cameraOffsetZ == 0f) ? defaultTraceOffset.z : activeFloorData.m_cameraOffsetZ);
+				m_cameraAngle.x = ((activeFloorData.m_cameraAngleX == 9999f) ? defaultCameraAngle.x : activeFloorData.m_cameraAngleX);
+				m_cameraAngle.y = ((activeFloorData.m_cameraAngleY == 9999f) ? defaultCameraAngle.y : activeFloorData.m_cameraAngleY);
+				m_cameraAngle.z = ((activeFloorData.m_cameraAngleZ == 9999f) ? defaultCameraAngle.z : activeFloorData.m_cameraAngleZ);
+				SetTraceDistance((!(activeFloorData.m_cameraDistance > 0f)) ? defaultTraceDistance : activeFloorData.m_cameraDistance);
+				SetFieldOfView((!(activeFloorData.m_fieldOfView > 0f)) ? defaultFieldOfView : activeFloorData.m_fieldOfView);
+				SetFarClipPlane((!(activeFloorData.m_farClipPlane > 0f)) ? defaultFarClipPlane : activeFloorData.m_farClipPlane);
 				this.keepRadiusVal = keepRadiusVal;
 			}
 			else
 			{
-				SetFieldOfView(num2);
-				m_traceOffset = vector;
-				m_cameraAngle = vector2;
+				SetFieldOfView(defaultFieldOfView);
+				m_traceOffset = defaultTraceOffset;
+				m_cameraAngle = defaultCameraAngle;
 				// With no floor data the distance is set directly, and a running distance tween
 				// keeps going from its own start and end values.
-				traceDistance = num;
+				traceDistance = defaultTraceDistance;
 				this.keepRadiusVal = keepRadiusVal;
 			}
 		}
