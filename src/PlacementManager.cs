@@ -145,8 +145,8 @@ namespace Garveto
 			}
 			for (int j = 0; j < m_seList.Count; j++)
 			{
-				Se se2 = m_seList[j];
-				SingletonMonoBehaviour<SoundManager>.instance.RemoveCueSheet(se2.m_cueSheetName);
+				Se se = m_seList[j];
+				SingletonMonoBehaviour<SoundManager>.instance.RemoveCueSheet(se.m_cueSheetName);
 			}
 			m_seList.Clear();
 		}
@@ -160,24 +160,24 @@ namespace Garveto
 		{
 			if (!enableFlag.IsNullOrEmpty())
 			{
-				string[] array = Common.DelimiterToArray(enableFlag);
-				for (int i = 0; i < array.Length; i++)
+				string[] enableFlags = Common.DelimiterToArray(enableFlag);
+				for (int i = 0; i < enableFlags.Length; i++)
 				{
-					if (SingletonMonoBehaviour<SaveDataManager>.instance.IsArtifact(array[i]))
+					if (SingletonMonoBehaviour<SaveDataManager>.instance.IsArtifact(enableFlags[i]))
 					{
-						if (!SingletonMonoBehaviour<GenerateSystemManager>.instance.IsEnableArtifactFlag(array[i]))
+						if (!SingletonMonoBehaviour<GenerateSystemManager>.instance.IsEnableArtifactFlag(enableFlags[i]))
 						{
 							return false;
 						}
 					}
-					else if (SingletonMonoBehaviour<SaveDataManager>.instance.IsSubEventFlag(array[i]))
+					else if (SingletonMonoBehaviour<SaveDataManager>.instance.IsSubEventFlag(enableFlags[i]))
 					{
-						if (!SingletonMonoBehaviour<SaveDataManager>.instance.IsSubEventRunning(array[i]) && !SingletonMonoBehaviour<SaveDataManager>.instance.IsSubEventClear(array[i]))
+						if (!SingletonMonoBehaviour<SaveDataManager>.instance.IsSubEventRunning(enableFlags[i]) && !SingletonMonoBehaviour<SaveDataManager>.instance.IsSubEventClear(enableFlags[i]))
 						{
 							return false;
 						}
 					}
-					else if (SingletonMonoBehaviour<SaveDataManager>.instance.GetEventValue(array[i]) <= 0)
+					else if (SingletonMonoBehaviour<SaveDataManager>.instance.GetEventValue(enableFlags[i]) <= 0)
 					{
 						return false;
 					}
@@ -185,24 +185,24 @@ namespace Garveto
 			}
 			if (!disableFlag.IsNullOrEmpty())
 			{
-				string[] array2 = Common.DelimiterToArray(disableFlag);
-				for (int j = 0; j < array2.Length; j++)
+				string[] disableFlags = Common.DelimiterToArray(disableFlag);
+				for (int j = 0; j < disableFlags.Length; j++)
 				{
-					if (SingletonMonoBehaviour<SaveDataManager>.instance.IsArtifact(array2[j]))
+					if (SingletonMonoBehaviour<SaveDataManager>.instance.IsArtifact(disableFlags[j]))
 					{
-						if (SingletonMonoBehaviour<GenerateSystemManager>.instance.IsEnableArtifactFlag(array2[j]))
+						if (SingletonMonoBehaviour<GenerateSystemManager>.instance.IsEnableArtifactFlag(disableFlags[j]))
 						{
 							return false;
 						}
 					}
-					else if (SingletonMonoBehaviour<SaveDataManager>.instance.IsSubEventFlag(array2[j]))
+					else if (SingletonMonoBehaviour<SaveDataManager>.instance.IsSubEventFlag(disableFlags[j]))
 					{
-						if (SingletonMonoBehaviour<SaveDataManager>.instance.IsSubEventRunning(array2[j]) || SingletonMonoBehaviour<SaveDataManager>.instance.IsSubEventClear(array2[j]))
+						if (SingletonMonoBehaviour<SaveDataManager>.instance.IsSubEventRunning(disableFlags[j]) || SingletonMonoBehaviour<SaveDataManager>.instance.IsSubEventClear(disableFlags[j]))
 						{
 							return false;
 						}
 					}
-					else if (SingletonMonoBehaviour<SaveDataManager>.instance.GetEventValue(array2[j]) > 0)
+					else if (SingletonMonoBehaviour<SaveDataManager>.instance.GetEventValue(disableFlags[j]) > 0)
 					{
 						return false;
 					}
@@ -238,7 +238,7 @@ namespace Garveto
 			switch (timeZone)
 			{
 			case ExcelDefine.TimeZone.Day:
-				if (nowTimeZone != 0)
+				if (nowTimeZone != FTimeZone.Noon)
 				{
 					return false;
 				}
@@ -277,10 +277,10 @@ namespace Garveto
 						yield return StartCoroutine(SingletonMonoBehaviour<FieldPartyManager>.instance.Create(parameter.characterId, parameter.characterIndex));
 					}
 				}
-				List<FieldCharacter> characterList2 = SingletonMonoBehaviour<FieldPartyManager>.instance.characterList;
-				for (int j = 0; j < characterList2.Count; j++)
+				List<FieldCharacter> partyList = SingletonMonoBehaviour<FieldPartyManager>.instance.characterList;
+				for (int j = 0; j < partyList.Count; j++)
 				{
-					FieldCharacter character = characterList2[j];
+					FieldCharacter character = partyList[j];
 					if (j == 0)
 					{
 						SingletonMonoBehaviour<MainCameraManager>.instance.SetTarget(character.transform);
@@ -296,11 +296,11 @@ namespace Garveto
 			// once everyone is placed.
 			SingletonMonoBehaviour<FieldPartyManager>.instance.SetNavMeshAgentEnable(false);
 			List<FieldCharacter> characterList = SingletonMonoBehaviour<FieldPartyManager>.instance.characterList;
-			Vector3 vector = controlCharacterPosition;
-			float num = controlCharacterRotY;
+			Vector3 position = controlCharacterPosition;
+			float rotY = controlCharacterRotY;
 			FieldCharacter controlCharacter = SingletonMonoBehaviour<FieldPartyManager>.instance.controlCharacter;
-			controlCharacter.SetPosition(vector.x, vector.y, vector.z);
-			controlCharacter.transform.SetLocalEulerAngles(0f, num, 0f);
+			controlCharacter.SetPosition(position.x, position.y, position.z);
+			controlCharacter.transform.SetLocalEulerAngles(0f, rotY, 0f);
 			for (int k = 0; k < characterList.Count; k++)
 			{
 				FieldCharacter fieldCharacter = characterList[k];
@@ -318,7 +318,7 @@ namespace Garveto
 				// Followers are repositioned relative to the leader and face the leader's
 				// direction.
 				fieldCharacter.SetPlayerPosition(1f);
-				fieldCharacter.transform.SetLocalEulerAngles(0f, num, 0f);
+				fieldCharacter.transform.SetLocalEulerAngles(0f, rotY, 0f);
 			}
 			SingletonMonoBehaviour<FieldPartyManager>.instance.SetNavMeshAgentEnable(true);
 			SingletonMonoBehaviour<FieldPartyManager>.instance.StopMove();
@@ -502,14 +502,14 @@ namespace Garveto
 					MstAreaData.Param param = list[i];
 					// One area may list several collision ids, and each one gets its own collider
 					// initialized with the area id.
-					string[] array = Common.DelimiterToArray(param.m_placementPosId);
-					if (array.IsNullOrEmpty())
+					string[] placementPosIds = Common.DelimiterToArray(param.m_placementPosId);
+					if (placementPosIds.IsNullOrEmpty())
 					{
 						continue;
 					}
-					for (int j = 0; j < array.Length; j++)
+					for (int j = 0; j < placementPosIds.Length; j++)
 					{
-						MstPlacementCollisionData.Param placementCollisionData = SingletonMonoBehaviour<MasterDataManager>.instance.GetPlacementCollisionData(array[j]);
+						MstPlacementCollisionData.Param placementCollisionData = SingletonMonoBehaviour<MasterDataManager>.instance.GetPlacementCollisionData(placementPosIds[j]);
 						if (placementCollisionData != null)
 						{
 							EventColliderArea eventColliderArea = SingletonMonoBehaviour<EventManager>.instance.AddEventCollider<EventColliderArea>(placementCollisionData.m_id, new Vector3(placementCollisionData.m_scaleX, placementCollisionData.m_scaleY, placementCollisionData.m_scaleZ), (ExcelDefine.CollisionType)placementCollisionData.m_type);
@@ -551,9 +551,9 @@ namespace Garveto
 			{
 				placementCount++;
 				Vector3 position = (!(SingletonMonoBehaviour<FieldPartyManager>.instance.controlCharacter != null)) ? Common.VECTOR3_ZERO : SingletonMonoBehaviour<FieldPartyManager>.instance.controlCharacter.transform.position;
-				List<EnemyPlacementData> list2 = new List<EnemyPlacementData>();
-				bool flag = SingletonMonoBehaviour<GenerateSystemManager>.instance.IsEnableArtifactFlag(EventValue.FIELD_RARE_ENEMY_APPEAR_UP_1);
-				bool flag2 = SingletonMonoBehaviour<GenerateSystemManager>.instance.IsEnableArtifactFlag(EventValue.FIELD_RARE_ENEMY_APPEAR_UP_2);
+				List<EnemyPlacementData> enemyPlacementDataList = new List<EnemyPlacementData>();
+				bool isRareEnemyAppearUp1 = SingletonMonoBehaviour<GenerateSystemManager>.instance.IsEnableArtifactFlag(EventValue.FIELD_RARE_ENEMY_APPEAR_UP_1);
+				bool isRareEnemyAppearUp2 = SingletonMonoBehaviour<GenerateSystemManager>.instance.IsEnableArtifactFlag(EventValue.FIELD_RARE_ENEMY_APPEAR_UP_2);
 				for (int i = 0; i < list.Count; i++)
 				{
 					MstEnemyPlacementData.Param param = list[i];
@@ -571,112 +571,112 @@ namespace Garveto
 					{
 						continue;
 					}
-					List<MstEnemySetData.Param> list3 = new List<MstEnemySetData.Param>(4);
-					list3.AddRange(enemySetData);
-					List<int> list4 = new List<int>(4);
+					List<MstEnemySetData.Param> enemySetList = new List<MstEnemySetData.Param>(4);
+					enemySetList.AddRange(enemySetData);
+					List<int> enemySetIndexList = new List<int>(4);
 					int j;
-					for (j = 0; j < list3.Count; j++)
+					for (j = 0; j < enemySetList.Count; j++)
 					{
-						list4.Add(j);
+						enemySetIndexList.Add(j);
 					}
-					if (list3.IsNullOrEmpty())
+					if (enemySetList.IsNullOrEmpty())
 					{
 						continue;
 					}
 					// The loop walks backwards so RemoveAt does not shift entries still to be
-					// checked. list4 is trimmed in step with list3, so it keeps each surviving
-					// set's index in the unfiltered master list, and that index is stored as
-					// enemySetDataIndex.
-					for (int num = list3.Count - 1; num >= 0; num--)
+					// checked. enemySetIndexList is trimmed in step with enemySetList, so it keeps
+					// each surviving set's index in the unfiltered master list, and that index is
+					// stored as enemySetDataIndex.
+					for (int setIndex = enemySetList.Count - 1; setIndex >= 0; setIndex--)
 					{
-						if (!IsEnable(ExcelDefine.TimeZone.None, list3[num].m_minProgress, list3[num].m_maxProgress, list3[num].m_enableFlag, string.Empty))
+						if (!IsEnable(ExcelDefine.TimeZone.None, enemySetList[setIndex].m_minProgress, enemySetList[setIndex].m_maxProgress, enemySetList[setIndex].m_enableFlag, string.Empty))
 						{
-							list3.RemoveAt(num);
-							list4.RemoveAt(num);
+							enemySetList.RemoveAt(setIndex);
+							enemySetIndexList.RemoveAt(setIndex);
 						}
 					}
-					if (list3.Count == 0)
+					if (enemySetList.Count == 0)
 					{
 						continue;
 					}
-					MstEnemySetData.Param param2 = null;
-					int num2 = 0;
+					MstEnemySetData.Param enemySet = null;
+					int enemySetDataIndex = 0;
 					// With exactly one set left, it is taken directly and the weighted roll is
 					// skipped.
-					if (list3.Count == 1)
+					if (enemySetList.Count == 1)
 					{
-						param2 = list3.First();
-						num2 = list4.First();
+						enemySet = enemySetList.First();
+						enemySetDataIndex = enemySetIndexList.First();
 					}
 					else
 					{
-						List<float> list5 = new List<float>(list3.Count);
-						float num3 = 0f;
-						for (int k = 0; k < list3.Count; k++)
+						List<float> weightList = new List<float>(enemySetList.Count);
+						float totalWeight = 0f;
+						for (int k = 0; k < enemySetList.Count; k++)
 						{
-							MstEnemySetData.Param param3 = list3[k];
+							MstEnemySetData.Param candidateSet = enemySetList[k];
 							// One is added to every rate so a set with rate 0 can still be picked.
 							// For example, rates 0 and 9 become weights 1 and 10, so the first set
 							// is picked 1 time in 11.
-							list5.Add(param3.m_appearRate + 1f);
-							num3 += list5[k];
+							weightList.Add(candidateSet.m_appearRate + 1f);
+							totalWeight += weightList[k];
 						}
 						// This is one percent of the summed weight. Each boost adds five percent
 						// of the original total to every set that holds the matching enemy id. For
 						// example, a total of 200 gives 2 here, so each active boost adds 10 to a
 						// matching set's weight.
-						float num4 = num3 / 100f;
-						for (int l = 0; l < list3.Count; l++)
+						float onePercentWeight = totalWeight / 100f;
+						for (int l = 0; l < enemySetList.Count; l++)
 						{
-							MstEnemySetData.Param param4 = list3[l];
-							float num5 = 0f;
-							if (flag)
+							MstEnemySetData.Param candidateSet = enemySetList[l];
+							float boostWeight = 0f;
+							if (isRareEnemyAppearUp1)
 							{
-								string[] enemyId = param4.m_enemyId;
+								string[] enemyId = candidateSet.m_enemyId;
 								if (Array.FindIndex(enemyId, (string id) => id == "EZ_BOMB_04") >= 0)
 								{
-									num5 += num4 * 5f;
+									boostWeight += onePercentWeight * 5f;
 								}
 							}
-							if (flag2)
+							if (isRareEnemyAppearUp2)
 							{
-								string[] enemyId2 = param4.m_enemyId;
-								if (Array.FindIndex(enemyId2, (string id) => id == "EZ_BOMB_05") >= 0)
+								string[] enemyId = candidateSet.m_enemyId;
+								if (Array.FindIndex(enemyId, (string id) => id == "EZ_BOMB_05") >= 0)
 								{
-									num5 += num4 * 5f;
+									boostWeight += onePercentWeight * 5f;
 								}
 							}
-							list5[l] += num5;
+							weightList[l] += boostWeight;
 						}
-						int index3 = Common.RandomChoose(list5.ToArray());
-						param2 = list3[index3];
-						num2 = list4[index3];
+						int chosenIndex = Common.RandomChoose(weightList.ToArray());
+						enemySet = enemySetList[chosenIndex];
+						enemySetDataIndex = enemySetIndexList[chosenIndex];
 					}
-					Vector3 vector = new Vector3(placementCollisionData.m_posX, placementCollisionData.m_posY, placementCollisionData.m_posZ);
+					Vector3 groupPosition = new Vector3(placementCollisionData.m_posX, placementCollisionData.m_posY, placementCollisionData.m_posZ);
 					Vector3 groupRotation = new Vector3(0f, placementCollisionData.m_rotY, 0f);
 					EnemyPlacementData item = default(EnemyPlacementData);
 					item.placementData = param;
-					item.enemySetData = param2;
-					item.groupPosition = vector;
+					item.enemySetData = enemySet;
+					item.groupPosition = groupPosition;
 					item.groupRotation = groupRotation;
-					item.enemySetDataIndex = num2;
-					item.distance = OtherExtension.Distance(vector, position);
-					list2.Add(item);
+					item.enemySetDataIndex = enemySetDataIndex;
+					item.distance = OtherExtension.Distance(groupPosition, position);
+					enemyPlacementDataList.Add(item);
 				}
 				// Groups are sorted nearest first, so the groups this coroutine waits on are
 				// created before the far ones are started.
-				list2.Sort((EnemyPlacementData a, EnemyPlacementData b) => (a.distance >= b.distance) ? 1 : (-1));
+				enemyPlacementDataList.Sort((EnemyPlacementData a, EnemyPlacementData b) => (a.distance >= b.distance) ? 1 : (-1));
 				bool isLevelMax = SingletonMonoBehaviour<GenerateSystemManager>.instance.IsEnableArtifactFlag(EventValue.FIELD_ENEMY_LEVEL_MAX);
-				for (int m = 0; m < list2.Count; m++)
+				for (int m = 0; m < enemyPlacementDataList.Count; m++)
 				{
 					// Groups beyond waitDistance start without being awaited unless isForceWait is
 					// set. They then finish in the background while loading carries on.
-					if (!isForceWait && list2[m].distance > waitDistance)
+					if (!isForceWait && enemyPlacementDataList[m].distance > waitDistance)
 					{
-						StartCoroutine(Placement(list2[m].placementData, list2[m].enemySetData, list2[m].groupPosition, list2[m].groupRotation, list2[m].enemySetDataIndex, isLevelMax));
+						StartCoroutine(Placement(enemyPlacementDataList[m].placementData, enemyPlacementDataList[m].enemySetData, enemyPlacementDataList[m].groupPosition, enemyPlacementDataList[m].groupRotation, enemyPlacementDataList[m].enemySetDataIndex, isLevelMax));
 						continue;
 					}
-					yield return StartCoroutine(Placement(list2[m].placementData, list2[m].enemySetData, list2[m].groupPosition, list2[m].groupRotation, list2[m].enemySetDataIndex, isLevelMax));
+					yield return StartCoroutine(Placement(enemyPlacementDataList[m].placementData, enemyPlacementDataList[m].enemySetData, enemyPlacementDataList[m].groupPosition, enemyPlacementDataList[m].groupRotation, enemyPlacementDataList[m].enemySetDataIndex, isLevelMax));
 				}
 				// With isForceWait, every group must finish, including any still running, before
 				// placementCount drops.
@@ -709,19 +709,19 @@ namespace Garveto
 					{
 						// Level rules: with isLevelMax every enemy is level 99. A negative set
 						// level means the party's average level, and a positive one is used as
-						// given. A level of 0 leaves num at 0.
-						int num = 0;
+						// given. A set level of 0 gives 0.
+						int enemyLevel = 0;
 						if (isLevelMax)
 						{
-							num = 99;
+							enemyLevel = 99;
 						}
 						else if (enemySet.m_enemyLevel[i] < 0)
 						{
-							num = level;
+							enemyLevel = level;
 						}
 						else if (enemySet.m_enemyLevel[i] > 0)
 						{
-							num = enemySet.m_enemyLevel[i];
+							enemyLevel = enemySet.m_enemyLevel[i];
 						}
 						FieldEnemyManager.CreateParam createParam = default(FieldEnemyManager.CreateParam);
 						createParam.placementData = placementData;
@@ -748,11 +748,11 @@ namespace Garveto
 							// The ring has radius 0.1, and the angle is i times 360 divided by the
 							// number of id slots. With 4 slots, enemy 0 is offset by z +0.1 and
 							// enemy 1 by x +0.1.
-							createParam.position.x += Mathf.Sin(360f / (float)enemySet.m_enemyId.Length * (float)i * ((float)Math.PI / 180f)) * 0.1f;
-							createParam.position.z += Mathf.Cos(360f / (float)enemySet.m_enemyId.Length * (float)i * ((float)Math.PI / 180f)) * 0.1f;
+							createParam.position.x += Mathf.Sin(360f / enemySet.m_enemyId.Length * i * Mathf.Deg2Rad) * 0.1f;
+							createParam.position.z += Mathf.Cos(360f / enemySet.m_enemyId.Length * i * Mathf.Deg2Rad) * 0.1f;
 							createParam.rotation = groupRotation;
 						}
-						createParam.level = num;
+						createParam.level = enemyLevel;
 						StartCoroutine(Placement(enemyData, createParam, i, isRandomPlacement: true, delegate(FieldCharacter character)
 						{
 							addList.Add(character);
@@ -807,7 +807,7 @@ namespace Garveto
 			{
 				placementCount++;
 				Vector3 position = (!(SingletonMonoBehaviour<FieldPartyManager>.instance.controlCharacter != null)) ? Common.VECTOR3_ZERO : SingletonMonoBehaviour<FieldPartyManager>.instance.controlCharacter.transform.position;
-				List<EnemyPlacementData> list2 = new List<EnemyPlacementData>();
+				List<EnemyPlacementData> enemyPlacementDataList = new List<EnemyPlacementData>();
 				for (int i = 0; i < list.Count; i++)
 				{
 					ExDungeonDataManager.EnemyPlacement enemyPlacement = list[i];
@@ -820,28 +820,28 @@ namespace Garveto
 					{
 						MstEnemySetData.Param enemySetData = enemyPlacement.m_enemySetData;
 						int enemySetDataIndex = 0;
-						Vector3 vector = new Vector3(placementCollisionData.m_posX, placementCollisionData.m_posY, placementCollisionData.m_posZ);
+						Vector3 groupPosition = new Vector3(placementCollisionData.m_posX, placementCollisionData.m_posY, placementCollisionData.m_posZ);
 						Vector3 groupRotation = new Vector3(0f, placementCollisionData.m_rotY, 0f);
 						EnemyPlacementData item = default(EnemyPlacementData);
 						item.placementData = enemyPlacement.m_enemyPlacementData;
 						item.enemySetData = enemySetData;
-						item.groupPosition = vector;
+						item.groupPosition = groupPosition;
 						item.groupRotation = groupRotation;
 						item.enemySetDataIndex = enemySetDataIndex;
-						item.distance = OtherExtension.Distance(vector, position);
-						list2.Add(item);
+						item.distance = OtherExtension.Distance(groupPosition, position);
+						enemyPlacementDataList.Add(item);
 					}
 				}
-				list2.Sort((EnemyPlacementData a, EnemyPlacementData b) => (a.distance >= b.distance) ? 1 : (-1));
+				enemyPlacementDataList.Sort((EnemyPlacementData a, EnemyPlacementData b) => (a.distance >= b.distance) ? 1 : (-1));
 				bool isLevelMax = SingletonMonoBehaviour<GenerateSystemManager>.instance.IsEnableArtifactFlag(EventValue.FIELD_ENEMY_LEVEL_MAX);
-				for (int j = 0; j < list2.Count; j++)
+				for (int j = 0; j < enemyPlacementDataList.Count; j++)
 				{
-					if (!isForceWait && list2[j].distance > waitDistance)
+					if (!isForceWait && enemyPlacementDataList[j].distance > waitDistance)
 					{
-						StartCoroutine(Placement(list2[j].placementData, list2[j].enemySetData, list2[j].groupPosition, list2[j].groupRotation, isLevelMax));
+						StartCoroutine(Placement(enemyPlacementDataList[j].placementData, enemyPlacementDataList[j].enemySetData, enemyPlacementDataList[j].groupPosition, enemyPlacementDataList[j].groupRotation, isLevelMax));
 						continue;
 					}
-					yield return StartCoroutine(Placement(list2[j].placementData, list2[j].enemySetData, list2[j].groupPosition, list2[j].groupRotation, isLevelMax));
+					yield return StartCoroutine(Placement(enemyPlacementDataList[j].placementData, enemyPlacementDataList[j].enemySetData, enemyPlacementDataList[j].groupPosition, enemyPlacementDataList[j].groupRotation, isLevelMax));
 				}
 				if (isForceWait)
 				{
@@ -869,10 +869,10 @@ namespace Garveto
 					{
 						// Here the set's level is used as given, including 0 or negative values.
 						// Only isLevelMax overrides it.
-						int num = enemySet.m_enemyLevel[i];
+						int enemyLevel = enemySet.m_enemyLevel[i];
 						if (isLevelMax)
 						{
-							num = 99;
+							enemyLevel = 99;
 						}
 						FieldEnemyManager.CreateParam createParam = default(FieldEnemyManager.CreateParam);
 						createParam.placementData = placementData;
@@ -893,11 +893,11 @@ namespace Garveto
 						else
 						{
 							createParam.position = groupPosition;
-							createParam.position.x += Mathf.Sin(360f / (float)enemySet.m_enemyId.Length * (float)i * ((float)Math.PI / 180f)) * 0.1f;
-							createParam.position.z += Mathf.Cos(360f / (float)enemySet.m_enemyId.Length * (float)i * ((float)Math.PI / 180f)) * 0.1f;
+							createParam.position.x += Mathf.Sin(360f / enemySet.m_enemyId.Length * i * Mathf.Deg2Rad) * 0.1f;
+							createParam.position.z += Mathf.Cos(360f / enemySet.m_enemyId.Length * i * Mathf.Deg2Rad) * 0.1f;
 							createParam.rotation = groupRotation;
 						}
-						createParam.level = num;
+						createParam.level = enemyLevel;
 						StartCoroutine(Placement(enemyData, createParam, i, isRandomPlacement: true, delegate(FieldCharacter character)
 						{
 							addList.Add(character);
@@ -923,7 +923,7 @@ namespace Garveto
 			{
 				placementCount++;
 				Vector3 position = (!(SingletonMonoBehaviour<FieldPartyManager>.instance.controlCharacter != null)) ? Common.VECTOR3_ZERO : SingletonMonoBehaviour<FieldPartyManager>.instance.controlCharacter.transform.position;
-				List<EnemyPlacementData> list2 = new List<EnemyPlacementData>();
+				List<EnemyPlacementData> enemyPlacementDataList = new List<EnemyPlacementData>();
 				for (int i = 0; i < list.Count; i++)
 				{
 					ColosseumDataManager.EnemyPlacement enemyPlacement = list[i];
@@ -933,22 +933,22 @@ namespace Garveto
 						List<MstEnemySetData.Param> enemySetData = SingletonMonoBehaviour<MasterDataManager>.instance.GetEnemySetData(enemyPlacement.m_enemyPlacementData.m_enemySetId);
 						if (!enemySetData.IsNullOrEmpty())
 						{
-							MstEnemySetData.Param enemySetData2 = enemySetData[0];
+							MstEnemySetData.Param firstEnemySet = enemySetData[0];
 							int enemySetDataIndex = 0;
-							Vector3 vector = new Vector3(placementCollisionData.m_posX, placementCollisionData.m_posY, placementCollisionData.m_posZ);
+							Vector3 groupPosition = new Vector3(placementCollisionData.m_posX, placementCollisionData.m_posY, placementCollisionData.m_posZ);
 							Vector3 groupRotation = new Vector3(0f, placementCollisionData.m_rotY, 0f);
 							EnemyPlacementData item = default(EnemyPlacementData);
 							item.placementData = enemyPlacement.m_enemyPlacementData;
-							item.enemySetData = enemySetData2;
-							item.groupPosition = vector;
+							item.enemySetData = firstEnemySet;
+							item.groupPosition = groupPosition;
 							item.groupRotation = groupRotation;
 							item.enemySetDataIndex = enemySetDataIndex;
-							item.distance = OtherExtension.Distance(vector, position);
-							list2.Add(item);
+							item.distance = OtherExtension.Distance(groupPosition, position);
+							enemyPlacementDataList.Add(item);
 						}
 					}
 				}
-				list2.Sort((EnemyPlacementData a, EnemyPlacementData b) => (a.distance >= b.distance) ? 1 : (-1));
+				enemyPlacementDataList.Sort((EnemyPlacementData a, EnemyPlacementData b) => (a.distance >= b.distance) ? 1 : (-1));
 				// Every colosseum enemy gets one shared level: the party average, or 99 when the
 				// level-max flag is on.
 				int level = SingletonMonoBehaviour<FieldPartyManager>.instance.GetAverageLevel();
@@ -957,14 +957,14 @@ namespace Garveto
 				{
 					level = 99;
 				}
-				for (int j = 0; j < list2.Count; j++)
+				for (int j = 0; j < enemyPlacementDataList.Count; j++)
 				{
-					if (!isForceWait && list2[j].distance > waitDistance)
+					if (!isForceWait && enemyPlacementDataList[j].distance > waitDistance)
 					{
-						StartCoroutine(Placement(list2[j].placementData, list2[j].enemySetData, list2[j].groupPosition, list2[j].groupRotation, level, null));
+						StartCoroutine(Placement(enemyPlacementDataList[j].placementData, enemyPlacementDataList[j].enemySetData, enemyPlacementDataList[j].groupPosition, enemyPlacementDataList[j].groupRotation, level, null));
 						continue;
 					}
-					yield return StartCoroutine(Placement(list2[j].placementData, list2[j].enemySetData, list2[j].groupPosition, list2[j].groupRotation, level, null));
+					yield return StartCoroutine(Placement(enemyPlacementDataList[j].placementData, enemyPlacementDataList[j].enemySetData, enemyPlacementDataList[j].groupPosition, enemyPlacementDataList[j].groupRotation, level, null));
 				}
 				if (isForceWait)
 				{
@@ -1009,8 +1009,8 @@ namespace Garveto
 						else
 						{
 							createParam.position = groupPosition;
-							createParam.position.x += Mathf.Sin(360f / (float)enemySet.m_enemyId.Length * (float)i * ((float)Math.PI / 180f)) * 0.1f;
-							createParam.position.z += Mathf.Cos(360f / (float)enemySet.m_enemyId.Length * (float)i * ((float)Math.PI / 180f)) * 0.1f;
+							createParam.position.x += Mathf.Sin(360f / enemySet.m_enemyId.Length * i * Mathf.Deg2Rad) * 0.1f;
+							createParam.position.z += Mathf.Cos(360f / enemySet.m_enemyId.Length * i * Mathf.Deg2Rad) * 0.1f;
 							createParam.rotation = groupRotation;
 						}
 						createParam.level = level;
@@ -1091,11 +1091,11 @@ namespace Garveto
 				enemyCharacter.SetAnimatorCullingMode(animatorCullingMode);
 				enemyCharacter.DisableWandering();
 			}
-			RenderCharacterFacial componentInChildren = enemyCharacter.GetComponentInChildren<RenderCharacterFacial>();
-			if (componentInChildren != null)
+			RenderCharacterFacial facial = enemyCharacter.GetComponentInChildren<RenderCharacterFacial>();
+			if (facial != null)
 			{
 				int facialIndex = GetFacialIndex(createParam.placementData.m_facial);
-				componentInChildren.animationDataIndex = facialIndex;
+				facial.animationDataIndex = facialIndex;
 			}
 			callback.Call(enemyCharacter);
 			enemyCreatingCount--;
@@ -1111,7 +1111,7 @@ namespace Garveto
 			{
 				placementCount++;
 				Vector3 position = (!(SingletonMonoBehaviour<FieldPartyManager>.instance.controlCharacter != null)) ? Common.VECTOR3_ZERO : SingletonMonoBehaviour<FieldPartyManager>.instance.controlCharacter.transform.position;
-				List<SaveEnemyPlacementData> list2 = new List<SaveEnemyPlacementData>();
+				List<SaveEnemyPlacementData> saveEnemyPlacementDataList = new List<SaveEnemyPlacementData>();
 				for (int i = 0; i < list.Count; i++)
 				{
 					SaveDataManager.EnemyPlacement enemyPlacement = list[i];
@@ -1131,21 +1131,21 @@ namespace Garveto
 							item.placementData = enemyPlacementDataFromId;
 							item.collision = placementCollisionData;
 							item.enemySetDataList = enemySetData;
-							Vector3 a = new Vector3(placementCollisionData.m_posX, placementCollisionData.m_posY, placementCollisionData.m_posZ);
-							item.distance = OtherExtension.Distance(a, position);
-							list2.Add(item);
+							Vector3 groupPosition = new Vector3(placementCollisionData.m_posX, placementCollisionData.m_posY, placementCollisionData.m_posZ);
+							item.distance = OtherExtension.Distance(groupPosition, position);
+							saveEnemyPlacementDataList.Add(item);
 						}
 					}
 				}
-				list2.Sort((SaveEnemyPlacementData a, SaveEnemyPlacementData b) => (a.distance >= b.distance) ? 1 : (-1));
-				for (int j = 0; j < list2.Count; j++)
+				saveEnemyPlacementDataList.Sort((SaveEnemyPlacementData a, SaveEnemyPlacementData b) => (a.distance >= b.distance) ? 1 : (-1));
+				for (int j = 0; j < saveEnemyPlacementDataList.Count; j++)
 				{
-					if (!isForceWait && list2[j].distance > waitDistance)
+					if (!isForceWait && saveEnemyPlacementDataList[j].distance > waitDistance)
 					{
-						StartCoroutine(Placement(list2[j].enemyPlacement, list2[j].placementData, list2[j].collision, list2[j].enemySetDataList, isRandomPlacement: false));
+						StartCoroutine(Placement(saveEnemyPlacementDataList[j].enemyPlacement, saveEnemyPlacementDataList[j].placementData, saveEnemyPlacementDataList[j].collision, saveEnemyPlacementDataList[j].enemySetDataList, isRandomPlacement: false));
 						continue;
 					}
-					yield return StartCoroutine(Placement(list2[j].enemyPlacement, list2[j].placementData, list2[j].collision, list2[j].enemySetDataList, isRandomPlacement: false));
+					yield return StartCoroutine(Placement(saveEnemyPlacementDataList[j].enemyPlacement, saveEnemyPlacementDataList[j].placementData, saveEnemyPlacementDataList[j].collision, saveEnemyPlacementDataList[j].enemySetDataList, isRandomPlacement: false));
 				}
 				if (isForceWait)
 				{
@@ -1268,15 +1268,15 @@ namespace Garveto
 
 		public List<NpcPlacementData> GetNpcPlacementDataList(List<MstNpcPlacementData.Param> list, Vector3 controlCharacterPosition, float waitDistance, bool isForceWait, bool isExDungeon, bool isColosseum)
 		{
-			List<NpcPlacementData> list2 = new List<NpcPlacementData>();
+			List<NpcPlacementData> npcPlacementDataList = new List<NpcPlacementData>();
 			if (list.IsNullOrEmpty())
 			{
-				return list2;
+				return npcPlacementDataList;
 			}
 			// NPCs are never placed from master data in ex dungeons or the colosseum.
 			if (isExDungeon || isColosseum)
 			{
-				return list2;
+				return npcPlacementDataList;
 			}
 			for (int i = 0; i < list.Count; i++)
 			{
@@ -1297,11 +1297,11 @@ namespace Garveto
 					{
 						item.isWait = true;
 					}
-					list2.Add(item);
+					npcPlacementDataList.Add(item);
 				}
 			}
-			list2.Sort((NpcPlacementData a, NpcPlacementData b) => (a.distance >= b.distance) ? 1 : (-1));
-			return list2;
+			npcPlacementDataList.Sort((NpcPlacementData a, NpcPlacementData b) => (a.distance >= b.distance) ? 1 : (-1));
+			return npcPlacementDataList;
 		}
 
 		public IEnumerator Placement(NpcPlacementData npcPlacementData, int characterIndex, bool placementFixedAngle = false)
@@ -1319,26 +1319,26 @@ namespace Garveto
 				npcCreatingCount--;
 				yield break;
 			}
-			string text = string.Empty;
+			string placementMotion = string.Empty;
 			// A saved motion wins over the master data motion.
 			if (!npcPlacementData.placementMotion.IsNullOrEmpty())
 			{
-				text = npcPlacementData.placementMotion;
+				placementMotion = npcPlacementData.placementMotion;
 			}
 			else
 			{
-				text = npcPlacementData.placementData.m_placementMotion;
+				placementMotion = npcPlacementData.placementData.m_placementMotion;
 			}
-			if (!text.IsNullOrEmpty())
+			if (!placementMotion.IsNullOrEmpty())
 			{
-				if (npcCharacter.animCtrl.IsStaticClip(text))
+				if (npcCharacter.animCtrl.IsStaticClip(placementMotion))
 				{
-					npcCharacter.PlayAnimation(text);
+					npcCharacter.PlayAnimation(placementMotion);
 				}
 				else
 				{
-					yield return StartCoroutine(SingletonMonoBehaviour<ResourcesManager>.instance.LoadAnimationClip(npcCharacter.animCtrl.overrideCtrl.name, text, null, ResourcesLoadCategory.Field));
-					npcCharacter.PlayOverrideAnimation(text);
+					yield return StartCoroutine(SingletonMonoBehaviour<ResourcesManager>.instance.LoadAnimationClip(npcCharacter.animCtrl.overrideCtrl.name, placementMotion, null, ResourcesLoadCategory.Field));
+					npcCharacter.PlayOverrideAnimation(placementMotion);
 					// One end-of-frame wait follows an override clip so it takes effect before the
 					// key-present pause below.
 					yield return new WaitForEndOfFrame();
@@ -1373,11 +1373,11 @@ namespace Garveto
 			{
 				npcCharacter.gameObject.SetActive(npcPlacementData.isActive.Value);
 			}
-			RenderCharacterFacial componentInChildren = npcCharacter.GetComponentInChildren<RenderCharacterFacial>();
-			if (componentInChildren != null)
+			RenderCharacterFacial facial = npcCharacter.GetComponentInChildren<RenderCharacterFacial>();
+			if (facial != null)
 			{
 				int facialIndex = GetFacialIndex(npcPlacementData.placementData.m_facial);
-				componentInChildren.animationDataIndex = facialIndex;
+				facial.animationDataIndex = facialIndex;
 			}
 			npcCreatingCount--;
 		}
@@ -1435,7 +1435,7 @@ namespace Garveto
 				}
 				MstPresentData.Param item = null;
 				int shiningPointPresentId = SingletonMonoBehaviour<SaveDataManager>.instance.GetShiningPointPresentId(param.m_id);
-				int num = 0;
+				int presentIndex = 0;
 				// A stored present id reuses an earlier choice. Otherwise the present is rolled by
 				// m_itemRate and the chosen index is saved, so later loads show the same item.
 				if (shiningPointPresentId > 0)
@@ -1444,27 +1444,27 @@ namespace Garveto
 					{
 						if ((shiningPointPresentId & (1 << j)) > 0)
 						{
-							num = j;
+							presentIndex = j;
 							break;
 						}
 					}
 					// A stored index beyond the present list falls back to entry 0.
-					if (num >= presentData.Count)
+					if (presentIndex >= presentData.Count)
 					{
-						num = 0;
+						presentIndex = 0;
 					}
-					item = presentData[num];
+					item = presentData[presentIndex];
 				}
 				else
 				{
-					float[] array = new float[presentData.Count];
+					float[] itemRates = new float[presentData.Count];
 					for (int k = 0; k < presentData.Count; k++)
 					{
-						array[k] = presentData[k].m_itemRate;
+						itemRates[k] = presentData[k].m_itemRate;
 					}
-					num = Common.RandomChoose(array);
-					item = presentData[num];
-					SingletonMonoBehaviour<SaveDataManager>.instance.SetShiningPointPresentId(param.m_id, num, param.m_areaId);
+					presentIndex = Common.RandomChoose(itemRates);
+					item = presentData[presentIndex];
+					SingletonMonoBehaviour<SaveDataManager>.instance.SetShiningPointPresentId(param.m_id, presentIndex, param.m_areaId);
 				}
 				MstPresentData.Param shiningPointMemory = SingletonMonoBehaviour<SaveDataManager>.instance.GetShiningPointMemory(param.m_id);
 				StartCoroutine(SingletonMonoBehaviour<FieldGimmickManager>.instance.Create(param, item, shiningPointMemory));
@@ -1517,7 +1517,7 @@ namespace Garveto
 					{
 						// The save point is hidden after creation whenever event value 2007 is
 						// positive.
-						if (SingletonMonoBehaviour<SaveDataManager>.instance.GetEventValue(2007) > 0)
+						if (SingletonMonoBehaviour<SaveDataManager>.instance.GetEventValue((int)EventValue.SAVEPOINT_OFF) > 0)
 						{
 							ret.gameObject.SetActive(false);
 						}
@@ -1805,10 +1805,10 @@ namespace Garveto
 
 		public List<LostPointPlacementData> GetLostPointPlacementDataList(List<MstLostPointPlacementData.Param> list, Vector3 controlCharacterPosition, float waitDistance, bool isForceWait)
 		{
-			List<LostPointPlacementData> list2 = new List<LostPointPlacementData>();
+			List<LostPointPlacementData> lostPointPlacementDataList = new List<LostPointPlacementData>();
 			if (list.IsNullOrEmpty())
 			{
-				return list2;
+				return lostPointPlacementDataList;
 			}
 			for (int i = 0; i < list.Count; i++)
 			{
@@ -1836,11 +1836,11 @@ namespace Garveto
 					{
 						item.isWait = true;
 					}
-					list2.Add(item);
+					lostPointPlacementDataList.Add(item);
 				}
 			}
-			list2.Sort((LostPointPlacementData a, LostPointPlacementData b) => (a.distance >= b.distance) ? 1 : (-1));
-			return list2;
+			lostPointPlacementDataList.Sort((LostPointPlacementData a, LostPointPlacementData b) => (a.distance >= b.distance) ? 1 : (-1));
+			return lostPointPlacementDataList;
 		}
 
 		public IEnumerator Placement(LostPointPlacementData lostPointPlacementData)
@@ -1869,9 +1869,9 @@ namespace Garveto
 				{
 					if (prefab != null)
 					{
-						GameObject obj = Common.CreateGameObject(prefab);
-						string text = character.SetWeapon(graphicId, obj, weaponType);
-						SingletonMonoBehaviour<ResourcesManager>.instance.UnloadCategory(text, loadCategory);
+						GameObject weaponObject = Common.CreateGameObject(prefab);
+						string oldWeaponId = character.SetWeapon(graphicId, weaponObject, weaponType);
+						SingletonMonoBehaviour<ResourcesManager>.instance.UnloadCategory(oldWeaponId, loadCategory);
 					}
 				}, loadCategory));
 				creatingCount--;
@@ -1903,8 +1903,8 @@ namespace Garveto
 					{
 						if (prefab != null)
 						{
-							GameObject obj = Common.CreateGameObject(prefab);
-							character.SetMachineryModel(obj);
+							GameObject machineryObject = Common.CreateGameObject(prefab);
+							character.SetMachineryModel(machineryObject);
 							character.machineryAnimCtrl.Play(character.idleStateName);
 							character.machineryAnimCtrl.cullingMode = AnimatorCullingMode.AlwaysAnimate;
 						}
@@ -1932,10 +1932,10 @@ namespace Garveto
 					{
 						continue;
 					}
-					MstPlacementCollisionData.Param param2 = null;
+					MstPlacementCollisionData.Param collisionData = null;
 					if (!param.m_placementPosId.IsNullOrEmpty())
 					{
-						param2 = SingletonMonoBehaviour<MasterDataManager>.instance.GetPlacementCollisionData(param.m_placementPosId);
+						collisionData = SingletonMonoBehaviour<MasterDataManager>.instance.GetPlacementCollisionData(param.m_placementPosId);
 					}
 					// The cue sheet is added before playing. Each sound is recorded so
 					// UnInitialize can stop it and remove its sheet.
@@ -1943,14 +1943,14 @@ namespace Garveto
 					Se se = new Se();
 					// A sound without a resolvable position plays as 2D. Otherwise it plays as 3D
 					// at the collision position.
-					if (param2 == null)
+					if (collisionData == null)
 					{
 						SingletonMonoBehaviour<SoundManager>.instance.PlaySe(param.m_cueSheetName, param.m_seId);
 						se.m_is3D = false;
 					}
 					else
 					{
-						Vector3 position = new Vector3(param2.m_posX, param2.m_posY, param2.m_posZ);
+						Vector3 position = new Vector3(collisionData.m_posX, collisionData.m_posY, collisionData.m_posZ);
 						SingletonMonoBehaviour<SoundManager>.instance.PlaySe3D(param.m_cueSheetName, param.m_seId, ref position);
 						se.m_is3D = true;
 					}
@@ -1979,8 +1979,8 @@ namespace Garveto
 			}
 			for (int j = 0; j < characterList.Count; j++)
 			{
-				FieldCharacter fieldCharacter2 = characterList[j];
-				fieldCharacter2.navMeshCtrl.SetObstacleEnable(true);
+				FieldCharacter fieldCharacter = characterList[j];
+				fieldCharacter.navMeshCtrl.SetObstacleEnable(true);
 			}
 		}
 
