@@ -580,22 +580,22 @@ namespace Garveto
 		/// <param name="size">コライダーのサイズ.</param>
 		public T AddEventCollider<T>(string objectName, Vector3 size, ExcelDefine.CollisionType collisionType, bool isObstacle = false) where T : EventCollider
 		{
-			GameObject gameObject = new GameObject(objectName);
+			GameObject colliderObject = new GameObject(objectName);
 			// The object is placed on the "EventCollision" layer and parented to this manager, so
 			// DeleteEventColliderAll can destroy it along with the others.
-			gameObject.layer = LayerMask.NameToLayer("EventCollision");
+			colliderObject.layer = LayerMask.NameToLayer("EventCollision");
 
-			Transform trans = gameObject.transform;
+			Transform trans = colliderObject.transform;
 			trans.SetParent(this.transform, false);
 
-			T eventCollider = gameObject.AddComponent<T>();
+			T eventCollider = colliderObject.AddComponent<T>();
 			m_eventColliderList.SafeAdd(eventCollider);
 
 			switch(collisionType)
 			{
 			case ExcelDefine.CollisionType.Sphere:
 				{
-					SphereCollider sphereCollider = gameObject.AddComponent<SphereCollider>();
+					SphereCollider sphereCollider = colliderObject.AddComponent<SphereCollider>();
 					// A sphere uses the mean of the three size axes as its radius, for example
 					// size (1, 2, 3) gives radius 2.
 					sphereCollider.radius = (size.x + size.y + size.z) / 3;
@@ -606,7 +606,7 @@ namespace Garveto
 						// With isObstacle the shape blocks navigation through a carving
 						// NavMeshObstacle, and the trigger radius or size is set to zero
 						// afterwards.
-						NavMeshObstacle obstacle = gameObject.AddComponent<NavMeshObstacle>();
+						NavMeshObstacle obstacle = colliderObject.AddComponent<NavMeshObstacle>();
 						obstacle.shape = NavMeshObstacleShape.Capsule;
 						obstacle.radius = (size.x + size.z) * 0.5f;
 						obstacle.height = size.y;
@@ -618,7 +618,7 @@ namespace Garveto
 				break;
 			case ExcelDefine.CollisionType.Capsule:
 				{
-					CapsuleCollider capsuleCollider = gameObject.AddComponent<CapsuleCollider>();
+					CapsuleCollider capsuleCollider = colliderObject.AddComponent<CapsuleCollider>();
 					// Capsule radius is the mean of x and z, for example x 2 and z 4 give radius
 					// 3, and the height is size.y.
 					capsuleCollider.radius = (size.x + size.z) * 0.5f;
@@ -627,7 +627,7 @@ namespace Garveto
 
 					if (isObstacle)
 					{
-						NavMeshObstacle obstacle = gameObject.AddComponent<NavMeshObstacle>();
+						NavMeshObstacle obstacle = colliderObject.AddComponent<NavMeshObstacle>();
 						obstacle.shape = NavMeshObstacleShape.Capsule;
 						obstacle.radius = (size.x + size.z) * 0.5f;
 						obstacle.height = size.y;
@@ -639,13 +639,13 @@ namespace Garveto
 				break;
 			case ExcelDefine.CollisionType.Box:
 				{
-					BoxCollider boxCollider = gameObject.AddComponent<BoxCollider>();
+					BoxCollider boxCollider = colliderObject.AddComponent<BoxCollider>();
 					boxCollider.size = size;
 					boxCollider.isTrigger = true;
 
 					if (isObstacle)
 					{
-						NavMeshObstacle obstacle = gameObject.AddComponent<NavMeshObstacle>();
+						NavMeshObstacle obstacle = colliderObject.AddComponent<NavMeshObstacle>();
 						obstacle.shape = NavMeshObstacleShape.Box;
 						obstacle.size = size;
 						obstacle.carving = true;
@@ -1290,7 +1290,7 @@ namespace Garveto
 			// int.Parse throws if the part after the underscore is not an integer.
 			int flagValue = int.Parse(flagStrArray[1]);
 			// フラグ2007の時のみセーブポイントを切り替える.
-			if (flagValue == 2007)
+			if (flagValue == (int)EventValue.SAVEPOINT_OFF)
 			{
 				List<FieldGimmick> savePointList = SingletonMonoBehaviour<FieldGimmickManager>.instance.GetGimmickList<FieldGimmickSavePoint>();
 				for (int i = 0; i < savePointList.Count; ++i)
@@ -1805,11 +1805,10 @@ namespace Garveto
 		{	
 			BeforeMachineryState findBeforeMachinery = m_beforeMachineryList.Find((param) =>
 			{
-				bool flag = true;
 				// An entry is updated in place when the id is already recorded. That way a second
 				// save during the same event overwrites the snapshot rather than adding a
 				// duplicate.
-				return param.id.Equals(id) == flag;
+				return param.id.Equals(id) == true;
 			});
 
 			if (findBeforeMachinery != null)
@@ -1846,8 +1845,7 @@ namespace Garveto
 			{
 				PlayerParameter character = SingletonMonoBehaviour<SaveDataManager>.instance.playerParameterList.Find((param) =>
 				{
-					bool flag = true;
-					return param.characterId.Equals(m_beforeMachineryList[i].id) == flag;
+					return param.characterId.Equals(m_beforeMachineryList[i].id) == true;
 				});
 
 				if (character != null)
@@ -1892,8 +1890,8 @@ namespace Garveto
 		{
 			// true maps to Boarding and false to Deplaning. The field party then refreshes
 			// immediately.
-			int machinery = (isMachinery) ? (int)MachineryState.Boarding : (int)MachineryState.Deplaning;
-			SingletonMonoBehaviour<GameManager>.instance.SetMachineryState((MachineryState)machinery);
+			MachineryState machinery = (isMachinery) ? MachineryState.Boarding : MachineryState.Deplaning;
+			SingletonMonoBehaviour<GameManager>.instance.SetMachineryState(machinery);
 
 			SingletonMonoBehaviour<FieldPartyManager>.instance.UpdateMachineryState(true);
 		}
@@ -1968,8 +1966,7 @@ namespace Garveto
 			{
 				PlayerParameter playerParameter = SingletonMonoBehaviour<SaveDataManager>.instance.playerParameterList.Find((p)=>
 				{
-					bool flag = true;
-					return p.characterId.Equals(keys[i]) == flag;
+					return p.characterId.Equals(keys[i]) == true;
 				});
 
 				if (playerParameter != null)
@@ -2008,8 +2005,7 @@ namespace Garveto
 			for(int i = 0; i < partyOutList.Count; i++)
 			{
 				PlayerParameter param = partyList.Find((playerParam)=>{
-					bool flag = true;
-					return playerParam.characterId.Equals(partyOutList[i]) == flag;
+					return playerParam.characterId.Equals(partyOutList[i]) == true;
 				});
 
 				if (param == null)
@@ -2069,8 +2065,7 @@ namespace Garveto
 			{
 				PlayerParameter param = partyList.Find((playerParam) =>
 				{
-					bool flag = true;
-					return playerParam.characterId.Equals(partyInList[i]) == flag;
+					return playerParam.characterId.Equals(partyInList[i]) == true;
 				});
 
 				if (param.isPartyIn) continue;
@@ -2084,8 +2079,7 @@ namespace Garveto
 
 				MstInitializeCharacterData.Param characterParam = paramList.Find((chara) =>
 				{
-					bool flag = true;
-					return chara.m_characterId.Equals(param.characterId) == flag;
+					return chara.m_characterId.Equals(param.characterId) == true;
 				});
 
 				// Levels are all set in this first pass, before anyone joins, so the party average
@@ -2105,8 +2099,7 @@ namespace Garveto
 			{
 				PlayerParameter param = partyList.Find((playerParam) =>
 				{
-					bool flag = true;
-					return playerParam.characterId.Equals(partyInList[i]) == flag;
+					return playerParam.characterId.Equals(partyInList[i]) == true;
 				});
 
 				if (param.isPartyIn) continue;
@@ -2117,10 +2110,9 @@ namespace Garveto
 				int releaseNum = param.GetSpriniteReleaseNumber();
 				// Spritnite base slots from the released count up to slot 7 are emptied. For
 				// example, 5 released slots clears slots 5, 6 and 7.
-				for (int p = releaseNum; p < 8;++p)
+				for (int p = releaseNum; p < ItemCommon.SPRITNITE_EQUIPMENT_MAX;++p)
 				{
-					int index = p;
-					param.RemoveSpritniteItem(index, SpritniteIndex.Base);
+					param.RemoveSpritniteItem(p, SpritniteIndex.Base);
 				}
 
 				FieldCharacter fieldChara = SingletonMonoBehaviour<FieldNpcManager>.instance.FindFromCharacterId(partyInList[i]);
@@ -2417,18 +2409,18 @@ namespace Garveto
 			}
 
 			// フラグ群を正規表現で取得.
-			string[] flag = Common.DelimiterToArray(flagStr);
+			string[] flags = Common.DelimiterToArray(flagStr);
 			string validFlagStr = null;
 
-			if(flag.IsNullOrEmpty() == false)
+			if(flags.IsNullOrEmpty() == false)
 			{
 				// The first listed flag that is a sub-event flag is used. Returns null when none
 				// of them is one.
-				for(int i = 0; i < flag.Length; i++)
+				for(int i = 0; i < flags.Length; i++)
 				{
-					if(SingletonMonoBehaviour<SaveDataManager>.instance.IsSubEventFlag(flag[i]))
+					if(SingletonMonoBehaviour<SaveDataManager>.instance.IsSubEventFlag(flags[i]))
 					{
-						validFlagStr = flag[i];
+						validFlagStr = flags[i];
 						break;
 					}
 				}
@@ -2481,16 +2473,16 @@ namespace Garveto
 				if (param.m_validFlag.IsNullOrEmpty()) return false;
 
 				// フラグ群を正規表現で取得.
-				string[] flag = Common.DelimiterToArray(param.m_validFlag);
+				string[] flags = Common.DelimiterToArray(param.m_validFlag);
 				string validFlagStr = null;
 
-				if(flag.IsNullOrEmpty() == false)
+				if(flags.IsNullOrEmpty() == false)
 				{
-					for(int i = 0; i < flag.Length; i++)
+					for(int i = 0; i < flags.Length; i++)
 					{
-						if(SingletonMonoBehaviour<SaveDataManager>.instance.IsSubEventFlag(flag[i]))
+						if(SingletonMonoBehaviour<SaveDataManager>.instance.IsSubEventFlag(flags[i]))
 						{
-							validFlagStr = flag[i];
+							validFlagStr = flags[i];
 							break;
 						}
 					}
@@ -2626,15 +2618,15 @@ namespace Garveto
 			m_partyChatDataList.Clear();
 
 			// 掛け捨てのフラグを作る.
-			string[] flag = Common.DelimiterToArray(runningSubEventParam.m_validFlag);
+			string[] flags = Common.DelimiterToArray(runningSubEventParam.m_validFlag);
 			string invalidFlagStr	= null;
-			if(flag != null)
+			if(flags != null)
 			{
-				for(int i = 0; i < flag.Length; i++)
+				for(int i = 0; i < flags.Length; i++)
 				{
-					if(SingletonMonoBehaviour<SaveDataManager>.instance.IsSubEventFlag(flag[i]))
+					if(SingletonMonoBehaviour<SaveDataManager>.instance.IsSubEventFlag(flags[i]))
 					{
-						invalidFlagStr = flag[i];
+						invalidFlagStr = flags[i];
 						break;
 					}
 				}
@@ -2656,11 +2648,11 @@ namespace Garveto
 					SingletonMonoBehaviour<SaveDataManager>.instance.SetSubEventClear(invalidFlagStr, true);
 
 					// 達成度のオープン.
-					if(flag != null)
+					if(flags != null)
 					{
-						for(int i = 0; i < flag.Length; i++)
+						for(int i = 0; i < flags.Length; i++)
 						{
-							SingletonMonoBehaviour<AchievementManager>.instance.OpenSubEvent(flag[i]);
+							SingletonMonoBehaviour<AchievementManager>.instance.OpenSubEvent(flags[i]);
 						}
 					}
 				}
@@ -2895,7 +2887,7 @@ namespace Garveto
 		/// <returns></returns>
 		public bool IsPartyExist(string id)
 		{
-			bool flag = false;
+			bool isExist = false;
 			
 			if(m_partyInOutStateDic == null)
 			{
@@ -2912,12 +2904,12 @@ namespace Garveto
 					break;
 
 				default:
-					flag = true;
+					isExist = true;
 					break;
 				}
 			}
 
-			return flag;
+			return isExist;
 		}
 
 		/// <summary>
@@ -2926,7 +2918,7 @@ namespace Garveto
 		/// <returns></returns>
 		public bool IsEventEndFixedParty()
 		{
-			bool flag = false;
+			bool isFixedParty = false;
 			
 			// The call returns true once any character is marked Fixed by the running event and is
 			// not yet a fixed member.
@@ -2945,13 +2937,13 @@ namespace Garveto
 					ExcelDefine.PartyStateInfo partyStateInfo = m_partyInOutStateDic[partyParam.characterId];
 					if( !partyParam.isFixedPartyMember && partyStateInfo == ExcelDefine.PartyStateInfo.Fixed)
 					{
-						flag = true;
+						isFixedParty = true;
 						break;
 					}
 				}
 			}
 
-			return flag;
+			return isFixedParty;
 		}
 		#endregion
 
@@ -3171,7 +3163,7 @@ namespace Garveto
 				for (int i = 0; i < presents.Count; i++)
 				{
 					string subItemId = presents[i].m_itemId;
-					int c = presents[i].m_itemNum;
+					int itemNum = presents[i].m_itemNum;
 					Item item = SingletonMonoBehaviour<ItemManager>.instance.GetItem(subItemId);
 					// When GetItem finds nothing, Valuable items are searched first and then
 					// Weapon items. Every match in either category is queued for removal.
@@ -3202,7 +3194,7 @@ namespace Garveto
 					else
 					{
 						// A found item is queued once for each unit of its present count.
-						for(int j = 0; j < c; j++)
+						for(int j = 0; j < itemNum; j++)
 						{
 							itemList.Add(item);
 						}
@@ -3240,7 +3232,7 @@ namespace Garveto
 				string[] validFlags = Common.DelimiterToArray(validFlag);
 				for (int i = 0; i < validFlags.Length; i++)
 				{
-					// The first matching flag kind decides the storage. Free flags also hide save
+					// The first matching flag kind decides the storage. Free flag 2007 also hides save
 					// points, and an achievement opens for every valid flag, whatever its kind.
 					if (SingletonMonoBehaviour<SaveDataManager>.instance.IsMainEventFlag(validFlags[i]))
 					{
@@ -3280,8 +3272,8 @@ namespace Garveto
 				string[] invalidFlags = Common.DelimiterToArray(invalidFlag);
 				for (int i = 0; i < invalidFlags.Length; i++)
 				{
-					// Invalid flags write 0. Sub-event flags only stop running, and Free flags
-					// show save points again.
+					// Invalid flags write 0. Sub-event flags only stop running, and Free flag 2007
+					// shows save points again.
 					if (SingletonMonoBehaviour<SaveDataManager>.instance.IsMainEventFlag(invalidFlags[i]))
 					{
 						SingletonMonoBehaviour<SaveDataManager>.instance.SetEventValue(invalidFlags[i], 0);
@@ -3626,7 +3618,7 @@ namespace Garveto
 			//--------
 			for (int i = 0; i < chatParam.Count; i++)
 			{
-				bool flag = false;
+				bool isOff = false;
 
 				// 起動時に立っていなければいけないフラグをチェック.
 				if (!chatParam[i][0].m_startFlag.IsNullOrEmpty())
@@ -3641,7 +3633,7 @@ namespace Garveto
 							// less.
 							if (!SingletonMonoBehaviour<SaveDataManager>.instance.IsSubEventRunning(flags[j]) && !SingletonMonoBehaviour<SaveDataManager>.instance.IsSubEventClear(flags[j]))
 							{
-								flag = true;
+								isOff = true;
 								break;
 							}
 						}
@@ -3650,13 +3642,13 @@ namespace Garveto
 							int value = SingletonMonoBehaviour<SaveDataManager>.instance.GetEventValue(flags[j]);
 							if (value <= 0)
 							{
-								flag = true;
+								isOff = true;
 								break;
 							}
 						}
 					}
 
-					if (flag)
+					if (isOff)
 					{
 						offParam.SafeAdd(chatParam[i]);
 						continue;
@@ -3668,7 +3660,7 @@ namespace Garveto
 				{
 					string[] flags = Common.DelimiterToArray(chatParam[i][0].m_startInvalidFlag);
 					// A group is switched off only when every listed invalid flag is set.
-					flag = true;
+					isOff = true;
 					for (int j = 0; j < flags.Length; j++)
 					{
 						int value = SingletonMonoBehaviour<SaveDataManager>.instance.GetEventValue(flags[j]);
@@ -3677,11 +3669,11 @@ namespace Garveto
 							continue;
 						}
 
-						flag = false;
+						isOff = false;
 						break;
 					}
 
-					if (flag)
+					if (isOff)
 					{
 						offParam.SafeAdd(chatParam[i]);
 						continue;
@@ -3714,18 +3706,18 @@ namespace Garveto
 				{
 					// 発生する階層をチェック.
 					string[] floor = Common.DelimiterToArray(chatParam[i][0].m_floor);
-					flag = true;
+					isOff = true;
 					for (int j = 0; j < floor.Length; j++)
 					{
 
 						if( floor[j].Equals(placementSceneName) || floor[j].Equals(SceneChangeManager.currentSceneName) )
 						{
-							flag = false;
+							isOff = false;
 							break;
 						}
 					}
 
-					if (flag)
+					if (isOff)
 					{
 						offParam.SafeAdd(chatParam[i]);
 					}
