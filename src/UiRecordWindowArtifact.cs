@@ -56,11 +56,11 @@ namespace Garveto
 			}
 			// Captured before base.Update so the code below can tell whether the base class
 			// already moved the selection this frame.
-			UiSelectableController uiSelectableController = selectingUi;
+			UiSelectableController selectingUiPrev = selectingUi;
 			base.Update();
 			if (m_uiRecordWindow.isClickedBack)
 			{
-				SingletonMonoBehaviour<SoundManager>.instance.PlaySe(1);
+				SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.CANCEL);
 				Close();
 				return;
 			}
@@ -79,7 +79,7 @@ namespace Garveto
 			}
 			// If base.Update moved the selection, skip the wrap and page jumps so one press is not
 			// handled twice.
-			if (!(uiSelectableController == selectingUi))
+			if (!(selectingUiPrev == selectingUi))
 			{
 				return;
 			}
@@ -92,43 +92,43 @@ namespace Garveto
 				if (inputDown)
 				{
 					m_infiniteScrollView.Scroll(0);
-					UiRecordArtifactListItem uiRecordArtifactListItem2 = m_infiniteScrollView.GetScrollItem(0) as UiRecordArtifactListItem;
-					if (uiRecordArtifactListItem2 != null)
+					UiRecordArtifactListItem firstListItem = m_infiniteScrollView.GetScrollItem(0) as UiRecordArtifactListItem;
+					if (firstListItem != null)
 					{
-						SetSelectUi(uiRecordArtifactListItem2.m_selectUis[0]);
+						SetSelectUi(firstListItem.m_selectUis[0]);
 					}
 				}
 				else if (inputUp)
 				{
 					// Up wraps to the last entry in the same way.
-					int num = artifactInfoList.Count - 1;
-					m_infiniteScrollView.Scroll(num);
-					UiRecordArtifactListItem uiRecordArtifactListItem3 = m_infiniteScrollView.GetScrollItem(num) as UiRecordArtifactListItem;
-					if (uiRecordArtifactListItem3 != null)
+					int lastIndex = artifactInfoList.Count - 1;
+					m_infiniteScrollView.Scroll(lastIndex);
+					UiRecordArtifactListItem lastListItem = m_infiniteScrollView.GetScrollItem(lastIndex) as UiRecordArtifactListItem;
+					if (lastListItem != null)
 					{
-						SetSelectUi(uiRecordArtifactListItem3.m_selectUis[0]);
+						SetSelectUi(lastListItem.m_selectUis[0]);
 					}
 				}
 				if (inputR2 || repeatR2)
 				{
 					// Jumps one page forward and clamps to the last item. For example, index 3
 					// with 5 items shown and 6 in total gives min(8, 5) = 5.
-					int num2 = selectingUi.m_parentScrollItem.index;
-					num2 += m_infiniteScrollView.displayItemNum;
-					num2 = Mathf.Min(num2, m_infiniteScrollView.itemMaxCount - 1);
-					m_infiniteScrollView.Scroll(num2);
-					SetSelectUi(m_infiniteScrollView.GetScrollItem(num2).m_selectUis[0]);
+					int nextPageIndex = selectingUi.m_parentScrollItem.index;
+					nextPageIndex += m_infiniteScrollView.displayItemNum;
+					nextPageIndex = Mathf.Min(nextPageIndex, m_infiniteScrollView.itemMaxCount - 1);
+					m_infiniteScrollView.Scroll(nextPageIndex);
+					SetSelectUi(m_infiniteScrollView.GetScrollItem(nextPageIndex).m_selectUis[0]);
 					m_uiAutoScrollToSelectedItem.ForceSetScrollToSelected();
 				}
 				else if (inputL2 || repeatL2)
 				{
 					// Jumps one page back and clamps to 0. For example, index 2 with 5 items shown
 					// gives max(-3, 0) = 0.
-					int num3 = selectingUi.m_parentScrollItem.index;
-					num3 -= m_infiniteScrollView.displayItemNum;
-					num3 = Mathf.Max(num3, 0);
-					m_infiniteScrollView.Scroll(num3);
-					SetSelectUi(m_infiniteScrollView.GetScrollItem(num3).m_selectUis[0]);
+					int prevPageIndex = selectingUi.m_parentScrollItem.index;
+					prevPageIndex -= m_infiniteScrollView.displayItemNum;
+					prevPageIndex = Mathf.Max(prevPageIndex, 0);
+					m_infiniteScrollView.Scroll(prevPageIndex);
+					SetSelectUi(m_infiniteScrollView.GetScrollItem(prevPageIndex).m_selectUis[0]);
 					m_uiAutoScrollToSelectedItem.ForceSetScrollToSelected();
 				}
 			}
