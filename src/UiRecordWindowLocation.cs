@@ -91,38 +91,38 @@ namespace Garveto
 					if (this.inputDown)
 					{
 						this.m_infiniteScrollView.Scroll(0, true);
-						UiRecordLocationListItem uiRecordLocationListItem2 = this.m_infiniteScrollView.GetScrollItem(0) as UiRecordLocationListItem;
-						if (uiRecordLocationListItem2 != null)
+						UiRecordLocationListItem firstListItem = this.m_infiniteScrollView.GetScrollItem(0) as UiRecordLocationListItem;
+						if (firstListItem != null)
 						{
-							base.SetSelectUi(uiRecordLocationListItem2.m_selectUis[0], true);
+							base.SetSelectUi(firstListItem.m_selectUis[0], true);
 						}
 					}
 					else if (this.inputUp)
 					{
-						int num = this.floorIdList.Count - 1;
-						this.m_infiniteScrollView.Scroll(num, true);
-						UiRecordLocationListItem uiRecordLocationListItem3 = this.m_infiniteScrollView.GetScrollItem(num) as UiRecordLocationListItem;
-						if (uiRecordLocationListItem3 != null)
+						int lastIndex = this.floorIdList.Count - 1;
+						this.m_infiniteScrollView.Scroll(lastIndex, true);
+						UiRecordLocationListItem lastListItem = this.m_infiniteScrollView.GetScrollItem(lastIndex) as UiRecordLocationListItem;
+						if (lastListItem != null)
 						{
-							base.SetSelectUi(uiRecordLocationListItem3.m_selectUis[0], true);
+							base.SetSelectUi(lastListItem.m_selectUis[0], true);
 						}
 					}
 					if (this.inputR2 || this.repeatR2)
 					{
-						int num2 = base.selectingUi.m_parentScrollItem.index;
-						num2 += this.m_infiniteScrollView.displayItemNum;
-						num2 = Mathf.Min(num2, this.m_infiniteScrollView.itemMaxCount - 1);
-						this.m_infiniteScrollView.Scroll(num2, true);
-						base.SetSelectUi(this.m_infiniteScrollView.GetScrollItem(num2).m_selectUis[0], true);
+						int nextPageIndex = base.selectingUi.m_parentScrollItem.index;
+						nextPageIndex += this.m_infiniteScrollView.displayItemNum;
+						nextPageIndex = Mathf.Min(nextPageIndex, this.m_infiniteScrollView.itemMaxCount - 1);
+						this.m_infiniteScrollView.Scroll(nextPageIndex, true);
+						base.SetSelectUi(this.m_infiniteScrollView.GetScrollItem(nextPageIndex).m_selectUis[0], true);
 						this.m_uiAutoScrollToSelectedItem.ForceSetScrollToSelected();
 					}
 					else if (this.inputL2 || this.repeatL2)
 					{
-						int num3 = base.selectingUi.m_parentScrollItem.index;
-						num3 -= this.m_infiniteScrollView.displayItemNum;
-						num3 = Mathf.Max(num3, 0);
-						this.m_infiniteScrollView.Scroll(num3, true);
-						base.SetSelectUi(this.m_infiniteScrollView.GetScrollItem(num3).m_selectUis[0], true);
+						int prevPageIndex = base.selectingUi.m_parentScrollItem.index;
+						prevPageIndex -= this.m_infiniteScrollView.displayItemNum;
+						prevPageIndex = Mathf.Max(prevPageIndex, 0);
+						this.m_infiniteScrollView.Scroll(prevPageIndex, true);
+						base.SetSelectUi(this.m_infiniteScrollView.GetScrollItem(prevPageIndex).m_selectUis[0], true);
 						this.m_uiAutoScrollToSelectedItem.ForceSetScrollToSelected();
 					}
 				}
