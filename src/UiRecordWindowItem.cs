@@ -113,7 +113,7 @@ namespace Garveto
 			}
 			// Selection before base.Update; if it is unchanged afterwards, base navigation did not
 			// move, so the wrap and page jumps below apply.
-			UiSelectableController uiSelectableController = base.selectingUi;
+			UiSelectableController selectingUiPrev = base.selectingUi;
 			base.Update();
 			if (this.m_enableViewerMode)
 			{
@@ -152,49 +152,49 @@ namespace Garveto
 			}
 			// Wrap-around: Down on the last row jumps to index 0 and Up on the first row jumps to
 			// the last, because base navigation left the selection where it was.
-			if (uiSelectableController == base.selectingUi)
+			if (selectingUiPrev == base.selectingUi)
 			{
 				if (this.itemInfoList.Count > 1)
 				{
 					if (this.inputDown)
 					{
 						this.m_infiniteScrollView.Scroll(0, true);
-						UiRecordItemListItem uiRecordItemListItem2 = this.m_infiniteScrollView.GetScrollItem(0) as UiRecordItemListItem;
-						if (uiRecordItemListItem2 != null)
+						UiRecordItemListItem firstListItem = this.m_infiniteScrollView.GetScrollItem(0) as UiRecordItemListItem;
+						if (firstListItem != null)
 						{
-							base.SetSelectUi(uiRecordItemListItem2.m_selectUis[0], true);
+							base.SetSelectUi(firstListItem.m_selectUis[0], true);
 						}
 					}
 					else if (this.inputUp)
 					{
-						int num = this.itemInfoList.Count - 1;
-						this.m_infiniteScrollView.Scroll(num, true);
-						UiRecordItemListItem uiRecordItemListItem3 = this.m_infiniteScrollView.GetScrollItem(num) as UiRecordItemListItem;
-						if (uiRecordItemListItem3 != null)
+						int lastIndex = this.itemInfoList.Count - 1;
+						this.m_infiniteScrollView.Scroll(lastIndex, true);
+						UiRecordItemListItem lastListItem = this.m_infiniteScrollView.GetScrollItem(lastIndex) as UiRecordItemListItem;
+						if (lastListItem != null)
 						{
-							base.SetSelectUi(uiRecordItemListItem3.m_selectUis[0], true);
+							base.SetSelectUi(lastListItem.m_selectUis[0], true);
 						}
 					}
 					if (this.inputR2 || this.repeatR2)
 					{
 						// Page down by one screen, clamped to the last item. Example: index 3, 8
 						// rows shown, 20 items gives 11; index 15 gives 23, clamped to 19.
-						int num2 = base.selectingUi.m_parentScrollItem.index;
-						num2 += this.m_infiniteScrollView.displayItemNum;
-						num2 = Mathf.Min(num2, this.m_infiniteScrollView.itemMaxCount - 1);
-						this.m_infiniteScrollView.Scroll(num2, true);
-						base.SetSelectUi(this.m_infiniteScrollView.GetScrollItem(num2).m_selectUis[0], true);
+						int nextPageIndex = base.selectingUi.m_parentScrollItem.index;
+						nextPageIndex += this.m_infiniteScrollView.displayItemNum;
+						nextPageIndex = Mathf.Min(nextPageIndex, this.m_infiniteScrollView.itemMaxCount - 1);
+						this.m_infiniteScrollView.Scroll(nextPageIndex, true);
+						base.SetSelectUi(this.m_infiniteScrollView.GetScrollItem(nextPageIndex).m_selectUis[0], true);
 						this.m_uiAutoScrollToSelectedItem.ForceSetScrollToSelected();
 					}
 					else if (this.inputL2 || this.repeatL2)
 					{
 						// Page up by one screen, clamped at 0. Example: index 5 with 8 rows shown
 						// gives -3, clamped to 0.
-						int num3 = base.selectingUi.m_parentScrollItem.index;
-						num3 -= this.m_infiniteScrollView.displayItemNum;
-						num3 = Mathf.Max(num3, 0);
-						this.m_infiniteScrollView.Scroll(num3, true);
-						base.SetSelectUi(this.m_infiniteScrollView.GetScrollItem(num3).m_selectUis[0], true);
+						int prevPageIndex = base.selectingUi.m_parentScrollItem.index;
+						prevPageIndex -= this.m_infiniteScrollView.displayItemNum;
+						prevPageIndex = Mathf.Max(prevPageIndex, 0);
+						this.m_infiniteScrollView.Scroll(prevPageIndex, true);
+						base.SetSelectUi(this.m_infiniteScrollView.GetScrollItem(prevPageIndex).m_selectUis[0], true);
 						this.m_uiAutoScrollToSelectedItem.ForceSetScrollToSelected();
 					}
 				}
@@ -389,9 +389,9 @@ namespace Garveto
 				this.m_goEquipmentResist.SetActive(false);
 				this.m_uiRecordWindow.CloseDetail();
 				{
-					ItemIngredientParameter parameter = item.GetParameter<ItemIngredientParameter>();
-					// Ingredient type 1 shows the best recorded fish size from the save data.
-					if (parameter.masterData.m_ingredientType == 1)
+					ItemIngredientParameter ingredientParameter = item.GetParameter<ItemIngredientParameter>();
+					// Fish ingredients show the best recorded fish size from the save data.
+					if ((IngredientType)ingredientParameter.masterData.m_ingredientType == IngredientType.Fish)
 					{
 						this.OpenFishSize(this.m_selectingId);
 					}
@@ -456,13 +456,13 @@ namespace Garveto
 				this.m_txtStatus[0].text = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticTextData("MNU0057", false);
 				this.m_txtStatus[1].text = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticTextData("MNU0059", false);
 				{
-					ItemWeaponParameter parameter = item.GetParameter<ItemWeaponParameter>();
-					if (parameter == null)
+					ItemWeaponParameter weaponParameter = item.GetParameter<ItemWeaponParameter>();
+					if (weaponParameter == null)
 					{
 						return;
 					}
-					this.m_txtStatusValue[0].text = parameter.masterData.m_physicalAttackMin.ToString();
-					this.m_txtStatusValue[1].text = parameter.masterData.m_magicalAttackMin.ToString();
+					this.m_txtStatusValue[0].text = weaponParameter.masterData.m_physicalAttackMin.ToString();
+					this.m_txtStatusValue[1].text = weaponParameter.masterData.m_magicalAttackMin.ToString();
 				}
 				break;
 			case ItemCategory.Guard:
@@ -470,29 +470,29 @@ namespace Garveto
 				this.m_txtStatus[0].text = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticTextData("MNU0058", false);
 				this.m_txtStatus[1].text = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticTextData("MNU0060", false);
 				{
-					ItemGuardParameter parameter2 = item.GetParameter<ItemGuardParameter>();
-					if (parameter2 == null)
+					ItemGuardParameter guardParameter = item.GetParameter<ItemGuardParameter>();
+					if (guardParameter == null)
 					{
 						return;
 					}
-					this.m_txtStatusValue[0].text = parameter2.masterData.m_physicalDefenceMin.ToString();
-					this.m_txtStatusValue[1].text = parameter2.masterData.m_magicalDefenceMin.ToString();
-					this.m_txtResistElements[0].text = parameter2.masterData.m_fireResist.ToString();
-					this.m_txtResistElements[1].text = parameter2.masterData.m_waterResist.ToString();
-					this.m_txtResistElements[2].text = parameter2.masterData.m_windResist.ToString();
-					this.m_txtResistElements[3].text = parameter2.masterData.m_earthResist.ToString();
-					this.m_txtResistElements[4].text = parameter2.masterData.m_thunderResist.ToString();
-					this.m_txtResistElements[5].text = parameter2.masterData.m_holyResist.ToString();
-					this.m_txtResistElements[6].text = parameter2.masterData.m_darkResist.ToString();
-					this.m_txtResistElements[7].text = parameter2.masterData.m_chronoResist.ToString();
-					this.m_txtResistDebuffs[0].text = parameter2.masterData.m_slipResist.ToString();
-					this.m_txtResistDebuffs[1].text = parameter2.masterData.m_confuResist.ToString();
-					this.m_txtResistDebuffs[2].text = parameter2.masterData.m_timeCtrlResist.ToString();
-					this.m_txtResistDebuffs[3].text = parameter2.masterData.m_palsyResist.ToString();
-					this.m_txtResistDebuffs[4].text = parameter2.masterData.m_stoneResist.ToString();
-					this.m_txtResistDebuffs[5].text = parameter2.masterData.m_fearResist.ToString();
-					this.m_txtResistDebuffs[6].text = parameter2.masterData.m_sealedResist.ToString();
-					this.m_txtResistDebuffs[7].text = parameter2.masterData.m_chickenResist.ToString();
+					this.m_txtStatusValue[0].text = guardParameter.masterData.m_physicalDefenceMin.ToString();
+					this.m_txtStatusValue[1].text = guardParameter.masterData.m_magicalDefenceMin.ToString();
+					this.m_txtResistElements[0].text = guardParameter.masterData.m_fireResist.ToString();
+					this.m_txtResistElements[1].text = guardParameter.masterData.m_waterResist.ToString();
+					this.m_txtResistElements[2].text = guardParameter.masterData.m_windResist.ToString();
+					this.m_txtResistElements[3].text = guardParameter.masterData.m_earthResist.ToString();
+					this.m_txtResistElements[4].text = guardParameter.masterData.m_thunderResist.ToString();
+					this.m_txtResistElements[5].text = guardParameter.masterData.m_holyResist.ToString();
+					this.m_txtResistElements[6].text = guardParameter.masterData.m_darkResist.ToString();
+					this.m_txtResistElements[7].text = guardParameter.masterData.m_chronoResist.ToString();
+					this.m_txtResistDebuffs[0].text = guardParameter.masterData.m_slipResist.ToString();
+					this.m_txtResistDebuffs[1].text = guardParameter.masterData.m_confuResist.ToString();
+					this.m_txtResistDebuffs[2].text = guardParameter.masterData.m_timeCtrlResist.ToString();
+					this.m_txtResistDebuffs[3].text = guardParameter.masterData.m_palsyResist.ToString();
+					this.m_txtResistDebuffs[4].text = guardParameter.masterData.m_stoneResist.ToString();
+					this.m_txtResistDebuffs[5].text = guardParameter.masterData.m_fearResist.ToString();
+					this.m_txtResistDebuffs[6].text = guardParameter.masterData.m_sealedResist.ToString();
+					this.m_txtResistDebuffs[7].text = guardParameter.masterData.m_chickenResist.ToString();
 				}
 				break;
 			default:
@@ -501,15 +501,15 @@ namespace Garveto
 				this.m_txtStatus[0].text = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticTextData("MNU0190", false);
 				this.m_txtStatus[1].text = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticTextData("MNU0191", false);
 				{
-					ItemSpritniteParameter parameter3 = item.GetParameter<ItemSpritniteParameter>();
+					ItemSpritniteParameter spritniteParameter = item.GetParameter<ItemSpritniteParameter>();
 					// Only command spritnites with skill data show a status; otherwise the panel
 					// is hidden.
-					if (parameter3 == null || parameter3.GetSpritniteCategory() != SpritniteCategory.Command)
+					if (spritniteParameter == null || spritniteParameter.GetSpritniteCategory() != SpritniteCategory.Command)
 					{
 						this.m_goStatus.SetActive(false);
 						return;
 					}
-					MstSkillData.Param skillData = SingletonMonoBehaviour<MasterDataManager>.instance.GetSkillData(parameter3.masterData.m_skillId);
+					MstSkillData.Param skillData = SingletonMonoBehaviour<MasterDataManager>.instance.GetSkillData(spritniteParameter.masterData.m_skillId);
 					if (skillData == null)
 					{
 						this.m_goStatus.SetActive(false);
@@ -558,11 +558,11 @@ namespace Garveto
 			{
 			case ItemCategory.Weapon:
 				{
-					ItemWeaponParameter parameter = item.GetParameter<ItemWeaponParameter>();
-					if (this.m_uiRecordWindow.weaponInfoDic.ContainsKey(parameter.masterData.m_characterId))
+					ItemWeaponParameter weaponParameter = item.GetParameter<ItemWeaponParameter>();
+					if (this.m_uiRecordWindow.weaponInfoDic.ContainsKey(weaponParameter.masterData.m_characterId))
 					{
 						SingletonMonoBehaviour<SaveDataManager>.instance.SetRecordBrowsed(this.itemInfoList[this.m_selectedIndex].m_id);
-						this.m_uiRecordWindow.weaponInfoDic[parameter.masterData.m_characterId][this.m_selectedIndex].m_isBrowsed = true;
+						this.m_uiRecordWindow.weaponInfoDic[weaponParameter.masterData.m_characterId][this.m_selectedIndex].m_isBrowsed = true;
 					}
 					break;
 				}
@@ -572,8 +572,8 @@ namespace Garveto
 				break;
 			case ItemCategory.Consumption:
 				{
-					ItemConsumptionParameter parameter2 = item.GetParameter<ItemConsumptionParameter>();
-					if (parameter2.isFoodItem)
+					ItemConsumptionParameter consumptionParameter = item.GetParameter<ItemConsumptionParameter>();
+					if (consumptionParameter.isFoodItem)
 					{
 						this.m_uiRecordWindow.foodInfoList[this.m_selectedIndex].m_isBrowsed = true;
 					}
@@ -586,18 +586,18 @@ namespace Garveto
 				}
 			case ItemCategory.Ingredient:
 				{
-					ItemIngredientParameter parameter3 = item.GetParameter<ItemIngredientParameter>();
-					if (this.m_uiRecordWindow.ingredientInfoDic.ContainsKey((IngredientType)parameter3.masterData.m_ingredientType))
+					ItemIngredientParameter ingredientParameter = item.GetParameter<ItemIngredientParameter>();
+					if (this.m_uiRecordWindow.ingredientInfoDic.ContainsKey((IngredientType)ingredientParameter.masterData.m_ingredientType))
 					{
 						SingletonMonoBehaviour<SaveDataManager>.instance.SetRecordBrowsed(this.itemInfoList[this.m_selectedIndex].m_id);
-						this.m_uiRecordWindow.ingredientInfoDic[(IngredientType)parameter3.masterData.m_ingredientType][this.m_selectedIndex].m_isBrowsed = true;
+						this.m_uiRecordWindow.ingredientInfoDic[(IngredientType)ingredientParameter.masterData.m_ingredientType][this.m_selectedIndex].m_isBrowsed = true;
 					}
 					break;
 				}
 			case ItemCategory.Spritnite:
 				{
-					ItemSpritniteParameter parameter4 = item.GetParameter<ItemSpritniteParameter>();
-					switch (parameter4.GetSpritniteCategory())
+					ItemSpritniteParameter spritniteParameter = item.GetParameter<ItemSpritniteParameter>();
+					switch (spritniteParameter.GetSpritniteCategory())
 					{
 					case SpritniteCategory.Command:
 						// CP_0007 and CP_0009 share skill entries: when one is marked, entries
@@ -607,12 +607,12 @@ namespace Garveto
 						{
 							SingletonMonoBehaviour<SaveDataManager>.instance.SetRecordBrowsed(this.itemInfoList[this.m_selectedIndex].m_id);
 							this.m_uiRecordWindow.spritniteSkillInfoDic[this.m_uiRecordWindow.selectSpritniteChara][this.m_selectedIndex].m_isBrowsed = true;
-							List<UiRecordWindow.ItemInfo> list = this.m_uiRecordWindow.spritniteSkillInfoDic[CharacterId.CP_0009];
-							for (int i = 0; i < list.Count; i++)
+							List<UiRecordWindow.ItemInfo> cp0009SkillInfoList = this.m_uiRecordWindow.spritniteSkillInfoDic[CharacterId.CP_0009];
+							for (int i = 0; i < cp0009SkillInfoList.Count; i++)
 							{
-								if (this.itemInfoList[this.m_selectedIndex].m_id == list[i].m_id)
+								if (this.itemInfoList[this.m_selectedIndex].m_id == cp0009SkillInfoList[i].m_id)
 								{
-									list[i].m_isBrowsed = true;
+									cp0009SkillInfoList[i].m_isBrowsed = true;
 								}
 							}
 						}
@@ -620,12 +620,12 @@ namespace Garveto
 						{
 							SingletonMonoBehaviour<SaveDataManager>.instance.SetRecordBrowsed(this.itemInfoList[this.m_selectedIndex].m_id);
 							this.m_uiRecordWindow.spritniteSkillInfoDic[this.m_uiRecordWindow.selectSpritniteChara][this.m_selectedIndex].m_isBrowsed = true;
-							List<UiRecordWindow.ItemInfo> list2 = this.m_uiRecordWindow.spritniteSkillInfoDic[CharacterId.CP_0007];
-							for (int j = 0; j < list2.Count; j++)
+							List<UiRecordWindow.ItemInfo> cp0007SkillInfoList = this.m_uiRecordWindow.spritniteSkillInfoDic[CharacterId.CP_0007];
+							for (int j = 0; j < cp0007SkillInfoList.Count; j++)
 							{
-								if (this.itemInfoList[this.m_selectedIndex].m_id == list2[j].m_id)
+								if (this.itemInfoList[this.m_selectedIndex].m_id == cp0007SkillInfoList[j].m_id)
 								{
-									list2[j].m_isBrowsed = true;
+									cp0007SkillInfoList[j].m_isBrowsed = true;
 								}
 							}
 						}
@@ -640,12 +640,12 @@ namespace Garveto
 						{
 							SingletonMonoBehaviour<SaveDataManager>.instance.SetRecordBrowsed(this.itemInfoList[this.m_selectedIndex].m_id);
 							this.m_uiRecordWindow.spritniteCounterInfoDic[this.m_uiRecordWindow.selectSpritniteChara][this.m_selectedIndex].m_isBrowsed = true;
-							List<UiRecordWindow.ItemInfo> list3 = this.m_uiRecordWindow.spritniteCounterInfoDic[CharacterId.CP_0009];
-							for (int k = 0; k < list3.Count; k++)
+							List<UiRecordWindow.ItemInfo> cp0009CounterInfoList = this.m_uiRecordWindow.spritniteCounterInfoDic[CharacterId.CP_0009];
+							for (int k = 0; k < cp0009CounterInfoList.Count; k++)
 							{
-								if (this.itemInfoList[this.m_selectedIndex].m_id == list3[k].m_id)
+								if (this.itemInfoList[this.m_selectedIndex].m_id == cp0009CounterInfoList[k].m_id)
 								{
-									list3[k].m_isBrowsed = true;
+									cp0009CounterInfoList[k].m_isBrowsed = true;
 								}
 							}
 						}
@@ -653,12 +653,12 @@ namespace Garveto
 						{
 							SingletonMonoBehaviour<SaveDataManager>.instance.SetRecordBrowsed(this.itemInfoList[this.m_selectedIndex].m_id);
 							this.m_uiRecordWindow.spritniteCounterInfoDic[this.m_uiRecordWindow.selectSpritniteChara][this.m_selectedIndex].m_isBrowsed = true;
-							List<UiRecordWindow.ItemInfo> list4 = this.m_uiRecordWindow.spritniteCounterInfoDic[CharacterId.CP_0007];
-							for (int l = 0; l < list4.Count; l++)
+							List<UiRecordWindow.ItemInfo> cp0007CounterInfoList = this.m_uiRecordWindow.spritniteCounterInfoDic[CharacterId.CP_0007];
+							for (int l = 0; l < cp0007CounterInfoList.Count; l++)
 							{
-								if (this.itemInfoList[this.m_selectedIndex].m_id == list4[l].m_id)
+								if (this.itemInfoList[this.m_selectedIndex].m_id == cp0007CounterInfoList[l].m_id)
 								{
-									list4[l].m_isBrowsed = true;
+									cp0007CounterInfoList[l].m_isBrowsed = true;
 								}
 							}
 						}
