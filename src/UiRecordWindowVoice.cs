@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Object = UnityEngine.Object;
 
 namespace Garveto
 {
@@ -31,7 +30,7 @@ namespace Garveto
 		{
 			get
 			{
-				return ((Component)this).gameObject.activeSelf;
+				return gameObject.activeSelf;
 			}
 		}
 
@@ -46,20 +45,20 @@ namespace Garveto
 		protected override void Awake()
 		{
 			base.Awake();
-			((UiBaseWindow)this).SetActive(false);
-			this.SetScrollItemClickUiAction((Action<UiSelectableController>)OnBtnListItemClicked);
+			SetActive(false);
+			this.SetScrollItemClickUiAction(OnBtnListItemClicked);
 		}
 
 		protected override void Update()
 		{
 			// Captured before base.Update so the paging input below runs only when the base class
 			// did not already move the selection.
-			UiSelectableController uiSelectableController = ((UiBaseWindow)this).selectingUi;
+			UiSelectableController selectingUiPrev = selectingUi;
 			base.Update();
-			if ((Object)((UiBaseWindow)this).selectingUi != (Object)null)
+			if (selectingUi != null)
 			{
-				UiRecordVoiceListItem uiRecordVoiceListItem = ((UiBaseWindow)this).selectingUi.m_parentScrollItem as UiRecordVoiceListItem;
-				if ((Object)uiRecordVoiceListItem != (Object)null)
+				UiRecordVoiceListItem uiRecordVoiceListItem = selectingUi.m_parentScrollItem as UiRecordVoiceListItem;
+				if (uiRecordVoiceListItem != null)
 				{
 					// The list item's index is also the index into m_voiceList. Unlike the command
 					// page, no description is shown here, so only the id is tracked.
@@ -71,62 +70,62 @@ namespace Garveto
 				}
 			}
 			// Wrap-around and paging apply only when there are two or more voice lines.
-			if ((Object)uiSelectableController == (Object)((UiBaseWindow)this).selectingUi && m_playerInfo.m_voiceList.Count > 1)
+			if (selectingUiPrev == selectingUi && m_playerInfo.m_voiceList.Count > 1)
 			{
 				if (this.inputDown)
 				{
 					this.m_infiniteScrollView.Scroll(0, true);
-					UiRecordVoiceListItem uiRecordVoiceListItem2 = this.m_infiniteScrollView.GetScrollItem(0) as UiRecordVoiceListItem;
-					if ((Object)uiRecordVoiceListItem2 != (Object)null)
+					UiRecordVoiceListItem firstListItem = this.m_infiniteScrollView.GetScrollItem(0) as UiRecordVoiceListItem;
+					if (firstListItem != null)
 					{
-						((UiBaseWindow)this).SetSelectUi(uiRecordVoiceListItem2.m_selectUis[0], true);
+						SetSelectUi(firstListItem.m_selectUis[0], true);
 					}
 				}
 				else if (this.inputUp)
 				{
-					int num = m_playerInfo.m_voiceList.Count - 1;
-					this.m_infiniteScrollView.Scroll(num, true);
-					UiRecordVoiceListItem uiRecordVoiceListItem3 = this.m_infiniteScrollView.GetScrollItem(num) as UiRecordVoiceListItem;
-					if ((Object)uiRecordVoiceListItem3 != (Object)null)
+					int lastIndex = m_playerInfo.m_voiceList.Count - 1;
+					this.m_infiniteScrollView.Scroll(lastIndex, true);
+					UiRecordVoiceListItem lastListItem = this.m_infiniteScrollView.GetScrollItem(lastIndex) as UiRecordVoiceListItem;
+					if (lastListItem != null)
 					{
-						((UiBaseWindow)this).SetSelectUi(uiRecordVoiceListItem3.m_selectUis[0], true);
+						SetSelectUi(lastListItem.m_selectUis[0], true);
 					}
 				}
 				if (this.inputR2 || this.repeatR2)
 				{
 					// Pages forward by one visible screen and clamps to the last item. For
 					// example, index 8 with 5 shown and 10 items gives 9.
-					int num2 = ((UiBaseWindow)this).selectingUi.m_parentScrollItem.index;
-					num2 += this.m_infiniteScrollView.displayItemNum;
-					num2 = Mathf.Min(num2, this.m_infiniteScrollView.itemMaxCount - 1);
-					this.m_infiniteScrollView.Scroll(num2, true);
-					this.SetSelectUi(this.m_infiniteScrollView.GetScrollItem(num2).m_selectUis[0], true);
+					int nextPageIndex = selectingUi.m_parentScrollItem.index;
+					nextPageIndex += this.m_infiniteScrollView.displayItemNum;
+					nextPageIndex = Mathf.Min(nextPageIndex, this.m_infiniteScrollView.itemMaxCount - 1);
+					this.m_infiniteScrollView.Scroll(nextPageIndex, true);
+					this.SetSelectUi(this.m_infiniteScrollView.GetScrollItem(nextPageIndex).m_selectUis[0], true);
 					m_uiAutoScrollToSelectedItem.ForceSetScrollToSelected();
 				}
 				else if (this.inputL2 || this.repeatL2)
 				{
 					// Pages back by one visible screen and clamps at index 0.
-					int num3 = ((UiBaseWindow)this).selectingUi.m_parentScrollItem.index;
-					num3 -= this.m_infiniteScrollView.displayItemNum;
-					num3 = Mathf.Max(num3, 0);
-					this.m_infiniteScrollView.Scroll(num3, true);
-					this.SetSelectUi(this.m_infiniteScrollView.GetScrollItem(num3).m_selectUis[0], true);
+					int prevPageIndex = selectingUi.m_parentScrollItem.index;
+					prevPageIndex -= this.m_infiniteScrollView.displayItemNum;
+					prevPageIndex = Mathf.Max(prevPageIndex, 0);
+					this.m_infiniteScrollView.Scroll(prevPageIndex, true);
+					this.SetSelectUi(this.m_infiniteScrollView.GetScrollItem(prevPageIndex).m_selectUis[0], true);
 					m_uiAutoScrollToSelectedItem.ForceSetScrollToSelected();
 				}
 			}
 			// Marks the line that was just left as heard, then records the current index below for
 			// the next frame's comparison.
-			if ((Object)((UiBaseWindow)this).selectingUi == (Object)null || m_selectedIndex != ((UiBaseWindow)this).selectingUi.m_parentScrollItem.index)
+			if (selectingUi == null || m_selectedIndex != selectingUi.m_parentScrollItem.index)
 			{
 				UpdateBrowsed();
 			}
-			m_selectedIndex = (((UiBaseWindow)this).selectingUi ? ((UiBaseWindow)this).selectingUi.m_parentScrollItem.index : (-1));
+			m_selectedIndex = (selectingUi ? selectingUi.m_parentScrollItem.index : (-1));
 		}
 
 		private void OnBtnListItemClicked(UiSelectableController clickedUi)
 		{
 			UiRecordVoiceListItem uiRecordVoiceListItem = clickedUi.m_parentScrollItem as UiRecordVoiceListItem;
-			if ((Object)uiRecordVoiceListItem == (Object)null)
+			if (uiRecordVoiceListItem == null)
 			{
 				return;
 			}
@@ -185,7 +184,7 @@ namespace Garveto
 				{
 					EnableUpdateEvent();
 					m_playerInfo = playerInfo;
-					((UiBaseWindow)this).SetActive(true);
+					SetActive(true);
 					InitializeScrollView();
 					m_selectedIndex = -1;
 					m_selectingId = string.Empty;
@@ -208,7 +207,7 @@ namespace Garveto
 				UpdateBrowsed();
 				DisableUpdateEvent();
 				m_playerInfo = null;
-				((UiBaseWindow)this).SetActive(false);
+				SetActive(false);
 				if (isCallOnActive)
 				{
 					OtherExtension.Call(m_onClose);
@@ -219,7 +218,7 @@ namespace Garveto
 
 		private void SetActiveScrollView(bool isActive)
 		{
-			((Component)this.m_scrollRect).gameObject.SetActive(isActive);
+			this.m_scrollRect.gameObject.SetActive(isActive);
 		}
 
 		private void InitializeScrollView()
@@ -232,7 +231,7 @@ namespace Garveto
 			}
 			else
 			{
-				((UiBaseWindow)this).SetSelectUi(null, false);
+				SetSelectUi(null, false);
 			}
 		}
 
@@ -248,7 +247,7 @@ namespace Garveto
 				SingletonMonoBehaviour<SaveDataManager>.instance.SetRecordVoiceBrowsed(m_playerInfo.m_id, (ExcelDefine.RecordVoiceType)m_playerInfo.m_voiceList[m_selectedIndex].m_param.m_recordVoiceType);
 				m_playerInfo.m_voiceList[m_selectedIndex].m_isBrowsed = true;
 				UiRecordVoiceListItem uiRecordVoiceListItem = this.m_infiniteScrollView.GetScrollItem(m_selectedIndex) as UiRecordVoiceListItem;
-				if ((Object)uiRecordVoiceListItem != (Object)null)
+				if (uiRecordVoiceListItem != null)
 				{
 					uiRecordVoiceListItem.UpdateItem(uiRecordVoiceListItem.index);
 				}
