@@ -29,7 +29,7 @@ namespace Garveto
 		{
 			get
 			{
-				return ((Component)this).gameObject.activeSelf;
+				return gameObject.activeSelf;
 			}
 		}
 
@@ -44,20 +44,20 @@ namespace Garveto
 		protected override void Awake()
 		{
 			base.Awake();
-			((UiBaseWindow)this).SetActive(false);
-			this.SetScrollItemClickUiAction((System.Action<UiSelectableController>)OnBtnListItemClicked);
+			SetActive(false);
+			this.SetScrollItemClickUiAction(OnBtnListItemClicked);
 		}
 
 		protected override void Update()
 		{
 			// Captured before base.Update so the paging input below only acts on frames where the
 			// base class did not already move the selection.
-			UiSelectableController uiSelectableController = ((UiBaseWindow)this).selectingUi;
+			UiSelectableController selectingUiPrev = selectingUi;
 			base.Update();
-			if ((Object)((UiBaseWindow)this).selectingUi != (Object)null)
+			if (selectingUi != null)
 			{
-				UiRecordOriginalCommandListItem uiRecordOriginalCommandListItem = ((UiBaseWindow)this).selectingUi.m_parentScrollItem as UiRecordOriginalCommandListItem;
-				if ((Object)uiRecordOriginalCommandListItem != (Object)null)
+				UiRecordOriginalCommandListItem uiRecordOriginalCommandListItem = selectingUi.m_parentScrollItem as UiRecordOriginalCommandListItem;
+				if (uiRecordOriginalCommandListItem != null)
 				{
 					// The list item's index is also the index into m_originalCommandInfoList,
 					// because the scroll view was initialized with that list's count.
@@ -73,68 +73,68 @@ namespace Garveto
 			}
 			// The wrap-around and paging below need at least two entries. With one entry every
 			// jump would land on the same item.
-			if ((Object)uiSelectableController == (Object)((UiBaseWindow)this).selectingUi && m_originalCommandInfoList.Count > 1)
+			if (selectingUiPrev == selectingUi && m_originalCommandInfoList.Count > 1)
 			{
 				// Pressing down on the current item jumps to the first entry and pressing up jumps
 				// to the last, so the selection wraps around the list.
 				if (this.inputDown)
 				{
 					this.m_infiniteScrollView.Scroll(0, true);
-					UiRecordOriginalCommandListItem uiRecordOriginalCommandListItem2 = this.m_infiniteScrollView.GetScrollItem(0) as UiRecordOriginalCommandListItem;
-					if ((Object)uiRecordOriginalCommandListItem2 != (Object)null)
+					UiRecordOriginalCommandListItem firstListItem = this.m_infiniteScrollView.GetScrollItem(0) as UiRecordOriginalCommandListItem;
+					if (firstListItem != null)
 					{
-						((UiBaseWindow)this).SetSelectUi(uiRecordOriginalCommandListItem2.m_selectUis[0], true);
+						SetSelectUi(firstListItem.m_selectUis[0], true);
 					}
 				}
 				else if (this.inputUp)
 				{
-					int num = m_originalCommandInfoList.Count - 1;
-					this.m_infiniteScrollView.Scroll(num, true);
-					UiRecordOriginalCommandListItem uiRecordOriginalCommandListItem3 = this.m_infiniteScrollView.GetScrollItem(num) as UiRecordOriginalCommandListItem;
-					if ((Object)uiRecordOriginalCommandListItem3 != (Object)null)
+					int lastIndex = m_originalCommandInfoList.Count - 1;
+					this.m_infiniteScrollView.Scroll(lastIndex, true);
+					UiRecordOriginalCommandListItem lastListItem = this.m_infiniteScrollView.GetScrollItem(lastIndex) as UiRecordOriginalCommandListItem;
+					if (lastListItem != null)
 					{
-						((UiBaseWindow)this).SetSelectUi(uiRecordOriginalCommandListItem3.m_selectUis[0], true);
+						SetSelectUi(lastListItem.m_selectUis[0], true);
 					}
 				}
 				if (this.inputR2 || this.repeatR2)
 				{
 					// Pages forward by one visible screen and clamps to the last item. For
 					// example, index 8 with 5 shown and 10 items gives min(13, 9) = 9.
-					int num2 = ((UiBaseWindow)this).selectingUi.m_parentScrollItem.index;
-					num2 += this.m_infiniteScrollView.displayItemNum;
-					num2 = Mathf.Min(num2, this.m_infiniteScrollView.itemMaxCount - 1);
-					this.m_infiniteScrollView.Scroll(num2, true);
-					this.SetSelectUi(this.m_infiniteScrollView.GetScrollItem(num2).m_selectUis[0], true);
+					int nextPageIndex = selectingUi.m_parentScrollItem.index;
+					nextPageIndex += this.m_infiniteScrollView.displayItemNum;
+					nextPageIndex = Mathf.Min(nextPageIndex, this.m_infiniteScrollView.itemMaxCount - 1);
+					this.m_infiniteScrollView.Scroll(nextPageIndex, true);
+					this.SetSelectUi(this.m_infiniteScrollView.GetScrollItem(nextPageIndex).m_selectUis[0], true);
 					m_uiAutoScrollToSelectedItem.ForceSetScrollToSelected();
 				}
 				else if (this.inputL2 || this.repeatL2)
 				{
 					// Pages back by one screen and clamps at 0. For example, index 3 with 5 shown
 					// gives 0.
-					int num3 = ((UiBaseWindow)this).selectingUi.m_parentScrollItem.index;
-					num3 -= this.m_infiniteScrollView.displayItemNum;
-					num3 = Mathf.Max(num3, 0);
-					this.m_infiniteScrollView.Scroll(num3, true);
-					this.SetSelectUi(this.m_infiniteScrollView.GetScrollItem(num3).m_selectUis[0], true);
+					int prevPageIndex = selectingUi.m_parentScrollItem.index;
+					prevPageIndex -= this.m_infiniteScrollView.displayItemNum;
+					prevPageIndex = Mathf.Max(prevPageIndex, 0);
+					this.m_infiniteScrollView.Scroll(prevPageIndex, true);
+					this.SetSelectUi(this.m_infiniteScrollView.GetScrollItem(prevPageIndex).m_selectUis[0], true);
 					m_uiAutoScrollToSelectedItem.ForceSetScrollToSelected();
 				}
 			}
 			// The previous entry is marked as viewed once the selection leaves it, either to
 			// another entry or to nothing. An entry counts as viewed only after the cursor has
 			// left it.
-			if ((Object)((UiBaseWindow)this).selectingUi == (Object)null || m_selectedIndex != ((UiBaseWindow)this).selectingUi.m_parentScrollItem.index)
+			if (selectingUi == null || m_selectedIndex != selectingUi.m_parentScrollItem.index)
 			{
 				UpdateBrowsed();
 			}
 			// m_selectedIndex remembers this frame's selection so the next frame can detect that
 			// it changed. It is -1 when nothing is selected.
-			m_selectedIndex = (((UiBaseWindow)this).selectingUi ? ((UiBaseWindow)this).selectingUi.m_parentScrollItem.index : (-1));
+			m_selectedIndex = (selectingUi ? selectingUi.m_parentScrollItem.index : (-1));
 		}
 
 		private void OnBtnListItemClicked(UiSelectableController clickedUi)
 		{
 			UiRecordCharacterListItem uiRecordCharacterListItem = clickedUi.m_parentScrollItem as UiRecordCharacterListItem;
-			if ((Object)uiRecordCharacterListItem == (Object)null)
+			if (uiRecordCharacterListItem == null)
 			{
 				return;
 			}
@@ -152,9 +152,9 @@ namespace Garveto
 				originalCommandInfoList.Clear();
 				if (m_uiRecordWindow.originalCommandInfoDic.ContainsKey(characterId))
 				{
-					originalCommandInfoList.AddRange((System.Collections.Generic.IEnumerable<UiRecordWindow.OriginalCommandInfo>)m_uiRecordWindow.originalCommandInfoDic[characterId]);
+					originalCommandInfoList.AddRange(m_uiRecordWindow.originalCommandInfoDic[characterId]);
 				}
-				((UiBaseWindow)this).SetActive(true);
+				SetActive(true);
 				InitializeScrollView();
 				// m_selectedIndex and m_selectingId are reset after InitializeScrollView has
 				// picked the first item, so the next Update treats that item as newly selected.
@@ -174,7 +174,7 @@ namespace Garveto
 				UpdateBrowsed();
 				DisableUpdateEvent();
 				originalCommandInfoList.Clear();
-				((UiBaseWindow)this).SetActive(false);
+				SetActive(false);
 				if (isCallOnActive)
 				{
 					OtherExtension.Call(m_onClose);
@@ -185,7 +185,7 @@ namespace Garveto
 
 		private void SetActiveScrollView(bool isActive)
 		{
-			((Component)this.m_scrollRect).gameObject.SetActive(isActive);
+			this.m_scrollRect.gameObject.SetActive(isActive);
 		}
 
 		private void InitializeScrollView()
@@ -198,7 +198,7 @@ namespace Garveto
 			}
 			else
 			{
-				((UiBaseWindow)this).SetSelectUi(null, false);
+				SetSelectUi(null, false);
 			}
 		}
 
@@ -230,7 +230,7 @@ namespace Garveto
 				// keeps the dictionary's order and entries for this character.
 				m_uiRecordWindow.originalCommandInfoDic[originalCommandInfoList[m_selectedIndex].m_characterId][m_selectedIndex].m_isBrowsed = true;
 				UiRecordOriginalCommandListItem uiRecordOriginalCommandListItem = this.m_infiniteScrollView.GetScrollItem(m_selectedIndex) as UiRecordOriginalCommandListItem;
-				if ((Object)uiRecordOriginalCommandListItem != (Object)null)
+				if (uiRecordOriginalCommandListItem != null)
 				{
 					uiRecordOriginalCommandListItem.UpdateItem(m_selectedIndex);
 				}
