@@ -44,8 +44,7 @@ namespace Garveto
 		{
 			get
 			{
-				GameObject gameObject = base.gameObject;
-				return gameObject.activeSelf;
+				return base.gameObject.activeSelf;
 			}
 		}
 
@@ -68,15 +67,13 @@ namespace Garveto
 			base.Awake();
 			m_btnDecide.DisableSelect();
 			m_btnBack.DisableSelect();
-			m_btnBack.seIdClicked = 1;
+			m_btnBack.seIdClicked = se_sys.CANCEL;
 			AddInputToClickUi(KeyConfig.Cross, m_btnBack);
 			AddClickUiAction(m_btnDecide, OnBtnDecideClicked);
 			AddClickUiAction(m_btnBack, OnBtnBackClicked);
 			int count = m_itemList.Count;
 			int selectUiNum = m_scrollItemBase.selectUiNum;
-			float num = count;
-			float num2 = selectUiNum;
-			int itemCount = Mathf.CeilToInt(num / num2);
+			int itemCount = Mathf.CeilToInt((float)count / selectUiNum);
 			m_infiniteScrollView.Initialize(itemCount);
 			SetActive(false);
 		}
@@ -88,7 +85,7 @@ namespace Garveto
 
 		protected override void Update()
 		{
-			UiSelectableController uiSelectableController = selectingUi;
+			UiSelectableController selectingUiPrev = selectingUi;
 			// The Decide button is clickable only while a slot is selected.
 			if (selectingUi == null)
 			{
@@ -108,40 +105,40 @@ namespace Garveto
 			base.Update();
 			// Same edge wrap and L2/R2 paging as the other paged lists. It only applies when base
 			// navigation did not move and there are at least two items.
-			if (uiSelectableController == selectingUi && itemList.Count > 1)
+			if (selectingUiPrev == selectingUi && itemList.Count > 1)
 			{
 				if (inputDown || inputUp || inputR2 || repeatR2 || inputL2 || repeatL2)
 				{
-					int num = 0;
+					int slotIndex = 0;
 					for (int i = 0; i < selectingUi.m_parentScrollItem.m_selectUis.Length; i++)
 					{
 						if (selectingUi == selectingUi.m_parentScrollItem.m_selectUis[i])
 						{
-							num = i;
+							slotIndex = i;
 							break;
 						}
 					}
 					if (inputDown)
 					{
 						m_infiniteScrollView.Scroll(0);
-						UiItemSelectListItem uiItemSelectListItem = m_infiniteScrollView.GetScrollItem(0) as UiItemSelectListItem;
-						if (uiItemSelectListItem != null)
+						UiItemSelectListItem firstListItem = m_infiniteScrollView.GetScrollItem(0) as UiItemSelectListItem;
+						if (firstListItem != null)
 						{
-							SetSelectUi(uiItemSelectListItem.m_selectUis[num]);
+							SetSelectUi(firstListItem.m_selectUis[slotIndex]);
 						}
 					}
 					else if (inputUp && m_infiniteScrollView != null)
 					{
-						int index = m_infiniteScrollView.itemMaxCount - 1;
-						m_infiniteScrollView.Scroll(index);
-						UiItemSelectListItem uiItemSelectListItem2 = m_infiniteScrollView.GetScrollItem(index) as UiItemSelectListItem;
-						if (uiItemSelectListItem2 != null)
+						int lastIndex = m_infiniteScrollView.itemMaxCount - 1;
+						m_infiniteScrollView.Scroll(lastIndex);
+						UiItemSelectListItem lastListItem = m_infiniteScrollView.GetScrollItem(lastIndex) as UiItemSelectListItem;
+						if (lastListItem != null)
 						{
-							for (int num2 = num; num2 >= 0; num2--)
+							for (int slot = slotIndex; slot >= 0; slot--)
 							{
-								if (uiItemSelectListItem2.m_selectUis[num2].isActiveAndEnabled)
+								if (lastListItem.m_selectUis[slot].isActiveAndEnabled)
 								{
-									SetSelectUi(uiItemSelectListItem2.m_selectUis[num2]);
+									SetSelectUi(lastListItem.m_selectUis[slot]);
 									break;
 								}
 							}
@@ -149,32 +146,32 @@ namespace Garveto
 					}
 					if (inputR2 || repeatR2)
 					{
-						int num3 = selectingUi.m_parentScrollItem.index;
-						num3 += m_infiniteScrollView.displayItemNum;
-						if (num3 <= m_infiniteScrollView.itemMaxCount - 1)
+						int nextPageIndex = selectingUi.m_parentScrollItem.index;
+						nextPageIndex += m_infiniteScrollView.displayItemNum;
+						if (nextPageIndex <= m_infiniteScrollView.itemMaxCount - 1)
 						{
-							m_infiniteScrollView.Scroll(num3);
-							for (int num6 = num; num6 >= 0; num6--)
+							m_infiniteScrollView.Scroll(nextPageIndex);
+							for (int slot = slotIndex; slot >= 0; slot--)
 							{
-								if (m_infiniteScrollView.GetScrollItem(num3).m_selectUis[num6].isActiveAndEnabled)
+								if (m_infiniteScrollView.GetScrollItem(nextPageIndex).m_selectUis[slot].isActiveAndEnabled)
 								{
-									SetSelectUi(m_infiniteScrollView.GetScrollItem(num3).m_selectUis[num6]);
+									SetSelectUi(m_infiniteScrollView.GetScrollItem(nextPageIndex).m_selectUis[slot]);
 									break;
 								}
 							}
 						}
 						else
 						{
-							num3 = m_infiniteScrollView.itemMaxCount - 1;
-							m_infiniteScrollView.Scroll(num3);
-							UiItemSelectListItem uiItemSelectListItem3 = m_infiniteScrollView.GetScrollItem(num3) as UiItemSelectListItem;
-							if (uiItemSelectListItem3 != null)
+							nextPageIndex = m_infiniteScrollView.itemMaxCount - 1;
+							m_infiniteScrollView.Scroll(nextPageIndex);
+							UiItemSelectListItem lastListItem = m_infiniteScrollView.GetScrollItem(nextPageIndex) as UiItemSelectListItem;
+							if (lastListItem != null)
 							{
-								for (int num4 = uiItemSelectListItem3.m_selectUis.Length - 1; num4 >= 0; num4--)
+								for (int slot = lastListItem.m_selectUis.Length - 1; slot >= 0; slot--)
 								{
-									if (uiItemSelectListItem3.m_selectUis[num4].isActiveAndEnabled)
+									if (lastListItem.m_selectUis[slot].isActiveAndEnabled)
 									{
-										SetSelectUi(uiItemSelectListItem3.m_selectUis[num4]);
+										SetSelectUi(lastListItem.m_selectUis[slot]);
 										break;
 									}
 								}
@@ -184,12 +181,12 @@ namespace Garveto
 					}
 					else if (inputL2 || repeatL2)
 					{
-						int num5 = selectingUi.m_parentScrollItem.index;
-						num5 -= m_infiniteScrollView.displayItemNum;
-						if (num5 >= 0)
+						int prevPageIndex = selectingUi.m_parentScrollItem.index;
+						prevPageIndex -= m_infiniteScrollView.displayItemNum;
+						if (prevPageIndex >= 0)
 						{
-							m_infiniteScrollView.Scroll(num5);
-							SetSelectUi(m_infiniteScrollView.GetScrollItem(num5).m_selectUis[num]);
+							m_infiniteScrollView.Scroll(prevPageIndex);
+							SetSelectUi(m_infiniteScrollView.GetScrollItem(prevPageIndex).m_selectUis[slotIndex]);
 						}
 						else
 						{
@@ -201,20 +198,20 @@ namespace Garveto
 				}
 			}
 			UpdateDescription();
-			// Circle works even without clicking Decide. With nothing selected it plays sound 3
+			// Circle works even without clicking Decide. With nothing selected it plays SELECT_NG
 			// and decides nothing.
 			if (SingletonMonoBehaviour<GameManager>.instance.IsInputButton(KeyConfig.Circle) || m_isClickedDecide)
 			{
 				if (selectingUi == null)
 				{
-					SingletonMonoBehaviour<SoundManager>.instance.PlaySe(3);
+					SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.SELECT_NG);
 					return;
 				}
-				SingletonMonoBehaviour<SoundManager>.instance.PlaySe(0);
-				UiItemSelectListItem uiItemSelectListItem4 = selectingUi.m_parentScrollItem as UiItemSelectListItem;
-				if (uiItemSelectListItem4 != null)
+				SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.DECIDE);
+				UiItemSelectListItem selectedListItem = selectingUi.m_parentScrollItem as UiItemSelectListItem;
+				if (selectedListItem != null)
 				{
-					Item clickedItem = uiItemSelectListItem4.GetClickedItem(selectingUi);
+					Item clickedItem = selectedListItem.GetClickedItem(selectingUi);
 					selectedItem = clickedItem;
 					PlayAnimationDecideFlash();
 				}
@@ -275,17 +272,17 @@ namespace Garveto
 			m_platformSetting.ResetAll();
 			SetEnableDecideButton(selectingUi != null);
 			UpdateDescription();
-			string text = string.Empty;
+			string decideTextId = string.Empty;
 			switch (decideText)
 			{
 			case DecideText.Hand:
-				text = "MNU0027";
+				decideTextId = "MNU0027";
 				break;
 			case DecideText.Put:
-				text = "MNU0286";
+				decideTextId = "MNU0286";
 				break;
 			}
-			m_txtDecide.text = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticTextData(text);
+			m_txtDecide.text = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticTextData(decideTextId);
 			// Button width follows the label so both decide texts fit.
 			m_txtDecide.rectTransform.SetSizeDeltaX(m_txtDecide.preferredWidth);
 		}
@@ -303,9 +300,7 @@ namespace Garveto
 		{
 			int count = m_itemList.Count;
 			int selectUiNum = m_scrollItemBase.selectUiNum;
-			float num = count;
-			float num2 = selectUiNum;
-			int itemCount = Mathf.CeilToInt(num / num2);
+			int itemCount = Mathf.CeilToInt((float)count / selectUiNum);
 			m_infiniteScrollView.Initialize(itemCount);
 		}
 
