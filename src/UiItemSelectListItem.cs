@@ -99,21 +99,21 @@ namespace Garveto
 		{
 			Item item = m_Items[index];
 			UiSelectableController uiSelectableController = m_selectUis[index];
-			Text text = m_txtNames[index];
-			Text text2 = m_txtPossessions[index];
+			Text txtName = m_txtNames[index];
+			Text txtPossession = m_txtPossessions[index];
 			Image image = m_images[index];
 			if (item == null)
 			{
 				// Empty slots clear only the name; icon and count keep old values but are hidden
 				// with the button.
-				text.text = null;
+				txtName.text = null;
 				uiSelectableController.gameObject.SetActive(false);
 				return;
 			}
 			uiSelectableController.gameObject.SetActive(true);
 			image.sprite = UiCommon.GetItemIconSprite(item.itemId);
-			text.text = SingletonMonoBehaviour<MasterDataManager>.instance.GetUniqueTextName(item.itemId);
-			text2.text = item.possessionNumber.ToString();
+			txtName.text = SingletonMonoBehaviour<MasterDataManager>.instance.GetUniqueTextName(item.itemId);
+			txtPossession.text = item.possessionNumber.ToString();
 		}
 	}
 }
