@@ -73,10 +73,10 @@ namespace Garveto
 				{
 					// Looks the id up in the full master list, not the unlocked list, so this
 					// works even if the character no longer has the skill.
-					int num = mstOrgCommand0301DataList.FindIndex((MstOriginalCommand0301Data.Param x) => x.m_id == selectingOriginalCommandSkillId);
-					if (num >= 0)
+					int index = mstOrgCommand0301DataList.FindIndex((MstOriginalCommand0301Data.Param x) => x.m_id == selectingOriginalCommandSkillId);
+					if (index >= 0)
 					{
-						MstOriginalCommand0301Data.Param param = mstOrgCommand0301DataList[num];
+						MstOriginalCommand0301Data.Param param = mstOrgCommand0301DataList[index];
 						return param.m_sourceSkillId;
 					}
 				}
@@ -110,20 +110,20 @@ namespace Garveto
 				}
 				// Keeps only master entries whose source skill the selected character has; returns
 				// null rather than an empty list when master data or the character is absent.
-				List<MstOriginalCommand0301Data.Param> list = mstOrgCommand0301DataList.FindAll((MstOriginalCommand0301Data.Param x) => m_battleWindow.selectBattleChara.charaStatus.HaveSkillSpritnite(x.m_sourceSkillId));
-				list.Sort(CompareUnlockedSkill);
-				return list;
+				List<MstOriginalCommand0301Data.Param> unlockedList = mstOrgCommand0301DataList.FindAll((MstOriginalCommand0301Data.Param x) => m_battleWindow.selectBattleChara.charaStatus.HaveSkillSpritnite(x.m_sourceSkillId));
+				unlockedList.Sort(CompareUnlockedSkill);
+				return unlockedList;
 			}
 		}
 
 		private int CompareUnlockedSkill(MstOriginalCommand0301Data.Param a, MstOriginalCommand0301Data.Param b)
 		{
-			int num = m_battleWindow.selectBattleChara.charaStatus.commandSpritniteList.FindIndex((BattleSpritniteParameter x) => x.baseSkillId == a.m_sourceSkillId);
-			int num2 = m_battleWindow.selectBattleChara.charaStatus.commandSpritniteList.FindIndex((BattleSpritniteParameter x) => x.baseSkillId == b.m_sourceSkillId);
+			int aIndex = m_battleWindow.selectBattleChara.charaStatus.commandSpritniteList.FindIndex((BattleSpritniteParameter x) => x.baseSkillId == a.m_sourceSkillId);
+			int bIndex = m_battleWindow.selectBattleChara.charaStatus.commandSpritniteList.FindIndex((BattleSpritniteParameter x) => x.baseSkillId == b.m_sourceSkillId);
 			// Never returns 0, so equal indices (including two skills both missing, -1) still
 			// order as 1; the sort is by each source skill's position in the character's command
 			// list, and skills missing from it sort first.
-			return (num >= num2) ? 1 : (-1);
+			return (aIndex >= bIndex) ? 1 : (-1);
 		}
 
 		private MstOriginalCommand0302Data.Param mstOrgCommand0302Data
@@ -239,24 +239,24 @@ namespace Garveto
 
 		private bool OpenSkillList()
 		{
-			List<MstOriginalCommand0301Data.Param> list = unlocked03SkillList;
-			if (m_battleWindow.selectBattleChara == null || list.IsNullOrEmpty())
+			List<MstOriginalCommand0301Data.Param> unlockedList = unlocked03SkillList;
+			if (m_battleWindow.selectBattleChara == null || unlockedList.IsNullOrEmpty())
 			{
 				return false;
 			}
 			SetActive(true);
 			// Each scroll row holds selectUiNum entries, so rows are rounded up; e.g. 7 skills at
 			// 3 per row gives 3 rows.
-			int scrollItemNum = Mathf.CeilToInt((float)list.Count / (float)m_scrollItemBase.selectUiNum);
+			int scrollItemNum = Mathf.CeilToInt((float)unlockedList.Count / m_scrollItemBase.selectUiNum);
 			m_infiniteScrollView.Initialize(scrollItemNum);
-			int num = 0;
+			int lastSelectIndex = 0;
 			float normalizedPosition = -1f;
 			if (!m_lastSelectOriginalCommandSkillId.IsNullOrEmpty())
 			{
 				// A remembered skill that is no longer in the list gives -1, which drops the saved
 				// scroll position and later falls back to the first row.
-				num = list.FindIndex((MstOriginalCommand0301Data.Param x) => x.m_id == m_lastSelectOriginalCommandSkillId);
-				if (num >= 0)
+				lastSelectIndex = unlockedList.FindIndex((MstOriginalCommand0301Data.Param x) => x.m_id == m_lastSelectOriginalCommandSkillId);
+				if (lastSelectIndex >= 0)
 				{
 					normalizedPosition = m_lastNormalizedPosition;
 				}
@@ -266,12 +266,12 @@ namespace Garveto
 				string skillId = SingletonMonoBehaviour<BattleManager>.instance.GetPlayerLastSelectOriginalCommandSkillId(m_battleWindow.selectBattleChara.charaStatus.characterId);
 				if (!skillId.IsNullOrEmpty())
 				{
-					num = list.FindIndex((MstOriginalCommand0301Data.Param x) => x.m_id == skillId);
+					lastSelectIndex = unlockedList.FindIndex((MstOriginalCommand0301Data.Param x) => x.m_id == skillId);
 				}
 			}
-			if (num < 0)
+			if (lastSelectIndex < 0)
 			{
-				num = 0;
+				lastSelectIndex = 0;
 			}
 			// A saved normalized position restores the exact scroll; otherwise it scrolls to the
 			// row of the chosen index.
@@ -281,11 +281,11 @@ namespace Garveto
 			}
 			else
 			{
-				m_infiniteScrollView.Scroll(num / m_scrollItemBase.selectUiNum, true);
+				m_infiniteScrollView.Scroll(lastSelectIndex / m_scrollItemBase.selectUiNum, true);
 			}
 			// The entry's row is its index over the entries a row holds, and the remainder picks
 			// the entry within that row.
-			SetSelectUi(m_infiniteScrollView.GetScrollItem(num / m_scrollItemBase.selectUiNum).m_selectUis[num % m_scrollItemBase.selectUiNum], false);
+			SetSelectUi(m_infiniteScrollView.GetScrollItem(lastSelectIndex / m_scrollItemBase.selectUiNum).m_selectUis[lastSelectIndex % m_scrollItemBase.selectUiNum], false);
 			m_scrollItemCaptionMp.gameObject.SetActive(value: false);
 			m_scrollItemCaptionEn.gameObject.SetActive(value: true);
 			m_scrollItemCaptionCt.gameObject.SetActive(value: false);
@@ -305,14 +305,14 @@ namespace Garveto
 			if (uiBattleScrollSelectItem != null)
 			{
 				selectPowerUpSkillId = uiBattleScrollSelectItem.GetSelectedOriginalCommandSkillId(clickedUi);
-				int num = mstOrgCommand0301DataList.FindIndex((MstOriginalCommand0301Data.Param x) => x.m_id == selectPowerUpSkillId);
-				if (num >= 0)
+				int index = mstOrgCommand0301DataList.FindIndex((MstOriginalCommand0301Data.Param x) => x.m_id == selectPowerUpSkillId);
+				if (index >= 0)
 				{
-					MstOriginalCommand0301Data.Param param = mstOrgCommand0301DataList[num];
+					MstOriginalCommand0301Data.Param param = mstOrgCommand0301DataList[index];
 					MstSkillData.Param powerUpSkillData = BattleCommon.GetPowerUpSkillData(param);
 					// Cost is checked together with what has already been committed, so total
 					// energy spent this turn stays within what the character can pay.
-					int num2 = (!(m_battleWindow.selectBattleChara != null)) ? 0 : BattleCommon.GetSkillCostMp(selectPowerUpSkillId, m_battleWindow.selectBattleChara.charaStatus, 0);
+					int reqMp = (!(m_battleWindow.selectBattleChara != null)) ? 0 : BattleCommon.GetSkillCostMp(selectPowerUpSkillId, m_battleWindow.selectBattleChara.charaStatus, 0);
 					if (m_battleWindow.selectBattleChara == null)
 					{
 						param = null;
@@ -321,7 +321,7 @@ namespace Garveto
 					{
 						param = null;
 					}
-					else if (!BattleCommon.CheckSkillUsable(m_battleWindow.selectBattleChara, selectPowerUpSkillId, num2 + m_totalCostEn, true, true))
+					else if (!BattleCommon.CheckSkillUsable(m_battleWindow.selectBattleChara, selectPowerUpSkillId, reqMp + m_totalCostEn, true, true))
 					{
 						param = null;
 					}
@@ -329,7 +329,7 @@ namespace Garveto
 					{
 						// The cost is only added once the skill passes every check; a rejected
 						// click leaves the total unchanged.
-						m_totalCostEn += num2;
+						m_totalCostEn += reqMp;
 						m_originalCommandWindow.originalCommandActionParam = new OriginalCommand03ActionParam(selectPowerUpSkillId, param.m_sourceSkillId);
 						m_battleWindow.ChangeBattleUiState(UiBattleWindow.BattleUiState.SelectTarget);
 					}
