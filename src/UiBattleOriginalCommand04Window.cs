@@ -70,10 +70,10 @@ namespace Garveto
 				string selectingOriginalCommandSkillId = this.selectingOriginalCommandSkillId;
 				if (!selectingOriginalCommandSkillId.IsNullOrEmpty())
 				{
-					int num = mstOrgCommand0401DataList.FindIndex((MstOriginalCommand0401Data.Param x) => x.m_id == selectingOriginalCommandSkillId);
-					if (num >= 0)
+					int index = mstOrgCommand0401DataList.FindIndex((MstOriginalCommand0401Data.Param x) => x.m_id == selectingOriginalCommandSkillId);
+					if (index >= 0)
 					{
-						MstOriginalCommand0401Data.Param param = mstOrgCommand0401DataList[num];
+						MstOriginalCommand0401Data.Param param = mstOrgCommand0401DataList[index];
 						return param.m_sourceSkillId;
 					}
 				}
@@ -107,19 +107,19 @@ namespace Garveto
 				}
 				// Null, not empty, when master data or the selected character is missing;
 				// OpenSkillList treats both alike.
-				List<MstOriginalCommand0401Data.Param> list = mstOrgCommand0401DataList.FindAll((MstOriginalCommand0401Data.Param x) => m_battleWindow.selectBattleChara.charaStatus.HaveSkillSpritnite(x.m_sourceSkillId));
-				list.Sort(CompareUnlockedSkill);
-				return list;
+				List<MstOriginalCommand0401Data.Param> unlockedList = mstOrgCommand0401DataList.FindAll((MstOriginalCommand0401Data.Param x) => m_battleWindow.selectBattleChara.charaStatus.HaveSkillSpritnite(x.m_sourceSkillId));
+				unlockedList.Sort(CompareUnlockedSkill);
+				return unlockedList;
 			}
 		}
 
 		private int CompareUnlockedSkill(MstOriginalCommand0401Data.Param a, MstOriginalCommand0401Data.Param b)
 		{
-			int num = m_battleWindow.selectBattleChara.charaStatus.commandSpritniteList.FindIndex((BattleSpritniteParameter x) => x.baseSkillId == a.m_sourceSkillId);
-			int num2 = m_battleWindow.selectBattleChara.charaStatus.commandSpritniteList.FindIndex((BattleSpritniteParameter x) => x.baseSkillId == b.m_sourceSkillId);
+			int aIndex = m_battleWindow.selectBattleChara.charaStatus.commandSpritniteList.FindIndex((BattleSpritniteParameter x) => x.baseSkillId == a.m_sourceSkillId);
+			int bIndex = m_battleWindow.selectBattleChara.charaStatus.commandSpritniteList.FindIndex((BattleSpritniteParameter x) => x.baseSkillId == b.m_sourceSkillId);
 			// Never returns 0, so ties, including two skills absent from the command list (-1),
 			// still compare as 1; order follows the source skill's position in that list.
-			return (num >= num2) ? 1 : (-1);
+			return (aIndex >= bIndex) ? 1 : (-1);
 		}
 
 		public string selectEnchantSkillId
@@ -202,23 +202,23 @@ namespace Garveto
 
 		private bool OpenSkillList()
 		{
-			List<MstOriginalCommand0401Data.Param> list = unlocked04SkillList;
-			if (m_battleWindow.selectBattleChara == null || list.IsNullOrEmpty())
+			List<MstOriginalCommand0401Data.Param> unlockedList = unlocked04SkillList;
+			if (m_battleWindow.selectBattleChara == null || unlockedList.IsNullOrEmpty())
 			{
 				return false;
 			}
 			SetActive(true);
 			// Rows are rounded up from entries per row; e.g. 5 skills at 2 per row gives 3 rows.
-			int scrollItemNum = Mathf.CeilToInt((float)list.Count / (float)m_scrollItemBase.selectUiNum);
+			int scrollItemNum = Mathf.CeilToInt((float)unlockedList.Count / m_scrollItemBase.selectUiNum);
 			m_infiniteScrollView.Initialize(scrollItemNum);
-			int num = 0;
+			int lastSelectIndex = 0;
 			float normalizedPosition = -1f;
 			if (!m_lastSelectOriginalCommandSkillId.IsNullOrEmpty())
 			{
 				// If the remembered skill is gone, -1 discards the saved position and later resets
 				// to index 0.
-				num = list.FindIndex((MstOriginalCommand0401Data.Param x) => x.m_id == m_lastSelectOriginalCommandSkillId);
-				if (num >= 0)
+				lastSelectIndex = unlockedList.FindIndex((MstOriginalCommand0401Data.Param x) => x.m_id == m_lastSelectOriginalCommandSkillId);
+				if (lastSelectIndex >= 0)
 				{
 					normalizedPosition = m_lastNormalizedPosition;
 				}
@@ -228,12 +228,12 @@ namespace Garveto
 				string skillId = SingletonMonoBehaviour<BattleManager>.instance.GetPlayerLastSelectOriginalCommandSkillId(m_battleWindow.selectBattleChara.charaStatus.characterId);
 				if (!skillId.IsNullOrEmpty())
 				{
-					num = list.FindIndex((MstOriginalCommand0401Data.Param x) => x.m_id == skillId);
+					lastSelectIndex = unlockedList.FindIndex((MstOriginalCommand0401Data.Param x) => x.m_id == skillId);
 				}
 			}
-			if (num < 0)
+			if (lastSelectIndex < 0)
 			{
-				num = 0;
+				lastSelectIndex = 0;
 			}
 			if (normalizedPosition >= 0f)
 			{
@@ -241,11 +241,11 @@ namespace Garveto
 			}
 			else
 			{
-				m_infiniteScrollView.Scroll(num / m_scrollItemBase.selectUiNum, true);
+				m_infiniteScrollView.Scroll(lastSelectIndex / m_scrollItemBase.selectUiNum, true);
 			}
 			// The entry's row is its index over the entries a row holds, and the remainder picks
 			// the entry within that row, which is highlighted.
-			SetSelectUi(m_infiniteScrollView.GetScrollItem(num / m_scrollItemBase.selectUiNum).m_selectUis[num % m_scrollItemBase.selectUiNum], false);
+			SetSelectUi(m_infiniteScrollView.GetScrollItem(lastSelectIndex / m_scrollItemBase.selectUiNum).m_selectUis[lastSelectIndex % m_scrollItemBase.selectUiNum], false);
 			m_scrollItemCaptionMp.gameObject.SetActive(value: false);
 			m_scrollItemCaptionEn.gameObject.SetActive(value: true);
 			m_scrollItemCaptionCt.gameObject.SetActive(value: false);
@@ -265,14 +265,14 @@ namespace Garveto
 			if (uiBattleScrollSelectItem != null)
 			{
 				selectEnchantSkillId = uiBattleScrollSelectItem.GetSelectedOriginalCommandSkillId(clickedUi);
-				int num = mstOrgCommand0401DataList.FindIndex((MstOriginalCommand0401Data.Param x) => x.m_id == selectEnchantSkillId);
-				if (num >= 0)
+				int index = mstOrgCommand0401DataList.FindIndex((MstOriginalCommand0401Data.Param x) => x.m_id == selectEnchantSkillId);
+				if (index >= 0)
 				{
-					MstOriginalCommand0401Data.Param param = mstOrgCommand0401DataList[num];
+					MstOriginalCommand0401Data.Param param = mstOrgCommand0401DataList[index];
 					MstSkillData.Param enchantSkillData = BattleCommon.GetEnchantSkillData(param);
 					// The skill must be affordable on top of the energy already counted in the
 					// total.
-					int num2 = (!(m_battleWindow.selectBattleChara != null)) ? 0 : BattleCommon.GetSkillCostMp(selectEnchantSkillId, m_battleWindow.selectBattleChara.charaStatus, 0);
+					int reqMp = (!(m_battleWindow.selectBattleChara != null)) ? 0 : BattleCommon.GetSkillCostMp(selectEnchantSkillId, m_battleWindow.selectBattleChara.charaStatus, 0);
 					if (m_battleWindow.selectBattleChara == null)
 					{
 						param = null;
@@ -281,7 +281,7 @@ namespace Garveto
 					{
 						param = null;
 					}
-					else if (!BattleCommon.CheckSkillUsable(m_battleWindow.selectBattleChara, selectEnchantSkillId, num2 + m_totalCostEn, false, true))
+					else if (!BattleCommon.CheckSkillUsable(m_battleWindow.selectBattleChara, selectEnchantSkillId, reqMp + m_totalCostEn, false, true))
 					{
 						param = null;
 					}
@@ -289,7 +289,7 @@ namespace Garveto
 					{
 						// Only a fully accepted skill adds its cost; a rejected pick keeps the
 						// total as it was.
-						m_totalCostEn += num2;
+						m_totalCostEn += reqMp;
 						m_originalCommandWindow.originalCommandActionParam = new OriginalCommand04ActionParam(param);
 						m_battleWindow.ChangeBattleUiState(UiBattleWindow.BattleUiState.SelectTarget);
 					}
