@@ -26,10 +26,10 @@ namespace Garveto
 			{
 				if (this.selectingUi != null)
 				{
-					UiBattleScrollSelectItem component = this.selectingUi.m_parentScrollItem as UiBattleScrollSelectItem;
-					if (component != null)
+					UiBattleScrollSelectItem uiBattleScrollSelectItem = this.selectingUi.m_parentScrollItem as UiBattleScrollSelectItem;
+					if (uiBattleScrollSelectItem != null)
 					{
-						return component.GetSelectedOriginalCommandSkillId(this.selectingUi);
+						return uiBattleScrollSelectItem.GetSelectedOriginalCommandSkillId(this.selectingUi);
 					}
 				}
 				return null;
@@ -42,10 +42,10 @@ namespace Garveto
 			{
 				if (this.selectingUi != null)
 				{
-					UiBattleScrollSelectItem component = this.selectingUi.m_parentScrollItem as UiBattleScrollSelectItem;
-					if (component != null)
+					UiBattleScrollSelectItem uiBattleScrollSelectItem = this.selectingUi.m_parentScrollItem as UiBattleScrollSelectItem;
+					if (uiBattleScrollSelectItem != null)
 					{
-						return component.GetSelectedSpritnite(this.selectingUi);
+						return uiBattleScrollSelectItem.GetSelectedSpritnite(this.selectingUi);
 					}
 				}
 				return null;
@@ -120,8 +120,7 @@ namespace Garveto
 			// The running energy total starts from the character's base command cost, not from
 			// zero, and each pick adds to it.
 			this.m_totalCostEn = this.m_battleWindow.selectBattleChara.charaStatus.originalCommandCostEnergy;
-			bool flag = this.OpenSkillList();
-			if (!flag)
+			if (!this.OpenSkillList())
 			{
 				this.m_battleWindow.ResetBattleUiState();
 			}
@@ -144,19 +143,17 @@ namespace Garveto
 			}
 			// If the character's energy falls below the running total while the menu is open, the
 			// menu resets the battle UI instead of letting the player continue.
-			bool flag = this.m_battleWindow.selectBattleChara.charaStatus.nowEnergy < this.m_totalCostEn;
-			if (flag)
+			if (this.m_battleWindow.selectBattleChara.charaStatus.nowEnergy < this.m_totalCostEn)
 			{
 				this.m_battleWindow.ResetBattleUiState();
 				return;
 			}
 			for (int i = 0; i < this.m_infiniteScrollView.m_scrollItemList.Count; i++)
 			{
-				UiBattleScrollSelectItem component = this.m_infiniteScrollView.m_scrollItemList[i] as UiBattleScrollSelectItem;
-				bool flag2 = component != null;
-				if (flag2)
+				UiBattleScrollSelectItem uiBattleScrollSelectItem = this.m_infiniteScrollView.m_scrollItemList[i] as UiBattleScrollSelectItem;
+				if (uiBattleScrollSelectItem != null)
 				{
-					component.UpdateUsableState();
+					uiBattleScrollSelectItem.UpdateUsableState();
 				}
 			}
 			// Cursor item and scroll position are saved every frame, so reopening restores the
@@ -167,9 +164,8 @@ namespace Garveto
 
 		private bool OpenSkillList()
 		{
-			bool flag = this.m_battleWindow.selectBattleChara == null || this.m_battleWindow.selectBattleChara.charaStatus.commandSpritniteList.IsNullOrEmpty<BattleSpritniteParameter>();
 			bool result;
-			if (flag)
+			if (this.m_battleWindow.selectBattleChara == null || this.m_battleWindow.selectBattleChara.charaStatus.commandSpritniteList.IsNullOrEmpty<BattleSpritniteParameter>())
 			{
 				result = false;
 			}
@@ -178,18 +174,16 @@ namespace Garveto
 				this.SetActive(true);
 				// Rows are items divided by items per row, rounded up; 7 skills with 3 per row
 				// gives 3 rows.
-				int num = Mathf.CeilToInt((float)this.m_battleWindow.selectBattleChara.charaStatus.commandSpritniteList.Count / (float)this.m_scrollItemBase.selectUiNum);
-				this.m_infiniteScrollView.Initialize(num);
-				int num2 = 0;
+				int scrollItemNum = Mathf.CeilToInt((float)this.m_battleWindow.selectBattleChara.charaStatus.commandSpritniteList.Count / this.m_scrollItemBase.selectUiNum);
+				this.m_infiniteScrollView.Initialize(scrollItemNum);
+				int lastSelectIndex = 0;
 				float normalizedPosition = -1f;
-				bool flag2 = this.m_lastSelectSpritnite != null;
-				if (flag2)
+				if (this.m_lastSelectSpritnite != null)
 				{
 					// A remembered skill that is no longer in the list gives -1, which falls back
 					// to the first row and leaves the saved scroll position unused.
-					num2 = this.m_battleWindow.selectBattleChara.charaStatus.commandSpritniteList.IndexOf(this.m_lastSelectSpritnite);
-					bool flag3 = num2 >= 0;
-					if (flag3)
+					lastSelectIndex = this.m_battleWindow.selectBattleChara.charaStatus.commandSpritniteList.IndexOf(this.m_lastSelectSpritnite);
+					if (lastSelectIndex >= 0)
 					{
 						normalizedPosition = this.m_lastNormalizedPosition;
 					}
@@ -198,35 +192,31 @@ namespace Garveto
 				{
 					// The cross-battle cursor memory is used only when the cursor setting is
 					// Action or All and nothing was remembered in this window.
-					bool flag4 = SingletonMonoBehaviour<BattleManager>.instance.saveBattleCursor == BattleCursor.Action || SingletonMonoBehaviour<BattleManager>.instance.saveBattleCursor == BattleCursor.All;
-					if (flag4)
+					if (SingletonMonoBehaviour<BattleManager>.instance.saveBattleCursor == BattleCursor.Action || SingletonMonoBehaviour<BattleManager>.instance.saveBattleCursor == BattleCursor.All)
 					{
 						string playerLastSelectOriginalCommandSkillId = SingletonMonoBehaviour<BattleManager>.instance.GetPlayerLastSelectOriginalCommandSkillId(this.m_battleWindow.selectBattleChara.charaStatus.characterId);
-						bool flag5 = !playerLastSelectOriginalCommandSkillId.IsNullOrEmpty();
-						if (flag5)
+						if (!playerLastSelectOriginalCommandSkillId.IsNullOrEmpty())
 						{
-							num2 = this.m_battleWindow.selectBattleChara.charaStatus.commandSpritniteList.FindIndex((BattleSpritniteParameter x) => x.baseSkillId == playerLastSelectOriginalCommandSkillId);
+							lastSelectIndex = this.m_battleWindow.selectBattleChara.charaStatus.commandSpritniteList.FindIndex((BattleSpritniteParameter x) => x.baseSkillId == playerLastSelectOriginalCommandSkillId);
 						}
 					}
 				}
-				bool flag6 = num2 < 0;
-				if (flag6)
+				if (lastSelectIndex < 0)
 				{
-					num2 = 0;
+					lastSelectIndex = 0;
 				}
-				num2 /= this.m_scrollItemBase.selectUiNum;
-				bool flag7 = normalizedPosition >= 0f;
-				if (flag7)
+				lastSelectIndex /= this.m_scrollItemBase.selectUiNum;
+				if (normalizedPosition >= 0f)
 				{
 					this.m_infiniteScrollView.Scroll(normalizedPosition, true);
 				}
 				else
 				{
-					this.m_infiniteScrollView.Scroll(num2, true);
+					this.m_infiniteScrollView.Scroll(lastSelectIndex, true);
 				}
 				// The cursor lands on the first item of the row, so a remembered skill in a later
 				// column is not reselected.
-				this.SetSelectUi(this.m_infiniteScrollView.GetScrollItem(num2).m_selectUis[0], false);
+				this.SetSelectUi(this.m_infiniteScrollView.GetScrollItem(lastSelectIndex).m_selectUis[0], false);
 				this.m_scrollItemCaptionMp.gameObject.SetActive(false);
 				this.m_scrollItemCaptionEn.gameObject.SetActive(true);
 				this.m_scrollItemCaptionCt.gameObject.SetActive(false);
@@ -239,29 +229,27 @@ namespace Garveto
 		private string CheckMixSkill()
 		{
 			// Returns null until the full number of skills has been picked.
-			bool flag = this.mstOrgCommand0501DataList.IsNullOrEmpty<MstOriginalCommand0501Data.Param>() || this.m_selectedSpritniteList.IsNullOrEmpty<BattleSpritniteParameter>() || this.m_selectedSpritniteList.Count < this.skillSelectNum;
 			string result;
-			if (flag)
+			if (this.mstOrgCommand0501DataList.IsNullOrEmpty<MstOriginalCommand0501Data.Param>() || this.m_selectedSpritniteList.IsNullOrEmpty<BattleSpritniteParameter>() || this.m_selectedSpritniteList.Count < this.skillSelectNum)
 			{
 				result = null;
 			}
 			else
 			{
-				string text = null;
+				string mixSkillId = null;
 				for (int i = 0; i < this.mstOrgCommand0501DataList.Count; i++)
 				{
 					MstOriginalCommand0501Data.Param mstData = this.mstOrgCommand0501DataList[i];
 					// A recipe matches when every picked skill appears in it and every recipe
 					// skill was picked; order does not matter, and the first matching row in
 					// master order wins.
-					bool flag2 = this.m_selectedSpritniteList.FindIndex((BattleSpritniteParameter x) => Array.IndexOf<string>(mstData.m_recipeSkillId, x.baseSkillId) < 0) < 0 && Array.FindIndex<string>(mstData.m_recipeSkillId, (string x) => this.m_selectedSpritniteList.FindIndex((BattleSpritniteParameter y) => x == y.baseSkillId) < 0) < 0;
-					if (flag2)
+					if (this.m_selectedSpritniteList.FindIndex((BattleSpritniteParameter x) => Array.IndexOf<string>(mstData.m_recipeSkillId, x.baseSkillId) < 0) < 0 && Array.FindIndex<string>(mstData.m_recipeSkillId, (string x) => this.m_selectedSpritniteList.FindIndex((BattleSpritniteParameter y) => x == y.baseSkillId) < 0) < 0)
 					{
-						text = mstData.m_id;
+						mixSkillId = mstData.m_id;
 						break;
 					}
 				}
-				result = text;
+				result = mixSkillId;
 			}
 			return result;
 		}
@@ -272,9 +260,8 @@ namespace Garveto
 		/// </summary>
 		public string CheckMixSkillPlan(BattleSpritniteParameter selectingSpritnite)
 		{
-			bool flag = selectingSpritnite == null || this.mstOrgCommand0501DataList.IsNullOrEmpty<MstOriginalCommand0501Data.Param>() || this.m_selectedSpritniteList.IsNullOrEmpty<BattleSpritniteParameter>() || this.m_selectedSpritniteList.Count != 1;
 			string result;
-			if (flag)
+			if (selectingSpritnite == null || this.mstOrgCommand0501DataList.IsNullOrEmpty<MstOriginalCommand0501Data.Param>() || this.m_selectedSpritniteList.IsNullOrEmpty<BattleSpritniteParameter>() || this.m_selectedSpritniteList.Count != 1)
 			{
 				result = null;
 			}
@@ -282,26 +269,24 @@ namespace Garveto
 			{
 				List<BattleSpritniteParameter> tmpSpritniteList = new List<BattleSpritniteParameter>(this.m_selectedSpritniteList);
 				tmpSpritniteList.Add(selectingSpritnite);
-				string text = null;
+				string mixSkillId = null;
 				for (int i = 0; i < this.mstOrgCommand0501DataList.Count; i++)
 				{
 					MstOriginalCommand0501Data.Param mstData = this.mstOrgCommand0501DataList[i];
-					bool flag2 = tmpSpritniteList.FindIndex((BattleSpritniteParameter x) => Array.IndexOf<string>(mstData.m_recipeSkillId, x.baseSkillId) < 0) < 0 && Array.FindIndex<string>(mstData.m_recipeSkillId, (string x) => tmpSpritniteList.FindIndex((BattleSpritniteParameter y) => x == y.baseSkillId) < 0) < 0;
-					if (flag2)
+					if (tmpSpritniteList.FindIndex((BattleSpritniteParameter x) => Array.IndexOf<string>(mstData.m_recipeSkillId, x.baseSkillId) < 0) < 0 && Array.FindIndex<string>(mstData.m_recipeSkillId, (string x) => tmpSpritniteList.FindIndex((BattleSpritniteParameter y) => x == y.baseSkillId) < 0) < 0)
 					{
-						text = mstData.m_id;
+						mixSkillId = mstData.m_id;
 						break;
 					}
 				}
-				result = text;
+				result = mixSkillId;
 			}
 			return result;
 		}
 
 		private void OnBtnCancelClicked(UiSelectableController clickedUi)
 		{
-			bool flag = this.m_selectedSpritniteList.IsNullOrEmpty<BattleSpritniteParameter>();
-			if (flag)
+			if (this.m_selectedSpritniteList.IsNullOrEmpty<BattleSpritniteParameter>())
 			{
 				this.m_battleWindow.ReturnBattleUiState();
 			}
@@ -310,16 +295,15 @@ namespace Garveto
 				BattleSpritniteParameter battleSpritniteParameter = this.m_selectedSpritniteList[this.m_selectedSpritniteList.Count - 1];
 				// Undo subtracts the cost with the same extra argument used when adding, so the
 				// running total returns to its previous value.
-				this.m_totalCostEn -= BattleCommon.GetSkillCostMp(battleSpritniteParameter.baseSkillId, this.m_battleWindow.selectBattleChara.charaStatus, 50);
+				this.m_totalCostEn -= BattleCommon.GetSkillCostMp(battleSpritniteParameter.baseSkillId, this.m_battleWindow.selectBattleChara.charaStatus, BattleCommon.ORIGINAL_05_COST_CUT_RATIO);
 				this.m_selectedSpritniteList.Remove(battleSpritniteParameter);
 				// Visible rows are redrawn so that the removed skill no longer shows as picked.
 				for (int i = 0; i < this.m_infiniteScrollView.m_scrollItemList.Count; i++)
 				{
-					UiBattleScrollSelectItem component = this.m_infiniteScrollView.m_scrollItemList[i] as UiBattleScrollSelectItem;
-					bool flag2 = component != null && component.gameObject.activeInHierarchy;
-					if (flag2)
+					UiBattleScrollSelectItem uiBattleScrollSelectItem = this.m_infiniteScrollView.m_scrollItemList[i] as UiBattleScrollSelectItem;
+					if (uiBattleScrollSelectItem != null && uiBattleScrollSelectItem.gameObject.activeInHierarchy)
 					{
-						component.UpdateItem(component.nowItemIndex);
+						uiBattleScrollSelectItem.UpdateItem(uiBattleScrollSelectItem.nowItemIndex);
 					}
 				}
 			}
@@ -329,20 +313,16 @@ namespace Garveto
 		{
 			// Once the selection is full, further clicks are ignored until the player undoes a
 			// pick.
-			bool flag = this.m_selectedSpritniteList.Count >= this.skillSelectNum;
-			if (!flag)
+			if (this.m_selectedSpritniteList.Count < this.skillSelectNum)
 			{
-				UiBattleScrollSelectItem component = clickedUi.m_parentScrollItem as UiBattleScrollSelectItem;
-				bool flag2 = component != null;
-				if (flag2)
+				UiBattleScrollSelectItem uiBattleScrollSelectItem = clickedUi.m_parentScrollItem as UiBattleScrollSelectItem;
+				if (uiBattleScrollSelectItem != null)
 				{
-					BattleSpritniteParameter selectedSpritnite = component.GetSelectedSpritnite(clickedUi);
-					bool flag3 = selectedSpritnite != null;
-					if (flag3)
+					BattleSpritniteParameter selectedSpritnite = uiBattleScrollSelectItem.GetSelectedSpritnite(clickedUi);
+					if (selectedSpritnite != null)
 					{
-						int num = (!(this.m_battleWindow.selectBattleChara != null)) ? 0 : BattleCommon.GetSkillCostMp(selectedSpritnite.baseSkillId, this.m_battleWindow.selectBattleChara.charaStatus, 50);
-						bool flag4 = this.m_battleWindow.selectBattleChara == null;
-						if (flag4)
+						int reqMp = (!(this.m_battleWindow.selectBattleChara != null)) ? 0 : BattleCommon.GetSkillCostMp(selectedSpritnite.baseSkillId, this.m_battleWindow.selectBattleChara.charaStatus, BattleCommon.ORIGINAL_05_COST_CUT_RATIO);
+						if (this.m_battleWindow.selectBattleChara == null)
 						{
 							selectedSpritnite = null;
 						}
@@ -351,22 +331,19 @@ namespace Garveto
 							// Usability is checked against this skill's cost plus everything
 							// already committed, so the last pick must be affordable together with
 							// the earlier ones.
-							bool flag5 = !BattleCommon.CheckSkillUsable(this.m_battleWindow.selectBattleChara, selectedSpritnite.baseSkillId, num + this.m_totalCostEn, false, true);
-							if (flag5)
+							if (!BattleCommon.CheckSkillUsable(this.m_battleWindow.selectBattleChara, selectedSpritnite.baseSkillId, reqMp + this.m_totalCostEn, false, true))
 							{
 								selectedSpritnite = null;
 							}
 						}
-						bool flag6 = selectedSpritnite != null;
-						if (flag6)
+						if (selectedSpritnite != null)
 						{
 							// The item is redrawn before the total grows, so it shows the picked
 							// state at once.
 							this.m_selectedSpritniteList.Add(selectedSpritnite);
-							component.UpdateItem(component.nowItemIndex);
-							this.m_totalCostEn += num;
-							bool flag7 = this.m_selectedSpritniteList.Count >= this.skillSelectNum;
-							if (flag7)
+							uiBattleScrollSelectItem.UpdateItem(uiBattleScrollSelectItem.nowItemIndex);
+							this.m_totalCostEn += reqMp;
+							if (this.m_selectedSpritniteList.Count >= this.skillSelectNum)
 							{
 								string mixSkillId = this.CheckMixSkill();
 								// When the selection is full, the action is built and targeting
@@ -376,7 +353,7 @@ namespace Garveto
 							}
 							else
 							{
-								SingletonMonoBehaviour<SoundManager>.instance.PlaySe(0);
+								SingletonMonoBehaviour<SoundManager>.instance.PlaySe(se_sys.DECIDE);
 							}
 						}
 					}
