@@ -26,10 +26,10 @@ namespace Garveto
 			{
 				if (this.selectingUi != null)
 				{
-					UiBattleScrollSelectItem component = this.selectingUi.m_parentScrollItem as UiBattleScrollSelectItem;
-					if (component != null)
+					UiBattleScrollSelectItem uiBattleScrollSelectItem = this.selectingUi.m_parentScrollItem as UiBattleScrollSelectItem;
+					if (uiBattleScrollSelectItem != null)
 					{
-						return component.GetSelectedOriginalCommandSkillId(this.selectingUi);
+						return uiBattleScrollSelectItem.GetSelectedOriginalCommandSkillId(this.selectingUi);
 					}
 				}
 				return null;
@@ -45,14 +45,12 @@ namespace Garveto
 			get
 			{
 				string selectingOriginalCommandSkillId = this.selectingOriginalCommandSkillId;
-				bool flag = !selectingOriginalCommandSkillId.IsNullOrEmpty();
-				if (flag)
+				if (!selectingOriginalCommandSkillId.IsNullOrEmpty())
 				{
-					int num = this.mstOrgCommand0601DataList.FindIndex((MstOriginalCommand0601Data.Param x) => x.m_id == selectingOriginalCommandSkillId);
-					bool flag2 = num >= 0;
-					if (flag2)
+					int index = this.mstOrgCommand0601DataList.FindIndex((MstOriginalCommand0601Data.Param x) => x.m_id == selectingOriginalCommandSkillId);
+					if (index >= 0)
 					{
-						MstOriginalCommand0601Data.Param param = this.mstOrgCommand0601DataList[num];
+						MstOriginalCommand0601Data.Param param = this.mstOrgCommand0601DataList[index];
 						return param.m_sourceSkillId;
 					}
 				}
@@ -82,17 +80,16 @@ namespace Garveto
 			{
 				// Null, not an empty list, when master data is missing or no character is
 				// selected.
-				bool flag = this.mstOrgCommand0601DataList.IsNullOrEmpty<MstOriginalCommand0601Data.Param>() || this.m_battleWindow.selectBattleChara == null;
 				List<MstOriginalCommand0601Data.Param> result;
-				if (flag)
+				if (this.mstOrgCommand0601DataList.IsNullOrEmpty<MstOriginalCommand0601Data.Param>() || this.m_battleWindow.selectBattleChara == null)
 				{
 					result = null;
 				}
 				else
 				{
-					List<MstOriginalCommand0601Data.Param> list = this.mstOrgCommand0601DataList.FindAll((MstOriginalCommand0601Data.Param x) => this.m_battleWindow.selectBattleChara.charaStatus.HaveSkillSpritnite(x.m_sourceSkillId));
-					list.Sort(new Comparison<MstOriginalCommand0601Data.Param>(this.CompareUnlockedSkill));
-					result = list;
+					List<MstOriginalCommand0601Data.Param> unlockedList = this.mstOrgCommand0601DataList.FindAll((MstOriginalCommand0601Data.Param x) => this.m_battleWindow.selectBattleChara.charaStatus.HaveSkillSpritnite(x.m_sourceSkillId));
+					unlockedList.Sort(new Comparison<MstOriginalCommand0601Data.Param>(this.CompareUnlockedSkill));
+					result = unlockedList;
 				}
 				return result;
 			}
@@ -105,9 +102,9 @@ namespace Garveto
 		/// </summary>
 		private int CompareUnlockedSkill(MstOriginalCommand0601Data.Param a, MstOriginalCommand0601Data.Param b)
 		{
-			int num = this.m_battleWindow.selectBattleChara.charaStatus.commandSpritniteList.FindIndex((BattleSpritniteParameter x) => x.baseSkillId == a.m_sourceSkillId);
-			int num2 = this.m_battleWindow.selectBattleChara.charaStatus.commandSpritniteList.FindIndex((BattleSpritniteParameter x) => x.baseSkillId == b.m_sourceSkillId);
-			return (num >= num2) ? 1 : -1;
+			int aIndex = this.m_battleWindow.selectBattleChara.charaStatus.commandSpritniteList.FindIndex((BattleSpritniteParameter x) => x.baseSkillId == a.m_sourceSkillId);
+			int bIndex = this.m_battleWindow.selectBattleChara.charaStatus.commandSpritniteList.FindIndex((BattleSpritniteParameter x) => x.baseSkillId == b.m_sourceSkillId);
+			return (aIndex >= bIndex) ? 1 : -1;
 		}
 
 		public string selectEatSkillId { get; private set; }
@@ -147,8 +144,7 @@ namespace Garveto
 			this.m_totalCostEn = this.m_battleWindow.selectBattleChara.charaStatus.originalCommandCostEnergy;
 			// If nothing is unlocked, the menu acts as if cancel were pressed, which also forgets
 			// the saved cursor.
-			bool flag = !this.OpenSkillList();
-			if (flag)
+			if (!this.OpenSkillList())
 			{
 				this.OnBtnCancelClicked(null);
 			}
@@ -171,17 +167,15 @@ namespace Garveto
 			}
 			for (int i = 0; i < this.m_infiniteScrollView.m_scrollItemList.Count; i++)
 			{
-				UiBattleScrollSelectItem component = this.m_infiniteScrollView.m_scrollItemList[i] as UiBattleScrollSelectItem;
-				bool flag = component != null;
-				if (flag)
+				UiBattleScrollSelectItem uiBattleScrollSelectItem = this.m_infiniteScrollView.m_scrollItemList[i] as UiBattleScrollSelectItem;
+				if (uiBattleScrollSelectItem != null)
 				{
-					component.UpdateUsableState();
+					uiBattleScrollSelectItem.UpdateUsableState();
 				}
 			}
 			// Unlike the two-pick menu, the scroll position is saved only when the cursor item
 			// changes.
-			bool flag2 = this.m_lastSelectOriginalCommandSkillId != this.selectingOriginalCommandSkillId;
-			if (flag2)
+			if (this.m_lastSelectOriginalCommandSkillId != this.selectingOriginalCommandSkillId)
 			{
 				this.m_lastSelectOriginalCommandSkillId = this.selectingOriginalCommandSkillId;
 				this.m_lastNormalizedPosition = ((!(this.m_scrollRect != null)) ? -1f : this.m_scrollRect.verticalNormalizedPosition);
@@ -190,60 +184,53 @@ namespace Garveto
 
 		private bool OpenSkillList()
 		{
-			List<MstOriginalCommand0601Data.Param> list = this.unlocked06SkillList;
-			bool flag = this.m_battleWindow.selectBattleChara == null || list.IsNullOrEmpty<MstOriginalCommand0601Data.Param>();
+			List<MstOriginalCommand0601Data.Param> unlockedList = this.unlocked06SkillList;
 			bool result;
-			if (flag)
+			if (this.m_battleWindow.selectBattleChara == null || unlockedList.IsNullOrEmpty<MstOriginalCommand0601Data.Param>())
 			{
 				result = false;
 			}
 			else
 			{
 				this.SetActive(true);
-				int num = Mathf.CeilToInt((float)list.Count / (float)this.m_scrollItemBase.selectUiNum);
-				this.m_infiniteScrollView.Initialize(num);
-				int num2 = 0;
+				int scrollItemNum = Mathf.CeilToInt((float)unlockedList.Count / this.m_scrollItemBase.selectUiNum);
+				this.m_infiniteScrollView.Initialize(scrollItemNum);
+				int lastSelectIndex = 0;
 				float normalizedPosition = -1f;
-				bool flag2 = !this.m_lastSelectOriginalCommandSkillId.IsNullOrEmpty();
-				if (flag2)
+				if (!this.m_lastSelectOriginalCommandSkillId.IsNullOrEmpty())
 				{
 					// Remembered ids are master row ids, not source skill ids, so the lookup
 					// matches on m_id.
-					num2 = list.FindIndex((MstOriginalCommand0601Data.Param x) => x.m_id == this.m_lastSelectOriginalCommandSkillId);
-					bool flag3 = num2 >= 0;
-					if (flag3)
+					lastSelectIndex = unlockedList.FindIndex((MstOriginalCommand0601Data.Param x) => x.m_id == this.m_lastSelectOriginalCommandSkillId);
+					if (lastSelectIndex >= 0)
 					{
 						normalizedPosition = this.m_lastNormalizedPosition;
 					}
 				}
 				else
 				{
-					bool flag4 = SingletonMonoBehaviour<BattleManager>.instance.saveBattleCursor == BattleCursor.Action || SingletonMonoBehaviour<BattleManager>.instance.saveBattleCursor == BattleCursor.All;
-					if (flag4)
+					if (SingletonMonoBehaviour<BattleManager>.instance.saveBattleCursor == BattleCursor.Action || SingletonMonoBehaviour<BattleManager>.instance.saveBattleCursor == BattleCursor.All)
 					{
 						string playerLastSelectOriginalCommandSkillId = SingletonMonoBehaviour<BattleManager>.instance.GetPlayerLastSelectOriginalCommandSkillId(this.m_battleWindow.selectBattleChara.charaStatus.characterId);
-						bool flag5 = !playerLastSelectOriginalCommandSkillId.IsNullOrEmpty();
-						if (flag5)
+						if (!playerLastSelectOriginalCommandSkillId.IsNullOrEmpty())
 						{
-							num2 = list.FindIndex((MstOriginalCommand0601Data.Param x) => x.m_id == playerLastSelectOriginalCommandSkillId);
+							lastSelectIndex = unlockedList.FindIndex((MstOriginalCommand0601Data.Param x) => x.m_id == playerLastSelectOriginalCommandSkillId);
 						}
 					}
 				}
-				bool flag6 = num2 < 0;
-				if (flag6)
+				if (lastSelectIndex < 0)
 				{
-					num2 = 0;
+					lastSelectIndex = 0;
 				}
-				bool flag7 = normalizedPosition >= 0f;
-				if (flag7)
+				if (normalizedPosition >= 0f)
 				{
 					this.m_infiniteScrollView.Scroll(normalizedPosition, true);
 				}
 				else
 				{
-					this.m_infiniteScrollView.Scroll(num2 / this.m_scrollItemBase.selectUiNum, true);
+					this.m_infiniteScrollView.Scroll(lastSelectIndex / this.m_scrollItemBase.selectUiNum, true);
 				}
-				this.SetSelectUi(this.m_infiniteScrollView.GetScrollItem(num2 / this.m_scrollItemBase.selectUiNum).m_selectUis[num2 % this.m_scrollItemBase.selectUiNum], false);
+				this.SetSelectUi(this.m_infiniteScrollView.GetScrollItem(lastSelectIndex / this.m_scrollItemBase.selectUiNum).m_selectUis[lastSelectIndex % this.m_scrollItemBase.selectUiNum], false);
 				this.m_scrollItemCaptionMp.gameObject.SetActive(false);
 				this.m_scrollItemCaptionEn.gameObject.SetActive(true);
 				this.m_scrollItemCaptionCt.gameObject.SetActive(false);
@@ -263,51 +250,45 @@ namespace Garveto
 
 		private void OnBtnScrollItemClicked(UiSelectableController clickedUi)
 		{
-			UiBattleScrollSelectItem component = clickedUi.m_parentScrollItem as UiBattleScrollSelectItem;
-			bool flag = component != null;
-			if (flag)
+			UiBattleScrollSelectItem uiBattleScrollSelectItem = clickedUi.m_parentScrollItem as UiBattleScrollSelectItem;
+			if (uiBattleScrollSelectItem != null)
 			{
-				this.selectEatSkillId = component.GetSelectedOriginalCommandSkillId(clickedUi);
-				int num = this.mstOrgCommand0601DataList.FindIndex((MstOriginalCommand0601Data.Param x) => x.m_id == this.selectEatSkillId);
-				bool flag2 = num >= 0;
-				if (flag2)
+				this.selectEatSkillId = uiBattleScrollSelectItem.GetSelectedOriginalCommandSkillId(clickedUi);
+				int index = this.mstOrgCommand0601DataList.FindIndex((MstOriginalCommand0601Data.Param x) => x.m_id == this.selectEatSkillId);
+				if (index >= 0)
 				{
-					MstOriginalCommand0601Data.Param eatSkillId = this.mstOrgCommand0601DataList[num];
-					MstSkillData.Param eatSkillData = BattleCommon.GetEatSkillData(eatSkillId);
+					MstOriginalCommand0601Data.Param param = this.mstOrgCommand0601DataList[index];
+					MstSkillData.Param eatSkillData = BattleCommon.GetEatSkillData(param);
 					// The cost uses 0 as the extra argument here, while the two-pick menu passes
 					// 50.
-					int num2 = (!(this.m_battleWindow.selectBattleChara != null)) ? 0 : BattleCommon.GetSkillCostMp(this.selectEatSkillId, this.m_battleWindow.selectBattleChara.charaStatus, 0);
-					bool flag3 = this.m_battleWindow.selectBattleChara == null;
-					if (flag3)
+					int reqMp = (!(this.m_battleWindow.selectBattleChara != null)) ? 0 : BattleCommon.GetSkillCostMp(this.selectEatSkillId, this.m_battleWindow.selectBattleChara.charaStatus, 0);
+					if (this.m_battleWindow.selectBattleChara == null)
 					{
-						eatSkillId = null;
+						param = null;
 					}
 					else
 					{
-						bool flag4 = eatSkillData == null;
-						if (flag4)
+						if (eatSkillData == null)
 						{
-							eatSkillId = null;
+							param = null;
 						}
 						else
 						{
 							// Affordability includes the base cost already in the total; a pick is
 							// rejected when there is no character or no absorb skill data for the
 							// row.
-							bool flag5 = !BattleCommon.CheckSkillUsable(this.m_battleWindow.selectBattleChara, this.selectEatSkillId, num2 + this.m_totalCostEn, false, true);
-							if (flag5)
+							if (!BattleCommon.CheckSkillUsable(this.m_battleWindow.selectBattleChara, this.selectEatSkillId, reqMp + this.m_totalCostEn, false, true))
 							{
-								eatSkillId = null;
+								param = null;
 							}
 						}
 					}
-					bool flag6 = eatSkillId != null;
-					if (flag6)
+					if (param != null)
 					{
 						// The total changes only when the pick is accepted, so rejected clicks
 						// leave it as it was.
-						this.m_totalCostEn += num2;
-						this.m_originalCommandWindow.originalCommandActionParam = new OriginalCommand06ActionParam(this.selectEatSkillId, eatSkillId.m_sourceSkillId, (EatType)eatSkillId.m_eatType);
+						this.m_totalCostEn += reqMp;
+						this.m_originalCommandWindow.originalCommandActionParam = new OriginalCommand06ActionParam(this.selectEatSkillId, param.m_sourceSkillId, (EatType)param.m_eatType);
 						this.m_battleWindow.ChangeBattleUiState(UiBattleWindow.BattleUiState.SelectTarget);
 					}
 				}
