@@ -23,8 +23,7 @@ namespace Garveto
 		{
 			get
 			{
-				GameObject gameObject = base.gameObject;
-				return gameObject.activeSelf;
+				return base.gameObject.activeSelf;
 			}
 		}
 
@@ -46,7 +45,7 @@ namespace Garveto
 		{
 			base.Awake();
 			m_btnBack.DisableSelect();
-			m_btnBack.seIdClicked = 1;
+			m_btnBack.seIdClicked = se_sys.CANCEL;
 			AddInputToClickUi(KeyConfig.Cross, m_btnBack);
 			AddClickUiAction(m_btnBack, OnBtnBackClicked);
 			SetScrollItemClickUiAction(OnBtnListItemClicked);
@@ -54,9 +53,7 @@ namespace Garveto
 			// once the list is filled.
 			int count = m_paramList.Count;
 			int selectUiNum = m_scrollItemBase.selectUiNum;
-			float num = count;
-			float num2 = selectUiNum;
-			int itemCount = Mathf.CeilToInt(num / num2);
+			int itemCount = Mathf.CeilToInt((float)count / selectUiNum);
 			m_infiniteScrollView.Initialize(itemCount);
 			SetActive(false);
 		}
@@ -102,7 +99,7 @@ namespace Garveto
 			SingletonMonoBehaviour<UiManager>.instance.uiButtonHelpWindow.Open(UiButtonHelpWindow.Type.List);
 			// Taken before base.Update so that movement input is only handled when the base
 			// navigation left the selection unchanged.
-			UiSelectableController uiSelectableController = selectingUi;
+			UiSelectableController selectingUiPrev = selectingUi;
 			base.Update();
 			if (m_isClickedBack)
 			{
@@ -118,14 +115,14 @@ namespace Garveto
 				{
 					selectedColosseumParam = m_paramList[index];
 				}
-				string text = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticTextData("MNU1401", false);
+				string confirmMessage = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticTextData("MNU1401", false);
 				string uniqueTextName = SingletonMonoBehaviour<MasterDataManager>.instance.GetUniqueTextName(selectedColosseumParam.m_id);
-				text = text.Replace("<ENEMY>", uniqueTextName);
-				UiCommon.ShowYesNoSelectWindow(text, 0, true, 0, false);
+				confirmMessage = confirmMessage.Replace("<ENEMY>", uniqueTextName);
+				UiCommon.ShowYesNoSelectWindow(confirmMessage, 0, true, 0, false);
 				return;
 			}
 			// With zero or one entries, edge wrapping and paging do nothing.
-			if (uiSelectableController != selectingUi || m_paramList.Count <= 1)
+			if (selectingUiPrev != selectingUi || m_paramList.Count <= 1)
 			{
 				return;
 			}
@@ -135,12 +132,12 @@ namespace Garveto
 			}
 			// Column of the current button within its row, so the jump keeps the same column where
 			// it can.
-			int num = 0;
+			int slotIndex = 0;
 			for (int i = 0; i < selectingUi.m_parentScrollItem.m_selectUis.Length; i++)
 			{
 				if (selectingUi == selectingUi.m_parentScrollItem.m_selectUis[i])
 				{
-					num = i;
+					slotIndex = i;
 					break;
 				}
 			}
@@ -149,26 +146,26 @@ namespace Garveto
 			if (inputDown)
 			{
 				m_infiniteScrollView.Scroll(0);
-				UiColosseumListItem uiColosseumListItem = m_infiniteScrollView.GetScrollItem(0) as UiColosseumListItem;
-				if (uiColosseumListItem != null)
+				UiColosseumListItem firstListItem = m_infiniteScrollView.GetScrollItem(0) as UiColosseumListItem;
+				if (firstListItem != null)
 				{
-					SetSelectUi(uiColosseumListItem.m_selectUis[num]);
+					SetSelectUi(firstListItem.m_selectUis[slotIndex]);
 				}
 			}
 			else if (inputUp && m_infiniteScrollView != null)
 			{
-				int index2 = m_infiniteScrollView.itemMaxCount - 1;
-				m_infiniteScrollView.Scroll(index2);
-				UiColosseumListItem uiColosseumListItem2 = m_infiniteScrollView.GetScrollItem(index2) as UiColosseumListItem;
-				if (uiColosseumListItem2 != null)
+				int lastIndex = m_infiniteScrollView.itemMaxCount - 1;
+				m_infiniteScrollView.Scroll(lastIndex);
+				UiColosseumListItem lastListItem = m_infiniteScrollView.GetScrollItem(lastIndex) as UiColosseumListItem;
+				if (lastListItem != null)
 				{
 					// The last row may be only partly filled. Step left until an active button is
 					// found.
-					for (int j = num; j >= 0; j--)
+					for (int j = slotIndex; j >= 0; j--)
 					{
-						if (uiColosseumListItem2.m_selectUis[j].isActiveAndEnabled)
+						if (lastListItem.m_selectUis[j].isActiveAndEnabled)
 						{
-							SetSelectUi(uiColosseumListItem2.m_selectUis[j]);
+							SetSelectUi(lastListItem.m_selectUis[j]);
 							break;
 						}
 					}
@@ -176,16 +173,16 @@ namespace Garveto
 			}
 			if (inputR2 || repeatR2)
 			{
-				int num2 = selectingUi.m_parentScrollItem.index;
-				num2 += m_infiniteScrollView.displayItemNum;
+				int nextPageIndex = selectingUi.m_parentScrollItem.index;
+				nextPageIndex += m_infiniteScrollView.displayItemNum;
 				// R2 pages forward by one screen of rows. Example: row 3 with 5 rows shown goes to
 				// row 8 if that row exists; otherwise the cursor goes to the last active button of
 				// the final row.
-				if (num2 <= m_infiniteScrollView.itemMaxCount - 1)
+				if (nextPageIndex <= m_infiniteScrollView.itemMaxCount - 1)
 				{
-					m_infiniteScrollView.Scroll(num2);
-					var targetRow = m_infiniteScrollView.GetScrollItem(num2);
-					for (int l = num; l >= 0; l--)
+					m_infiniteScrollView.Scroll(nextPageIndex);
+					var targetRow = m_infiniteScrollView.GetScrollItem(nextPageIndex);
+					for (int l = slotIndex; l >= 0; l--)
 					{
 						if (targetRow.m_selectUis[l].isActiveAndEnabled)
 						{
@@ -196,16 +193,16 @@ namespace Garveto
 				}
 				else
 				{
-					num2 = m_infiniteScrollView.itemMaxCount - 1;
-					m_infiniteScrollView.Scroll(num2);
-					UiColosseumListItem uiColosseumListItem3 = m_infiniteScrollView.GetScrollItem(num2) as UiColosseumListItem;
-					if (uiColosseumListItem3 != null)
+					nextPageIndex = m_infiniteScrollView.itemMaxCount - 1;
+					m_infiniteScrollView.Scroll(nextPageIndex);
+					UiColosseumListItem lastListItem = m_infiniteScrollView.GetScrollItem(nextPageIndex) as UiColosseumListItem;
+					if (lastListItem != null)
 					{
-						for (int k = uiColosseumListItem3.m_selectUis.Length - 1; k >= 0; k--)
+						for (int k = lastListItem.m_selectUis.Length - 1; k >= 0; k--)
 						{
-							if (uiColosseumListItem3.m_selectUis[k].isActiveAndEnabled)
+							if (lastListItem.m_selectUis[k].isActiveAndEnabled)
 							{
-								SetSelectUi(uiColosseumListItem3.m_selectUis[k]);
+								SetSelectUi(lastListItem.m_selectUis[k]);
 								break;
 							}
 						}
@@ -215,14 +212,14 @@ namespace Garveto
 			}
 			else if (inputL2 || repeatL2)
 			{
-				int num3 = selectingUi.m_parentScrollItem.index;
-				num3 -= m_infiniteScrollView.displayItemNum;
+				int prevPageIndex = selectingUi.m_parentScrollItem.index;
+				prevPageIndex -= m_infiniteScrollView.displayItemNum;
 				// L2 pages back by one screen. Going past the top lands on the first button of row
 				// 0.
-				if (num3 >= 0)
+				if (prevPageIndex >= 0)
 				{
-					m_infiniteScrollView.Scroll(num3);
-					SetSelectUi(m_infiniteScrollView.GetScrollItem(num3).m_selectUis[num]);
+					m_infiniteScrollView.Scroll(prevPageIndex);
+					SetSelectUi(m_infiniteScrollView.GetScrollItem(prevPageIndex).m_selectUis[slotIndex]);
 				}
 				else
 				{
@@ -261,10 +258,10 @@ namespace Garveto
 			selectedColosseumParam = null;
 			m_paramList.Clear();
 			Dictionary<string, MstColosseumData.Param> colosseumDataDic = SingletonMonoBehaviour<MasterDataManager>.instance.GetColosseumDataDic();
-			List<string> list = new List<string>(colosseumDataDic.Keys);
-			for (int i = 0; i < list.Count; i++)
+			List<string> keyList = new List<string>(colosseumDataDic.Keys);
+			for (int i = 0; i < keyList.Count; i++)
 			{
-				string key = list[i];
+				string key = keyList[i];
 				MstColosseumData.Param item = colosseumDataDic[key];
 				m_paramList.Add(item);
 			}
@@ -303,9 +300,7 @@ namespace Garveto
 			// gives 3 rows.
 			int count = m_paramList.Count;
 			int selectUiNum = m_scrollItemBase.selectUiNum;
-			float num = count;
-			float num2 = selectUiNum;
-			int itemCount = Mathf.CeilToInt(num / num2);
+			int itemCount = Mathf.CeilToInt((float)count / selectUiNum);
 			m_infiniteScrollView.Initialize(itemCount);
 		}
 	}
