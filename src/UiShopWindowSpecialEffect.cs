@@ -100,7 +100,7 @@ namespace Garveto
 			AddClickUiAction(m_btnClose, OnBtnCloseClicked);
 			m_btnClose.DisableSelect();
 			SetScrollItemClickUiAction(OnBtnEffectClicked);
-			m_btnClose.seIdClicked = 1;
+			m_btnClose.seIdClicked = se_sys.CANCEL;
 		}
 
 		protected override void Update()
@@ -126,31 +126,31 @@ namespace Garveto
 					break;
 			}
 
-			UiSelectableController uiSelectableController = selectingUi;
+			UiSelectableController selectingUiPrev = selectingUi;
 			base.Update();
 			UpdateItemInformation();
 			CheckTransitionToDetail();
 			// Wrap-around and page jumps apply only when the list has more than one entry; the
 			// count used is always m_strengtheningItemList, even in Inherit mode.
-			if (selectingUi == uiSelectableController
+			if (selectingUi == selectingUiPrev
 			    && 1 < m_strengtheningItemList.Count)
 			{
 				if (inputDown)
 				{
 					m_infiniteScrollView.Scroll(0);
-					UiShopSpecialEffectListItem temp = m_infiniteScrollView.GetScrollItem(0) as UiShopSpecialEffectListItem;
+					UiShopSpecialEffectListItem firstListItem = m_infiniteScrollView.GetScrollItem(0) as UiShopSpecialEffectListItem;
 					// Down wraps to the first row; up wraps to the last entry, whose scroll item
 					// may not exist yet, hence the null check there alone.
-					SetSelectUi(temp.m_selectUis[0]);
+					SetSelectUi(firstListItem.m_selectUis[0]);
 				}
 				else if (inputUp)
 				{
 					int scrollIndex = m_strengtheningItemList.Count - 1;
 					m_infiniteScrollView.Scroll(scrollIndex);
-					UiShopSpecialEffectListItem temp = m_infiniteScrollView.GetScrollItem(scrollIndex) as UiShopSpecialEffectListItem;
-					if (temp != null)
+					UiShopSpecialEffectListItem lastListItem = m_infiniteScrollView.GetScrollItem(scrollIndex) as UiShopSpecialEffectListItem;
+					if (lastListItem != null)
 					{
-						SetSelectUi(temp.m_selectUis[0]);
+						SetSelectUi(lastListItem.m_selectUis[0]);
 					}
 				}
 				
@@ -206,17 +206,17 @@ namespace Garveto
 						return;
 					}
 					m_uiShopWindow.OpenStrengtheningDetail(m_item, targetItem, OnReturnSelectSlot);
-					SoundManager.instance.PlaySe(0);
+					SoundManager.instance.PlaySe(se_sys.DECIDE);
 					break;
 				case Type.Inherit:
 					// Inherit needs both a valid destination and a valid, non-null source before
 					// the confirm sound plays.
 					if (!ItemCommon.IsEnableInheritDst(m_item))
 						return;
-					Item item1 = inheritSrcItemList[item.index];
-					if (item1 == null || !ItemCommon.IsEnableInheritSrc(item1))
+					Item srcItem = inheritSrcItemList[item.index];
+					if (srcItem == null || !ItemCommon.IsEnableInheritSrc(srcItem))
 						return;
-					SoundManager.instance.PlaySe(0);
+					SoundManager.instance.PlaySe(se_sys.DECIDE);
 					break;
 			}
 		}
@@ -457,10 +457,10 @@ namespace Garveto
 			m_infiniteScrollView.SetItemMaxCount(itemMaxCount);
 			for (int i = 0; i < m_infiniteScrollView.m_scrollItemList.Count; i++)
 			{
-				UiShopSpecialEffectListItem temp = m_infiniteScrollView.m_scrollItemList[i] as UiShopSpecialEffectListItem;
-				if (temp != null)
+				UiShopSpecialEffectListItem listItem = m_infiniteScrollView.m_scrollItemList[i] as UiShopSpecialEffectListItem;
+				if (listItem != null)
 				{
-					temp.UpdateItem(temp.index);
+					listItem.UpdateItem(listItem.index);
 				}
 			}
 		}
@@ -550,7 +550,7 @@ namespace Garveto
 
 			if (selectingUi == null)
 			{
-				SoundManager.instance.PlaySe(3);
+				SoundManager.instance.PlaySe(se_sys.SELECT_NG);
 				return;
 			}
 
@@ -583,15 +583,15 @@ namespace Garveto
 				return;
 			}
 			
-			int num;
-			if (!int.TryParse(selectingUi.name, out num))
+			int slotIndex;
+			if (!int.TryParse(selectingUi.name, out slotIndex))
 			{
 				return;
 			}
 
-			if (num > 0)
+			if (slotIndex > 0)
 			{
-				SetSelectUi(currentSelectItem.m_selectUis[num - 1]);
+				SetSelectUi(currentSelectItem.m_selectUis[slotIndex - 1]);
 				return;
 			}
 			
