@@ -479,9 +479,9 @@ namespace Garveto
 			AddClickUiAction( m_btnCategoryRight, OnBtnCategoryRightClicked );
 			
 			// Sound effect ids for clicks: 1 for back and 4 for category switching.
-			m_btnBack.seIdClicked = 1;
-			m_btnCategoryLeft.seIdClicked = 4;
-			m_btnCategoryRight.seIdClicked = 4;
+			m_btnBack.seIdClicked = se_sys.CANCEL;
+			m_btnCategoryLeft.seIdClicked = se_sys.FEED_PAGE;
+			m_btnCategoryRight.seIdClicked = se_sys.FEED_PAGE;
 		}
 
 		protected override void Update()
@@ -639,7 +639,7 @@ namespace Garveto
 				// clamped end stays silent.
 				if( oldIndex != m_scrollIndex )
 				{
-					SingletonMonoBehaviour<SoundManager>.instance.PlaySe( 2 );
+					SingletonMonoBehaviour<SoundManager>.instance.PlaySe( se_sys.CURSOR_MOVE );
 				}
 
 				break;
@@ -661,7 +661,7 @@ namespace Garveto
 			case State.LocationTop:
 			case State.MemoryTop:
 			case State.StoryTop:
-				SingletonMonoBehaviour<SoundManager>.instance.PlaySe( 1 );
+				SingletonMonoBehaviour<SoundManager>.instance.PlaySe( se_sys.CANCEL );
 				Close();
 				break;
 			case State.ItemWeaponCharacter:
@@ -670,7 +670,7 @@ namespace Garveto
 			case State.SpritniteCounterCharacter:
 			case State.StorySummary:
 			case State.StoryGlossary:
-				SingletonMonoBehaviour<SoundManager>.instance.PlaySe( 1 );
+				SingletonMonoBehaviour<SoundManager>.instance.PlaySe( se_sys.CANCEL );
 				m_uiRecordListWindow.Close( false );
 				break;
 			}
@@ -1253,7 +1253,7 @@ namespace Garveto
 							// A skill spritnite can belong to several characters through the
 							// CharacterId flags. It is listed under each unlocked owner but
 							// counted as browsed once.
-							bool flag = false;
+							bool isListed = false;
 							for( int charaIndex = 0; charaIndex < Common.m_playerCharacterIdArray.Length; ++charaIndex )
 							{
 								string strCharaId = Common.m_playerCharacterIdArray[charaIndex];
@@ -1265,11 +1265,11 @@ namespace Garveto
 								ExcelDefine.CharacterId charaId = GetExcelDefineCharacterId( strCharaId );
 								if( ((ExcelDefine.CharacterId)spritniteParameter.masterData.m_characterId).HasFlag( charaId ) == true )
 								{
-									flag = true;
+									isListed = true;
 									m_spritniteSkillInfoDic[charaId].Add( new ItemInfo( itemId, item.sortId ) );
 								}
 							}
-							if( flag == true && spritniteParameter.masterData.m_excludeRecordRate == false )
+							if( isListed == true && spritniteParameter.masterData.m_excludeRecordRate == false )
 							{
 								spritniteBrowsedCount++;
 							}
@@ -1278,7 +1278,7 @@ namespace Garveto
 					case ExcelDefine.SpritniteCategory.Counter:
 						//カウンタースニット
 						{
-							bool flag = false;
+							bool isListed = false;
 							for( int charaIndex = 0; charaIndex < Common.m_playerCharacterIdArray.Length; ++charaIndex )
 							{
 								string strCharaId = Common.m_playerCharacterIdArray[charaIndex];
@@ -1290,11 +1290,11 @@ namespace Garveto
 								ExcelDefine.CharacterId charaId = GetExcelDefineCharacterId( strCharaId );
 								if( ((ExcelDefine.CharacterId)spritniteParameter.masterData.m_characterId).HasFlag( charaId ) == true )
 								{
-									flag = true;
+									isListed = true;
 									m_spritniteCounterInfoDic[charaId].Add( new ItemInfo( itemId, item.sortId ) );
 								}
 							}
-							if( flag == true && spritniteParameter.masterData.m_excludeRecordRate == false )
+							if( isListed == true && spritniteParameter.masterData.m_excludeRecordRate == false )
 							{
 								spritniteBrowsedCount++;
 							}
@@ -2838,7 +2838,7 @@ namespace Garveto
 		/// </summary>
 		private void SetCompleteRate( Category category, float val, float maxVal )
 		{
-			float ratio = ( maxVal > 0 ) ? (float)val / (float)maxVal : 0f;
+			float ratio = ( maxVal > 0 ) ? val / maxVal : 0f;
 			ratio = Mathf.Floor( ratio * 100 );
 			m_rates[(int)category - 1].m_txtRate.text = ratio.ToString() + SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticTextData( "MNU1046" );      // 100%
 
