@@ -1611,7 +1611,7 @@ namespace Garveto
                 return string.Empty;
             }
 
-            int num = 0;
+            int possessionNum = 0;
             List<Item> itemList = SingletonMonoBehaviour<ItemManager>.instance.GetItemList(itemCategory);
             for (int i = 0; i < itemList.Count; ++i)
             {
@@ -1630,9 +1630,9 @@ namespace Garveto
                         continue;
                     }
                 }
-                ++num;
+                ++possessionNum;
             }
-            return num.ToString();
+            return possessionNum.ToString();
         }
         //============================================
         public static string GetUniqueItemPossessionMaxText(ItemCategory itemCategory)
@@ -1642,21 +1642,21 @@ namespace Garveto
                 return string.Empty;
             }
 
-            int num = 0;
+            int possessionMax = 0;
             MstGlobalItemData.Param itemParam = SingletonMonoBehaviour<MasterDataManager>.instance.GetGlobalItemData();
             switch (itemCategory)
             {
             case ItemCategory.Weapon:
-                num = itemParam.m_weaponPossessionMax;
+                possessionMax = itemParam.m_weaponPossessionMax;
                 break;
             case ItemCategory.Guard:
-                num = itemParam.m_guardPossessionMax;
+                possessionMax = itemParam.m_guardPossessionMax;
                 break;
             case ItemCategory.Spritnite:
-                num = itemParam.m_spritnitePossessionMax;
+                possessionMax = itemParam.m_spritnitePossessionMax;
                 break;
             case ItemCategory.Valuable:
-                num = itemParam.m_valuablePossessionMax;
+                possessionMax = itemParam.m_valuablePossessionMax;
                 break;
             }
             List<Item> itemList = SingletonMonoBehaviour<ItemManager>.instance.GetItemList(itemCategory);
@@ -1674,11 +1674,11 @@ namespace Garveto
                     PlayerParameter player = SingletonMonoBehaviour<SaveDataManager>.instance.GetPlayerParameter(item.characterId);
                     if (player != null && !player.isPartyIn)
                     {
-                        --num;
+                        --possessionMax;
                     }
                 }
             }
-            return num.ToString();
+            return possessionMax.ToString();
         }
         //============================================
         public static string GetColorTextTag(string tag)
@@ -3053,10 +3053,10 @@ namespace Garveto
                         Transform transform = model.transform.GetChild(0);
                         if (transform != null)
                         {
-                            Transform transform1 = transform.FindChild(model.name + "_left02");
-                            if (transform1 != null)
+                            Transform leftTransform = transform.FindChild(model.name + "_left02");
+                            if (leftTransform != null)
                             {
-                                transform1.gameObject.SetActive(false);
+                                leftTransform.gameObject.SetActive(false);
                             }
                         }
                     }
