@@ -62,7 +62,7 @@ namespace Garveto
 
 		/// <summary>
 		/// The four sub-lists are split from one master list, so a row may appear in several. Rows
-		/// flagged both first and final are left out of m_normalAttackList, and
+		/// flagged first or final are left out of m_normalAttackList, and
 		/// m_randomTargetAttackList ignores those flags.
 		/// </summary>
 		public void Initialize(BattleCharacter battleChara)
@@ -110,7 +110,7 @@ namespace Garveto
 			{
 				targetList = BattleCommon.GetDefaultTargetCharaList(m_selfBattleChara, skillData, true, false, false, null);
 				ExcelDefine.LinkMemberType linkMemberType = (ExcelDefine.LinkMemberType)skillData.m_linkMemberType;
-				if (skillData.m_linkMemberCount != 0 && linkMemberType != 0)
+				if (skillData.m_linkMemberCount != 0 && linkMemberType != ExcelDefine.LinkMemberType.None)
 				{
 					linkMemberList = GetLinkSkillMemberList(skillData.m_linkMemberCount, linkMemberType);
 					if (linkMemberList.IsNullOrEmpty())
@@ -143,17 +143,17 @@ namespace Garveto
 			string sealedSkillId = default(string);
 			m_selfBattleChara.charaStatus.GetDebuffParamSealedSkill(out sealedSkillId);
 			MstEnemyAiData.Param param = null;
-			bool flag = false;
-			List<MstEnemyAiData.Param> list = null;
+			bool isRandomTarget = false;
+			List<MstEnemyAiData.Param> aiDataList = null;
 			// First attacks fall through to the final or normal path when none exist, but a final
 			// attack with no rows yields nothing rather than falling back.
 			if (isFirstAttack && haveFirstAttack)
 			{
-				list = m_firstAttackList;
+				aiDataList = m_firstAttackList;
 			}
 			else if (isFinalAttack)
 			{
-				list = m_finalAttackList;
+				aiDataList = m_finalAttackList;
 			}
 			else
 			{
@@ -161,8 +161,8 @@ namespace Garveto
 				// it waits for a turn without that debuff.
 				if (m_selfBattleChara.IsDebuffType(ExcelDefine.Debuff.RandomTarget))
 				{
-					list = m_randomTargetAttackList;
-					flag = true;
+					aiDataList = m_randomTargetAttackList;
+					isRandomTarget = true;
 				}
 				else
 				{
@@ -170,77 +170,77 @@ namespace Garveto
 					{
 						// A forced AI whose skill is sealed, or whose conditions leave no target,
 						// is dropped and normal selection runs instead.
-						int num = m_selfAiDataList.FindIndex((MstEnemyAiData.Param x) => x.m_aiId == m_forceNextAiId && (sealedSkillId.IsNullOrEmpty() || x.m_skillId != sealedSkillId));
-						if (num >= 0)
+						int forceAiIndex = m_selfAiDataList.FindIndex((MstEnemyAiData.Param x) => x.m_aiId == m_forceNextAiId && (sealedSkillId.IsNullOrEmpty() || x.m_skillId != sealedSkillId));
+						if (forceAiIndex >= 0)
 						{
-							bool flag2 = default(bool);
-							List<BattleCharacter> targetListFromAiData = GetTargetListFromAiData(m_selfAiDataList[num], isRandomTarget: false, out flag2);
+							bool isForceReverseTarget = default(bool);
+							List<BattleCharacter> targetListFromAiData = GetTargetListFromAiData(m_selfAiDataList[forceAiIndex], isRandomTarget: false, out isForceReverseTarget);
 							if (!targetListFromAiData.IsNullOrEmpty())
 							{
-								param = m_selfAiDataList[num];
+								param = m_selfAiDataList[forceAiIndex];
 								m_selectedAiId = param.m_aiId;
 								m_selectedSkillId = param.m_skillId;
 								targetList = targetListFromAiData;
-								isReverseTarget = flag2;
+								isReverseTarget = isForceReverseTarget;
 							}
 						}
 						m_forceNextAiId = null;
 					}
 					if (param == null)
 					{
-						list = m_normalAttackList;
+						aiDataList = m_normalAttackList;
 					}
 				}
 			}
-			if (!list.IsNullOrEmpty())
+			if (!aiDataList.IsNullOrEmpty())
 			{
-				List<MstEnemyAiData.Param> list2 = null;
-				List<List<BattleCharacter>> list3 = null;
-				// list2, list3 and list4 are filled together, so one index selects a row, its
-				// targets and its reverse flag.
-				List<bool> list4 = new List<bool>(list.Count);
-				for (int i = 0; i < list.Count; i++)
+				List<MstEnemyAiData.Param> usableAiDataList = null;
+				List<List<BattleCharacter>> usableTargetLists = null;
+				// usableAiDataList, usableTargetLists and usableReverseTargets are filled together, so
+				// one index selects a row, its targets and its reverse flag.
+				List<bool> usableReverseTargets = new List<bool>(aiDataList.Count);
+				for (int i = 0; i < aiDataList.Count; i++)
 				{
 					// Sealed skills are skipped before any condition check, so they never get
 					// targets.
-					if (!sealedSkillId.IsNullOrEmpty() && sealedSkillId == list[i].m_skillId)
+					if (!sealedSkillId.IsNullOrEmpty() && sealedSkillId == aiDataList[i].m_skillId)
 					{
 						continue;
 					}
-					bool item = false;
-					List<BattleCharacter> targetListFromAiData2 = GetTargetListFromAiData(list[i], flag, out item);
-					if (!targetListFromAiData2.IsNullOrEmpty())
+					bool isRowReverseTarget = false;
+					List<BattleCharacter> rowTargetList = GetTargetListFromAiData(aiDataList[i], isRandomTarget, out isRowReverseTarget);
+					if (!rowTargetList.IsNullOrEmpty())
 					{
-						list2 = list2.SafeAdd(list[i]);
-						list3 = list3.SafeAdd(targetListFromAiData2);
-						list4.Add(item);
+						usableAiDataList = usableAiDataList.SafeAdd(aiDataList[i]);
+						usableTargetLists = usableTargetLists.SafeAdd(rowTargetList);
+						usableReverseTargets.Add(isRowReverseTarget);
 					}
 				}
-				if (!list2.IsNullOrEmpty())
+				if (!usableAiDataList.IsNullOrEmpty())
 				{
 					int index = 0;
-					if (flag)
+					if (isRandomTarget)
 					{
 						// Confused characters pick uniformly among usable rows and ignore
 						// m_actionRate. Example: with three rows, each has a one-in-three chance.
-						index = Common.RandomRange(0, list2.Count - 1);
+						index = Common.RandomRange(0, usableAiDataList.Count - 1);
 					}
 					else
 					{
-						float[] array = new float[list2.Count];
-						for (int j = 0; j < list2.Count; j++)
+						float[] actionRates = new float[usableAiDataList.Count];
+						for (int j = 0; j < usableAiDataList.Count; j++)
 						{
-							array[j] = list2[j].m_actionRate;
+							actionRates[j] = usableAiDataList[j].m_actionRate;
 						}
 						// Rows are weighted by m_actionRate. Example: rates 10, 30 and 60 give
 						// roughly 10%, 30% and 60%.
-						index = Common.RandomChoose(array);
+						index = Common.RandomChoose(actionRates);
 					}
-					param = list2[index];
+					param = usableAiDataList[index];
 					m_selectedAiId = param.m_aiId;
 					m_selectedSkillId = param.m_skillId;
-					targetList = list3[index];
-					isReverseTarget = list4[index];
+					targetList = usableTargetLists[index];
+					isReverseTarget = usableReverseTargets[index];
 				}
 			}
 			skillId = m_selectedSkillId;
@@ -250,26 +250,26 @@ namespace Garveto
 				// caller; GetTargetListFromAiData only checked that they exist.
 				MstSkillData.Param skillData = SingletonMonoBehaviour<MasterDataManager>.instance.GetSkillData(m_selectedSkillId);
 				ExcelDefine.LinkMemberType linkMemberType = (ExcelDefine.LinkMemberType)skillData.m_linkMemberType;
-				if (skillData.m_linkMemberCount != 0 && linkMemberType != 0)
+				if (skillData.m_linkMemberCount != 0 && linkMemberType != ExcelDefine.LinkMemberType.None)
 				{
 					linkMemberList = GetLinkSkillMemberList(skillData.m_linkMemberCount, linkMemberType);
 				}
 				// The chosen AI id and skill id get their cooldowns reset to the row's values.
 				// FinishAction skips the chosen ids, so a cooldown of 2 blocks the next two
 				// actions.
-				int num2 = m_intervalTurnAiIdList.FindIndex((IntervalTurn x) => x.m_id == m_selectedAiId);
-				if (num2 >= 0)
+				int intervalIndex = m_intervalTurnAiIdList.FindIndex((IntervalTurn x) => x.m_id == m_selectedAiId);
+				if (intervalIndex >= 0)
 				{
-					m_intervalTurnAiIdList[num2].m_intervalTurn = param.m_intervalTurnAiId;
+					m_intervalTurnAiIdList[intervalIndex].m_intervalTurn = param.m_intervalTurnAiId;
 				}
 				else
 				{
 					m_intervalTurnAiIdList.Add(new IntervalTurn(m_selectedAiId, param.m_intervalTurnAiId));
 				}
-				num2 = m_intervalTurnSkillIdList.FindIndex((IntervalTurn x) => x.m_id == m_selectedSkillId);
-				if (num2 >= 0)
+				intervalIndex = m_intervalTurnSkillIdList.FindIndex((IntervalTurn x) => x.m_id == m_selectedSkillId);
+				if (intervalIndex >= 0)
 				{
-					m_intervalTurnSkillIdList[num2].m_intervalTurn = param.m_intervalTurnSkillId;
+					m_intervalTurnSkillIdList[intervalIndex].m_intervalTurn = param.m_intervalTurnSkillId;
 				}
 				else
 				{
@@ -304,10 +304,10 @@ namespace Garveto
 			// no new skill is chosen.
 			if (!m_selectedAiId.IsNullOrEmpty())
 			{
-				int num = m_selfAiDataList.FindIndex((MstEnemyAiData.Param x) => x.m_aiId == m_selectedAiId);
-				if (num >= 0 && !m_selfAiDataList[num].m_nextAiId.IsNullOrEmpty())
+				int selectedAiIndex = m_selfAiDataList.FindIndex((MstEnemyAiData.Param x) => x.m_aiId == m_selectedAiId);
+				if (selectedAiIndex >= 0 && !m_selfAiDataList[selectedAiIndex].m_nextAiId.IsNullOrEmpty())
 				{
-					m_forceNextAiId = m_selfAiDataList[num].m_nextAiId;
+					m_forceNextAiId = m_selfAiDataList[selectedAiIndex].m_nextAiId;
 				}
 				m_selectedAiId = null;
 			}
@@ -326,48 +326,48 @@ namespace Garveto
 				return null;
 			}
 			ExcelDefine.SkillSelectTarget skillSelectTarget = (ExcelDefine.SkillSelectTarget)skillData.m_selectTarget;
-			List<BattleCharacter> list = BattleCommon.GetPlanTargetCharaList(m_selfBattleChara, skillSelectTarget);
+			List<BattleCharacter> targetList = BattleCommon.GetPlanTargetCharaList(m_selfBattleChara, skillSelectTarget);
 			// The random-target path skips every distance, HP, turn, cooldown and flag condition.
 			if (isRandomTarget)
 			{
-				int value = 0;
-				bool value2 = false;
-				if (m_selfBattleChara.charaStatus.GetDebuffParamRandomTarget(out value, out value2))
+				int reverseRatio = 0;
+				bool isPartyOnly = false;
+				if (m_selfBattleChara.charaStatus.GetDebuffParamRandomTarget(out reverseRatio, out isPartyOnly))
 				{
-					List<BattleCharacter> list2 = null;
-					ExcelDefine.SkillSelectTarget skillSelectTarget2 = BattleCommon.ReverseSkillSelectTargetType(skillSelectTarget);
-					if (skillSelectTarget2 != skillSelectTarget)
+					List<BattleCharacter> reverseTargetList = null;
+					ExcelDefine.SkillSelectTarget reverseSelectTarget = BattleCommon.ReverseSkillSelectTargetType(skillSelectTarget);
+					if (reverseSelectTarget != skillSelectTarget)
 					{
-						list2 = BattleCommon.GetPlanTargetCharaList(m_selfBattleChara, skillSelectTarget2);
+						reverseTargetList = BattleCommon.GetPlanTargetCharaList(m_selfBattleChara, reverseSelectTarget);
 					}
-					// The reverse chance is value percent. Example: value 30 reverses when a roll
-					// from 1 to 100 is 30 or less; value2 forces reversal.
-					isReverseTarget = value2 || Common.RandomRange(1, 100) <= value;
-					if (isReverseTarget && !list2.IsNullOrEmpty())
+					// The reverse chance is reverseRatio percent. Example: reverseRatio 30 reverses when
+					// a roll from 1 to 100 is 30 or less; isPartyOnly forces reversal.
+					isReverseTarget = isPartyOnly || Common.RandomRange(1, 100) <= reverseRatio;
+					if (isReverseTarget && !reverseTargetList.IsNullOrEmpty())
 					{
-						list2.RemoveAll((BattleCharacter x) => x == m_selfBattleChara);
-						if (!list2.IsNullOrEmpty())
+						reverseTargetList.RemoveAll((BattleCharacter x) => x == m_selfBattleChara);
+						if (!reverseTargetList.IsNullOrEmpty())
 						{
-							return BattleCommon.GetDefaultTargetCharaList(m_selfBattleChara, skillData, true, false, false, list2);
+							return BattleCommon.GetDefaultTargetCharaList(m_selfBattleChara, skillData, true, false, false, reverseTargetList);
 						}
 					}
 					isReverseTarget = false;
 					// Self is removed from normal targets only when others remain, so a lone
 					// self-target survives.
-					if (!list.IsNullOrEmpty() && list.Count >= 2)
+					if (!targetList.IsNullOrEmpty() && targetList.Count >= 2)
 					{
-						list.RemoveAll((BattleCharacter x) => x == m_selfBattleChara);
+						targetList.RemoveAll((BattleCharacter x) => x == m_selfBattleChara);
 					}
-					return BattleCommon.GetDefaultTargetCharaList(m_selfBattleChara, skillData, true, false, false, list);
+					return BattleCommon.GetDefaultTargetCharaList(m_selfBattleChara, skillData, true, false, false, targetList);
 				}
 				return null;
 			}
-			if (list.IsNullOrEmpty())
+			if (targetList.IsNullOrEmpty())
 			{
 				return null;
 			}
 			ExcelDefine.LinkMemberType linkMemberType = (ExcelDefine.LinkMemberType)skillData.m_linkMemberType;
-			if (skillData.m_linkMemberCount != 0 && linkMemberType != 0)
+			if (skillData.m_linkMemberCount != 0 && linkMemberType != ExcelDefine.LinkMemberType.None)
 			{
 				List<BattleCharacter> linkSkillMemberList = GetLinkSkillMemberList(skillData.m_linkMemberCount, linkMemberType);
 				if (linkSkillMemberList.IsNullOrEmpty())
@@ -375,151 +375,151 @@ namespace Garveto
 					return null;
 				}
 			}
-			List<BattleCharacter> list3 = (!m_selfBattleChara.isPlayer) ? SingletonMonoBehaviour<BattleManager>.instance.battleCharaListEnemy : SingletonMonoBehaviour<BattleManager>.instance.battleCharaListPlayer;
-			List<BattleCharacter> list4 = (!m_selfBattleChara.isPlayer) ? SingletonMonoBehaviour<BattleManager>.instance.battleCharaListPlayer : SingletonMonoBehaviour<BattleManager>.instance.battleCharaListEnemy;
+			List<BattleCharacter> partyList = (!m_selfBattleChara.isPlayer) ? SingletonMonoBehaviour<BattleManager>.instance.battleCharaListEnemy : SingletonMonoBehaviour<BattleManager>.instance.battleCharaListPlayer;
+			List<BattleCharacter> rivalList = (!m_selfBattleChara.isPlayer) ? SingletonMonoBehaviour<BattleManager>.instance.battleCharaListPlayer : SingletonMonoBehaviour<BattleManager>.instance.battleCharaListEnemy;
 			// For whole-side skills one in-range target is enough; the list is cleared only when
 			// every target is out of range.
-			bool flag = BattleCommon.IsAnyAllTargetSkill(skillData, m_selfBattleChara);
-			int num = 0;
+			bool isAllTargetSkill = BattleCommon.IsAnyAllTargetSkill(skillData, m_selfBattleChara);
+			int outOfRangeCount = 0;
 			// Iterates backward so RemoveAt does not shift unvisited indices.
-			for (int num2 = list.Count - 1; num2 >= 0; num2--)
+			for (int i = targetList.Count - 1; i >= 0; i--)
 			{
-				float value3 = m_selfBattleChara.transformTarget.DistanceXZ(list[num2].transformTarget);
-				if (!RangeCheck(value3, aiData.m_minDistance, aiData.m_maxDistance))
+				float distance = m_selfBattleChara.transformTarget.DistanceXZ(targetList[i].transformTarget);
+				if (!RangeCheck(distance, aiData.m_minDistance, aiData.m_maxDistance))
 				{
-					if (flag)
+					if (isAllTargetSkill)
 					{
-						num++;
+						outOfRangeCount++;
 						continue;
 					}
-					list.RemoveAt(num2);
+					targetList.RemoveAt(i);
 				}
 			}
-			if (flag && num >= list.Count)
+			if (isAllTargetSkill && outOfRangeCount >= targetList.Count)
 			{
-				list.Clear();
+				targetList.Clear();
 			}
 			int nowHitPointRatio = m_selfBattleChara.charaStatus.nowHitPointRatio;
 			if (!RangeCheck(nowHitPointRatio, aiData.m_minSelfHpRatio, aiData.m_maxSelfHpRatio))
 			{
-				list.Clear();
+				targetList.Clear();
 			}
-			bool flag2 = false;
-			for (int num3 = 0; num3 < list3.Count; num3++)
+			bool isPartyHpInRange = false;
+			for (int i = 0; i < partyList.Count; i++)
 			{
-				int nowHitPointRatio2 = list3[num3].charaStatus.nowHitPointRatio;
-				if (list3[num3].isLive && RangeCheck(nowHitPointRatio2, aiData.m_minPartyHpRatio, aiData.m_maxPartyHpRatio))
+				int partyHitPointRatio = partyList[i].charaStatus.nowHitPointRatio;
+				if (partyList[i].isLive && RangeCheck(partyHitPointRatio, aiData.m_minPartyHpRatio, aiData.m_maxPartyHpRatio))
 				{
-					flag2 = true;
+					isPartyHpInRange = true;
 					break;
 				}
 			}
-			if (!flag2)
+			if (!isPartyHpInRange)
 			{
-				list.Clear();
+				targetList.Clear();
 			}
-			bool flag3 = false;
-			for (int num4 = 0; num4 < list4.Count; num4++)
+			bool isRivalHpInRange = false;
+			for (int i = 0; i < rivalList.Count; i++)
 			{
-				int nowHitPointRatio3 = list4[num4].charaStatus.nowHitPointRatio;
-				if (list4[num4].isLive && RangeCheck(nowHitPointRatio3, aiData.m_minRivalHpRatio, aiData.m_maxRivalHpRatio))
+				int rivalHitPointRatio = rivalList[i].charaStatus.nowHitPointRatio;
+				if (rivalList[i].isLive && RangeCheck(rivalHitPointRatio, aiData.m_minRivalHpRatio, aiData.m_maxRivalHpRatio))
 				{
-					flag3 = true;
+					isRivalHpInRange = true;
 					break;
 				}
 			}
-			if (!flag3)
+			if (!isRivalHpInRange)
 			{
-				list.Clear();
+				targetList.Clear();
 			}
-			bool flag4 = false;
-			for (int num5 = 0; num5 < list4.Count; num5++)
+			bool isRivalMpInRange = false;
+			for (int i = 0; i < rivalList.Count; i++)
 			{
-				int nowMagicPointRatio = list4[num5].charaStatus.nowMagicPointRatio;
-				if (list4[num5].isLive && RangeCheck(nowMagicPointRatio, aiData.m_minRivalMpRatio, aiData.m_maxRivalMpRatio))
+				int nowMagicPointRatio = rivalList[i].charaStatus.nowMagicPointRatio;
+				if (rivalList[i].isLive && RangeCheck(nowMagicPointRatio, aiData.m_minRivalMpRatio, aiData.m_maxRivalMpRatio))
 				{
-					flag4 = true;
+					isRivalMpInRange = true;
 					break;
 				}
 			}
-			if (!flag4)
+			if (!isRivalMpInRange)
 			{
-				list.Clear();
+				targetList.Clear();
 			}
-			int value4 = 0;
-			for (int num6 = 0; num6 < list3.Count; num6++)
+			int partyLiveNum = 0;
+			for (int i = 0; i < partyList.Count; i++)
 			{
-				value4 += ((!list3[num6].isLive) ? 0 : 1);
+				partyLiveNum += ((!partyList[i].isLive) ? 0 : 1);
 			}
-			if (!RangeCheck(value4, aiData.m_minPartyLiveNum, aiData.m_maxPartyLiveNum))
+			if (!RangeCheck(partyLiveNum, aiData.m_minPartyLiveNum, aiData.m_maxPartyLiveNum))
 			{
-				list.Clear();
+				targetList.Clear();
 			}
-			int value5 = 0;
-			for (int num7 = 0; num7 < list4.Count; num7++)
+			int rivalLiveNum = 0;
+			for (int i = 0; i < rivalList.Count; i++)
 			{
-				value5 += ((!list4[num7].isLive) ? 0 : 1);
+				rivalLiveNum += ((!rivalList[i].isLive) ? 0 : 1);
 			}
-			if (!RangeCheck(value5, aiData.m_minRivalLiveNum, aiData.m_maxRivalLiveNum))
+			if (!RangeCheck(rivalLiveNum, aiData.m_minRivalLiveNum, aiData.m_maxRivalLiveNum))
 			{
-				list.Clear();
+				targetList.Clear();
 			}
-			int num8 = 0;
-			for (int num9 = 0; num9 < list3.Count; num9++)
+			int sameLinkLiveNum = 0;
+			for (int i = 0; i < partyList.Count; i++)
 			{
 				// Counts living allies sharing this character's linkNo, including itself when
 				// alive.
-				num8 += ((list3[num9].isLive && list3[num9].charaStatus.linkNo == m_selfBattleChara.charaStatus.linkNo) ? 1 : 0);
+				sameLinkLiveNum += ((partyList[i].isLive && partyList[i].charaStatus.linkNo == m_selfBattleChara.charaStatus.linkNo) ? 1 : 0);
 			}
-			if (!RangeCheck(num8, aiData.m_minSameLiveNum, aiData.m_maxSameLiveNum))
+			if (!RangeCheck(sameLinkLiveNum, aiData.m_minSameLiveNum, aiData.m_maxSameLiveNum))
 			{
-				list.Clear();
+				targetList.Clear();
 			}
 			// turnCount is zero-based, while m_startTurn and m_endTurn are one-based. Example:
 			// turnCount 0 is checked as turn 1.
-			int battleStartTurn = m_selfBattleChara.battlePoint.turnCount + 1;
-			if (!RangeCheck(battleStartTurn, aiData.m_startTurn, aiData.m_endTurn))
+			int nowTurn = m_selfBattleChara.battlePoint.turnCount + 1;
+			if (!RangeCheck(nowTurn, aiData.m_startTurn, aiData.m_endTurn))
 			{
-				list.Clear();
+				targetList.Clear();
 			}
-			int num10 = m_intervalTurnAiIdList.FindIndex((IntervalTurn x) => x.m_id == aiData.m_aiId);
+			int intervalIndex = m_intervalTurnAiIdList.FindIndex((IntervalTurn x) => x.m_id == aiData.m_aiId);
 			// Any nonzero cooldown blocks the row, so a negative cooldown blocks it permanently,
 			// because FinishAction only decrements positive values.
-			if (num10 >= 0 && (m_intervalTurnAiIdList[num10].m_intervalTurn > 0 || m_intervalTurnAiIdList[num10].m_intervalTurn < 0))
+			if (intervalIndex >= 0 && (m_intervalTurnAiIdList[intervalIndex].m_intervalTurn > 0 || m_intervalTurnAiIdList[intervalIndex].m_intervalTurn < 0))
 			{
-				list.Clear();
+				targetList.Clear();
 			}
-			num10 = m_intervalTurnSkillIdList.FindIndex((IntervalTurn x) => x.m_id == aiData.m_skillId);
-			if (num10 >= 0 && (m_intervalTurnSkillIdList[num10].m_intervalTurn > 0 || m_intervalTurnSkillIdList[num10].m_intervalTurn < 0))
+			intervalIndex = m_intervalTurnSkillIdList.FindIndex((IntervalTurn x) => x.m_id == aiData.m_skillId);
+			if (intervalIndex >= 0 && (m_intervalTurnSkillIdList[intervalIndex].m_intervalTurn > 0 || m_intervalTurnSkillIdList[intervalIndex].m_intervalTurn < 0))
 			{
-				list.Clear();
+				targetList.Clear();
 			}
 			if (!aiData.m_enableScenarioFlag.IsNullOrEmpty() && SingletonMonoBehaviour<SaveDataManager>.instance.GetEventValue(aiData.m_enableScenarioFlag) <= 0)
 			{
-				list.Clear();
+				targetList.Clear();
 			}
 			if (!aiData.m_disableScenarioFlag.IsNullOrEmpty() && SingletonMonoBehaviour<SaveDataManager>.instance.GetEventValue(aiData.m_disableScenarioFlag) >= 1)
 			{
-				list.Clear();
+				targetList.Clear();
 			}
-			ExcelDefine.Buff buff = (ExcelDefine.Buff)aiData.m_enableBuffType;
-			if (buff != 0 && !m_selfBattleChara.IsBuffType(buff))
+			ExcelDefine.Buff enableBuff = (ExcelDefine.Buff)aiData.m_enableBuffType;
+			if (enableBuff != ExcelDefine.Buff.None && !m_selfBattleChara.IsBuffType(enableBuff))
 			{
-				list.Clear();
+				targetList.Clear();
 			}
-			ExcelDefine.Buff buff2 = (ExcelDefine.Buff)aiData.m_disableBuffType;
-			if (buff2 != 0 && m_selfBattleChara.IsBuffType(buff2))
+			ExcelDefine.Buff disableBuff = (ExcelDefine.Buff)aiData.m_disableBuffType;
+			if (disableBuff != ExcelDefine.Buff.None && m_selfBattleChara.IsBuffType(disableBuff))
 			{
-				list.Clear();
+				targetList.Clear();
 			}
-			ExcelDefine.Debuff debuff = (ExcelDefine.Debuff)aiData.m_enableDebuffType;
+			ExcelDefine.Debuff enableDebuff = (ExcelDefine.Debuff)aiData.m_enableDebuffType;
 			// Debuff.None means no condition, and Anything means any debuff at all.
-			switch (debuff)
+			switch (enableDebuff)
 			{
 			default:
-				if (!m_selfBattleChara.IsDebuffType(debuff))
+				if (!m_selfBattleChara.IsDebuffType(enableDebuff))
 				{
-					list.Clear();
+					targetList.Clear();
 				}
 				break;
 			case ExcelDefine.Debuff.None:
@@ -527,32 +527,32 @@ namespace Garveto
 			case ExcelDefine.Debuff.Anything:
 				if (!m_selfBattleChara.charaStatus.IsAnyDebuff())
 				{
-					list.Clear();
+					targetList.Clear();
 				}
 				break;
 			}
-			ExcelDefine.Debuff debuff2 = (ExcelDefine.Debuff)aiData.m_disableDebuffType;
-			if (debuff2 != 0 && m_selfBattleChara.IsDebuffType(debuff2))
+			ExcelDefine.Debuff disableDebuff = (ExcelDefine.Debuff)aiData.m_disableDebuffType;
+			if (disableDebuff != ExcelDefine.Debuff.None && m_selfBattleChara.IsDebuffType(disableDebuff))
 			{
-				list.Clear();
+				targetList.Clear();
 			}
 			if (!aiData.m_enableNodeName.IsNullOrEmpty())
 			{
 				Transform transform = m_selfBattleChara.transform.FindInChildren(aiData.m_enableNodeName);
 				if (transform == null || !transform.gameObject.activeSelf)
 				{
-					list.Clear();
+					targetList.Clear();
 				}
 			}
 			// Single-ally pure heals skip allies already at full HP.
 			if (skillSelectTarget == ExcelDefine.SkillSelectTarget.LivePartyOne && BattleCommon.IsHealHpSkill(skillData) && !BattleCommon.IsAddBuffSkill(skillData) && !BattleCommon.IsRemoveDebuffSkill(skillData))
 			{
-				list.RemoveAll((BattleCharacter x) => x.charaStatus.nowHitPointRatio >= 100);
+				targetList.RemoveAll((BattleCharacter x) => x.charaStatus.nowHitPointRatio >= 100);
 			}
 			List<BattleCharacter> result = null;
-			if (!list.IsNullOrEmpty())
+			if (!targetList.IsNullOrEmpty())
 			{
-				result = BattleCommon.GetDefaultTargetCharaList(m_selfBattleChara, skillData, true, false, false, list);
+				result = BattleCommon.GetDefaultTargetCharaList(m_selfBattleChara, skillData, true, false, false, targetList);
 			}
 			return result;
 		}
@@ -623,8 +623,8 @@ namespace Garveto
 			while (linkMemberCount > 0 && list.Count > linkMemberCount)
 			{
 				// Each loop removes the member farthest in XZ from self.
-				BattleCharacter x2 = list.FindMax((BattleCharacter x) => x.transform.DistanceXZ(m_selfBattleChara.transform));
-				list.Remove(x2);
+				BattleCharacter farthest = list.FindMax((BattleCharacter x) => x.transform.DistanceXZ(m_selfBattleChara.transform));
+				list.Remove(farthest);
 			}
 			return list;
 		}
