@@ -111,9 +111,9 @@ namespace Garveto
 
 		private string m_name = string.Empty;
 
-		private int[] m_equipArray = new int[2];
+		private int[] m_equipArray = new int[(int)EquipmentIndex.Max];
 
-		private int[,] m_spritniteArray = new int[8, 2];
+		private int[,] m_spritniteArray = new int[ItemCommon.SPRITNITE_EQUIPMENT_MAX, (int)SpritniteIndex.Max];
 
 		public string name
 		{
@@ -195,7 +195,7 @@ namespace Garveto
 		{
 			get
 			{
-				int num = this.maxHitPointBase;
+				int total = this.maxHitPointBase;
 				PlayerParameter.EquipmentCorrectParameter equipmentCorrectParameter = default(PlayerParameter.EquipmentCorrectParameter);
 				this.GetEquipmentCorrectParameter(ref equipmentCorrectParameter);
 				// Ratios are percentages and are applied to the base before the flat bonus, so
@@ -203,11 +203,11 @@ namespace Garveto
 				// 200+ceil(30)+30=260. A negative total ratio is ignored, not applied.
 				if (equipmentCorrectParameter.hpRatio > 0f)
 				{
-					num += Mathf.CeilToInt((float)num * equipmentCorrectParameter.hpRatio * 0.01f);
+					total += Mathf.CeilToInt(total * equipmentCorrectParameter.hpRatio * 0.01f);
 				}
-				num += equipmentCorrectParameter.hp;
+				total += equipmentCorrectParameter.hp;
 				// The food bonus is added last and is never scaled by equipment ratios.
-				return num + this.m_foodCorrectHp;
+				return total + this.m_foodCorrectHp;
 			}
 		}
 
@@ -215,16 +215,16 @@ namespace Garveto
 		{
 			get
 			{
-				int num = this.maxMagicPointBase;
+				int total = this.maxMagicPointBase;
 				PlayerParameter.EquipmentCorrectParameter equipmentCorrectParameter = default(PlayerParameter.EquipmentCorrectParameter);
 				this.GetEquipmentCorrectParameter(ref equipmentCorrectParameter);
 				if (equipmentCorrectParameter.mpRatio > 0f)
 				{
 					// Same order as HP: the percentage of the base first, then flat MP, then food.
-					num += Mathf.CeilToInt((float)num * equipmentCorrectParameter.mpRatio * 0.01f);
+					total += Mathf.CeilToInt(total * equipmentCorrectParameter.mpRatio * 0.01f);
 				}
-				num += equipmentCorrectParameter.mp;
-				return num + this.m_foodCorrectMp;
+				total += equipmentCorrectParameter.mp;
+				return total + this.m_foodCorrectMp;
 			}
 		}
 
@@ -251,26 +251,26 @@ namespace Garveto
 		{
 			get
 			{
-				int num = this.physicalAttackBase;
+				int total = this.physicalAttackBase;
 				PlayerParameter.EquipmentCorrectParameter equipmentCorrectParameter = default(PlayerParameter.EquipmentCorrectParameter);
 				this.GetEquipmentCorrectParameter(ref equipmentCorrectParameter);
 				if (equipmentCorrectParameter.physicalAttackRatio > 0f)
 				{
 					// The equipment ratio scales only the base (machine or own). The flat bonus
 					// and the weapon's attack are added unscaled afterwards.
-					num += Mathf.CeilToInt((float)num * equipmentCorrectParameter.physicalAttackRatio * 0.01f);
+					total += Mathf.CeilToInt(total * equipmentCorrectParameter.physicalAttackRatio * 0.01f);
 				}
-				num += equipmentCorrectParameter.physicalAttack;
+				total += equipmentCorrectParameter.physicalAttack;
 				Item equipmentItem = this.GetEquipmentItem(EquipmentIndex.Weapon);
 				if (equipmentItem != null)
 				{
 					ItemWeaponParameter parameter = equipmentItem.GetParameter<ItemWeaponParameter>();
 					if (parameter != null)
 					{
-						num += parameter.physicalAttack;
+						total += parameter.physicalAttack;
 					}
 				}
-				return num;
+				return total;
 			}
 		}
 
@@ -295,16 +295,16 @@ namespace Garveto
 		{
 			get
 			{
-				int num = this.physicalDefenceBase;
+				int total = this.physicalDefenceBase;
 				PlayerParameter.EquipmentCorrectParameter equipmentCorrectParameter = default(PlayerParameter.EquipmentCorrectParameter);
 				this.GetEquipmentCorrectParameter(ref equipmentCorrectParameter);
 				if (equipmentCorrectParameter.physicalDefenceRatio > 0f)
 				{
 					// The ratio scales the base only. Each guard slot's defence is added
 					// afterwards, unscaled.
-					num += Mathf.CeilToInt((float)num * equipmentCorrectParameter.physicalDefenceRatio * 0.01f);
+					total += Mathf.CeilToInt(total * equipmentCorrectParameter.physicalDefenceRatio * 0.01f);
 				}
-				num += equipmentCorrectParameter.physicalDefence;
+				total += equipmentCorrectParameter.physicalDefence;
 				for (EquipmentIndex equipmentIndex = EquipmentIndex.GuardMin; equipmentIndex < EquipmentIndex.Max; equipmentIndex++)
 				{
 					Item equipmentItem = this.GetEquipmentItem(equipmentIndex);
@@ -313,11 +313,11 @@ namespace Garveto
 						ItemGuardParameter parameter = equipmentItem.GetParameter<ItemGuardParameter>();
 						if (!(parameter == null))
 						{
-							num += parameter.physicalDefence;
+							total += parameter.physicalDefence;
 						}
 					}
 				}
-				return num;
+				return total;
 			}
 		}
 
@@ -342,24 +342,24 @@ namespace Garveto
 		{
 			get
 			{
-				int num = this.magicalAttackBase;
+				int total = this.magicalAttackBase;
 				PlayerParameter.EquipmentCorrectParameter equipmentCorrectParameter = default(PlayerParameter.EquipmentCorrectParameter);
 				this.GetEquipmentCorrectParameter(ref equipmentCorrectParameter);
 				if (equipmentCorrectParameter.magicalAttackRatio > 0f)
 				{
-					num += Mathf.CeilToInt((float)num * equipmentCorrectParameter.magicalAttackRatio * 0.01f);
+					total += Mathf.CeilToInt(total * equipmentCorrectParameter.magicalAttackRatio * 0.01f);
 				}
-				num += equipmentCorrectParameter.magicalAttack;
+				total += equipmentCorrectParameter.magicalAttack;
 				Item equipmentItem = this.GetEquipmentItem(EquipmentIndex.Weapon);
 				if (equipmentItem != null)
 				{
 					ItemWeaponParameter parameter = equipmentItem.GetParameter<ItemWeaponParameter>();
 					if (parameter != null)
 					{
-						num += parameter.magicalAttack;
+						total += parameter.magicalAttack;
 					}
 				}
-				return num;
+				return total;
 			}
 		}
 
@@ -384,14 +384,14 @@ namespace Garveto
 		{
 			get
 			{
-				int num = this.magicalDefenceBase;
+				int total = this.magicalDefenceBase;
 				PlayerParameter.EquipmentCorrectParameter equipmentCorrectParameter = default(PlayerParameter.EquipmentCorrectParameter);
 				this.GetEquipmentCorrectParameter(ref equipmentCorrectParameter);
 				if (equipmentCorrectParameter.magicalDefenceRatio > 0f)
 				{
-					num += Mathf.CeilToInt((float)num * equipmentCorrectParameter.magicalDefenceRatio * 0.01f);
+					total += Mathf.CeilToInt(total * equipmentCorrectParameter.magicalDefenceRatio * 0.01f);
 				}
-				num += equipmentCorrectParameter.magicalDefence;
+				total += equipmentCorrectParameter.magicalDefence;
 				for (EquipmentIndex equipmentIndex = EquipmentIndex.GuardMin; equipmentIndex < EquipmentIndex.Max; equipmentIndex++)
 				{
 					Item equipmentItem = this.GetEquipmentItem(equipmentIndex);
@@ -400,11 +400,11 @@ namespace Garveto
 						ItemGuardParameter parameter = equipmentItem.GetParameter<ItemGuardParameter>();
 						if (!(parameter == null))
 						{
-							num += parameter.magicalDefence;
+							total += parameter.magicalDefence;
 						}
 					}
 				}
-				return num;
+				return total;
 			}
 		}
 
@@ -429,8 +429,7 @@ namespace Garveto
 		{
 			get
 			{
-				int recoveryBase = this.recoveryBase;
-				return recoveryBase;
+				return this.recoveryBase;
 			}
 		}
 
@@ -455,8 +454,7 @@ namespace Garveto
 		{
 			get
 			{
-				int physicalResistBase = this.physicalResistBase;
-				return physicalResistBase;
+				return this.physicalResistBase;
 			}
 		}
 
@@ -481,8 +479,7 @@ namespace Garveto
 		{
 			get
 			{
-				int magicalResistBase = this.magicalResistBase;
-				return magicalResistBase;
+				return this.magicalResistBase;
 			}
 		}
 
@@ -507,8 +504,7 @@ namespace Garveto
 		{
 			get
 			{
-				int ratioResistBase = this.ratioResistBase;
-				return ratioResistBase;
+				return this.ratioResistBase;
 			}
 		}
 
@@ -533,7 +529,7 @@ namespace Garveto
 		{
 			get
 			{
-				int num = this.fireResistBase;
+				int total = this.fireResistBase;
 				// Elemental and status resistances come from the guard slots only. The weapon adds
 				// nothing, and no ratio is applied.
 				for (EquipmentIndex equipmentIndex = EquipmentIndex.GuardMin; equipmentIndex < EquipmentIndex.Max; equipmentIndex++)
@@ -544,11 +540,11 @@ namespace Garveto
 						ItemGuardParameter parameter = equipmentItem.GetParameter<ItemGuardParameter>();
 						if (!(parameter == null))
 						{
-							num += parameter.masterData.m_fireResist;
+							total += parameter.masterData.m_fireResist;
 						}
 					}
 				}
-				return num;
+				return total;
 			}
 		}
 
@@ -573,7 +569,7 @@ namespace Garveto
 		{
 			get
 			{
-				int num = this.waterResistBase;
+				int total = this.waterResistBase;
 				for (EquipmentIndex equipmentIndex = EquipmentIndex.GuardMin; equipmentIndex < EquipmentIndex.Max; equipmentIndex++)
 				{
 					Item equipmentItem = this.GetEquipmentItem(equipmentIndex);
@@ -582,11 +578,11 @@ namespace Garveto
 						ItemGuardParameter parameter = equipmentItem.GetParameter<ItemGuardParameter>();
 						if (!(parameter == null))
 						{
-							num += parameter.masterData.m_waterResist;
+							total += parameter.masterData.m_waterResist;
 						}
 					}
 				}
-				return num;
+				return total;
 			}
 		}
 
@@ -611,7 +607,7 @@ namespace Garveto
 		{
 			get
 			{
-				int num = this.windResistBase;
+				int total = this.windResistBase;
 				for (EquipmentIndex equipmentIndex = EquipmentIndex.GuardMin; equipmentIndex < EquipmentIndex.Max; equipmentIndex++)
 				{
 					Item equipmentItem = this.GetEquipmentItem(equipmentIndex);
@@ -620,11 +616,11 @@ namespace Garveto
 						ItemGuardParameter parameter = equipmentItem.GetParameter<ItemGuardParameter>();
 						if (!(parameter == null))
 						{
-							num += parameter.masterData.m_windResist;
+							total += parameter.masterData.m_windResist;
 						}
 					}
 				}
-				return num;
+				return total;
 			}
 		}
 
@@ -649,7 +645,7 @@ namespace Garveto
 		{
 			get
 			{
-				int num = this.earthResistBase;
+				int total = this.earthResistBase;
 				for (EquipmentIndex equipmentIndex = EquipmentIndex.GuardMin; equipmentIndex < EquipmentIndex.Max; equipmentIndex++)
 				{
 					Item equipmentItem = this.GetEquipmentItem(equipmentIndex);
@@ -658,11 +654,11 @@ namespace Garveto
 						ItemGuardParameter parameter = equipmentItem.GetParameter<ItemGuardParameter>();
 						if (!(parameter == null))
 						{
-							num += parameter.masterData.m_earthResist;
+							total += parameter.masterData.m_earthResist;
 						}
 					}
 				}
-				return num;
+				return total;
 			}
 		}
 
@@ -687,7 +683,7 @@ namespace Garveto
 		{
 			get
 			{
-				int num = this.thunderResistBase;
+				int total = this.thunderResistBase;
 				for (EquipmentIndex equipmentIndex = EquipmentIndex.GuardMin; equipmentIndex < EquipmentIndex.Max; equipmentIndex++)
 				{
 					Item equipmentItem = this.GetEquipmentItem(equipmentIndex);
@@ -696,11 +692,11 @@ namespace Garveto
 						ItemGuardParameter parameter = equipmentItem.GetParameter<ItemGuardParameter>();
 						if (!(parameter == null))
 						{
-							num += parameter.masterData.m_thunderResist;
+							total += parameter.masterData.m_thunderResist;
 						}
 					}
 				}
-				return num;
+				return total;
 			}
 		}
 
@@ -725,7 +721,7 @@ namespace Garveto
 		{
 			get
 			{
-				int num = this.holyResistBase;
+				int total = this.holyResistBase;
 				for (EquipmentIndex equipmentIndex = EquipmentIndex.GuardMin; equipmentIndex < EquipmentIndex.Max; equipmentIndex++)
 				{
 					Item equipmentItem = this.GetEquipmentItem(equipmentIndex);
@@ -734,11 +730,11 @@ namespace Garveto
 						ItemGuardParameter parameter = equipmentItem.GetParameter<ItemGuardParameter>();
 						if (!(parameter == null))
 						{
-							num += parameter.masterData.m_holyResist;
+							total += parameter.masterData.m_holyResist;
 						}
 					}
 				}
-				return num;
+				return total;
 			}
 		}
 
@@ -763,7 +759,7 @@ namespace Garveto
 		{
 			get
 			{
-				int num = this.darkResistBase;
+				int total = this.darkResistBase;
 				for (EquipmentIndex equipmentIndex = EquipmentIndex.GuardMin; equipmentIndex < EquipmentIndex.Max; equipmentIndex++)
 				{
 					Item equipmentItem = this.GetEquipmentItem(equipmentIndex);
@@ -772,11 +768,11 @@ namespace Garveto
 						ItemGuardParameter parameter = equipmentItem.GetParameter<ItemGuardParameter>();
 						if (!(parameter == null))
 						{
-							num += parameter.masterData.m_darkResist;
+							total += parameter.masterData.m_darkResist;
 						}
 					}
 				}
-				return num;
+				return total;
 			}
 		}
 
@@ -801,7 +797,7 @@ namespace Garveto
 		{
 			get
 			{
-				int num = this.chronoResistBase;
+				int total = this.chronoResistBase;
 				for (EquipmentIndex equipmentIndex = EquipmentIndex.GuardMin; equipmentIndex < EquipmentIndex.Max; equipmentIndex++)
 				{
 					Item equipmentItem = this.GetEquipmentItem(equipmentIndex);
@@ -810,11 +806,11 @@ namespace Garveto
 						ItemGuardParameter parameter = equipmentItem.GetParameter<ItemGuardParameter>();
 						if (!(parameter == null))
 						{
-							num += parameter.masterData.m_chronoResist;
+							total += parameter.masterData.m_chronoResist;
 						}
 					}
 				}
-				return num;
+				return total;
 			}
 		}
 
@@ -839,7 +835,7 @@ namespace Garveto
 		{
 			get
 			{
-				int num = this.slipResistBase;
+				int total = this.slipResistBase;
 				for (EquipmentIndex equipmentIndex = EquipmentIndex.GuardMin; equipmentIndex < EquipmentIndex.Max; equipmentIndex++)
 				{
 					Item equipmentItem = this.GetEquipmentItem(equipmentIndex);
@@ -848,11 +844,11 @@ namespace Garveto
 						ItemGuardParameter parameter = equipmentItem.GetParameter<ItemGuardParameter>();
 						if (!(parameter == null))
 						{
-							num += parameter.masterData.m_slipResist;
+							total += parameter.masterData.m_slipResist;
 						}
 					}
 				}
-				return num;
+				return total;
 			}
 		}
 
@@ -877,7 +873,7 @@ namespace Garveto
 		{
 			get
 			{
-				int num = this.confuResistBase;
+				int total = this.confuResistBase;
 				for (EquipmentIndex equipmentIndex = EquipmentIndex.GuardMin; equipmentIndex < EquipmentIndex.Max; equipmentIndex++)
 				{
 					Item equipmentItem = this.GetEquipmentItem(equipmentIndex);
@@ -886,11 +882,11 @@ namespace Garveto
 						ItemGuardParameter parameter = equipmentItem.GetParameter<ItemGuardParameter>();
 						if (!(parameter == null))
 						{
-							num += parameter.masterData.m_confuResist;
+							total += parameter.masterData.m_confuResist;
 						}
 					}
 				}
-				return num;
+				return total;
 			}
 		}
 
@@ -915,7 +911,7 @@ namespace Garveto
 		{
 			get
 			{
-				int num = this.timeCtrlResistBase;
+				int total = this.timeCtrlResistBase;
 				for (EquipmentIndex equipmentIndex = EquipmentIndex.GuardMin; equipmentIndex < EquipmentIndex.Max; equipmentIndex++)
 				{
 					Item equipmentItem = this.GetEquipmentItem(equipmentIndex);
@@ -924,11 +920,11 @@ namespace Garveto
 						ItemGuardParameter parameter = equipmentItem.GetParameter<ItemGuardParameter>();
 						if (!(parameter == null))
 						{
-							num += parameter.masterData.m_timeCtrlResist;
+							total += parameter.masterData.m_timeCtrlResist;
 						}
 					}
 				}
-				return num;
+				return total;
 			}
 		}
 
@@ -953,7 +949,7 @@ namespace Garveto
 		{
 			get
 			{
-				int num = this.palsyResistBase;
+				int total = this.palsyResistBase;
 				for (EquipmentIndex equipmentIndex = EquipmentIndex.GuardMin; equipmentIndex < EquipmentIndex.Max; equipmentIndex++)
 				{
 					Item equipmentItem = this.GetEquipmentItem(equipmentIndex);
@@ -962,11 +958,11 @@ namespace Garveto
 						ItemGuardParameter parameter = equipmentItem.GetParameter<ItemGuardParameter>();
 						if (!(parameter == null))
 						{
-							num += parameter.masterData.m_palsyResist;
+							total += parameter.masterData.m_palsyResist;
 						}
 					}
 				}
-				return num;
+				return total;
 			}
 		}
 
@@ -991,7 +987,7 @@ namespace Garveto
 		{
 			get
 			{
-				int num = this.stoneResistBase;
+				int total = this.stoneResistBase;
 				for (EquipmentIndex equipmentIndex = EquipmentIndex.GuardMin; equipmentIndex < EquipmentIndex.Max; equipmentIndex++)
 				{
 					Item equipmentItem = this.GetEquipmentItem(equipmentIndex);
@@ -1000,11 +996,11 @@ namespace Garveto
 						ItemGuardParameter parameter = equipmentItem.GetParameter<ItemGuardParameter>();
 						if (!(parameter == null))
 						{
-							num += parameter.masterData.m_stoneResist;
+							total += parameter.masterData.m_stoneResist;
 						}
 					}
 				}
-				return num;
+				return total;
 			}
 		}
 
@@ -1029,7 +1025,7 @@ namespace Garveto
 		{
 			get
 			{
-				int num = this.fearResistBase;
+				int total = this.fearResistBase;
 				for (EquipmentIndex equipmentIndex = EquipmentIndex.GuardMin; equipmentIndex < EquipmentIndex.Max; equipmentIndex++)
 				{
 					Item equipmentItem = this.GetEquipmentItem(equipmentIndex);
@@ -1038,11 +1034,11 @@ namespace Garveto
 						ItemGuardParameter parameter = equipmentItem.GetParameter<ItemGuardParameter>();
 						if (!(parameter == null))
 						{
-							num += parameter.masterData.m_fearResist;
+							total += parameter.masterData.m_fearResist;
 						}
 					}
 				}
-				return num;
+				return total;
 			}
 		}
 
@@ -1067,7 +1063,7 @@ namespace Garveto
 		{
 			get
 			{
-				int num = this.sealedResistBase;
+				int total = this.sealedResistBase;
 				for (EquipmentIndex equipmentIndex = EquipmentIndex.GuardMin; equipmentIndex < EquipmentIndex.Max; equipmentIndex++)
 				{
 					Item equipmentItem = this.GetEquipmentItem(equipmentIndex);
@@ -1076,11 +1072,11 @@ namespace Garveto
 						ItemGuardParameter parameter = equipmentItem.GetParameter<ItemGuardParameter>();
 						if (!(parameter == null))
 						{
-							num += parameter.masterData.m_sealedResist;
+							total += parameter.masterData.m_sealedResist;
 						}
 					}
 				}
-				return num;
+				return total;
 			}
 		}
 
@@ -1105,7 +1101,7 @@ namespace Garveto
 		{
 			get
 			{
-				int num = this.chickenResistBase;
+				int total = this.chickenResistBase;
 				for (EquipmentIndex equipmentIndex = EquipmentIndex.GuardMin; equipmentIndex < EquipmentIndex.Max; equipmentIndex++)
 				{
 					Item equipmentItem = this.GetEquipmentItem(equipmentIndex);
@@ -1114,11 +1110,11 @@ namespace Garveto
 						ItemGuardParameter parameter = equipmentItem.GetParameter<ItemGuardParameter>();
 						if (!(parameter == null))
 						{
-							num += parameter.masterData.m_chickenResist;
+							total += parameter.masterData.m_chickenResist;
 						}
 					}
 				}
-				return num;
+				return total;
 			}
 		}
 
@@ -1215,18 +1211,18 @@ namespace Garveto
 		{
 			get
 			{
-				float num = this.atbSpeedBase;
+				float total = this.atbSpeedBase;
 				PlayerParameter.EquipmentCorrectParameter equipmentCorrectParameter = default(PlayerParameter.EquipmentCorrectParameter);
 				this.GetEquipmentCorrectParameter(ref equipmentCorrectParameter);
 				// Unlike the integer stats, the flat correction here is subtracted first, and the
 				// ratio then takes a percentage off the reduced value. Example: base 10, flat 2,
 				// ratio 25 gives (10-2)-2=6. The result stays a float and is not rounded.
-				num -= equipmentCorrectParameter.atbSpeed;
+				total -= equipmentCorrectParameter.atbSpeed;
 				if (equipmentCorrectParameter.atbSpeedRatio > 0f)
 				{
-					num -= num * equipmentCorrectParameter.atbSpeedRatio * 0.01f;
+					total -= total * equipmentCorrectParameter.atbSpeedRatio * 0.01f;
 				}
-				return num;
+				return total;
 			}
 		}
 
@@ -1251,8 +1247,7 @@ namespace Garveto
 		{
 			get
 			{
-				int atbInitValueMinBase = this.atbInitValueMinBase;
-				return atbInitValueMinBase;
+				return this.atbInitValueMinBase;
 			}
 		}
 
@@ -1277,8 +1272,7 @@ namespace Garveto
 		{
 			get
 			{
-				int atbInitValueMaxBase = this.atbInitValueMaxBase;
-				return atbInitValueMaxBase;
+				return this.atbInitValueMaxBase;
 			}
 		}
 
@@ -1303,16 +1297,16 @@ namespace Garveto
 		{
 			get
 			{
-				float num = this.spSpeedBase;
+				float total = this.spSpeedBase;
 				PlayerParameter.EquipmentCorrectParameter equipmentCorrectParameter = default(PlayerParameter.EquipmentCorrectParameter);
 				this.GetEquipmentCorrectParameter(ref equipmentCorrectParameter);
 				// Same subtract-then-ratio order as atbSpeed.
-				num -= equipmentCorrectParameter.spSpeed;
+				total -= equipmentCorrectParameter.spSpeed;
 				if (equipmentCorrectParameter.spSpeedRatio > 0f)
 				{
-					num -= num * equipmentCorrectParameter.spSpeedRatio * 0.01f;
+					total -= total * equipmentCorrectParameter.spSpeedRatio * 0.01f;
 				}
-				return num;
+				return total;
 			}
 		}
 
@@ -1337,17 +1331,17 @@ namespace Garveto
 		{
 			get
 			{
-				int num = this.spAddActionBase;
+				int total = this.spAddActionBase;
 				PlayerParameter.EquipmentCorrectParameter equipmentCorrectParameter = default(PlayerParameter.EquipmentCorrectParameter);
 				this.GetEquipmentCorrectParameter(ref equipmentCorrectParameter);
 				// Here the flat bonus is added before the ratio, so the ratio also scales the flat
 				// part. Example: base 4, flat 2, ratio 50 gives 6+3=9.
-				num += equipmentCorrectParameter.spAddAction;
+				total += equipmentCorrectParameter.spAddAction;
 				if (equipmentCorrectParameter.spAddActionRatio > 0f)
 				{
-					num += Mathf.CeilToInt((float)num * equipmentCorrectParameter.spAddActionRatio * 0.01f);
+					total += Mathf.CeilToInt(total * equipmentCorrectParameter.spAddActionRatio * 0.01f);
 				}
-				return num;
+				return total;
 			}
 		}
 
@@ -1372,16 +1366,16 @@ namespace Garveto
 		{
 			get
 			{
-				int num = this.spAddDamageBase;
+				int total = this.spAddDamageBase;
 				PlayerParameter.EquipmentCorrectParameter equipmentCorrectParameter = default(PlayerParameter.EquipmentCorrectParameter);
 				this.GetEquipmentCorrectParameter(ref equipmentCorrectParameter);
 				// Flat before ratio, as in spAddAction.
-				num += equipmentCorrectParameter.spAddDamage;
+				total += equipmentCorrectParameter.spAddDamage;
 				if (equipmentCorrectParameter.spAddDamageRatio > 0f)
 				{
-					num += Mathf.CeilToInt((float)num * equipmentCorrectParameter.spAddDamageRatio * 0.01f);
+					total += Mathf.CeilToInt(total * equipmentCorrectParameter.spAddDamageRatio * 0.01f);
 				}
-				return num;
+				return total;
 			}
 		}
 
@@ -1406,8 +1400,7 @@ namespace Garveto
 		{
 			get
 			{
-				int criticalBase = this.criticalBase;
-				return criticalBase;
+				return this.criticalBase;
 			}
 		}
 
@@ -1432,16 +1425,16 @@ namespace Garveto
 		{
 			get
 			{
-				int num = this.avoidBase;
+				int total = this.avoidBase;
 				PlayerParameter.EquipmentCorrectParameter equipmentCorrectParameter = default(PlayerParameter.EquipmentCorrectParameter);
 				this.GetEquipmentCorrectParameter(ref equipmentCorrectParameter);
 				// Flat before ratio. Example: base 10, flat 5, ratio 10 gives 15+ceil(1.5)=17.
-				num += equipmentCorrectParameter.avoid;
+				total += equipmentCorrectParameter.avoid;
 				if (equipmentCorrectParameter.avoidRatio > 0f)
 				{
-					num += Mathf.CeilToInt((float)num * equipmentCorrectParameter.avoidRatio * 0.01f);
+					total += Mathf.CeilToInt(total * equipmentCorrectParameter.avoidRatio * 0.01f);
 				}
-				return num;
+				return total;
 			}
 		}
 
@@ -1466,8 +1459,7 @@ namespace Garveto
 		{
 			get
 			{
-				int weightBase = this.weightBase;
-				return weightBase;
+				return this.weightBase;
 			}
 		}
 
@@ -1492,8 +1484,7 @@ namespace Garveto
 		{
 			get
 			{
-				float collisionRangeBase = this.collisionRangeBase;
-				return collisionRangeBase;
+				return this.collisionRangeBase;
 			}
 		}
 
@@ -1520,8 +1511,7 @@ namespace Garveto
 		{
 			get
 			{
-				float modelScaleFBase = this.modelScaleFBase;
-				return modelScaleFBase;
+				return this.modelScaleFBase;
 			}
 		}
 
@@ -1566,18 +1556,18 @@ namespace Garveto
 				if (!OtherExtension.IsNullOrEmpty<MstPlayerGrowthData.Param>(playerGrowthData) && playerGrowthData.Count == 99)
 				{
 					MstPlayerGrowthData.Param param = playerGrowthData[value - 1];
-					PlayerParameter.LevelupResult obj = default(PlayerParameter.LevelupResult);
+					PlayerParameter.LevelupResult levelupResult = default(PlayerParameter.LevelupResult);
 					// This is the change in level and can be negative when lowering. Stats are
 					// captured before the bases are replaced, so the callback sees the values from
 					// before the change.
-					obj.level = value - base.level;
-					obj.maxHitPoint = this.maxHitPoint;
-					obj.maxMagicPoint = this.maxMagicPoint;
-					obj.physicalAttack = this.physicalAttack;
-					obj.physicalDefence = this.physicalDefence;
-					obj.magicalAttack = this.magicalAttack;
-					obj.magicalDefence = this.magicalDefence;
-					obj.spritniteReleaseNo = this.GetSpriniteReleaseNumber();
+					levelupResult.level = value - base.level;
+					levelupResult.maxHitPoint = this.maxHitPoint;
+					levelupResult.maxMagicPoint = this.maxMagicPoint;
+					levelupResult.physicalAttack = this.physicalAttack;
+					levelupResult.physicalDefence = this.physicalDefence;
+					levelupResult.magicalAttack = this.magicalAttack;
+					levelupResult.magicalDefence = this.magicalDefence;
+					levelupResult.spritniteReleaseNo = this.GetSpriniteReleaseNumber();
 					this.maxHitPointBase = param.m_maxHP;
 					// Current HP and MP are refilled to the new maximums, which already include
 					// equipment and food bonuses because the base is set first.
@@ -1614,7 +1604,7 @@ namespace Garveto
 					// The level is stored last, so the snapshot above and GetSpriniteReleaseNumber
 					// both see the old level.
 					this.m_level = value;
-					OtherExtension.Call<PlayerParameter.LevelupResult>(callback, obj);
+					OtherExtension.Call<PlayerParameter.LevelupResult>(callback, levelupResult);
 				}
 			}
 		}
@@ -1642,42 +1632,42 @@ namespace Garveto
 					{
 						MstPlayerGrowthData.Param param = playerGrowthData[base.level - 1];
 						int experiencePointNext = this.experiencePointNext;
-						int num = value;
-						int num2;
+						int remainPoint = value;
+						int needPoint;
 						// Carries the gained points across as many growth rows as they cover. Each
-						// pass pays off the current row's remaining need (num2) from what is left
-						// (num), then moves to the next row's need. Example: 30 left to next, gain
-						// 100, next row needs 50 and the one after needs 80. Then 100-30=70,
+						// pass pays off the current row's remaining need (needPoint) from what is
+						// left (remainPoint), then moves to the next row's need. Example: 30 left to
+						// next, gain 100, next row needs 50 and the one after needs 80. Then 100-30=70,
 						// 70-50=20, and the loop stops with 80-20=60 still needed.
 						for (;;)
 						{
-							num2 = experiencePointNext;
-							if (num2 > num)
+							needPoint = experiencePointNext;
+							if (needPoint > remainPoint)
 							{
 								break;
 							}
 							// The row index is capped at 99, so at the top level the loop keeps
 							// re-reading the last row instead of running past the end of the list.
 							param = playerGrowthData[Mathf.Min(param.m_level + 1, 99) - 1];
-							num -= num2;
+							remainPoint -= needPoint;
 							experiencePointNext = param.m_experiencePoint;
 						}
-						// num2 is the need that was not met and num is the remainder, so this is
-						// what is still needed at the new level.
-						experiencePointNext = num2 - num;
+						// needPoint is the need that was not met and remainPoint is the remainder, so
+						// this is what is still needed at the new level.
+						experiencePointNext = needPoint - remainPoint;
 						this.experiencePointNext = experiencePointNext;
-						PlayerParameter.LevelupResult obj = default(PlayerParameter.LevelupResult);
+						PlayerParameter.LevelupResult levelupResult = default(PlayerParameter.LevelupResult);
 						// This is the number of levels gained, not the new level. All the stats
 						// below are read before the bases are overwritten, so the callback gets
 						// the values from before the level-up.
-						obj.level = param.m_level - base.level;
-						obj.maxHitPoint = this.maxHitPoint;
-						obj.maxMagicPoint = this.maxMagicPoint;
-						obj.physicalAttack = this.physicalAttack;
-						obj.physicalDefence = this.physicalDefence;
-						obj.magicalAttack = this.magicalAttack;
-						obj.magicalDefence = this.magicalDefence;
-						obj.spritniteReleaseNo = this.GetSpriniteReleaseNumber();
+						levelupResult.level = param.m_level - base.level;
+						levelupResult.maxHitPoint = this.maxHitPoint;
+						levelupResult.maxMagicPoint = this.maxMagicPoint;
+						levelupResult.physicalAttack = this.physicalAttack;
+						levelupResult.physicalDefence = this.physicalDefence;
+						levelupResult.magicalAttack = this.magicalAttack;
+						levelupResult.magicalDefence = this.magicalDefence;
+						levelupResult.spritniteReleaseNo = this.GetSpriniteReleaseNumber();
 						this.maxHitPointBase = param.m_maxHP;
 						this.nowHitPoint = this.maxHitPoint;
 						this.maxMagicPointBase = param.m_maxMP;
@@ -1698,7 +1688,7 @@ namespace Garveto
 						// Debuffs are cleared only on the level-up path. A gain that stays under
 						// the next threshold returns early at the branch above and keeps them.
 						base.RemoveAllDebuff(false, false);
-						OtherExtension.Call<PlayerParameter.LevelupResult>(callback, obj);
+						OtherExtension.Call<PlayerParameter.LevelupResult>(callback, levelupResult);
 					}
 				}
 			}
@@ -1717,23 +1707,23 @@ namespace Garveto
 				// Nothing changes if the character may not equip the item or the slot is Invalid.
 				if (ItemCommon.IsEnableEquipment(base.characterId, index, item))
 				{
-					Item item2 = null;
+					Item oldItem = null;
 					if (index != EquipmentIndex.Weapon)
 					{
 						if (index == EquipmentIndex.GuardMin)
 						{
-							item2 = SingletonMonoBehaviour<ItemManager>.instance.GetItem(ItemCategory.Guard, this.m_equipArray[(int)index]);
+							oldItem = SingletonMonoBehaviour<ItemManager>.instance.GetItem(ItemCategory.Guard, this.m_equipArray[(int)index]);
 						}
 					}
 					else
 					{
-						item2 = SingletonMonoBehaviour<ItemManager>.instance.GetItem(ItemCategory.Weapon, this.m_equipArray[(int)index]);
+						oldItem = SingletonMonoBehaviour<ItemManager>.instance.GetItem(ItemCategory.Weapon, this.m_equipArray[(int)index]);
 					}
 					// The previous item's owner is cleared before the new one is claimed, so one
 					// slot never leaves two items marked as owned.
-					if (item2 != null)
+					if (oldItem != null)
 					{
-						item2.characterId = string.Empty;
+						oldItem.characterId = string.Empty;
 					}
 					item.characterId = base.characterId;
 					this.m_equipArray[(int)index] = item.uniqueId;
@@ -1821,34 +1811,34 @@ namespace Garveto
 			}
 			for (EquipmentIndex equipmentIndex = EquipmentIndex.GuardMin; equipmentIndex < EquipmentIndex.Max; equipmentIndex++)
 			{
-				Item equipmentItem2 = this.GetEquipmentItem(equipmentIndex);
-				if (equipmentItem2 != null)
+				Item guardItem = this.GetEquipmentItem(equipmentIndex);
+				if (guardItem != null)
 				{
-					ItemGuardParameter parameter2 = equipmentItem2.GetParameter<ItemGuardParameter>();
-					if (!(parameter2 == null))
+					ItemGuardParameter guardParameter = guardItem.GetParameter<ItemGuardParameter>();
+					if (!(guardParameter == null))
 					{
-						correctParameter.hp += parameter2.correctHp;
-						correctParameter.hpRatio += parameter2.correctHpRatio;
-						correctParameter.mp += parameter2.correctMp;
-						correctParameter.mpRatio += parameter2.correctMpRatio;
-						correctParameter.physicalAttack += parameter2.correctPhysicalAttack;
-						correctParameter.physicalAttackRatio += parameter2.correctPhysicalAttackRatio;
-						correctParameter.physicalDefence += parameter2.correctPhysicalDefence;
-						correctParameter.physicalDefenceRatio += parameter2.correctPhysicalDefenceRatio;
-						correctParameter.magicalAttack += parameter2.correctMagicalAttack;
-						correctParameter.magicalAttackRatio += parameter2.correctMagicalAttackRatio;
-						correctParameter.magicalDefence += parameter2.correctMagicalDefence;
-						correctParameter.magicalDefenceRatio += parameter2.correctMagicalDefenceRatio;
-						correctParameter.avoid += parameter2.correctAvoid;
-						correctParameter.avoidRatio += parameter2.correctAvoidRatio;
-						correctParameter.atbSpeed += parameter2.correctAtbSpeed;
-						correctParameter.atbSpeedRatio += parameter2.correctAtbSpeedRatio;
-						correctParameter.spSpeed += parameter2.correctSpSpeed;
-						correctParameter.spSpeedRatio += parameter2.correctSpSpeedRatio;
-						correctParameter.spAddAction += parameter2.correctSpAddAction;
-						correctParameter.spAddActionRatio += parameter2.correctSpAddActionRatio;
-						correctParameter.spAddDamage += parameter2.correctSpAddDamage;
-						correctParameter.spAddDamageRatio += parameter2.correctSpAddDamageRatio;
+						correctParameter.hp += guardParameter.correctHp;
+						correctParameter.hpRatio += guardParameter.correctHpRatio;
+						correctParameter.mp += guardParameter.correctMp;
+						correctParameter.mpRatio += guardParameter.correctMpRatio;
+						correctParameter.physicalAttack += guardParameter.correctPhysicalAttack;
+						correctParameter.physicalAttackRatio += guardParameter.correctPhysicalAttackRatio;
+						correctParameter.physicalDefence += guardParameter.correctPhysicalDefence;
+						correctParameter.physicalDefenceRatio += guardParameter.correctPhysicalDefenceRatio;
+						correctParameter.magicalAttack += guardParameter.correctMagicalAttack;
+						correctParameter.magicalAttackRatio += guardParameter.correctMagicalAttackRatio;
+						correctParameter.magicalDefence += guardParameter.correctMagicalDefence;
+						correctParameter.magicalDefenceRatio += guardParameter.correctMagicalDefenceRatio;
+						correctParameter.avoid += guardParameter.correctAvoid;
+						correctParameter.avoidRatio += guardParameter.correctAvoidRatio;
+						correctParameter.atbSpeed += guardParameter.correctAtbSpeed;
+						correctParameter.atbSpeedRatio += guardParameter.correctAtbSpeedRatio;
+						correctParameter.spSpeed += guardParameter.correctSpSpeed;
+						correctParameter.spSpeedRatio += guardParameter.correctSpSpeedRatio;
+						correctParameter.spAddAction += guardParameter.correctSpAddAction;
+						correctParameter.spAddActionRatio += guardParameter.correctSpAddActionRatio;
+						correctParameter.spAddDamage += guardParameter.correctSpAddDamage;
+						correctParameter.spAddDamageRatio += guardParameter.correctSpAddDamageRatio;
 					}
 				}
 			}
@@ -1872,13 +1862,13 @@ namespace Garveto
 			}
 			for (EquipmentIndex equipmentIndex = EquipmentIndex.GuardMin; equipmentIndex < EquipmentIndex.Max; equipmentIndex++)
 			{
-				Item equipmentItem2 = this.GetEquipmentItem(equipmentIndex);
-				if (equipmentItem2 != null)
+				Item guardItem = this.GetEquipmentItem(equipmentIndex);
+				if (guardItem != null)
 				{
-					ItemGuardParameter parameter2 = equipmentItem2.GetParameter<ItemGuardParameter>();
-					if (!(parameter2 == null) && !OtherExtension.IsNullOrEmpty<string>(parameter2.passiveIdList))
+					ItemGuardParameter guardParameter = guardItem.GetParameter<ItemGuardParameter>();
+					if (!(guardParameter == null) && !OtherExtension.IsNullOrEmpty<string>(guardParameter.passiveIdList))
 					{
-						list.AddRange(parameter2.passiveIdList);
+						list.AddRange(guardParameter.passiveIdList);
 					}
 				}
 			}
@@ -1922,26 +1912,26 @@ namespace Garveto
 				if (index < spriniteReleaseNumber)
 				{
 					// The Setsuna position needs a Base gem already in the same slot.
-					if (spritniteIndex != SpritniteIndex.Setsuna || this.m_spritniteArray[index, 0] > 0)
+					if (spritniteIndex != SpritniteIndex.Setsuna || this.m_spritniteArray[index, (int)SpritniteIndex.Base] > 0)
 					{
-						Item item2 = SingletonMonoBehaviour<ItemManager>.instance.GetItem(ItemCategory.Spritnite, this.m_spritniteArray[index, (int)spritniteIndex]);
-						if (item2 != null)
+						Item oldItem = SingletonMonoBehaviour<ItemManager>.instance.GetItem(ItemCategory.Spritnite, this.m_spritniteArray[index, (int)spritniteIndex]);
+						if (oldItem != null)
 						{
-							item2.characterId = string.Empty;
+							oldItem.characterId = string.Empty;
 						}
 						// A new Base gem of a different category evicts the Setsuna gem beside it.
 						// A Setsuna gem of the same category stays.
 						if (spritniteIndex == SpritniteIndex.Base)
 						{
-							Item item3 = SingletonMonoBehaviour<ItemManager>.instance.GetItem(ItemCategory.Spritnite, this.m_spritniteArray[index, 1]);
-							if (item3 != null)
+							Item setsunaItem = SingletonMonoBehaviour<ItemManager>.instance.GetItem(ItemCategory.Spritnite, this.m_spritniteArray[index, (int)SpritniteIndex.Setsuna]);
+							if (setsunaItem != null)
 							{
 								ItemSpritniteParameter parameter = item.GetParameter<ItemSpritniteParameter>();
-								ItemSpritniteParameter parameter2 = item3.GetParameter<ItemSpritniteParameter>();
-								if (parameter.GetSpritniteCategory() != parameter2.GetSpritniteCategory())
+								ItemSpritniteParameter setsunaParameter = setsunaItem.GetParameter<ItemSpritniteParameter>();
+								if (parameter.GetSpritniteCategory() != setsunaParameter.GetSpritniteCategory())
 								{
-									item3.characterId = string.Empty;
-									this.m_spritniteArray[index, 1] = 0;
+									setsunaItem.characterId = string.Empty;
+									this.m_spritniteArray[index, (int)SpritniteIndex.Setsuna] = 0;
 								}
 							}
 						}
@@ -1993,11 +1983,11 @@ namespace Garveto
 				// Removing the Base gem always releases the Setsuna gem in that slot as well.
 				if (spritniteIndex == SpritniteIndex.Base)
 				{
-					Item item2 = SingletonMonoBehaviour<ItemManager>.instance.GetItem(ItemCategory.Spritnite, this.m_spritniteArray[index, 1]);
-					if (item2 != null)
+					Item setsunaItem = SingletonMonoBehaviour<ItemManager>.instance.GetItem(ItemCategory.Spritnite, this.m_spritniteArray[index, (int)SpritniteIndex.Setsuna]);
+					if (setsunaItem != null)
 					{
-						item2.characterId = string.Empty;
-						this.m_spritniteArray[index, 1] = 0;
+						setsunaItem.characterId = string.Empty;
+						this.m_spritniteArray[index, (int)SpritniteIndex.Setsuna] = 0;
 					}
 				}
 			}
@@ -2006,7 +1996,7 @@ namespace Garveto
 		public int GetSpriniteReleaseNumber()
 		{
 			MstPlayerData.Param masterData = this.masterData;
-			int num = 0;
+			int releaseNumber = 0;
 			// Counts the leading release levels that are at or below the current level. The loop
 			// stops at the first one above it, so the table is read as ascending.
 			for (int i = 0; i < masterData.m_spritniteReleaseLevel.Length; i++)
@@ -2015,9 +2005,9 @@ namespace Garveto
 				{
 					break;
 				}
-				num++;
+				releaseNumber++;
 			}
-			return num;
+			return releaseNumber;
 		}
 
 		public void RegistEquipmentItem()
@@ -2032,7 +2022,7 @@ namespace Garveto
 					SingletonMonoBehaviour<SaveDataManager>.instance.SetItemNew(equipmentItem.itemId);
 				}
 			}
-			for (int i = 0; i < 8; i++)
+			for (int i = 0; i < ItemCommon.SPRITNITE_EQUIPMENT_MAX; i++)
 			{
 				for (SpritniteIndex spritniteIndex = SpritniteIndex.Base; spritniteIndex < SpritniteIndex.Max; spritniteIndex++)
 				{
@@ -2059,48 +2049,45 @@ namespace Garveto
 					{
 						if (buffDebuffParameter.m_buffTypeList[i] == Buff.UpStatus)
 						{
-							int num = 0;
-							int num2 = 0;
-							float num3 = 0f;
-							float num4 = 0f;
-							string[] array = buffDebuffParameter.m_paramsList[i];
+							int addHp = 0;
+							int addMp = 0;
+							float multHp = 0f;
+							float multMp = 0f;
+							string[] buffParams = buffDebuffParameter.m_paramsList[i];
 							// Parameters are read positionally: [0] is the calc kind, [1] the
 							// stat, and [3] the amount. Stats other than MaxHp and MaxMp are
 							// ignored here.
-							StatusCalc statusCalc = OtherExtension.ToEnum<StatusCalc>(array[0]);
-							StatusParam statusParam = OtherExtension.ToEnum<StatusParam>(array[1]);
-							StatusCalc statusCalc2 = statusCalc;
-							if (statusCalc2 != StatusCalc.Add)
+							StatusCalc statusCalc = OtherExtension.ToEnum<StatusCalc>(buffParams[0]);
+							StatusParam statusParam = OtherExtension.ToEnum<StatusParam>(buffParams[1]);
+							if (statusCalc != StatusCalc.Add)
 							{
-								if (statusCalc2 == StatusCalc.Mult)
+								if (statusCalc == StatusCalc.Mult)
 								{
-									StatusParam statusParam2 = statusParam;
-									if (statusParam2 != StatusParam.MaxHp)
+									if (statusParam != StatusParam.MaxHp)
 									{
-										if (statusParam2 == StatusParam.MaxMp)
+										if (statusParam == StatusParam.MaxMp)
 										{
-											num4 += OtherExtension.ToFloat(array[3]);
+											multMp += OtherExtension.ToFloat(buffParams[3]);
 										}
 									}
 									else
 									{
-										num3 += OtherExtension.ToFloat(array[3]);
+										multHp += OtherExtension.ToFloat(buffParams[3]);
 									}
 								}
 							}
 							else
 							{
-								StatusParam statusParam3 = statusParam;
-								if (statusParam3 != StatusParam.MaxHp)
+								if (statusParam != StatusParam.MaxHp)
 								{
-									if (statusParam3 == StatusParam.MaxMp)
+									if (statusParam == StatusParam.MaxMp)
 									{
-										num2 += OtherExtension.ToInt(array[3]);
+										addMp += OtherExtension.ToInt(buffParams[3]);
 									}
 								}
 								else
 								{
-									num += OtherExtension.ToInt(array[3]);
+									addHp += OtherExtension.ToInt(buffParams[3]);
 								}
 							}
 							if (isArtifactCorrect)
@@ -2109,21 +2096,21 @@ namespace Garveto
 								// The artifact raises both the flat and the percentage amounts by
 								// its own percentage. Flat amounts round up. Example: flat 10 with
 								// 25% gives 10+ceil(2.5)=13.
-								num += Mathf.CeilToInt((float)num * globalArtifactData.m_foodUpRatio * 0.01f);
-								num2 += Mathf.CeilToInt((float)num2 * globalArtifactData.m_foodUpRatio * 0.01f);
-								num3 += num3 * globalArtifactData.m_foodUpRatio * 0.01f;
-								num4 += num4 * globalArtifactData.m_foodUpRatio * 0.01f;
+								addHp += Mathf.CeilToInt(addHp * globalArtifactData.m_foodUpRatio * 0.01f);
+								addMp += Mathf.CeilToInt(addMp * globalArtifactData.m_foodUpRatio * 0.01f);
+								multHp += multHp * globalArtifactData.m_foodUpRatio * 0.01f;
+								multMp += multMp * globalArtifactData.m_foodUpRatio * 0.01f;
 							}
 							// The food percentage applies to the raw max HP base only. Example:
 							// base 400, 5% plus 13 flat gives 20+13=33.
-							int num5 = Mathf.CeilToInt((float)this.m_maxHitPointBase * num3 * 0.01f) + num;
-							int num6 = Mathf.CeilToInt((float)this.m_maxMagicPointBase * num4 * 0.01f) + num2;
-							this.m_foodCorrectHp += num5;
-							this.m_foodCorrectMp += num6;
+							int foodHp = Mathf.CeilToInt(this.m_maxHitPointBase * multHp * 0.01f) + addHp;
+							int foodMp = Mathf.CeilToInt(this.m_maxMagicPointBase * multMp * 0.01f) + addMp;
+							this.m_foodCorrectHp += foodHp;
+							this.m_foodCorrectMp += foodMp;
 							// Current HP and MP rise by the same amount, so the gain is usable
 							// immediately.
-							this.nowHitPoint += num5;
-							this.nowMagicPoint += num6;
+							this.nowHitPoint += foodHp;
+							this.nowMagicPoint += foodMp;
 						}
 					}
 				}
