@@ -41,131 +41,131 @@ namespace Garveto
 			this.m_calculatedStatusDic = new Dictionary<int, float>
 			{
 				{
-					1,
+					(int)ExcelDefine.StatusParam.MaxHp,
 					0f
 				},
 				{
-					2,
+					(int)ExcelDefine.StatusParam.MaxMp,
 					0f
 				},
 				{
-					3,
+					(int)ExcelDefine.StatusParam.PhysicalAtk,
 					0f
 				},
 				{
-					4,
+					(int)ExcelDefine.StatusParam.MagicalAtk,
 					0f
 				},
 				{
-					5,
+					(int)ExcelDefine.StatusParam.PhysicalDef,
 					0f
 				},
 				{
-					6,
+					(int)ExcelDefine.StatusParam.MagicalDef,
 					0f
 				},
 				{
-					7,
+					(int)ExcelDefine.StatusParam.HealPow,
 					0f
 				},
 				{
-					10,
+					(int)ExcelDefine.StatusParam.AvoidRatio,
 					0f
 				},
 				{
-					11,
+					(int)ExcelDefine.StatusParam.CriticalRatio,
 					0f
 				},
 				{
-					14,
+					(int)ExcelDefine.StatusParam.AtbpSpeed,
 					0f
 				},
 				{
-					15,
+					(int)ExcelDefine.StatusParam.SpSpeed,
 					0f
 				},
 				{
-					16,
+					(int)ExcelDefine.StatusParam.AddSpAction,
 					0f
 				},
 				{
-					17,
+					(int)ExcelDefine.StatusParam.AddSpDamage,
 					0f
 				},
 				{
-					26,
+					(int)ExcelDefine.StatusParam.PhysicalResist,
 					0f
 				},
 				{
-					27,
+					(int)ExcelDefine.StatusParam.MagicalResist,
 					0f
 				},
 				{
-					28,
+					(int)ExcelDefine.StatusParam.RatioResist,
 					0f
 				},
 				{
-					29,
+					(int)ExcelDefine.StatusParam.FireResist,
 					0f
 				},
 				{
-					30,
+					(int)ExcelDefine.StatusParam.WaterResist,
 					0f
 				},
 				{
-					31,
+					(int)ExcelDefine.StatusParam.WindResist,
 					0f
 				},
 				{
-					32,
+					(int)ExcelDefine.StatusParam.EarthResist,
 					0f
 				},
 				{
-					33,
+					(int)ExcelDefine.StatusParam.ThunderResist,
 					0f
 				},
 				{
-					34,
+					(int)ExcelDefine.StatusParam.HolyResist,
 					0f
 				},
 				{
-					35,
+					(int)ExcelDefine.StatusParam.DarkResist,
 					0f
 				},
 				{
-					36,
+					(int)ExcelDefine.StatusParam.ChronoResist,
 					0f
 				},
 				{
-					38,
+					(int)ExcelDefine.StatusParam.SlipResist,
 					0f
 				},
 				{
-					39,
+					(int)ExcelDefine.StatusParam.ConfuResist,
 					0f
 				},
 				{
-					40,
+					(int)ExcelDefine.StatusParam.TimeCtrlResist,
 					0f
 				},
 				{
-					41,
+					(int)ExcelDefine.StatusParam.PalsyResist,
 					0f
 				},
 				{
-					42,
+					(int)ExcelDefine.StatusParam.StoneResist,
 					0f
 				},
 				{
-					43,
+					(int)ExcelDefine.StatusParam.FearResist,
 					0f
 				},
 				{
-					44,
+					(int)ExcelDefine.StatusParam.SealedResist,
 					0f
 				},
 				{
-					45,
+					(int)ExcelDefine.StatusParam.ChickenResist,
 					0f
 				}
 			};
@@ -176,18 +176,18 @@ namespace Garveto
 			// Eight spritnite slots are scanned. Command ones are kept only if they are usable in
 			// battle; counter ones are kept without that check. The lists stay null when nothing
 			// qualifies.
-			for (int i = 0; i < 8; i++)
+			for (int i = 0; i < ItemCommon.SPRITNITE_EQUIPMENT_MAX; i++)
 			{
 				Item spritniteItem = this.m_playerParam.GetSpritniteItem(i, SpritniteIndex.Base);
-				Item spritniteItem2 = this.m_playerParam.GetSpritniteItem(i, SpritniteIndex.Setsuna);
+				Item setsunaSpritniteItem = this.m_playerParam.GetSpritniteItem(i, SpritniteIndex.Setsuna);
 				ExcelDefine.SpritniteCategory spritniteCategory = BattleCommon.GetSpritniteCategory(spritniteItem);
 				if (spritniteCategory == ExcelDefine.SpritniteCategory.Command && BattleCommon.IsUsableBattleSpritnite(spritniteItem))
 				{
-					this.m_commandSpritniteList = this.m_commandSpritniteList.SafeAdd(new BattleSpritniteParameter(spritniteItem, spritniteItem2), 64);
+					this.m_commandSpritniteList = this.m_commandSpritniteList.SafeAdd(new BattleSpritniteParameter(spritniteItem, setsunaSpritniteItem), 64);
 				}
 				else if (spritniteCategory == ExcelDefine.SpritniteCategory.Counter)
 				{
-					this.m_counterSpritniteList = this.m_counterSpritniteList.SafeAdd(new BattleSpritniteParameter(spritniteItem, spritniteItem2), 64);
+					this.m_counterSpritniteList = this.m_counterSpritniteList.SafeAdd(new BattleSpritniteParameter(spritniteItem, setsunaSpritniteItem), 64);
 				}
 			}
 		}
@@ -198,131 +198,131 @@ namespace Garveto
 			this.m_calculatedStatusDic = new Dictionary<int, float>
 			{
 				{
-					1,
+					(int)ExcelDefine.StatusParam.MaxHp,
 					0f
 				},
 				{
-					2,
+					(int)ExcelDefine.StatusParam.MaxMp,
 					0f
 				},
 				{
-					3,
+					(int)ExcelDefine.StatusParam.PhysicalAtk,
 					0f
 				},
 				{
-					4,
+					(int)ExcelDefine.StatusParam.MagicalAtk,
 					0f
 				},
 				{
-					5,
+					(int)ExcelDefine.StatusParam.PhysicalDef,
 					0f
 				},
 				{
-					6,
+					(int)ExcelDefine.StatusParam.MagicalDef,
 					0f
 				},
 				{
-					7,
+					(int)ExcelDefine.StatusParam.HealPow,
 					0f
 				},
 				{
-					10,
+					(int)ExcelDefine.StatusParam.AvoidRatio,
 					0f
 				},
 				{
-					11,
+					(int)ExcelDefine.StatusParam.CriticalRatio,
 					0f
 				},
 				{
-					14,
+					(int)ExcelDefine.StatusParam.AtbpSpeed,
 					0f
 				},
 				{
-					15,
+					(int)ExcelDefine.StatusParam.SpSpeed,
 					0f
 				},
 				{
-					16,
+					(int)ExcelDefine.StatusParam.AddSpAction,
 					0f
 				},
 				{
-					17,
+					(int)ExcelDefine.StatusParam.AddSpDamage,
 					0f
 				},
 				{
-					26,
+					(int)ExcelDefine.StatusParam.PhysicalResist,
 					0f
 				},
 				{
-					27,
+					(int)ExcelDefine.StatusParam.MagicalResist,
 					0f
 				},
 				{
-					28,
+					(int)ExcelDefine.StatusParam.RatioResist,
 					0f
 				},
 				{
-					29,
+					(int)ExcelDefine.StatusParam.FireResist,
 					0f
 				},
 				{
-					30,
+					(int)ExcelDefine.StatusParam.WaterResist,
 					0f
 				},
 				{
-					31,
+					(int)ExcelDefine.StatusParam.WindResist,
 					0f
 				},
 				{
-					32,
+					(int)ExcelDefine.StatusParam.EarthResist,
 					0f
 				},
 				{
-					33,
+					(int)ExcelDefine.StatusParam.ThunderResist,
 					0f
 				},
 				{
-					34,
+					(int)ExcelDefine.StatusParam.HolyResist,
 					0f
 				},
 				{
-					35,
+					(int)ExcelDefine.StatusParam.DarkResist,
 					0f
 				},
 				{
-					36,
+					(int)ExcelDefine.StatusParam.ChronoResist,
 					0f
 				},
 				{
-					38,
+					(int)ExcelDefine.StatusParam.SlipResist,
 					0f
 				},
 				{
-					39,
+					(int)ExcelDefine.StatusParam.ConfuResist,
 					0f
 				},
 				{
-					40,
+					(int)ExcelDefine.StatusParam.TimeCtrlResist,
 					0f
 				},
 				{
-					41,
+					(int)ExcelDefine.StatusParam.PalsyResist,
 					0f
 				},
 				{
-					42,
+					(int)ExcelDefine.StatusParam.StoneResist,
 					0f
 				},
 				{
-					43,
+					(int)ExcelDefine.StatusParam.FearResist,
 					0f
 				},
 				{
-					44,
+					(int)ExcelDefine.StatusParam.SealedResist,
 					0f
 				},
 				{
-					45,
+					(int)ExcelDefine.StatusParam.ChickenResist,
 					0f
 				}
 			};
@@ -412,7 +412,7 @@ namespace Garveto
 		{
 			get
 			{
-				return (int)this.m_calculatedStatusDic[1];
+				return (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.MaxHp];
 			}
 		}
 
@@ -420,19 +420,19 @@ namespace Garveto
 		{
 			get
 			{
-				int num = 0;
+				int hitPoint = 0;
 				if (this.isPlayer)
 				{
-					num = this.m_playerParam.nowHitPoint;
+					hitPoint = this.m_playerParam.nowHitPoint;
 				}
 				else if (this.isEnemy)
 				{
-					num = this.m_enemyParam.nowHitPoint;
+					hitPoint = this.m_enemyParam.nowHitPoint;
 				}
 				// The stored HP can exceed a lowered max, because setters use IgnoreMax, so reads
 				// clamp it to the current max.
-				num = Mathf.Clamp(num, 0, this.maxHitPoint);
-				return num;
+				hitPoint = Mathf.Clamp(hitPoint, 0, this.maxHitPoint);
+				return hitPoint;
 			}
 			set
 			{
@@ -458,7 +458,7 @@ namespace Garveto
 				{
 					return 0;
 				}
-				return Mathf.FloorToInt((float)this.nowHitPoint / (float)this.maxHitPoint * 100f);
+				return Mathf.FloorToInt((float)this.nowHitPoint / this.maxHitPoint * 100f);
 			}
 		}
 
@@ -470,7 +470,7 @@ namespace Garveto
 				{
 					return 0f;
 				}
-				return (float)this.nowHitPoint / (float)this.maxHitPoint * 100f;
+				return (float)this.nowHitPoint / this.maxHitPoint * 100f;
 			}
 		}
 
@@ -478,7 +478,7 @@ namespace Garveto
 		{
 			get
 			{
-				return (int)this.m_calculatedStatusDic[2];
+				return (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.MaxMp];
 			}
 		}
 
@@ -486,17 +486,17 @@ namespace Garveto
 		{
 			get
 			{
-				int num = 0;
+				int magicPoint = 0;
 				if (this.isPlayer)
 				{
-					num = this.m_playerParam.nowMagicPoint;
+					magicPoint = this.m_playerParam.nowMagicPoint;
 				}
 				else if (this.isEnemy)
 				{
-					num = this.m_enemyParam.nowMagicPoint;
+					magicPoint = this.m_enemyParam.nowMagicPoint;
 				}
-				num = Mathf.Clamp(num, 0, this.maxMagicPoint);
-				return num;
+				magicPoint = Mathf.Clamp(magicPoint, 0, this.maxMagicPoint);
+				return magicPoint;
 			}
 			set
 			{
@@ -519,7 +519,7 @@ namespace Garveto
 				{
 					return 0;
 				}
-				return Mathf.FloorToInt((float)this.nowMagicPoint / (float)this.maxMagicPoint * 100f);
+				return Mathf.FloorToInt((float)this.nowMagicPoint / this.maxMagicPoint * 100f);
 			}
 		}
 
@@ -531,7 +531,7 @@ namespace Garveto
 				{
 					return 0f;
 				}
-				return (float)this.nowMagicPoint / (float)this.maxMagicPoint * 100f;
+				return (float)this.nowMagicPoint / this.maxMagicPoint * 100f;
 			}
 		}
 
@@ -574,7 +574,7 @@ namespace Garveto
 				{
 					return 0;
 				}
-				return Mathf.FloorToInt((float)this.nowEnergy / (float)this.maxEnergy * 100f);
+				return Mathf.FloorToInt((float)this.nowEnergy / this.maxEnergy * 100f);
 			}
 		}
 
@@ -582,14 +582,14 @@ namespace Garveto
 		{
 			get
 			{
-				int num = (int)this.m_calculatedStatusDic[3];
+				int attack = (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.PhysicalAtk];
 				// NoGuardStance moves the defence into attack, and physicalDefence then reports 0.
 				// A ChangeChicken debuff zeroes the core first, so nothing is moved.
 				if (this.IsBuffType(ExcelDefine.Buff.NoGuardStance))
 				{
-					num += this.physicalDefenceCore;
+					attack += this.physicalDefenceCore;
 				}
-				return num;
+				return attack;
 			}
 		}
 
@@ -609,12 +609,12 @@ namespace Garveto
 		{
 			get
 			{
-				int num = (int)this.m_calculatedStatusDic[5];
+				int defence = (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.PhysicalDef];
 				if (this.IsDebuffType(ExcelDefine.Debuff.ChangeChicken))
 				{
-					num = 0;
+					defence = 0;
 				}
-				return num;
+				return defence;
 			}
 		}
 
@@ -622,12 +622,12 @@ namespace Garveto
 		{
 			get
 			{
-				int num = (int)this.m_calculatedStatusDic[4];
+				int attack = (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.MagicalAtk];
 				if (this.IsBuffType(ExcelDefine.Buff.NoGuardStance))
 				{
-					num += this.magicalDefenceCore;
+					attack += this.magicalDefenceCore;
 				}
-				return num;
+				return attack;
 			}
 		}
 
@@ -647,12 +647,12 @@ namespace Garveto
 		{
 			get
 			{
-				int num = (int)this.m_calculatedStatusDic[6];
+				int defence = (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.MagicalDef];
 				if (this.IsDebuffType(ExcelDefine.Debuff.ChangeChicken))
 				{
-					num = 0;
+					defence = 0;
 				}
-				return num;
+				return defence;
 			}
 		}
 
@@ -660,7 +660,7 @@ namespace Garveto
 		{
 			get
 			{
-				return (int)this.m_calculatedStatusDic[7];
+				return (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.HealPow];
 			}
 		}
 
@@ -668,7 +668,7 @@ namespace Garveto
 		{
 			get
 			{
-				return (int)this.m_calculatedStatusDic[11];
+				return (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.CriticalRatio];
 			}
 		}
 
@@ -676,7 +676,7 @@ namespace Garveto
 		{
 			get
 			{
-				return (int)this.m_calculatedStatusDic[10];
+				return (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.AvoidRatio];
 			}
 		}
 
@@ -684,7 +684,7 @@ namespace Garveto
 		{
 			get
 			{
-				return this.m_calculatedStatusDic[14];
+				return this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.AtbpSpeed];
 			}
 		}
 
@@ -724,7 +724,7 @@ namespace Garveto
 		{
 			get
 			{
-				return this.m_calculatedStatusDic[15];
+				return this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.SpSpeed];
 			}
 		}
 
@@ -732,7 +732,7 @@ namespace Garveto
 		{
 			get
 			{
-				return (int)this.m_calculatedStatusDic[16];
+				return (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.AddSpAction];
 			}
 		}
 
@@ -740,7 +740,7 @@ namespace Garveto
 		{
 			get
 			{
-				return (int)this.m_calculatedStatusDic[17];
+				return (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.AddSpDamage];
 			}
 		}
 
@@ -766,16 +766,16 @@ namespace Garveto
 			{
 				if (this.isPlayer)
 				{
-					float num = this.m_playerParam.modelScaleF;
+					float modelScale = this.m_playerParam.modelScaleF;
 					// A model scale of 0 or below means unscaled. Otherwise the scale is a
 					// percentage; for example, 150 makes the range 1.5 times larger.
-					return this.m_playerParam.collisionRange * ((!(num > 0f)) ? 1f : num / 100f);
+					return this.m_playerParam.collisionRange * ((!(modelScale > 0f)) ? 1f : modelScale / 100f);
 				}
 				if (this.isEnemy)
 				{
 					MstEnemyData.Param masterBattleData = this.m_enemyParam.masterBattleData;
-					float num2 = masterBattleData.m_modelScaleXF;
-					return masterBattleData.m_collisionRange * ((!(num2 > 0f)) ? 1f : num2 / 100f);
+					float modelScale = masterBattleData.m_modelScaleXF;
+					return masterBattleData.m_collisionRange * ((!(modelScale > 0f)) ? 1f : modelScale / 100f);
 				}
 				return 0f;
 			}
@@ -844,7 +844,7 @@ namespace Garveto
 		{
 			get
 			{
-				return (int)this.m_calculatedStatusDic[26];
+				return (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.PhysicalResist];
 			}
 		}
 
@@ -852,7 +852,7 @@ namespace Garveto
 		{
 			get
 			{
-				return (int)this.m_calculatedStatusDic[27];
+				return (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.MagicalResist];
 			}
 		}
 
@@ -860,7 +860,7 @@ namespace Garveto
 		{
 			get
 			{
-				return (int)this.m_calculatedStatusDic[28];
+				return (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.RatioResist];
 			}
 		}
 
@@ -932,7 +932,7 @@ namespace Garveto
 		{
 			get
 			{
-				return (int)this.m_calculatedStatusDic[29];
+				return (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.FireResist];
 			}
 		}
 
@@ -940,7 +940,7 @@ namespace Garveto
 		{
 			get
 			{
-				return (int)this.m_calculatedStatusDic[30];
+				return (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.WaterResist];
 			}
 		}
 
@@ -948,7 +948,7 @@ namespace Garveto
 		{
 			get
 			{
-				return (int)this.m_calculatedStatusDic[31];
+				return (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.WindResist];
 			}
 		}
 
@@ -956,7 +956,7 @@ namespace Garveto
 		{
 			get
 			{
-				return (int)this.m_calculatedStatusDic[32];
+				return (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.EarthResist];
 			}
 		}
 
@@ -964,7 +964,7 @@ namespace Garveto
 		{
 			get
 			{
-				return (int)this.m_calculatedStatusDic[33];
+				return (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.ThunderResist];
 			}
 		}
 
@@ -972,7 +972,7 @@ namespace Garveto
 		{
 			get
 			{
-				return (int)this.m_calculatedStatusDic[34];
+				return (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.HolyResist];
 			}
 		}
 
@@ -980,7 +980,7 @@ namespace Garveto
 		{
 			get
 			{
-				return (int)this.m_calculatedStatusDic[35];
+				return (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.DarkResist];
 			}
 		}
 
@@ -988,7 +988,7 @@ namespace Garveto
 		{
 			get
 			{
-				return (int)this.m_calculatedStatusDic[36];
+				return (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.ChronoResist];
 			}
 		}
 
@@ -996,7 +996,7 @@ namespace Garveto
 		{
 			get
 			{
-				return (int)this.m_calculatedStatusDic[38];
+				return (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.SlipResist];
 			}
 		}
 
@@ -1004,7 +1004,7 @@ namespace Garveto
 		{
 			get
 			{
-				return (int)this.m_calculatedStatusDic[39];
+				return (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.ConfuResist];
 			}
 		}
 
@@ -1012,7 +1012,7 @@ namespace Garveto
 		{
 			get
 			{
-				return (int)this.m_calculatedStatusDic[40];
+				return (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.TimeCtrlResist];
 			}
 		}
 
@@ -1020,7 +1020,7 @@ namespace Garveto
 		{
 			get
 			{
-				return (int)this.m_calculatedStatusDic[41];
+				return (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.PalsyResist];
 			}
 		}
 
@@ -1028,7 +1028,7 @@ namespace Garveto
 		{
 			get
 			{
-				return (int)this.m_calculatedStatusDic[42];
+				return (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.StoneResist];
 			}
 		}
 
@@ -1036,7 +1036,7 @@ namespace Garveto
 		{
 			get
 			{
-				return (int)this.m_calculatedStatusDic[43];
+				return (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.FearResist];
 			}
 		}
 
@@ -1044,7 +1044,7 @@ namespace Garveto
 		{
 			get
 			{
-				return (int)this.m_calculatedStatusDic[44];
+				return (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.SealedResist];
 			}
 		}
 
@@ -1052,7 +1052,7 @@ namespace Garveto
 		{
 			get
 			{
-				return (int)this.m_calculatedStatusDic[45];
+				return (int)this.m_calculatedStatusDic[(int)ExcelDefine.StatusParam.ChickenResist];
 			}
 		}
 
@@ -1218,7 +1218,7 @@ namespace Garveto
 				MstOriginalCommandCommonData.Param originalCommandCommonData = SingletonMonoBehaviour<MasterDataManager>.instance.GetOriginalCommandCommonData(this.characterId);
 				if (originalCommandCommonData != null)
 				{
-					return Mathf.FloorToInt(this.GetUpAndDownStatusParam(ExcelDefine.StatusParam.CostEn, (float)originalCommandCommonData.m_costEnergy, false));
+					return Mathf.FloorToInt(this.GetUpAndDownStatusParam(ExcelDefine.StatusParam.CostEn, originalCommandCommonData.m_costEnergy, false));
 				}
 				return 0;
 			}
@@ -1360,15 +1360,15 @@ namespace Garveto
 					// encounter-motion flag. The first match wins.
 					if (!this.m_enemyParam.enemySetData.m_param.IsNullOrEmpty<string>() && !this.m_enemyParam.enemySetData.m_param[this.m_enemyParam.enemyIndex].IsNullOrEmpty())
 					{
-						string[] array = Common.DelimiterToArray(this.m_enemyParam.enemySetData.m_param[this.m_enemyParam.enemyIndex]);
-						if (!array.IsNullOrEmpty<string>())
+						string[] setParams = Common.DelimiterToArray(this.m_enemyParam.enemySetData.m_param[this.m_enemyParam.enemyIndex]);
+						if (!setParams.IsNullOrEmpty<string>())
 						{
-							for (int i = 0; i < array.Length; i++)
+							for (int i = 0; i < setParams.Length; i++)
 							{
-								if (array[i].StartsWith("ENTER"))
+								if (setParams[i].StartsWith("ENTER"))
 								{
-									string text = array[i].Replace("ENTER", string.Empty);
-									return text.ToBool();
+									string enterValue = setParams[i].Replace("ENTER", string.Empty);
+									return enterValue.ToBool();
 								}
 							}
 						}
@@ -1411,15 +1411,15 @@ namespace Garveto
 				{
 					if (!this.m_enemyParam.enemySetData.m_param.IsNullOrEmpty<string>() && !this.m_enemyParam.enemySetData.m_param[this.m_enemyParam.enemyIndex].IsNullOrEmpty())
 					{
-						string[] array = Common.DelimiterToArray(this.m_enemyParam.enemySetData.m_param[this.m_enemyParam.enemyIndex]);
-						if (!array.IsNullOrEmpty<string>())
+						string[] setParams = Common.DelimiterToArray(this.m_enemyParam.enemySetData.m_param[this.m_enemyParam.enemyIndex]);
+						if (!setParams.IsNullOrEmpty<string>())
 						{
-							for (int i = 0; i < array.Length; i++)
+							for (int i = 0; i < setParams.Length; i++)
 							{
-								if (array[i].StartsWith("DEAD"))
+								if (setParams[i].StartsWith("DEAD"))
 								{
-									string text = array[i].Replace("DEAD", string.Empty);
-									ExcelDefine.EnemyDeathType enemyDeathType = text.ToEnum<ExcelDefine.EnemyDeathType>();
+									string deadValue = setParams[i].Replace("DEAD", string.Empty);
+									ExcelDefine.EnemyDeathType enemyDeathType = deadValue.ToEnum<ExcelDefine.EnemyDeathType>();
 									// A DEAD entry overrides the master death type only if it
 									// parses to something other than None.
 									if (enemyDeathType != ExcelDefine.EnemyDeathType.None)
@@ -1571,27 +1571,27 @@ namespace Garveto
 			// to keep the same percentage.
 			case ExcelDefine.StatusParam.MaxHp:
 			{
-				int maxHitPoint = this.maxHitPoint;
-				float nowHitPointRatioFloat = this.nowHitPointRatioFloat;
-				bool flag = this.nowHitPoint > 0;
-				int num = (!this.isPlayer) ? this.m_enemyParam.maxHitPoint : this.m_playerParam.maxHitPointBase;
-				int baseValue = (!this.isPlayer) ? this.m_enemyParam.maxHitPoint : this.m_playerParam.maxHitPoint;
-				this.CalculateStatusCore(statusParam, 1, 99999, num, baseValue);
-				if (!initialize && maxHitPoint != this.maxHitPoint)
+				int oldMaxHitPoint = this.maxHitPoint;
+				float oldHitPointRatio = this.nowHitPointRatioFloat;
+				bool wasAlive = this.nowHitPoint > 0;
+				int baseValue = (!this.isPlayer) ? this.m_enemyParam.maxHitPoint : this.m_playerParam.maxHitPointBase;
+				int extendedValue = (!this.isPlayer) ? this.m_enemyParam.maxHitPoint : this.m_playerParam.maxHitPoint;
+				this.CalculateStatusCore(statusParam, 1, 99999, baseValue, extendedValue);
+				if (!initialize && oldMaxHitPoint != this.maxHitPoint)
 				{
 					// When the max grows, the rescaled HP is floored; when it shrinks, it is
 					// ceiled. Example: 50% of 99 floors to 49, 50% of 101 ceils to 51.
-					if (maxHitPoint < this.maxHitPoint)
+					if (oldMaxHitPoint < this.maxHitPoint)
 					{
-						this.nowHitPoint = Mathf.FloorToInt((float)this.maxHitPoint * (nowHitPointRatioFloat / 100f));
+						this.nowHitPoint = Mathf.FloorToInt(this.maxHitPoint * (oldHitPointRatio / 100f));
 					}
 					else
 					{
-						this.nowHitPoint = Mathf.CeilToInt((float)this.maxHitPoint * (nowHitPointRatioFloat / 100f));
+						this.nowHitPoint = Mathf.CeilToInt(this.maxHitPoint * (oldHitPointRatio / 100f));
 					}
 					// A character that was alive before the max changed is never left at 0 HP by
 					// rounding.
-					if (flag && this.nowHitPoint <= 0)
+					if (wasAlive && this.nowHitPoint <= 0)
 					{
 						this.nowHitPoint = 1;
 					}
@@ -1600,24 +1600,24 @@ namespace Garveto
 			}
 			case ExcelDefine.StatusParam.MaxMp:
 			{
-				int maxMagicPoint = this.maxMagicPoint;
-				float nowMagicPointRatioFloat = this.nowMagicPointRatioFloat;
-				bool flag2 = this.nowMagicPoint > 0;
-				int num2 = (!this.isPlayer) ? this.m_enemyParam.maxMagicPoint : this.m_playerParam.maxMagicPointBase;
-				int baseValue = (!this.isPlayer) ? this.m_enemyParam.maxMagicPoint : this.m_playerParam.maxMagicPoint;
-				this.CalculateStatusCore(statusParam, 0, 99999, num2, baseValue);
-				if (!initialize && maxMagicPoint != this.maxMagicPoint)
+				int oldMaxMagicPoint = this.maxMagicPoint;
+				float oldMagicPointRatio = this.nowMagicPointRatioFloat;
+				bool hadMagicPoint = this.nowMagicPoint > 0;
+				int baseValue = (!this.isPlayer) ? this.m_enemyParam.maxMagicPoint : this.m_playerParam.maxMagicPointBase;
+				int extendedValue = (!this.isPlayer) ? this.m_enemyParam.maxMagicPoint : this.m_playerParam.maxMagicPoint;
+				this.CalculateStatusCore(statusParam, 0, 99999, baseValue, extendedValue);
+				if (!initialize && oldMaxMagicPoint != this.maxMagicPoint)
 				{
-					if (maxMagicPoint < this.maxMagicPoint)
+					if (oldMaxMagicPoint < this.maxMagicPoint)
 					{
-						this.nowMagicPoint = Mathf.FloorToInt((float)this.maxMagicPoint * (nowMagicPointRatioFloat / 100f));
+						this.nowMagicPoint = Mathf.FloorToInt(this.maxMagicPoint * (oldMagicPointRatio / 100f));
 					}
 					else
 					{
-						this.nowMagicPoint = Mathf.CeilToInt((float)this.maxMagicPoint * (nowMagicPointRatioFloat / 100f));
+						this.nowMagicPoint = Mathf.CeilToInt(this.maxMagicPoint * (oldMagicPointRatio / 100f));
 					}
 					// Same rule for MP: nonzero MP stays at least 1 after rescaling.
-					if (flag2 && this.nowMagicPoint <= 0)
+					if (hadMagicPoint && this.nowMagicPoint <= 0)
 					{
 						this.nowMagicPoint = 1;
 					}
@@ -1629,212 +1629,212 @@ namespace Garveto
 				// While Sync is active, both the calc input and the extended value come from the
 				// synced ally with the highest extended value, replacing this character's own
 				// figures.
-				int num3 = (!this.IsBuffType(ExcelDefine.Buff.Sync)) ? ((!this.isPlayer) ? this.m_enemyParam.physicalAttack : this.m_playerParam.physicalAttackBase) : ((int)this.GetSyncStatusValue(BattleCharacterStatus.SyncStatus.PhysicalAttack, true));
-				int baseValue2 = (!this.IsBuffType(ExcelDefine.Buff.Sync)) ? ((!this.isPlayer) ? this.m_enemyParam.physicalAttack : this.m_playerParam.physicalAttack) : ((int)this.GetSyncStatusValue(BattleCharacterStatus.SyncStatus.PhysicalAttack, false));
-				this.CalculateStatusCore(statusParam, 0, 99999, num3, baseValue2);
+				int baseValue = (!this.IsBuffType(ExcelDefine.Buff.Sync)) ? ((!this.isPlayer) ? this.m_enemyParam.physicalAttack : this.m_playerParam.physicalAttackBase) : ((int)this.GetSyncStatusValue(BattleCharacterStatus.SyncStatus.PhysicalAttack, true));
+				int extendedValue = (!this.IsBuffType(ExcelDefine.Buff.Sync)) ? ((!this.isPlayer) ? this.m_enemyParam.physicalAttack : this.m_playerParam.physicalAttack) : ((int)this.GetSyncStatusValue(BattleCharacterStatus.SyncStatus.PhysicalAttack, false));
+				this.CalculateStatusCore(statusParam, 0, 99999, baseValue, extendedValue);
 				break;
 			}
 			case ExcelDefine.StatusParam.MagicalAtk:
 			{
-				int num4 = (!this.IsBuffType(ExcelDefine.Buff.Sync)) ? ((!this.isPlayer) ? this.m_enemyParam.magicalAttack : this.m_playerParam.magicalAttackBase) : ((int)this.GetSyncStatusValue(BattleCharacterStatus.SyncStatus.MagicalAttack, true));
-				int baseValue3 = (!this.IsBuffType(ExcelDefine.Buff.Sync)) ? ((!this.isPlayer) ? this.m_enemyParam.magicalAttack : this.m_playerParam.magicalAttack) : ((int)this.GetSyncStatusValue(BattleCharacterStatus.SyncStatus.MagicalAttack, false));
-				this.CalculateStatusCore(statusParam, 0, 99999, num4, baseValue3);
+				int baseValue = (!this.IsBuffType(ExcelDefine.Buff.Sync)) ? ((!this.isPlayer) ? this.m_enemyParam.magicalAttack : this.m_playerParam.magicalAttackBase) : ((int)this.GetSyncStatusValue(BattleCharacterStatus.SyncStatus.MagicalAttack, true));
+				int extendedValue = (!this.IsBuffType(ExcelDefine.Buff.Sync)) ? ((!this.isPlayer) ? this.m_enemyParam.magicalAttack : this.m_playerParam.magicalAttack) : ((int)this.GetSyncStatusValue(BattleCharacterStatus.SyncStatus.MagicalAttack, false));
+				this.CalculateStatusCore(statusParam, 0, 99999, baseValue, extendedValue);
 				break;
 			}
 			case ExcelDefine.StatusParam.PhysicalDef:
 			{
-				int num5 = (!this.IsBuffType(ExcelDefine.Buff.Sync)) ? ((!this.isPlayer) ? this.m_enemyParam.physicalDefence : this.m_playerParam.physicalDefenceBase) : ((int)this.GetSyncStatusValue(BattleCharacterStatus.SyncStatus.PhysicalDefence, true));
-				int baseValue4 = (!this.IsBuffType(ExcelDefine.Buff.Sync)) ? ((!this.isPlayer) ? this.m_enemyParam.physicalDefence : this.m_playerParam.physicalDefence) : ((int)this.GetSyncStatusValue(BattleCharacterStatus.SyncStatus.PhysicalDefence, false));
-				this.CalculateStatusCore(statusParam, 0, 99999, num5, baseValue4);
+				int baseValue = (!this.IsBuffType(ExcelDefine.Buff.Sync)) ? ((!this.isPlayer) ? this.m_enemyParam.physicalDefence : this.m_playerParam.physicalDefenceBase) : ((int)this.GetSyncStatusValue(BattleCharacterStatus.SyncStatus.PhysicalDefence, true));
+				int extendedValue = (!this.IsBuffType(ExcelDefine.Buff.Sync)) ? ((!this.isPlayer) ? this.m_enemyParam.physicalDefence : this.m_playerParam.physicalDefence) : ((int)this.GetSyncStatusValue(BattleCharacterStatus.SyncStatus.PhysicalDefence, false));
+				this.CalculateStatusCore(statusParam, 0, 99999, baseValue, extendedValue);
 				break;
 			}
 			case ExcelDefine.StatusParam.MagicalDef:
 			{
-				int num6 = (!this.IsBuffType(ExcelDefine.Buff.Sync)) ? ((!this.isPlayer) ? this.m_enemyParam.magicalDefence : this.m_playerParam.magicalDefenceBase) : ((int)this.GetSyncStatusValue(BattleCharacterStatus.SyncStatus.MagicalDefence, true));
-				int baseValue5 = (!this.IsBuffType(ExcelDefine.Buff.Sync)) ? ((!this.isPlayer) ? this.m_enemyParam.magicalDefence : this.m_playerParam.magicalDefence) : ((int)this.GetSyncStatusValue(BattleCharacterStatus.SyncStatus.MagicalDefence, false));
-				this.CalculateStatusCore(statusParam, 0, 99999, num6, baseValue5);
+				int baseValue = (!this.IsBuffType(ExcelDefine.Buff.Sync)) ? ((!this.isPlayer) ? this.m_enemyParam.magicalDefence : this.m_playerParam.magicalDefenceBase) : ((int)this.GetSyncStatusValue(BattleCharacterStatus.SyncStatus.MagicalDefence, true));
+				int extendedValue = (!this.IsBuffType(ExcelDefine.Buff.Sync)) ? ((!this.isPlayer) ? this.m_enemyParam.magicalDefence : this.m_playerParam.magicalDefence) : ((int)this.GetSyncStatusValue(BattleCharacterStatus.SyncStatus.MagicalDefence, false));
+				this.CalculateStatusCore(statusParam, 0, 99999, baseValue, extendedValue);
 				break;
 			}
 			case ExcelDefine.StatusParam.HealPow:
 			{
-				int num7 = (!this.IsBuffType(ExcelDefine.Buff.Sync)) ? ((!this.isPlayer) ? this.m_enemyParam.recovery : this.m_playerParam.recoveryBase) : ((int)this.GetSyncStatusValue(BattleCharacterStatus.SyncStatus.Recovery, true));
-				int baseValue6 = (!this.IsBuffType(ExcelDefine.Buff.Sync)) ? ((!this.isPlayer) ? this.m_enemyParam.recovery : this.m_playerParam.recovery) : ((int)this.GetSyncStatusValue(BattleCharacterStatus.SyncStatus.Recovery, false));
-				this.CalculateStatusCore(statusParam, 0, 99999, num7, baseValue6);
+				int baseValue = (!this.IsBuffType(ExcelDefine.Buff.Sync)) ? ((!this.isPlayer) ? this.m_enemyParam.recovery : this.m_playerParam.recoveryBase) : ((int)this.GetSyncStatusValue(BattleCharacterStatus.SyncStatus.Recovery, true));
+				int extendedValue = (!this.IsBuffType(ExcelDefine.Buff.Sync)) ? ((!this.isPlayer) ? this.m_enemyParam.recovery : this.m_playerParam.recovery) : ((int)this.GetSyncStatusValue(BattleCharacterStatus.SyncStatus.Recovery, false));
+				this.CalculateStatusCore(statusParam, 0, 99999, baseValue, extendedValue);
 				break;
 			}
 			case ExcelDefine.StatusParam.AvoidRatio:
 			{
-				int num8 = (!this.IsBuffType(ExcelDefine.Buff.Sync)) ? ((!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_avoid : this.m_playerParam.avoidBase) : ((int)this.GetSyncStatusValue(BattleCharacterStatus.SyncStatus.Avoid, true));
-				int baseValue7 = (!this.IsBuffType(ExcelDefine.Buff.Sync)) ? ((!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_avoid : this.m_playerParam.avoid) : ((int)this.GetSyncStatusValue(BattleCharacterStatus.SyncStatus.Avoid, false));
-				this.CalculateStatusCore(statusParam, 0, 99999, num8, baseValue7);
+				int baseValue = (!this.IsBuffType(ExcelDefine.Buff.Sync)) ? ((!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_avoid : this.m_playerParam.avoidBase) : ((int)this.GetSyncStatusValue(BattleCharacterStatus.SyncStatus.Avoid, true));
+				int extendedValue = (!this.IsBuffType(ExcelDefine.Buff.Sync)) ? ((!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_avoid : this.m_playerParam.avoid) : ((int)this.GetSyncStatusValue(BattleCharacterStatus.SyncStatus.Avoid, false));
+				this.CalculateStatusCore(statusParam, 0, 99999, baseValue, extendedValue);
 				break;
 			}
 			case ExcelDefine.StatusParam.CriticalRatio:
 			{
-				int num9 = (!this.IsBuffType(ExcelDefine.Buff.Sync)) ? ((!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_critical : this.m_playerParam.criticalBase) : ((int)this.GetSyncStatusValue(BattleCharacterStatus.SyncStatus.Critical, true));
-				int baseValue8 = (!this.IsBuffType(ExcelDefine.Buff.Sync)) ? ((!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_critical : this.m_playerParam.critical) : ((int)this.GetSyncStatusValue(BattleCharacterStatus.SyncStatus.Critical, false));
-				this.CalculateStatusCore(statusParam, 0, 99999, num9, baseValue8);
+				int baseValue = (!this.IsBuffType(ExcelDefine.Buff.Sync)) ? ((!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_critical : this.m_playerParam.criticalBase) : ((int)this.GetSyncStatusValue(BattleCharacterStatus.SyncStatus.Critical, true));
+				int extendedValue = (!this.IsBuffType(ExcelDefine.Buff.Sync)) ? ((!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_critical : this.m_playerParam.critical) : ((int)this.GetSyncStatusValue(BattleCharacterStatus.SyncStatus.Critical, false));
+				this.CalculateStatusCore(statusParam, 0, 99999, baseValue, extendedValue);
 				break;
 			}
 			case ExcelDefine.StatusParam.AtbpSpeed:
 			{
-				float num10 = (!this.isPlayer) ? this.m_enemyParam.atbSpeedBase : this.m_playerParam.atbSpeedBase;
-				float baseValue9 = (!this.isPlayer) ? this.m_enemyParam.atbSpeed : this.m_playerParam.atbSpeed;
-				this.CalculateStatusCore(statusParam, 0.5f, 10f, num10, baseValue9);
+				float baseValue = (!this.isPlayer) ? this.m_enemyParam.atbSpeedBase : this.m_playerParam.atbSpeedBase;
+				float extendedValue = (!this.isPlayer) ? this.m_enemyParam.atbSpeed : this.m_playerParam.atbSpeed;
+				this.CalculateStatusCore(statusParam, 0.5f, 10f, baseValue, extendedValue);
 				break;
 			}
 			case ExcelDefine.StatusParam.SpSpeed:
 			{
-				float num11 = (!this.isPlayer) ? 0f : this.m_playerParam.spSpeedBase;
-				float baseValue10 = (!this.isPlayer) ? 0f : this.m_playerParam.spSpeed;
-				this.CalculateStatusCore(statusParam, 0.5f, 30f, num11, baseValue10);
+				float baseValue = (!this.isPlayer) ? 0f : this.m_playerParam.spSpeedBase;
+				float extendedValue = (!this.isPlayer) ? 0f : this.m_playerParam.spSpeed;
+				this.CalculateStatusCore(statusParam, 0.5f, 30f, baseValue, extendedValue);
 				break;
 			}
 			case ExcelDefine.StatusParam.AddSpAction:
 			{
-				int num12 = (!this.isPlayer) ? 0 : this.m_playerParam.spAddActionBase;
-				int baseValue11 = (!this.isPlayer) ? 0 : this.m_playerParam.spAddAction;
-				this.CalculateStatusCore(statusParam, 0, 99999, num12, baseValue11);
+				int baseValue = (!this.isPlayer) ? 0 : this.m_playerParam.spAddActionBase;
+				int extendedValue = (!this.isPlayer) ? 0 : this.m_playerParam.spAddAction;
+				this.CalculateStatusCore(statusParam, 0, 99999, baseValue, extendedValue);
 				break;
 			}
 			case ExcelDefine.StatusParam.AddSpDamage:
 			{
-				int num13 = (!this.isPlayer) ? 0 : this.m_playerParam.spAddDamageBase;
-				int baseValue12 = (!this.isPlayer) ? 0 : this.m_playerParam.spAddDamage;
-				this.CalculateStatusCore(statusParam, 0, 99999, num13, baseValue12);
+				int baseValue = (!this.isPlayer) ? 0 : this.m_playerParam.spAddDamageBase;
+				int extendedValue = (!this.isPlayer) ? 0 : this.m_playerParam.spAddDamage;
+				this.CalculateStatusCore(statusParam, 0, 99999, baseValue, extendedValue);
 				break;
 			}
 			case ExcelDefine.StatusParam.PhysicalResist:
 			{
-				int num14 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_physicalResist : this.m_playerParam.physicalResistBase;
-				int baseValue13 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_physicalResist : this.m_playerParam.physicalResist;
-				this.CalculateStatusCore(statusParam, -99999, 99999, num14, baseValue13);
+				int baseValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_physicalResist : this.m_playerParam.physicalResistBase;
+				int extendedValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_physicalResist : this.m_playerParam.physicalResist;
+				this.CalculateStatusCore(statusParam, -99999, 99999, baseValue, extendedValue);
 				break;
 			}
 			case ExcelDefine.StatusParam.MagicalResist:
 			{
-				int num15 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_magicalResist : this.m_playerParam.magicalResistBase;
-				int baseValue14 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_magicalResist : this.m_playerParam.magicalResist;
-				this.CalculateStatusCore(statusParam, -99999, 99999, num15, baseValue14);
+				int baseValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_magicalResist : this.m_playerParam.magicalResistBase;
+				int extendedValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_magicalResist : this.m_playerParam.magicalResist;
+				this.CalculateStatusCore(statusParam, -99999, 99999, baseValue, extendedValue);
 				break;
 			}
 			case ExcelDefine.StatusParam.RatioResist:
 			{
-				int num16 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_ratioResist : this.m_playerParam.ratioResistBase;
-				int baseValue15 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_ratioResist : this.m_playerParam.ratioResist;
-				this.CalculateStatusCore(statusParam, -99999, 99999, num16, baseValue15);
+				int baseValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_ratioResist : this.m_playerParam.ratioResistBase;
+				int extendedValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_ratioResist : this.m_playerParam.ratioResist;
+				this.CalculateStatusCore(statusParam, -99999, 99999, baseValue, extendedValue);
 				break;
 			}
 			case ExcelDefine.StatusParam.FireResist:
 			{
-				int statusCalcValue = this.fireResistBase;
-				int baseValue16 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_fireResist : this.m_playerParam.fireResist;
-				this.CalculateStatusCore(statusParam, -99999, 99999, statusCalcValue, baseValue16);
+				int baseValue = this.fireResistBase;
+				int extendedValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_fireResist : this.m_playerParam.fireResist;
+				this.CalculateStatusCore(statusParam, -99999, 99999, baseValue, extendedValue);
 				break;
 			}
 			case ExcelDefine.StatusParam.WaterResist:
 			{
-				int statusCalcValue2 = this.waterResistBase;
-				int baseValue17 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_waterResist : this.m_playerParam.waterResist;
-				this.CalculateStatusCore(statusParam, -99999, 99999, statusCalcValue2, baseValue17);
+				int baseValue = this.waterResistBase;
+				int extendedValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_waterResist : this.m_playerParam.waterResist;
+				this.CalculateStatusCore(statusParam, -99999, 99999, baseValue, extendedValue);
 				break;
 			}
 			case ExcelDefine.StatusParam.WindResist:
 			{
-				int statusCalcValue3 = this.windResistBase;
-				int baseValue18 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_windResist : this.m_playerParam.windResist;
-				this.CalculateStatusCore(statusParam, -99999, 99999, statusCalcValue3, baseValue18);
+				int baseValue = this.windResistBase;
+				int extendedValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_windResist : this.m_playerParam.windResist;
+				this.CalculateStatusCore(statusParam, -99999, 99999, baseValue, extendedValue);
 				break;
 			}
 			case ExcelDefine.StatusParam.EarthResist:
 			{
-				int statusCalcValue4 = this.earthResistBase;
-				int baseValue19 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_earthResist : this.m_playerParam.earthResist;
-				this.CalculateStatusCore(statusParam, -99999, 99999, statusCalcValue4, baseValue19);
+				int baseValue = this.earthResistBase;
+				int extendedValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_earthResist : this.m_playerParam.earthResist;
+				this.CalculateStatusCore(statusParam, -99999, 99999, baseValue, extendedValue);
 				break;
 			}
 			case ExcelDefine.StatusParam.ThunderResist:
 			{
-				int statusCalcValue5 = this.thunderResistBase;
-				int baseValue20 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_thunderResist : this.m_playerParam.thunderResist;
-				this.CalculateStatusCore(statusParam, -99999, 99999, statusCalcValue5, baseValue20);
+				int baseValue = this.thunderResistBase;
+				int extendedValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_thunderResist : this.m_playerParam.thunderResist;
+				this.CalculateStatusCore(statusParam, -99999, 99999, baseValue, extendedValue);
 				break;
 			}
 			case ExcelDefine.StatusParam.HolyResist:
 			{
-				int statusCalcValue6 = this.holyResistBase;
-				int baseValue21 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_holyResist : this.m_playerParam.holyResist;
-				this.CalculateStatusCore(statusParam, -99999, 99999, statusCalcValue6, baseValue21);
+				int baseValue = this.holyResistBase;
+				int extendedValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_holyResist : this.m_playerParam.holyResist;
+				this.CalculateStatusCore(statusParam, -99999, 99999, baseValue, extendedValue);
 				break;
 			}
 			case ExcelDefine.StatusParam.DarkResist:
 			{
-				int statusCalcValue7 = this.darkResistBase;
-				int baseValue22 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_darkResist : this.m_playerParam.darkResist;
-				this.CalculateStatusCore(statusParam, -99999, 99999, statusCalcValue7, baseValue22);
+				int baseValue = this.darkResistBase;
+				int extendedValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_darkResist : this.m_playerParam.darkResist;
+				this.CalculateStatusCore(statusParam, -99999, 99999, baseValue, extendedValue);
 				break;
 			}
 			case ExcelDefine.StatusParam.ChronoResist:
 			{
-				int statusCalcValue8 = this.chronoResistBase;
-				int baseValue23 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_chronoResist : this.m_playerParam.chronoResist;
-				this.CalculateStatusCore(statusParam, -99999, 99999, statusCalcValue8, baseValue23);
+				int baseValue = this.chronoResistBase;
+				int extendedValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_chronoResist : this.m_playerParam.chronoResist;
+				this.CalculateStatusCore(statusParam, -99999, 99999, baseValue, extendedValue);
 				break;
 			}
 			case ExcelDefine.StatusParam.SlipResist:
 			{
-				int num17 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_slipResist : this.m_playerParam.slipResistBase;
-				int baseValue24 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_slipResist : this.m_playerParam.slipResist;
-				this.CalculateStatusCore(statusParam, -99999, 99999, num17, baseValue24);
+				int baseValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_slipResist : this.m_playerParam.slipResistBase;
+				int extendedValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_slipResist : this.m_playerParam.slipResist;
+				this.CalculateStatusCore(statusParam, -99999, 99999, baseValue, extendedValue);
 				break;
 			}
 			case ExcelDefine.StatusParam.ConfuResist:
 			{
-				int num18 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_confuResist : this.m_playerParam.confuResistBase;
-				int baseValue25 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_confuResist : this.m_playerParam.confuResist;
-				this.CalculateStatusCore(statusParam, -99999, 99999, num18, baseValue25);
+				int baseValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_confuResist : this.m_playerParam.confuResistBase;
+				int extendedValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_confuResist : this.m_playerParam.confuResist;
+				this.CalculateStatusCore(statusParam, -99999, 99999, baseValue, extendedValue);
 				break;
 			}
 			case ExcelDefine.StatusParam.TimeCtrlResist:
 			{
-				int num19 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_timeCtrlResist : this.m_playerParam.timeCtrlResistBase;
-				int baseValue26 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_timeCtrlResist : this.m_playerParam.timeCtrlResist;
-				this.CalculateStatusCore(statusParam, -99999, 99999, num19, baseValue26);
+				int baseValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_timeCtrlResist : this.m_playerParam.timeCtrlResistBase;
+				int extendedValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_timeCtrlResist : this.m_playerParam.timeCtrlResist;
+				this.CalculateStatusCore(statusParam, -99999, 99999, baseValue, extendedValue);
 				break;
 			}
 			case ExcelDefine.StatusParam.PalsyResist:
 			{
-				int num20 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_palsyResist : this.m_playerParam.palsyResistBase;
-				int baseValue27 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_palsyResist : this.m_playerParam.palsyResist;
-				this.CalculateStatusCore(statusParam, -99999, 99999, num20, baseValue27);
+				int baseValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_palsyResist : this.m_playerParam.palsyResistBase;
+				int extendedValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_palsyResist : this.m_playerParam.palsyResist;
+				this.CalculateStatusCore(statusParam, -99999, 99999, baseValue, extendedValue);
 				break;
 			}
 			case ExcelDefine.StatusParam.StoneResist:
 			{
-				int num21 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_stoneResist : this.m_playerParam.stoneResistBase;
-				int baseValue28 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_stoneResist : this.m_playerParam.stoneResist;
-				this.CalculateStatusCore(statusParam, -99999, 99999, num21, baseValue28);
+				int baseValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_stoneResist : this.m_playerParam.stoneResistBase;
+				int extendedValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_stoneResist : this.m_playerParam.stoneResist;
+				this.CalculateStatusCore(statusParam, -99999, 99999, baseValue, extendedValue);
 				break;
 			}
 			case ExcelDefine.StatusParam.FearResist:
 			{
-				int num22 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_fearResist : this.m_playerParam.fearResistBase;
-				int baseValue29 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_fearResist : this.m_playerParam.fearResist;
-				this.CalculateStatusCore(statusParam, -99999, 99999, num22, baseValue29);
+				int baseValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_fearResist : this.m_playerParam.fearResistBase;
+				int extendedValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_fearResist : this.m_playerParam.fearResist;
+				this.CalculateStatusCore(statusParam, -99999, 99999, baseValue, extendedValue);
 				break;
 			}
 			case ExcelDefine.StatusParam.SealedResist:
 			{
-				int num23 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_sealedResist : this.m_playerParam.sealedResistBase;
-				int baseValue30 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_sealedResist : this.m_playerParam.sealedResist;
-				this.CalculateStatusCore(statusParam, -99999, 99999, num23, baseValue30);
+				int baseValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_sealedResist : this.m_playerParam.sealedResistBase;
+				int extendedValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_sealedResist : this.m_playerParam.sealedResist;
+				this.CalculateStatusCore(statusParam, -99999, 99999, baseValue, extendedValue);
 				break;
 			}
 			case ExcelDefine.StatusParam.ChickenResist:
 			{
-				int num24 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_chickenResist : this.m_playerParam.chickenResistBase;
-				int baseValue31 = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_chickenResist : this.m_playerParam.chickenResist;
-				this.CalculateStatusCore(statusParam, -99999, 99999, num24, baseValue31);
+				int baseValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_chickenResist : this.m_playerParam.chickenResistBase;
+				int extendedValue = (!this.isPlayer) ? this.m_enemyParam.masterBattleData.m_chickenResist : this.m_playerParam.chickenResist;
+				this.CalculateStatusCore(statusParam, -99999, 99999, baseValue, extendedValue);
 				break;
 			}
 			}
@@ -1858,26 +1858,26 @@ namespace Garveto
 			if (statusParam == ExcelDefine.StatusParam.FireResist || statusParam == ExcelDefine.StatusParam.WaterResist || statusParam == ExcelDefine.StatusParam.WindResist || statusParam == ExcelDefine.StatusParam.EarthResist || statusParam == ExcelDefine.StatusParam.ThunderResist || statusParam == ExcelDefine.StatusParam.HolyResist || statusParam == ExcelDefine.StatusParam.DarkResist || statusParam == ExcelDefine.StatusParam.ChronoResist)
 			{
 				ExcelDefine.Element element;
-				int num;
+				int weakValue;
 				// An EnchantWeak debuff whose element matches this resist replaces the starting
 				// value with the debuff's weak value. This happens before any modifier is applied.
-				if (this.GetDebuffParamEnchantWeak(out element, out num) && ((statusParam == ExcelDefine.StatusParam.FireResist && element == ExcelDefine.Element.Fire) || (statusParam == ExcelDefine.StatusParam.WaterResist && element == ExcelDefine.Element.Water) || (statusParam == ExcelDefine.StatusParam.WindResist && element == ExcelDefine.Element.Wind) || (statusParam == ExcelDefine.StatusParam.EarthResist && element == ExcelDefine.Element.Earth) || (statusParam == ExcelDefine.StatusParam.ThunderResist && element == ExcelDefine.Element.Thunder) || (statusParam == ExcelDefine.StatusParam.HolyResist && element == ExcelDefine.Element.Holy) || (statusParam == ExcelDefine.StatusParam.DarkResist && element == ExcelDefine.Element.Dark) || (statusParam == ExcelDefine.StatusParam.ChronoResist && element == ExcelDefine.Element.Chrono)))
+				if (this.GetDebuffParamEnchantWeak(out element, out weakValue) && ((statusParam == ExcelDefine.StatusParam.FireResist && element == ExcelDefine.Element.Fire) || (statusParam == ExcelDefine.StatusParam.WaterResist && element == ExcelDefine.Element.Water) || (statusParam == ExcelDefine.StatusParam.WindResist && element == ExcelDefine.Element.Wind) || (statusParam == ExcelDefine.StatusParam.EarthResist && element == ExcelDefine.Element.Earth) || (statusParam == ExcelDefine.StatusParam.ThunderResist && element == ExcelDefine.Element.Thunder) || (statusParam == ExcelDefine.StatusParam.HolyResist && element == ExcelDefine.Element.Holy) || (statusParam == ExcelDefine.StatusParam.DarkResist && element == ExcelDefine.Element.Dark) || (statusParam == ExcelDefine.StatusParam.ChronoResist && element == ExcelDefine.Element.Chrono)))
 				{
-					statusCalcValue = num;
+					statusCalcValue = weakValue;
 				}
 				// The per-element modifier and the all-element modifier are each computed against
 				// the same starting value, and only their deltas are summed, so neither one
 				// compounds on the other. Example: start 20, element +10 gives 30, all-element +5
 				// gives 25, so the result is 20 + 10 + 5 = 35.
-				int num2 = Mathf.CeilToInt(this.GetUpAndDownStatusParam(statusParam, (float)statusCalcValue, false));
-				int num3 = Mathf.CeilToInt(this.GetUpAndDownStatusParam(ExcelDefine.StatusParam.AllElementResist, (float)statusCalcValue, false));
-				statusCalcValue = statusCalcValue + (num2 - statusCalcValue) + (num3 - statusCalcValue);
+				int elementResistValue = Mathf.CeilToInt(this.GetUpAndDownStatusParam(statusParam, statusCalcValue, false));
+				int allElementResistValue = Mathf.CeilToInt(this.GetUpAndDownStatusParam(ExcelDefine.StatusParam.AllElementResist, statusCalcValue, false));
+				statusCalcValue = statusCalcValue + (elementResistValue - statusCalcValue) + (allElementResistValue - statusCalcValue);
 			}
 			else if (statusParam == ExcelDefine.StatusParam.SlipResist || statusParam == ExcelDefine.StatusParam.ConfuResist || statusParam == ExcelDefine.StatusParam.TimeCtrlResist || statusParam == ExcelDefine.StatusParam.PalsyResist || statusParam == ExcelDefine.StatusParam.StoneResist || statusParam == ExcelDefine.StatusParam.FearResist || statusParam == ExcelDefine.StatusParam.SealedResist || statusParam == ExcelDefine.StatusParam.ChickenResist)
 			{
-				int num4 = Mathf.CeilToInt(this.GetUpAndDownStatusParam(statusParam, (float)statusCalcValue, false));
-				int num5 = Mathf.CeilToInt(this.GetUpAndDownStatusParam(ExcelDefine.StatusParam.AllDebuffResist, (float)statusCalcValue, false));
-				statusCalcValue = statusCalcValue + (num4 - statusCalcValue) + (num5 - statusCalcValue);
+				int debuffResistValue = Mathf.CeilToInt(this.GetUpAndDownStatusParam(statusParam, statusCalcValue, false));
+				int allDebuffResistValue = Mathf.CeilToInt(this.GetUpAndDownStatusParam(ExcelDefine.StatusParam.AllDebuffResist, statusCalcValue, false));
+				statusCalcValue = statusCalcValue + (debuffResistValue - statusCalcValue) + (allDebuffResistValue - statusCalcValue);
 				// A base ailment resist of 100 or more becomes a floor of 100, so boosts and downs
 				// can never push an immune character below immunity.
 				if (baseValue >= 100)
@@ -1888,7 +1888,7 @@ namespace Garveto
 			else
 			{
 				statusCalcValue = this.GetUpAndDownLvParam(statusParam, statusCalcValue);
-				statusCalcValue = Mathf.CeilToInt(this.GetUpAndDownStatusParam(statusParam, (float)statusCalcValue, false));
+				statusCalcValue = Mathf.CeilToInt(this.GetUpAndDownStatusParam(statusParam, statusCalcValue, false));
 			}
 			// For speed stats a lower number is better, which is why the extended offset is
 			// subtracted here instead of added. The same sign flip appears in
@@ -1904,7 +1904,7 @@ namespace Garveto
 			// Clamped to at least minValue. For MaxHp the floor is 1, so a max HP of 0 cannot come
 			// out of this step.
 			statusCalcValue = Mathf.Clamp(statusCalcValue, minValue, 99999);
-			this.m_calculatedStatusDic[key] = (float)statusCalcValue;
+			this.m_calculatedStatusDic[key] = statusCalcValue;
 		}
 
 		/// <summary>
@@ -1918,18 +1918,18 @@ namespace Garveto
 			{
 				return;
 			}
-			float num = baseValue;
-			num = this.GetUpAndDownStatusParam(statusParam, num, false);
+			float statusCalcValue = baseValue;
+			statusCalcValue = this.GetUpAndDownStatusParam(statusParam, statusCalcValue, false);
 			if (statusParam == ExcelDefine.StatusParam.AtbpSpeed || statusParam == ExcelDefine.StatusParam.SpSpeed)
 			{
-				num -= baseValue - extendedValue;
+				statusCalcValue -= baseValue - extendedValue;
 			}
 			else
 			{
-				num += extendedValue - baseValue;
+				statusCalcValue += extendedValue - baseValue;
 			}
-			num = Mathf.Clamp(num, minValue, maxValue);
-			this.m_calculatedStatusDic[key] = num;
+			statusCalcValue = Mathf.Clamp(statusCalcValue, minValue, maxValue);
+			this.m_calculatedStatusDic[key] = statusCalcValue;
 		}
 
 		public bool isExistsUsableSpritnite(bool checkCoolTurn = true, int costCutRatio = 0)
@@ -1953,12 +1953,12 @@ namespace Garveto
 			{
 				return null;
 			}
-			int num = this.m_commandSpritniteList.FindIndex((BattleSpritniteParameter x) => x.baseSkillId == skillId);
-			if (num < 0)
+			int index = this.m_commandSpritniteList.FindIndex((BattleSpritniteParameter x) => x.baseSkillId == skillId);
+			if (index < 0)
 			{
 				return null;
 			}
-			return this.m_commandSpritniteList[num];
+			return this.m_commandSpritniteList[index];
 		}
 
 		public bool HaveSkillSpritnite(string skillId)
@@ -2007,7 +2007,7 @@ namespace Garveto
 		public int GetMinElementResist(ExcelDefine.Element checkElement, out ExcelDefine.Element useElement)
 		{
 			useElement = ExcelDefine.Element.None;
-			int num = int.MaxValue;
+			int minResist = int.MaxValue;
 			Array values = Enum.GetValues(typeof(ExcelDefine.Element));
 			for (int i = 0; i < values.Length; i++)
 			{
@@ -2017,10 +2017,10 @@ namespace Garveto
 					if (checkElement.HasFlag(element))
 					{
 						int elementResist = this.GetElementResist(element);
-						if (elementResist < num)
+						if (elementResist < minResist)
 						{
 							useElement = element;
-							num = elementResist;
+							minResist = elementResist;
 						}
 					}
 				}
@@ -2028,9 +2028,9 @@ namespace Garveto
 			if (useElement == ExcelDefine.Element.None)
 			{
 				useElement = ExcelDefine.Element.Normal;
-				num = 0;
+				minResist = 0;
 			}
-			return num;
+			return minResist;
 		}
 
 		public bool IsElementWeak(ExcelDefine.Element checkElement)
@@ -2051,53 +2051,53 @@ namespace Garveto
 		{
 			if (this.statusParam != null)
 			{
-				bool flag = this.statusParam.AddBuffDebuff(buffDebuffParam);
-				if (flag)
+				bool isAdded = this.statusParam.AddBuffDebuff(buffDebuffParam);
+				if (isAdded)
 				{
 					if (buffDebuffParam.isDebuff)
 					{
-						int num = buffDebuffParam.m_debuffTypeList.FindIndex((ExcelDefine.Debuff x) => x == ExcelDefine.Debuff.EnchantWeak);
-						if (num >= 0)
+						int enchantWeakIndex = buffDebuffParam.m_debuffTypeList.FindIndex((ExcelDefine.Debuff x) => x == ExcelDefine.Debuff.EnchantWeak);
+						if (enchantWeakIndex >= 0)
 						{
 							// Chooses at random one element whose base resist is above the weak
 							// value and writes it into param slot 1. This only happens after the
 							// debuff has been accepted, and it happens before the recompute that
 							// reads the element. If no element qualifies, the slot gets None.
-							int checkValue = buffDebuffParam.m_paramsList[num][0].ToInt();
-							List<ExcelDefine.Element> list = new List<ExcelDefine.Element>();
+							int checkValue = buffDebuffParam.m_paramsList[enchantWeakIndex][0].ToInt();
+							List<ExcelDefine.Element> weakElementList = new List<ExcelDefine.Element>();
 							if (this.fireResistBase > checkValue)
 							{
-								list.Add(ExcelDefine.Element.Fire);
+								weakElementList.Add(ExcelDefine.Element.Fire);
 							}
 							if (this.waterResistBase > checkValue)
 							{
-								list.Add(ExcelDefine.Element.Water);
+								weakElementList.Add(ExcelDefine.Element.Water);
 							}
 							if (this.windResistBase > checkValue)
 							{
-								list.Add(ExcelDefine.Element.Wind);
+								weakElementList.Add(ExcelDefine.Element.Wind);
 							}
 							if (this.earthResistBase > checkValue)
 							{
-								list.Add(ExcelDefine.Element.Earth);
+								weakElementList.Add(ExcelDefine.Element.Earth);
 							}
 							if (this.thunderResistBase > checkValue)
 							{
-								list.Add(ExcelDefine.Element.Thunder);
+								weakElementList.Add(ExcelDefine.Element.Thunder);
 							}
 							if (this.holyResistBase > checkValue)
 							{
-								list.Add(ExcelDefine.Element.Holy);
+								weakElementList.Add(ExcelDefine.Element.Holy);
 							}
 							if (this.darkResistBase > checkValue)
 							{
-								list.Add(ExcelDefine.Element.Dark);
+								weakElementList.Add(ExcelDefine.Element.Dark);
 							}
 							if (this.chronoResistBase > checkValue)
 							{
-								list.Add(ExcelDefine.Element.Chrono);
+								weakElementList.Add(ExcelDefine.Element.Chrono);
 							}
-							buffDebuffParam.m_paramsList[num][1] = ((!list.IsNullOrEmpty<ExcelDefine.Element>()) ? list.GetRandom<ExcelDefine.Element>() : ExcelDefine.Element.None).ToString();
+							buffDebuffParam.m_paramsList[enchantWeakIndex][1] = ((!weakElementList.IsNullOrEmpty<ExcelDefine.Element>()) ? weakElementList.GetRandom<ExcelDefine.Element>() : ExcelDefine.Element.None).ToString();
 						}
 					}
 					// Only the effect types that feed the stat pipeline trigger a full recompute.
@@ -2119,7 +2119,7 @@ namespace Garveto
 						}
 					}
 				}
-				return flag;
+				return isAdded;
 			}
 			return false;
 		}
@@ -2204,14 +2204,14 @@ namespace Garveto
 				{
 					// The buff's types are read before removal, because the parameter is gone once
 					// RemoveBuff runs.
-					bool flag = buff.IsBuffType(ExcelDefine.Buff.UpStatus) || buff.IsBuffType(ExcelDefine.Buff.LvUp);
-					bool flag2 = buff.IsBuffType(ExcelDefine.Buff.Sync);
+					bool isStatusBuff = buff.IsBuffType(ExcelDefine.Buff.UpStatus) || buff.IsBuffType(ExcelDefine.Buff.LvUp);
+					bool isSyncBuff = buff.IsBuffType(ExcelDefine.Buff.Sync);
 					this.statusParam.RemoveBuff(buffId);
-					if (flag)
+					if (isStatusBuff)
 					{
 						this.CalculateAllStatus(false);
 					}
-					if (flag2)
+					if (isSyncBuff)
 					{
 						for (int i = 0; i < SingletonMonoBehaviour<BattleManager>.instance.battleCharaList.Count; i++)
 						{
@@ -2233,9 +2233,9 @@ namespace Garveto
 				BuffDebuffParameter debuff = this.GetDebuff(debuffId);
 				if (debuff != null && debuff.isPassive == isPassive)
 				{
-					bool flag = (debuff.IsDebuffType(ExcelDefine.Debuff.DownStatus) || debuff.IsDebuffType(ExcelDefine.Debuff.LvDown)) || debuff.IsDebuffType(ExcelDefine.Debuff.EnchantWeak);
+					bool isStatusDebuff = (debuff.IsDebuffType(ExcelDefine.Debuff.DownStatus) || debuff.IsDebuffType(ExcelDefine.Debuff.LvDown)) || debuff.IsDebuffType(ExcelDefine.Debuff.EnchantWeak);
 					this.statusParam.RemoveDebuff(debuffId);
-					if (flag)
+					if (isStatusDebuff)
 					{
 						this.CalculateAllStatus(false);
 					}
@@ -2265,8 +2265,8 @@ namespace Garveto
 		{
 			if (this.statusParam != null)
 			{
-				List<BuffDebuffParameter> buffDebuffParamList2 = this.statusParam.buffDebuffParamList;
-				if (!buffDebuffParamList2.IsNullOrEmpty<BuffDebuffParameter>() && buffDebuffParamList2.FindIndex((BuffDebuffParameter x) => x.m_passiveType == passiveType) >= 0)
+				List<BuffDebuffParameter> buffDebuffList = this.statusParam.buffDebuffParamList;
+				if (!buffDebuffList.IsNullOrEmpty<BuffDebuffParameter>() && buffDebuffList.FindIndex((BuffDebuffParameter x) => x.m_passiveType == passiveType) >= 0)
 				{
 					this.statusParam.RemovePassiveBuffDebuff(passiveType);
 					this.CalculateAllStatus(false);
@@ -2278,8 +2278,8 @@ namespace Garveto
 		{
 			if (this.statusParam != null)
 			{
-				List<BuffDebuffParameter> buffDebuffParamList2 = this.statusParam.buffDebuffParamList;
-				if (!buffDebuffParamList2.IsNullOrEmpty<BuffDebuffParameter>())
+				List<BuffDebuffParameter> buffDebuffList = this.statusParam.buffDebuffParamList;
+				if (!buffDebuffList.IsNullOrEmpty<BuffDebuffParameter>())
 				{
 					this.statusParam.RemoveAllBuffDebuff();
 					this.CalculateAllStatus(false);
@@ -2327,7 +2327,7 @@ namespace Garveto
 		{
 			// Returns null when nothing is found, never an empty list. Callers check with
 			// IsNullOrEmpty.
-			List<string[]> list = null;
+			List<string[]> paramsList = null;
 			List<BuffDebuffParameter> buffList = this.GetBuffList(buffType);
 			if (!buffList.IsNullOrEmpty<BuffDebuffParameter>())
 			{
@@ -2338,17 +2338,17 @@ namespace Garveto
 					{
 						if (buffDebuffParameter.m_buffTypeList[j] == buffType)
 						{
-							list = list.SafeAdd(buffDebuffParameter.m_paramsList[j], 64);
+							paramsList = paramsList.SafeAdd(buffDebuffParameter.m_paramsList[j], 64);
 						}
 					}
 				}
 			}
-			return list;
+			return paramsList;
 		}
 
 		public List<string[]> GetDebuffParamsList(ExcelDefine.Debuff debuffType)
 		{
-			List<string[]> list = null;
+			List<string[]> paramsList = null;
 			List<BuffDebuffParameter> debuffList = this.GetDebuffList(debuffType);
 			if (!debuffList.IsNullOrEmpty<BuffDebuffParameter>())
 			{
@@ -2359,12 +2359,12 @@ namespace Garveto
 					{
 						if (buffDebuffParameter.m_debuffTypeList[j] == debuffType)
 						{
-							list = list.SafeAdd(buffDebuffParameter.m_paramsList[j], 64);
+							paramsList = paramsList.SafeAdd(buffDebuffParameter.m_paramsList[j], 64);
 						}
 					}
 				}
 			}
-			return list;
+			return paramsList;
 		}
 
 		public string GetLastBuffId(ExcelDefine.Buff buffType)
@@ -2459,33 +2459,29 @@ namespace Garveto
 		/// </summary>
 		public float GetUpAndDownStatusParam(ExcelDefine.StatusParam targetStatusParam, float originalValue, bool selfCall = false)
 		{
-			List<StatusUpDownParameter> list = this.statusUpDownParamList;
+			List<StatusUpDownParameter> upDownParamList = this.statusUpDownParamList;
 			// An empty list still goes on to the PowerUp rates below.
-			if ((targetStatusParam == ExcelDefine.StatusParam.None || list == null))
+			if ((targetStatusParam == ExcelDefine.StatusParam.None || upDownParamList == null))
 			{
 				return originalValue;
 			}
-			float num = originalValue;
-			for (int i = 0; i < list.Count; i++)
+			float resultValue = originalValue;
+			for (int i = 0; i < upDownParamList.Count; i++)
 			{
-				StatusUpDownParameter statusUpDownParameter = list[i];
+				StatusUpDownParameter statusUpDownParameter = upDownParamList[i];
 				if (statusUpDownParameter.m_targetStatus == targetStatusParam)
 				{
-					StatusUpDownParameter statusUpDownParameter2 = list[i];
-					if (statusUpDownParameter2.m_statusType == StatusUpDownParameter.StatusType.Up)
+					if (statusUpDownParameter.m_statusType == StatusUpDownParameter.StatusType.Up)
 					{
-						StatusUpDownParameter statusUpDownParameter3 = list[i];
-						float calcValue = statusUpDownParameter3.m_calcValue;
+						float calcValue = statusUpDownParameter.m_calcValue;
 						// An Up entry that is neither food nor equipment first has its own size
 						// boosted by any StatusUp modifiers. selfCall stops that lookup from
 						// recursing any further.
 						if (!selfCall)
 						{
-							StatusUpDownParameter statusUpDownParameter4 = list[i];
-							if (!statusUpDownParameter4.m_isFood)
+							if (!statusUpDownParameter.m_isFood)
 							{
-								StatusUpDownParameter statusUpDownParameter5 = list[i];
-								if (!statusUpDownParameter5.m_isEquip)
+								if (!statusUpDownParameter.m_isEquip)
 								{
 									if (targetStatusParam != ExcelDefine.StatusParam.StatusUp)
 									{
@@ -2494,76 +2490,70 @@ namespace Garveto
 								}
 							}
 						}
-						StatusUpDownParameter statusUpDownParameter6 = list[i];
-						switch (statusUpDownParameter6.m_calcType)
+						switch (statusUpDownParameter.m_calcType)
 						{
 						case ExcelDefine.StatusCalc.Add:
 							if (targetStatusParam == ExcelDefine.StatusParam.AtbpSpeed || targetStatusParam == ExcelDefine.StatusParam.SpSpeed || targetStatusParam == ExcelDefine.StatusParam.CostMp || targetStatusParam == ExcelDefine.StatusParam.CostEn || targetStatusParam == ExcelDefine.StatusParam.DebuffRemoveTime)
 							{
-								num -= calcValue;
+								resultValue -= calcValue;
 							}
 							else
 							{
-								num += calcValue;
+								resultValue += calcValue;
 							}
 							break;
 						case ExcelDefine.StatusCalc.Mult:
 							if (targetStatusParam == ExcelDefine.StatusParam.AtbpSpeed || targetStatusParam == ExcelDefine.StatusParam.SpSpeed || targetStatusParam == ExcelDefine.StatusParam.CostMp || targetStatusParam == ExcelDefine.StatusParam.CostEn || targetStatusParam == ExcelDefine.StatusParam.DebuffRemoveTime)
 							{
-								num -= originalValue * (calcValue / 100f);
+								resultValue -= originalValue * (calcValue / 100f);
 							}
 							else
 							{
-								num += originalValue * (calcValue / 100f);
+								resultValue += originalValue * (calcValue / 100f);
 							}
 							break;
 						}
 					}
 					else
 					{
-						StatusUpDownParameter statusUpDownParameter7 = list[i];
-						if (statusUpDownParameter7.m_statusType == StatusUpDownParameter.StatusType.Down)
+						if (statusUpDownParameter.m_statusType == StatusUpDownParameter.StatusType.Down)
 						{
-							StatusUpDownParameter statusUpDownParameter8 = list[i];
-							float calcValue2 = statusUpDownParameter8.m_calcValue;
+							float calcValue = statusUpDownParameter.m_calcValue;
 							// Same rule on the Down side: non-food, non-equipment downs are scaled
 							// by StatusDown modifiers, and only one level deep.
 							if (!selfCall)
 							{
-								StatusUpDownParameter statusUpDownParameter9 = list[i];
-								if (!statusUpDownParameter9.m_isFood)
+								if (!statusUpDownParameter.m_isFood)
 								{
-									StatusUpDownParameter statusUpDownParameter10 = list[i];
-									if (!statusUpDownParameter10.m_isEquip)
+									if (!statusUpDownParameter.m_isEquip)
 									{
 										if (targetStatusParam != ExcelDefine.StatusParam.StatusDown)
 										{
-											calcValue2 = this.GetUpAndDownStatusParam(ExcelDefine.StatusParam.StatusDown, calcValue2, true);
+											calcValue = this.GetUpAndDownStatusParam(ExcelDefine.StatusParam.StatusDown, calcValue, true);
 										}
 									}
 								}
 							}
-							StatusUpDownParameter statusUpDownParameter11 = list[i];
-							switch (statusUpDownParameter11.m_calcType)
+							switch (statusUpDownParameter.m_calcType)
 							{
 							case ExcelDefine.StatusCalc.Add:
 								if (targetStatusParam == ExcelDefine.StatusParam.AtbpSpeed || targetStatusParam == ExcelDefine.StatusParam.SpSpeed || targetStatusParam == ExcelDefine.StatusParam.CostMp || targetStatusParam == ExcelDefine.StatusParam.CostEn || targetStatusParam == ExcelDefine.StatusParam.DebuffRemoveTime)
 								{
-									num += calcValue2;
+									resultValue += calcValue;
 								}
 								else
 								{
-									num -= calcValue2;
+									resultValue -= calcValue;
 								}
 								break;
 							case ExcelDefine.StatusCalc.Mult:
 								if (targetStatusParam == ExcelDefine.StatusParam.AtbpSpeed || targetStatusParam == ExcelDefine.StatusParam.SpSpeed || targetStatusParam == ExcelDefine.StatusParam.CostMp || targetStatusParam == ExcelDefine.StatusParam.CostEn || targetStatusParam == ExcelDefine.StatusParam.DebuffRemoveTime)
 								{
-									num += originalValue * (calcValue2 / 100f);
+									resultValue += originalValue * (calcValue / 100f);
 								}
 								else
 								{
-									num -= originalValue * (calcValue2 / 100f);
+									resultValue -= originalValue * (calcValue / 100f);
 								}
 								break;
 							}
@@ -2583,24 +2573,24 @@ namespace Garveto
 					{
 						if (targetStatusParam == ExcelDefine.StatusParam.PhysicalAtk)
 						{
-							num += originalValue * originalCommand0302Data.m_powUpPhysicAtkRate - originalValue;
+							resultValue += originalValue * originalCommand0302Data.m_powUpPhysicAtkRate - originalValue;
 						}
 						else if (targetStatusParam == ExcelDefine.StatusParam.MagicalAtk)
 						{
-							num += originalValue * originalCommand0302Data.m_powUpMagicAtkRate - originalValue;
+							resultValue += originalValue * originalCommand0302Data.m_powUpMagicAtkRate - originalValue;
 						}
 						else if (targetStatusParam == ExcelDefine.StatusParam.PhysicalDef)
 						{
-							num += originalValue * originalCommand0302Data.m_powUpPhysicDefRate - originalValue;
+							resultValue += originalValue * originalCommand0302Data.m_powUpPhysicDefRate - originalValue;
 						}
 						else if (targetStatusParam == ExcelDefine.StatusParam.MagicalDef)
 						{
-							num += originalValue * originalCommand0302Data.m_powUpMagicDefRate - originalValue;
+							resultValue += originalValue * originalCommand0302Data.m_powUpMagicDefRate - originalValue;
 						}
 					}
 				}
 			}
-			return num;
+			return resultValue;
 		}
 
 		/// <summary>
@@ -2609,7 +2599,7 @@ namespace Garveto
 		/// </summary>
 		public int GetUpAndDownLv()
 		{
-			int num = this.level;
+			int upAndDownLv = this.level;
 			if (this.IsBuffType(ExcelDefine.Buff.LvUp))
 			{
 				List<string[]> buffParamsList = this.GetBuffParamsList(ExcelDefine.Buff.LvUp);
@@ -2617,8 +2607,8 @@ namespace Garveto
 				{
 					for (int i = 0; i < buffParamsList.Count; i++)
 					{
-						int num2 = buffParamsList[i][0].ToInt();
-						num += num2;
+						int upLv = buffParamsList[i][0].ToInt();
+						upAndDownLv += upLv;
 					}
 				}
 			}
@@ -2629,13 +2619,13 @@ namespace Garveto
 				{
 					for (int j = 0; j < debuffParamsList.Count; j++)
 					{
-						int num3 = debuffParamsList[j][0].ToInt();
-						num -= num3;
+						int downLv = debuffParamsList[j][0].ToInt();
+						upAndDownLv -= downLv;
 					}
 				}
 			}
-			num = Mathf.Clamp(num, 1, 99);
-			return num;
+			upAndDownLv = Mathf.Clamp(upAndDownLv, 1, 99);
+			return upAndDownLv;
 		}
 
 		/// <summary>
@@ -2647,12 +2637,12 @@ namespace Garveto
 		{
 			if (!this.buffDebuffParamList.IsNullOrEmpty<BuffDebuffParameter>() && (targetStatusParam == ExcelDefine.StatusParam.MaxHp || targetStatusParam == ExcelDefine.StatusParam.MaxMp || targetStatusParam == ExcelDefine.StatusParam.PhysicalAtk || targetStatusParam == ExcelDefine.StatusParam.MagicalAtk || targetStatusParam == ExcelDefine.StatusParam.PhysicalDef || targetStatusParam == ExcelDefine.StatusParam.MagicalDef || targetStatusParam == ExcelDefine.StatusParam.HealPow))
 			{
-				int num = this.GetUpAndDownLv();
-				if (num == this.level)
+				int upAndDownLv = this.GetUpAndDownLv();
+				if (upAndDownLv == this.level)
 				{
 					return originalValue;
 				}
-				int num2 = 0;
+				int deltaValue = 0;
 				// Machinery characters still take their MaxMp delta from the player growth table.
 				// Their machinery table gives no MP delta.
 				if (this.isPlayer && (!this.m_battleChara.isMachinery || targetStatusParam == ExcelDefine.StatusParam.MaxMp))
@@ -2665,30 +2655,30 @@ namespace Garveto
 					{
 						return originalValue;
 					}
-					MstPlayerGrowthData.Param param = playerGrowthData[this.level - 1];
-					MstPlayerGrowthData.Param param2 = playerGrowthData[num - 1];
+					MstPlayerGrowthData.Param nowGrowth = playerGrowthData[this.level - 1];
+					MstPlayerGrowthData.Param upAndDownGrowth = playerGrowthData[upAndDownLv - 1];
 					switch (targetStatusParam)
 					{
 					case ExcelDefine.StatusParam.MaxHp:
-						num2 = param2.m_maxHP - param.m_maxHP;
+						deltaValue = upAndDownGrowth.m_maxHP - nowGrowth.m_maxHP;
 						break;
 					case ExcelDefine.StatusParam.MaxMp:
-						num2 = param2.m_maxMP - param.m_maxMP;
+						deltaValue = upAndDownGrowth.m_maxMP - nowGrowth.m_maxMP;
 						break;
 					case ExcelDefine.StatusParam.PhysicalAtk:
-						num2 = param2.m_physicalAttack - param.m_physicalAttack;
+						deltaValue = upAndDownGrowth.m_physicalAttack - nowGrowth.m_physicalAttack;
 						break;
 					case ExcelDefine.StatusParam.MagicalAtk:
-						num2 = param2.m_magicalAttack - param.m_magicalAttack;
+						deltaValue = upAndDownGrowth.m_magicalAttack - nowGrowth.m_magicalAttack;
 						break;
 					case ExcelDefine.StatusParam.PhysicalDef:
-						num2 = param2.m_physicalDefence - param.m_physicalDefence;
+						deltaValue = upAndDownGrowth.m_physicalDefence - nowGrowth.m_physicalDefence;
 						break;
 					case ExcelDefine.StatusParam.MagicalDef:
-						num2 = param2.m_magicalDefence - param.m_magicalDefence;
+						deltaValue = upAndDownGrowth.m_magicalDefence - nowGrowth.m_magicalDefence;
 						break;
 					case ExcelDefine.StatusParam.HealPow:
-						num2 = param2.m_recovery - param.m_recovery;
+						deltaValue = upAndDownGrowth.m_recovery - nowGrowth.m_recovery;
 						break;
 					}
 				}
@@ -2699,29 +2689,29 @@ namespace Garveto
 					{
 						return originalValue;
 					}
-					MstMachineryGrowthData.Param param3 = machineryGrowthData[this.level - 1];
-					MstMachineryGrowthData.Param param4 = machineryGrowthData[num - 1];
+					MstMachineryGrowthData.Param nowGrowth = machineryGrowthData[this.level - 1];
+					MstMachineryGrowthData.Param upAndDownGrowth = machineryGrowthData[upAndDownLv - 1];
 					switch (targetStatusParam)
 					{
 					case ExcelDefine.StatusParam.MaxHp:
-						num2 = param4.m_maxHP - param3.m_maxHP;
+						deltaValue = upAndDownGrowth.m_maxHP - nowGrowth.m_maxHP;
 						break;
 					case ExcelDefine.StatusParam.MaxMp:
 						break;
 					case ExcelDefine.StatusParam.PhysicalAtk:
-						num2 = param4.m_physicalAttack - param3.m_physicalAttack;
+						deltaValue = upAndDownGrowth.m_physicalAttack - nowGrowth.m_physicalAttack;
 						break;
 					case ExcelDefine.StatusParam.MagicalAtk:
-						num2 = param4.m_magicalAttack - param3.m_magicalAttack;
+						deltaValue = upAndDownGrowth.m_magicalAttack - nowGrowth.m_magicalAttack;
 						break;
 					case ExcelDefine.StatusParam.PhysicalDef:
-						num2 = param4.m_physicalDefence - param3.m_physicalDefence;
+						deltaValue = upAndDownGrowth.m_physicalDefence - nowGrowth.m_physicalDefence;
 						break;
 					case ExcelDefine.StatusParam.MagicalDef:
-						num2 = param4.m_magicalDefence - param3.m_magicalDefence;
+						deltaValue = upAndDownGrowth.m_magicalDefence - nowGrowth.m_magicalDefence;
 						break;
 					case ExcelDefine.StatusParam.HealPow:
-						num2 = param4.m_recovery - param3.m_recovery;
+						deltaValue = upAndDownGrowth.m_recovery - nowGrowth.m_recovery;
 						break;
 					}
 				}
@@ -2730,33 +2720,33 @@ namespace Garveto
 					// For enemies, a reused scratch parameter is set to the effective level, and
 					// the delta is measured against the live enemy parameter.
 					this.m_enemyParamLvChange.characterId = this.characterId;
-					this.m_enemyParamLvChange.SetLevel(num, false);
+					this.m_enemyParamLvChange.SetLevel(upAndDownLv, false);
 					switch (targetStatusParam)
 					{
 					case ExcelDefine.StatusParam.MaxHp:
-						num2 = this.m_enemyParamLvChange.maxHitPoint - this.m_enemyParam.maxHitPoint;
+						deltaValue = this.m_enemyParamLvChange.maxHitPoint - this.m_enemyParam.maxHitPoint;
 						break;
 					case ExcelDefine.StatusParam.MaxMp:
-						num2 = this.m_enemyParamLvChange.maxMagicPoint - this.m_enemyParam.maxMagicPoint;
+						deltaValue = this.m_enemyParamLvChange.maxMagicPoint - this.m_enemyParam.maxMagicPoint;
 						break;
 					case ExcelDefine.StatusParam.PhysicalAtk:
-						num2 = this.m_enemyParamLvChange.physicalAttack - this.m_enemyParam.physicalAttack;
+						deltaValue = this.m_enemyParamLvChange.physicalAttack - this.m_enemyParam.physicalAttack;
 						break;
 					case ExcelDefine.StatusParam.MagicalAtk:
-						num2 = this.m_enemyParamLvChange.magicalAttack - this.m_enemyParam.magicalAttack;
+						deltaValue = this.m_enemyParamLvChange.magicalAttack - this.m_enemyParam.magicalAttack;
 						break;
 					case ExcelDefine.StatusParam.PhysicalDef:
-						num2 = this.m_enemyParamLvChange.physicalDefence - this.m_enemyParam.physicalDefence;
+						deltaValue = this.m_enemyParamLvChange.physicalDefence - this.m_enemyParam.physicalDefence;
 						break;
 					case ExcelDefine.StatusParam.MagicalDef:
-						num2 = this.m_enemyParamLvChange.magicalDefence - this.m_enemyParam.magicalDefence;
+						deltaValue = this.m_enemyParamLvChange.magicalDefence - this.m_enemyParam.magicalDefence;
 						break;
 					case ExcelDefine.StatusParam.HealPow:
-						num2 = this.m_enemyParamLvChange.recovery - this.m_enemyParam.recovery;
+						deltaValue = this.m_enemyParamLvChange.recovery - this.m_enemyParam.recovery;
 						break;
 					}
 				}
-				return originalValue + num2;
+				return originalValue + deltaValue;
 			}
 			return originalValue;
 		}
@@ -2818,10 +2808,10 @@ namespace Garveto
 						{
 							if (buffDebuffParameter.m_buffTypeList[j] == ExcelDefine.Buff.Reraise)
 							{
-								string[] array = buffDebuffParameter.m_paramsList[j];
-								if (!array.IsNullOrEmpty<string>())
+								string[] buffParams = buffDebuffParameter.m_paramsList[j];
+								if (!buffParams.IsNullOrEmpty<string>())
 								{
-									healHpRatio = array[0].ToInt();
+									healHpRatio = buffParams[0].ToInt();
 									playEffectId = buffDebuffParameter.m_playEffectId;
 									return true;
 								}
@@ -2975,8 +2965,8 @@ namespace Garveto
 		/// </summary>
 		private float GetSyncStatusValue(BattleCharacterStatus.SyncStatus syncStatus, bool getBaseValue)
 		{
-			float num = 0f;
-			float num2 = 0f;
+			float syncBaseValue = 0f;
+			float syncExtendedValue = 0f;
 			for (int i = 0; i < SingletonMonoBehaviour<BattleManager>.instance.battleCharaList.Count; i++)
 			{
 				BattleCharacter battleCharacter = SingletonMonoBehaviour<BattleManager>.instance.battleCharaList[i];
@@ -2984,53 +2974,52 @@ namespace Garveto
 				{
 					if (battleCharacter.IsBuffType(ExcelDefine.Buff.Sync))
 					{
-						float num3 = 0f;
-						float num4 = 0f;
-						BattleCharacterStatus.SyncStatus syncStatus2 = syncStatus;
-						if (syncStatus2 == BattleCharacterStatus.SyncStatus.PhysicalAttack)
+						float baseValue = 0f;
+						float extendedValue = 0f;
+						if (syncStatus == BattleCharacterStatus.SyncStatus.PhysicalAttack)
 						{
-							num3 = ((!battleCharacter.isPlayer) ? battleCharacter.charaStatus.m_enemyParam.physicalAttack : battleCharacter.charaStatus.m_playerParam.physicalAttackBase);
-							num4 = ((!battleCharacter.isPlayer) ? battleCharacter.charaStatus.m_enemyParam.physicalAttack : battleCharacter.charaStatus.m_playerParam.physicalAttack);
+							baseValue = ((!battleCharacter.isPlayer) ? battleCharacter.charaStatus.m_enemyParam.physicalAttack : battleCharacter.charaStatus.m_playerParam.physicalAttackBase);
+							extendedValue = ((!battleCharacter.isPlayer) ? battleCharacter.charaStatus.m_enemyParam.physicalAttack : battleCharacter.charaStatus.m_playerParam.physicalAttack);
 						}
-						else if (syncStatus2 == BattleCharacterStatus.SyncStatus.PhysicalDefence)
+						else if (syncStatus == BattleCharacterStatus.SyncStatus.PhysicalDefence)
 						{
-							num3 = ((!battleCharacter.isPlayer) ? battleCharacter.charaStatus.m_enemyParam.physicalDefence : battleCharacter.charaStatus.m_playerParam.physicalDefenceBase);
-							num4 = ((!battleCharacter.isPlayer) ? battleCharacter.charaStatus.m_enemyParam.physicalDefence : battleCharacter.charaStatus.m_playerParam.physicalDefence);
+							baseValue = ((!battleCharacter.isPlayer) ? battleCharacter.charaStatus.m_enemyParam.physicalDefence : battleCharacter.charaStatus.m_playerParam.physicalDefenceBase);
+							extendedValue = ((!battleCharacter.isPlayer) ? battleCharacter.charaStatus.m_enemyParam.physicalDefence : battleCharacter.charaStatus.m_playerParam.physicalDefence);
 						}
-						else if (syncStatus2 == BattleCharacterStatus.SyncStatus.MagicalAttack)
+						else if (syncStatus == BattleCharacterStatus.SyncStatus.MagicalAttack)
 						{
-							num3 = ((!battleCharacter.isPlayer) ? battleCharacter.charaStatus.m_enemyParam.magicalAttack : battleCharacter.charaStatus.m_playerParam.magicalAttackBase);
-							num4 = ((!battleCharacter.isPlayer) ? battleCharacter.charaStatus.m_enemyParam.magicalAttack : battleCharacter.charaStatus.m_playerParam.magicalAttack);
+							baseValue = ((!battleCharacter.isPlayer) ? battleCharacter.charaStatus.m_enemyParam.magicalAttack : battleCharacter.charaStatus.m_playerParam.magicalAttackBase);
+							extendedValue = ((!battleCharacter.isPlayer) ? battleCharacter.charaStatus.m_enemyParam.magicalAttack : battleCharacter.charaStatus.m_playerParam.magicalAttack);
 						}
-						else if (syncStatus2 == BattleCharacterStatus.SyncStatus.MagicalDefence)
+						else if (syncStatus == BattleCharacterStatus.SyncStatus.MagicalDefence)
 						{
-							num3 = ((!battleCharacter.isPlayer) ? battleCharacter.charaStatus.m_enemyParam.magicalDefence : battleCharacter.charaStatus.m_playerParam.magicalDefenceBase);
-							num4 = ((!battleCharacter.isPlayer) ? battleCharacter.charaStatus.m_enemyParam.magicalDefence : battleCharacter.charaStatus.m_playerParam.magicalDefence);
+							baseValue = ((!battleCharacter.isPlayer) ? battleCharacter.charaStatus.m_enemyParam.magicalDefence : battleCharacter.charaStatus.m_playerParam.magicalDefenceBase);
+							extendedValue = ((!battleCharacter.isPlayer) ? battleCharacter.charaStatus.m_enemyParam.magicalDefence : battleCharacter.charaStatus.m_playerParam.magicalDefence);
 						}
-						else if (syncStatus2 == BattleCharacterStatus.SyncStatus.Recovery)
+						else if (syncStatus == BattleCharacterStatus.SyncStatus.Recovery)
 						{
-							num3 = ((!battleCharacter.isPlayer) ? battleCharacter.charaStatus.m_enemyParam.recovery : battleCharacter.charaStatus.m_playerParam.recoveryBase);
-							num4 = ((!battleCharacter.isPlayer) ? battleCharacter.charaStatus.m_enemyParam.recovery : battleCharacter.charaStatus.m_playerParam.recovery);
+							baseValue = ((!battleCharacter.isPlayer) ? battleCharacter.charaStatus.m_enemyParam.recovery : battleCharacter.charaStatus.m_playerParam.recoveryBase);
+							extendedValue = ((!battleCharacter.isPlayer) ? battleCharacter.charaStatus.m_enemyParam.recovery : battleCharacter.charaStatus.m_playerParam.recovery);
 						}
-						else if (syncStatus2 == BattleCharacterStatus.SyncStatus.Critical)
+						else if (syncStatus == BattleCharacterStatus.SyncStatus.Critical)
 						{
-							num3 = ((!battleCharacter.isPlayer) ? battleCharacter.charaStatus.m_enemyParam.masterBattleData.m_critical : battleCharacter.charaStatus.m_playerParam.criticalBase);
-							num4 = ((!battleCharacter.isPlayer) ? battleCharacter.charaStatus.m_enemyParam.masterBattleData.m_critical : battleCharacter.charaStatus.m_playerParam.critical);
+							baseValue = ((!battleCharacter.isPlayer) ? battleCharacter.charaStatus.m_enemyParam.masterBattleData.m_critical : battleCharacter.charaStatus.m_playerParam.criticalBase);
+							extendedValue = ((!battleCharacter.isPlayer) ? battleCharacter.charaStatus.m_enemyParam.masterBattleData.m_critical : battleCharacter.charaStatus.m_playerParam.critical);
 						}
-						else if (syncStatus2 == BattleCharacterStatus.SyncStatus.Avoid)
+						else if (syncStatus == BattleCharacterStatus.SyncStatus.Avoid)
 						{
-							num3 = ((!battleCharacter.isPlayer) ? battleCharacter.charaStatus.m_enemyParam.masterBattleData.m_avoid : battleCharacter.charaStatus.m_playerParam.avoidBase);
-							num4 = ((!battleCharacter.isPlayer) ? battleCharacter.charaStatus.m_enemyParam.masterBattleData.m_avoid : battleCharacter.charaStatus.m_playerParam.avoid);
+							baseValue = ((!battleCharacter.isPlayer) ? battleCharacter.charaStatus.m_enemyParam.masterBattleData.m_avoid : battleCharacter.charaStatus.m_playerParam.avoidBase);
+							extendedValue = ((!battleCharacter.isPlayer) ? battleCharacter.charaStatus.m_enemyParam.masterBattleData.m_avoid : battleCharacter.charaStatus.m_playerParam.avoid);
 						}
-						if (num4 > num2)
+						if (extendedValue > syncExtendedValue)
 						{
-							num = num3;
-							num2 = num4;
+							syncBaseValue = baseValue;
+							syncExtendedValue = extendedValue;
 						}
 					}
 				}
 			}
-			return (!getBaseValue) ? num2 : num;
+			return (!getBaseValue) ? syncExtendedValue : syncBaseValue;
 		}
 
 		public BuffDebuffParameter GetBuffParamReflection(ExcelDefine.BuffDebuffTrigger checkTrigger, out int reflectRatio, out bool ignoreElementResist, out bool onlyResistElement)
@@ -3052,17 +3041,17 @@ namespace Garveto
 					{
 						if (buffDebuffParameter.m_buffTypeList[j] == ExcelDefine.Buff.Reflection)
 						{
-							string[] array = buffDebuffParameter.m_paramsList[j];
-							if (!array.IsNullOrEmpty<string>())
+							string[] buffParams = buffDebuffParameter.m_paramsList[j];
+							if (!buffParams.IsNullOrEmpty<string>())
 							{
-								ExcelDefine.BuffDebuffTrigger buffDebuffTrigger = array[0].ToEnum<ExcelDefine.BuffDebuffTrigger>();
+								ExcelDefine.BuffDebuffTrigger buffDebuffTrigger = buffParams[0].ToEnum<ExcelDefine.BuffDebuffTrigger>();
 								if (buffDebuffTrigger.HasFlag(checkTrigger))
 								{
 									// The reflect ratio is clamped to 0..1000. Params slots 0 to 3
 									// are expected to be present.
-									reflectRatio = Mathf.Clamp(array[1].ToInt(), 0, 1000);
-									ignoreElementResist = array[2].ToBool();
-									onlyResistElement = array[3].ToBool();
+									reflectRatio = Mathf.Clamp(buffParams[1].ToInt(), 0, 1000);
+									ignoreElementResist = buffParams[2].ToBool();
+									onlyResistElement = buffParams[3].ToBool();
 									return buffDebuffParameter;
 								}
 							}
@@ -3089,10 +3078,10 @@ namespace Garveto
 					{
 						if (buffDebuffParameter.m_buffTypeList[j] == ExcelDefine.Buff.PerfectAvoid)
 						{
-							string[] array = buffDebuffParameter.m_paramsList[j];
-							if (!array.IsNullOrEmpty<string>())
+							string[] buffParams = buffDebuffParameter.m_paramsList[j];
+							if (!buffParams.IsNullOrEmpty<string>())
 							{
-								ExcelDefine.BuffDebuffTrigger buffDebuffTrigger = array[0].ToEnum<ExcelDefine.BuffDebuffTrigger>();
+								ExcelDefine.BuffDebuffTrigger buffDebuffTrigger = buffParams[0].ToEnum<ExcelDefine.BuffDebuffTrigger>();
 								if (buffDebuffTrigger.HasFlag(checkTrigger))
 								{
 									return buffDebuffParameter;
@@ -3121,10 +3110,10 @@ namespace Garveto
 					{
 						if (buffDebuffParameter.m_buffTypeList[j] == ExcelDefine.Buff.PerfectDefence)
 						{
-							string[] array = buffDebuffParameter.m_paramsList[j];
-							if (!array.IsNullOrEmpty<string>())
+							string[] buffParams = buffDebuffParameter.m_paramsList[j];
+							if (!buffParams.IsNullOrEmpty<string>())
 							{
-								ExcelDefine.BuffDebuffTrigger buffDebuffTrigger = array[0].ToEnum<ExcelDefine.BuffDebuffTrigger>();
+								ExcelDefine.BuffDebuffTrigger buffDebuffTrigger = buffParams[0].ToEnum<ExcelDefine.BuffDebuffTrigger>();
 								if (buffDebuffTrigger.HasFlag(checkTrigger))
 								{
 									return buffDebuffParameter;
@@ -3155,14 +3144,14 @@ namespace Garveto
 					{
 						if (buffDebuffParameter.m_buffTypeList[j] == ExcelDefine.Buff.Shield)
 						{
-							string[] array = buffDebuffParameter.m_paramsList[j];
-							if (!array.IsNullOrEmpty<string>())
+							string[] buffParams = buffDebuffParameter.m_paramsList[j];
+							if (!buffParams.IsNullOrEmpty<string>())
 							{
-								ExcelDefine.BuffDebuffTrigger buffDebuffTrigger = array[0].ToEnum<ExcelDefine.BuffDebuffTrigger>();
+								ExcelDefine.BuffDebuffTrigger buffDebuffTrigger = buffParams[0].ToEnum<ExcelDefine.BuffDebuffTrigger>();
 								if (buffDebuffTrigger.HasFlag(checkTrigger))
 								{
-									shieldValue = array[1].ToInt();
-									ignoreShieldCharaId = array[2];
+									shieldValue = buffParams[1].ToInt();
+									ignoreShieldCharaId = buffParams[2];
 									return buffDebuffParameter;
 								}
 							}
@@ -3193,13 +3182,13 @@ namespace Garveto
 					{
 						if (buffDebuffParameter.m_buffTypeList[j] == ExcelDefine.Buff.DamageCut)
 						{
-							string[] array = buffDebuffParameter.m_paramsList[j];
-							if (!array.IsNullOrEmpty<string>())
+							string[] buffParams = buffDebuffParameter.m_paramsList[j];
+							if (!buffParams.IsNullOrEmpty<string>())
 							{
-								ExcelDefine.BuffDebuffTrigger buffDebuffTrigger = array[0].ToEnum<ExcelDefine.BuffDebuffTrigger>();
+								ExcelDefine.BuffDebuffTrigger buffDebuffTrigger = buffParams[0].ToEnum<ExcelDefine.BuffDebuffTrigger>();
 								if (buffDebuffTrigger.HasFlag(checkTrigger))
 								{
-									cutRatio += array[1].ToInt();
+									cutRatio += buffParams[1].ToInt();
 									result = result.SafeAdd(buffDebuffParameter, 64);
 								}
 							}
@@ -3228,14 +3217,14 @@ namespace Garveto
 					{
 						if (buffDebuffParameter.m_buffTypeList[j] == ExcelDefine.Buff.ChaseAttack)
 						{
-							string[] array = buffDebuffParameter.m_paramsList[j];
-							if (!array.IsNullOrEmpty<string>())
+							string[] buffParams = buffDebuffParameter.m_paramsList[j];
+							if (!buffParams.IsNullOrEmpty<string>())
 							{
-								ExcelDefine.BuffDebuffTrigger buffDebuffTrigger = array[1].ToEnum<ExcelDefine.BuffDebuffTrigger>();
+								ExcelDefine.BuffDebuffTrigger buffDebuffTrigger = buffParams[1].ToEnum<ExcelDefine.BuffDebuffTrigger>();
 								if (buffDebuffTrigger.HasFlag(checkTrigger))
 								{
-									chaseSkillId = ((object)array[0]).ToString();
-									chaseRatio = array[2].ToInt();
+									chaseSkillId = buffParams[0].ToString();
+									chaseRatio = buffParams[2].ToInt();
 									return buffDebuffParameter;
 								}
 							}
@@ -3263,13 +3252,13 @@ namespace Garveto
 					{
 						if (buffDebuffParameter.m_buffTypeList[j] == ExcelDefine.Buff.Counter)
 						{
-							string[] array = buffDebuffParameter.m_paramsList[j];
-							if (!array.IsNullOrEmpty<string>())
+							string[] buffParams = buffDebuffParameter.m_paramsList[j];
+							if (!buffParams.IsNullOrEmpty<string>())
 							{
-								ExcelDefine.CounterTrigger counterTrigger = array[1].ToEnum<ExcelDefine.CounterTrigger>();
+								ExcelDefine.CounterTrigger counterTrigger = buffParams[1].ToEnum<ExcelDefine.CounterTrigger>();
 								if (counterTrigger == ExcelDefine.CounterTrigger.All || counterTrigger == checkTrigger)
 								{
-									skillId = array[0];
+									skillId = buffParams[0];
 									return buffDebuffParameter;
 								}
 							}
@@ -3364,10 +3353,10 @@ namespace Garveto
 					{
 						if (buffDebuffParameter.m_buffTypeList[j] == ExcelDefine.Buff.Funnel)
 						{
-							string[] array = buffDebuffParameter.m_paramsList[j];
-							if (!array.IsNullOrEmpty<string>())
+							string[] buffParams = buffDebuffParameter.m_paramsList[j];
+							if (!buffParams.IsNullOrEmpty<string>())
 							{
-								funnelNum = array[0].ToInt() + 1;
+								funnelNum = buffParams[0].ToInt() + 1;
 								return buffDebuffParameter;
 							}
 						}
@@ -3391,21 +3380,21 @@ namespace Garveto
 						{
 							if (buffDebuffParameter.m_buffTypeList[j] == ExcelDefine.Buff.Funnel)
 							{
-								string[] array = buffDebuffParameter.m_paramsList[j];
-								if (!array.IsNullOrEmpty<string>())
+								string[] buffParams = buffDebuffParameter.m_paramsList[j];
+								if (!buffParams.IsNullOrEmpty<string>())
 								{
 									// Deducts from the newest funnel buff only. A funnel that
 									// reaches zero or below is removed; otherwise the count is
 									// written back using the stored "count minus 1" form.
-									int num = array[0].ToInt() + 1;
-									int num2 = num - costNum;
-									if (num2 <= 0)
+									int funnelNum = buffParams[0].ToInt() + 1;
+									int remainFunnelNum = funnelNum - costNum;
+									if (remainFunnelNum <= 0)
 									{
 										this.RemoveBuff(buffDebuffParameter.m_id, false);
 									}
 									else
 									{
-										array[0] = (num2 - 1).ToString();
+										buffParams[0] = (remainFunnelNum - 1).ToString();
 									}
 									// Returning here leaves both loops, so older funnel buffs
 									// are not charged.
@@ -3608,14 +3597,14 @@ namespace Garveto
 			{
 				for (int i = 0; i < debuffParamsList.Count; i++)
 				{
-					string[] array = debuffParamsList[i];
-					if (!array.IsNullOrEmpty<string>())
+					string[] debuffParams = debuffParamsList[i];
+					if (!debuffParams.IsNullOrEmpty<string>())
 					{
 						// Each slow entry is clamped to 0..100, and the total is clamped again, so
 						// stacking never goes past 100%.
-						slowRatio += Mathf.Clamp(array[0].ToInt(), 0, 100);
+						slowRatio += Mathf.Clamp(debuffParams[0].ToInt(), 0, 100);
 						// Only the last entry's reset flag counts.
-						if (i == debuffParamsList.Count - 1 && array[1].ToBool())
+						if (i == debuffParamsList.Count - 1 && debuffParams[1].ToBool())
 						{
 							isLastReset = true;
 						}
