@@ -5,8 +5,8 @@ namespace Garveto
 {
 	public static partial class BattleCommon
 	{
-		private static Predicate<MstBattleCollisionData.ValueParam> ath;
-		private static Predicate<MstBattleCollisionData.ValueParam> atg;
+		private static Predicate<MstBattleCollisionData.ValueParam> s_supportCollisionMatch;
+		private static Predicate<MstBattleCollisionData.ValueParam> s_damageCollisionMatch;
 
 		/// <summary>
 		/// Returns true only for a skill whose value type is 1 and whose listed collisions include
@@ -16,8 +16,7 @@ namespace Garveto
 		/// </summary>
 		public static bool IsSetsunaCollisionFastPlay(this MstSetsunaSystemData.Param self)
 		{
-			bool flag = self.m_valueType != 1;
-			if (flag)
+			if (self.m_valueType != (int)ExcelDefine.SetsunaSystem.PlaySequence)
 			{
 				return false;
 			}
@@ -26,40 +25,34 @@ namespace Garveto
 			// collisions here.
 			for (int i = 2; i < self.m_param.Length; i++)
 			{
-				bool flag2 = self.m_param[i].IsNullOrEmpty();
-				if (!flag2)
+				if (!self.m_param[i].IsNullOrEmpty())
 				{
 					MstBattleCollisionData.Param battleCollisionData = SingletonMonoBehaviour<MasterDataManager>.instance.GetBattleCollisionData(self.m_param[i]);
-					// Both null tests name the same object; a missing collision record or one with
-					// no value params is skipped without changing the result.
-					bool flag3 = battleCollisionData == null || battleCollisionData == null || battleCollisionData.m_valueParamList.IsNullOrEmpty<MstBattleCollisionData.ValueParam>();
-					if (!flag3)
+					// A missing collision record or one with no value params is skipped without
+					// changing the result.
+					if (battleCollisionData != null && !battleCollisionData.m_valueParamList.IsNullOrEmpty<MstBattleCollisionData.ValueParam>())
 					{
 						List<MstBattleCollisionData.ValueParam> valueParamList = battleCollisionData.m_valueParamList;
 						Predicate<MstBattleCollisionData.ValueParam> supportMatch;
 						// The predicate is built once and cached in a static field, so later calls
 						// reuse the same delegate instead of allocating a new one.
-						if ((supportMatch = BattleCommon.ath) == null)
+						if ((supportMatch = BattleCommon.s_supportCollisionMatch) == null)
 						{
-							supportMatch = (BattleCommon.ath = ((MstBattleCollisionData.ValueParam x) => BattleCommon.IsHealTypeCollision(x) || BattleCommon.IsAddBuffParam(x) || BattleCommon.IsAddDebuffParam(x) || BattleCommon.IsRemoveBuffParam(x) || BattleCommon.IsRemoveDebuffParam(x)));
+							supportMatch = (BattleCommon.s_supportCollisionMatch = ((MstBattleCollisionData.ValueParam x) => BattleCommon.IsHealTypeCollision(x) || BattleCommon.IsAddBuffParam(x) || BattleCommon.IsAddDebuffParam(x) || BattleCommon.IsRemoveBuffParam(x) || BattleCommon.IsRemoveDebuffParam(x)));
 						}
 						// A support entry anywhere decides the answer, so this check has to stay
 						// ahead of the damage check and must return rather than just clear the
-						// flag.
-						bool flag4 = valueParamList.FindIndex(supportMatch) >= 0;
-						if (flag4)
+						// result.
+						if (valueParamList.FindIndex(supportMatch) >= 0)
 						{
-							bool result2 = false;
-							return result2;
+							return false;
 						}
-						List<MstBattleCollisionData.ValueParam> valueParamList2 = battleCollisionData.m_valueParamList;
-						Predicate<MstBattleCollisionData.ValueParam> match;
-						if ((match = BattleCommon.atg) == null)
+						Predicate<MstBattleCollisionData.ValueParam> damageMatch;
+						if ((damageMatch = BattleCommon.s_damageCollisionMatch) == null)
 						{
-							match = (BattleCommon.atg = new Predicate<MstBattleCollisionData.ValueParam>(BattleCommon.IsDamageTypeCollision));
+							damageMatch = (BattleCommon.s_damageCollisionMatch = new Predicate<MstBattleCollisionData.ValueParam>(BattleCommon.IsDamageTypeCollision));
 						}
-						bool flag5 = valueParamList2.FindIndex(match) >= 0;
-						if (flag5)
+						if (valueParamList.FindIndex(damageMatch) >= 0)
 						{
 							result = true;
 						}
@@ -75,106 +68,91 @@ namespace Garveto
 		/// </summary>
 		public static Dictionary<string, int> GetSetsunaCollisionEffectNameAndCountDic(this List<MstSetsunaSystemData.Param> self)
 		{
-			bool flag = self.IsNullOrEmpty<MstSetsunaSystemData.Param>();
 			Dictionary<string, int> result;
-			if (flag)
+			if (self.IsNullOrEmpty<MstSetsunaSystemData.Param>())
 			{
 				result = null;
 			}
 			else
 			{
-				Dictionary<string, int> dictionary = null;
-				List<MstBattleCollisionData.Param> list = null;
+				Dictionary<string, int> effectNameAndCountDic = null;
+				List<MstBattleCollisionData.Param> collisionDataList = null;
 				for (int i = 0; i < self.Count; i++)
 				{
 					// Only skills of value type 1 list collision ids, read from index 2 onward, as
 					// in IsSetsunaCollisionFastPlay.
-					bool flag2 = self[i].m_valueType != 1;
-					if (!flag2)
+					if (self[i].m_valueType == (int)ExcelDefine.SetsunaSystem.PlaySequence)
 					{
 						for (int j = 2; j < self[i].m_param.Length; j++)
 						{
-							bool flag3 = self[i].m_param[j].IsNullOrEmpty();
-							if (!flag3)
+							if (!self[i].m_param[j].IsNullOrEmpty())
 							{
 								MstBattleCollisionData.Param battleCollisionData = SingletonMonoBehaviour<MasterDataManager>.instance.GetBattleCollisionData(self[i].m_param[j]);
-								bool flag4 = battleCollisionData != null;
-								if (flag4)
+								if (battleCollisionData != null)
 								{
 									// Duplicate collisions are kept, so a collision that two
 									// skills share counts its effects twice.
-									list = list.SafeAdd(battleCollisionData, 64);
+									collisionDataList = collisionDataList.SafeAdd(battleCollisionData, 64);
 								}
 							}
 						}
 					}
 				}
-				bool flag5 = !list.IsNullOrEmpty<MstBattleCollisionData.Param>();
-				if (flag5)
+				if (!collisionDataList.IsNullOrEmpty<MstBattleCollisionData.Param>())
 				{
-					for (int k = 0; k < list.Count; k++)
+					for (int k = 0; k < collisionDataList.Count; k++)
 					{
-						MstBattleCollisionData.Param param = list[k];
+						MstBattleCollisionData.Param collisionData = collisionDataList[k];
 						// Each collision's base effect counts once, whatever its hit count.
-						bool flag6 = !param.m_baseParam.m_effectId.IsNullOrEmpty();
-						if (flag6)
+						if (!collisionData.m_baseParam.m_effectId.IsNullOrEmpty())
 						{
-							MstEffectData.Param effectData = SingletonMonoBehaviour<MasterDataManager>.instance.GetEffectData(param.m_baseParam.m_effectId, true);
-							bool flag7 = effectData != null && !effectData.m_effectName.IsNullOrEmpty();
-							if (flag7)
+							MstEffectData.Param effectData = SingletonMonoBehaviour<MasterDataManager>.instance.GetEffectData(collisionData.m_baseParam.m_effectId, true);
+							if (effectData != null && !effectData.m_effectName.IsNullOrEmpty())
 							{
-								bool flag8 = dictionary == null;
-								if (flag8)
+								if (effectNameAndCountDic == null)
 								{
 									// The dictionary is created only when the first name is found,
 									// so a caller gets null, never an empty dictionary.
-									dictionary = new Dictionary<string, int>(32);
+									effectNameAndCountDic = new Dictionary<string, int>(32);
 								}
-								bool flag9 = dictionary.ContainsKey(effectData.m_effectName);
-								if (flag9)
+								if (effectNameAndCountDic.ContainsKey(effectData.m_effectName))
 								{
-									dictionary[effectData.m_effectName] = dictionary[effectData.m_effectName] + 1;
+									effectNameAndCountDic[effectData.m_effectName] = effectNameAndCountDic[effectData.m_effectName] + 1;
 								}
 								else
 								{
-									dictionary.Add(effectData.m_effectName, 1);
+									effectNameAndCountDic.Add(effectData.m_effectName, 1);
 								}
 							}
 						}
-						bool flag10 = !param.m_valueParamList.IsNullOrEmpty<MstBattleCollisionData.ValueParam>();
-						if (flag10)
+						if (!collisionData.m_valueParamList.IsNullOrEmpty<MstBattleCollisionData.ValueParam>())
 						{
-							for (int l = 0; l < param.m_valueParamList.Count; l++)
+							for (int l = 0; l < collisionData.m_valueParamList.Count; l++)
 							{
-								bool flag11 = !param.m_valueParamList[l].m_hitEffectId.IsNullOrEmpty();
-								if (flag11)
+								if (!collisionData.m_valueParamList[l].m_hitEffectId.IsNullOrEmpty())
 								{
-									MstEffectData.Param effectData2 = SingletonMonoBehaviour<MasterDataManager>.instance.GetEffectData(param.m_valueParamList[l].m_hitEffectId, true);
-									bool flag12 = effectData2 != null && !effectData2.m_effectName.IsNullOrEmpty();
-									if (flag12)
+									MstEffectData.Param hitEffectData = SingletonMonoBehaviour<MasterDataManager>.instance.GetEffectData(collisionData.m_valueParamList[l].m_hitEffectId, true);
+									if (hitEffectData != null && !hitEffectData.m_effectName.IsNullOrEmpty())
 									{
 										// A hit effect counts once per hit. A max hit number of
 										// zero or below still counts as 1; for example, 0 adds 1
 										// and 3 adds 3.
-										int num = param.m_valueParamList[l].m_maxHitNum.ToInt();
-										bool flag13 = num <= 0;
-										if (flag13)
+										int hitNum = collisionData.m_valueParamList[l].m_maxHitNum.ToInt();
+										if (hitNum <= 0)
 										{
-											num = 1;
+											hitNum = 1;
 										}
-										bool flag14 = dictionary == null;
-										if (flag14)
+										if (effectNameAndCountDic == null)
 										{
-											dictionary = new Dictionary<string, int>(32);
+											effectNameAndCountDic = new Dictionary<string, int>(32);
 										}
-										bool flag15 = dictionary.ContainsKey(effectData2.m_effectName);
-										if (flag15)
+										if (effectNameAndCountDic.ContainsKey(hitEffectData.m_effectName))
 										{
-											dictionary[effectData2.m_effectName] = dictionary[effectData2.m_effectName] + num;
+											effectNameAndCountDic[hitEffectData.m_effectName] = effectNameAndCountDic[hitEffectData.m_effectName] + hitNum;
 										}
 										else
 										{
-											dictionary.Add(effectData2.m_effectName, num);
+											effectNameAndCountDic.Add(hitEffectData.m_effectName, hitNum);
 										}
 									}
 								}
@@ -182,7 +160,7 @@ namespace Garveto
 						}
 					}
 				}
-				result = dictionary;
+				result = effectNameAndCountDic;
 			}
 			return result;
 		}
@@ -195,134 +173,114 @@ namespace Garveto
 		/// </summary>
 		public static int GetCommonSupportValue(this List<BattleAvailableSetsuna> self, BattleCharacter checkChara, ExcelDefine.SetsunaSystem checkSetsunaValue)
 		{
-			bool flag = self.IsNullOrEmpty<BattleAvailableSetsuna>();
 			int result;
-			if (flag)
+			if (self.IsNullOrEmpty<BattleAvailableSetsuna>())
 			{
 				result = 0;
 			}
 			else
 			{
-				int num = 0;
+				int supportValue = 0;
 				for (int i = 0; i < self.Count; i++)
 				{
 					BattleAvailableSetsuna battleAvailableSetsuna = self[i];
-					bool flag2 = !battleAvailableSetsuna.isSublimationEnemyTurn;
-					if (flag2)
+					if (!battleAvailableSetsuna.isSublimationEnemyTurn)
 					{
 						ExcelDefine.SetsunaSystem valueType = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_mainSetsunaData.m_valueType;
-						bool flag3 = valueType == checkSetsunaValue;
-						if (flag3)
+						if (valueType == checkSetsunaValue)
 						{
 							// Index 1 holds the target kind and index 0 the amount, for all three
 							// parts.
 							ExcelDefine.SetsunaTarget setsunaTarget = battleAvailableSetsuna.m_mainSetsunaData.m_param[1].ToEnum<ExcelDefine.SetsunaTarget>();
-							bool flag4 = SingletonMonoBehaviour<BattleManager>.instance.IsSetsunaTargetCheck(battleAvailableSetsuna.m_userChara, checkChara, setsunaTarget);
-							if (flag4)
+							if (SingletonMonoBehaviour<BattleManager>.instance.IsSetsunaTargetCheck(battleAvailableSetsuna.m_userChara, checkChara, setsunaTarget))
 							{
-								int num2 = battleAvailableSetsuna.m_mainSetsunaData.m_param[0].ToInt();
-								bool flag5 = battleAvailableSetsuna.isSublimationPlayerTurn && BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply);
-								if (flag5)
+								int mainValue = battleAvailableSetsuna.m_mainSetsunaData.m_param[0].ToInt();
+								if (battleAvailableSetsuna.isSublimationPlayerTurn && BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply))
 								{
 									// The sublimation rate rounds up; for example, 10 at a rate of
 									// 1.25 gives 12.5, which becomes 13.
-									num2 = Mathf.CeilToInt((float)num2 * battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate);
+									mainValue = Mathf.CeilToInt(mainValue * battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate);
 								}
-								bool flag6 = checkSetsunaValue == ExcelDefine.SetsunaSystem.BuffRemoveTurnUp;
-								if (flag6)
+								if (checkSetsunaValue == ExcelDefine.SetsunaSystem.BuffRemoveTurnUp)
 								{
 									// Turn extensions do not stack; for example, parts giving 2
 									// and 3 yield 3, not 5.
-									bool flag7 = num < num2;
-									if (flag7)
+									if (supportValue < mainValue)
 									{
-										num = num2;
+										supportValue = mainValue;
 									}
 								}
 								else
 								{
-									num += num2;
+									supportValue += mainValue;
 								}
 							}
 						}
 					}
-					bool isSubSetsuna = battleAvailableSetsuna.isSubSetsuna;
-					if (isSubSetsuna)
+					if (battleAvailableSetsuna.isSubSetsuna)
 					{
-						ExcelDefine.SetsunaSystem valueType2 = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_subSetsunaData.m_valueType;
-						bool flag8 = valueType2 == checkSetsunaValue;
-						if (flag8)
+						ExcelDefine.SetsunaSystem subValueType = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_subSetsunaData.m_valueType;
+						if (subValueType == checkSetsunaValue)
 						{
-							ExcelDefine.SetsunaTarget setsunaTarget2 = battleAvailableSetsuna.m_subSetsunaData.m_param[1].ToEnum<ExcelDefine.SetsunaTarget>();
-							bool flag9 = SingletonMonoBehaviour<BattleManager>.instance.IsSetsunaTargetCheck(battleAvailableSetsuna.m_userChara, checkChara, setsunaTarget2);
-							if (flag9)
+							ExcelDefine.SetsunaTarget subSetsunaTarget = battleAvailableSetsuna.m_subSetsunaData.m_param[1].ToEnum<ExcelDefine.SetsunaTarget>();
+							if (SingletonMonoBehaviour<BattleManager>.instance.IsSetsunaTargetCheck(battleAvailableSetsuna.m_userChara, checkChara, subSetsunaTarget))
 							{
-								int num3 = battleAvailableSetsuna.m_subSetsunaData.m_param[0].ToInt();
+								int subValue = battleAvailableSetsuna.m_subSetsunaData.m_param[0].ToInt();
 								// ATB and SP gains from a sub part count at a quarter, rounded up;
 								// for example, 10 becomes 3 and 1 becomes 1.
-								bool flag10 = checkSetsunaValue == ExcelDefine.SetsunaSystem.AtbpUp || checkSetsunaValue == ExcelDefine.SetsunaSystem.SpUp;
-								if (flag10)
+								if (checkSetsunaValue == ExcelDefine.SetsunaSystem.AtbpUp || checkSetsunaValue == ExcelDefine.SetsunaSystem.SpUp)
 								{
-									num3 = Mathf.CeilToInt((float)num3 * 0.25f);
+									subValue = Mathf.CeilToInt(subValue * 0.25f);
 								}
-								bool flag11 = checkSetsunaValue == ExcelDefine.SetsunaSystem.BuffRemoveTurnUp;
-								if (flag11)
+								if (checkSetsunaValue == ExcelDefine.SetsunaSystem.BuffRemoveTurnUp)
 								{
-									bool flag12 = num < num3;
-									if (flag12)
+									if (supportValue < subValue)
 									{
-										num = num3;
+										supportValue = subValue;
 									}
 								}
 								else
 								{
-									num += num3;
+									supportValue += subValue;
 								}
 							}
 						}
 					}
-					bool isSublimationEnemyTurn = battleAvailableSetsuna.isSublimationEnemyTurn;
-					if (isSublimationEnemyTurn)
+					if (battleAvailableSetsuna.isSublimationEnemyTurn)
 					{
-						ExcelDefine.SetsunaSystem valueType3 = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_sublimationSetsunaData.m_valueType;
-						bool flag13 = valueType3 == checkSetsunaValue;
-						if (flag13)
+						ExcelDefine.SetsunaSystem sublimationValueType = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_sublimationSetsunaData.m_valueType;
+						if (sublimationValueType == checkSetsunaValue)
 						{
-							ExcelDefine.SetsunaTarget setsunaTarget3 = battleAvailableSetsuna.m_sublimationSetsunaData.m_param[1].ToEnum<ExcelDefine.SetsunaTarget>();
-							bool flag14 = SingletonMonoBehaviour<BattleManager>.instance.IsSetsunaTargetCheck(battleAvailableSetsuna.m_userChara, checkChara, setsunaTarget3);
-							if (flag14)
+							ExcelDefine.SetsunaTarget sublimationSetsunaTarget = battleAvailableSetsuna.m_sublimationSetsunaData.m_param[1].ToEnum<ExcelDefine.SetsunaTarget>();
+							if (SingletonMonoBehaviour<BattleManager>.instance.IsSetsunaTargetCheck(battleAvailableSetsuna.m_userChara, checkChara, sublimationSetsunaTarget))
 							{
-								int num4 = battleAvailableSetsuna.m_sublimationSetsunaData.m_param[0].ToInt();
-								bool flag15 = BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply);
-								if (flag15)
+								int sublimationValue = battleAvailableSetsuna.m_sublimationSetsunaData.m_param[0].ToInt();
+								if (BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply))
 								{
 									// The sublimation rate is applied before the quarter cut; for
 									// example, 10 at a rate of 1.5 gives 15, then 4.
-									num4 = Mathf.CeilToInt((float)num4 * battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate);
+									sublimationValue = Mathf.CeilToInt(sublimationValue * battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate);
 								}
-								bool flag16 = checkSetsunaValue == ExcelDefine.SetsunaSystem.AtbpUp || checkSetsunaValue == ExcelDefine.SetsunaSystem.SpUp;
-								if (flag16)
+								if (checkSetsunaValue == ExcelDefine.SetsunaSystem.AtbpUp || checkSetsunaValue == ExcelDefine.SetsunaSystem.SpUp)
 								{
-									num4 = Mathf.CeilToInt((float)num4 * 0.25f);
+									sublimationValue = Mathf.CeilToInt(sublimationValue * 0.25f);
 								}
-								bool flag17 = checkSetsunaValue == ExcelDefine.SetsunaSystem.BuffRemoveTurnUp;
-								if (flag17)
+								if (checkSetsunaValue == ExcelDefine.SetsunaSystem.BuffRemoveTurnUp)
 								{
-									bool flag18 = num < num4;
-									if (flag18)
+									if (supportValue < sublimationValue)
 									{
-										num = num4;
+										supportValue = sublimationValue;
 									}
 								}
 								else
 								{
-									num += num4;
+									supportValue += sublimationValue;
 								}
 							}
 						}
 					}
 				}
-				result = num;
+				result = supportValue;
 			}
 			return result;
 		}
@@ -334,27 +292,24 @@ namespace Garveto
 		/// </summary>
 		public static List<MstBattleCollisionData.ValueParam> GetPowerManageList(this List<BattleAvailableSetsuna> self, MstSetsunaSystemData.Param subTargetSetsunaData)
 		{
-			bool flag = self.IsNullOrEmpty<BattleAvailableSetsuna>();
 			List<MstBattleCollisionData.ValueParam> result;
-			if (flag)
+			if (self.IsNullOrEmpty<BattleAvailableSetsuna>())
 			{
 				result = null;
 			}
 			else
 			{
-				List<MstBattleCollisionData.ValueParam> list = null;
+				List<MstBattleCollisionData.ValueParam> valueParamList = null;
 				for (int i = 0; i < self.Count; i++)
 				{
 					BattleAvailableSetsuna battleAvailableSetsuna = self[i];
-					bool flag2 = subTargetSetsunaData == null;
-					if (flag2)
+					if (subTargetSetsunaData == null)
 					{
 						ExcelDefine.SetsunaSystem valueType = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_mainSetsunaData.m_valueType;
-						bool flag3 = valueType == ExcelDefine.SetsunaSystem.PowerManage;
-						if (flag3)
+						if (valueType == ExcelDefine.SetsunaSystem.PowerManage)
 						{
 							MstBattleCollisionData.ValueParam valueParam = new MstBattleCollisionData.ValueParam();
-							valueParam.m_valueType = 17;
+							valueParam.m_valueType = (int)ExcelDefine.BattleCollisionValue.PowerManage;
 							// Index 0 is normalized through the enum to its numeric form; the rest
 							// of the params are copied as they stand.
 							valueParam.m_valueParam[0] = ((int)battleAvailableSetsuna.m_mainSetsunaData.m_param[0].ToEnum<ExcelDefine.PowerManageType>()).ToString();
@@ -362,8 +317,7 @@ namespace Garveto
 							{
 								valueParam.m_valueParam[j] = battleAvailableSetsuna.m_mainSetsunaData.m_param[j];
 							}
-							bool flag4 = battleAvailableSetsuna.isSublimationPlayerTurn && BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply);
-							if (flag4)
+							if (battleAvailableSetsuna.isSublimationPlayerTurn && BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply))
 							{
 								valueParam.m_sublimationPowerManageRate = battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate;
 							}
@@ -371,62 +325,56 @@ namespace Garveto
 							// not set, so the rate stays at its default unless SetsunaApply is
 							// active.
 							valueParam.m_isSublimationPowerManage = battleAvailableSetsuna.isSublimationPlayerTurn;
-							list = list.SafeAdd(valueParam, 64);
+							valueParamList = valueParamList.SafeAdd(valueParam, 64);
 						}
 					}
 					else
 					{
 						// Matching is by reference to the same data object, not by equal content.
-						bool flag5 = subTargetSetsunaData != null && subTargetSetsunaData == battleAvailableSetsuna.m_mainSetsunaData;
-						if (flag5)
+						if (subTargetSetsunaData != null && subTargetSetsunaData == battleAvailableSetsuna.m_mainSetsunaData)
 						{
-							bool isSubSetsuna = battleAvailableSetsuna.isSubSetsuna;
-							if (isSubSetsuna)
+							if (battleAvailableSetsuna.isSubSetsuna)
 							{
-								ExcelDefine.SetsunaSystem valueType2 = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_subSetsunaData.m_valueType;
-								bool flag6 = valueType2 == ExcelDefine.SetsunaSystem.PowerManage;
-								if (flag6)
+								ExcelDefine.SetsunaSystem subValueType = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_subSetsunaData.m_valueType;
+								if (subValueType == ExcelDefine.SetsunaSystem.PowerManage)
 								{
-									MstBattleCollisionData.ValueParam valueParam2 = new MstBattleCollisionData.ValueParam();
-									valueParam2.m_valueType = 17;
-									valueParam2.m_valueParam[0] = ((int)battleAvailableSetsuna.m_subSetsunaData.m_param[0].ToEnum<ExcelDefine.PowerManageType>()).ToString();
+									MstBattleCollisionData.ValueParam subValueParam = new MstBattleCollisionData.ValueParam();
+									subValueParam.m_valueType = (int)ExcelDefine.BattleCollisionValue.PowerManage;
+									subValueParam.m_valueParam[0] = ((int)battleAvailableSetsuna.m_subSetsunaData.m_param[0].ToEnum<ExcelDefine.PowerManageType>()).ToString();
 									for (int k = 1; k < battleAvailableSetsuna.m_subSetsunaData.m_param.Length; k++)
 									{
-										valueParam2.m_valueParam[k] = battleAvailableSetsuna.m_subSetsunaData.m_param[k];
+										subValueParam.m_valueParam[k] = battleAvailableSetsuna.m_subSetsunaData.m_param[k];
 									}
-									list = list.SafeAdd(valueParam2, 64);
+									valueParamList = valueParamList.SafeAdd(subValueParam, 64);
 								}
 							}
 							else
 							{
-								bool isSublimationEnemyTurn = battleAvailableSetsuna.isSublimationEnemyTurn;
-								if (isSublimationEnemyTurn)
+								if (battleAvailableSetsuna.isSublimationEnemyTurn)
 								{
-									ExcelDefine.SetsunaSystem valueType3 = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_sublimationSetsunaData.m_valueType;
-									bool flag7 = valueType3 == ExcelDefine.SetsunaSystem.PowerManage;
-									if (flag7)
+									ExcelDefine.SetsunaSystem sublimationValueType = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_sublimationSetsunaData.m_valueType;
+									if (sublimationValueType == ExcelDefine.SetsunaSystem.PowerManage)
 									{
-										MstBattleCollisionData.ValueParam valueParam3 = new MstBattleCollisionData.ValueParam();
-										valueParam3.m_valueType = 17;
-										valueParam3.m_valueParam[0] = ((int)battleAvailableSetsuna.m_sublimationSetsunaData.m_param[0].ToEnum<ExcelDefine.PowerManageType>()).ToString();
+										MstBattleCollisionData.ValueParam sublimationValueParam = new MstBattleCollisionData.ValueParam();
+										sublimationValueParam.m_valueType = (int)ExcelDefine.BattleCollisionValue.PowerManage;
+										sublimationValueParam.m_valueParam[0] = ((int)battleAvailableSetsuna.m_sublimationSetsunaData.m_param[0].ToEnum<ExcelDefine.PowerManageType>()).ToString();
 										for (int l = 1; l < battleAvailableSetsuna.m_sublimationSetsunaData.m_param.Length; l++)
 										{
-											valueParam3.m_valueParam[l] = battleAvailableSetsuna.m_sublimationSetsunaData.m_param[l];
+											sublimationValueParam.m_valueParam[l] = battleAvailableSetsuna.m_sublimationSetsunaData.m_param[l];
 										}
-										bool flag8 = BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply);
-										if (flag8)
+										if (BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply))
 										{
-											valueParam3.m_sublimationPowerManageRate = battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate;
+											sublimationValueParam.m_sublimationPowerManageRate = battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate;
 										}
-										valueParam3.m_isSublimationPowerManage = true;
-										list = list.SafeAdd(valueParam3, 64);
+										sublimationValueParam.m_isSublimationPowerManage = true;
+										valueParamList = valueParamList.SafeAdd(sublimationValueParam, 64);
 									}
 								}
 							}
 						}
 					}
 				}
-				result = list;
+				result = valueParamList;
 			}
 			return result;
 		}
@@ -438,43 +386,36 @@ namespace Garveto
 		{
 			cutDefenceType = ExcelDefine.CutDefence.None;
 			cutRatio = 0;
-			bool flag = self.IsNullOrEmpty<BattleAvailableSetsuna>();
-			if (!flag)
+			if (!self.IsNullOrEmpty<BattleAvailableSetsuna>())
 			{
 				for (int i = 0; i < self.Count; i++)
 				{
 					BattleAvailableSetsuna battleAvailableSetsuna = self[i];
-					bool flag2 = subTargetSetsunaData == null;
-					if (flag2)
+					if (subTargetSetsunaData == null)
 					{
-						int num = 0;
+						int mainCutRatio = 0;
 						ExcelDefine.SetsunaSystem valueType = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_mainSetsunaData.m_valueType;
-						bool flag3 = valueType == ExcelDefine.SetsunaSystem.CutDefence;
-						if (flag3)
+						if (valueType == ExcelDefine.SetsunaSystem.CutDefence)
 						{
 							cutDefenceType |= battleAvailableSetsuna.m_mainSetsunaData.m_param[0].ToEnum<ExcelDefine.CutDefence>();
-							num = battleAvailableSetsuna.m_mainSetsunaData.m_param[1].ToInt();
+							mainCutRatio = battleAvailableSetsuna.m_mainSetsunaData.m_param[1].ToInt();
 						}
 						// This scaling runs even when the type does not match; it is harmless only
-						// because num is still 0 there.
-						bool flag4 = battleAvailableSetsuna.isSublimationPlayerTurn && BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply);
-						if (flag4)
+						// because mainCutRatio is still 0 there.
+						if (battleAvailableSetsuna.isSublimationPlayerTurn && BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply))
 						{
-							num = Mathf.CeilToInt((float)num * battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate);
+							mainCutRatio = Mathf.CeilToInt(mainCutRatio * battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate);
 						}
-						cutRatio += num;
+						cutRatio += mainCutRatio;
 					}
 					else
 					{
-						bool flag5 = subTargetSetsunaData != null && subTargetSetsunaData == battleAvailableSetsuna.m_mainSetsunaData;
-						if (flag5)
+						if (subTargetSetsunaData != null && subTargetSetsunaData == battleAvailableSetsuna.m_mainSetsunaData)
 						{
-							bool isSubSetsuna = battleAvailableSetsuna.isSubSetsuna;
-							if (isSubSetsuna)
+							if (battleAvailableSetsuna.isSubSetsuna)
 							{
-								ExcelDefine.SetsunaSystem valueType2 = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_subSetsunaData.m_valueType;
-								bool flag6 = valueType2 == ExcelDefine.SetsunaSystem.CutDefence;
-								if (flag6)
+								ExcelDefine.SetsunaSystem subValueType = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_subSetsunaData.m_valueType;
+								if (subValueType == ExcelDefine.SetsunaSystem.CutDefence)
 								{
 									cutDefenceType |= battleAvailableSetsuna.m_subSetsunaData.m_param[0].ToEnum<ExcelDefine.CutDefence>();
 									// Sub parts add their ratio with no sublimation scaling.
@@ -483,23 +424,20 @@ namespace Garveto
 							}
 							else
 							{
-								bool isSublimationEnemyTurn = battleAvailableSetsuna.isSublimationEnemyTurn;
-								if (isSublimationEnemyTurn)
+								if (battleAvailableSetsuna.isSublimationEnemyTurn)
 								{
-									int num2 = 0;
-									ExcelDefine.SetsunaSystem valueType3 = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_sublimationSetsunaData.m_valueType;
-									bool flag7 = valueType3 == ExcelDefine.SetsunaSystem.CutDefence;
-									if (flag7)
+									int sublimationCutRatio = 0;
+									ExcelDefine.SetsunaSystem sublimationValueType = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_sublimationSetsunaData.m_valueType;
+									if (sublimationValueType == ExcelDefine.SetsunaSystem.CutDefence)
 									{
 										cutDefenceType |= battleAvailableSetsuna.m_sublimationSetsunaData.m_param[0].ToEnum<ExcelDefine.CutDefence>();
-										num2 = battleAvailableSetsuna.m_sublimationSetsunaData.m_param[1].ToInt();
+										sublimationCutRatio = battleAvailableSetsuna.m_sublimationSetsunaData.m_param[1].ToInt();
 									}
-									bool flag8 = BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply);
-									if (flag8)
+									if (BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply))
 									{
-										num2 = Mathf.CeilToInt((float)num2 * battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate);
+										sublimationCutRatio = Mathf.CeilToInt(sublimationCutRatio * battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate);
 									}
-									cutRatio += num2;
+									cutRatio += sublimationCutRatio;
 								}
 							}
 						}
@@ -514,105 +452,91 @@ namespace Garveto
 		/// </summary>
 		public static float GetPowerUpSumValue(this List<BattleAvailableSetsuna> self, MstSetsunaSystemData.Param subTargetSetsunaData, int maxHitNum)
 		{
-			bool flag = self.IsNullOrEmpty<BattleAvailableSetsuna>();
 			float result;
-			if (flag)
+			if (self.IsNullOrEmpty<BattleAvailableSetsuna>())
 			{
 				result = 0f;
 			}
 			else
 			{
-				float num = 0f;
+				float powerUpValue = 0f;
 				for (int i = 0; i < self.Count; i++)
 				{
 					BattleAvailableSetsuna battleAvailableSetsuna = self[i];
-					bool flag2 = subTargetSetsunaData == null;
-					if (flag2)
+					if (subTargetSetsunaData == null)
 					{
-						int num2 = 0;
+						int mainValue = 0;
 						ExcelDefine.SetsunaSystem valueType = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_mainSetsunaData.m_valueType;
-						bool flag3 = valueType == ExcelDefine.SetsunaSystem.SkillPowerUp;
-						if (flag3)
+						if (valueType == ExcelDefine.SetsunaSystem.SkillPowerUp)
 						{
-							num2 = battleAvailableSetsuna.m_mainSetsunaData.m_param[0].ToInt();
+							mainValue = battleAvailableSetsuna.m_mainSetsunaData.m_param[0].ToInt();
 						}
 						else
 						{
-							bool flag4 = valueType == ExcelDefine.SetsunaSystem.AddDebuff;
-							if (flag4)
+							if (valueType == ExcelDefine.SetsunaSystem.AddDebuff)
 							{
-								num2 = battleAvailableSetsuna.m_mainSetsunaData.m_param[1].ToInt();
+								mainValue = battleAvailableSetsuna.m_mainSetsunaData.m_param[1].ToInt();
 							}
 						}
-						bool flag5 = battleAvailableSetsuna.isSublimationPlayerTurn && BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply);
-						if (flag5)
+						if (battleAvailableSetsuna.isSublimationPlayerTurn && BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply))
 						{
 							// Each part is rounded up to an integer after scaling, before it is
 							// summed as a float.
-							num2 = Mathf.CeilToInt((float)num2 * battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate);
+							mainValue = Mathf.CeilToInt(mainValue * battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate);
 						}
-						num += (float)num2;
+						powerUpValue += mainValue;
 					}
 					else
 					{
-						bool flag6 = subTargetSetsunaData != null && subTargetSetsunaData == battleAvailableSetsuna.m_mainSetsunaData;
-						if (flag6)
+						if (subTargetSetsunaData != null && subTargetSetsunaData == battleAvailableSetsuna.m_mainSetsunaData)
 						{
-							bool isSubSetsuna = battleAvailableSetsuna.isSubSetsuna;
-							if (isSubSetsuna)
+							if (battleAvailableSetsuna.isSubSetsuna)
 							{
-								ExcelDefine.SetsunaSystem valueType2 = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_subSetsunaData.m_valueType;
-								bool flag7 = valueType2 == ExcelDefine.SetsunaSystem.SkillPowerUp;
-								if (flag7)
+								ExcelDefine.SetsunaSystem subValueType = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_subSetsunaData.m_valueType;
+								if (subValueType == ExcelDefine.SetsunaSystem.SkillPowerUp)
 								{
-									num += (float)battleAvailableSetsuna.m_subSetsunaData.m_param[0].ToInt();
+									powerUpValue += battleAvailableSetsuna.m_subSetsunaData.m_param[0].ToInt();
 								}
 								else
 								{
-									bool flag8 = valueType2 == ExcelDefine.SetsunaSystem.AddDebuff;
-									if (flag8)
+									if (subValueType == ExcelDefine.SetsunaSystem.AddDebuff)
 									{
-										num += (float)battleAvailableSetsuna.m_subSetsunaData.m_param[1].ToInt();
+										powerUpValue += battleAvailableSetsuna.m_subSetsunaData.m_param[1].ToInt();
 									}
 								}
 							}
 							else
 							{
-								bool isSublimationEnemyTurn = battleAvailableSetsuna.isSublimationEnemyTurn;
-								if (isSublimationEnemyTurn)
+								if (battleAvailableSetsuna.isSublimationEnemyTurn)
 								{
-									int num3 = 0;
-									ExcelDefine.SetsunaSystem valueType3 = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_sublimationSetsunaData.m_valueType;
-									bool flag9 = valueType3 == ExcelDefine.SetsunaSystem.SkillPowerUp;
-									if (flag9)
+									int sublimationValue = 0;
+									ExcelDefine.SetsunaSystem sublimationValueType = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_sublimationSetsunaData.m_valueType;
+									if (sublimationValueType == ExcelDefine.SetsunaSystem.SkillPowerUp)
 									{
-										num3 = battleAvailableSetsuna.m_sublimationSetsunaData.m_param[0].ToInt();
+										sublimationValue = battleAvailableSetsuna.m_sublimationSetsunaData.m_param[0].ToInt();
 									}
 									else
 									{
-										bool flag10 = valueType3 == ExcelDefine.SetsunaSystem.AddDebuff;
-										if (flag10)
+										if (sublimationValueType == ExcelDefine.SetsunaSystem.AddDebuff)
 										{
-											num3 = battleAvailableSetsuna.m_sublimationSetsunaData.m_param[1].ToInt();
+											sublimationValue = battleAvailableSetsuna.m_sublimationSetsunaData.m_param[1].ToInt();
 										}
 									}
-									bool flag11 = BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply);
-									if (flag11)
+									if (BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply))
 									{
-										num3 = Mathf.CeilToInt((float)num3 * battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate);
+										sublimationValue = Mathf.CeilToInt(sublimationValue * battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate);
 									}
-									num += (float)num3;
+									powerUpValue += sublimationValue;
 								}
 							}
 						}
 					}
 				}
-				bool flag12 = maxHitNum >= 2;
-				if (flag12)
+				if (maxHitNum >= 2)
 				{
-					num /= (float)maxHitNum;
+					powerUpValue /= maxHitNum;
 				}
-				result = num;
+				result = powerUpValue;
 			}
 			return result;
 		}
@@ -624,104 +548,91 @@ namespace Garveto
 		/// </summary>
 		public static List<SetsunaAddElementParam> GetAddElementValue(this List<BattleAvailableSetsuna> self, MstSetsunaSystemData.Param subTargetSetsunaData, int maxHitNum)
 		{
-			bool flag = self.IsNullOrEmpty<BattleAvailableSetsuna>();
 			List<SetsunaAddElementParam> result;
-			if (flag)
+			if (self.IsNullOrEmpty<BattleAvailableSetsuna>())
 			{
 				result = null;
 			}
 			else
 			{
-				List<SetsunaAddElementParam> list = null;
+				List<SetsunaAddElementParam> addElementList = null;
 				for (int i = 0; i < self.Count; i++)
 				{
 					BattleAvailableSetsuna battleAvailableSetsuna = self[i];
 					ExcelDefine.Element element = ExcelDefine.Element.None;
-					// num stays -1 only while element is None, and such entries are never added.
-					int num = -1;
-					bool flag2 = subTargetSetsunaData == null;
-					if (flag2)
+					// addPower stays -1 only while element is None, and such entries are never added.
+					int addPower = -1;
+					if (subTargetSetsunaData == null)
 					{
 						ExcelDefine.SetsunaSystem valueType = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_mainSetsunaData.m_valueType;
-						bool flag3 = valueType == ExcelDefine.SetsunaSystem.AddElement;
-						if (flag3)
+						if (valueType == ExcelDefine.SetsunaSystem.AddElement)
 						{
 							element = battleAvailableSetsuna.m_mainSetsunaData.m_param[0].ToEnum<ExcelDefine.Element>();
-							num = battleAvailableSetsuna.m_mainSetsunaData.m_param[1].ToInt();
-							bool flag4 = battleAvailableSetsuna.isSublimationPlayerTurn && BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply);
-							if (flag4)
+							addPower = battleAvailableSetsuna.m_mainSetsunaData.m_param[1].ToInt();
+							if (battleAvailableSetsuna.isSublimationPlayerTurn && BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply))
 							{
-								num = Mathf.CeilToInt((float)num * battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate);
+								addPower = Mathf.CeilToInt(addPower * battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate);
 								// After the rate, the value passes through the user's
 								// SublimationPowManage status modifier and is rounded up again.
-								num = Mathf.CeilToInt(battleAvailableSetsuna.m_userChara.charaStatus.GetUpAndDownStatusParam(ExcelDefine.StatusParam.SublimationPowManage, (float)num, false));
+								addPower = Mathf.CeilToInt(battleAvailableSetsuna.m_userChara.charaStatus.GetUpAndDownStatusParam(ExcelDefine.StatusParam.SublimationPowManage, addPower, false));
 							}
 						}
 					}
 					else
 					{
-						bool flag5 = subTargetSetsunaData != null && subTargetSetsunaData == battleAvailableSetsuna.m_mainSetsunaData;
-						if (flag5)
+						if (subTargetSetsunaData != null && subTargetSetsunaData == battleAvailableSetsuna.m_mainSetsunaData)
 						{
-							bool isSubSetsuna = battleAvailableSetsuna.isSubSetsuna;
-							if (isSubSetsuna)
+							if (battleAvailableSetsuna.isSubSetsuna)
 							{
-								ExcelDefine.SetsunaSystem valueType2 = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_subSetsunaData.m_valueType;
-								bool flag6 = valueType2 == ExcelDefine.SetsunaSystem.AddElement;
-								if (flag6)
+								ExcelDefine.SetsunaSystem subValueType = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_subSetsunaData.m_valueType;
+								if (subValueType == ExcelDefine.SetsunaSystem.AddElement)
 								{
 									element = battleAvailableSetsuna.m_subSetsunaData.m_param[0].ToEnum<ExcelDefine.Element>();
-									num = battleAvailableSetsuna.m_subSetsunaData.m_param[1].ToInt();
+									addPower = battleAvailableSetsuna.m_subSetsunaData.m_param[1].ToInt();
 								}
 							}
 							else
 							{
-								bool isSublimationEnemyTurn = battleAvailableSetsuna.isSublimationEnemyTurn;
-								if (isSublimationEnemyTurn)
+								if (battleAvailableSetsuna.isSublimationEnemyTurn)
 								{
-									ExcelDefine.SetsunaSystem valueType3 = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_sublimationSetsunaData.m_valueType;
-									bool flag7 = valueType3 == ExcelDefine.SetsunaSystem.AddElement;
-									if (flag7)
+									ExcelDefine.SetsunaSystem sublimationValueType = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_sublimationSetsunaData.m_valueType;
+									if (sublimationValueType == ExcelDefine.SetsunaSystem.AddElement)
 									{
 										element = battleAvailableSetsuna.m_sublimationSetsunaData.m_param[0].ToEnum<ExcelDefine.Element>();
-										num = battleAvailableSetsuna.m_sublimationSetsunaData.m_param[1].ToInt();
-										bool flag8 = BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply);
-										if (flag8)
+										addPower = battleAvailableSetsuna.m_sublimationSetsunaData.m_param[1].ToInt();
+										if (BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply))
 										{
-											num = Mathf.CeilToInt((float)num * battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate);
-											num = Mathf.CeilToInt(battleAvailableSetsuna.m_userChara.charaStatus.GetUpAndDownStatusParam(ExcelDefine.StatusParam.SublimationPowManage, (float)num, false));
+											addPower = Mathf.CeilToInt(addPower * battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate);
+											addPower = Mathf.CeilToInt(battleAvailableSetsuna.m_userChara.charaStatus.GetUpAndDownStatusParam(ExcelDefine.StatusParam.SublimationPowManage, addPower, false));
 										}
 									}
 								}
 							}
 						}
 					}
-					bool flag9 = element != ExcelDefine.Element.None;
-					if (flag9)
+					if (element != ExcelDefine.Element.None)
 					{
 						// The lambda captures element, which is declared inside the loop, so each
 						// pass compares against that pass's own element.
-						int index = (!list.IsNullOrEmpty<SetsunaAddElementParam>()) ? list.FindIndex((SetsunaAddElementParam x) => x.m_element == element) : -1;
-						bool flag10 = index >= 0;
-						if (flag10)
+						int index = (!addElementList.IsNullOrEmpty<SetsunaAddElementParam>()) ? addElementList.FindIndex((SetsunaAddElementParam x) => x.m_element == element) : -1;
+						if (index >= 0)
 						{
-							list[index].m_addPower += num;
+							addElementList[index].m_addPower += addPower;
 						}
 						else
 						{
-							list = list.SafeAdd(new SetsunaAddElementParam(element, num), 64);
+							addElementList = addElementList.SafeAdd(new SetsunaAddElementParam(element, addPower), 64);
 						}
 					}
 				}
-				bool flag11 = maxHitNum >= 2 && !list.IsNullOrEmpty<SetsunaAddElementParam>();
-				if (flag11)
+				if (maxHitNum >= 2 && !addElementList.IsNullOrEmpty<SetsunaAddElementParam>())
 				{
-					for (int j = 0; j < list.Count; j++)
+					for (int j = 0; j < addElementList.Count; j++)
 					{
-						list[j].m_addPower /= maxHitNum;
+						addElementList[j].m_addPower /= maxHitNum;
 					}
 				}
-				result = list;
+				result = addElementList;
 			}
 			return result;
 		}
@@ -733,116 +644,97 @@ namespace Garveto
 		/// </summary>
 		public static Dictionary<string, string[]> GetAddDebuffIdAndRatioDic(this List<BattleAvailableSetsuna> self, MstSetsunaSystemData.Param subTargetSetsunaData)
 		{
-			bool flag = self.IsNullOrEmpty<BattleAvailableSetsuna>();
 			Dictionary<string, string[]> result;
-			if (flag)
+			if (self.IsNullOrEmpty<BattleAvailableSetsuna>())
 			{
 				result = null;
 			}
 			else
 			{
-				Dictionary<string, string[]> dictionary = null;
+				Dictionary<string, string[]> debuffIdAndRatioDic = null;
 				for (int i = 0; i < self.Count; i++)
 				{
 					BattleAvailableSetsuna battleAvailableSetsuna = self[i];
-					bool flag2 = subTargetSetsunaData == null;
-					if (flag2)
+					if (subTargetSetsunaData == null)
 					{
 						ExcelDefine.SetsunaSystem valueType = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_mainSetsunaData.m_valueType;
-						bool flag3 = valueType == ExcelDefine.SetsunaSystem.AddDebuff;
-						if (flag3)
+						if (valueType == ExcelDefine.SetsunaSystem.AddDebuff)
 						{
 							// The param array is cloned so that overwriting index 1 does not
 							// change the shared master data.
-							string[] array = (string[])battleAvailableSetsuna.m_mainSetsunaData.m_param.Clone();
-							string text = array[0];
-							int num = BattleCommon.DEFAULT_HIT_RATIO;
-							bool flag4 = battleAvailableSetsuna.isSublimationPlayerTurn && BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply);
-							if (flag4)
+							string[] mainParams = (string[])battleAvailableSetsuna.m_mainSetsunaData.m_param.Clone();
+							string mainDebuffId = mainParams[0];
+							int mainHitRatio = BattleCommon.DEFAULT_HIT_RATIO;
+							if (battleAvailableSetsuna.isSublimationPlayerTurn && BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply))
 							{
-								num = Mathf.CeilToInt((float)num * battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate);
+								mainHitRatio = Mathf.CeilToInt(mainHitRatio * battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate);
 							}
-							array[1] = num.ToString();
-							bool flag5 = !text.IsNullOrEmpty();
-							if (flag5)
+							mainParams[1] = mainHitRatio.ToString();
+							if (!mainDebuffId.IsNullOrEmpty())
 							{
-								bool flag6 = dictionary == null;
-								if (flag6)
+								if (debuffIdAndRatioDic == null)
 								{
-									dictionary = new Dictionary<string, string[]>();
+									debuffIdAndRatioDic = new Dictionary<string, string[]>();
 								}
-								bool flag7 = !dictionary.ContainsKey(text);
-								if (flag7)
+								if (!debuffIdAndRatioDic.ContainsKey(mainDebuffId))
 								{
-									dictionary.Add(text, array);
+									debuffIdAndRatioDic.Add(mainDebuffId, mainParams);
 								}
 							}
 						}
 					}
 					else
 					{
-						bool flag8 = subTargetSetsunaData != null && subTargetSetsunaData == battleAvailableSetsuna.m_mainSetsunaData;
-						if (flag8)
+						if (subTargetSetsunaData != null && subTargetSetsunaData == battleAvailableSetsuna.m_mainSetsunaData)
 						{
-							bool isSubSetsuna = battleAvailableSetsuna.isSubSetsuna;
-							if (isSubSetsuna)
+							if (battleAvailableSetsuna.isSubSetsuna)
 							{
-								ExcelDefine.SetsunaSystem valueType2 = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_subSetsunaData.m_valueType;
-								bool flag9 = valueType2 == ExcelDefine.SetsunaSystem.AddDebuff;
-								if (flag9)
+								ExcelDefine.SetsunaSystem subValueType = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_subSetsunaData.m_valueType;
+								if (subValueType == ExcelDefine.SetsunaSystem.AddDebuff)
 								{
-									string[] array2 = (string[])battleAvailableSetsuna.m_subSetsunaData.m_param.Clone();
-									string text2 = array2[0];
-									int num2 = BattleCommon.DEFAULT_HIT_RATIO;
+									string[] subParams = (string[])battleAvailableSetsuna.m_subSetsunaData.m_param.Clone();
+									string subDebuffId = subParams[0];
+									int subHitRatio = BattleCommon.DEFAULT_HIT_RATIO;
 									// Sub parts always use the default ratio, with no sublimation
 									// scaling.
-									array2[1] = num2.ToString();
-									bool flag10 = !text2.IsNullOrEmpty();
-									if (flag10)
+									subParams[1] = subHitRatio.ToString();
+									if (!subDebuffId.IsNullOrEmpty())
 									{
-										bool flag11 = dictionary == null;
-										if (flag11)
+										if (debuffIdAndRatioDic == null)
 										{
-											dictionary = new Dictionary<string, string[]>();
+											debuffIdAndRatioDic = new Dictionary<string, string[]>();
 										}
-										bool flag12 = !dictionary.ContainsKey(text2);
-										if (flag12)
+										if (!debuffIdAndRatioDic.ContainsKey(subDebuffId))
 										{
-											dictionary.Add(text2, array2);
+											debuffIdAndRatioDic.Add(subDebuffId, subParams);
 										}
 									}
 								}
 							}
 							else
 							{
-								bool isSublimationEnemyTurn = battleAvailableSetsuna.isSublimationEnemyTurn;
-								if (isSublimationEnemyTurn)
+								if (battleAvailableSetsuna.isSublimationEnemyTurn)
 								{
-									ExcelDefine.SetsunaSystem valueType3 = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_sublimationSetsunaData.m_valueType;
-									bool flag13 = valueType3 == ExcelDefine.SetsunaSystem.AddDebuff;
-									if (flag13)
+									ExcelDefine.SetsunaSystem sublimationValueType = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_sublimationSetsunaData.m_valueType;
+									if (sublimationValueType == ExcelDefine.SetsunaSystem.AddDebuff)
 									{
-										string[] array3 = (string[])battleAvailableSetsuna.m_sublimationSetsunaData.m_param.Clone();
-										string text3 = array3[0];
-										int num3 = BattleCommon.DEFAULT_HIT_RATIO;
-										bool flag14 = BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply);
-										if (flag14)
+										string[] sublimationParams = (string[])battleAvailableSetsuna.m_sublimationSetsunaData.m_param.Clone();
+										string sublimationDebuffId = sublimationParams[0];
+										int sublimationHitRatio = BattleCommon.DEFAULT_HIT_RATIO;
+										if (BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply))
 										{
-											num3 = Mathf.CeilToInt((float)num3 * battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate);
+											sublimationHitRatio = Mathf.CeilToInt(sublimationHitRatio * battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate);
 										}
-										array3[1] = num3.ToString();
-										bool flag15 = !text3.IsNullOrEmpty();
-										if (flag15)
+										sublimationParams[1] = sublimationHitRatio.ToString();
+										if (!sublimationDebuffId.IsNullOrEmpty())
 										{
-											bool flag16 = dictionary == null;
-											if (flag16)
+											if (debuffIdAndRatioDic == null)
 											{
-												dictionary = new Dictionary<string, string[]>();
+												debuffIdAndRatioDic = new Dictionary<string, string[]>();
 											}
-											bool flag17 = !dictionary.ContainsKey(text3);
-											if (flag17)
+											if (!debuffIdAndRatioDic.ContainsKey(sublimationDebuffId))
 											{
-												dictionary.Add(text3, array3);
+												debuffIdAndRatioDic.Add(sublimationDebuffId, sublimationParams);
 											}
 										}
 									}
@@ -851,7 +743,7 @@ namespace Garveto
 						}
 					}
 				}
-				result = dictionary;
+				result = debuffIdAndRatioDic;
 			}
 			return result;
 		}
@@ -862,72 +754,62 @@ namespace Garveto
 		/// </summary>
 		public static int GetCriticalRatioUpSumValue(this List<BattleAvailableSetsuna> self, MstSetsunaSystemData.Param subTargetSetsunaData)
 		{
-			bool flag = self.IsNullOrEmpty<BattleAvailableSetsuna>();
 			int result;
-			if (flag)
+			if (self.IsNullOrEmpty<BattleAvailableSetsuna>())
 			{
 				result = 0;
 			}
 			else
 			{
-				int num = 0;
+				int criticalRatioUpValue = 0;
 				for (int i = 0; i < self.Count; i++)
 				{
 					BattleAvailableSetsuna battleAvailableSetsuna = self[i];
-					bool flag2 = subTargetSetsunaData == null;
-					if (flag2)
+					if (subTargetSetsunaData == null)
 					{
 						ExcelDefine.SetsunaSystem valueType = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_mainSetsunaData.m_valueType;
-						bool flag3 = valueType == ExcelDefine.SetsunaSystem.CriticalRatioUp;
-						if (flag3)
+						if (valueType == ExcelDefine.SetsunaSystem.CriticalRatioUp)
 						{
-							int num2 = battleAvailableSetsuna.m_mainSetsunaData.m_param[0].ToInt();
-							bool flag4 = battleAvailableSetsuna.isSublimationPlayerTurn && BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply);
-							if (flag4)
+							int mainValue = battleAvailableSetsuna.m_mainSetsunaData.m_param[0].ToInt();
+							if (battleAvailableSetsuna.isSublimationPlayerTurn && BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply))
 							{
-								num2 = Mathf.CeilToInt((float)num2 * battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate);
+								mainValue = Mathf.CeilToInt(mainValue * battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate);
 							}
-							num += num2;
+							criticalRatioUpValue += mainValue;
 						}
 					}
 					else
 					{
-						bool flag5 = subTargetSetsunaData != null && subTargetSetsunaData == battleAvailableSetsuna.m_mainSetsunaData;
-						if (flag5)
+						if (subTargetSetsunaData != null && subTargetSetsunaData == battleAvailableSetsuna.m_mainSetsunaData)
 						{
-							bool isSubSetsuna = battleAvailableSetsuna.isSubSetsuna;
-							if (isSubSetsuna)
+							if (battleAvailableSetsuna.isSubSetsuna)
 							{
-								ExcelDefine.SetsunaSystem valueType2 = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_subSetsunaData.m_valueType;
-								bool flag6 = valueType2 == ExcelDefine.SetsunaSystem.CriticalRatioUp;
-								if (flag6)
+								ExcelDefine.SetsunaSystem subValueType = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_subSetsunaData.m_valueType;
+								if (subValueType == ExcelDefine.SetsunaSystem.CriticalRatioUp)
 								{
-									num += battleAvailableSetsuna.m_subSetsunaData.m_param[0].ToInt();
+									criticalRatioUpValue += battleAvailableSetsuna.m_subSetsunaData.m_param[0].ToInt();
 								}
 							}
 							else
 							{
-								bool isSublimationEnemyTurn = battleAvailableSetsuna.isSublimationEnemyTurn;
-								if (isSublimationEnemyTurn)
+								if (battleAvailableSetsuna.isSublimationEnemyTurn)
 								{
-									ExcelDefine.SetsunaSystem valueType3 = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_sublimationSetsunaData.m_valueType;
-									bool flag7 = valueType3 == ExcelDefine.SetsunaSystem.CriticalRatioUp;
-									if (flag7)
+									ExcelDefine.SetsunaSystem sublimationValueType = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_sublimationSetsunaData.m_valueType;
+									if (sublimationValueType == ExcelDefine.SetsunaSystem.CriticalRatioUp)
 									{
-										int num3 = battleAvailableSetsuna.m_sublimationSetsunaData.m_param[0].ToInt();
-										bool flag8 = BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply);
-										if (flag8)
+										int sublimationValue = battleAvailableSetsuna.m_sublimationSetsunaData.m_param[0].ToInt();
+										if (BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply))
 										{
-											num3 = Mathf.CeilToInt((float)num3 * battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate);
+											sublimationValue = Mathf.CeilToInt(sublimationValue * battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate);
 										}
-										num += num3;
+										criticalRatioUpValue += sublimationValue;
 									}
 								}
 							}
 						}
 					}
 				}
-				result = num;
+				result = criticalRatioUpValue;
 			}
 			return result;
 		}
@@ -937,72 +819,62 @@ namespace Garveto
 		/// </summary>
 		public static float GetRangeUpSumValue(this List<BattleAvailableSetsuna> self, MstSetsunaSystemData.Param subTargetSetsunaData)
 		{
-			bool flag = self.IsNullOrEmpty<BattleAvailableSetsuna>();
 			float result;
-			if (flag)
+			if (self.IsNullOrEmpty<BattleAvailableSetsuna>())
 			{
 				result = 0f;
 			}
 			else
 			{
-				float num = 0f;
+				float rangeUpValue = 0f;
 				for (int i = 0; i < self.Count; i++)
 				{
 					BattleAvailableSetsuna battleAvailableSetsuna = self[i];
-					bool flag2 = subTargetSetsunaData == null;
-					if (flag2)
+					if (subTargetSetsunaData == null)
 					{
 						ExcelDefine.SetsunaSystem valueType = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_mainSetsunaData.m_valueType;
-						bool flag3 = valueType == ExcelDefine.SetsunaSystem.RangeUp;
-						if (flag3)
+						if (valueType == ExcelDefine.SetsunaSystem.RangeUp)
 						{
-							float num2 = battleAvailableSetsuna.m_mainSetsunaData.m_param[0].ToFloat();
-							bool flag4 = battleAvailableSetsuna.isSublimationPlayerTurn && BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply);
-							if (flag4)
+							float mainValue = battleAvailableSetsuna.m_mainSetsunaData.m_param[0].ToFloat();
+							if (battleAvailableSetsuna.isSublimationPlayerTurn && BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply))
 							{
-								num2 *= battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate;
+								mainValue *= battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate;
 							}
-							num += num2;
+							rangeUpValue += mainValue;
 						}
 					}
 					else
 					{
-						bool flag5 = subTargetSetsunaData != null && subTargetSetsunaData == battleAvailableSetsuna.m_mainSetsunaData;
-						if (flag5)
+						if (subTargetSetsunaData != null && subTargetSetsunaData == battleAvailableSetsuna.m_mainSetsunaData)
 						{
-							bool isSubSetsuna = battleAvailableSetsuna.isSubSetsuna;
-							if (isSubSetsuna)
+							if (battleAvailableSetsuna.isSubSetsuna)
 							{
-								ExcelDefine.SetsunaSystem valueType2 = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_subSetsunaData.m_valueType;
-								bool flag6 = valueType2 == ExcelDefine.SetsunaSystem.RangeUp;
-								if (flag6)
+								ExcelDefine.SetsunaSystem subValueType = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_subSetsunaData.m_valueType;
+								if (subValueType == ExcelDefine.SetsunaSystem.RangeUp)
 								{
-									num += battleAvailableSetsuna.m_subSetsunaData.m_param[0].ToFloat();
+									rangeUpValue += battleAvailableSetsuna.m_subSetsunaData.m_param[0].ToFloat();
 								}
 							}
 							else
 							{
-								bool isSublimationEnemyTurn = battleAvailableSetsuna.isSublimationEnemyTurn;
-								if (isSublimationEnemyTurn)
+								if (battleAvailableSetsuna.isSublimationEnemyTurn)
 								{
-									ExcelDefine.SetsunaSystem valueType3 = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_sublimationSetsunaData.m_valueType;
-									bool flag7 = valueType3 == ExcelDefine.SetsunaSystem.RangeUp;
-									if (flag7)
+									ExcelDefine.SetsunaSystem sublimationValueType = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_sublimationSetsunaData.m_valueType;
+									if (sublimationValueType == ExcelDefine.SetsunaSystem.RangeUp)
 									{
-										float num3 = battleAvailableSetsuna.m_sublimationSetsunaData.m_param[0].ToFloat();
-										bool flag8 = BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply);
-										if (flag8)
+										float sublimationValue = battleAvailableSetsuna.m_sublimationSetsunaData.m_param[0].ToFloat();
+										if (BattleCommon.IsSublimationType(battleAvailableSetsuna.m_sublimationData, ExcelDefine.Sublimation.SetsunaApply))
 										{
-											num3 *= battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate;
+											sublimationValue *= battleAvailableSetsuna.sublimationSetsunaApplyParamSumRate;
 										}
-										num += num3;
+										rangeUpValue += sublimationValue;
 									}
 								}
 							}
 						}
 					}
 				}
-				result = num;
+				result = rangeUpValue;
 			}
 			return result;
 		}
@@ -1013,9 +885,8 @@ namespace Garveto
 		/// </summary>
 		public static MstSetsunaSystemData.Param GetReplaySkillSetsunaData(this List<BattleAvailableSetsuna> self)
 		{
-			bool flag = self.IsNullOrEmpty<BattleAvailableSetsuna>();
 			MstSetsunaSystemData.Param result;
-			if (flag)
+			if (self.IsNullOrEmpty<BattleAvailableSetsuna>())
 			{
 				result = null;
 			}
@@ -1025,8 +896,7 @@ namespace Garveto
 				{
 					BattleAvailableSetsuna battleAvailableSetsuna = self[i];
 					ExcelDefine.SetsunaSystem valueType = (ExcelDefine.SetsunaSystem)battleAvailableSetsuna.m_mainSetsunaData.m_valueType;
-					bool flag2 = valueType == ExcelDefine.SetsunaSystem.ReplaySkill;
-					if (flag2)
+					if (valueType == ExcelDefine.SetsunaSystem.ReplaySkill)
 					{
 						result = battleAvailableSetsuna.m_mainSetsunaData;
 						return result;
