@@ -19,7 +19,7 @@ namespace Garveto
 			{
 				return null;
 			}
-			List<BattleCharacter> list = null;
+			List<BattleCharacter> targetCharaList = null;
 			// The funnel type is converted first, so the switch below never sees it in its raw
 			// form.
 			selectTargetType = BattleCommon.ConvertLivePartyUseFunnelTarget(userBattleChara, selectTargetType);
@@ -29,38 +29,38 @@ namespace Garveto
 				break;
 			case ExcelDefine.SkillSelectTarget.LivePartyOne:
 			case ExcelDefine.SkillSelectTarget.LivePartyAll:
-				list = SingletonMonoBehaviour<BattleManager>.instance.battleCharaList.FindAll((BattleCharacter x) => x.IsParty(userBattleChara) && x.isLive);
+				targetCharaList = SingletonMonoBehaviour<BattleManager>.instance.battleCharaList.FindAll((BattleCharacter x) => x.IsParty(userBattleChara) && x.isLive);
 				break;
 			case ExcelDefine.SkillSelectTarget.LivePartyOneNotSelf:
-				list = SingletonMonoBehaviour<BattleManager>.instance.battleCharaList.FindAll((BattleCharacter x) => x.IsParty(userBattleChara) && x.isLive && x != userBattleChara);
+				targetCharaList = SingletonMonoBehaviour<BattleManager>.instance.battleCharaList.FindAll((BattleCharacter x) => x.IsParty(userBattleChara) && x.isLive && x != userBattleChara);
 				break;
 			case ExcelDefine.SkillSelectTarget.DeadPartyOne:
 			case ExcelDefine.SkillSelectTarget.DeadPartyAll:
-				list = SingletonMonoBehaviour<BattleManager>.instance.battleCharaList.FindAll((BattleCharacter x) => x.IsParty(userBattleChara) && !x.isLive);
+				targetCharaList = SingletonMonoBehaviour<BattleManager>.instance.battleCharaList.FindAll((BattleCharacter x) => x.IsParty(userBattleChara) && !x.isLive);
 				break;
 			case ExcelDefine.SkillSelectTarget.LiveDeadPartyOne:
 			case ExcelDefine.SkillSelectTarget.LiveDeadPartyAll:
-				list = SingletonMonoBehaviour<BattleManager>.instance.battleCharaList.FindAll((BattleCharacter x) => x.IsParty(userBattleChara));
+				targetCharaList = SingletonMonoBehaviour<BattleManager>.instance.battleCharaList.FindAll((BattleCharacter x) => x.IsParty(userBattleChara));
 				break;
 			case ExcelDefine.SkillSelectTarget.LiveRivalOne:
 			case ExcelDefine.SkillSelectTarget.LiveRivalAll:
-				list = SingletonMonoBehaviour<BattleManager>.instance.battleCharaList.FindAll((BattleCharacter x) => x.IsRival(userBattleChara) && x.isLive);
+				targetCharaList = SingletonMonoBehaviour<BattleManager>.instance.battleCharaList.FindAll((BattleCharacter x) => x.IsRival(userBattleChara) && x.isLive);
 				break;
 			case ExcelDefine.SkillSelectTarget.Self:
 				if (userBattleChara.isLive)
 				{
-					// list is null here; SafeAdd is relied on to create the list, so Self yields
-					// either only the user or null when the user is dead.
-					list = list.SafeAdd(userBattleChara);
+					// targetCharaList is null here; SafeAdd is relied on to create the list, so Self
+					// yields either only the user or null when the user is dead.
+					targetCharaList = targetCharaList.SafeAdd(userBattleChara);
 				}
 				break;
 			case ExcelDefine.SkillSelectTarget.SelfAndLiveRivalOne:
 			case ExcelDefine.SkillSelectTarget.SelfAndLiveRivelAll:
 				// The user is appended after the rivals, so the user is last in the list.
-				list = SingletonMonoBehaviour<BattleManager>.instance.battleCharaList.FindAll((BattleCharacter x) => x.IsRival(userBattleChara) && x.isLive);
+				targetCharaList = SingletonMonoBehaviour<BattleManager>.instance.battleCharaList.FindAll((BattleCharacter x) => x.IsRival(userBattleChara) && x.isLive);
 				if (userBattleChara.isLive)
 				{
-					list = list.SafeAdd(userBattleChara);
+					targetCharaList = targetCharaList.SafeAdd(userBattleChara);
 				}
 				break;
 			case ExcelDefine.SkillSelectTarget.LiveAll:
@@ -68,15 +68,15 @@ namespace Garveto
 			// them lies in how many are chosen, not in this list.
 			case ExcelDefine.SkillSelectTarget.LivePartyAllAndLiveRivalOne:
 			{
-				list = SingletonMonoBehaviour<BattleManager>.instance.battleCharaList.FindAll((BattleCharacter x) => x.IsRival(userBattleChara) && x.isLive);
-				List<BattleCharacter> collection = SingletonMonoBehaviour<BattleManager>.instance.battleCharaList.FindAll((BattleCharacter x) => x.IsParty(userBattleChara) && x.isLive);
-				if (list != null)
+				targetCharaList = SingletonMonoBehaviour<BattleManager>.instance.battleCharaList.FindAll((BattleCharacter x) => x.IsRival(userBattleChara) && x.isLive);
+				List<BattleCharacter> livePartyList = SingletonMonoBehaviour<BattleManager>.instance.battleCharaList.FindAll((BattleCharacter x) => x.IsParty(userBattleChara) && x.isLive);
+				if (targetCharaList != null)
 				{
-					list.AddRange(collection);
+					targetCharaList.AddRange(livePartyList);
 				}
 				else
 				{
-					list = collection;
+					targetCharaList = livePartyList;
 				}
 				break;
 			}
@@ -84,67 +84,67 @@ namespace Garveto
 			{
 				// Live rivals plus dead allies, so a single skill can strike foes and revive
 				// friends.
-				list = SingletonMonoBehaviour<BattleManager>.instance.battleCharaList.FindAll((BattleCharacter x) => x.IsRival(userBattleChara) && x.isLive);
-				List<BattleCharacter> collection2 = SingletonMonoBehaviour<BattleManager>.instance.battleCharaList.FindAll((BattleCharacter x) => x.IsParty(userBattleChara) && !x.isLive);
-				if (list != null)
+				targetCharaList = SingletonMonoBehaviour<BattleManager>.instance.battleCharaList.FindAll((BattleCharacter x) => x.IsRival(userBattleChara) && x.isLive);
+				List<BattleCharacter> deadPartyList = SingletonMonoBehaviour<BattleManager>.instance.battleCharaList.FindAll((BattleCharacter x) => x.IsParty(userBattleChara) && !x.isLive);
+				if (targetCharaList != null)
 				{
-					list.AddRange(collection2);
+					targetCharaList.AddRange(deadPartyList);
 				}
 				else
 				{
-					list = collection2;
+					targetCharaList = deadPartyList;
 				}
 				break;
 			}
 			case ExcelDefine.SkillSelectTarget.LiveDeadAll:
 			{
 				// Live rivals plus all allies whatever their state.
-				list = SingletonMonoBehaviour<BattleManager>.instance.battleCharaList.FindAll((BattleCharacter x) => x.IsRival(userBattleChara) && x.isLive);
-				List<BattleCharacter> collection3 = SingletonMonoBehaviour<BattleManager>.instance.battleCharaList.FindAll((BattleCharacter x) => x.IsParty(userBattleChara));
-				if (list != null)
+				targetCharaList = SingletonMonoBehaviour<BattleManager>.instance.battleCharaList.FindAll((BattleCharacter x) => x.IsRival(userBattleChara) && x.isLive);
+				List<BattleCharacter> partyList = SingletonMonoBehaviour<BattleManager>.instance.battleCharaList.FindAll((BattleCharacter x) => x.IsParty(userBattleChara));
+				if (targetCharaList != null)
 				{
-					list.AddRange(collection3);
+					targetCharaList.AddRange(partyList);
 				}
 				else
 				{
-					list = collection3;
+					targetCharaList = partyList;
 				}
 				break;
 			}
 			case ExcelDefine.SkillSelectTarget.RangeOnly:
 				if (userBattleChara.isLive)
 				{
-					list = list.SafeAdd(userBattleChara);
+					targetCharaList = targetCharaList.SafeAdd(userBattleChara);
 				}
 				break;
 			case ExcelDefine.SkillSelectTarget.BreakawayRivalOne:
-				list = SingletonMonoBehaviour<BattleManager>.instance.battleCharaList.FindAll((BattleCharacter x) => x.IsRival(userBattleChara) && x.isBreakaway);
+				targetCharaList = SingletonMonoBehaviour<BattleManager>.instance.battleCharaList.FindAll((BattleCharacter x) => x.IsRival(userBattleChara) && x.isBreakaway);
 				break;
 			}
 			// Breakaway characters are pruned from every type except BreakawayRivalOne, where only
 			// non-rival breakaway ones go, so a rival that left stays selectable.
-			if (!list.IsNullOrEmpty<BattleCharacter>())
+			if (!targetCharaList.IsNullOrEmpty<BattleCharacter>())
 			{
 				if (selectTargetType != ExcelDefine.SkillSelectTarget.BreakawayRivalOne)
 				{
-					list.RemoveAll((BattleCharacter x) => x.isBreakaway);
+					targetCharaList.RemoveAll((BattleCharacter x) => x.isBreakaway);
 				}
 				else
 				{
-					list.RemoveAll((BattleCharacter x) => !x.IsRival(userBattleChara) && x.isBreakaway);
+					targetCharaList.RemoveAll((BattleCharacter x) => !x.IsRival(userBattleChara) && x.isBreakaway);
 				}
 				// For self types the user is kept even when self-breakaway, while all other
 				// self-breakaway characters are dropped.
 				if (selectTargetType == ExcelDefine.SkillSelectTarget.Self || selectTargetType == ExcelDefine.SkillSelectTarget.SelfAndLiveRivalOne || selectTargetType == ExcelDefine.SkillSelectTarget.SelfAndLiveRivelAll)
 				{
-					list.RemoveAll((BattleCharacter x) => x != userBattleChara && x.isSelfBreakaway);
+					targetCharaList.RemoveAll((BattleCharacter x) => x != userBattleChara && x.isSelfBreakaway);
 				}
 				else
 				{
-					list.RemoveAll((BattleCharacter x) => x.isSelfBreakaway);
+					targetCharaList.RemoveAll((BattleCharacter x) => x.isSelfBreakaway);
 				}
 			}
-			return list;
+			return targetCharaList;
 		}
 
 		/// <summary>
@@ -158,59 +158,58 @@ namespace Garveto
 			{
 				return null;
 			}
-			// list is the user's own side and list2 the opposite side, chosen by whether the user
-			// is a player.
-			List<BattleCharacter> list = (!userBattleChara.isPlayer) ? SingletonMonoBehaviour<BattleManager>.instance.battleCharaListEnemy : SingletonMonoBehaviour<BattleManager>.instance.battleCharaListPlayer;
-			List<BattleCharacter> list2 = (!userBattleChara.isPlayer) ? SingletonMonoBehaviour<BattleManager>.instance.battleCharaListPlayer : SingletonMonoBehaviour<BattleManager>.instance.battleCharaListEnemy;
+			// The sides are chosen by whether the user is a player.
+			List<BattleCharacter> ownSideList = (!userBattleChara.isPlayer) ? SingletonMonoBehaviour<BattleManager>.instance.battleCharaListEnemy : SingletonMonoBehaviour<BattleManager>.instance.battleCharaListPlayer;
+			List<BattleCharacter> otherSideList = (!userBattleChara.isPlayer) ? SingletonMonoBehaviour<BattleManager>.instance.battleCharaListPlayer : SingletonMonoBehaviour<BattleManager>.instance.battleCharaListEnemy;
 			selectTargetType = BattleCommon.ConvertLivePartyUseFunnelTarget(userBattleChara, selectTargetType);
-			List<BattleCharacter> list3 = null;
+			List<BattleCharacter> candidateList = null;
 			switch (selectTargetType)
 			{
 			case ExcelDefine.SkillSelectTarget.LivePartyOne:
-				list3 = list.FindAll((BattleCharacter x) => x.isLive);
+				candidateList = ownSideList.FindAll((BattleCharacter x) => x.isLive);
 				break;
 			case ExcelDefine.SkillSelectTarget.LivePartyOneNotSelf:
-				list3 = list.FindAll((BattleCharacter x) => x.isLive && x != userBattleChara);
+				candidateList = ownSideList.FindAll((BattleCharacter x) => x.isLive && x != userBattleChara);
 				break;
 			case ExcelDefine.SkillSelectTarget.DeadPartyOne:
-				list3 = list.FindAll((BattleCharacter x) => !x.isLive);
+				candidateList = ownSideList.FindAll((BattleCharacter x) => !x.isLive);
 				break;
 			case ExcelDefine.SkillSelectTarget.LiveDeadPartyOne:
 				// This is the side list itself, not a copy, so the RemoveAll calls below change
 				// the battle manager's list for this type.
-				list3 = list;
+				candidateList = ownSideList;
 				break;
 			case ExcelDefine.SkillSelectTarget.LiveRivalOne:
 			case ExcelDefine.SkillSelectTarget.SelfAndLiveRivalOne:
 			case ExcelDefine.SkillSelectTarget.LivePartyAllAndLiveRivalOne:
-				list3 = list2.FindAll((BattleCharacter x) => x.isLive);
+				candidateList = otherSideList.FindAll((BattleCharacter x) => x.isLive);
 				break;
 			case ExcelDefine.SkillSelectTarget.BreakawayRivalOne:
-				list3 = list2.FindAll((BattleCharacter x) => x.isBreakaway);
+				candidateList = otherSideList.FindAll((BattleCharacter x) => x.isBreakaway);
 				break;
 			case ExcelDefine.SkillSelectTarget.LivePartyUseFunnel:
 				break;
 			}
-			if (!list3.IsNullOrEmpty<BattleCharacter>())
+			if (!candidateList.IsNullOrEmpty<BattleCharacter>())
 			{
 				if (selectTargetType != ExcelDefine.SkillSelectTarget.BreakawayRivalOne)
 				{
-					list3.RemoveAll((BattleCharacter x) => x.isBreakaway);
+					candidateList.RemoveAll((BattleCharacter x) => x.isBreakaway);
 				}
 				else
 				{
-					list3.RemoveAll((BattleCharacter x) => !x.IsRival(userBattleChara) && x.isBreakaway);
+					candidateList.RemoveAll((BattleCharacter x) => !x.IsRival(userBattleChara) && x.isBreakaway);
 				}
 				if (selectTargetType == ExcelDefine.SkillSelectTarget.Self || selectTargetType == ExcelDefine.SkillSelectTarget.SelfAndLiveRivalOne || selectTargetType == ExcelDefine.SkillSelectTarget.SelfAndLiveRivelAll)
 				{
-					list3.RemoveAll((BattleCharacter x) => x != userBattleChara && x.isSelfBreakaway);
+					candidateList.RemoveAll((BattleCharacter x) => x != userBattleChara && x.isSelfBreakaway);
 				}
 				else
 				{
-					list3.RemoveAll((BattleCharacter x) => x.isSelfBreakaway);
+					candidateList.RemoveAll((BattleCharacter x) => x.isSelfBreakaway);
 				}
 			}
-			return BattleCommon.GetNextDirectionTargetChara(list3, nowSelectTarget, direction);
+			return BattleCommon.GetNextDirectionTargetChara(candidateList, nowSelectTarget, direction);
 		}
 
 		/// <summary>
@@ -225,18 +224,18 @@ namespace Garveto
 				return null;
 			}
 			// A copy is sorted so the caller's list keeps its order.
-			List<BattleCharacter> list = new List<BattleCharacter>(targetList);
+			List<BattleCharacter> sortedList = new List<BattleCharacter>(targetList);
 			switch (direction)
 			{
 			case Direction2d.Up:
 			case Direction2d.Down:
 				// Sorted by descending y, so Up moves to the higher target and Down to the lower
 				// one.
-				list.Sort((BattleCharacter a, BattleCharacter b) => -a.transformTarget.position.y.CompareTo(b.transformTarget.position.y));
+				sortedList.Sort((BattleCharacter a, BattleCharacter b) => -a.transformTarget.position.y.CompareTo(b.transformTarget.position.y));
 				break;
 			case Direction2d.Left:
 			case Direction2d.Right:
-				list.Sort((BattleCharacter a, BattleCharacter b) => a.transformTarget.position.x.CompareTo(b.transformTarget.position.x));
+				sortedList.Sort((BattleCharacter a, BattleCharacter b) => a.transformTarget.position.x.CompareTo(b.transformTarget.position.x));
 				break;
 			}
 			BattleCharacter result = null;
@@ -245,28 +244,28 @@ namespace Garveto
 			case Direction2d.Up:
 			case Direction2d.Left:
 			{
-				int num = list.IndexOf(nowSelectTarget);
-				if (num >= 0)
+				int nowIndex = sortedList.IndexOf(nowSelectTarget);
+				if (nowIndex >= 0)
 				{
-					result = ((num > 0) ? list[num - 1] : list[list.Count - 1]);
+					result = ((nowIndex > 0) ? sortedList[nowIndex - 1] : sortedList[sortedList.Count - 1]);
 				}
 				else
 				{
-					result = list[0];
+					result = sortedList[0];
 				}
 				break;
 			}
 			case Direction2d.Down:
 			case Direction2d.Right:
 			{
-				int num2 = list.IndexOf(nowSelectTarget);
-				if (num2 >= 0)
+				int nowIndex = sortedList.IndexOf(nowSelectTarget);
+				if (nowIndex >= 0)
 				{
-					result = ((num2 < list.Count - 1) ? list[num2 + 1] : list[0]);
+					result = ((nowIndex < sortedList.Count - 1) ? sortedList[nowIndex + 1] : sortedList[0]);
 				}
 				else
 				{
-					result = list[0];
+					result = sortedList[0];
 				}
 				break;
 			}
@@ -346,8 +345,8 @@ namespace Garveto
 			// default list is fetched again.
 			if (skillSelectTarget == ExcelDefine.SkillSelectTarget.SelfAndLiveRivalOne || skillSelectTarget == ExcelDefine.SkillSelectTarget.SelfAndLiveRivelAll)
 			{
-				int num = actionParam.m_targetCharaList.FindIndex((BattleCharacter x) => x.IsRival(actionParam.m_userChara));
-				if (num < 0)
+				int rivalIndex = actionParam.m_targetCharaList.FindIndex((BattleCharacter x) => x.IsRival(actionParam.m_userChara));
+				if (rivalIndex < 0)
 				{
 					actionParam.m_targetCharaList = BattleCommon.GetDefaultTargetCharaList(actionParam.m_userChara, actionParam.m_skillData, false, false, false, null);
 				}
