@@ -433,7 +433,7 @@ namespace Garveto
 			set
 			{
 				// Clamped to 0..300, the range behind setsunaStock and setsunaPointRatio.
-				m_setsunaPoint = Mathf.Clamp(value, 0f, 300f);
+				m_setsunaPoint = Mathf.Clamp(value, 0f, BattleCommon.SETSUNA_MAX_POINT);
 			}
 		}
 
@@ -442,7 +442,7 @@ namespace Garveto
 			get
 			{
 				// Percentage of the 300 maximum, floored. For example, 150 gives 50.
-				return Mathf.FloorToInt(m_setsunaPoint / 300f * 100f);
+				return Mathf.FloorToInt(m_setsunaPoint / BattleCommon.SETSUNA_MAX_POINT * 100f);
 			}
 		}
 
@@ -451,7 +451,7 @@ namespace Garveto
 			get
 			{
 				// Whole 100-point stocks, 0..3. For example, 250 gives 2.
-				return Mathf.FloorToInt(m_setsunaPoint / 100f);
+				return Mathf.FloorToInt(m_setsunaPoint / BattleCommon.SETSUNA_STOCK_POINT);
 			}
 		}
 
@@ -519,20 +519,20 @@ namespace Garveto
 		{
 			// The encounter type adjusts starting ATB and SP. A preemptive strike adds 100 ATB,
 			// which the setter clamps to full, and gives one SP stock.
-			int a = Common.RandomRange(playerParam.atbInitValueMin, playerParam.atbInitValueMax);
+			int atbPoint = Common.RandomRange(playerParam.atbInitValueMin, playerParam.atbInitValueMax);
 			float setsunaPoint = 0f;
 			switch (SingletonMonoBehaviour<BattleManager>.instance.encountType)
 			{
 			case ExcelDefine.BattleEncount.Pincer:
-				a += SingletonMonoBehaviour<BattleManager>.instance.globalBattleData.m_pincerAtbAdd;
+				atbPoint += SingletonMonoBehaviour<BattleManager>.instance.globalBattleData.m_pincerAtbAdd;
 				setsunaPoint = SingletonMonoBehaviour<BattleManager>.instance.globalBattleData.m_pincerSpAdd;
 				break;
 			case ExcelDefine.BattleEncount.Preempt:
-				a += 100;
-				setsunaPoint = 100f;
+				atbPoint += 100;
+				setsunaPoint = BattleCommon.SETSUNA_STOCK_POINT;
 				break;
 			}
-			atbPoint = a;
+			this.atbPoint = atbPoint;
 			// disableSp takes precedence over tutorial 2, and both override the SP from the
 			// encounter. The turn-end SP snapshot starts from the final value.
 			if (SingletonMonoBehaviour<BattleManager>.instance.disableSp)
@@ -541,7 +541,7 @@ namespace Garveto
 			}
 			else if (SingletonMonoBehaviour<BattleManager>.instance.forceTutorial == BattleForceTutorial.Tutorial2)
 			{
-				this.setsunaPoint = 100f;
+				this.setsunaPoint = BattleCommon.SETSUNA_STOCK_POINT;
 			}
 			else
 			{
@@ -674,7 +674,7 @@ namespace Garveto
 			for (int j = 0; j < m_powerManagePlayedElementReserveAddList.Count; j++)
 			{
 				// SafeAdd returns the list to keep, so the field is reassigned each time; 64 is
-				// passed as its size limit.
+				// passed as its initial capacity.
 				m_powerManagePlayedElementList = m_powerManagePlayedElementList.SafeAdd(m_powerManagePlayedElementReserveAddList[j], 64);
 			}
 			m_powerManagePlayedElementReserveAddList.Clear();
@@ -716,12 +716,12 @@ namespace Garveto
 			{
 				return;
 			}
-			int num = m_coolTurnList.FindIndex((CoolTurn x) => x.m_skillId == skillId);
-			if (num >= 0)
+			int index = m_coolTurnList.FindIndex((CoolTurn x) => x.m_skillId == skillId);
+			if (index >= 0)
 			{
 				// Cooldown for a skill already waiting is extended by turn, not replaced. For
 				// example, 2 remaining plus 3 gives 5.
-				m_coolTurnList[num].m_turn += turn;
+				m_coolTurnList[index].m_turn += turn;
 			}
 			else
 			{
@@ -739,10 +739,10 @@ namespace Garveto
 			// GetAllRemainCoolTurn and ClearAllCoolTurn tell them apart by the substring
 			// "Original" in the key.
 			string originalCommandId = originalCommand.ToString();
-			int num = m_coolTurnList.FindIndex((CoolTurn x) => x.m_skillId == originalCommandId);
-			if (num >= 0)
+			int index = m_coolTurnList.FindIndex((CoolTurn x) => x.m_skillId == originalCommandId);
+			if (index >= 0)
 			{
-				m_coolTurnList[num].m_turn += turn;
+				m_coolTurnList[index].m_turn += turn;
 			}
 			else
 			{
@@ -754,12 +754,12 @@ namespace Garveto
 		{
 			// Iterates backwards so RemoveAt does not skip the next entry. Entries reaching zero
 			// or below are dropped, so GetRemainCoolTurn returns 0 for them.
-			for (int num = m_coolTurnList.Count - 1; num >= 0; num--)
+			for (int i = m_coolTurnList.Count - 1; i >= 0; i--)
 			{
-				m_coolTurnList[num].m_turn -= turn;
-				if (m_coolTurnList[num].m_turn <= 0)
+				m_coolTurnList[i].m_turn -= turn;
+				if (m_coolTurnList[i].m_turn <= 0)
 				{
-					m_coolTurnList.RemoveAt(num);
+					m_coolTurnList.RemoveAt(i);
 				}
 			}
 		}
@@ -776,12 +776,12 @@ namespace Garveto
 
 		public int GetRemainCoolTurn(string skillId)
 		{
-			int num = m_coolTurnList.FindIndex((CoolTurn x) => x.m_skillId == skillId);
-			if (num < 0)
+			int index = m_coolTurnList.FindIndex((CoolTurn x) => x.m_skillId == skillId);
+			if (index < 0)
 			{
 				return 0;
 			}
-			return m_coolTurnList[num].m_turn;
+			return m_coolTurnList[index].m_turn;
 		}
 
 		public int GetRemainCoolTurn(OriginalCommand originalCommand)
@@ -791,15 +791,15 @@ namespace Garveto
 
 		public int GetAllRemainCoolTurn(bool includeOriginalCommand)
 		{
-			int num = 0;
+			int allRemainTurn = 0;
 			for (int i = 0; i < m_coolTurnList.Count; i++)
 			{
 				if (includeOriginalCommand || !m_coolTurnList[i].m_skillId.Contains("Original"))
 				{
-					num += m_coolTurnList[i].m_turn;
+					allRemainTurn += m_coolTurnList[i].m_turn;
 				}
 			}
-			return num;
+			return allRemainTurn;
 		}
 
 		public void ClearAllCoolTurn(bool includeOriginalCommand)
@@ -809,11 +809,11 @@ namespace Garveto
 				m_coolTurnList.Clear();
 				return;
 			}
-			for (int num = m_coolTurnList.Count - 1; num >= 0; num--)
+			for (int i = m_coolTurnList.Count - 1; i >= 0; i--)
 			{
-				if (!m_coolTurnList[num].m_skillId.Contains("Original"))
+				if (!m_coolTurnList[i].m_skillId.Contains("Original"))
 				{
-					m_coolTurnList.RemoveAt(num);
+					m_coolTurnList.RemoveAt(i);
 				}
 			}
 		}
@@ -826,10 +826,10 @@ namespace Garveto
 			{
 				return;
 			}
-			int num = m_debuffInvalidTurnList.FindIndex((DebuffInvalidTurn x) => x.m_debuffId == debuffId);
-			if (num >= 0)
+			int index = m_debuffInvalidTurnList.FindIndex((DebuffInvalidTurn x) => x.m_debuffId == debuffId);
+			if (index >= 0)
 			{
-				m_debuffInvalidTurnList[num].m_turn = turn;
+				m_debuffInvalidTurnList[index].m_turn = turn;
 			}
 			else
 			{
@@ -839,22 +839,22 @@ namespace Garveto
 
 		private void ConsumDebuffInvalidTurn()
 		{
-			for (int num = m_debuffInvalidTurnList.Count - 1; num >= 0; num--)
+			for (int i = m_debuffInvalidTurnList.Count - 1; i >= 0; i--)
 			{
 				// Decrements in place through the list element, since DebuffInvalidTurn is a
 				// class.
-				int num2 = --m_debuffInvalidTurnList[num].m_turn;
-				if (num2 <= 0)
+				int remainTurn = --m_debuffInvalidTurnList[i].m_turn;
+				if (remainTurn <= 0)
 				{
-					m_debuffInvalidTurnList.RemoveAt(num);
+					m_debuffInvalidTurnList.RemoveAt(i);
 				}
 			}
 		}
 
 		public bool IsDebuffInvalidTurn(string debuffId)
 		{
-			int num = m_debuffInvalidTurnList.FindIndex((DebuffInvalidTurn x) => x.m_debuffId == debuffId);
-			return num >= 0;
+			int index = m_debuffInvalidTurnList.FindIndex((DebuffInvalidTurn x) => x.m_debuffId == debuffId);
+			return index >= 0;
 		}
 
 		public void AddTurnHpDamageElement(ExcelDefine.Element mixElement, ExcelDefine.Element usedElement)
@@ -903,10 +903,10 @@ namespace Garveto
 			List<MstOriginalCommand0701Data.Param> originalCommand0701DataList = SingletonMonoBehaviour<MasterDataManager>.instance.GetOriginalCommand0701DataList();
 			if (!originalCommand0701DataList.IsNullOrEmpty())
 			{
-				int num = originalCommand0701DataList.FindIndex((MstOriginalCommand0701Data.Param x) => x.m_id == skillId);
-				if (num >= 0)
+				int index = originalCommand0701DataList.FindIndex((MstOriginalCommand0701Data.Param x) => x.m_id == skillId);
+				if (index >= 0)
 				{
-					skillId = originalCommand0701DataList[num].m_sourceSkillId;
+					skillId = originalCommand0701DataList[index].m_sourceSkillId;
 				}
 			}
 			if (m_skillUseCounterDic.ContainsKey(skillId))
@@ -951,9 +951,9 @@ namespace Garveto
 
 		public void AddPowerManagePlayedElementReserve(ExcelDefine.Element mixElement)
 		{
-			// Normal and the zero value are not recorded as played elements. A combined element is
+			// Normal and None are not recorded as played elements. A combined element is
 			// split into its members by BattleCommon.GetElementList before being reserved.
-			if (mixElement != 0 && mixElement != ExcelDefine.Element.Normal)
+			if (mixElement != ExcelDefine.Element.None && mixElement != ExcelDefine.Element.Normal)
 			{
 				m_powerManagePlayedElementReserveAddList = m_powerManagePlayedElementReserveAddList.SafeAddRange(BattleCommon.GetElementList(mixElement, false), 64);
 			}
@@ -971,8 +971,8 @@ namespace Garveto
 		{
 			if (powManageType == ExcelDefine.PowerManageType.PlayElementCount)
 			{
-				// List-backed types return how many entries have been recorded, which can include
-				// repeats since SafeAdd is used without a duplicate check.
+				// List-backed types return how many distinct entries have been recorded, since
+				// SafeAdd skips repeats.
 				return m_powerManagePlayedElementList.Count;
 			}
 			if (powManageType == ExcelDefine.PowerManageType.ActionTypeCount)
@@ -994,10 +994,10 @@ namespace Garveto
 		public bool IsSlotBonus(ExcelDefine.LotType lotType, out string lotValue)
 		{
 			// With no slot bonus list, lotValue is null and false is returned.
-			int num = (!m_slotBonusParamList.IsNullOrEmpty()) ? m_slotBonusParamList.FindIndex((MstOriginalCommand0702Data.Param x) => x.m_lotType == (int)lotType) : (-1);
-			if (num >= 0)
+			int index = (!m_slotBonusParamList.IsNullOrEmpty()) ? m_slotBonusParamList.FindIndex((MstOriginalCommand0702Data.Param x) => x.m_lotType == (int)lotType) : (-1);
+			if (index >= 0)
 			{
-				lotValue = m_slotBonusParamList[num].m_lotValue;
+				lotValue = m_slotBonusParamList[index].m_lotValue;
 				return true;
 			}
 			lotValue = null;
