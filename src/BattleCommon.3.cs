@@ -90,8 +90,8 @@ namespace Garveto
 								MstBattleCollisionData.Param battleCollisionData = SingletonMonoBehaviour<MasterDataManager>.instance.GetBattleCollisionData(self[i].m_param[j]);
 								if (battleCollisionData != null)
 								{
-									// Duplicate collisions are kept, so a collision that two
-									// skills share counts its effects twice.
+									// SafeAdd skips a collision already listed, so a
+									// collision that two skills share counts its effects once.
 									collisionDataList = collisionDataList.SafeAdd(battleCollisionData, 64);
 								}
 							}
