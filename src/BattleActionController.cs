@@ -176,62 +176,61 @@ namespace Garveto {
             }
 
             m_actionParam = actionParam;
-            // flag marks the action as invalid. Each check runs only while no earlier one has
-            // failed.
-            bool flag = false;
+            // Each check runs only while no earlier one has failed.
+            bool isInvalid = false;
             // Only Attack, Skill, Item, Member and Machinery can run. Any other type, including
             // Reserve when no replacement was found, is cancelled.
             if (m_actionParam.m_actionType != BattleActionType.Attack && m_actionParam.m_actionType != BattleActionType.Skill && m_actionParam.m_actionType != BattleActionType.Item && m_actionParam.m_actionType != BattleActionType.Member && m_actionParam.m_actionType != BattleActionType.Machinery) {
-                flag = true;
+                isInvalid = true;
             }
-            if (!flag && !m_actionParam.m_userChara.isAction) {
-                flag = true;
+            if (!isInvalid && !m_actionParam.m_userChara.isAction) {
+                isInvalid = true;
             }
             if (m_actionParam.m_actionType == BattleActionType.Member || m_actionParam.m_actionType == BattleActionType.Machinery) {
-                if (!flag && m_actionParam.m_actionType == BattleActionType.Member && !BattleCommon.CheckMemberChangeUsable(m_actionParam.m_userChara, m_actionParam.m_changeCharacterId, false)) {
-                    flag = true;
+                if (!isInvalid && m_actionParam.m_actionType == BattleActionType.Member && !BattleCommon.CheckMemberChangeUsable(m_actionParam.m_userChara, m_actionParam.m_changeCharacterId, false)) {
+                    isInvalid = true;
                 }
-                if (!flag && m_actionParam.m_actionType == BattleActionType.Machinery && !BattleCommon.CheckMachineryChangeUsable(m_actionParam.m_userChara, false)) {
-                    flag = true;
+                if (!isInvalid && m_actionParam.m_actionType == BattleActionType.Machinery && !BattleCommon.CheckMachineryChangeUsable(m_actionParam.m_userChara, false)) {
+                    isInvalid = true;
                 }
             }
             else {
                 // Attack, Skill and Item need skill data, a valid target, and a machinery user for
                 // machinery commands. They also need skill or item usability, and link usability
                 // when there are link members.
-                if (!flag && m_actionParam.m_skillData == null) {
-                    flag = true;
+                if (!isInvalid && m_actionParam.m_skillData == null) {
+                    isInvalid = true;
                 }
-                if (!flag && !BattleCommon.CheckActionTarget(m_actionParam)) {
-                    flag = true;
+                if (!isInvalid && !BattleCommon.CheckActionTarget(m_actionParam)) {
+                    isInvalid = true;
                 }
-                if (!flag) {
+                if (!isInvalid) {
                     if (m_actionParam.m_isMachineryAction || m_actionParam.m_isMachineOriginalCommand) {
                         if (!m_actionParam.m_userChara.isMachinery) {
-                            flag = true;
+                            isInvalid = true;
                         }
                     }
                 }
-                if (!flag && m_actionParam.m_actionType != BattleActionType.Item && !BattleCommon.CheckSkillUsable(m_actionParam.m_userChara, m_actionParam.m_skillId, m_actionParam.m_costMp, false, false)) {
-                    flag = true;
+                if (!isInvalid && m_actionParam.m_actionType != BattleActionType.Item && !BattleCommon.CheckSkillUsable(m_actionParam.m_userChara, m_actionParam.m_skillId, m_actionParam.m_costMp, false, false)) {
+                    isInvalid = true;
                 }
-                if (!flag && m_actionParam.m_actionType == BattleActionType.Item && !BattleCommon.CheckItemUsable(m_actionParam.m_userChara, m_actionParam.m_itemId, false, false)) {
-                    flag = true;
+                if (!isInvalid && m_actionParam.m_actionType == BattleActionType.Item && !BattleCommon.CheckItemUsable(m_actionParam.m_userChara, m_actionParam.m_itemId, false, false)) {
+                    isInvalid = true;
                 }
-                if (!flag && !m_actionParam.m_linkMemberCharaList.IsNullOrEmpty<BattleCharacter>() && !BattleCommon.CheckLinkSkillUsable(m_actionParam.m_userChara, m_actionParam.m_linkMemberCharaList, m_actionParam.m_skillId)) {
-                    flag = true;
+                if (!isInvalid && !m_actionParam.m_linkMemberCharaList.IsNullOrEmpty<BattleCharacter>() && !BattleCommon.CheckLinkSkillUsable(m_actionParam.m_userChara, m_actionParam.m_linkMemberCharaList, m_actionParam.m_skillId)) {
+                    isInvalid = true;
                 }
             }
             // Takes a snapshot of HP, MP and SP for every character before anything changes. Later
             // turn-end logic can compare against these values.
-            if (!flag) {
+            if (!isInvalid) {
                 for (int i = 0; i < SingletonMonoBehaviour<BattleManager>.instance.battleCharaList.Count; i++) {
-                    BattleCharacter battleCharacter2 = SingletonMonoBehaviour<BattleManager>.instance.battleCharaList[i];
-                    battleCharacter2.battlePoint.turnStartNowHp = battleCharacter2.charaStatus.nowHitPoint;
-                    battleCharacter2.battlePoint.turnStartMaxHp = battleCharacter2.charaStatus.maxHitPoint;
-                    battleCharacter2.battlePoint.turnStartNowMp = battleCharacter2.charaStatus.nowMagicPoint;
-                    battleCharacter2.battlePoint.turnStartMaxMp = battleCharacter2.charaStatus.maxMagicPoint;
-                    battleCharacter2.battlePoint.turnStartNowSp = battleCharacter2.battlePoint.setsunaPoint;
+                    BattleCharacter battleCharacter = SingletonMonoBehaviour<BattleManager>.instance.battleCharaList[i];
+                    battleCharacter.battlePoint.turnStartNowHp = battleCharacter.charaStatus.nowHitPoint;
+                    battleCharacter.battlePoint.turnStartMaxHp = battleCharacter.charaStatus.maxHitPoint;
+                    battleCharacter.battlePoint.turnStartNowMp = battleCharacter.charaStatus.nowMagicPoint;
+                    battleCharacter.battlePoint.turnStartMaxMp = battleCharacter.charaStatus.maxMagicPoint;
+                    battleCharacter.battlePoint.turnStartNowSp = battleCharacter.battlePoint.setsunaPoint;
                 }
                 if (m_actionParam.m_userChara.isPlayer) {
                     SingletonMonoBehaviour<BattleManager>.instance.globalPoint.playerNonActionTime = 0f;
@@ -241,10 +240,10 @@ namespace Garveto {
                     if (m_actionParam.m_actionType != BattleActionType.Member && m_actionParam.m_actionType != BattleActionType.Machinery) {
                         SingletonMonoBehaviour<BattleManager>.instance.globalPoint.isTurnPlayerAction = true;
                     }
-                    BattleGlobalPointParameter globalPoint2 = SingletonMonoBehaviour<BattleManager>.instance.globalPoint;
+                    BattleGlobalPointParameter globalPoint = SingletonMonoBehaviour<BattleManager>.instance.globalPoint;
                     // The reaction flag is only ever set here, never cleared, so one reaction
                     // attack marks the whole turn.
-                    globalPoint2.isTurnPlayerReaction = (globalPoint2.isTurnPlayerReaction || m_actionParam.m_isReactionAttack);
+                    globalPoint.isTurnPlayerReaction = (globalPoint.isTurnPlayerReaction || m_actionParam.m_isReactionAttack);
 
                     if (m_actionParam.m_isMachineOriginalCommand) {
                         SingletonMonoBehaviour<BattleManager>.instance.globalPoint.isTurnPlayerPlayedOriginalCommand = true;
@@ -330,11 +329,11 @@ namespace Garveto {
                             yield return new WaitWhile(() => moving);
                         }
                         else {
-                            m_actionParam.m_userChara.colorCtrl.SetFade(1f, 0f, 0.1f, null);
+                            m_actionParam.m_userChara.colorCtrl.SetFade(1f, 0f, BattleCommon.NOT_MOVE_CHARA_FADE_TIME, null);
                             float fadeTimeCount = 0f;
                             // Each fade waits at most 0.1 s of unpaused game time. Time spent
                             // paused does not count, so a pause cannot cut the fade short.
-                            while (m_actionParam.m_userChara.colorCtrl.isAnimation && fadeTimeCount < 0.1f) {
+                            while (m_actionParam.m_userChara.colorCtrl.isAnimation && fadeTimeCount < BattleCommon.NOT_MOVE_CHARA_FADE_TIME) {
                                 yield return null;
                                 if (!SingletonMonoBehaviour<PauseManager>.instance.isAnyPause) {
                                     fadeTimeCount += SingletonMonoBehaviour<GameManager>.instance.deltaTime;
@@ -377,9 +376,9 @@ namespace Garveto {
                             yield return null;
                         }
                         else {
-                            m_actionParam.m_userChara.colorCtrl.SetFade(0f, 1f, 0.1f, null);
+                            m_actionParam.m_userChara.colorCtrl.SetFade(0f, 1f, BattleCommon.NOT_MOVE_CHARA_FADE_TIME, null);
                             float fadeTimeCount = 0f;
-                            while (m_actionParam.m_userChara.colorCtrl.isAnimation && fadeTimeCount < 0.1f) {
+                            while (m_actionParam.m_userChara.colorCtrl.isAnimation && fadeTimeCount < BattleCommon.NOT_MOVE_CHARA_FADE_TIME) {
                                 yield return null;
                                 if (!SingletonMonoBehaviour<PauseManager>.instance.isAnyPause) {
                                     fadeTimeCount += SingletonMonoBehaviour<GameManager>.instance.deltaTime;
@@ -482,8 +481,8 @@ namespace Garveto {
 
                         // A Machine-target skill with at least 2 funnels raises the turn-end
                         // funnel clear count to at least 2. It never lowers a higher value.
-                        if (m_actionParam.m_skillData.m_selectTarget == (int)ExcelDefine.SkillSelectTarget.LivePartyUseFunnel && m_actionParam.m_userChara.usableFunnelNum >= 2 && m_actionParam.m_userChara.battlePoint.funnelClearNumAtTurnEnd < 2)
-                            m_actionParam.m_userChara.battlePoint.funnelClearNumAtTurnEnd = 2;
+                        if (m_actionParam.m_skillData.m_selectTarget == (int)ExcelDefine.SkillSelectTarget.LivePartyUseFunnel && m_actionParam.m_userChara.usableFunnelNum >= BattleCommon.LIVE_PARTY_USE_FUNNEL_NEED_NUM && m_actionParam.m_userChara.battlePoint.funnelClearNumAtTurnEnd < BattleCommon.LIVE_PARTY_USE_FUNNEL_NEED_NUM)
+                            m_actionParam.m_userChara.battlePoint.funnelClearNumAtTurnEnd = BattleCommon.LIVE_PARTY_USE_FUNNEL_NEED_NUM;
 
                         if (m_actionParam.m_actionType == BattleActionType.Attack)
                             m_actionParam.m_userChara.battlePoint.isTurnNormalAttack = true;
@@ -509,9 +508,9 @@ namespace Garveto {
                     else {
                         m_actionParam.m_userChara.battleVoice.PlaySituationVoice(ExcelDefine.BattleVoiceSituation.UseItem, false, false);
                     }
-                    BattleSequenceController sequenceCtrl2 = BattleSequenceController.Create(base.transform, this);
+                    BattleSequenceController itemSequenceCtrl = BattleSequenceController.Create(base.transform, this);
 
-                    yield return PlayItemCoroutine(sequenceCtrl2);
+                    yield return PlayItemCoroutine(itemSequenceCtrl);
 
                     break;
                 case BattleActionType.Member:
@@ -602,11 +601,11 @@ namespace Garveto {
                         BattleCharacter linkMember = m_actionParam.m_linkMemberCharaList[j];
                         motionNameList = battleSeqData.GetUseMotionNameList(j + 1);
                         if (!motionNameList.IsNullOrEmpty<string>()) {
-                            AnimationController userAnimCtrl = linkMember.animCtrl;
-                            string animCharacterName = userAnimCtrl.overrideCtrl.name;
+                            AnimationController memberAnimCtrl = linkMember.animCtrl;
+                            string animCharacterName = memberAnimCtrl.overrideCtrl.name;
                             for (int k = 0; k < motionNameList.Count; k++) {
                                 string clipName = motionNameList[k];
-                                if (!userAnimCtrl.IsStaticClip(clipName)) {
+                                if (!memberAnimCtrl.IsStaticClip(clipName)) {
                                     m_loadingAssetCount++;
                                     yield return SingletonMonoBehaviour<ResourcesManager>.instance.LoadAnimationClip(animCharacterName, clipName, delegate(string fileName, AnimationClip clip) {
                                         m_loadingAssetCount--;
@@ -755,12 +754,12 @@ namespace Garveto {
         private IEnumerator ReleaseMemoryCoroutine() {
             // Every 26th release runs GC.Collect and every 25th runs UnloadUnusedAssets. For
             // example, on the 650th release both run, because 650 is a multiple of both.
-            if (++m_turnCountForGcCollect % 0x1a == 0) {
+            if (++m_turnCountForGcCollect % BattleCommon.MEMORY_RELEASE_TURN_GC_COLLECT == 0) {
                 GC.Collect();
                 m_turnCountForGcCollect = 0;
                 yield return null;
             }
-            if (++m_turnCountForUnloadUnusedAssets % 0x19 == 0) {
+            if (++m_turnCountForUnloadUnusedAssets % BattleCommon.MEMORY_RELEASE_TURN_UNLOAD_UNUSED_ASSETS == 0) {
                 AsyncOperation asyncOpe = Resources.UnloadUnusedAssets();
                 // A high priority makes this async unload go ahead of other background loads.
                 asyncOpe.priority = 99999;
@@ -883,8 +882,8 @@ namespace Garveto {
                 }
                 m_setsunaCtDownDic.Clear();
 
-                foreach (var downCharaInfo in m_setsunaSpUpDic) {
-                    downCharaInfo.Key.HealSetsunaPoint(downCharaInfo.Value, true);
+                foreach (var upCharaInfo in m_setsunaSpUpDic) {
+                    upCharaInfo.Key.HealSetsunaPoint(upCharaInfo.Value, true);
                 }
                 m_setsunaSpUpDic.Clear();
 
