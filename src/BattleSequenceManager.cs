@@ -32,7 +32,7 @@ namespace Garveto
 			{
 				// The control target resets to the user at the start of every event, so a
 				// ChangeControlChara only affects later commands in the same event.
-				string controlTarget = "User";
+				string controlTarget = BattleCommon.SEQUENCE_CONTROL_USER;
 				BattleSequenceEventParameter eventParam = m_eventList[i];
 				for (int j = 0; j < eventParam.m_commandList.Count; j++)
 				{
@@ -56,7 +56,7 @@ namespace Garveto
 					}
 					// The filter runs for every command, including ones that set no motion; those
 					// fall through harmlessly because motionId stays null.
-					if (controlTarget == "User")
+					if (controlTarget == BattleCommon.SEQUENCE_CONTROL_USER)
 					{
 						//スキルを使うユーザーを絞ってる
 						if (memberNo != 0)
@@ -68,7 +68,7 @@ namespace Garveto
 					{
 						// Strips the "Member" prefix, so "Member2" gives 2; any other text is left
 						// to ToInt to parse.
-						int targetNo = controlTarget.Replace("Member", string.Empty).ToInt();
+						int targetNo = controlTarget.Replace(BattleCommon.SEQUENCE_CONTROL_MEMBER, string.Empty).ToInt();
 						if (memberNo != targetNo)
 						{
 							continue;
@@ -76,15 +76,15 @@ namespace Garveto
 					}
 					// "-" marks an empty motion slot in the master data and is skipped like an
 					// empty string.
-					if (!motionId.IsNullOrEmpty() && motionId != "-")
+					if (!motionId.IsNullOrEmpty() && motionId != BattleCommon.SEQUENCE_PARAM_STRING_NONE)
 					{
 						List<MstMotionData.Param> motionData = SingletonMonoBehaviour<MasterDataManager>.instance.GetMotionData(motionId);
 						// Only the first motion row's name is used, while the effect, SE and voice
 						// lookups below read every row of the same motion.
 						if (!motionData.IsNullOrEmpty() && !motionData[0].m_motionName.IsNullOrEmpty())
 						{
-							// Names are not de-duplicated, so a motion used twice appears twice in
-							// the list.
+							// SafeAdd skips a name already listed, so a motion used twice appears
+							// once in the list.
 							motionNameList = motionNameList.SafeAdd(motionData[0].m_motionName);
 						}
 					}
@@ -143,7 +143,7 @@ namespace Garveto
 						case ExcelDefine.BattleSequenceCommand.CharaMotionPlay:
 						{
 							string motionId = commandParam.m_param.m_param1;
-							if (!motionId.IsNullOrEmpty() && motionId != "-")
+							if (!motionId.IsNullOrEmpty() && motionId != BattleCommon.SEQUENCE_PARAM_STRING_NONE)
 							{
 								List<MstMotionData.Param> motionData = SingletonMonoBehaviour<MasterDataManager>.instance.GetMotionData(motionId);
 								if (!motionData.IsNullOrEmpty())
@@ -211,7 +211,7 @@ namespace Garveto
 
 		/// <summary>
 		/// Lists SE pack names from SePlay commands and from the motions' own SE packs; duplicates
-		/// are kept and null is returned when there are none.
+		/// are skipped and null is returned when there are none.
 		/// </summary>
 		public List<string> GetUseSePackList()
 		{
@@ -236,7 +236,7 @@ namespace Garveto
 						case ExcelDefine.BattleSequenceCommand.CharaSpin:
 						case ExcelDefine.BattleSequenceCommand.CharaMotionPlay:
 							string motionId = commandParam.m_param.m_param1;
-							if (!motionId.IsNullOrEmpty() && motionId != "-")
+							if (!motionId.IsNullOrEmpty() && motionId != BattleCommon.SEQUENCE_PARAM_STRING_NONE)
 							{
 								List<MstMotionData.Param> motionData = SingletonMonoBehaviour<MasterDataManager>.instance.GetMotionData(motionId);
 								if (!motionData.IsNullOrEmpty())
@@ -293,7 +293,7 @@ namespace Garveto
 						case ExcelDefine.BattleSequenceCommand.CharaSpin:
 						case ExcelDefine.BattleSequenceCommand.CharaMotionPlay:
 							string motionId = commandParam.m_param.m_param1;
-							if (!motionId.IsNullOrEmpty() && motionId != "-")
+							if (!motionId.IsNullOrEmpty() && motionId != BattleCommon.SEQUENCE_PARAM_STRING_NONE)
 							{
 								List<MstMotionData.Param> motionData = SingletonMonoBehaviour<MasterDataManager>.instance.GetMotionData(motionId);
 								if (!motionData.IsNullOrEmpty())
@@ -323,8 +323,8 @@ namespace Garveto
 		}
 
 		/// <summary>
-		/// Both summon and costume change name the enemy in param1; the IDs are added without
-		/// de-duplication or empty checks.
+		/// Both summon and costume change name the enemy in param1; each ID is added once, with
+		/// no empty check.
 		/// </summary>
 		public List<string> GetSummonOrCostumeEnemyIdList()
 		{
