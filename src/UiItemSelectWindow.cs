@@ -151,11 +151,12 @@ namespace Garveto
 						if (nextPageIndex <= m_infiniteScrollView.itemMaxCount - 1)
 						{
 							m_infiniteScrollView.Scroll(nextPageIndex);
+							UiInfiniteScrollItemBase nextPageItem = m_infiniteScrollView.GetScrollItem(nextPageIndex);
 							for (int slot = slotIndex; slot >= 0; slot--)
 							{
-								if (m_infiniteScrollView.GetScrollItem(nextPageIndex).m_selectUis[slot].isActiveAndEnabled)
+								if (nextPageItem.m_selectUis[slot].isActiveAndEnabled)
 								{
-									SetSelectUi(m_infiniteScrollView.GetScrollItem(nextPageIndex).m_selectUis[slot]);
+									SetSelectUi(nextPageItem.m_selectUis[slot]);
 									break;
 								}
 							}
