@@ -18,7 +18,7 @@ namespace Garveto
 		/* Server */
 		private const string SKI_TITLE_CODE = "YOUR_TITLE_CODE";
 		private const string SKI_SECRET_KEY = "xxxxxxxxxxxxxxxx";
-		private const string SERVER_URL = "http://203.0.113.55/";
+		private const string SERVER_URL = "https://203.0.113.55/";
 		private const string SIL_VERSION = "1";
 		private const string CLIENT_NAME = "Windows";
 
