@@ -949,8 +949,9 @@ namespace Garveto
         /// <summary>
         /// 添加 callback (防止重複綁定)。
         /// </summary>
-        public static void AddSafe(this UnityEvent self, UnityAction action)
+        public static void AddSafe(ref UnityEvent self, UnityAction action)
         {
+            // A null event is replaced by a new one, which reaches the caller through ref.
             if (self == null)
             {
                 self = new UnityEvent();
