@@ -24,8 +24,8 @@ namespace Garveto
 		private static readonly ExcelDefine.BattleMode[]	BATTLE_MODE				= new ExcelDefine.BattleMode[]	{ ExcelDefine.BattleMode.Wait	, ExcelDefine.BattleMode.SemiActive		, ExcelDefine.BattleMode.Active};
 		/// <summary>
 		/// Maps a BattleMode enum value, taken as an int, to its switch button index, so
-		/// Wait(0)-&gt;0 and SemiActive-&gt;2. Entries past the enum range are read only by Open,
-		/// as fixed button indices.
+		/// Wait(3)-&gt;0, SemiActive(2)-&gt;1 and Active(1)-&gt;2, and None(0) shares button 0. Open also
+		/// reads it by mode to hide the Wait button and place the other two.
 		/// </summary>
 		private static readonly int[]						BATTLE_MODE_UI_INDEX	= new int[]						{ 0								, 2										, 1, 0 };
 		/// <summary>
@@ -45,7 +45,7 @@ namespace Garveto
 		private static readonly string TEXT_HELP_BATTLE_PERFORMANCE		= "MNU1431";	// 「起動時のスキップを「なし」か「あり」か選択できます」
 		/// <summary>
 		/// These layout values are applied in Open to the two remaining mode buttons after the
-		/// fourth one is hidden.
+		/// Wait button (button 0) is hidden.
 		/// </summary>
 		private static readonly Vector2 BATTLE_MODE_SEMIACTIVE_BTN_POS	= new Vector2(-150.6501f, -13.99991f);
 		private static readonly Vector2 BATTLE_MODE_ACTIVE_BTN_POS		= new Vector2(152.45f	, -13.99991f);
@@ -176,8 +176,8 @@ namespace Garveto
 			{
 				if ( clickedUi == m_battleModeUi.switchBtn[i] )
 				{
-					// BATTLE_MODE is indexed by button position. Button 1 therefore writes Active
-					// and button 2 writes SemiActive, which matches BATTLE_MODE_UI_INDEX.
+					// BATTLE_MODE is indexed by button position. Button 1 therefore writes SemiActive
+					// and button 2 writes Active, which matches BATTLE_MODE_UI_INDEX.
 					BindBattleModeConfigData( BATTLE_MODE[i] );
 					SetBattleModeConfigData();
 					break;
