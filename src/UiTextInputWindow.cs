@@ -321,10 +321,11 @@ namespace Garveto
             m_defaultText = defaultText;
             m_baseText = baseText;
             m_txtMessage.text = message;
-            m_inputField.text = m_baseText;
             m_maxTextLength = maxTextLength;
-            // The length limit is applied to the field itself, so typing cannot go past it.
+            // The length limit is applied to the field itself, so typing cannot go past it. It is
+            // set before the text, so the starting text is cut by this open's limit only.
             m_inputField.characterLimit = m_maxTextLength;
+            m_inputField.text = m_baseText;
 
             // 選択状態で開始.
             m_lastSelectedUi = m_btnOk;
