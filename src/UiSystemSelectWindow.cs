@@ -137,7 +137,7 @@ namespace Garveto
 		/// <param name="defaultIndex">選択肢の開始位置</param>
 		/// <param name="isEnableCancel">キャンセル有効フラグ</param>
 		/// <param name="isEnableBackground">背景の黒枠表示</param>
-		public void Open( string message, List<string> selectMessages = null, int defaultIndex = 0, bool isEnableCancel = false, int seId = 0, bool isEnableBackground = false ){
+		public void Open( string message, List<string> selectMessages, int defaultIndex = 0, bool isEnableCancel = false, int seId = 0, bool isEnableBackground = false ){
 			// 既に開いている or アニメ中は何もしない。
 			if( showing || playingWindowAnim ){
 				return;
