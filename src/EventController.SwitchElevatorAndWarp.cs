@@ -724,7 +724,7 @@ namespace Garveto
 			else
 			{
 				FadeIn(PARTY_CHAT_RADIUS, (int)FadeColorType.Black);
-				yield return new WaitWhile(() => SingletonMonoBehaviour<UiManager>.instance.uiFadeMaskBack.fading == false);
+				yield return new WaitWhile(() => SingletonMonoBehaviour<UiManager>.instance.uiFadeMaskBack.fading);
 			}
 
 			isRunning = false;
