@@ -587,13 +587,6 @@ namespace Garveto
             {
                 return false;
             }
-
-            // An agent with an invalid path is reported as not enabled, so the move methods that
-            // check this do nothing until it has a valid path.
-            if (m_navMeshAgent.pathStatus == NavMeshPathStatus.PathInvalid)
-            {
-                return false;
-            }
             return m_navMeshAgent.enabled;
         }
 
