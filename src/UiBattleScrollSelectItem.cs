@@ -49,7 +49,7 @@ namespace Garveto
 		private int m_nowItemIndex;
 		private int m_startIndex;
 		/// <summary>残りクールタイム</summary>
-		private int m_remainCoolTurn;
+		private int[] m_remainCoolTurns;
 
 		protected override void Awake()
 		{
@@ -58,6 +58,7 @@ namespace Garveto
 			m_spritnites = new BattleSpritniteParameter[selectUiNum];
 			m_items = new Item[selectUiNum];
 			m_orgCommandSkillIds = new string[selectUiNum];
+			m_remainCoolTurns = new int[selectUiNum];
 		}
 
 		private void OnDisable()
@@ -118,7 +119,7 @@ namespace Garveto
 		public override void UpdateItem(int itemIndex)
 		{
 			//残りクールタイムを初期化
-			m_remainCoolTurn = 0;
+			System.Array.Clear(m_remainCoolTurns, 0, m_remainCoolTurns.Length);
 
 			m_nowItemIndex = itemIndex;
 			// A negative index leaves the buttons as they are. Only m_nowItemIndex records the
@@ -150,12 +151,12 @@ namespace Garveto
 							int skillCostMp = BattleCommon.GetSkillCostMp(m_spritnites[i].baseSkillId, battleWindow.selectBattleChara.charaStatus, 0);
 							slot1 = skillCostMp.ToString();
 							//クールタイムを取得
-							m_remainCoolTurn = battleWindow.selectBattleChara.battlePoint.GetRemainCoolTurn(m_spritnites[i].baseSkillId);
-							if (m_remainCoolTurn > 0)
+							m_remainCoolTurns[i] = battleWindow.selectBattleChara.battlePoint.GetRemainCoolTurn(m_spritnites[i].baseSkillId);
+							if (m_remainCoolTurns[i] > 0)
 							{
 								//クールタイム中の場合は残りクールタイムを表示
 								slot2 = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticTextData("BTL0116")
-									+ m_remainCoolTurn.ToString();
+									+ m_remainCoolTurns[i].ToString();
 							}
 							else
 							{
@@ -312,12 +313,11 @@ namespace Garveto
 						//クールタイム中でなければ,マスターデータのクールタイムの値に戻す.
 						int remainCoolTurn = battleWindow.selectBattleChara.battlePoint.GetRemainCoolTurn(m_spritnites[i].baseSkillId);
 
-						// m_remainCoolTurn is one field shared by all buttons of the row. After
-						// UpdateItem it holds the value from the last filled button, and slot2 is
+						// Each button keeps the remaining turns its slot2 shows, and slot2 is
 						// rewritten only when the fresh value differs from it.
-						if (m_remainCoolTurn != remainCoolTurn)
+						if (m_remainCoolTurns[i] != remainCoolTurn)
 						{
-							m_remainCoolTurn = remainCoolTurn;
+							m_remainCoolTurns[i] = remainCoolTurn;
 
 							// The same cooldown text rule as in UpdateItem. The prefixed remaining
 							// turns show while cooling down, and the master cooldown shows
