@@ -175,8 +175,8 @@ namespace Garveto
 				candidateList = ownSideList.FindAll((BattleCharacter x) => !x.isLive);
 				break;
 			case ExcelDefine.SkillSelectTarget.LiveDeadPartyOne:
-				// This is the side list itself, not a copy, so the RemoveAll calls below change
-				// the battle manager's list for this type.
+				// BattleManager builds the side list anew on each read, so the RemoveAll calls below
+				// change only this copy.
 				candidateList = ownSideList;
 				break;
 			case ExcelDefine.SkillSelectTarget.LiveRivalOne:
